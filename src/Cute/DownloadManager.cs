@@ -1,0 +1,77 @@
+/*
+ * Keeps a list of asset download tasks guarded by a lock and hands finished work back to Unity's
+ * main thread. Request wraps a handle in a task and appends it. The worker loop takes the task at
+ * the head of the list, downloads it and stores its handle in temporaryAssetHandle. On the next
+ * frame, Update starts that handle's DownloadAfterProcess as a coroutine and clears the field.
+ */
+using UnityEngine;
+using System;
+using System.Threading;
+using System.Collections.Generic;
+
+namespace Cute {
+	public class DownloadManager : MonoBehaviour,IManager {
+
+		void Start () {
+			Toolbox.DownloadManager = this;
+		}
+
+		AssetHandle temporaryAssetHandle = null;
+
+		public DownloadManager(){
+
+		}
+
+		void OnApplicationQuit()
+		{
+		}
+
+		void OnDestroy()
+		{
+		}
+
+		void Update () {
+			if(temporaryAssetHandle !=null){
+				StartCoroutine(temporaryAssetHandle.DownloadAfterProcess());
+				temporaryAssetHandle = null;
+			}
+		}
+
+		
+		private List< AsyncDownloadTask > taskList = new List<AsyncDownloadTask>();
+		
+		private UnityEngine.Object syncObj = new UnityEngine.Object();
+		
+		private void downloadThreadWork()
+		{
+			while ( true ) {
+				Thread.Sleep(0);
+				if ( taskList.Count > 0 ) {
+					AsyncDownloadTask task;
+					lock (syncObj) {
+						task = taskList[0];
+					}
+					if ( !task.isEnd ) {
+						task.Download();
+						task.isEnd = true;
+						
+						lock (syncObj) {
+							temporaryAssetHandle = task.assetHandle;
+							taskList.Remove ( task );
+							task = null;
+						}
+					}
+				}
+			}
+		}
+		
+		public void Request( AssetHandle handle ) {
+			lock ( syncObj ) {
+				AsyncDownloadTask task = new AsyncDownloadTask ( handle );
+				this.taskList.Add ( task );
+			}
+		}
+		
+		public void SetForceStop ( bool enable ) { }
+	}
+}

@@ -1,0 +1,7 @@
+namespace Cute
+{
+	public class PostParams
+	{
+		public string viewer_id = string.Empty;
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+
+/// <summary>
+/// エフェクトのIDを保存する、
+/// </summary>
+public class EffectIdx : MonoBehaviour {
+}

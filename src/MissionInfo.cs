@@ -1,0 +1,9 @@
+/// <summary>
+/// ミッション情報取得の情報
+/// </summary>
+public class MissionInfo : HeaderData{
+	/// <summary>
+	/// データ
+	/// </summary>
+	public MissionInfoDetail data;
+}

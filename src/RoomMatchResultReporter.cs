@@ -1,0 +1,115 @@
+using UnityEngine;
+using UnityEngine.UI;
+using System.Collections.Generic;
+using Wizard;
+
+/// <summary>
+/// tips : ルームマッチでは、リザルト情報の報告（サーバとの通信）を行わないので、それについて
+/// </summary>
+public class RoomMatchResultReporter : IBattleResultReporter
+{
+	// 報告先
+	private readonly GameObject m_reportEndAgentObj;
+	private readonly RoomMatchReportEndAgent m_reportEndAgent;
+
+	public RoomMatchResultReporter()
+	{
+		m_reportEndAgentObj = new GameObject();
+		m_reportEndAgent = m_reportEndAgentObj.AddComponent<RoomMatchReportEndAgent>();
+	}
+
+	// バトル結果が反映されたかどうか
+	public bool IsEnd { get { return m_reportEndAgent.IsEnd; } }
+
+	// ランク経験値
+	public int RankExp { get { return GetRankExp(); } }
+	// クラス経験値
+	public int ClassExp { get { return GetClassExp(); } }
+	// 連勝数
+	public int WinCount { get { return GetWinCount(); } }
+	// ランク経験値追加分
+	public int RankExpBonus { get { return GetRankExpBonus(); } }
+	// アチーブメント
+	public List<UserAchievement> UserAchievement { get { return GetUserAchievementList(); } }
+	// ミッション
+	public List<UserMission> UserMission { get { return GetUserMissionList(); } }
+	// 報酬
+	public List<ReceivedReward> MissionRewards { get { return null; } }
+
+	/// <summary>
+	/// 報酬結果を報告する（勝利かどうか）
+	/// </summary>
+	public void Report(bool isWin)
+	{
+		m_reportEndAgent.Finished();
+	}
+
+	/// <summary>
+	/// アチーブメントリスト
+	/// </summary>
+	/// <returns>The user achievement list.</returns>
+	public List<UserAchievement> GetUserAchievementList()
+	{
+		return new List<UserAchievement>();
+	}
+	/// <summary>
+	/// ミッションリスト
+	/// </summary>
+	/// <returns>The user mission list.</returns>
+	public List<UserMission> GetUserMissionList()
+	{
+		return new List<UserMission>();
+	}
+	/// <summary>
+	/// 破棄
+	/// </summary>
+	public void Destroy()
+	{
+		Object.Destroy(m_reportEndAgentObj);
+	}
+
+	/// <summary>
+	/// ランク経験値を取得する
+	/// </summary>
+	/// <returns>
+	public int GetRankExp()
+	{
+		return 0;
+	}
+
+	/// <summary>
+	/// クラス経験値を取得する
+	/// </summary>
+	/// <returns>
+	public int GetClassExp()
+	{
+		return 0;
+	}
+
+	/// <summary>
+	/// 連勝数を取得する
+	/// </summary>
+	/// <returns>
+	public int GetWinCount()
+	{
+		return 0;
+	}
+
+	/// <summary>
+	/// ランク経験値のボーナス分を取得する
+	/// </summary>
+	/// <returns>
+	public int GetRankExpBonus()
+	{
+		return 0;
+	}
+}
+
+public class RoomMatchReportEndAgent : MonoBehaviour
+{
+	public bool IsEnd { get; private set; }
+	public void Finished()
+	{
+		IsEnd = true;
+	}
+}

@@ -1,0 +1,7 @@
+using UnityEngine;
+using System.Collections.Generic;
+
+public class ShaderCommonList : MonoBehaviour {
+	
+	public List<Shader> PreloadShaders = new List<Shader> ();
+}

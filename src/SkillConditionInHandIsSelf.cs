@@ -1,0 +1,34 @@
+/*
+ * Holds when the owner card given at construction is the option's InHandCard. The pre-play check
+ * gives the same answer.
+ */
+using Wizard;
+
+public class SkillConditionInHandIsSelf : ISkillConditionChecker
+{
+	public SkillConditionInHandIsSelf(BattleCardBase ownerCard)
+	{
+		this.m_ownerCard = ownerCard;
+	}
+
+	public bool IsAdditionalEffect
+	{
+		get
+		{
+			return false;
+		}
+	}
+
+	public bool IsRight(BattlePlayerReadOnlyInfoPair playerInfoPair, SkillConditionCheckerOption option)
+	{
+		// If InHandCard is null, this is false for a non-null owner card.
+		return this.m_ownerCard == option.InHandCard;
+	}
+
+	public bool IsRightPrePlay(BattlePlayerReadOnlyInfoPair playerInfoPair, SkillConditionCheckerOption option)
+	{
+		return this.IsRight(playerInfoPair, option);
+	}
+
+	private BattleCardBase m_ownerCard;
+}

@@ -1,0 +1,25 @@
+/*
+ * Maps battle cards to their chant counts, one value per card, in input order.
+ */
+using System.Collections.Generic;
+using System.Linq;
+using Wizard.Battle;
+
+
+/// <summary>
+/// チャント数表示フィルター
+/// </summary>
+public class SkillParameterSelectChantCountFilter : ISkillParameterSelectFilter
+{
+
+    /// <summary>
+    /// フィルタリング
+    /// </summary>
+    /// <param name="cardInfos">カードデータ一覧</param>
+    /// <returns>フィルタリングの値一覧を返します</returns>
+    public IEnumerable<int> Filtering(IEnumerable<IReadOnlyBattleCardInfo> cardInfos)
+    {
+        // Lazy: chant counts are read only when the caller enumerates the result.
+        return cardInfos.Select(c => c.ChantCount);
+    }
+}

@@ -1,0 +1,25 @@
+/*
+ * Maps battle cards to their life values, one value per card, in input order.
+ */
+using System.Collections.Generic;
+using System.Linq;
+using Wizard.Battle;
+
+
+/// <summary>
+/// 体力フィルター
+/// </summary>
+public class SkillParameterSelectLifeFilter : ISkillParameterSelectFilter
+{
+
+    /// <summary>
+    /// フィルタリング
+    /// </summary>
+    /// <param name="cardInfos">カードデータ一覧</param>
+    /// <returns>フィルタリングの値一覧を返します</returns>
+    public IEnumerable<int> Filtering(IEnumerable<IReadOnlyBattleCardInfo> cardInfos)
+    {
+        // Lazy: life values are read only when the caller enumerates the result.
+        return cardInfos.Select(c => c.Life);
+    }
+}

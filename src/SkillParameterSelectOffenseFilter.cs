@@ -1,0 +1,24 @@
+/*
+ * Maps battle cards to their attack values, one value per card, in input order.
+ */
+using System.Collections.Generic;
+using System.Linq;
+using Wizard.Battle;
+
+/// <summary>
+/// 攻撃力データフィルター
+/// </summary>
+public class SkillParameterSelectOffenseFilter : ISkillParameterSelectFilter
+{
+
+    /// <summary>
+    /// フィルタリング
+    /// </summary>
+    /// <param name="cardInfos">カードデータ一覧</param>
+    /// <returns>フィルタリングの値一覧を返します</returns>
+    public IEnumerable<int> Filtering(IEnumerable<IReadOnlyBattleCardInfo> cardInfos)
+    {
+        // Lazy: attack values are read only when the caller enumerates the result.
+        return cardInfos.Select(c => c.Atk);
+    }
+}

@@ -1,0 +1,20 @@
+using System.Collections.Generic;
+using UnityEngine;
+
+public class VfxBase
+{
+    public virtual bool IsEnd { get; protected set; }
+
+    public virtual void Update(float dt, List<IEffectVfx> effectVfxList)
+    {
+    }
+
+    public virtual void Play()
+    {
+    }
+
+    public virtual bool IsVfxNonEmpty()
+    {
+        return true;
+    }
+}

@@ -1,0 +1,14 @@
+using UnityEngine;
+
+public class VideoHostingInitializer : MonoBehaviour 
+{
+	void Start () 
+	{
+	
+	}
+
+	void Update () 
+	{
+
+	}
+}

@@ -1,0 +1,9 @@
+public class WaitCallbackVfx : VfxBase
+{
+    public WaitCallbackVfx() { }
+
+    public void Callback()
+    {
+        IsEnd = true;
+    }
+}

@@ -1,0 +1,29 @@
+using System.Collections.Generic;
+using System.Linq;
+
+namespace Wizard {
+public class AIExecuteLineQuery {
+  AIExecuteLineData curExecuteLine;
+  List<AIProspectedDamageData> curProspectedDamageList;
+
+  public AIExecuteLineQuery() {
+    curExecuteLine = new AIExecuteLineData();
+    curProspectedDamageList = new List<AIProspectedDamageData>();
+  }
+
+  public void UpdateExecuteLine() {
+    var dataMgrIns = GameMgr.GetIns().GetDataMgrIns();
+    var dataLibrary = (dataMgrIns.m_AIDataLibrary as AIDataLibrary);
+
+    curExecuteLine = dataLibrary.CreateExecuteLineData(dataMgrIns.GetPlayerClassId());
+    curProspectedDamageList = curExecuteLine.ConvertToProspectedDamageList();
+  }
+
+  public int GetExecuteDamage(int enemyMaxPp, bool isVengeance) {
+    var data = curProspectedDamageList.FirstOrDefault(data2 => data2.MaxPp == enemyMaxPp);
+
+    return (isVengeance ? data.VengeanceDamage : data.Damage);
+  }
+}
+
+} // end Wizard

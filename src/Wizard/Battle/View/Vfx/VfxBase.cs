@@ -1,0 +1,23 @@
+using Cute;
+using System.Collections.Generic;
+
+namespace Wizard.Battle.View.Vfx
+{
+    public class VfxBase
+    {
+        public virtual bool IsEnd { get; protected set; }
+        public virtual void Update(float dt, List<IEffectVfx> effectVfxList) { }
+
+        public virtual void Play() { }
+
+        public virtual VfxBase Cancel()
+        {
+            return this;
+        }
+
+        public virtual bool IsVfxNonEmpty()
+        {
+            return true;
+        }
+    }
+}

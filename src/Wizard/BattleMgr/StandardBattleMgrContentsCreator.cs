@@ -1,0 +1,63 @@
+using Wizard;
+using Wizard.Battle.Phase;
+using Wizard.Battle.Recovery;
+using Wizard.Battle.Resource;
+using Wizard.Battle.View.Vfx;
+
+namespace Wizard.BattleMgr
+{
+    /// <summary>
+    /// バトル管理クラスの内容物を作る人の素体（標準バトル用）
+    /// </summary>
+    public class StandardBattleMgrContentsCreator : IBattleMgrContentsCreator
+    {
+		/// <summary>
+		/// コンストラクタ
+		/// </summary>
+		public StandardBattleMgrContentsCreator( string recordingFileName )
+		{
+			RandomSeed = new System.Random().Next();
+			RecoveryManager = new NullRecoveryManager();
+			RecoveryRecordManager = BattleMgrContentsCreatorSupport.CreateRecoveryRecordManager(recordingFileName);
+		}
+		
+		/// <summary>
+		/// 乱数の種を取得する
+		/// </summary>
+		public int RandomSeed { get; private set; }
+
+		/// <summary>
+		/// バトル管理クラスのデータ復元管理クラスを作る。
+		/// </summary>
+		public IRecoveryManager RecoveryManager { get; private set; }
+
+		/// <summary>
+		/// バトル管理クラスの操作記録管理クラスを作る。
+		/// </summary>
+		public IRecoveryRecordManager RecoveryRecordManager { get; private set; }
+
+		/// <summary>
+		/// バトル管理クラスの各種リソース管理クラスの生成処理
+		/// </summary>
+		public IBattleResourceMgr CreateResourceMgr()
+		{
+			return new BattleResourceMgr();
+		}
+
+		/// <summary>
+		/// バトル管理クラスのVFX管理クラスの生成処理
+		/// </summary>
+		public VfxMgr CreateVfxMgr()
+		{
+			return new VfxMgr();
+		}
+
+		/// <summary>
+		/// バトル管理クラスのフェーズ生成クラスを作る。
+		/// </summary>
+		public virtual IPhaseCreator CreatePhaseCreator(BattleMgrBase battleMgr)
+		{
+            return new SingleBattlePhaseCreator(battleMgr);
+		}
+    }
+}

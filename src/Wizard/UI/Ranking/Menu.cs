@@ -1,0 +1,9 @@
+using UnityEngine;
+
+namespace Wizard.UI.Ranking
+{
+	public class Menu : MonoBehaviour
+	{
+	  [SerializeField] public GameObject _obj_grid; // グリッドオブジェクト
+	}
+}

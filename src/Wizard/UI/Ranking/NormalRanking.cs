@@ -1,0 +1,6 @@
+namespace Wizard.UI.Ranking
+{
+  public class NormalRanking : BaseRanking
+  {
+  }
+}
