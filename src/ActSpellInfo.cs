@@ -1,7 +1,7 @@
 /*
  * On Start, fills the title label with the system text stored under key Battle_0118.
  */
-using Wizard.Data;
+using static Wizard.Data;
 using UnityEngine;
 
 public class ActSpellInfo : MonoBehaviour

@@ -264,6 +264,40 @@ public class ApiType
 
 		// 戦績報告
 		BattleReport,
+
+		// Endpoints that tasks use and the table lacked
+		BuildDeckInfo,
+		BuildDeckBuy,
+		CardProtect,
+		EmptyDeckInfo,
+		InviteFriend,
+		InviteCancel,
+		InviteAccept,
+		InviteGetList,
+		InviteGetFriendList,
+		InviteConfigUpdate,
+		LeaderSkinInfo,
+		LeaderSkinUpdate,
+		SkinBuySingle,
+		SkinBuyMultiReward,
+		MyPageCodeInput,
+		MypageFinishBattle,
+		MypageRefresh,
+		OpenRoomInitializeRoomBattle,
+		OpenRoomBattleWatch,
+		OpenRoom2PickBattleSelectClass,
+		OpenRoom2PickBattleSelectCard,
+		OpenRoom2PickBattleBeginCreateDeck,
+		OpenRoom2PickBattleDeckReset,
+		OpenRoomBattle2PickBattleDoMatching,
+		OpenRoomBattle2PickFinishLoad,
+		OpenRoom2PickMatchFinish,
+		PracticeInfo,
+		RankingPeriodList,
+		ReplayInfo,
+		ReplayDetail,
+		SleeveList,
+		TournamentSignup,
 	}
 
 	//------------------------
@@ -502,6 +536,40 @@ public class ApiType
 
 		// 戦績報告
 		{Type.BattleReport, "report/battle_report"},
+
+		// Endpoints that tasks use and the table lacked
+		{Type.BuildDeckInfo, "build_deck/info"},
+		{Type.BuildDeckBuy, "build_deck/buy"},
+		{Type.CardProtect, "card/protect"},
+		{Type.EmptyDeckInfo, "deck/empty_deck_info"},
+		{Type.InviteFriend, "invite/invite_friend"},
+		{Type.InviteCancel, "invite/cancel"},
+		{Type.InviteAccept, "invite/accept"},
+		{Type.InviteGetList, "invite/get_list"},
+		{Type.InviteGetFriendList, "invite/get_friend_list"},
+		{Type.InviteConfigUpdate, "invite/update_config"},
+		{Type.LeaderSkinInfo, "leader_skin/info"},
+		{Type.LeaderSkinUpdate, "leader_skin/update"},
+		{Type.SkinBuySingle, "leader_skin/buy_single"},
+		{Type.SkinBuyMultiReward, "leader_skin/buy_multi_reward"},
+		{Type.MyPageCodeInput, "mypage/code_input"},
+		{Type.MypageFinishBattle, "mypage/finish_battle"},
+		{Type.MypageRefresh, "mypage/refresh"},
+		{Type.OpenRoomInitializeRoomBattle, "open_room_battle/initialize_room_battle"},
+		{Type.OpenRoomBattleWatch, "open_room_battle/watch"},
+		{Type.OpenRoom2PickBattleSelectClass, "open_room_two_pick_battle/select_class"},
+		{Type.OpenRoom2PickBattleSelectCard, "open_room_two_pick_battle/select_card"},
+		{Type.OpenRoom2PickBattleBeginCreateDeck, "open_room_two_pick_battle/begin_create_deck"},
+		{Type.OpenRoom2PickBattleDeckReset, "open_room_two_pick_battle/deck_reset"},
+		{Type.OpenRoomBattle2PickBattleDoMatching, "open_room_two_pick_battle/do_matching"},
+		{Type.OpenRoomBattle2PickFinishLoad, "open_room_two_pick_battle/finish_load"},
+		{Type.OpenRoom2PickMatchFinish, "open_room_two_pick_battle/finish"},
+		{Type.PracticeInfo, "practice/info"},
+		{Type.RankingPeriodList, "ranking/period_list"},
+		{Type.ReplayInfo, "replay/info"},
+		{Type.ReplayDetail, "replay/detail"},
+		{Type.SleeveList, "sleeve/list"},
+		{Type.TournamentSignup, "tournament/signup"},
 	};
 	
 }

@@ -2158,7 +2158,7 @@ public class AreaSelectUI : UIBase
 	{
 		if (chapterindex == SelectChapterIndex)
 		{
-			Wizard.ToolboxScene.DataMgr dataMgr = GameMgr.GetIns().GetDataMgrIns();
+			DataMgr dataMgr = GameMgr.GetIns().GetDataMgrIns();
 			GameMgr.GetIns().GetSoundMgrIns().PlaySe(Se.TYPE.SYS_BTN_DECIDE);
 
 			dataMgr.m_BattleType = DataMgr.BattleType.QUEST;
@@ -2166,7 +2166,7 @@ public class AreaSelectUI : UIBase
 			if (chapterindex == 0)
 			{
 				int defDeck = dataMgr.SelectedClassCharID; // クラスIDとデフォルトデッキの配列は同じ
-				Wizard.ToolboxScene.DeckListUI.SelClass = dataMgr.SelectedClassCharID;
+				DeckListUI.SelClass = dataMgr.SelectedClassCharID;
 				returnDeckSelect(defDeck, true);
 			}
 			else
@@ -2194,7 +2194,7 @@ public class AreaSelectUI : UIBase
 	{
 		Wizard.ToolboxGame.UIManager.createInSceneLoading(true, false, true);
 
-		Wizard.ToolboxScene.DataMgr dataMgr = GameMgr.GetIns().GetDataMgrIns();
+		DataMgr dataMgr = GameMgr.GetIns().GetDataMgrIns();
 		SELECT_CHAPTER = SelectChapterIndex + 1;
 		Wizard.PlayerPrefsWrapper.SetValue(Wizard.PlayerPrefsWrapper.LAST_STORY_CHAPTER_ID,SelectChapterIndex + 1);
 		SELECT_QUEST_ID = dataMgr.SelectedClassCharID;	// デッキ = クラスIDとし、どんなデッキでもクエストIDは変更なし。
@@ -2269,7 +2269,7 @@ public class AreaSelectUI : UIBase
 
 	private void OnQuestBattleRequestFinished(NetworkTask.ResultCode successcode)
 	{
-		Wizard.ToolboxScene.DataMgr dataMgr = GameMgr.GetIns().GetDataMgrIns();
+		DataMgr dataMgr = GameMgr.GetIns().GetDataMgrIns();
 		dataMgr.SetEnemyClassId (SELECT_QUEST_ENEMY_CLASS_ID);
 		dataMgr.SetEnemySkinId (dataMgr.GetAllClassPrm(SELECT_QUEST_ENEMY_CLASS_ID).GetSkinId());
 		dataMgr.SetCurrentEnemyDeckDataFromAIDeck(SELECT_QUEST_ENEMY_CLAN_ID, SELECT_QUEST_ENEMY_AI_LEVEL);

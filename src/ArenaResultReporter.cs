@@ -1,7 +1,7 @@
 using UnityEngine;
 using System.Collections.Generic;
 using Wizard;
-using Wizard.Master;
+using static Wizard.Master;
 
 /// <summary>
 /// アリーナ結果レポートクラス

@@ -6,7 +6,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Cute;
-using Cute.Toolbox;
+using Toolbox = Cute.Toolbox;
 using UnityEngine;
 
 public class AssetDownloadVfx : Wizard.Battle.View.Vfx.VfxBase

@@ -1,6 +1,6 @@
 using System.Collections.Generic;
 using UnityEngine;
-using Wizard.Data;
+using static Wizard.Data;
 
 public class BattleKeywordInfoListMgr : MonoBehaviour
 {

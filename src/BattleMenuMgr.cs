@@ -2,11 +2,11 @@ using System.Collections.Generic;
 
 using UnityEngine;
 using Cute;
-using Cute.Toolbox;
+using Toolbox = Cute.Toolbox;
 using Wizard;
-using Wizard.Data;
-using Wizard.ToolboxGame;
-using ResourcesManager = Cute.Toolbox.ResourcesManager;
+using static Wizard.Data;
+using static Wizard.ToolboxGame;
+using ResourcesManager = Cute.ResourcesManager;
 
 public class BattleMenuMgr : MonoBehaviour
 {

@@ -5,7 +5,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Cute;
-using Cute.Toolbox;
+using Toolbox = Cute.Toolbox;
 using UnityEngine;
 using Wizard;
 
@@ -822,7 +822,7 @@ public class CardAllListUI : UIBase
         var shadowTexture = shadow.GetComponent<UITexture>();
         if (null == shadowTexture)
         {
-            DebugManager.Log("Error : CardCraftUI::SetupCardShadow() - There is no UITexture component");
+            Toolbox.DebugManager.Log("Error : CardCraftUI::SetupCardShadow() - There is no UITexture component");
             return;
         }
 

@@ -3,7 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Wizard;
-using Cute.Toolbox;
+using Cute;
 
 using CardParameter = Wizard.CardMaster.CardParameter;
 
@@ -974,7 +974,7 @@ public class CardDetailUI : UIBase
                     }
                     catch
                     {
-                        DebugManager.Log("This Function is only for CardList or CardCraft");
+                        Toolbox.DebugManager.Log("This Function is only for CardList or CardCraft");
                     }
                     break;
                 default:

@@ -2,10 +2,10 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Cute;
-using Cute.Toolbox;
-using Cute.Toolbox.DebugManager;
+using Toolbox = Cute.Toolbox;
+using static Cute.DebugManager;
 using Wizard;
-using Wizard.Battle.Effect;
+//using Wizard.Battle.Effect;
 
 public class CastleField : BackGroundBase
 {

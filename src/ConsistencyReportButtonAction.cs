@@ -1,6 +1,6 @@
 using System;
 using UnityEngine;
-using Cute.Toolbox;
+using Toolbox = Cute.Toolbox;
 using Cute;
 using Wizard;
 using Wizard.Battle.UI;
@@ -100,7 +100,7 @@ public static class ConsistencyReportButtonAction
       {
         var task = new BattleReportTask();
         task.SetParameter(is_obj_report, is_effect_report, is_etc_report, ToolboxGame.RealTimeNetworkBattle.GetBattleId());
-        m_battleResultNewControl.StartCoroutine(NetworkManager.Connect(task, OnReportFinished));
+        m_battleResultNewControl.StartCoroutine(Toolbox.NetworkManager.Connect(task, OnReportFinished));
       }
     );
     window.SetButtonDelegate(okDelegate, null, null, null);

@@ -4,7 +4,7 @@ using LitJson;
 using Wizard;
 using UnityEngine;
 
-using Cute.Toolbox;
+using static Cute.Toolbox;
 
 public class DataMgr
 {

@@ -10,8 +10,8 @@ using System.Collections.Generic;
 #endif
 
 using Cute;
-using Cute.Toolbox;
-using Cute.Toolbox.IO;
+using Toolbox = Cute.Toolbox;
+//using Cute.Toolbox.IO;
 using Wizard.Battle.View;
 using Wizard.Battle.View.Vfx;
 using Wizard;
@@ -1259,7 +1259,7 @@ public class DebugMenu : MonoBehaviour
 
     public void OnClickOptionSaveDataClear()
     {
-        if (SavedataManager != null)
+        if (Toolbox.SavedataManager != null)
         {
             SavedataManager.DeleteAll();
         }
@@ -1267,7 +1267,7 @@ public class DebugMenu : MonoBehaviour
 
     public void OnClickOptionResetResourceVersion()
     {
-        if(SavedataManager != null)
+        if(Toolbox.SavedataManager != null)
         {
             SavedataManager.SetString("RES_VER", "10000000");
             Debug.Log("ResetResourceVersion." + SavedataManager.GetString("RES_VER", "10000000"));
@@ -1393,14 +1393,14 @@ public class DebugMenu : MonoBehaviour
 
     public void OnClickOptionSwitchCompress()
     {
-		AssetManager.isCompressionAssetBundle = true;
+		Toolbox.AssetManager.isCompressionAssetBundle = true;
 		SavedataManager.SetInt("DEV_COMPASSETBUNDLE", 1);
 		SavedataManager.Save();      
     }
 
     public void OnClickOptionSwitchCompressNone()
     {
-		AssetManager.isCompressionAssetBundle = false;
+		Toolbox.AssetManager.isCompressionAssetBundle = false;
 		SavedataManager.SetInt("DEV_COMPASSETBUNDLE", 0);
 		SavedataManager.Save(); 
     }

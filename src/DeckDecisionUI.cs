@@ -10,7 +10,7 @@ public class DeckDecisionUI : MonoBehaviour
     private UILabel m_text;
 
     [SerializeField]
-    private Dialog.Setting.ItemToggle m_simpleStageToggle;
+    private Wizard.Dialog.Setting.ItemToggle m_simpleStageToggle;
 
     /// <summary>
     /// デッキ名
@@ -45,7 +45,7 @@ public class DeckDecisionUI : MonoBehaviour
     //=========================================================================
     //簡易ステージON/OFFトグル
     //=========================================================================
-    private Dialog.Setting.ItemToggle SettingToggle_SimpleStage()
+    private Wizard.Dialog.Setting.ItemToggle SettingToggle_SimpleStage()
     {
         var systemText = Data.SystemText;
 

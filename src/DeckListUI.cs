@@ -179,7 +179,7 @@ public class DeckListUI : UIBase
 			changeViewSceneParam.IsCutCardMotion = true;
 
 			UIManager.GetInstance().creatTopBar(this.gameObject, systemText.Get("Card_0001"),
-				Wizard.UIManager.ViewScene.MyPage, true, changeViewSceneParam);
+				UIManager.ViewScene.MyPage, true, changeViewSceneParam);
 
 			// デフォルト高さで設定
 			this.m_DeckListTable.cellHeight = NOT_DIALOG_CELL_HEIGHT;
@@ -813,7 +813,7 @@ public class DeckListUI : UIBase
 	/// <summary> デッキボタンの通知先 </summary>
 	private void OnSelectDeck(DeckData deck, bool edit)
 	{
-		Wizard.GameMgr.GetIns().GetSoundMgrIns().PlaySe(Se.TYPE.SYS_COMMON_BUTTON);
+		GameMgr.GetIns().GetSoundMgrIns().PlaySe(Se.TYPE.SYS_COMMON_BUTTON);
 
 		if(dialogOpen)
 		{
@@ -970,7 +970,7 @@ public class DeckListUI : UIBase
 						GenerateDeckCodeTask task = new GenerateDeckCodeTask();
 						int[] cards = selectDeckData.GetCardIdList().ToArray();
 						int clanType =
-							(int)Wizard.GameMgr.GetIns()
+							(int)GameMgr.GetIns()
 							.GetDataMgrIns().GetAllClassPrm(selectDeckData.GetDeckClassID())
 							.GetClassCharaClanType();
 						task.SetParameter(clanType, GenerateDeckCodeTask.SubmitDeckType.NORMAL, cards);
@@ -1078,7 +1078,7 @@ public class DeckListUI : UIBase
 	private void CreateSleeveWindow()
 	{
 		UIManager.GetInstance().createInSceneCenterLoading(false, false, true);
-		Wizard.GameMgr.GetIns().GetSoundMgrIns().PlaySe(Se.TYPE.SYS_BTN_DECIDE);
+		GameMgr.GetIns().GetSoundMgrIns().PlaySe(Se.TYPE.SYS_BTN_DECIDE);
 		DialogBase dia = UIManager.GetInstance().CreateDialogClose(false);
 		dia.SetSize (DialogBase.Size.XL);
 		dia.SetTitleLabel(Wizard.Data.SystemText.Get( "Card_0015"));
@@ -1165,7 +1165,7 @@ public class DeckListUI : UIBase
 		string class_name = GameMgr.GetIns().GetDataMgrIns()
 								.GetClanNameByKey(deck.GetDeckClassID());
 
-		_deckPreview.Init(null, _cardDetail, deck.GetDeckName(), HideDeckViewer, Wizard.UIManager.ViewScene.MyPage.ToString(), true, class_name, 40);
+		_deckPreview.Init(null, _cardDetail, deck.GetDeckName(), HideDeckViewer, UIManager.ViewScene.MyPage.ToString(), true, class_name, 40);
 
 		yield return null;
 

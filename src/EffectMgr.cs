@@ -6,7 +6,7 @@ using UnityEngine;
 
 using Wizard.GameData;
 using Wizard.Common;
-using Wizard.ToolboxGame;
+using static Wizard.ToolboxGame;
 using Cute;
 
 public class EffectMgr {
@@ -245,7 +245,7 @@ public class EffectMgr {
         //コントローラを準備
         GameMgr.PrefabMgrIns().Load("Prefab/Container/_EffectContainer");
         m_EffectContainer = UnityEngine.Object.Instantiate(GameMgr.PrefabMgrIns().Get("Prefab/Container/_EffectContainer")) as GameObject;
-        m_EffectContainer.transform.parent = UIManager.UIRootLoadingTransform;
+        m_EffectContainer.transform.parent = Wizard.ToolboxGame.UIManager.UIRootLoadingTransform;
         GameMgr.PrefabMgrIns().UnLoad("Prefab/Container/_EffectContainer");
 
         foreach(IDictionary ite in JsonMgr.DList) {

@@ -9,7 +9,7 @@
 using System;
 using System.Collections.Generic;
 using UnityEngine;
-using Cute.Toolbox;
+using Cute;
 
 /// <summary>
 /// フォントチェンジャー

@@ -5,7 +5,7 @@ using UnityEngine;
 
 using Cute;
 using Wizard;
-using Wizard.ToolboxGame;
+using static Wizard.ToolboxGame;
 
 /// <summary>
 /// カードパック画面UI

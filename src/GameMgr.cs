@@ -3,7 +3,7 @@
 using UnityEngine;
 using System;
 using Wizard;
-using Cute.Toolbox;
+using static Cute.Toolbox;
 
 public class GameMgr
 {
@@ -148,17 +148,17 @@ public class GameMgr
 
 		if(m_isNetworkBattle)
 		{
-			m_BattleMgrIns = new NetworkBattleMgr(new BattleMgr.NetworkBattleMgrContentsCreator(Wizard.Battle.Recovery.RecoveryRecoerdManager.DEFAULT_RECOVERY_NETWORK_FILE_NAME));
+			m_BattleMgrIns = new NetworkBattleMgr(new Wizard.BattleMgr.NetworkBattleMgrContentsCreator(Wizard.Battle.Recovery.RecoveryRecoerdManager.DEFAULT_RECOVERY_NETWORK_FILE_NAME));
 		}
 		else
 		{
-			m_BattleMgrIns = new SingleBattleMgr(new BattleMgr.StandardBattleMgrContentsCreator(Wizard.Battle.Recovery.RecoveryRecoerdManager.DEFAULT_RECOVERY_SINGLE_FILE_NAME));
+			m_BattleMgrIns = new SingleBattleMgr(new Wizard.BattleMgr.StandardBattleMgrContentsCreator(Wizard.Battle.Recovery.RecoveryRecoerdManager.DEFAULT_RECOVERY_SINGLE_FILE_NAME));
 		}
 	}
 
 	public void CreateDebugBattleMgr()
 	{
-		m_BattleMgrIns = new SingleBattleMgr(new BattleMgr.StandardBattleMgrContentsCreator(null));
+		m_BattleMgrIns = new SingleBattleMgr(new Wizard.BattleMgr.StandardBattleMgrContentsCreator(null));
 	}
 
 	public void SetBattleMgr(BattleMgrBase battleMgr)

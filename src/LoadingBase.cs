@@ -7,7 +7,7 @@
  * after its first pass. OnDisable stops the coroutine so the next enable starts a fresh one, and
  * subclasses steer the display through setMaxAssetsNum, setLoadingComment and isLabelUpdate.
  */
-using Cute.Toolbox;
+using Cute;
 using UnityEngine;
 using System.Collections;
 

@@ -2,7 +2,6 @@ using UnityEngine;
 using System.Collections;
 using Cute;
 using Wizard;
-using Wizard.Data;
 
 
 /*
@@ -147,8 +146,8 @@ public class Matching_Room : Matching
 		ConnectAPI(request,
 		(error) =>
 		{
-			battleState = (eBATTLE_STATE)RoomBattleMatching.data.battle_state;
-			matchingState = (eMATCHING_STATE)RoomBattleMatching.data.matching_state;
+			battleState = (eBATTLE_STATE)Data.RoomBattleMatching.data.battle_state;
+			matchingState = (eMATCHING_STATE)Data.RoomBattleMatching.data.matching_state;
 			doMatching_Result = DoMatchingResult.RC_BATTLE_MATCHING_SUCCEEDED;
 			onFinished.Call();
 		});

@@ -2,7 +2,6 @@ using UnityEngine;
 
 using Cute;
 using Wizard;
-using Wizard.Data;
 using Wizard.Scripts.Network.Task.Arena.TwoPick;
 
 /// <summary>

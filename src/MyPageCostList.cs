@@ -56,7 +56,7 @@ public class MyPageCostList : UIBase
 		int[] array = new int[max];
 		foreach (int item in list)
 		{
-			PlayerData allLevelTable = GameMgr.GetIns().GetDataMgrIns().GetAllLevelTable(item);
+			Wizard.PlayerData allLevelTable = GameMgr.GetIns().GetDataMgrIns().GetAllLevelTable(item);
 			int cost = Wizard.CardMaster.GetInstance().GetCardParameterFromId(item).Cost;
 			if (cost >= max - 1)
 			{

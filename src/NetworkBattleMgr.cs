@@ -7,7 +7,6 @@ using Wizard.Battle.Recovery.Record;
 using Wizard.Battle.Recovery;
 
 using Wizard;
-using Wizard.Data;
 using Wizard.Battle;
 using Wizard.Battle.Message;
 using Wizard.Battle.Player.ClassCharacter;
@@ -644,7 +643,7 @@ public class NetworkBattleMgr : BattleMgrBase
         }
 
         //Filter条件が全選択、ランダム系以外かどうか
-        if (!(skill.ApplySelectFilter is Wizard.Battle.SkillRandomSelectFilter))
+        if (!(skill.ApplySelectFilter is SkillRandomSelectFilter))
         {
             return false;
         }

@@ -9,14 +9,15 @@
  * card list mean anything.
  */
 using Cute;
-using Cute.Toolbox;
+using Toolbox = Cute.Toolbox;
 using System;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Wizard.Data;
-using Wizard.ToolboxGame;
+using static Wizard.Data;
+using static Wizard.ToolboxGame;
 using static RealTimeNetworkBattleAgent;
+using UnityEngine;
 /// <summary>
 /// One instance serves every card it is given, so the two nowEdit fields are shared by all cards'
 /// handlers. The most recent cost add or removal on any card decides what a later secret
@@ -66,7 +67,7 @@ public class NetworkBattleSetupCardEvent
             {
                 // Unmatched modifier types still reach the Add below, so a record with no cost
                 // setting is registered.
-                DebugManager.LogError("OnAddCostState 該当なし");
+                Toolbox.DebugManager.LogError("OnAddCostState 該当なし");
             }
             registerCardList.Add(nowEditRegisterCostChangeCard);
         };
@@ -429,7 +430,7 @@ public class ReadDataManager
             baseCardObj = NetworkBattleTool.GetIndexToCardBase(networkBattleMgr, networkBattleMgr.BattleEnemy, tmp.Index);
             if (baseCardObj == null)
             {
-                DebugManager.LogError("GetUnapprovedList Null Err card.Index " + tmp.Index);
+                Toolbox.DebugManager.LogError("GetUnapprovedList Null Err card.Index " + tmp.Index);
                 // Loading stops at the first index with no enemy card. Cards resolved before it
                 // stay, and later entries are dropped.
                 break;

@@ -13,7 +13,7 @@ using Wizard;
 using Wizard.BattleMgr;
 using Wizard.Battle.View;
 using Wizard.Battle.View.Vfx;
-using Wizard.Data;
+using static Wizard.Data;
 using Wizard.Replay;
 using Wizard.SuddenDeath;
 
@@ -67,7 +67,7 @@ public class NetworkReplayBattleMgr : NetworkWatchBattleMgr {
 		StopReplayBtn.gameObject.SetActive(false);
 		StopReplayBtn.onClick.Clear ();
 		StopReplayBtn.onClick.Add ( new EventDelegate(() => {
-			GameMgr.GetIns().GetSoundMgrIns().PlaySe(Wizard.Se.TYPE.SYS_BTN_DECIDE);	
+			GameMgr.GetIns().GetSoundMgrIns().PlaySe(Se.TYPE.SYS_BTN_DECIDE);	
 			// Pausing shows the play sprite and un-greys the forward button; resuming shows the
 			// pause sprite and greys it again, so forward is only highlighted while paused.
 			isStopReplay = !isStopReplay;
@@ -90,7 +90,7 @@ public class NetworkReplayBattleMgr : NetworkWatchBattleMgr {
 		ReplayForwardBtn.gameObject.SetActive(false);
 		ReplayForwardBtn.onClick.Clear();
 		ReplayForwardBtn.onClick.Add(new EventDelegate(() => {
-			GameMgr.GetIns().GetSoundMgrIns().PlaySe(Wizard.Se.TYPE.SYS_BTN_DECIDE);
+			GameMgr.GetIns().GetSoundMgrIns().PlaySe(Se.TYPE.SYS_BTN_DECIDE);
 			isForwardReplay = true;
 		}));
 		// Starts greyed to match the initial unpaused state.
@@ -115,7 +115,7 @@ public class NetworkReplayBattleMgr : NetworkWatchBattleMgr {
 		ReplaySkipBtn.gameObject.SetActive(false);
 		ReplaySkipBtn.onClick.Clear();
 		ReplaySkipBtn.onClick.Add(new EventDelegate(() => {
-			GameMgr.GetIns().GetSoundMgrIns().PlaySe(Wizard.Se.TYPE.SYS_BTN_DECIDE);	
+			GameMgr.GetIns().GetSoundMgrIns().PlaySe(Se.TYPE.SYS_BTN_DECIDE);	
 			// While skipping, the button shows the pause sprite; a second press restores the skip
 			// sprite and normal speed through ResetSkipStatus.
 			isSkipReplay = !isSkipReplay;

@@ -4,7 +4,7 @@ using UnityEngine;
 using UnityEngine.UI;
 using Wizard;
 using Cute;
-using Cute.Toolbox;
+using Toolbox = Cute.Toolbox;
 using LitJson;
 
 /// <summary>
@@ -102,7 +102,7 @@ public class PaymentImpl : MonoBehaviour, IPaymentCallback
 
         PaymentItemListTask task = new PaymentItemListTask();
 
-        StartCoroutine(NetworkManager.Connect(task, (NetworkTask.ResultCode resultCode) =>
+        StartCoroutine(Toolbox.NetworkManager.Connect(task, (NetworkTask.ResultCode resultCode) =>
 															   											{
 															   												if(DeviceManager.GetLocale() == "Eng")
 															   												{
@@ -327,7 +327,7 @@ public class PaymentImpl : MonoBehaviour, IPaymentCallback
 
         task.SetParameter(purchase, this.getSkuInfo(purchase));
 
-        StartCoroutine(NetworkManager.Connect(task, OnFinishSuccess
+        StartCoroutine(Toolbox.NetworkManager.Connect(task, OnFinishSuccess
                                                           , OnFinishFailure           
                                                           , OnFinishResultCodeError
 		 									  	          , true));
@@ -352,7 +352,7 @@ public class PaymentImpl : MonoBehaviour, IPaymentCallback
 
 		task.SetParameter(this.getSkuInfo(PaymentImpl.GetInstance().selectedStoreProductId), error);
 
-		StartCoroutine(NetworkManager.Connect(task, (NetworkTask.ResultCode code) =>
+		StartCoroutine(Toolbox.NetworkManager.Connect(task, (NetworkTask.ResultCode code) =>
 															   {
 															   		Debug.Log("OnPurchaseFailedCancelTaskSuccess:" + code.ToString());
 
@@ -405,7 +405,7 @@ public class PaymentImpl : MonoBehaviour, IPaymentCallback
 
 		task.SetParameter(this.getSkuInfo(PaymentImpl.GetInstance().selectedStoreProductId), error);
 
-		StartCoroutine(NetworkManager.Connect(task, (NetworkTask.ResultCode code) =>
+		StartCoroutine(Toolbox.NetworkManager.Connect(task, (NetworkTask.ResultCode code) =>
 															   {
 															   		Debug.Log("OnCancelSuccess" + code.ToString());
 
@@ -630,7 +630,7 @@ public class PaymentImpl : MonoBehaviour, IPaymentCallback
 
 		task.SetParameter(this.getSkuInfo(storeProductId));
 
-		StartCoroutine(NetworkManager.Connect(task, (NetworkTask.ResultCode code) =>
+		StartCoroutine(Toolbox.NetworkManager.Connect(task, (NetworkTask.ResultCode code) =>
 															   {
 															   		Payment.purchaseProduct(storeProductId);
 															   }

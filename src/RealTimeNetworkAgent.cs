@@ -493,7 +493,7 @@ public class RealTimeNetworkAgent : MonoBehaviour {
 	#region Error処理
 	protected virtual void ShowMaintenanceError()
 	{
-		ErrorDialog.Dialog.Create( ERROR_MAINTENANCE );
+		Wizard.ErrorDialog.Dialog.Create( ERROR_MAINTENANCE );
 	}
 	#endregion Error処理
 	

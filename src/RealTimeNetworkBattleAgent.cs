@@ -1,12 +1,13 @@
 using System.Collections.Generic;
 using System.Linq;
 using Cute;
-using Cute.Toolbox;
+using Toolbox = Cute.Toolbox;
 using System;
 using BestHTTP.SocketIO;
 using LitJson;
 using Wizard;
 using Wizard.Battle.Recovery;
+using UnityEngine;
 
 public class RealTimeNetworkBattleAgent : RealTimeNetworkAgent {
     // Simulation Mode
@@ -223,7 +224,7 @@ public class RealTimeNetworkBattleAgent : RealTimeNetworkAgent {
                 if (Enum.IsDefined(typeof(NetworkDataURI), recivedUriName)) {
                     receiveData.uri = (NetworkDataURI)Enum.Parse(typeof(NetworkDataURI), recivedUriName);
                 } else {
-                    DebugManager.LogWarning("Unknown uri " + recivedUriName);
+                    Toolbox.DebugManager.LogWarning("Unknown uri " + recivedUriName);
                 }
                 break;
             case "selfInfo" :

@@ -20,7 +20,7 @@ public class RoomClassSelect : TwoPickClassSelectBase
         return LoadAssetList;
     }
 
-    protected override TableData.Arena.TwoPick.CandidateClass GetClassInfo()
+    protected override Wizard.Scripts.Network.Data.TableData.Arena.TwoPick.CandidateClass GetClassInfo()
     {
         return null;
     }

@@ -3,7 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using Wizard;
 using Cute;
-using Wizard.UIFriend.Friend;
+using static Wizard.UIFriend.Friend;
+using PlayerData = Wizard.UIFriend.Friend.PlayerData;
 using Wizard.RoomMatch;
 /// <summary>
 /// 招待が来た一覧

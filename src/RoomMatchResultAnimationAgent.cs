@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections;
-using Wizard.Data;
+using static Wizard.Data;
 
 public class RoomMatchResultAnimationAgent : ResultAnimationAgent
 {

@@ -13,7 +13,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Cute;
-using Cute.Toolbox;
+using Toolbox = Cute.Toolbox;
 
 /// <summary>
 /// 王宮のバトルフィールド管理クラス
@@ -117,7 +117,7 @@ public class RoyalPalaceField : BackGroundBase
 	/// </summary>
 	protected override IEnumerator RunFieldOpening()
 	{
-		DebugManager.DebugPage.m_BattleOPTimeType = DebugPage.CalcChangeTimeType.START;
+		Toolbox.DebugManager.DebugPage.m_BattleOPTimeType = DebugPage.CalcChangeTimeType.START;
 
 		// 1st opening
 		GameMgr.GetIns().GetSoundMgrIns().PlaySeByStr(string.Format("se_field_{0}_appear_1", m_Str3DFieldNo), "se_field_" + m_Str3DFieldNo);

@@ -5,7 +5,7 @@
  * sleeve_6 are forced to Custom/Card/Unlit Diffuse. Other modes and other texture names change
  * nothing. OnUpdate does work only when it is passed true.
  */
-using Cute.Toolbox;
+using static Cute.Toolbox;
 using UnityEngine;
 using System.Collections.Generic;
 

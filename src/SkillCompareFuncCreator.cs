@@ -3,7 +3,7 @@
  * right.
  */
 using System;
-using Cute.Toolbox;
+using static Cute.Toolbox;
 
 public static class SkillCompareFuncCreator
 {

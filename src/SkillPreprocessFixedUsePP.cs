@@ -7,14 +7,14 @@ using System;
 
 using Wizard;
 using Wizard.Battle;
-using Wizard.Battle.Action;
+//using Wizard.Battle.Action;
 using Wizard.Battle.View.Vfx;
-using Wizard.Battle.View.Vfx.Scenario;
+//using Wizard.Battle.View.Vfx.Scenario;
 
 
 
 
-using Wizard.Scenario;
+using static Wizard.Scenario;
 using Object 				= System.Object;
 
 

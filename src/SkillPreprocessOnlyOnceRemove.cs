@@ -9,14 +9,14 @@ using System.Collections.Generic;
 
 using Wizard;
 using Wizard.Battle;
-using Wizard.Battle.Action;
+//using Wizard.Battle.Action;
 using Wizard.Battle.View.Vfx;
-using Wizard.Battle.View.Vfx.Scenario;
+//using Wizard.Battle.View.Vfx.Scenario;
 
 
 
 
-using Wizard.Scenario;
+using static Wizard.Scenario;
 using Object 				= System.Object;
 
 public class SkillPreprocessOnlyOnceRemove : SkillPreprocessBase

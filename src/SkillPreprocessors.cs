@@ -10,7 +10,7 @@
  */
 using System;
 using System.Linq;
-using Cute.Toolbox;
+using static Cute.Toolbox;
 using Wizard.Battle.View.Vfx;
 using Wizard;
 using Wizard.Battle;

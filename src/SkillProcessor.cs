@@ -15,9 +15,9 @@ using System.Linq;
 using Cute;
 using Wizard;
 using Wizard.Battle;
-using Wizard.Battle.Data;
+//using Wizard.Battle.Data;
 using Wizard.Battle.View.Vfx;
-using Wizard.CardMaster;
+using static Wizard.CardMaster;
 
 /// <summary>
 /// Register and Process share a single queue; any entry registered while Process is running is run

@@ -8,7 +8,7 @@ using System.Linq;
 
 using Wizard;
 using Wizard.Battle;
-using Wizard.Battle.Action;
+//using Wizard.Battle.Action;
 using Wizard.Battle.View.Vfx;
 
 

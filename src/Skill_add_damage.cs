@@ -9,11 +9,11 @@ using System.Linq;
 
 using Wizard;
 using Wizard.Battle;
-using Wizard.Battle.Action;
+//using Wizard.Battle.Action;
 using Wizard.Battle.UI;
 using Wizard.Battle.View;
 using Wizard.Battle.View.Vfx;
-using Wizard.Scenario;
+using static Wizard.Scenario;
 
 public class Skill_add_damage : SkillBase
 {

@@ -3,8 +3,8 @@
  * again; a card that leaves play loses it through a one-time handler.
  */
 using System.Collections.Generic;
-using Wizard.Battle.Data;
-using Wizard.CardMaster;
+//using Wizard.Battle.Data;
+using static Wizard.CardMaster;
 using Wizard.Battle.View.Vfx;
 
 

@@ -5,7 +5,7 @@
 using Wizard;
 using Wizard.Battle;
 using Wizard.Battle.View.Vfx;
-using Debug = Cute.Toolbox.DebugManager;
+using Debug = Cute.DebugManager;
 
 /// <summary>
 /// スキル解説:

@@ -9,7 +9,7 @@ using System.Collections.Generic;
 
 using Wizard;
 using Wizard.Battle;
-using Wizard.Battle.Action;
+//using Wizard.Battle.Action;
 using Wizard.Battle.UI;
 using Wizard.Battle.View.Vfx;
 
@@ -83,7 +83,7 @@ public class Skill_reflection : SkillBase
     }
 
     // 効果を受けるカードが２つのリフレクションを受けている時のことを想定したコンテナ
-    public class BuffInfoReflectionContainer : BuffInfoContainer
+    public class BuffInfoReflectionContainer : Skill_guard.BuffInfoContainer
     {
         public string _reflectionTarget;
         public BuffInfoReflectionContainer(BattleCardBase targetCard, BuffInfo buffInfo, string reflectionTarget) : base(targetCard, buffInfo)

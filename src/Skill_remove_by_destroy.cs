@@ -11,18 +11,18 @@ using System.Linq;
 
 using Wizard;
 using Wizard.Battle;
-using Wizard.Battle.Action;
+//using Wizard.Battle.Action;
 using Wizard.Battle.UI;
 using Wizard.Battle.View;
 using Wizard.Battle.View.Vfx;
-using Wizard.Scenario;
+using static Wizard.Scenario;
 
 
 
 
 public class Skill_remove_by_destroy : SkillBase
 {
-    List<BuffInfoContainer> _target = new List<BuffInfoContainer>();
+    List<Skill_guard.BuffInfoContainer> _target = new List<Skill_guard.BuffInfoContainer>();
 
     public Skill_remove_by_destroy(SkillParameter skillPrm, string option) : base(skillPrm, option)
     {
@@ -46,7 +46,7 @@ public class Skill_remove_by_destroy : SkillBase
             {
                 card.AddBuffInfo(buffInfo);
             }
-            var buffContainer = new BuffInfoContainer(card, buffInfo);
+            var buffContainer = new Skill_guard.BuffInfoContainer(card, buffInfo);
             _target.Add(buffContainer);
             card.OnRemoveFromInPlayOneTime += () =>
             {

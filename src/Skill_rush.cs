@@ -8,7 +8,7 @@ using Wizard.Battle.View.Vfx;
 
 public class Skill_rush : SkillBase
 {
-    private readonly List<BuffInfoContainer> _buffinfoContaioner = new List<BuffInfoContainer>();
+    private readonly List<Skill_guard.BuffInfoContainer> _buffinfoContaioner = new List<Skill_guard.BuffInfoContainer>();
 
     public Skill_rush(SkillParameter skillPrm, string option) : base(skillPrm, option) { }
 
@@ -35,7 +35,7 @@ public class Skill_rush : SkillBase
                 }
             }
 
-            var content = new BuffInfoContainer(targetCard, buff);
+            var content = new Skill_guard.BuffInfoContainer(targetCard, buff);
             _buffinfoContaioner.Add(content);
 
             card.OnRemoveFromInPlayOneTime += () =>

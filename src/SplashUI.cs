@@ -5,7 +5,7 @@
  * loads.
  */
 using UnityEngine;
-using Toolbox;
+using static Cute.Toolbox;
 using System.Collections;
 using System.Collections.Generic;
 

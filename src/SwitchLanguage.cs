@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Cute.Toolbox;
+using Cute;
 
 public class SwitchLanguage {
 

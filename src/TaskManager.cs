@@ -10,6 +10,7 @@ using Wizard;
 using Wizard.BattleMgr;
 using Wizard.Scripts.Network.Task.Arena;
 using Wizard.Scripts.Network.Task.Arena.TwoPick;
+using Wizard.Battle.Tutorial;
 
 public class TaskManager : MonoBehaviour {
 

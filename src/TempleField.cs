@@ -10,7 +10,7 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Cute;
-using Cute.Toolbox;
+using Toolbox = Cute.Toolbox;
 
 /// <summary>
 /// 神殿のバトルフィールド管理クラス
@@ -96,7 +96,7 @@ public class TempleField : BackGroundBase
 	/// </summary>
 	protected override IEnumerator RunFieldOpening()
 	{
-		DebugManager.DebugPage.m_BattleOPTimeType = DebugPage.CalcChangeTimeType.START;
+		Toolbox.DebugManager.DebugPage.m_BattleOPTimeType = DebugPage.CalcChangeTimeType.START;
 
 		// 1st opening
 		GameMgr.GetIns().GetSoundMgrIns().PlaySeByStr(string.Format("se_field_{0}_appear_1", m_Str3DFieldNo), "se_field_" + m_Str3DFieldNo);
@@ -115,7 +115,7 @@ public class TempleField : BackGroundBase
 		iTween.RotateTo(m_BattleCamera.m_Camera.gameObject, iTween.Hash("rotation", m_BattleCamera.BattleCameraRot, "time", 2.0f, "islocal", true, "easetype", iTween.EaseType.easeInOutExpo));
 		yield return new WaitForSeconds(0.0f);
 
-		DebugManager.DebugPage.m_BattleOPTimeType = DebugPage.CalcChangeTimeType.END;
+		Toolbox.DebugManager.DebugPage.m_BattleOPTimeType = DebugPage.CalcChangeTimeType.END;
 	}
 
 	/// <summary>

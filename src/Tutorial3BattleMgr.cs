@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Cute;
 using Wizard;
-using Wizard.Battle.Deck;
+//using Wizard.Battle.Deck;
 using Wizard.BattleMgr;
 using Wizard.Battle.View.Vfx;
 using Wizard.Battle.Mulligan;

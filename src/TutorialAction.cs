@@ -3,7 +3,7 @@ using System;
 
 using UnityEngine;
 using Cute;
-using Cute.Toolbox;
+using Toolbox = Cute.Toolbox;
 
 public class TutorialAction
 {
@@ -78,7 +78,7 @@ public class TutorialAction
             case ActionType.NO_ACTION:
                 break;
             default:
-                DebugManager.Log( "Tutorial action not supported: " + actionType );
+                Toolbox.DebugManager.Log( "Tutorial action not supported: " + actionType );
                 break;
         }
 

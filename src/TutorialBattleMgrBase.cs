@@ -7,7 +7,7 @@ using Wizard;
 using Wizard.Battle.View;
 using Wizard.Battle.View.Vfx;
 using Wizard.BattleMgr;
-using DebugSys = Cute.Toolbox.DebugManager;
+using DebugSys = Cute.DebugManager;
 public abstract class TutorialBattleMgrBase : BattleMgrBase
 {
     protected Queue<TutorialSingleTurnActions> playerActions;
@@ -247,7 +247,7 @@ public abstract class TutorialBattleMgrBase : BattleMgrBase
         ResourceMgr.StartCoroutine_LoadAssetGroupAsync(TutorialDownloadPath, 
                                                                 () =>
                                                                 {
-                                                                    DebugSys.Log("Download and load finished");
+                                                                    Toolbox.DebugManager.Log("Download and load finished");
                                                                     callback();
                                                                 },
                                                                 true);

@@ -1,9 +1,9 @@
 using System.Collections;
 using UnityEngine;
 using Cute;
-using Cute.Toolbox;
+using Toolbox = Cute.Toolbox;
 using Wizard;
-using Wizard.ToolboxGame;
+using static Wizard.ToolboxGame;
 
 /// <summary>
 /// チュートリアル結果画面アニメーション管理クラス
@@ -223,7 +223,7 @@ public class TutorialResultAnimationAgent : ResultAnimationAgent
             case 100:
                 Wizard.LoadTask loadTask = new Wizard.LoadTask();
                 loadTask.SetParameter();
-                StartCoroutine(NetworkManager.Connect(loadTask, OnRequestTutorialFinish, Wizard.BaseTask.OnRequestFailed, Wizard.BaseTask.OnFailedErrorCode));
+                StartCoroutine(Toolbox.NetworkManager.Connect(loadTask, OnRequestTutorialFinish, Wizard.BaseTask.OnRequestFailed, Wizard.BaseTask.OnFailedErrorCode));
                 break;
         }
     }
@@ -233,7 +233,7 @@ public class TutorialResultAnimationAgent : ResultAnimationAgent
         Finished();
         //チュートリアル完了
 
-        SetUp.BuildFirstScene();
+        ToolboxGame.SetUp.BuildFirstScene();
 
         //チュートリアル終了シーケンスでそのまま一発でチュートリアル終了させる。
         UIManager.GetInstance().createInSceneLoading(false, false);

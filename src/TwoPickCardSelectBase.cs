@@ -2,7 +2,6 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Wizard;
-using Wizard.Data;
 using Wizard.Scripts.Network.Data.TableData.Arena.TwoPick;
 using Wizard.Scripts.Network.Data.TaskData.Arena.TwoPick;
 using Cute;

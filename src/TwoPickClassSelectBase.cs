@@ -1,11 +1,11 @@
 using System.Collections;
 using Cute;
 using UnityEngine;
-using Cute.Toolbox;
+using Toolbox = Cute.Toolbox;
 using System.Collections.Generic;
 using Wizard;
 
-using Wizard.Data;
+using static Wizard.Data;
 using Wizard.Scripts.Network.Data.CardListData;
 using Wizard.Scripts.Network.Data.TableData.Arena.TwoPick;
 using Wizard.Scripts.Network.Data.TaskData.Battle.TutorialBattle;
@@ -228,7 +228,7 @@ public abstract class TwoPickClassSelectBase : MonoBehaviour {
 			int skinId = classMaster.skin_id;
 			_emotionVoiceStr = GameMgr.GetIns().GetDataMgrIns().GetEmotionDataBySkinId(skinId)[ClassCharaPrm.EmotionType.LEADER_SELECT].voice_id;
 			GameMgr.GetIns().GetSoundMgrIns().LoadVoice(_emotionVoiceStr, ()=> {
-				List<string> list = ResourcesManager.CardListAssetPathList;
+				List<string> list = Toolbox.ResourcesManager.CardListAssetPathList;
 				GameMgr.GetIns().GetSoundMgrIns().PlayVoice(ClassCharaPrm.EmotionType.LEADER_SELECT, skinId, list);
 			});
 

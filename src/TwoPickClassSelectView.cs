@@ -1,6 +1,6 @@
 using Cute;
 using UnityEngine;
-using Cute.Data;
+//using Cute.Data;
 using UnityEngine.UI;
 using Cute.UI;
 

@@ -9,7 +9,7 @@ using Wizard.Scripts.Network.Task.Arena.TwoPick;
 using Wizard.Scripts.Network.Data.TaskData;
 using Wizard.Scripts.Network.Data.TaskData.Arena;
 using Wizard.Scripts.Category;
-using Cute.Toolbox;
+using static Cute.Toolbox;
 using Gsc.Network.NetMsg;
 
 public class TwoPickIn : MonoBehaviour {

@@ -26,7 +26,7 @@ public class TwoPickRewardColum : MonoBehaviour
         _gridHeight = _grid.cellHeight;
     }
 
-    public float SetData(int in_WinNo, Dictionary<int, List<Reward>> in_RewardList)
+    public float SetData(int in_WinNo, Dictionary<int, List<Wizard.Scripts.Network.Data.TaskData.Arena.Reward>> in_RewardList)
     {
         SystemText text = Data.SystemText;
 

@@ -15,7 +15,7 @@ public class TwoPickRewardItem : MonoBehaviour {
     [SerializeField]
     private UILabel ItemNum;
 
-    public void SetData(Reward in_RewardData)
+    public void SetData(Wizard.Scripts.Network.Data.TaskData.Arena.Reward in_RewardData)
     {
         ItemName.text = in_RewardData.item.name;
         switch (in_RewardData.item.id)

@@ -1,9 +1,9 @@
 using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
-using Cute.Toolbox;
+using static Cute.Toolbox;
 using Wizard;
-using Wizard.Data;
+using static Wizard.Data;
 using Wizard.Scripts.Network.Data.TableData.Arena.TwoPick;
 using Object = UnityEngine.Object;
 using IntStringDictionary = System.Collections.Generic.Dictionary<string, int>;
@@ -53,10 +53,10 @@ public class TwoPickUICardPick : MonoBehaviour {
 
 	// use this for initialization
 	void Start () {
-        PickCntObj.labels[0].text = SystemText.Get("Arena_0030");
-        DeckBtnObj.labels[0].text = SystemText.Get("Arena_0009");
-        SelectBtnObjs[0].labels[0].text = SystemText.Get("Arena_0031");
-        SelectBtnObjs[1].labels[0].text = SystemText.Get("Arena_0031");
+        PickCntObj.labels[0].text = Data.SystemText.Get("Arena_0030");
+        DeckBtnObj.labels[0].text = Data.SystemText.Get("Arena_0009");
+        SelectBtnObjs[0].labels[0].text = Data.SystemText.Get("Arena_0031");
+        SelectBtnObjs[1].labels[0].text = Data.SystemText.Get("Arena_0031");
         if (TwoPickUI.GetInstance().getNowSelCard() == 0) {
             DeckBtnObj.buttons[0].isEnabled = false;
             DeckBtnObj.labels[0].color = LabelDefine.TEXT_COLOR_BUTTON_DISABLE;

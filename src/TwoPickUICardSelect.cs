@@ -1,5 +1,5 @@
 using Wizard.Scripts.Network.Data.TableData.Arena.TwoPick;
-using Wizard.Data;
+using static Wizard.Data;
 
 /// <summary>
 /// 2PickUI用カード選択クラス

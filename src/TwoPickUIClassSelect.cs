@@ -2,8 +2,8 @@ using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
 using Cute;
-using Cute.Toolbox;
-using Wizard.Data;
+using Toolbox = Cute.Toolbox;
+using static Wizard.Data;
 
 public class TwoPickUIClassSelect : MonoBehaviour {
 

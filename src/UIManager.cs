@@ -1296,7 +1296,7 @@ public class UIManager : MonoBehaviour, Cute.IManager
 
 		if(needToSetShowProgress){
 			Cute.Toolbox.ResourcesManager.ClearLoadCount();
-			lodingInSceneBattleObj.SetShowProgress();
+			lodingInSceneBattleObj.SetShowProgress(true);
 			//ここを変更したらMechanic_battlestartloadf1のパスチェック項目にも影響しました。
 			if (lodingInSceneBattleObj.ProgressObj)
 			{
@@ -1655,15 +1655,15 @@ public class UIManager : MonoBehaviour, Cute.IManager
 		return uiCardManager.getLoadEnd();
 	}
 
-	public bool CardLoadDeck(GameObject returnObj,int deckNum,int layer,bool is2D,bool isOverlap = false,Action onFinish = null){
+	public bool CardLoadDeck(GameObject returnObj,int deckNum,int layer,bool is2D = false,bool isOverlap = false,Action onFinish = null){
 		return uiCardManager.CreateDeckCard(returnObj, deckNum,layer,is2D, isOverlap, onFinish);
 	}
 
-	public bool CardLoadDefaultDeck(GameObject returnObj, int deckNum, int layer, bool is2D, bool isOverlap = false) {
+	public bool CardLoadDefaultDeck(GameObject returnObj, int deckNum, int layer, bool is2D = false, bool isOverlap = false) {
 		return uiCardManager.CreateDefaultDeckCard(returnObj, deckNum, layer, is2D, isOverlap);
 	}
 
-	public void CardLoadSelect(GameObject returnObj, IList<int> CardNums,int layer,bool is2D, Action onFinish = null){
+	public void CardLoadSelect(GameObject returnObj, IList<int> CardNums,int layer,bool is2D = false, Action onFinish = null){
 		uiCardManager.CrateSelectCard(returnObj,CardNums, layer,is2D, onFinish);
 	}
 	public void CardLoadGachaPack(GameObject returnObj, IList<int> CardNums, int layer, bool is2D) {
@@ -1912,7 +1912,7 @@ public class UIManager : MonoBehaviour, Cute.IManager
 	/// 設定ダイアログを生成
 	/// </summary>
 	/// <returns></returns>
-	public DialogBase createSetting( SettingBase.Type type = SettingBase.Type.OTHER ){
+	public DialogBase createSetting( SettingBase.Type type = SettingBase.Type.NORMAL ){
 
 		SettingBase settingBaseClone = ( SettingBase )UnityEngine.Object.Instantiate( this.settingBaseOriginal );
 		settingBaseClone.Create(type);
@@ -2120,7 +2120,7 @@ public class UIManager : MonoBehaviour, Cute.IManager
 		
 		accountBaseObj.ButtonOpenPrivacyPolicy.buttons[0].onClick.Add(new EventDelegate(delegate (){
             GameMgr.GetIns().GetSoundMgrIns().PlaySe(Se.TYPE.SYS_COMMON_BUTTON);
-            VideoHostingUtil.CheckPublishingAndExecWebView( WebViewType.PRIVACY_POLICY );
+            VideoHostingUtil.CheckPublishingAndExecWebView( WebViewType.PRIVACY_POLICY, null );
         }));
 
 		bool isChecked = false;

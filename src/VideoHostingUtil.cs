@@ -166,7 +166,7 @@ public class VideoHostingUtil : SingletonMonoBehaviour<VideoHostingUtil>
     ///■ 設定画面オープン
 	public static void CreateVideoHostingSetting ()
 	{
-        DialogBase dialog = UIManager.GetInstance().createSetting(Dialog.Setting.SettingBase.Type.VIDEOHOSTING_SETTING_RECORD);
+        DialogBase dialog = UIManager.GetInstance().createSetting(Wizard.Dialog.Setting.SettingBase.Type.VIDEOHOSTING_SETTING_RECORD);
         dialog.SetTitleLabel(GetVideoHostingSettingTitle());
 	}
 

@@ -1,5 +1,5 @@
 using UnityEngine;
-using Cute.Toolbox.DebugManager;
+using static Cute.DebugManager;
 using System.Collections;
 using System.Collections.Generic;
 
@@ -86,7 +86,7 @@ public class VolcanoField : BackGroundBase
     #region フィールドOPの実行
     protected override IEnumerator RunFieldOpening()
     {
-		DebugPage.m_BattleOPTimeType = Cute.DebugPage.CalcChangeTimeType.START;
+		Cute.Toolbox.DebugManager.DebugPage.m_BattleOPTimeType = Cute.DebugPage.CalcChangeTimeType.START;
 		
 		GameMgr.GetIns().GetSoundMgrIns().PlaySeByStr("se_field_" + m_Str3DFieldNo + "_appear_1", "se_field_" + m_Str3DFieldNo);
 		
@@ -126,7 +126,7 @@ public class VolcanoField : BackGroundBase
         
 		yield return new WaitForSeconds(0f);
 		
-		DebugPage.m_BattleOPTimeType = Cute.DebugPage.CalcChangeTimeType.END;
+		Cute.Toolbox.DebugManager.DebugPage.m_BattleOPTimeType = Cute.DebugPage.CalcChangeTimeType.END;
     }
     #endregion
 

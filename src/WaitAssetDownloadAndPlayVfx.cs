@@ -6,6 +6,7 @@
  */
 using System;
 using System.Collections.Generic;
+using Wizard.Battle.View.Vfx;
 
 
 /// <summary>

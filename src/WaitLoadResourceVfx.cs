@@ -5,6 +5,7 @@ using Cute;
 using UnityEngine;
 using Wizard.Battle.View;
 using EventExtension = Cute.EventExtension;
+using Wizard.Battle.View.Vfx;
 
 /// <summary>
 /// 1リソース以上のロードを待つクラス

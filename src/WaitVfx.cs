@@ -1,4 +1,5 @@
 using System.Collections.Generic;
+using Wizard.Battle.View.Vfx;
 
 public class WaitVfx : VfxBase
 {

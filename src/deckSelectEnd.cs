@@ -113,8 +113,8 @@ public class deckSelectEnd
 		}
 
 		AreaSelectUI.CheckAndOverrideSkinID(false);
-		Wizard.AreaSelectUI.SELECT_QUEST_DECK_ID 	= SelectDeckId;
-		Wizard.AreaSelectUI.SELECT_QUEST_CLASS_ID 	= GameMgr.GetIns().GetDataMgrIns().SelectedClassCharID;
+		AreaSelectUI.SELECT_QUEST_DECK_ID 	= SelectDeckId;
+		AreaSelectUI.SELECT_QUEST_CLASS_ID 	= GameMgr.GetIns().GetDataMgrIns().SelectedClassCharID;
 		GameMgr .GetIns().GetDataMgrIns().Load();
 		Wizard.QuestStartTask questStartTask = new Wizard.QuestStartTask();
 		questStartTask.SetParameter(

@@ -6,7 +6,7 @@
  */
 using System.Collections;
 using UnityEngine;
-using Toolbox;
+using static Cute.Toolbox;
 
 namespace Cute
 {

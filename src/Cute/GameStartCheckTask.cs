@@ -13,8 +13,8 @@ using System.Collections.Generic;
 using UnityEngine;
 
 using Cute;
-using Cute.Social;
-using Wizard.Data.Load;
+//using Cute.Social;
+using static Wizard.Data.Load;
 
 namespace Cute
 {

@@ -11,7 +11,7 @@ public class GameTitleController : MonoBehaviour {
 		{
 			var param = new UIManager.ChangeViewSceneParam();
 			param.IsSimpleChange = true;
-			Wizard.ToolboxGame.UIManager.ChangeViewScene(Wizard.UIManager.ViewScene.Splash, param); 
+			Wizard.ToolboxGame.UIManager.ChangeViewScene(UIManager.ViewScene.Splash, param); 
 		}
 	}
 }

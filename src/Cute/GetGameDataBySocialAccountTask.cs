@@ -10,7 +10,7 @@ using LitJson;
 using System.Security.Cryptography;
 
 using Cute;
-using Wizard.Data.Load;
+using static Wizard.Data.Load;
 
 namespace Cute
 {

@@ -11,7 +11,7 @@ using LitJson;
 using System.Security.Cryptography;
 
 using Cute;
-using Wizard.Data.Load;
+using static Wizard.Data.Load;
 
 namespace Cute
 {

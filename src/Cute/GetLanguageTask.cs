@@ -7,14 +7,14 @@
 using LitJson;
 using Wizard;
 using System.Linq;
-using Wizard.Resource;
+//using Wizard.Resource;
 using UnityEngine;
 using UnityEngine.SceneManagement;
 using UnityEngine.UI;
 using UnityEngine.EventSystems;
-using Wizard.Toolbox;
+using static Wizard.ToolboxGame;
 using Cute;
-using Toolbox;
+using static Cute.Toolbox;
 
 namespace Cute
 {
@@ -83,7 +83,7 @@ namespace Cute
                         Wizard.Data.SystemText.Initialize();
                         CustomPreference.createResourcePath();
 
-                        PlayerPrefs.SetString(Toolbox.SavedataManager.OMOTENASHI_COUNTRY_KEY, CustomPreference.GetLanguage());
+                        PlayerPrefs.SetString(SavedataManager.OMOTENASHI_COUNTRY_KEY, CustomPreference.GetLanguage());
                     }
                 }
 

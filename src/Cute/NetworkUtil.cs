@@ -7,7 +7,7 @@
 using UnityEngine;
 using LitJson;
 using System.Net.Sockets;
-using Wizard.Data.Load;
+using static Wizard.Data.Load;
 
 namespace Cute
 {

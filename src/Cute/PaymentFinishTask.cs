@@ -14,7 +14,7 @@ using UnityEngine;
 
 using Cute;
 using LitJson;
-using Wizard.Data.Load;
+using static Wizard.Data.Load;
 using Wizard.UI;
 
 namespace Cute

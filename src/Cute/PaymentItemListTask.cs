@@ -5,7 +5,7 @@
  */
 using Cute;
 using LitJson;
-using Wizard.Data.Load;
+using static Wizard.Data.Load;
 using Wizard.UI;
 
 namespace Cute

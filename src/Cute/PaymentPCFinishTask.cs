@@ -9,7 +9,7 @@ using UnityEngine;
 using LitJson;
 using System;
 using Cute;
-using Wizard.Toolbox;
+using static Wizard.ToolboxGame;
 
 namespace Cute
 {

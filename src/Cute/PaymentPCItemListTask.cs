@@ -8,10 +8,10 @@ using Wizard;
 using UnityEngine;
 using LitJson;
 using Cute;
-using Wizard.Toolbox;
+using static Wizard.ToolboxGame;
 using Wizard.Sound;
-using Wizard.Resource.Entities;
-using Wizard.Resource;
+//using Wizard.Resource.Entities;
+//using Wizard.Resource;
 
 namespace Cute
 {

@@ -1,6 +1,6 @@
 using UnityEngine;
 using System;
-using Data;
+using static Wizard.Data;
 using Cute;
 
 namespace Wizard {

@@ -2,6 +2,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using Sqlite3Plugin;
+using UnityEngine;
 
 namespace Wizard
 {

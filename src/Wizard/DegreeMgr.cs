@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Data;
+using static Wizard.Data;
 
 namespace Wizard {
 	public class DegreeMgr {
@@ -18,7 +18,7 @@ namespace Wizard {
 			Degree data = _list.Find(x => x._id == id);
 
 			if(data == null){
-				data = Get(Load.data._defaultDegreeId);
+				data = Get(Data.Load.data._defaultDegreeId);
 			}
 
 			return data;

@@ -5,7 +5,7 @@
  * applied, with a mask shader swapped in from its callback, and the instance is kept for reuse.
  */
 using UnityEngine;
-using Cute.Toolbox;
+using Cute;
 
 namespace Wizard
 {

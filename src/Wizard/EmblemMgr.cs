@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Data;
+using static Wizard.Data;
 
 namespace Wizard {
 	public class EmblemMgr {
@@ -18,7 +18,7 @@ namespace Wizard {
 			Emblem data = _list.Find(x => x._id == id);
 
 			if(data == null){
-				data = Get(Load.data._defaultEmblemId);
+				data = Get(Data.Load.data._defaultEmblemId);
 			}
 
 			return data;

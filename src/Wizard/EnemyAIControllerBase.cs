@@ -5,7 +5,7 @@
 using System.Xml; //xml read
 using Cute;
 using UnityEngine;
-using Cute.Toolbox;
+using Toolbox = Cute.Toolbox;
 
 namespace Wizard
 {

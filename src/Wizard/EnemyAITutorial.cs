@@ -9,7 +9,7 @@
  */
 using System.Linq;
 using UnityEngine;
-using Cute.Toolbox;
+using static Cute.Toolbox;
 using Wizard.Battle.View.Vfx;
 
 namespace Wizard

@@ -7,8 +7,8 @@ using System;
 using UnityEngine;
 using UnityEngine.UI;
 
-using Data;
-using Battle;
+using static Wizard.Data;
+//using Battle;
 using Cute;
 using Enco;
 
@@ -56,6 +56,13 @@ namespace Wizard
     public IDictionary<string, string> SleeveTextDic { set; get; }
     public IDictionary<string, string> SleeveSeriesTextDic { set; get; }
     public IDictionary<string, string> ClassCharaTextDic { set; get; }
+    public IDictionary<string, string> BuildDeckSeriesTextDic { set; get; }
+    public IDictionary<string, string> BuildDeckProductTextDic { set; get; }
+    public IDictionary<string, string> LeaderSkinSeriesTextDic { set; get; }
+    public Dictionary<int, BuildDeckSeries> BuildDeckSeriesIdDic { set; get; }
+    public Dictionary<int, List<BuildDeckCard>> BuildDeckCardListDic { set; get; }
+    public EmblemMgr EmblemMgr { set; get; }
+    public DegreeMgr DegreeMgr { set; get; }
 
     /// <summary>
     /// 階級名テキストのディクショナリ
@@ -89,7 +96,7 @@ namespace Wizard
     {
       Paths.Add(Toolbox.ResourcesManager.GetAssetTypePath("tutorialtextmaster"                     , ResourcesManager.AssetLoadPathType.Master, false));
 
-      if (Load.data.user_tutorial.tutorial_step != 100 || Toolbox.ResourcesManager.IsLoadTutorialData())
+      if (Data.Load.data.user_tutorial.tutorial_step != 100 || Toolbox.ResourcesManager.IsLoadTutorialData())
       {
         //チュートリアル
         Paths.Add(Toolbox.ResourcesManager.GetAssetTypePath("tutorial_master"                      , ResourcesManager.AssetLoadPathType.Master, false));
@@ -111,6 +118,11 @@ namespace Wizard
       Paths.Add(Toolbox.ResourcesManager.GetAssetTypePath("emotetextmaster"                        , ResourcesManager.AssetLoadPathType.Master, false));
       Paths.Add(Toolbox.ResourcesManager.GetAssetTypePath("storytextmaster"                        , ResourcesManager.AssetLoadPathType.Master, false));
       Paths.Add(Toolbox.ResourcesManager.GetAssetTypePath("itemtextmaster"                         , ResourcesManager.AssetLoadPathType.Master, false));
+      Paths.Add(Toolbox.ResourcesManager.GetAssetTypePath("builddeckseriestextmaster"              , ResourcesManager.AssetLoadPathType.Master, false));
+      Paths.Add(Toolbox.ResourcesManager.GetAssetTypePath("builddeckproducttextmaster"             , ResourcesManager.AssetLoadPathType.Master, false));
+      Paths.Add(Toolbox.ResourcesManager.GetAssetTypePath("leaderskinseriestextmaster"             , ResourcesManager.AssetLoadPathType.Master, false));
+      Paths.Add(Toolbox.ResourcesManager.GetAssetTypePath("build_deck_series_master"               , ResourcesManager.AssetLoadPathType.Master, false));
+      Paths.Add(Toolbox.ResourcesManager.GetAssetTypePath("build_deck_card_master"                 , ResourcesManager.AssetLoadPathType.Master, false));
       Paths.Add(Toolbox.ResourcesManager.GetAssetTypePath("card_master"                            , ResourcesManager.AssetLoadPathType.Master, false));
       Paths.Add(Toolbox.ResourcesManager.GetAssetTypePath("class_chara_master"                     , ResourcesManager.AssetLoadPathType.Master, false));
       Paths.Add(Toolbox.ResourcesManager.GetAssetTypePath("sleeve_master"                          , ResourcesManager.AssetLoadPathType.Master, false));
@@ -185,7 +197,7 @@ namespace Wizard
       // Text
       StartLoadTutorialText(Toolbox.ResourcesManager.GetAssetTypePath("text/tutorialtextmaster"                     , ResourcesManager.AssetLoadPathType.Master, true));
 
-      if (Load.data.user_tutorial.tutorial_step != 100 || Toolbox.ResourcesManager.IsLoadTutorialData())
+      if (Data.Load.data.user_tutorial.tutorial_step != 100 || Toolbox.ResourcesManager.IsLoadTutorialData())
       {
         StartLoadTutorial(Toolbox.ResourcesManager.GetAssetTypePath("tutorial/tutorial_master"                      , ResourcesManager.AssetLoadPathType.Master, true));
         StartLoadTutorialAreaSelect(Toolbox.ResourcesManager.GetAssetTypePath("tutorial/tutorial_areaselect_master"           , ResourcesManager.AssetLoadPathType.Master, true));
@@ -210,6 +222,11 @@ namespace Wizard
       StartLoadEmoteMasterText(Toolbox.ResourcesManager.GetAssetTypePath("text/emotetextmaster"                        , ResourcesManager.AssetLoadPathType.Master, true));
       StartLoadStoryMasterText(Toolbox.ResourcesManager.GetAssetTypePath("text/storytextmaster"                        , ResourcesManager.AssetLoadPathType.Master, true));
       StartLoadItemMasterText(Toolbox.ResourcesManager.GetAssetTypePath("text/itemtextmaster"                         , ResourcesManager.AssetLoadPathType.Master, true));
+      LoadJsonAndParse(BuildDeckSeriesTextDic = new Dictionary<string, string>(), Toolbox.ResourcesManager.GetAssetTypePath("text/builddeckseriestextmaster", ResourcesManager.AssetLoadPathType.Master, true));
+      LoadJsonAndParse(BuildDeckProductTextDic = new Dictionary<string, string>(), Toolbox.ResourcesManager.GetAssetTypePath("text/builddeckproducttextmaster", ResourcesManager.AssetLoadPathType.Master, true));
+      LoadJsonAndParse(LeaderSkinSeriesTextDic = new Dictionary<string, string>(), Toolbox.ResourcesManager.GetAssetTypePath("text/leaderskinseriestextmaster", ResourcesManager.AssetLoadPathType.Master, true));
+      StartLoadBuildDeck(Toolbox.ResourcesManager.GetAssetTypePath("deck/build_deck_series_master", ResourcesManager.AssetLoadPathType.Master, true),
+                         Toolbox.ResourcesManager.GetAssetTypePath("deck/build_deck_card_master", ResourcesManager.AssetLoadPathType.Master, true));
       StartLoadCard(Toolbox.ResourcesManager.GetAssetTypePath("card/card_master"                            , ResourcesManager.AssetLoadPathType.Master, true));
       StartLoadClassCharacter(Toolbox.ResourcesManager.GetAssetTypePath("chara/class_chara_master"                     , ResourcesManager.AssetLoadPathType.Master, true));
 
@@ -356,6 +373,29 @@ namespace Wizard
           CardList.Add(new Card(cardStr));
         }
         srcCardCSV = null;
+    }
+
+    // 構築済みデッキ: the series (by id) and the card list of each product (by product id)
+    public void StartLoadBuildDeck(string seriesFileName, string cardFileName)
+    {
+      BuildDeckSeriesIdDic = new Dictionary<int, BuildDeckSeries>();
+      TextAsset csv = (TextAsset)Toolbox.ResourcesManager.LoadObject(seriesFileName);
+      foreach (ArrayList array in Cute.Utility.ConvertCSV(csv.ToString(), true))
+      {
+        BuildDeckSeries series = new BuildDeckSeries((string[])array.ToArray(typeof(string)));
+        BuildDeckSeriesIdDic.Add(series._id, series);
+      }
+      BuildDeckCardListDic = new Dictionary<int, List<BuildDeckCard>>();
+      csv = (TextAsset)Toolbox.ResourcesManager.LoadObject(cardFileName);
+      foreach (ArrayList array in Cute.Utility.ConvertCSV(csv.ToString(), true))
+      {
+        BuildDeckCard card = new BuildDeckCard((string[])array.ToArray(typeof(string)));
+        if (!BuildDeckCardListDic.ContainsKey(card._id))
+        {
+          BuildDeckCardListDic.Add(card._id, new List<BuildDeckCard>());
+        }
+        BuildDeckCardListDic[card._id].Add(card);
+      }
     }
 
     /// <summary>
@@ -660,6 +700,8 @@ namespace Wizard
           EmblemList.Add(new Emblem(str));
         }
         csv = null;
+        EmblemMgr = new EmblemMgr();
+        EmblemList.ForEach(EmblemMgr.Add);
     }
     // 称号マスターの読み込み
     public void StartLoadDegree(string fileName)
@@ -673,6 +715,8 @@ namespace Wizard
             DegreeList.Add(new Degree(str));
           }
           csv = null;
+          DegreeMgr = new DegreeMgr();
+          DegreeList.ForEach(DegreeMgr.Add);
     }
 
     // 国マスターの読み込み

@@ -14,6 +14,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Sqlite3Plugin;
 using CodeStage.AntiCheat.ObscuredTypes;
+using UnityEngine;
 
 namespace Wizard
 {

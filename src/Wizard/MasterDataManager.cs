@@ -4,7 +4,8 @@ using System.Collections;
 using System.Collections.Generic;
 
 using Cute;
-using Cute.Toolbox;
+using Toolbox = Cute.Toolbox;
+using UnityEngine;
 
 namespace Wizard
 {

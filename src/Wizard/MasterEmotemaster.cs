@@ -1,3 +1,4 @@
+using UnityEngine;
 namespace Wizard {
     using CodeStage.AntiCheat.ObscuredTypes;
     using System;

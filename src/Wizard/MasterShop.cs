@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using CodeStage.AntiCheat.ObscuredTypes;
 using Sqlite3Plugin;
+using UnityEngine;
 
 
 namespace Wizard

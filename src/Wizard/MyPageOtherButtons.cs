@@ -130,7 +130,7 @@ public class MyPageOtherButtons : UIBase
 	// プロフィールボタンが押された
 	public void OnBtnProfile()
 	{
-		Wizard.GameMgr.GetIns().GetSoundMgrIns().PlaySe(Wizard.Se.TYPE.SYS_BTN_DECIDE);
+		GameMgr.GetIns().GetSoundMgrIns().PlaySe(Se.TYPE.SYS_BTN_DECIDE);
 
 		UIManager.GetInstance().ChangeViewScene(UIManager.ViewScene.Profile, null);
 	}
@@ -138,7 +138,7 @@ public class MyPageOtherButtons : UIBase
 	// ランキングボタンが押された
 	public void OnBtnRanking()
 	{
-		Wizard.GameMgr.GetIns().GetSoundMgrIns().PlaySe(Wizard.Se.TYPE.SYS_BTN_DECIDE);
+		GameMgr.GetIns().GetSoundMgrIns().PlaySe(Se.TYPE.SYS_BTN_DECIDE);
 
 		UIManager.GetInstance().ChangeViewScene(UIManager.ViewScene.Ranking, null);
 	}
@@ -146,7 +146,7 @@ public class MyPageOtherButtons : UIBase
 	// 設定ボタンが押された
 	public void OnBtnSetting()
 	{
-		Wizard.GameMgr.GetIns().GetSoundMgrIns().PlaySe(Wizard.Se.TYPE.SYS_BTN_DECIDE);
+		GameMgr.GetIns().GetSoundMgrIns().PlaySe(Se.TYPE.SYS_BTN_DECIDE);
 
 		UIManager.GetInstance().createSetting(Dialog.Setting.SettingBase.Type.NORMAL);
 	}
@@ -154,7 +154,7 @@ public class MyPageOtherButtons : UIBase
 	// リプレイボタンが押された
 	public void OnBtnReplay()
 	{
-		Wizard.GameMgr.GetIns().GetSoundMgrIns().PlaySe(Wizard.Se.TYPE.SYS_BTN_DECIDE);
+		GameMgr.GetIns().GetSoundMgrIns().PlaySe(Se.TYPE.SYS_BTN_DECIDE);
 
 		var task = new ReplayInfoTask();
 		task.SetParameter();
@@ -167,21 +167,21 @@ public class MyPageOtherButtons : UIBase
 	// ヘルプボタンが押された
 	public void OnBtnHelp()
 	{
-		Wizard.GameMgr.GetIns().GetSoundMgrIns().PlaySe(Wizard.Se.TYPE.SYS_BTN_DECIDE);
+		GameMgr.GetIns().GetSoundMgrIns().PlaySe(Se.TYPE.SYS_BTN_DECIDE);
 		UIManager.GetInstance().OpenWebView(UIManager.WebViewType.HELP, null);
 	}
 
 	// ゲームガイドボタンが押された
 	public void OnBtnGameGuide()
 	{
-		Wizard.GameMgr.GetIns().GetSoundMgrIns().PlaySe(Wizard.Se.TYPE.SYS_BTN_DECIDE);
+		GameMgr.GetIns().GetSoundMgrIns().PlaySe(Se.TYPE.SYS_BTN_DECIDE);
 		UIManager.GetInstance().CreateOpenURLWindow(UIManager.UrlType.GAME_GUIDE);
 	}
 
 	// アイテム購入・譲渡履歴ボタンが押された
 	public void OnBtnItemHistory()
 	{
-		Wizard.GameMgr.GetIns().GetSoundMgrIns().PlaySe(Wizard.Se.TYPE.SYS_BTN_DECIDE);
+		GameMgr.GetIns().GetSoundMgrIns().PlaySe(Se.TYPE.SYS_BTN_DECIDE);
 		var task = new Wizard.Scripts.Network.Task.ItemAcquireHistory.ItemAcquireHistoryInfoTask();
 		task.SetParameter();
 		StartCoroutine(Cute.Toolbox.NetworkManager.Connect(task, _DisplayItemHistory, BaseTask.OnRequestFailed, BaseTask.OnFailedErrorCode));
@@ -190,7 +190,7 @@ public class MyPageOtherButtons : UIBase
 	// 実績ボタンが押された
 	public void OnBtnAchievement()
 	{
-		Wizard.GameMgr.GetIns().GetSoundMgrIns().PlaySe(Wizard.Se.TYPE.SYS_BTN_DECIDE);
+		GameMgr.GetIns().GetSoundMgrIns().PlaySe(Se.TYPE.SYS_BTN_DECIDE);
 		VideoHostingUtil.CheckVideoHostingAndShowAchievement(() =>
 		{
 			AchievementImpl.instance.ShowAchievements();
@@ -201,7 +201,7 @@ public class MyPageOtherButtons : UIBase
 	public void OnBtnData()
 	{
 		SystemText systemText = Data.SystemText;
-		Wizard.GameMgr.GetIns().GetSoundMgrIns().PlaySe(Wizard.Se.TYPE.SYS_BTN_DECIDE);
+		GameMgr.GetIns().GetSoundMgrIns().PlaySe(Se.TYPE.SYS_BTN_DECIDE);
 
 		if (SingletonMonoBehaviour<VideoHostingManager>.instance.IsRecording() || SingletonMonoBehaviour<VideoHostingManager>.instance.IsPublising())
 		{
@@ -233,7 +233,7 @@ public class MyPageOtherButtons : UIBase
 	// アカウント連携ボタンが押された
 	public void OnBtnAccountConnect()
 	{
-		Wizard.GameMgr.GetIns().GetSoundMgrIns().PlaySe(Wizard.Se.TYPE.SYS_BTN_DECIDE);
+		GameMgr.GetIns().GetSoundMgrIns().PlaySe(Se.TYPE.SYS_BTN_DECIDE);
 
 		if (SingletonMonoBehaviour<VideoHostingManager>.instance.IsRecording() || SingletonMonoBehaviour<VideoHostingManager>.instance.IsPublising())
 		{
@@ -269,14 +269,14 @@ public class MyPageOtherButtons : UIBase
 	// 問い合わせボタンが押された
 	public void OnBtnContactSupport()
 	{
-		Wizard.GameMgr.GetIns().GetSoundMgrIns().PlaySe(Wizard.Se.TYPE.SYS_BTN_DECIDE);
+		GameMgr.GetIns().GetSoundMgrIns().PlaySe(Se.TYPE.SYS_BTN_DECIDE);
 		UIManager.GetInstance().CreateSupportDialog();
 	}
 
 	// 通知ボタンが押された
 	public void OnBtnNotification()
 	{
-		Wizard.GameMgr.GetIns().GetSoundMgrIns().PlaySe(Wizard.Se.TYPE.SYS_BTN_DECIDE);
+		GameMgr.GetIns().GetSoundMgrIns().PlaySe(Se.TYPE.SYS_BTN_DECIDE);
 
 		var dialog = UIManager.GetInstance().CreateDialogClose(false);
 		dialog.SetTitleLabel(Data.SystemText.Get("OtherTop_0014"));
@@ -288,7 +288,7 @@ public class MyPageOtherButtons : UIBase
 	// 言語ボタンが押された
 	public void OnBtnSwitchLanguage()
 	{
-		Wizard.GameMgr.GetIns().GetSoundMgrIns().PlaySe(Wizard.Se.TYPE.SYS_BTN_DECIDE);
+		GameMgr.GetIns().GetSoundMgrIns().PlaySe(Se.TYPE.SYS_BTN_DECIDE);
 		StartCoroutine(SetupLauguageCoroutine());
 	}
 
@@ -307,7 +307,7 @@ public class MyPageOtherButtons : UIBase
 	// タイトルへ戻ることボタンが押された
 	public void OnBtnReturnTitle()
 	{
-		Wizard.GameMgr.GetIns().GetSoundMgrIns().PlaySe(Wizard.Se.TYPE.SYS_BTN_DECIDE);
+		GameMgr.GetIns().GetSoundMgrIns().PlaySe(Se.TYPE.SYS_BTN_DECIDE);
 		SystemText systemText = Data.SystemText;
 
 		var dialog = UIManager.GetInstance().CreateDialogClose(false);
@@ -326,7 +326,7 @@ public class MyPageOtherButtons : UIBase
 
 	public void OnBtnVideoHosting()
 	{
-		Wizard.GameMgr.GetIns().GetSoundMgrIns().PlaySe(Wizard.Se.TYPE.SYS_BTN_DECIDE);
+		GameMgr.GetIns().GetSoundMgrIns().PlaySe(Se.TYPE.SYS_BTN_DECIDE);
 		if (SingletonMonoBehaviour<VideoHostingManager>.instance.IsVideoHostingSupported())
 		{
 			VideoHostingUtil.CreateVideoHostingSetting();
@@ -339,7 +339,7 @@ public class MyPageOtherButtons : UIBase
 
     public void OnBtnPortalSite()
     {
-        Wizard.GameMgr.GetIns().GetSoundMgrIns().PlaySe(Wizard.Se.TYPE.SYS_BTN_DECIDE);
+        GameMgr.GetIns().GetSoundMgrIns().PlaySe(Se.TYPE.SYS_BTN_DECIDE);
 
         SystemText systemText = Data.SystemText;
 		UIManager.ShowDialogUrl(systemText.Get( "OtherTop_0030" ), Data.SystemText.Get( "URL_0002" ));
@@ -347,7 +347,7 @@ public class MyPageOtherButtons : UIBase
 
     public void OnBtnOffcialSite()
     {
-        Wizard.GameMgr.GetIns().GetSoundMgrIns().PlaySe(Wizard.Se.TYPE.SYS_BTN_DECIDE);
+        GameMgr.GetIns().GetSoundMgrIns().PlaySe(Se.TYPE.SYS_BTN_DECIDE);
 
         SystemText systemText = Data.SystemText;
         string urlId = "URL_0014";
@@ -357,7 +357,7 @@ public class MyPageOtherButtons : UIBase
 	// コード入力ボタンが押された
 	public void OnBtnCodeInput()
 	{
-		Wizard.GameMgr.GetIns().GetSoundMgrIns().PlaySe(Wizard.Se.TYPE.SYS_BTN_DECIDE);
+		GameMgr.GetIns().GetSoundMgrIns().PlaySe(Se.TYPE.SYS_BTN_DECIDE);
 
 		_dialogCodeInput = UIManager.GetInstance().CreateInputDialogClose(CODE_NUMBER_MAX, CODE_NUMBER_MAX, UIInput.KeyboardType.Default);
 		
@@ -409,7 +409,7 @@ public class MyPageOtherButtons : UIBase
 	// ゲーム終了ボタンが押された
 	public void OnBtnShutdown()
 	{
-		Wizard.GameMgr.GetIns().GetSoundMgrIns().PlaySe(Wizard.Se.TYPE.SYS_BTN_DECIDE);
+		GameMgr.GetIns().GetSoundMgrIns().PlaySe(Se.TYPE.SYS_BTN_DECIDE);
 
 		Application.Quit();
 	}

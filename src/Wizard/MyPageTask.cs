@@ -9,9 +9,9 @@ using System;
 using System.Collections.Generic;
 using LitJson;
 using UnityEngine;
-using Cute.Toolbox;
-using Wizard.Scripts.Network.Define;
-using Wizard.Scripts.Network.Response.AchievedInfo;
+using static Cute.Toolbox;
+//using Wizard.Scripts.Network.Define;
+//using Wizard.Scripts.Network.Response.AchievedInfo;
 
 namespace Wizard
 {

@@ -214,17 +214,17 @@ namespace Wizard
 		/// </summary>
 		public void OpenCloseOnlyErrorPopUp(int resultCode)
 		{
-			Dialog.Create(resultCode);
+			ErrorDialog.Dialog.Create(resultCode);
 		}
 
 		public void OpenAccountBlockErrorPopUp(int resultCode)
 		{
-			Dialog.Create(resultCode);
+			ErrorDialog.Dialog.Create(resultCode);
 		}
 
 		public void OpenOtherServerErrorPopUp(int resultCode)
 		{
-			Dialog.Create(resultCode);
+			ErrorDialog.Dialog.Create(resultCode);
 		}
 
 		/// <summary>
@@ -237,8 +237,8 @@ namespace Wizard
 			// Looks up the data for code 204 to reuse its BodyId, then replaces the body with that
 			// text, filled in with the System_0015 text.
 			int errorCode = 204;	// ルーピー足りない
-			ErrorDialog.Data data = Dialog.FindData(errorCode);
-			DialogBase dialog = Dialog.Create(errorCode);
+			ErrorDialog.Data data = ErrorDialog.Dialog.FindData(errorCode);
+			DialogBase dialog = ErrorDialog.Dialog.Create(errorCode);
 			dialog.SetText(systemText.Get(data.BodyId, systemText.Get("System_0015")));
 		}
 
@@ -278,7 +278,7 @@ namespace Wizard
 		{
 			// Like OpenSessionErrorPopUp, these string-key methods leave keepLastRequest
 			// unchanged.
-			Dialog.Create("TIMEOUT");
+			ErrorDialog.Dialog.Create("TIMEOUT");
 		}
 
 		/// <summary>
@@ -286,7 +286,7 @@ namespace Wizard
 		/// </summary>
 		public void OpenHttpStatusErrorPopUp()
 		{
-			Dialog.Create("COMMUNICATION");
+			ErrorDialog.Dialog.Create("COMMUNICATION");
 		}
 
 		/// <summary>
@@ -294,7 +294,7 @@ namespace Wizard
 		/// </summary>
 		public void OpenResourceVersionUpPopUp()
 		{
-			Dialog.Create("RES_VERSION_UP");
+			ErrorDialog.Dialog.Create("RES_VERSION_UP");
 		}
 
 		/// <summary>
@@ -302,7 +302,7 @@ namespace Wizard
 		/// </summary>
 		public void OpenSessionErrorPopUp()
 		{
-			Dialog.Create(201);
+			ErrorDialog.Dialog.Create(201);
 		}
 
 		/// <summary>
@@ -326,14 +326,14 @@ namespace Wizard
 			if(string.IsNullOrEmpty(endTime))
 			{
 				string key = "URGENCY_MAINTENANCE";	// 緊急メンテ
-				ErrorDialog.Data data = Dialog.FindData(key);
-				DialogBase dialog = Dialog.Create(key);
+				ErrorDialog.Data data = ErrorDialog.Dialog.FindData(key);
+				DialogBase dialog = ErrorDialog.Dialog.Create(key);
 				dialog.SetText(systemText.Get(data.BodyId, systemText.Get("Common_0118")));
 			}
 			else
 			{
-				ErrorDialog.Data data = Dialog.FindData(resultCode);
-				DialogBase dialog = Dialog.Create(resultCode);
+				ErrorDialog.Data data = ErrorDialog.Dialog.FindData(resultCode);
+				DialogBase dialog = ErrorDialog.Dialog.Create(resultCode);
 				dialog.SetText(systemText.Get(data.BodyId, ConvertTime.ToLocal(endTime, ConvertTime.FORMAT.TIME_DATE_LONG)));
 			}
 		}
@@ -343,7 +343,7 @@ namespace Wizard
 		/// </summary>
 		public void OpenStrictServerErrorPopUp(int resultCode)
 		{
-			Dialog.Create(resultCode);
+			ErrorDialog.Dialog.Create(resultCode);
 		}
 
 		/// <summary>
@@ -351,7 +351,7 @@ namespace Wizard
 		/// </summary>
 		public void OpenEachFunctionMaintenancePopUp(int resultCode)
 		{
-			Dialog.Create(resultCode);
+			ErrorDialog.Dialog.Create(resultCode);
 		}
 
 		/// <summary>
@@ -361,11 +361,11 @@ namespace Wizard
 		{
 			SystemText systemText = Data.SystemText;
 			string key = "SOCIAL_SERVICE_NO_RESPONSE";
-			DialogBase dialog = Dialog.Create(key);
+			DialogBase dialog = ErrorDialog.Dialog.Create(key);
 			// The service name from SocialServiceUtility is put into the
 			// SOCIAL_SERVICE_NO_RESPONSE body after the dialog has been created.
 			string service = SocialServiceUtility.GetSocialServiceName();
-			ErrorDialog.Data data = Dialog.FindData(key);
+			ErrorDialog.Data data = ErrorDialog.Dialog.FindData(key);
 
 			dialog.SetText(systemText.Get(data.BodyId, service));
 		}

@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using Cute;
-using ToolboxGame;
+using static Wizard.ToolboxGame;
 using System;
 using UICommon;
 using Wizard.UIFriend;

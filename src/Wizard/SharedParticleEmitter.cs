@@ -6,7 +6,7 @@
  * UniqueParticleParam overrides the system's start values. A looping system re-arms the timer.
  */
 using UnityEngine;
-using Cute.Toolbox;
+using static Cute.Toolbox;
 
 namespace Wizard
 {

@@ -7,6 +7,8 @@ namespace Wizard
 		public string	sleeve_name;
 		public string 	sleeve_path;
 		public int	series_id;
+		public bool	is_acquired;
+		public bool	is_new;
 		
 		private int index;
 		
@@ -17,6 +19,9 @@ namespace Wizard
 			sleeve_path			= columns[index++];
 			series_id			= int.Parse( columns[index++] );
 		}
+		
+		public void Acquired() { is_acquired = true; }
+		public void SetNew() { is_new = true; }
 		
 		private string ConvSleeveName(string id)
 		{

@@ -1,4 +1,4 @@
-using Cute.Toolbox;
+using static Cute.Toolbox;
 using LitJson;
 using System;
 using System.Linq;

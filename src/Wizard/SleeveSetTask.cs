@@ -1,5 +1,5 @@
 using Cute.Minijson;
-using Cute.Toolbox;
+using Cute;
 using LitJson;
 using System;
 using UnityEngine;

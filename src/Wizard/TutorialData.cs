@@ -1,6 +1,6 @@
 using System;
 using System.Collections.Generic;
-using Data;
+using static Wizard.Data;
 using System.Linq;
 
 namespace Wizard{

@@ -1,4 +1,4 @@
-using Table;
+//using Table;
 using Cute;
 using Wizard.Scripts.Network.Data;
 
@@ -25,11 +25,11 @@ namespace Wizard.RoomMatch
         {
             return RoomTwoPickUIClass.SelectSkinId;
         }
-        protected override TableData.Arena.TwoPick.Deck GetDeckInfo()
+        protected override Wizard.Scripts.Network.Data.TableData.Arena.TwoPick.Deck GetDeckInfo()
         {
             return Data.RoomTwoPickInfo.deckData;
         }
-        protected override TaskData.Arena.TwoPick.CandidateCardInfo GetCardInfo()
+        protected override Wizard.Scripts.Network.Data.TaskData.Arena.TwoPick.CandidateCardInfo GetCardInfo()
         {
             return Data.RoomTwoPickInfo.candidateCardInfo;
         }

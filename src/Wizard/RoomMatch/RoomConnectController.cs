@@ -19,6 +19,7 @@ namespace Wizard.RoomMatch
 			TIMEOUT	 = -2,		/// タイムアウトしている.
 			SUCCESS	 =  0,		/// 成功しています.
 		}
+		public static class JudgeResult { public const eRESULT IDLE = eRESULT.IDLE, TIMEOUT = eRESULT.TIMEOUT, SUCCESS = eRESULT.SUCCESS; }
 		///	処理結果.
 		public eRESULT					Result		{ get; set; }
 

@@ -1,11 +1,11 @@
 using UnityEngine;
-using PlayerData = Wizard.UIFriend.Friend.PlayerData;
 using Wizard.UIFriend;
 using Wizard;
 using System.Collections.Generic;
 
 namespace Wizard.RoomMatch
 {
+	using PlayerData = Wizard.UIFriend.Friend.PlayerData;
 	/// <summary>
 	/// RoomInviteDialog
 	/// </summary>

@@ -1,11 +1,11 @@
 using UnityEngine;
-using PlayerData = Wizard.UIFriend.Friend.PlayerData;
 using Wizard;
 using System.Collections;
 using System.Collections.Generic;
 
 namespace Wizard.RoomMatch
 {
+	using PlayerData = Wizard.UIFriend.Friend.PlayerData;
 	/// <summary>
 	/// フレンド招待処理
 	/// </summary>

@@ -6,7 +6,7 @@
 using Cute;
 using System;
 using System.Collections.Generic;
-using Toolbox;
+using Toolbox = Cute.Toolbox;
 using UnityEngine;
 
 namespace Wizard.Title

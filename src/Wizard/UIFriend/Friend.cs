@@ -6,7 +6,7 @@ namespace Wizard.UIFriend
     using System.Collections.Generic;
     using UnityEngine;
     using Wizard;
-    using Wizard.ErrorDialog;
+    using Dialog = Wizard.ErrorDialog.Dialog;
 
     public class Friend : UIBase
     {

@@ -2,7 +2,7 @@ using System;
 using UnityEngine;
 using Wizard;
 using Cute;
-using Cute.Toolbox;
+using Toolbox = Cute.Toolbox;
 
 namespace Wizard.UIFriend
 {
@@ -41,7 +41,7 @@ namespace Wizard.UIFriend
             }else{
                 FriendInfoTask Task = new FriendInfoTask();
                 Task.SetParameter();
-                StartCoroutine(NetworkManager.Connect(Task, FriendScript.SetFriendPlayerList, null));
+                StartCoroutine(Toolbox.NetworkManager.Connect(Task, FriendScript.SetFriendPlayerList, null));
             }
         }
 
@@ -57,7 +57,7 @@ namespace Wizard.UIFriend
             }else{
                 FriendInfoTask Task = new FriendInfoTask();
                 Task.SetParameter();
-                StartCoroutine( NetworkManager.Connect(Task, FriendScript.SetFriendPlayerList, null) );
+                StartCoroutine( Toolbox.NetworkManager.Connect(Task, FriendScript.SetFriendPlayerList, null) );
             }
         }
 
@@ -73,7 +73,7 @@ namespace Wizard.UIFriend
             }else{
                 SendFriendApplyInfoTask Task = new SendFriendApplyInfoTask();
                 Task.SetParameter();
-                StartCoroutine( NetworkManager.Connect(Task, FriendScript.SetApplyPlayerList, null) );
+                StartCoroutine( Toolbox.NetworkManager.Connect(Task, FriendScript.SetApplyPlayerList, null) );
             }
         }
 
@@ -89,7 +89,7 @@ namespace Wizard.UIFriend
             }else{
                 ReceiveFriendApplyInfoTask Task = new ReceiveFriendApplyInfoTask();
                 Task.SetParameter();
-                StartCoroutine( NetworkManager.Connect(Task, FriendScript.SetApplyRecivedPlayerList, null) );
+                StartCoroutine( Toolbox.NetworkManager.Connect(Task, FriendScript.SetApplyRecivedPlayerList, null) );
             }
         }
 
@@ -105,7 +105,7 @@ namespace Wizard.UIFriend
             }else{
                 PlayedTogetherInfoTask Task = new PlayedTogetherInfoTask();
                 Task.SetParameter();
-                StartCoroutine( NetworkManager.Connect(Task, FriendScript.SetBattlePlayerList, null) );
+                StartCoroutine( Toolbox.NetworkManager.Connect(Task, FriendScript.SetBattlePlayerList, null) );
             }
         }
 

@@ -4,7 +4,7 @@ using System.Linq;
 using UnityEngine;
 
 using Cute;
-using Cute.Toolbox;
+using Toolbox = Cute.Toolbox;
 using Wizard.ErrorDialog;
 
 namespace Wizard.UIFriend
@@ -231,7 +231,7 @@ namespace Wizard.UIFriend
             FriendRejectTask Task = new FriendRejectTask();
             Task.SetParameter(PlayerData.ViewerId);
             Task.SkipAllCuteResultCodeCheckErrorPopup();
-            StartCoroutine(NetworkManager.Connect(Task,FriendRemoveSuccess,null,ErrorCodeDialogFriendRemove));
+            StartCoroutine(Toolbox.NetworkManager.Connect(Task,FriendRemoveSuccess,null,ErrorCodeDialogFriendRemove));
         }
 
         public void FriendRemoveSuccess(NetworkTask.ResultCode in_ResultCode)
@@ -261,7 +261,7 @@ namespace Wizard.UIFriend
         {
             FriendApplySendTask Task = new FriendApplySendTask();
             Task.SetParameter(PlayerData.ViewerId);
-            StartCoroutine(NetworkManager.Connect(Task,FriendApplySuccess));
+            StartCoroutine(Toolbox.NetworkManager.Connect(Task,FriendApplySuccess));
 
         }
 
@@ -282,7 +282,7 @@ namespace Wizard.UIFriend
 
             PlayedTogetherInfoTask Task = new PlayedTogetherInfoTask();
             Task.SetParameter();
-            FriendClass.StartCoroutine(NetworkManager.Connect(Task,FriendClass.SetBattlePlayerList));
+            FriendClass.StartCoroutine(Toolbox.NetworkManager.Connect(Task,FriendClass.SetBattlePlayerList));
         }
 
 
@@ -299,7 +299,7 @@ namespace Wizard.UIFriend
             FriendApplyCancelTask Task = new FriendApplyCancelTask();
             Task.SetParameter(PlayerData.ApplyId);     // 1:申請したフレンドの申請ID
             Task.SkipAllCuteResultCodeCheckErrorPopup();
-            StartCoroutine(NetworkManager.Connect(Task,FriendApplyRemoveSuccess,null,ErrorCodeDialogApplyRemove));
+            StartCoroutine(Toolbox.NetworkManager.Connect(Task,FriendApplyRemoveSuccess,null,ErrorCodeDialogApplyRemove));
         }
 
         public void FriendApplyRemoveSuccess(NetworkTask.ResultCode in_ResultCode)
@@ -340,7 +340,7 @@ namespace Wizard.UIFriend
             FriendApplyApproveTask Task = new FriendApplyApproveTask();
             Task.SetParameter(PlayerData.ApplyId);
             Task.SkipAllCuteResultCodeCheckErrorPopup();
-            StartCoroutine(NetworkManager.Connect(Task, FriendAddOk, null, ErrorCodeDialogAddOk));
+            StartCoroutine(Toolbox.NetworkManager.Connect(Task, FriendAddOk, null, ErrorCodeDialogAddOk));
         }
 
         public void FriendAddOk(NetworkTask.ResultCode in_ResultCode)
@@ -361,7 +361,7 @@ namespace Wizard.UIFriend
             {
                 PlayedTogetherInfoTask Task = new PlayedTogetherInfoTask();
                 Task.SetParameter();
-                FriendClass.StartCoroutine(NetworkManager.Connect(Task,FriendClass.SetBattlePlayerList));
+                FriendClass.StartCoroutine(Toolbox.NetworkManager.Connect(Task,FriendClass.SetBattlePlayerList));
             }
             else
             {
@@ -384,7 +384,7 @@ namespace Wizard.UIFriend
             FriendApplyRejectTask Task = new FriendApplyRejectTask();
             Task.SetParameter(PlayerData.ApplyId);
             Task.SkipAllCuteResultCodeCheckErrorPopup();
-            StartCoroutine(NetworkManager.Connect(Task, FriendAddCancelSuccess, null, ErrorCodeDialogAddCancel));
+            StartCoroutine(Toolbox.NetworkManager.Connect(Task, FriendAddCancelSuccess, null, ErrorCodeDialogAddCancel));
         }
 
         public void FriendAddCancelSuccess(NetworkTask.ResultCode in_ResultCode)
@@ -404,7 +404,7 @@ namespace Wizard.UIFriend
             {
                 PlayedTogetherInfoTask Task = new PlayedTogetherInfoTask();
                 Task.SetParameter();
-                FriendClass.StartCoroutine(NetworkManager.Connect(Task,FriendClass.SetBattlePlayerList));
+                FriendClass.StartCoroutine(Toolbox.NetworkManager.Connect(Task,FriendClass.SetBattlePlayerList));
             }
             
             FriendClass.CategoryMenuUpdate();
@@ -441,7 +441,7 @@ namespace Wizard.UIFriend
                 FriendClass.SetGetServerData(Friend.CATEGORY.FRIEND); // フレンドリストを変更する
                 ReceiveFriendApplyInfoTask Task = new ReceiveFriendApplyInfoTask();
                 Task.SetParameter();
-                StartCoroutine( NetworkManager.Connect(Task, AddOkErrorExec) );
+                StartCoroutine( Toolbox.NetworkManager.Connect(Task, AddOkErrorExec) );
             }
             else
             {
@@ -452,7 +452,7 @@ namespace Wizard.UIFriend
             {
                 PlayedTogetherInfoTask Task = new PlayedTogetherInfoTask();
                 Task.SetParameter();
-                FriendClass.StartCoroutine(NetworkManager.Connect(Task,FriendClass.SetBattlePlayerList));
+                FriendClass.StartCoroutine(Toolbox.NetworkManager.Connect(Task,FriendClass.SetBattlePlayerList));
             }
             else
             {
@@ -490,7 +490,7 @@ namespace Wizard.UIFriend
             {
                 PlayedTogetherInfoTask Task = new PlayedTogetherInfoTask();
                 Task.SetParameter();
-                FriendClass.StartCoroutine(NetworkManager.Connect(Task,FriendClass.SetBattlePlayerList));
+                FriendClass.StartCoroutine(Toolbox.NetworkManager.Connect(Task,FriendClass.SetBattlePlayerList));
             }
             else
             {
@@ -509,7 +509,7 @@ namespace Wizard.UIFriend
             {
                 FriendInfoTask Task = new FriendInfoTask();
                 Task.SetParameter();
-                StartCoroutine( NetworkManager.Connect(Task, ApplyRemoveErrorExec) );
+                StartCoroutine( Toolbox.NetworkManager.Connect(Task, ApplyRemoveErrorExec) );
             }
             else
             {

@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Cute.Toolbox;
+using Cute;
 
 namespace Wizard.Battle.Sound
 {

@@ -13,7 +13,7 @@ using Wizard.Battle.Player.Emotion;
 using Wizard.Battle.Resource;
 using Wizard.Battle.View;
 using Wizard.Battle.View.Vfx;
-using Wizard.Utility;
+//using Wizard.Utility;
 
 namespace Wizard.Battle.Touch {
 	/// <summary>

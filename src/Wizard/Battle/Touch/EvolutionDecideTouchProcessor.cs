@@ -12,8 +12,8 @@ using Wizard.Battle.Player.Emotion;
 using Wizard.Battle.Resource;
 using Wizard.Battle.View;
 using Wizard.Battle.View.Vfx;
-using Wizard.Utility;
-using Wizard.Master;
+//using Wizard.Utility;
+using static Wizard.Master;
 using UIChips;
 
 namespace Wizard.Battle.Touch {

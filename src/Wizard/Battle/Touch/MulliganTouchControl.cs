@@ -1,6 +1,6 @@
 using UnityEngine;
 using Cute;
-using Cute.Toolbox;
+using Toolbox = Cute.Toolbox;
 using Wizard.Battle.View;
 using Wizard.Battle.View.Vfx;
 
@@ -167,13 +167,13 @@ namespace Wizard.Battle.Touch
             {
                 m_PlayerBtlViewIns.HideDetailPanel();
             }
-            DebugManager.Log("wait for hand detail");
+            Toolbox.DebugManager.Log("wait for hand detail");
             yield return new WaitForSeconds(0.1f);
             if (wasCardInHandBeforeDetailOpen && card.IsOnField)
             {
                 yield break;
             }
-            DebugManager.Log("Open hand detail");
+            Toolbox.DebugManager.Log("Open hand detail");
             if (!card.IsOnMove)
             {
                 OpenCardDetail(card);

@@ -3,8 +3,8 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Wizard.BattleMgr;
-using Wizard.BattlePlayer;
-using Wizard.Battle.View.Card;
+//using Wizard.BattlePlayer;
+//using Wizard.Battle.View.Card;
 using Wizard.Battle.View.Vfx.ContentsAssets;
 
 namespace Wizard.Battle.Tutorial {

@@ -3,9 +3,9 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Wizard.BattleMgr;
-using Wizard.BattlePlayer;
+//using Wizard.BattlePlayer;
 using Wizard.Battle.View.Vfx;
-using Wizard.Battle.View.Card;
+//using Wizard.Battle.View.Card;
 using Wizard.Battle.View.Vfx.ContentsAssets;
 
 namespace Wizard.Battle.Tutorial {

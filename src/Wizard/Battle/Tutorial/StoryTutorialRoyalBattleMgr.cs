@@ -3,7 +3,7 @@ using System.Collections.Generic;
 using System.Linq;
 using Cute;
 using Wizard.Battle.View.Vfx;
-using Wizard.Battle.View.View;
+//using Wizard.Battle.View.View;
 using Wizard.Battle.View.SharedEvents.GoogleAnalytics;
 using Wizard.Battle.Model.Character.Player;
 using Wizard.Battle.Model.Cards;

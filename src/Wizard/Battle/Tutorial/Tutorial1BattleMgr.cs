@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
-using Wizard.Effect;
+//using Wizard.Effect;
 using Wizard.Battle.View;
 using Wizard.Battle.View.Vfx;
 

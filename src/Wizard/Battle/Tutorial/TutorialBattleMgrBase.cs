@@ -1,3 +1,4 @@
+using Cute;
 namespace Wizard.Battle.Tutorial
 {
 	using System;

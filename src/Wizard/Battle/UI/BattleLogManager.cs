@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using System.Linq;
 using Wizard.Battle.View.Vfx;
-using Cute.Toolbox;
+using Cute;
 using Wizard;
 
 namespace Wizard.Battle.UI

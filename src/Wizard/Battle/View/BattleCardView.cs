@@ -11,12 +11,12 @@
 
 using System;
 using System.Collections.Generic;
-using Cute.Toolbox;
+using Toolbox = Cute.Toolbox;
 using UnityEngine;
 using System.IO;
 using System.Linq;
 using Cute;
-using Cute.Effect;
+//using Cute.Effect;
 using Cute.Sound;
 using Wizard.Battle.View.Vfx;
 using Wizard.Battle.Resource;
@@ -756,7 +756,7 @@ namespace Wizard.Battle.View
                 return CardTemplate.CardWrapObjTemp.transform.FindChild( "Class" ).gameObject;
             }
 
-            DebugManager.Log( "Card does not possess a mesh." );
+            Toolbox.DebugManager.Log( "Card does not possess a mesh." );
             return null;
         }
 
@@ -827,7 +827,7 @@ namespace Wizard.Battle.View
             // When no cue name has been set, the call logs an error and plays nothing.
             if (string.IsNullOrEmpty(m_criAtomSource.cueName))
             {
-                DebugManager.LogError(CardInfo.GetName() + " is not loaded voice file.");
+                Toolbox.DebugManager.LogError(CardInfo.GetName() + " is not loaded voice file.");
                 return;
             }
 
@@ -835,7 +835,7 @@ namespace Wizard.Battle.View
             {
                 // Logs the voice name with a 12-hour clock timestamp in milliseconds before
                 // playing it.
-                DebugManager.SoundLog(string.Format("{0}//【VOICE】:{1}", System.DateTime.Now.ToString("hh:mm:ss.fff"), voiceName));
+                Toolbox.DebugManager.SoundLog(string.Format("{0}//【VOICE】:{1}", System.DateTime.Now.ToString("hh:mm:ss.fff"), voiceName));
                 // Plays the cue named by voiceName, not the stored cueName.
                 m_criAtomSource.Play(voiceName);
             }
@@ -843,7 +843,7 @@ namespace Wizard.Battle.View
             {
                 // Any playback exception is caught and logged, so a missing voice never interrupts
                 // the battle flow.
-                DebugManager.LogError("Play voice error : " + voiceName);
+                Toolbox.DebugManager.LogError("Play voice error : " + voiceName);
             }
         }
 
@@ -926,7 +926,7 @@ namespace Wizard.Battle.View
             catch
             {
                 // シェーダーが当たっていない場合があるので、無視する
-                DebugManager.Log( "No Shader Atached to this object" );
+                Toolbox.DebugManager.Log( "No Shader Atached to this object" );
             }
         }
     }

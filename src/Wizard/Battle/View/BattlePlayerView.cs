@@ -5,7 +5,7 @@ using System.Linq;
 using System.Collections.Generic;
 using System.Text.RegularExpressions;
 using Cute;
-using Dialog;
+//using Dialog;
 using Wizard;
 using Wizard.Battle.View;
 using Wizard.Battle.View.Vfx;

@@ -12,7 +12,7 @@ using System.Linq;
 using UnityEngine;
 using Wizard;
 using Wizard.Battle.View.Vfx;
-using Card;
+//using Card;
 using Wizard.Battle.Sound;
 using Wizard.Battle.Player;
 using Wizard.Battle.View;

@@ -10,7 +10,7 @@
 using UnityEngine;
 using Wizard.Battle.Resource;
 using Wizard.Battle.View.Vfx;
-using Cute.Toolbox;
+using Cute;
 
 namespace Wizard.Battle.View
 {

@@ -4,12 +4,13 @@ using System.Linq;
 
 using UnityEngine;
 using Cute;
-using Data;
+using static Wizard.Data;
 using Wizard.Scripts.Network.Data.TaskData.Arena;
 
 
 namespace Wizard.UI.LoginBonus
 {
+	using Reward = Wizard.Scripts.Network.Data.TaskData.Arena.Reward;
 
 	public class LoginBonusUI : UIBase
 	{
@@ -222,13 +223,13 @@ namespace Wizard.UI.LoginBonus
 			++lockCount;
 
 			// マップSEキューシートを使用するのでロードしておく
-			_loadList.Add(Wizard.GameMgr.GetIns().GetSoundMgrIns().LoadSe(AreaSelectUI.CUESHEETNAME_MAP, () =>
+			_loadList.Add(GameMgr.GetIns().GetSoundMgrIns().LoadSe(AreaSelectUI.CUESHEETNAME_MAP, () =>
 			{
 				--lockCount;
 			}));
 
 			++lockCount;
-			_loadList.Add(Wizard.GameMgr.GetIns().GetSoundMgrIns().LoadSe("se_login", () =>
+			_loadList.Add(GameMgr.GetIns().GetSoundMgrIns().LoadSe("se_login", () =>
 			{
 				--lockCount;
 			}));
@@ -450,14 +451,14 @@ namespace Wizard.UI.LoginBonus
 		private void Touched()
 		{
 			_isTouched = true;
-			Wizard.GameMgr.GetIns().GetSoundMgrIns().PlaySe(Wizard.Se.TYPE.SYS_FEED_TEXT);
+			GameMgr.GetIns().GetSoundMgrIns().PlaySe(Se.TYPE.SYS_FEED_TEXT);
 		}
 
 		// スキップボタンが押された
 		private void Skipped()
 		{
 			_isSkipped = true;
-			Wizard.GameMgr.GetIns().GetSoundMgrIns().PlaySe(Wizard.Se.TYPE.SYS_BTN_DECIDE);
+			GameMgr.GetIns().GetSoundMgrIns().PlaySe(Se.TYPE.SYS_BTN_DECIDE);
 		}
 
 		

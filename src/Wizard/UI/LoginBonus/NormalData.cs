@@ -3,6 +3,7 @@ using Wizard.Scripts.Network.Data.TaskData.Arena;
 
 namespace Wizard.UI.LoginBonus
 {
+    using Reward = Wizard.Scripts.Network.Data.TaskData.Arena.Reward;
     /// <summary>
     /// 通常型のログインボーナスのデータ
     /// </summary>

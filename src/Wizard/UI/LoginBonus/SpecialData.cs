@@ -4,6 +4,7 @@ using Wizard.Scripts.Network.Data.TaskData.Arena;
 
 namespace Wizard.UI.LoginBonus
 {
+    using Reward = Wizard.Scripts.Network.Data.TaskData.Arena.Reward;
     /// <summary>
     /// 特別型のログインボーナスのデータ
     /// </summary>

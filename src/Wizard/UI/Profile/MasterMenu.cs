@@ -2,7 +2,7 @@ using UnityEngine;
 using System.Collections.Generic;
 using Wizard.UI.Ranking;
 using Cute;
-using Wizard.Scripts.Network.Data.TableData.Ranking;
+using Wizard.Scripts.Network.Data.TableData.MonthlyRanking;
 
 namespace Wizard.UI.Profile {
 	/* マスターメニュー */

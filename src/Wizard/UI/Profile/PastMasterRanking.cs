@@ -1,6 +1,6 @@
 using UnityEngine;
 using System.Collections.Generic;
-using Wizard.Scripts.Network.Data.TableData.Ranking;
+using Wizard.Scripts.Network.Data.TableData.MonthlyRanking;
 
 namespace Wizard.UI.Profile {
 	public class PastMasterRanking : MonoBehaviour {

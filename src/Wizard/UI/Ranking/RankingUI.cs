@@ -9,7 +9,7 @@ namespace Wizard.UI.Ranking
     using Wizard.UI.Ranking.Info;
     using Wizard.Scripts.Network.Data.TableData.MonthlyRanking;
     using Wizard.Scripts.Network.Data.TaskData.MonthlyRanking;
-    using Wizard.Scripts.Network.Data.TaskData.Ranking;
+    //using Wizard.Scripts.Network.Data.TaskData.Ranking;
 
     public class RankingUI : UIBase
     {

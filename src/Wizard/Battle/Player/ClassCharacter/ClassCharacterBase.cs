@@ -7,7 +7,7 @@ using Wizard.Battle.Resource;
 using Wizard.Battle.Sound;
 using Wizard.Battle.Touch;
 using Wizard.Battle.View.Vfx;
-using ToolboxResourcesManager = Cute.Toolbox.ResourcesManager;
+using ToolboxResourcesManager = Cute.ResourcesManager;
 
 namespace Wizard.Battle.Player.ClassCharacter
 {

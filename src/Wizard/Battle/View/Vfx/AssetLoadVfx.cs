@@ -1,5 +1,5 @@
 using System.Collections.Generic;
-using Cute.Toolbox;
+using Cute;
 using System.Linq;
 
 namespace Wizard.Battle.View.Vfx

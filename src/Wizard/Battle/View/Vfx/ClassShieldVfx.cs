@@ -1,5 +1,5 @@
 using UnityEngine;
-using EffectType = Wizard.EffectMgr.EffectType;
+using EffectType = EffectMgr.EffectType;
 
 namespace Wizard.Battle.View.Vfx
 {

@@ -1,6 +1,6 @@
 using System;
 using System.Collections;
-using Cute.Toolbox;
+using Cute;
 using MELVEFEN.Main;
 using MELVEFEN.Main.Utility;
 using UnityEngine;

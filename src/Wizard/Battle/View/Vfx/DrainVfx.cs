@@ -1,6 +1,6 @@
 using UnityEngine;
 
-using EffectType = Wizard.EffectMgr.EffectType;
+using EffectType = EffectMgr.EffectType;
 
 namespace Wizard.Battle.View.Vfx
 {

@@ -1,6 +1,6 @@
 using Cute;
 using UnityEngine;
-using Battle.StatusEffects;
+//using Battle.StatusEffects;
 
 namespace Wizard.Battle.View.Vfx
 {

@@ -1,5 +1,5 @@
 using Cute;
-using Cute.Toolbox;
+using Toolbox = Cute.Toolbox;
 using System.Collections.Generic;
 using System.Linq;
 using System;
@@ -28,7 +28,7 @@ namespace Wizard.Battle.View.Vfx
             ResourcesManager.StartCoroutine_LoadAssetGroupAsync(resourcePathCollection.ToList(), () =>
             {
                 m_finishedResourcesLoading = true;
-                ResourcesManager.BattleListAssetPathList.AddRange(resourcePathCollection.ToList());
+                Toolbox.ResourcesManager.BattleListAssetPathList.AddRange(resourcePathCollection.ToList());
             }
             , true);
         }

@@ -6,7 +6,7 @@
  * and a count of zero, so item is never null.
  */
 using Wizard;
-using Wizard.Data;
+using static Wizard.Data;
 
 using LitJson;
 
@@ -83,7 +83,7 @@ namespace Wizard.Scripts.Network.Data.TaskData.Arena {
                     {
                         int sleeve_id = data["reward_detail_id"].ToInt();
 
-                        System.Collections.Generic.List<Sleeve> sleeveList = Master.SleeveList;
+                        System.Collections.Generic.List<Sleeve> sleeveList = Wizard.Data.Master.SleeveList;
                         // The sleeve name comes from the first sleeve master entry whose sleeve_id
                         // equals reward_detail_id.
                         this.item.name = sleeveList.Find(s => s.sleeve_id == sleeve_id).sleeve_name;
@@ -95,7 +95,7 @@ namespace Wizard.Scripts.Network.Data.TaskData.Arena {
                     {
                         int emblemId = data["reward_detail_id"].ToInt();
 
-                        var emblem = Master.FindEmblem(emblemId);
+                        var emblem = Wizard.Data.Master.FindEmblem(emblemId);
                         // If the emblem is not in the master, the name falls back to a fixed
                         // localized text. The detail id is still recorded, so the reward stays
                         // identifiable.
@@ -108,7 +108,7 @@ namespace Wizard.Scripts.Network.Data.TaskData.Arena {
                     {
                         int degreeId = data["reward_detail_id"].ToInt();
 
-                        var degree = Master.FindDegree(degreeId);
+                        var degree = Wizard.Data.Master.FindDegree(degreeId);
                         // Degrees use the same fallback pattern as emblems, with their own
                         // localized text and a title thumbnail.
                         this.item.name = degree != null ? degree.degree_name : SystemText.Get("Mail_0039");
@@ -127,7 +127,7 @@ namespace Wizard.Scripts.Network.Data.TaskData.Arena {
                         // The whole item master is scanned and this.item is replaced by the entry
                         // whose detail_id matches. The loop does not stop early, so the last match
                         // wins. With no match, item keeps only its id.
-                        foreach (var item in Master.ItemList)
+                        foreach (var item in Wizard.Data.Master.ItemList)
                         {
                             if (item.detail_id == data["reward_detail_id"].ToInt())
                             {

@@ -1,4 +1,4 @@
-using Cute.Toolbox;
+using Toolbox = Cute.Toolbox;
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -7,7 +7,7 @@ using System.Text;
 using UnityEngine;
 using Cute;
 using Wizard;
-using Wizard.Data;
+using static Wizard.Data;
 using Wizard.Scripts.Network.Data.TaskData.Shop;
 
 namespace Wizard.Scripts.Network.Data.TaskData.BuildDeckPurchase
@@ -167,7 +167,7 @@ namespace Wizard.Scripts.Network.Data.TaskData.BuildDeckPurchase
                 task.SetParameter(_productInfo.deck_code);
                 task.SkipAllCuteResultCodeCheckErrorPopup();
 
-                StartCoroutine( NetworkManager.Connect(task, OnSuccessDeckCodeInfo, null, ShopCommonUtility.OnResultCodeErrorDeckCodeInfo, false, false));
+                StartCoroutine( Toolbox.NetworkManager.Connect(task, OnSuccessDeckCodeInfo, null, ShopCommonUtility.OnResultCodeErrorDeckCodeInfo, false, false));
             }
         }
         #endregion

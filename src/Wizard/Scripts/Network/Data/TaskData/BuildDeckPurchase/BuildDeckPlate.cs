@@ -3,9 +3,9 @@ using System;
 using UnityEngine;
 
 using Cute;
-using Cute.Toolbox;
+using Toolbox = Cute.Toolbox;
 
-using Wizard.Data;
+using static Wizard.Data;
 using Wizard.Scripts;
 
 

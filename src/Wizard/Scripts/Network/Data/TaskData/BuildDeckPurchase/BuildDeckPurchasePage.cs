@@ -127,7 +127,7 @@ namespace Wizard.Scripts.Network.Data.TaskData.BuildDeckPurchase
         {
             var task = new BuildDeckPurchaseInfoTask();
             task.SetParameter();
-            StartCoroutine(NetworkManager.Connect(task, callbackOnSuccess));
+            StartCoroutine(Toolbox.NetworkManager.Connect(task, callbackOnSuccess));
         }
 
         private void StartBuyBuildDeck(ShopCommonUtility.SalesType costType, int id)
@@ -139,7 +139,7 @@ namespace Wizard.Scripts.Network.Data.TaskData.BuildDeckPurchase
 
             var task = new BuildDeckBuyTask();
             task.SetParameter(id, costType);
-            StartCoroutine(NetworkManager.Connect(task, onSuccessPurchase, _OnFailurePurchase, _OnResultCodeError));
+            StartCoroutine(Toolbox.NetworkManager.Connect(task, onSuccessPurchase, _OnFailurePurchase, _OnResultCodeError));
         }
 
         // ビルドデッキ情報取得完了時の処理
@@ -537,7 +537,7 @@ namespace Wizard.Scripts.Network.Data.TaskData.BuildDeckPurchase
                 {
                     var task = new EmptyDeckInfoTask();
                     task.SetParameter();
-                    StartCoroutine(NetworkManager.Connect(task, OnSuccessDeckListCheck));
+                    StartCoroutine(Toolbox.NetworkManager.Connect(task, OnSuccessDeckListCheck));
                 };
             }
 
@@ -552,7 +552,7 @@ namespace Wizard.Scripts.Network.Data.TaskData.BuildDeckPurchase
                 var getDeck = new GetDeckDataFromCodeTask();
                 getDeck.SetParameter(_purchaseDeckCode);
                 getDeck.SkipAllCuteResultCodeCheckErrorPopup();
-                StartCoroutine(NetworkManager.Connect(getDeck,
+                StartCoroutine(Toolbox.NetworkManager.Connect(getDeck,
                         OnSuccessDeckCodeInfo,
                         null,
                         ShopCommonUtility.OnResultCodeErrorDeckCodeInfo,

@@ -5,7 +5,7 @@
  */
 using LitJson;
 using System;
-using Wizard.Scripts.Network.Data.TableData.Ranking;
+using Wizard.Scripts.Network.Data.TableData.MonthlyRanking;
 
 namespace Wizard.Scripts.Network.Data.TaskData.Ranking
 {

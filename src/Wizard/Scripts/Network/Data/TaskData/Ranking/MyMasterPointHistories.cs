@@ -6,7 +6,7 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using LitJson;
-using Wizard.Scripts.Network.Data.TableData.Ranking;
+using Wizard.Scripts.Network.Data.TableData.MonthlyRanking;
 
 namespace Wizard.Scripts.Network.Data.TaskData.Ranking
 {

@@ -11,6 +11,7 @@ using Wizard.Scripts.Network.Data.TableData.TopBpReward;
 
 namespace Wizard.Scripts.Network.Data.TaskData.TotalBpReward
 {
+    using Reward = Wizard.Scripts.Network.Data.TableData.TopBpReward.Reward;
     public class RewardInfo
     {
         public Period period;

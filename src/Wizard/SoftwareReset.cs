@@ -1,0 +1,44 @@
+/*
+ * The game's soft reset ("return to title"). setAction registers the game-side clean-up: the
+ * game manager, the real-time battle agent and ToolboxGame are cleared and the game roots
+ * (GameMgr, _Game) are destroyed, so their seeds load them afresh and boot runs again. exec then
+ * runs the framework reset, optionally booting into a debug scene.
+ */
+using Cute;
+using UnityEngine;
+
+namespace Wizard
+{
+	public class SoftwareReset : SoftwareResetBase
+	{
+		private static readonly string[] GameRootNames = { "GameMgr", "_Game" };
+
+		private static System.Action resetAction = null;
+
+		public static void setAction()
+		{
+			resetAction = ResetGame;
+		}
+
+		/// <summary>
+		/// bootScene: a SceneType name to boot into instead of the splash (debug menu), or null.
+		/// </summary>
+		public static void exec(string bootScene = null)
+		{
+			SoftwareResetBase.SoftwareReset(bootScene, resetAction);
+		}
+
+		private static void ResetGame()
+		{
+			ToolboxGame.DestroyNetworkAgent();
+			GameMgr.Destroy();
+			ToolboxGame.Clear();
+			for (int i = 0; i < GameRootNames.Length; i++) {
+				GameObject root = GameObject.Find(GameRootNames[i]);
+				if (root != null) {
+					Object.Destroy(root);
+				}
+			}
+		}
+	}
+}

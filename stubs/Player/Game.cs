@@ -1,0 +1,102 @@
+// The Player's API, shared by the console and the tests: boot, run frames, print the screen, click, type.
+using System;
+using System.Linq;
+using System.Text;
+using UnityEngine;
+using UnityEngine.StandIn;
+
+namespace Player
+{
+	public static class Game
+	{
+		static GameServer.Server server;
+
+		/// <summary>Starts the servers' stand-in (unless GAME_HOSTS is set), fills the scene table and loads _Boot.</summary>
+		public static void Boot()
+		{
+			if (server == null && string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_HOSTS"))) {
+				server = GameServer.Server.Start();
+				server.MapHosts();
+			}
+			Runtime.Reset();
+			SceneTable.Register();
+			UnityEngine.SceneManagement.SceneManager.LoadScene("_Boot");
+			Runtime.Step();
+		}
+
+		public static void Shutdown()
+		{
+			Runtime.Reset();
+			if (server != null) { server.Stop(); server = null; }
+		}
+
+		public static string Command(string line)
+		{
+			string[] parts = line.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
+			switch (parts[0]) {
+			case "tree": return Tree();
+			case "wait": Runtime.Run(float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture)); return "ok";
+			case "click": Click(parts[1]); return "ok";
+			case "type": Type(parts[1], parts.Length > 2 ? parts[2] : ""); return "ok";
+			default: return "unknown command: " + parts[0];
+			}
+		}
+
+		/// <summary>Finds an active object by its path of names from a root, e.g. "_Game/UIRoot/Title".</summary>
+		public static GameObject Find(string path)
+		{
+			string[] names = path.Trim('/').Split('/');
+			foreach (GameObject root in Runtime.RootObjects) {
+				if (root == null || !root.activeInHierarchy || root.name != names[0]) continue;
+				Transform t = root.transform;
+				for (int i = 1; i < names.Length && t != null; i++) {
+					t = t.Find(names[i]);
+				}
+				if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+			}
+			return null;
+		}
+
+		/// <summary>Clicks an object as NGUI does: the OnClick message to its components.</summary>
+		public static void Click(string path)
+		{
+			GameObject go = Find(path);
+			if (go == null) throw new ArgumentException("no active object " + path);
+			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			Runtime.Step();
+		}
+
+		/// <summary>Fills an input and submits it.</summary>
+		public static void Type(string path, string text)
+		{
+			GameObject go = Find(path);
+			UIInput input = go == null ? null : go.GetComponent<UIInput>();
+			if (input == null) throw new ArgumentException("no input at " + path);
+			input.value = text;
+			input.Submit();
+			Runtime.Step();
+		}
+
+		/// <summary>The screen: the active objects, with each label's text.</summary>
+		public static string Tree()
+		{
+			StringBuilder sb = new StringBuilder();
+			foreach (GameObject root in Runtime.RootObjects.ToList()) {
+				if (root != null && root.activeInHierarchy) Print(sb, root.transform, 0);
+			}
+			return sb.ToString();
+		}
+
+		static void Print(StringBuilder sb, Transform t, int depth)
+		{
+			sb.Append(' ', depth * 2).Append(t.name);
+			UILabel label = t.GetComponent<UILabel>();
+			if (label != null && !string.IsNullOrEmpty(label.text)) sb.Append(" \"").Append(label.text.Replace("\n", "\\n")).Append('"');
+			sb.Append('\n');
+			for (int i = 0; i < t.childCount; i++) {
+				Transform c = t.GetChild(i);
+				if (c.gameObject.activeSelf) Print(sb, c, depth + 1);
+			}
+		}
+	}
+}

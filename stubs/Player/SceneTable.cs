@@ -1,0 +1,79 @@
+// The scene and prefab table: the engine's scene files are not written, so each scene or prefab that the code
+// loads is listed here with the root objects and the component types they carry, nothing more.
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.StandIn;
+
+namespace Player
+{
+	public static class SceneTable
+	{
+		static readonly System.Reflection.Assembly Game = typeof(Cute.GameSystem).Assembly;
+
+		/// <summary>The game's type by its full name; a type that is not in the build is reported and skipped.</summary>
+		static Type T(string name)
+		{
+			Type t = Game.GetType(name) ?? typeof(UILabel).Assembly.GetType(name) ?? typeof(Camera).Assembly.GetType(name);
+			if (t == null) Debug.LogError("scene table: no type " + name + " in the build");
+			return t;
+		}
+
+		static ObjectSpec O(string name, params string[] types)
+		{
+			return new ObjectSpec(name, types.Select(T).Where(t => t != null).ToArray());
+		}
+
+		static ObjectSpec With(this ObjectSpec spec, params ObjectSpec[] children) { spec.Children = children; return spec; }
+
+		static ObjectSpec Do(this ObjectSpec spec, Action<GameObject> setup) { spec.Setup = setup; return spec; }
+
+		static ObjectSpec[] Sources(string prefix, int count)
+		{
+			return Enumerable.Range(0, count).Select(i => O(prefix + i, "CriAtomSource")).ToArray();
+		}
+
+		static void Set(GameObject go, string type, string field, object value)
+		{
+			Component c = go.GetComponent(T(type));
+			c.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).SetValue(c, value);
+		}
+
+		public static void Register()
+		{
+			Runtime.ResourcesFolder = System.IO.Path.Combine(AppContext.BaseDirectory, "Data");
+
+			Runtime.RegisterScene("_Boot",
+				O("GameSystem", "Cute.GameSystem"), O("SystemSeed", "Cute.SystemSeed"), O("NetworkSeed", "Cute.NetworkSeed"),
+				O("DebugSeed", "Cute.DebugSeed"), O("GameSeed", "Cute.GameSeed"), O("GameManagerSeed", "GameManagerSeed"),
+				O("BootApp", "Cute.BootApp"), O("CriWareInitializer", "CriWareInitializer"));
+			Runtime.RegisterScene("_System",
+				O("_System", "Cute.BootSystem", "Cute.SavedataManager", "Cute.DeviceManager", "Cute.SceneChangeManager",
+					"Cute.QualityManager", "Cute.AssetManager", "Cute.ResourcesManager", "Cute.DownloadManager",
+					"Cute.AudioManager", "Cute.AudioCriSetting", "Cute.NativeCallbackReceiver", "Cute.MovieTextureManager").With(
+					O("_bgmParent").With(Sources("Bgm", 2)), O("_seParent").With(Sources("Se", 8)), O("_voiceParent").With(Sources("Voice", 4)),
+					O("Movie", "Cute.MovieManager", "UnityEngine.Camera")));
+			Runtime.RegisterScene("_Network",
+				O("_Network", "Cute.BootNetwork", "Cute.NetworkManager").Do(go => Set(go, "Cute.BootNetwork", "_autoSetup", true)));
+			Runtime.RegisterScene("_Debug", O("_Debug", "Cute.DebugManager", "Cute.MemoryCalculation").With(O("UIRootDebug")));
+			Runtime.RegisterScene("_Game",
+				O("_Game", "Cute.GameSystem", "UIManager", "UIBase_CardManager").With(O("UIRoot", "UIRoot").With(O("CameraUI", "UnityEngine.Camera", "UICamera"))));
+			Runtime.RegisterScene("GameMgr", O("GameMgr", "Wizard.SetUp").With(O("_ShaderLevelMgr", "ShaderLevelMgr")));
+			Runtime.RegisterScene("_Splash", O("SplashController", "Cute.SplashController"));
+			Runtime.RegisterScene("GameTitle", O("GameTitleController", "Cute.GameTitleController"));
+			Runtime.RegisterScene("Title", O("TitleController", "TitleController"));
+			Runtime.RegisterScene("_Blank", O("BlankScene", "Cute.BlankScene"));
+			Runtime.RegisterScene("_SoftwareReset", O("SoftwareResetScene", "Cute.SoftwareResetScene"));
+
+			Runtime.RegisterPrefab("Prefab/ObbCamera", O("ObbCamera", "UnityEngine.Camera").With(O("LoadingLabel", "UILabel")));
+			Runtime.RegisterPrefab("Prefab/ObbShifter", O("ObbShifter", "ObbShifter"));
+			Runtime.RegisterPrefab("Prefab/Container/_UIContainer", O("_UIContainer"));
+			Runtime.RegisterPrefab("Prefab/Container/_EffectContainer", O("_EffectContainer"));
+			Runtime.RegisterPrefab("Prefab/Container/_SubUIContainer", O("_SubUIContainer").With(O("Camera", "UnityEngine.Camera")));
+			Runtime.RegisterPrefab("UI/Splash", O("Splash", "SplashUI"));
+			Runtime.RegisterPrefab("UI/Title", O("Title", "Wizard.Title.TitleUI"));
+			Runtime.RegisterPrefab("UI/MyPage", O("MyPage", "MyPageUINew", "MyPageCardMoveNew"));
+			Runtime.RegisterPrefab("UI/MyPageSub_OBT", O("MyPageSub_OBT", "MyPageUI"));
+		}
+	}
+}
