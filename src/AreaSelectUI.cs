@@ -117,7 +117,7 @@ public class AreaSelectUI : UIBase
 	[SerializeField]
 	private SpringPanel ChapterListSpringPanel;
 
-	private static readonly string CUESHEETNAME_MAP = "se_st_map";
+	public static readonly string CUESHEETNAME_MAP = "se_st_map";
 
 	private List<NguiObjs> ChapterListObjList;
 
@@ -855,6 +855,8 @@ public class AreaSelectUI : UIBase
 	public static int SELECT_QUEST_CLASS_ID = 0;
 
 	public static int SELECT_QUEST_BEFORE_AFTER_INT = 1;
+	// Values of SELECT_QUEST_BEFORE_AFTER_INT as ScenarioUI reads them (1 before, 2 after the quest's battle)
+	public enum SELECT_QUEST_BEFORE_AFTER { BEFORE = 1, AFTER = 2 }
 
 	public static int SKIN_ID_OVERRIDE = 0;
 

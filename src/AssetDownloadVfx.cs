@@ -9,7 +9,7 @@ using Cute;
 using Toolbox = Cute.Toolbox;
 using UnityEngine;
 
-public class AssetDownloadVfx : Wizard.Battle.View.Vfx.VfxBase
+public class AssetDownloadVfx : VfxBase
 {
 	private readonly IEnumerable<string> m_fileFullPaths;
 

@@ -64,6 +64,12 @@ public class AttackSelectControl : IAttackSelectControl, IInterTurnInfoResetable
 		return result;
 	}
 
+	// Settles a card back in place once its queued attacks are done (BattleCardView.ResetCardAfterAttack).
+	public virtual void ResetCardPosition(BattleCardView cardView)
+	{
+		BattleMgrBase.GetIns().VfxMgr.RegisterImmediateVfx(this.ResetCardAfterAttack(cardView));
+	}
+
 	public virtual void StartCardIdling(BattleCardView battleCardView)
 	{
 		this._idelingCards.Add(battleCardView);
@@ -111,5 +117,8 @@ public class AttackSelectControl : IAttackSelectControl, IInterTurnInfoResetable
 		public BattleCardView AttackInitiator { get; protected set; }
 
 		public BattleCardView AttackTarget { get; private set; }
+
+		// Set when the pair's target may be attacked (the card's earlier attack in its queue has finished).
+		public bool isAttackTargetReady;
 	}
 }

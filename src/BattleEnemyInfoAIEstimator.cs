@@ -30,6 +30,9 @@ public class BattleEnemyInfoAIEstimator : IBattlePlayerReadOnlyInfo
     public IEnumerable<IReadOnlyBattleCardInfo> SkillInfoLastTargets { get; set; }
     public IEnumerable<IReadOnlyBattleCardInfo> SkillInfoInHandCards { get; set; }
     public IEnumerable<IReadOnlyBattleCardInfo> SkillInfoDiscards { get; set; }
+    public IEnumerable<IReadOnlyBattleCardInfo> SkillInfoHealingCards { get; set; }
+    public IEnumerable<IReadOnlyBattleCardInfo> SkillInfoSkillSummonedCards { get; set; }
+    public IEnumerable<IReadOnlyBattleCardInfo> SkillInfoNecromanceZoneCards { get; set; }
     public int TurnPlayCardCount { get; set; }
     public IEnumerable<IReadOnlyBattleCardInfo> SkillInfoInPlayCards { get; set; }
     public IReadOnlyBattleCardInfo SkillInfoClass { get; set; }

@@ -1349,6 +1349,13 @@ public class BattleResultNewControl : MonoBehaviour
         isDraw = true;
     }
 
+    // A battle stopped by a state mismatch shows as a draw with the report button.
+    public void SetBattleFinishConsistency()
+    {
+        SetBattleFinishDraw();
+        resultMsgReportBtnFlag = true;
+    }
+
 	public IEnumerator ShowSpecialResultInfo()
 	{
 		ResultInfo.labels[0].text = resultTypeMsg;

@@ -4,6 +4,7 @@ using System.Collections;
 using System.Collections.Generic;
 using Cute;
 using Wizard;
+using Wizard.Battle.View.Vfx;
 
 public class BattleStartControl : MonoBehaviour
 {

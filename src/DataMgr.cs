@@ -464,6 +464,27 @@ public class DataMgr
         m_CurrentEnemyClassID = classId;
     }
 
+    // Class and skin from a leader character id: the class character master's row, or the id as both when the master lacks it
+    public void SetPlayerCharaId(int charaId)
+    {
+        ClassCharacter row = FindClassCharacter(charaId);
+        SetClassId(row != null ? (int)CardBasePrm.ToStrClanType(row.clan) : charaId);
+        SetSkinId(row != null ? row.skin_id : charaId);
+    }
+
+    public void SetEnemyCharaId(int charaId)
+    {
+        ClassCharacter row = FindClassCharacter(charaId);
+        SetEnemyClassId(row != null ? (int)CardBasePrm.ToStrClanType(row.clan) : charaId);
+        SetEnemySkinId(row != null ? row.skin_id : charaId);
+    }
+
+    private static ClassCharacter FindClassCharacter(int charaId)
+    {
+        List<ClassCharacter> rows = Data.Master.ClassCharacterList;
+        return rows == null ? null : rows.Find(r => r.class_chara_id == charaId.ToString());
+    }
+
     public void SetEnemySleeveId(int sleeveId)
     {
         // 敵スリーブIDの設定
@@ -490,7 +511,7 @@ public class DataMgr
         m_CurrentEnemyDeckData = deckdata;
     }
 
-    public void SetCurrentEnemyDeckDataFromAIDeck(int classID , int enemyLv)
+    public void SetCurrentEnemyDeckDataFromAIDeck(int classID , int enemyLv = (int)AI_TYPE.WEAK)
     {
 	    List<int> checkLvList = new List<int>{
             (int)AI_TYPE.WEAK,
@@ -653,6 +674,15 @@ public class DataMgr
         }
 
         SetCurrentEnemyDeckDataFromAIDeck(deckname);
+    }
+
+    // A practice enemy's AI logic and deck; the tutorial's is the tutorial AI deck (KING's weak slot) at the weak level
+    public void SetPracticeAILogicAndDeckData(GlobalDefine.PracticeEnemyAILogic logic)
+    {
+        if (logic == GlobalDefine.PracticeEnemyAILogic.Tutorial3)
+        {
+            SetCurrentEnemyDeckDataFromAIDeck((int)ClanType.KING, (int)AI_TYPE.WEAK);
+        }
     }
 
     public void SetCurrentEnemyDeckDataFromAIDeck(string deckName )

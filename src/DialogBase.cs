@@ -1101,6 +1101,19 @@ public class DialogBase : MonoBehaviour
 		backviewPanel.sortingOrder = order;
 	}
 	
+	// Depth and sorting order in one call
+	public void SetDepthAndSortingOrder(int depth, int order)
+	{
+		SetPanelDepth(depth);
+		SetPanelSortingOrder(order);
+	}
+	
+	// Shows or hides the dialog (a stacked dialog waits hidden until its turn)
+	public void SetDisp(bool isDisp)
+	{
+		gameObject.SetActive(isDisp);
+	}
+	
 	public void SetBackViewLayer(int layer)
 	{
 		backView.layer = layer;

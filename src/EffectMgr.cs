@@ -155,6 +155,8 @@ public class EffectMgr {
         CMN_ARENA_CARD_2,      //山札のアニメ
         CMN_ARENA_DECIDE_1,    //カード決定演出
         CMN_ARENA_DECIDE_2,    //カード決定選択演出
+        CMN_ARENA_DECIDE_3,    //decided card, on the place it left
+        CMN_ARENA_DECK_1,      //cards reaching the deck info
         CMN_MAP_CHAPTER_1,     //章情報
 
         CMN_MAP_MAPICON_CLEARED,    // クリアしたマップアイコン
@@ -173,11 +175,15 @@ public class EffectMgr {
         STT_LOOP_SNEAK_1,  //神隠れ表示
         STT_LOOP_REDUCTION_1,  //封印表示
         STT_LOOP_INVINCIBLE_1,  //無敵表示
+        STT_LOOP_INVINCIBLE_2,  //invincible mark on the leader
         STT_LOOP_HOLD_3,  //結界表示
         STT_LOOP_BUFFER_1, //守護表示
         STT_LOOP_SPELLCHARGE_1,//詠唱表示
         STT_LOOP_UNATTACKED_1,//攻撃不可
         STT_LOOP_UNSELECTED_1,//対象不可
+        STT_LOOP_SKILL_INVINCIBLE_1, // skill shield mark
+        STT_ACT_REFLECTION_1, // reflection starts
+        STT_LOOP_REFLECTION_1, // reflection mark
         MAX
     };
 
@@ -513,6 +519,16 @@ public class EffectMgr {
             renderers[j].material.shader = Shader.Find(renderers[j].material.shader.name);
         }
         EffectObj.SetActive(false);
+    }
+
+    // Swaps each renderer to the clipped variant of its shader (NGUI names it "<shader> 1"), so a clipping panel masks the effect.
+    public void ChangeMaskShader(GameObject EffectObj) {
+        Renderer[] renderers = EffectObj.transform.GetComponentsInChildren<Renderer>(true);
+        for(int j = 0; j < renderers.Length; j++) {
+            string name = renderers[j].material.shader.name;
+            if(!name.EndsWith(" 1"))
+                renderers[j].material.shader = Shader.Find(name + " 1");
+        }
     }
 
     private class EffectDetail {

@@ -12,7 +12,7 @@ public class EnemyPlayQueueView : PlayQueueViewBase
 	public EnemyPlayQueueView(BattleCamera battleCamera)
 		: base(battleCamera) {}
 
-	public override Wizard.Battle.View.Vfx.VfxBase AddCardToViewVfx(BattleCardView playedCardView, bool forceCardIntoPlayQueue)
+	public override VfxBase AddCardToViewVfx(BattleCardView playedCardView, bool forceCardIntoPlayQueue)
 	{
 		var enemySequential = Wizard.Battle.View.Vfx.SequentialVfxPlayer.Create();
 		enemySequential.Register(new Wizard.Battle.View.Vfx.EnemySummonCardFocusVfx(playedCardView));

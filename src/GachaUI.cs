@@ -154,7 +154,7 @@ public class GachaUI : UIBase
 			systemText.Get("Shop_0001"), UIManager.ViewScene.MyPage, true,
 			new UIManager.ChangeViewSceneParam
 			{
-				MyPageMenuIndex = (int)UIManager.MyPageMenu.COLLECTION,
+				MyPageMenuIndex = (int)Constant.BattleType.Shop,
 				IsCutCardMotion = true
 			});
 
@@ -626,7 +626,7 @@ public class GachaUI : UIBase
 	public void OnBtnShowGachaRate(GameObject g)
 	{
 		GameMgr.GetIns().GetSoundMgrIns().PlaySe(Se.TYPE.SYS_COMMON_BUTTON);
-		VideoHostingUtil.CheckPublishingAndExecWebView(UIManager.WebViewType.GACHARATE);
+		VideoHostingUtil.CheckPublishingAndExecWebView(UIManager.WebViewType.GACHARATE, null);
 	}
 
 	/// <summary>
@@ -760,7 +760,7 @@ public class GachaUI : UIBase
 		dia.SetSize(DialogBase.Size.M);
 		dia.SetTitleLabel(Wizard.Data.SystemText.Get("Dia_BuyCard_002_Title"));
 		dia.SetButtonLayout(DialogBase.ButtonLayout.NONE);
-		dia.SetReturnMsg(null);
+		dia.SetReturnMsg(null, string.Empty);
 		dia.SetPanelDepth(100);
 
 		GachaSelectBuyNumPopup selectBuyNumInnerDialog = GameObject.Instantiate(m_PrefabDialogSelectBuyNumber);

@@ -36,6 +36,15 @@ public class GameMgr
 
 	// ネットワークバトル or デバッグバトル
 	public bool m_isNetworkBattle = false;
+	// Watch / replay / admin-watcher state, set by the watch and replay entry points
+	public bool IsWatchBattle { get; set; }
+	public bool IsReplayBattle { get; set; }
+	public bool IsAdmin { get; set; }
+	// the user info of a watched or replayed battle (both players' info dictionaries, decks, turn order)
+	private readonly NetworkUserInfoData _networkUserInfoData = new NetworkUserInfoData();
+	public NetworkUserInfoData GetNetworkUserInfoData() { return _networkUserInfoData; }
+	public void SettingSelfInfo(System.Collections.Generic.Dictionary<string, object> info) { _networkUserInfoData.SelfInfo = info ?? new System.Collections.Generic.Dictionary<string, object>(); }
+	public void SettingOpponentInfo(System.Collections.Generic.Dictionary<string, object> info) { _networkUserInfoData.OppoInfo = info ?? new System.Collections.Generic.Dictionary<string, object>(); }
 
 	//運営からのお知らせ受信時刻
 	public System.DateTime AnnounceTime;

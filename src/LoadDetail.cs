@@ -89,6 +89,15 @@ public class LoadDetail{
     /// </summary>
     public bool is_return_battle;
 
+	/// 既定のエンブレム / 称号, shown for ids the master lacks: the default emblem (BattleMenuMgr.DEFAULT_EMBLEM_ID) and the player's first degree
+	public int _defaultEmblemId = 100000000;
+	public int _defaultDegreeId { get { return acquired_degree_list != null && acquired_degree_list.Count > 0 ? acquired_degree_list[0] : 0; } }
+
+	/// ログインボーナス (通常 / 継続 / スペシャル); null when the load answer has none of that kind
+	public Wizard.UI.LoginBonus.NormalData _normalLoginBonusData;
+	public Wizard.UI.LoginBonus.ContinuousData _continuousLoginBonusData;
+	public Wizard.UI.LoginBonus.SpecialData _specialLoginBonusData;
+
     /// <summary>
     /// This is a linear search of acquired_emblem_list. The list must be filled before the call,
     /// because a null list makes Contains throw NullReferenceException.

@@ -3,6 +3,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using Wizard;
 
 public class Matching {
     private const int LOADING_TIMER = 90;

@@ -330,7 +330,7 @@ public class Matching_Room : Matching
 				// 時間計測は行われる
 
 				// 送信
-				ToolboxGame.RealTimeNetworkBattle.EmitMsgPack(RealTimeNetworkBattleAgent.NetworkDataURI.Alive.ToString(), RealTimeNetworkAgent.EmitCategory.room);
+				ToolboxGame.RealTimeNetworkBattle.EmitMsgPack(RealTimeNetworkBattleAgent.NetworkDataURI.Alive.ToString(), RealTimeNetworkAgent.EmitCategory.room, null);
 				// 受け取ったら実行される関数を登録
 				ToolboxGame.RealTimeNetworkBattle.OnAck = ()=>{
 					IsSelfOpponentDisconnect = false;

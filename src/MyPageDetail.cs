@@ -47,6 +47,11 @@ public class MyPageDetail{
 	/// </summary>
 	public bool IsMasterPointRanking;
 
+	/// <summary>
+	/// Room battle invitations received and not answered yet
+	/// </summary>
+	public int ReceiveInviteCount;
+
     /// <summary>
     /// Starts as an all-false instance, so the flags can be read even when the server has not
     /// filled them.

@@ -116,6 +116,9 @@ public class MyPageUINew : UIBase
 	private GameObject	m_OtherObj;
 
 	[SerializeField]
+	private	GameObject	InviteIcon;	// mark shown while a room battle invitation waits
+
+	[SerializeField]
 	private	UIButton	MailButton;
 	[SerializeField]
 	private	UIButton	InfoButton;
@@ -556,6 +559,30 @@ public class MyPageUINew : UIBase
 		UIManager.GetInstance().closeInSceneCenterLoading(true);
 	}
 
+	// Joins a room in the given role and rule (e.g. on an accepted invitation); the OWNER creates it.
+	public IEnumerator JoinRoom(Wizard.RoomMatch.RoomConnectController.eMODE mode, Wizard.RoomMatch.RoomConnectController.eRule rule, int roomId, bool isWatch, bool isDispLoading) {
+		if (isDispLoading) UIManager.GetInstance().createInSceneCenterLoading(true);
+		GameMgr.GetIns().GetDataMgrIns().m_BattleType = DataMgr.BattleType.ROOMBATTLE;
+		Wizard.RoomMatch.RoomConnectController room = new Wizard.RoomMatch.RoomConnectController(roomId, mode == Wizard.RoomMatch.RoomConnectController.eMODE.OWNER);
+		room.Rule = rule;
+		room.IsWatch = isWatch || mode == Wizard.RoomMatch.RoomConnectController.eMODE.WATCHER;
+		yield return StartCoroutine(room.Create());
+		if (room.Result == Wizard.RoomMatch.RoomConnectController.JudgeResult.SUCCESS) {
+			UIManager.GetInstance().ChangeViewScene(UIManager.ViewScene.Room);
+		}
+		if (isDispLoading) UIManager.GetInstance().closeInSceneCenterLoading(true);
+	}
+
+	// Fades out the room battle entry of the battle menu
+	public void FadeOutRoomInButton() {
+		_FadeOutCardPanel((int)Constant.BattleType.Free, (int)Constant.BattleTypeDetail.Room);
+	}
+
+	// Shows or hides the room battle invitation mark
+	public void InviteIconDisp(bool isDisp) {
+		InviteIcon.SetActive(isDisp);
+	}
+
 	//メニューごとの表示
 	private  void IconMoveMenu(int index) {
 
@@ -747,6 +774,21 @@ public class MyPageUINew : UIBase
 		mpim.StopMove();
 
 		ClickArena(info);
+	}
+
+	/**
+	 * @brief ショップのカード・サプライ購入メニューへショートカット遷移する (back from a shop page)
+	 */
+	public void GoToShopCard()
+	{
+		GameObject shop = ButtonList[(int)Constant.BattleType.Shop].gameObject;
+		GameObject info = shop.transform.FindChild("Info").gameObject;
+		info.SetActive(false);
+
+		MyPageIconMove mpim = shop.GetComponent<MyPageIconMove>();
+		mpim.StopMove();
+
+		ClickShopSupply(info);
 	}
 
 	/**

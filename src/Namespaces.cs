@@ -64,3 +64,4 @@ namespace Wizard.Battle.View.Layer { internal static class NamespaceMarker { } }
 namespace Wizard.Battle.View.SharedEvents.GoogleAnalytics { internal static class NamespaceMarker { } }
 namespace Wizard.Battle.View.Skill { internal static class NamespaceMarker { } }
 namespace Wizard.Battle.View.Vfx.ContentsAssets { internal static class NamespaceMarker { } }
+namespace Wizard.Battle.View.Vfx.CardParameterChangeVfxCreator { internal static class NamespaceMarker { } }

@@ -611,7 +611,7 @@ public class NetworkBattleMgr : BattleMgrBase
     }
 
     // 非承認が対象が選ばれるスキルかどうかを判定。真ならtrue
-    public bool isUnapprovedSelectCard(Wizard.Battle.SkillBase skill)
+    public static bool isUnapprovedSelectCard(SkillBase skill)
     {
         //デッキか手札に適用しているか
         if (!(skill.ApplyingTargetFilter is SkillTargetDeckFilter ||
@@ -1028,7 +1028,7 @@ public class NetworkBattleMgr : BattleMgrBase
     //自分用 turnstartを呼ぶ
     public void NetworkControlTurnStart()
     {
-        Wizard.Battle.View.Vfx.VfxBase vfx = ControlTurnStart();
+        VfxBase vfx = ControlTurnStart();
 
         VfxMgr.RegisterSequentialVfx(vfx);
     }
@@ -1036,7 +1036,7 @@ public class NetworkBattleMgr : BattleMgrBase
     //相手用 turnstartを呼ぶ
     public void NetworkControlTurnStartOpponent()
     {
-        Wizard.Battle.View.Vfx.VfxBase vfx = ControlTurnStartOpponent();
+        VfxBase vfx = ControlTurnStartOpponent();
 
         VfxMgr.RegisterSequentialVfx(vfx);
     }

@@ -31,9 +31,9 @@ public class NetworkBattleSetupCardEvent
     /// </summary>
     private RegisterCostChangeCard nowEditRegisterCostChangeCard;
     private RegisterCostCounteract nowEditRegisterCostCounteract;
-    private NetworkBattleMgr networkBattleMgr;
+    private BattleMgrBase networkBattleMgr;
     private NetworkBattleData networkBattleData;
-    public NetworkBattleSetupCardEvent(NetworkBattleMgr manager,NetworkBattleData data){
+    public NetworkBattleSetupCardEvent(BattleMgrBase manager,NetworkBattleData data){
         this.networkBattleMgr = manager;
         this.networkBattleData = data;
     }
@@ -129,7 +129,7 @@ public class NetworkBattleSetupCardEvent
                 }
                 // Opponent cards replay from received data. Own cards only record what must be
                 // sent.
-                if (!card.IsPlayer)
+                if (IsSettingUnapprovedCard(card))
                 {
                     bool isUnapprovedSkill = false;
                     if (skill is Skill_discard)
@@ -169,7 +169,7 @@ public class NetworkBattleSetupCardEvent
 
                     // A skill can be marked unapproved here even when it is neither a discard nor
                     // a summon.
-                    if (networkBattleMgr.isUnapprovedSelectCard(skill))
+                    if (NetworkBattleMgr.isUnapprovedSelectCard(skill))
                     {
                         skill.isUnapprovedSkill = true;
                         isUnapprovedSkill = true;
@@ -268,7 +268,7 @@ public class NetworkBattleSetupCardEvent
                     {
                         SetUpkUnapprovedAddEvent(skill, card, registerUnapprovedList);
                     }
-                    else if (networkBattleMgr.isUnapprovedSelectCard(skill))
+                    else if (NetworkBattleMgr.isUnapprovedSelectCard(skill))
                     {
                         SetUpkUnapprovedAddEvent(skill, card, registerUnapprovedList);
                     }
@@ -278,6 +278,11 @@ public class NetworkBattleSetupCardEvent
         }
 
     }
+
+    // Cards whose skills replay from received data (the opponent's; a watcher's every card).
+    protected virtual bool IsSettingUnapprovedCard(BattleCardBase card) { return !card.IsPlayer; }
+    // Whether the played cards are checked against the sent data (a watcher checks nothing).
+    protected virtual bool IsCheckValidateCard() { return true; }
 
     /// <summary>
     /// Counts only targets whose place on the given player's side is not Unkown, then moves the
@@ -420,14 +425,14 @@ public class ReadDataManager
     /// <summary>
     /// Resets the position and rebuilds the list in received order.
     /// </summary>
-    public void SettingUnapprovedReadManager(NetworkBattleMgr networkBattleMgr, List<CardDataModel> cardDatas)
+    public void SettingUnapprovedReadManager(BattleMgrBase networkBattleMgr, List<CardDataModel> cardDatas, bool isPlayer = false)
     {
         ReadNum = 0;
         CardObjs.Clear();
         foreach (var tmp in cardDatas)
         {
             BattleCardBase baseCardObj = null;
-            baseCardObj = NetworkBattleTool.GetIndexToCardBase(networkBattleMgr, networkBattleMgr.BattleEnemy, tmp.Index);
+            baseCardObj = NetworkBattleTool.GetIndexToCardBase(networkBattleMgr, isPlayer ? (BattlePlayerBase)networkBattleMgr.BattlePlayer : networkBattleMgr.BattleEnemy, tmp.Index);
             if (baseCardObj == null)
             {
                 Toolbox.DebugManager.LogError("GetUnapprovedList Null Err card.Index " + tmp.Index);
@@ -455,7 +460,7 @@ public class NetworkBattleReceiver
 {
 
 
-    NetworkBattleMgr networkBattleMgr;
+    protected BattleMgrBase networkBattleMgr;
 
     /// <summary>
     /// One instance is built per message. Keys absent from a message leave their fields at default
@@ -479,6 +484,12 @@ public class NetworkBattleReceiver
         /// 敵の引き直した際に渡された情報
         /// </summary>
         public List<int> opponentMulliganAfterCardIndices;
+        // watching: the watched owner's redraw, actions, stamp, special-win result and end judgement
+        public List<int> playerMulliganAfterCardIndices;
+        public Dictionary<string, object> playActions;
+        public int playChatStamp;
+        public bool isWin;
+        public int judgeEndType;
 
         /// <summary>
         /// カードプレイ時に渡された情報
@@ -500,6 +511,8 @@ public class NetworkBattleReceiver
         /// 既知データ
         /// </summary>
         public List<CardDataModel> knownCardList = new List<CardDataModel>();
+        // cards revealed to a watcher (filled by the watch receiver)
+        public List<CardDataModel> watchCardList = new List<CardDataModel>();
 
 
         /// <summary>
@@ -535,7 +548,7 @@ public class NetworkBattleReceiver
         EVOLDATASEL,
     }
 
-    public NetworkBattleReceiver(NetworkBattleMgr battlemgr)
+    public NetworkBattleReceiver(BattleMgrBase battlemgr)
     {
         this.networkBattleMgr = battlemgr;
     }
@@ -546,6 +559,7 @@ public class NetworkBattleReceiver
 
 
     ReceiveData receiveData;
+    protected ReceiveData _receiveData { get { return receiveData; } }
 
     /// <summary>
     /// Once ReceiveStop sets this, messages are still parsed and still update the turn-end timers,
@@ -559,11 +573,17 @@ public class NetworkBattleReceiver
     /// </summary>
     public void ReceivedMessage(NetworkDataURI uri, Dictionary<string, object> data)
     {
+        ReceivedMessage(uri, false, data, false, null);
+    }
+
+    // isWatch: a watched or replayed message of either side (isPlayer: the owner's); the handler tells viewer ids apart.
+    public void ReceivedMessage(NetworkDataURI uri, bool isWatch, Dictionary<string, object> data, bool isPlayer, Wizard.RoomMatch.WatchDataHandler handler)
+    {
         // Replaces receiveData, so the checks below always see this message's data.
-        ConvertReciveDataToMakeData(uri, data);
+        ConvertReciveDataToMakeData(uri, data, isPlayer, handler);
 
         //	Enemy側正常に到達(トライはEnemy側の設定不備でエラーでることも想定)
-        if (receiveData.dataUri == NetworkDataURI.AllowTurnEndOppo)
+        if (!isWatch && receiveData.dataUri == NetworkDataURI.AllowTurnEndOppo)
         {
             //相手がターンエンドしていいよー通知来た
             //ターンエンドのOppoカウントを止める
@@ -572,7 +592,7 @@ public class NetworkBattleReceiver
         }
 
         // Either turn-end URI stops the opponent turn-end timer.
-        if (receiveData.dataUri == NetworkDataURI.TurnEnd || receiveData.dataUri == NetworkDataURI.TurnEndActions)
+        if (!isWatch && (receiveData.dataUri == NetworkDataURI.TurnEnd || receiveData.dataUri == NetworkDataURI.TurnEndActions))
         {
             // ターンエンド通知来た
             // ターンエンド相手タイマー止める
@@ -583,7 +603,8 @@ public class NetworkBattleReceiver
         if (receiveStop) { return; }
 
         // 受け取ったデータの処理
-        networkBattleMgr.ConductReceiveData(receiveData);
+        if (networkBattleMgr is NetworkBattleMgr) { ((NetworkBattleMgr)networkBattleMgr).ConductReceiveData(receiveData); }
+        else { ((NetworkBattleManagerBase)networkBattleMgr).ConductReceiveData(receiveData, isPlayer); }
     }
 
     /// <summary>
@@ -591,7 +612,7 @@ public class NetworkBattleReceiver
     /// </summary>
     /// <returns>The make data.</returns>
 
-    void ConvertReciveDataToMakeData(NetworkDataURI uri, Dictionary<string, object> datas)
+    void ConvertReciveDataToMakeData(NetworkDataURI uri, Dictionary<string, object> datas, bool isPlayer, Wizard.RoomMatch.WatchDataHandler handler)
     {
 
         // A new object per message, so list fields start empty and nothing carries over from the
@@ -611,19 +632,16 @@ public class NetworkBattleReceiver
                     break;
                 case "type":
                     receiveData.actionType = (NetworkBattleDataType)Convert.ToInt32(keyAndData.Value);
+                    receiveData.judgeEndType = Convert.ToInt32(keyAndData.Value);
                     break;
                 case "firstCard":
-                    receiveData.opponentMulliganAfterCardIndices = new List<int>();
-                    foreach (var indecObj in keyAndData.Value as List<object>)
-                    {
-                        receiveData.opponentMulliganAfterCardIndices.Add(Convert.ToInt32(indecObj));
-                    }
+                    ConvertRecive_FirstCard(keyAndData, isPlayer, handler);
                     break;
                 case "playIdx":
                     receiveData.playCardIndex = Convert.ToInt32(keyAndData.Value);
                     break;
                 case "uList":
-                    receiveData.unapprovedList = MakeReceiveCardDataList(keyAndData.Value as List<object>, networkBattleMgr);
+                    receiveData.unapprovedList = MakeReceiveCardDataList(keyAndData.Value as List<object>, networkBattleMgr, handler);
                     // The before-place is taken only when at least one entry arrived. Otherwise it
                     // keeps its default.
                     if (receiveData.unapprovedList.Count > 0)
@@ -649,21 +667,21 @@ public class NetworkBattleReceiver
                         if (json.ContainsKey(jsonKey))
                             combineDict.Add(jsonKey, Convert.ToInt32(json[jsonKey]));
                     }
-                    receiveData.oppoActions = combineDict;
+                    if (isPlayer) { receiveData.playActions = combineDict; } else { receiveData.oppoActions = combineDict; }
                     break;
                 case "battleFinish":
                     receiveData.oppoActions = keyAndData.Value as Dictionary<string, object>;
                     break;
                 case "chatStamp":
                     Dictionary<string, object> chatStampReceive = keyAndData.Value as Dictionary<string, object>;
-                    receiveData.oppoChatStamp = Convert.ToInt32(chatStampReceive["stamp"]);
+                    if (isPlayer) { receiveData.playChatStamp = Convert.ToInt32(chatStampReceive["stamp"]); } else { receiveData.oppoChatStamp = Convert.ToInt32(chatStampReceive["stamp"]); }
                     break;
                 case "isWin":
                     // Any nonzero value counts as a win. Only 0 gives false.
-                    receiveData.retireWin = (Convert.ToInt32(keyAndData.Value) == 0) ? false : true;
+                    receiveData.isWin = receiveData.retireWin = (Convert.ToInt32(keyAndData.Value) == 0) ? false : true;
                     break;
                 case "knownList":
-                    receiveData.knownCardList = MakeReceiveCardDataList(keyAndData.Value as List<object>, networkBattleMgr);
+                    receiveData.knownCardList = MakeReceiveCardDataList(keyAndData.Value as List<object>, networkBattleMgr, handler);
                     // An empty known list is still stored. It is only logged.
                     if (receiveData.knownCardList.Count() == 0)
                     {
@@ -674,6 +692,21 @@ public class NetworkBattleReceiver
 
         }
 
+    }
+
+    // The redraw sent by the opponent: the indices of its hand after the mulligan.
+    protected virtual void ConvertRecive_FirstCard(KeyValuePair<string, object> data, bool isPlayer, Wizard.RoomMatch.WatchDataHandler handler)
+    {
+        receiveData.opponentMulliganAfterCardIndices = new List<int>();
+        foreach (var indecObj in data.Value as List<object>)
+        {
+            receiveData.opponentMulliganAfterCardIndices.Add(Convert.ToInt32(indecObj));
+        }
+    }
+
+    protected virtual int ConvertToInt(object value)
+    {
+        return Convert.ToInt32(value);
     }
 
     public void ReceiveStop()
@@ -689,13 +722,13 @@ public class NetworkBattleReceiver
     /// <summary>
     /// Keeps the received order, so position n in the result matches entry n of the message.
     /// </summary>
-    List<CardDataModel> MakeReceiveCardDataList(List<object> cardData, BattleMgrBase mgr)
+    List<CardDataModel> MakeReceiveCardDataList(List<object> cardData, BattleMgrBase mgr, Wizard.RoomMatch.WatchDataHandler handler)
     {
         List<CardDataModel> moveCardList = new List<CardDataModel>();
         foreach (var tmp in cardData)
         {
             moveCardList.Add(
-                MakeReceiveCardData(tmp, mgr));
+                MakeReceiveCardData(tmp, mgr, handler));
         }
         return moveCardList;
     }
@@ -703,6 +736,11 @@ public class NetworkBattleReceiver
     /// <summary>
     /// Keys missing from an entry leave defaults. A missing index stays 0 and is only logged.
     /// </summary>
+    protected virtual CardDataModel MakeReceiveCardData(object cardData, BattleMgrBase mgr, Wizard.RoomMatch.WatchDataHandler handler)
+    {
+        return MakeReceiveCardData(cardData, mgr);
+    }
+
     CardDataModel MakeReceiveCardData(object cardData, BattleMgrBase mgr)
     {
 

@@ -125,7 +125,6 @@ public class NetworkWatchBattleMgr : NetworkBattleManagerBase
                     proggressBoostCount.SetActive(false);
                 }
             }
-            return NullVfx.GetInstance();
         };
     }
 

@@ -10,7 +10,7 @@ public class NullPlayQueueView : PlayQueueViewBase
 {
 	public NullPlayQueueView(BattleCamera battleCamera) {}
 
-	public override Wizard.Battle.View.Vfx.VfxBase AddCardToViewVfx(BattleCardView playedCardView, bool forceCardIntoPlayQueue) {return Wizard.Battle.View.Vfx.NullVfx.GetInstance();}
+	public override VfxBase AddCardToViewVfx(BattleCardView playedCardView, bool forceCardIntoPlayQueue) {return Wizard.Battle.View.Vfx.NullVfx.GetInstance();}
 	public override void RemoveCardFromView(Wizard.Battle.View.BattleCardView cardViewToRemove) {}
 
 	protected override bool IsCardPlayedInstantly(bool forceCardIntoPlayQueue) { return true; }

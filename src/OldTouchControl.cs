@@ -361,7 +361,7 @@ public class OldTouchControl {
                     } else {
                         if (this.OverDragDistance()) {
                             this.m_PlayerBtlViewIns.HideDetailPanel();
-                            if (this._HitCardObj.Movable && this._HitCardObj.AreCanPlayConditionsFulfilled && this.IsFeasiblePlayCard()) {
+                            if (this._HitCardObj.Movable(false) && this._HitCardObj.AreCanPlayConditionsFulfilled && this.IsFeasiblePlayCard()) {
                                 this.m_PlayerBtlViewIns.MoveCardStart(this._HitCardObj, true);
                                 var vfx = ParallelVfxPlayer.Create(this.OnSelectPlayTargetCard.GetAllFuncCallResults(this._HitCardObj));
                                 this._battleMgr.VfxMgr.RegisterImmediateVfx(vfx);

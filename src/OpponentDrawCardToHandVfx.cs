@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using Wizard.Battle.View.Vfx;
 
 public class OpponentDrawCardToHandVfx : ParallelVfxPlayer
 {

@@ -1,6 +1,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using UnityEngine;
+using Wizard.Battle.View.Vfx;
 
 /// <summary>相手がカードをドローする際のVfxを生成します。</summary>
 public class OpponentDrawCardVfx : SequentialVfxPlayer

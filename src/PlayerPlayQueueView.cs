@@ -20,7 +20,7 @@ public class PlayerPlayQueueView : PlayQueueViewBase
 		return base.IsCardPlayedInstantly(forceCardIntoPlayQueue) && BattleMgrBase.GetIns().VfxMgr.IsEnd;
 	}
 
-	public override Wizard.Battle.View.Vfx.VfxBase AddCardToViewVfx(BattleCardView playedCardView, bool forceCardIntoPlayQueue)
+	public override VfxBase AddCardToViewVfx(BattleCardView playedCardView, bool forceCardIntoPlayQueue)
 	{
 		var playerSequential = Wizard.Battle.View.Vfx.SequentialVfxPlayer.Create();
 		playerSequential.Register<Wizard.Battle.View.Vfx.InstantVfx>(Wizard.Battle.View.Vfx.InstantVfx.Create(() => {

@@ -66,8 +66,8 @@ public class PracticeResultAnimationAgent : ResultAnimationAgent {
         battleResultControl.ResultInfo.labels[0].alpha = 0.0f;
         battleResultControl.ResultInfo.sprites[0].alpha = 0.0f;
 
-        battleResultControl.SetClassExp(0); // CLASS経験値を減らす
-        battleResultControl.SetRankExp(0); // RANK経験値を減らす
+        battleResultControl.SetClassExp(0, false); // CLASS経験値を減らす
+        battleResultControl.SetRankExp(0, false); // RANK経験値を減らす
 
         battleResultControl.ClassLvPrev = battleResultControl.ClassLv;
         battleResultControl.RankLvPrev = PlayerStaticData.UserRank;

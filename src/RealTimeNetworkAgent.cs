@@ -142,7 +142,7 @@ public class RealTimeNetworkAgent : MonoBehaviour {
 	/// 受信データ再生OKかどうか
 	/// </summary>
 	/// <returns><c>true</c>, if play receive data ok was ised, <c>false</c> otherwise.</returns>
-	protected virtual bool IsPlayReceiveDataOk()
+	public virtual bool IsPlayReceiveDataOk(Dictionary<string, object> playData = null)
 	{
 		return true;
 	}

@@ -22,6 +22,7 @@ public class RealTimeNetworkBattleAgent : RealTimeNetworkAgent {
         Cemetery                    = 3 * 10, // 墓地
         Banish                      = 4 * 10, // 除外
         None                        = 41    ,
+        Unkown                      = None  , // place not found (same as None)
     }
     // 通信からのデータ受け取り
     private class ReceiveData {
@@ -100,6 +101,8 @@ public class RealTimeNetworkBattleAgent : RealTimeNetworkAgent {
         End                         ,
         Judge                       ,
         Touch                       ,
+        SpecialWin                  ,   // 特殊勝利 (watching)
+        Maintenance                 ,   // メンテナンス (watching)
     }
 
     private Dictionary<string, object> selfInfo = new Dictionary<string, object>();
@@ -146,7 +149,7 @@ public class RealTimeNetworkBattleAgent : RealTimeNetworkAgent {
         loadeadNum = 0;
     }
 
-    protected override bool IsPlayReceiveDataOk() {
+    public override bool IsPlayReceiveDataOk(Dictionary<string, object> playData = null) {
         if ( CurrentMatchingStatus == MatchingStatus.Disconnected ) {
             return false;
         }
@@ -647,6 +650,17 @@ public class RealTimeNetworkBattleAgent : RealTimeNetworkAgent {
         networkBattleMgr.StartRecoveryRecording();
     }
 
+    // Stops sending and receiving; without isSendFinishTask the finish task is not sent either.
+    public void StopNetworkBattle(bool isSendFinishTask) {
+        EmitStop();
+        receiveStop = true;
+        _notSendFinishTask = !isSendFinishTask;
+    }
+
+    public void CallMaintenanceError() {
+        base.ShowMaintenanceError();
+    }
+
     public void SetReceiveStop( bool flag ) {
         receiveStop = flag;
     }
@@ -705,6 +719,23 @@ public class RealTimeNetworkBattleAgent : RealTimeNetworkAgent {
         cost,
         char_type,
         isSelf,
+        tribe,
+        clan,
+    }
+
+    // draw用
+    public enum DrawParameter {
+        addDraw                         = 0,
+        setDraw,
+    }
+
+    // field all effect用
+    public enum FieldAllEffectCardParamater {
+        idx                             = 0,
+        type,
+        add,
+        option,
+        isSelf,
     }
 
     // cost増減用
@@ -726,5 +757,7 @@ public class RealTimeNetworkBattleAgent : RealTimeNetworkAgent {
         condition,
         skillIdx,
         cost,
+        cardId,
+        vid,
     }
 }

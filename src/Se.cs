@@ -72,6 +72,14 @@ public class Se
         SYS_CARD_MOVE_SINGLE_2,
         SYS_CARD_MOVE_SINGLE_3,
         SYS_2PICK_SELECT,//2択選択
+        COM_TAP_ON,// UI hide mode on (scenario)
+        COM_TAP_OFF,// UI hide mode off (scenario)
+        SYS_MENU_POP_UP,// menu pops up (area select)
+        SYS_MENU_POP_CLOSE,// menu closes (area select)
+        SYS_WINDOW_MOVE,//ウィンドウ移動
+        SYS_REWARD_GET_1_3,//報酬獲得（通常）
+        SYS_REWARD_GET_15,//報酬獲得（大）
+        LOGIN_BONUS_STAMP_NEXT,//ログインボーナス次回報酬
         SE_BATTLE_MIN,//戦闘SEMIN
         BATTLE_START_VS,// 戦闘前ノーリーダー　
         DRAW,// カードを引いて、デッキをスライド
@@ -88,6 +96,7 @@ public class Se
         SYS_BATTLE_EVOLVE,// 進化を送付
         SYS_BATTLE_EVOLVE_DRAG,// 進化でドラッグ
         SYS_BATTLE_EVOLVE_CUTIN,// 進化のカットイン
+        SYS_BATTLE_EVOLVE_SKILL,// evolved by a skill
         SYS_SPELL_CAST,// スペルを使う
         SYS_SUMMON_FALL,// アンコール落下
         SYS_SUMMON_CARD_DROP,// カード落下

@@ -20,7 +20,7 @@ using Wizard.Battle;
 /// </summary>
 public abstract class SkillPreprocessBase : ISkillConditionChecker
 {
-    public bool IsRightPrePlay(Wizard.BattlePlayerReadOnlyInfoPair playerInfoPair, SkillConditionCheckerOption option)
+    public virtual bool IsRightPrePlay(Wizard.BattlePlayerReadOnlyInfoPair playerInfoPair, SkillConditionCheckerOption option)
     {
         return IsRight(playerInfoPair, option);
     }

@@ -236,6 +236,9 @@ public class SkillProcessor
             SkillInfoLastTargets = ConvertToInfoCollection(battlePlayer.LastTarget);
             SkillInfoInHandCards = ConvertToInfoCollection(battlePlayer.InHandCards);
             SkillInfoDiscards = ConvertToInfoCollection(battlePlayer.SkillDiscards);
+            SkillInfoHealingCards = battlePlayer.HealingCards.Cast<IReadOnlyBattleCardInfo>().ToList();
+            SkillInfoSkillSummonedCards = ConvertToInfoCollection(battlePlayer.SkillSummonedCards);
+            SkillInfoNecromanceZoneCards = ConvertToInfoCollection(battlePlayer.NecromanceZoneCards);
             TurnPlayCardCount = battlePlayer.TurnPlayCardCount;
             SkillInfoInPlayCards = ConvertToInfoCollection(battlePlayer.InPlayCards);
             SkillInfoClass = new SkillProcessCardInfo(battlePlayer.Class);
@@ -253,6 +256,10 @@ public class SkillProcessor
         public IEnumerable<IReadOnlyBattleCardInfo> SkillInfoLastTargets { get; private set; }
         public IEnumerable<IReadOnlyBattleCardInfo> SkillInfoInHandCards { get; private set; }
         public IEnumerable<IReadOnlyBattleCardInfo> SkillInfoDiscards { get; private set; }
+        // The healed cards stay the cards themselves: the healed-class condition compares them by reference.
+        public IEnumerable<IReadOnlyBattleCardInfo> SkillInfoHealingCards { get; private set; }
+        public IEnumerable<IReadOnlyBattleCardInfo> SkillInfoSkillSummonedCards { get; private set; }
+        public IEnumerable<IReadOnlyBattleCardInfo> SkillInfoNecromanceZoneCards { get; private set; }
         public int TurnPlayCardCount { get; private set; }
         public IEnumerable<IReadOnlyBattleCardInfo> SkillInfoInPlayCards { get; private set; }
         public IReadOnlyBattleCardInfo SkillInfoClass { get; private set; }
@@ -307,7 +314,17 @@ public class SkillProcessor
             IsField = card.IsField;
             IsChantField = card.IsChantField;
             HasSpellCharge = card.HasSpellCharge;
+            IsDead = card.IsDead;
+            IsSneak = card.IsSneak;
+            HasSkillDestroyWhiteRitual = card.HasSkillDestroyWhiteRitual;
+            Name = card.GetName();
         }
+
+        public bool IsDead { get; private set; }
+        public bool IsSneak { get; private set; }
+        public bool HasSkillDestroyWhiteRitual { get; private set; }
+        public string Name { get; private set; }
+        public string GetName() { return Name; }
 
         public int Index { get; private set; }
         public CardParameter BaseParameter { get; private set; }

@@ -198,7 +198,7 @@ public class Skill_metamorphose : SkillBaseSummon
 			tokenId, -1, card.originCard.IsPlayer,
 			card.originCard.SelfBattlePlayer, card.originCard.OpponentBattlePlayer, NullInnerOptionsBuilder.GetInstance());
 		
-		card.Init(virtualCard);
+		card.Init(virtualCard, false, null);
 	}
 
 }

@@ -33,7 +33,7 @@ public class SleeveSelection : UIBase
                 {
                     scene++;
                     var sleeveNum = Data.Master.SleeveList.Count;
-                    UIManager.GetInstance().getUIBase_CardManager().CreateCardSleeve(gameObject, sleeveNum);
+                    UIManager.GetInstance().getUIBase_CardManager().CreateCardSleeve(gameObject, sleeveNum, false, false);
                 }
                 break;
             case 1: //카드 생성 완료

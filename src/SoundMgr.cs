@@ -77,6 +77,14 @@ public class SoundMgr
 		m_Se.Load( Se.TYPE.SYS_BAR_SLIDE, "se_sys_bar_slide" );
 		m_Se.Load( Se.TYPE.SYS_CARD_TOUCH, "se_sys_card_touch" );
 		m_Se.Load( Se.TYPE.SYS_2PICK_SELECT, "se_sys_2pick_card_select" );
+		m_Se.Load( Se.TYPE.COM_TAP_ON, "se_com_tap_on" );
+		m_Se.Load( Se.TYPE.COM_TAP_OFF, "se_com_tap_off" );
+		m_Se.Load( Se.TYPE.SYS_MENU_POP_UP, "se_sys_menu_pop_up" );
+		m_Se.Load( Se.TYPE.SYS_MENU_POP_CLOSE, "se_sys_menu_pop_close" );
+		m_Se.Load( Se.TYPE.SYS_WINDOW_MOVE, "se_sys_window_move" );
+		m_Se.Load( Se.TYPE.SYS_REWARD_GET_1_3, "se_sys_reward_get_1_3" );
+		m_Se.Load( Se.TYPE.SYS_REWARD_GET_15, "se_sys_reward_get_15" );
+		m_Se.Load( Se.TYPE.LOGIN_BONUS_STAMP_NEXT, "se_login_bonus_stamp_next" );
 		m_Se.Load( Se.TYPE.SYS_CARD_MOVE_SINGLE_1, "se_sys_card_move_single_1" );
 		m_Se.Load( Se.TYPE.SYS_CARD_MOVE_SINGLE_2, "se_sys_card_move_single_2" );
 		m_Se.Load( Se.TYPE.SYS_CARD_MOVE_SINGLE_3, "se_sys_card_move_single_3" );
@@ -314,6 +322,18 @@ public class SoundMgr
 	public void PlayVoice( Voice.TYPE voicetype, int classid )
 	{
 		m_Voice.Play( voicetype, classid );
+	}
+
+	///	ボイス再生.リーダーのエモート指定: loads the skin's voice cue sheet, plays it, and adds its files to loadedList for the caller to release.
+	public void PlayVoice( Wizard.ClassCharaPrm.EmotionType emotionType, int skinId, List<string> loadedList )
+	{
+		string voiceId = Wizard.Data.Master._emotionDic[ skinId ][ emotionType ].voice_id;
+		List<string> targetFiles = Load( LoadType.Voice, voiceId, () => m_Voice.PlayScenario( voiceId, 0.5f ) );
+		if ( targetFiles == null || loadedList == null ) return;
+		foreach ( string file in targetFiles )
+		{
+			if ( !loadedList.Contains( file ) ) loadedList.Add( file );
+		}
 	}
 
 	///	ボイス再生.文字列指定

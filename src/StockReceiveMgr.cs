@@ -21,6 +21,8 @@ public class StockReceiveMgr : StockSequenceMgr
 
 	//最大シーケンス番号
 	public int SequenceNumberMax {get; private set;}
+	// the number of the last message played in order (watching, replays)
+	public int SequenceAlreadyNumber {get; private set;}
 	//切断された番号リスト
 	private List<int> DisConnectIndexList = new List<int>();
 	
@@ -128,6 +130,19 @@ public class StockReceiveMgr : StockSequenceMgr
 		
 		int seqNum = GetSequenceNumber (data);
 		return (seqNum == 0);
+	}
+
+	// A played message also raises the max, so a copy of it received again is not stocked.
+	public void UpdateSequenceAlreadyNumber(Dictionary<string,object> data)
+	{
+		SequenceAlreadyNumber = GetSequenceNumber(data);
+		SequenceNumberMax = Math.Max(SequenceNumberMax, SequenceAlreadyNumber);
+	}
+
+	// The highest number received: held, or already played.
+	public int GetMaxSequenceNumber()
+	{
+		return sequenceDataList.Count == 0 ? SequenceAlreadyNumber : Math.Max(SequenceAlreadyNumber, sequenceDataList.Max(d => GetSequenceNumber(d)));
 	}
 
 	/// <summary>

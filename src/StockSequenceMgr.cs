@@ -42,7 +42,7 @@ public class StockSequenceMgr
 		this.sequenceDataList.Add(data);
 	}
 	
-	protected int GetSequenceNumber(Dictionary<string, object> data)
+	public int GetSequenceNumber(Dictionary<string, object> data)
 	{
 		if (data.ContainsKey (sequenceName))
 		{

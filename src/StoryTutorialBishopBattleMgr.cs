@@ -10,6 +10,7 @@ using System.Collections;
 using System.Collections.Generic;
 using System.Linq;
 using Wizard.BattleMgr;
+using Wizard.Battle.Tutorial;
 
 public class StoryTutorialBishopBattleMgr : TutorialBattleMgrBase
 {
@@ -79,7 +80,7 @@ public class StoryTutorialBishopBattleMgr : TutorialBattleMgrBase
 			arrowAction1_0.OnBecomeCurrentAction += () => BattlePlayer.OnAfterPlayerTurnStart += CreateTutorialPopupVfx;
 			arrowAction1_0.OnActionSuccess += () => ShowMenuButton();
 			var arrowAction1_1 = actionQueue.Enqueue(new TutorialAction(TutorialAction.ActionType.PLAY, 100713010, -1));
-			SetUpArrowAnimationEvents(arrowAction1_1, playerClicks: true, effectToShowAlongArrow: EffectMgr.EffectType.CMN_TUTORIAL_DRAG_1);
+			SetUpArrowAnimationEvents(arrowAction1_1, setupHandCardEvents: true, arrowType: EffectMgr.EffectType.CMN_TUTORIAL_DRAG_1);
 			var arrowAction2_0 = actionQueue.Enqueue(new TutorialAction(TutorialAction.ActionType.POPUP, -1, -1));
 			arrowAction2_0.OnBecomeCurrentActionFunc += CreateTutorialPopupVfx;
 
@@ -102,20 +103,20 @@ public class StoryTutorialBishopBattleMgr : TutorialBattleMgrBase
 			playCardAction1_0.OnBecomeCurrentAction += () => BattlePlayer.OnAfterPlayerTurnStart += CreateTutorialPopupVfx;
 			
 			var playCardAction1_1 = actionQueue.Enqueue(new TutorialAction(TutorialAction.ActionType.PLAY, 100721010, -1));
-			SetUpArrowAnimationEvents(playCardAction1_1, playerClicks: true, effectToShowAlongArrow: EffectMgr.EffectType.CMN_TUTORIAL_DRAG_1);
+			SetUpArrowAnimationEvents(playCardAction1_1, setupHandCardEvents: true, arrowType: EffectMgr.EffectType.CMN_TUTORIAL_DRAG_1);
 
 			var playCardAction1_2 = actionQueue.Enqueue(new TutorialAction(TutorialAction.ActionType.POPUP, -1, -1));
 			playCardAction1_2.OnBecomeCurrentActionFunc += CreateTutorialPopupVfx;
 
 			// Inserts the evolve steps here. 900711020 is the card they check for; it is also the
 			// attacker below and the enemy's target next turn.
-			SetupEvolveFromDetailPanelEventChain(actionQueue, checkSpawnedCardID: 900711020);
+			SetupEvolveFromDetailPanelEventChain(actionQueue, cardID: 900711020);
 
 			var waitForTurnEnd_1 = actionQueue.Enqueue(new TutorialAction(TutorialAction.ActionType.WAIT, -1, -1));
 			SetUpWaitAction(waitForTurnEnd_1);
 			// The target 100011050 is the card the enemy plays on its first turn.
 			var attackAction1_2 = actionQueue.Enqueue(new TutorialAction(TutorialAction.ActionType.ATTACK, 900711020, 100011050));
-			SetUpArrowAnimationEvents(attackAction1_2, playerClicks: false, effectToShowAlongArrow: EffectMgr.EffectType.CMN_TUTORIAL_DRAG_1);
+			SetUpArrowAnimationEvents(attackAction1_2, setupHandCardEvents: false, arrowType: EffectMgr.EffectType.CMN_TUTORIAL_DRAG_1);
 
 			// show finger anim on end turn button
 			var waitForTurnEnd_2 = actionQueue.Enqueue(new TutorialAction(TutorialAction.ActionType.WAIT, -1, -1));
@@ -133,7 +134,7 @@ public class StoryTutorialBishopBattleMgr : TutorialBattleMgrBase
 			arrowAction3_0.OnBecomeCurrentAction += () => BattlePlayer.OnAfterPlayerTurnStart += CreateTutorialPopupVfx;
 
 			var playFire2 = actionQueue.Enqueue(new TutorialAction(TutorialAction.ActionType.PLAY, 100714020, -1));
-			SetUpArrowAnimationEvents(playFire2, playerClicks: true, effectToShowAlongArrow: EffectMgr.EffectType.CMN_TUTORIAL_DRAG_1);
+			SetUpArrowAnimationEvents(playFire2, setupHandCardEvents: true, arrowType: EffectMgr.EffectType.CMN_TUTORIAL_DRAG_1);
 			// The spell targets 101021010, which the enemy plays on its second turn.
 			var selectHolyAction = actionQueue.Enqueue(new TutorialAction(TutorialAction.ActionType.SELECT_ENEMY, 101021010, -1));
 			SetupSpellSelectEvents(selectHolyAction);
@@ -143,7 +144,7 @@ public class StoryTutorialBishopBattleMgr : TutorialBattleMgrBase
 			// The target here is 0 rather than a card ID. The attacker 100721010 is the card
 			// played in the previous turn.
 			var attackAction3_1 = actionQueue.Enqueue(new TutorialAction(TutorialAction.ActionType.ATTACK, 100721010, 0));
-			SetUpArrowAnimationEvents(attackAction3_1, playerClicks: false, effectToShowAlongArrow: EffectMgr.EffectType.CMN_TUTORIAL_DRAG_2);
+			SetUpArrowAnimationEvents(attackAction3_1, setupHandCardEvents: false, arrowType: EffectMgr.EffectType.CMN_TUTORIAL_DRAG_2);
 			// Once this attack succeeds, skipping is disabled and the open dialog closed before
 			// the after-win popup.
 			attackAction3_1.OnActionSuccess += DisableSkipAndCloseCurrentDialog;

@@ -3,6 +3,7 @@ using System.Linq;
 
 using UnityEngine;
 using Wizard.BattleMgr;
+using Wizard.Battle.Tutorial;
 
 public class StoryTutorialVampireBattleMgr : TutorialBattleMgrBase
 {

@@ -35,6 +35,11 @@ public class TaskManager : MonoBehaviour {
 
         // 終了理由が盤面不整合
         , Consistency_Lose  // 敗北
+        , Consistency = Consistency_Lose // board mismatch (the watch/replay managers' name)
+
+        // won or lost by a card's special win condition
+        , Special_Win
+        , Special_Lose
 	};
 
 	public const int DEFAULT_DECK_ID_OFFSET = 90;
@@ -866,6 +871,13 @@ public class TaskManager : MonoBehaviour {
         }
 
         PlayerPrefs.SetString(key, oldLog + "\n" + log);
+    }
+
+    // Also kept under its own key: the trace of the running battle, which the consistency report sends.
+    public void AccumulateLastTraceLog(string log)
+    {
+        AccumulateTraceLog(log);
+        PlayerPrefs.SetString("LastTraceLog", PlayerPrefs.GetString("LastTraceLog", string.Empty) + "\n" + log);
     }
 
     public void ClearTraceLog()

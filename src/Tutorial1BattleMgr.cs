@@ -2,6 +2,7 @@ using System.Collections.Generic;
 
 using UnityEngine;
 using Wizard.BattleMgr;
+using Wizard.Battle.Tutorial;
 
 public class Tutorial1BattleMgr : TutorialBattleMgrBase
 {

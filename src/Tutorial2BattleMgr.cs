@@ -7,6 +7,7 @@ using Cute;
 using Wizard.Battle.Mulligan;
 using Wizard.Battle.View.Vfx;
 using Wizard.Battle.SEStamp;
+using Wizard.Battle.Tutorial;
 
 public class Tutorial2BattleMgr : TutorialBattleMgrBase
 {

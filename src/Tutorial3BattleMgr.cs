@@ -8,6 +8,7 @@ using Wizard.BattleMgr;
 using Wizard.Battle.View.Vfx;
 using Wizard.Battle.Mulligan;
 using Wizard.Battle.Ingame.BattleMgrObserver;
+using Wizard.Battle.Tutorial;
 
 
 public class Tutorial3BattleMgr : TutorialBattleMgrBase 
@@ -16,7 +17,7 @@ public class Tutorial3BattleMgr : TutorialBattleMgrBase
 
     protected override OldTouchControl CreateTouchControl()
     {
-        return new TutorialWithMulliganTouchControl( this, m_BattleCamera, m_BackGround );
+        return new TutorialWithMulliganTouchControl( this, m_BattleCamera, m_BackGround, () => IsActionTypeExecutable( TutorialAction.ActionType.PLAY ) );
     }
 
     public override void StartOpening(int FirstAttack)

@@ -70,7 +70,7 @@ public class TutorialAction
                 break;
             case ActionType.MULLIGAN_DRAG:
                 var playerMlgCtrl = BattleMgrBase.GetIns().m_MulliganMgr.PlayerMlgCtrl;
-                card1 = playerMlgCtrl.PlayerMulliganFirstDrawList.FirstOrDefault( card => card.BaseParameter.BaseCardId == this.targetCardID1 );
+                card1 = playerMlgCtrl.GetFirstDrawList().FirstOrDefault( card => card.BaseParameter.BaseCardId == this.targetCardID1 );
                 break;
             case ActionType.POPUP:
             case ActionType.MULLIGAN_SUBMIT:

@@ -8,6 +8,7 @@ using Wizard.Battle.View;
 using Wizard.Battle.View.Vfx;
 using Wizard.BattleMgr;
 using DebugSys = Cute.DebugManager;
+using Wizard.Battle.Tutorial;
 public abstract class TutorialBattleMgrBase : BattleMgrBase
 {
     protected Queue<TutorialSingleTurnActions> playerActions;

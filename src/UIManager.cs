@@ -215,8 +215,8 @@ public class UIManager : MonoBehaviour, Cute.IManager
 	{
 	}
 
-	private IList<UILabel> m_CrystalLabelList = new List<UILabel>();
-	private IList<UILabel> m_RupyLabelList = new List<UILabel>();
+	public IList<UILabel> m_CrystalLabelList = new List<UILabel>();
+	public IList<UILabel> m_RupyLabelList = new List<UILabel>();
 
 	[UnityEngine.SerializeField]
 	GameObject DeckSelectOriginal;
@@ -713,7 +713,7 @@ public class UIManager : MonoBehaviour, Cute.IManager
 
 	// シーン切り替え終了時に呼んであげてね
 	public void OnReadyViewScene(
-		bool isFadein,
+		bool isFadein = true,
 		System.Action onFinishChangeView = null,
 		System.Action onFinishFadeIn = null){
 
@@ -1045,7 +1045,7 @@ public class UIManager : MonoBehaviour, Cute.IManager
 
 	public void CreateMaintenanceLog()
 	{
-		MaintenanceBase maintenance = NGUITools.AddChild(GetInstance().SystemLayer, this.MaintenancePanel).GetComponentInChildren<MaintenanceBase>();
+		Wizard.MaintenanceBase maintenance = NGUITools.AddChild(GetInstance().SystemLayer, this.MaintenancePanel).GetComponentInChildren<Wizard.MaintenanceBase>();
 		maintenance.ShowMaintenanceLog(new DateTime());
 	}
 
@@ -2678,7 +2678,7 @@ public class UIManager : MonoBehaviour, Cute.IManager
 		ChangeViewScene( UIManager.ViewScene.MyPage, param );
 	}
 
-	public void GoToRoomMatch( Action onChange ){
+	public void GoToRoomMatch( Action onChange = null ){
 		_Footer.UpdateCurrentIndex( 2 );
 		ChangeViewSceneParam param = new ChangeViewSceneParam();
 		param.MyPageMenuIndex = 2;

@@ -2,6 +2,7 @@ using UnityEngine;
 using static Cute.DebugManager;
 using System.Collections;
 using System.Collections.Generic;
+using Wizard.Battle.View.Vfx;
 
 public class VolcanoField : BackGroundBase
 {

@@ -7,6 +7,7 @@ using Wizard.Battle.Touch;
 using Wizard.Battle.View.Vfx;
 using Wizard.Character;
 using Wizard.Sound;
+using Wizard;
 
 public class WatchTouchControl : NetworkTouchControl
 {

@@ -25,6 +25,7 @@ namespace Cute
 		}
 		
 		private bool                        isEncrypt = true; // 通信を暗号化するか
+		private bool                        isDispLoading = true; // show the loading indicator while connecting
 		
 		void Start()
 		{
@@ -49,12 +50,14 @@ namespace Cute
 		                           System.Action<NetworkTask.ResultCode> callbackOnSuccess = null,
 		                           System.Action<NetworkTask.ResultCode> callbackOnFailure = null,
 		                           System.Action<int> callbackOnResultCodeError = null,
-		                           bool encrypt = true)
+		                           bool encrypt = true,
+		                           bool dispLoading = true)
 		{
 			while (isConnect) yield return 0;
 			isConnect = true;
 			
 			isEncrypt = encrypt;
+			isDispLoading = dispLoading;
 			
 			// DownloadContentTaskのインターネット判定は別なので省く
 			bool isEnable = true;
@@ -86,7 +89,7 @@ namespace Cute
 			// -------------------------------------
 			/// スクリーンを操作できない状態
 			// -------------------------------------
-			NetworkUI.StartLoading(false);
+			if (isDispLoading) NetworkUI.StartLoading(false);
 			
 			WWW www = new WWW(lastRequestTask.Url, lastRequestTask.Body, lastRequestTask.Header);
 			
@@ -99,7 +102,7 @@ namespace Cute
 			// -------------------------------------
 			/// スクリーンを操作できる状態
 			// -------------------------------------
-			NetworkUI.StopLoading();
+			if (isDispLoading) NetworkUI.StopLoading();
 			
 			
 			// -------------------------------------

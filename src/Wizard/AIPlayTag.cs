@@ -210,7 +210,7 @@ namespace Wizard
         /// <param name="tagOwner">IDTARGETがあればプレイ時のカードのIDを返す。</param>
         /// <param name="tagTarget">プレイターゲット</param>
         /// <returns>計算されたタグ評価値</returns>
-        public float EvalArg(AIScriptParser parser, BattleCardBase tagOwner, IList<int> playPtn, AIParamQuery query, BattleCardBase tagTarget, int index = 0)
+        public float EvalArg(AIScriptParser parser, BattleCardBase tagOwner, IList<int> playPtn, AIParamQuery query, BattleCardBase tagTarget = null, int index = 0)
         {
             // index chooses which argument of the expression to evaluate and defaults to 0;
             // EvalAllyPlayBonus, for example, reads index 1 for its bonus amount.

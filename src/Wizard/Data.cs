@@ -58,12 +58,14 @@ namespace Wizard
 		public static TaskData.TotalBpReward.ReceiveResult TotalBpRewardReceiveResult;
 		public static TaskData.Arena.TwoPick.Entry TwoPickEntry;
 		public static TaskData.Arena.TwoPick.Finish TwoPickFinish;
+		public static TaskData.Arena.TwoPickInfo TwoPickInfo;
 		public static TaskData.MonthlyRanking.MyMasterPointHistories MyMasterPointHistories;
 		public static TaskData.MonthlyRanking.MonthlyRanking MasterPointInfo;
 		public static TaskData.MonthlyRanking.MonthlyRanking TwoPickWinInfo;
 		public static TaskData.MonthlyRanking.MonthlyRanking RankMatchClassWinInfo;
 		public static TaskData.MonthlyRanking.MonthlyRanking RankMatchTotalWinInfo;
 		public static TaskData.Ranking.Ranking BattlePointInfo;
+		public static Scripts.Network.Data.TableData.Ranking.RankingPeriodList RankingPeriodList;
 
 		public static void Initialize()
 		{
@@ -108,12 +110,14 @@ namespace Wizard
 			TotalBpRewardReceiveResult = new TaskData.TotalBpReward.ReceiveResult();
 			TwoPickEntry = new TaskData.Arena.TwoPick.Entry();
 			TwoPickFinish = new TaskData.Arena.TwoPick.Finish();
+			TwoPickInfo = new TaskData.Arena.TwoPickInfo();
 			MyMasterPointHistories = new TaskData.MonthlyRanking.MyMasterPointHistories();
 			MasterPointInfo = new TaskData.MonthlyRanking.MonthlyRanking();
 			TwoPickWinInfo = new TaskData.MonthlyRanking.MonthlyRanking();
 			RankMatchClassWinInfo = new TaskData.MonthlyRanking.MonthlyRanking();
 			RankMatchTotalWinInfo = new TaskData.MonthlyRanking.MonthlyRanking();
 			BattlePointInfo = new TaskData.Ranking.Ranking();
+			RankingPeriodList = new Scripts.Network.Data.TableData.Ranking.RankingPeriodList();
 		}
 	}
 }

@@ -11,6 +11,7 @@ using System.Linq;
 using UnityEngine;
 using static Cute.Toolbox;
 using Wizard.Battle.View.Vfx;
+using Wizard.Battle.Tutorial;
 
 namespace Wizard
 {
@@ -34,6 +35,8 @@ namespace Wizard
         /// long as it stays true.
         /// </summary>
         bool isShowingPopup = false;
+        // Set when the battle is over; the running turn stops without further actions or a turn end.
+        bool isStopped = false;
 
         public EnemyAITutorial(System.Collections.Generic.Queue<TutorialSingleTurnActions> actionQueue)
         {
@@ -60,6 +63,11 @@ namespace Wizard
             BattleCoroutine.GetInstance().StartCoroutine(ExecuteCurrentTurnActions());
         }
 
+        public void StopEnemyAI()
+        {
+            isStopped = true;
+        }
+
         public void InitOnGame(BattlePlayerBase selfBattlePlayer, BattlePlayerBase opponentBattlePlayer)
         {
             return;
@@ -70,7 +78,7 @@ namespace Wizard
             return;
         }
 
-        public void SelectSkillTarget(Wizard.BattleCardBase actCard, SkillBase skill, System.Collections.Generic.IEnumerable<Wizard.BattleCardBase> selectableCards)
+        public void SelectSkillTarget(BattleCardBase actCard, SkillBase skill, System.Collections.Generic.IEnumerable<BattleCardBase> selectableCards)
         {
             // Player cards are listed first, so if a target ID exists on both sides, the player's
             // card is chosen.
@@ -100,7 +108,7 @@ namespace Wizard
             return 0f;
         }
 
-        public float Atk_EvaluateBattleCard(Wizard.BattleCardBase card, bool useStyle)
+        public float Atk_EvaluateBattleCard(BattleCardBase card, bool useStyle)
         {
             return 0f;
         }
@@ -130,6 +138,7 @@ namespace Wizard
                 // are still playing or a popup is open, so an action starts only after the
                 // previous action's effects have ended.
                 yield return shortWait;
+                if (isStopped) yield break;
                 if (m_BtlMgrIns.GetState() == BattleMgrBase.STATE_TYPE.RESULT) continue;
                 if (!m_BtlMgrIns.VfxMgr.IsEnd) continue;
                 if (isShowingPopup) continue;
@@ -141,6 +150,7 @@ namespace Wizard
             // Even a turn with no actions ends this way; an empty queue, for example, gives 0.5 s
             // plus 2.5 s and then ends the turn.
             yield return longWait;
+            if (isStopped) yield break;
             m_BtlMgrIns.OperateMgr.TurnEndOperation(isPlayer: false);
         }
 

@@ -206,7 +206,7 @@ namespace Wizard
             private bool _isEventSetting = false;
 
             private bool m_isExistOppo = false;
-            private bool IsExistOppo
+            public bool IsExistOppo
             {
                 get { return m_isExistOppo; }
                 set

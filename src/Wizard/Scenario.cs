@@ -250,7 +250,7 @@ namespace Wizard
 		}
 		private void Setup(ArrayList csvData)
 		{
-			SetupDelegate[] setupTbl = new SetupDelegate[(int)ScenarioFormat.OPTIONAL_NO.MAX] {
+			SetupDelegate[] setupTbl = new SetupDelegate[(int)ScenarioFormat.DEF_GROUP.MAX] {
 				Setup_Header,						// ヘッダ
 				Setup_BgmDef,						// BGM情報定義
 				Setup_EnvSoundDef,					// 環境音情報定義

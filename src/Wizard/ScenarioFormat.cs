@@ -50,6 +50,7 @@ namespace Wizard{
 		public enum COMMON_KEY
 		{
 			ヘッダ = 0,
+			ラベル = ヘッダ,
 			メッセージ_スピード,
 			BGM_音量,
 			環境音_音量,
@@ -122,6 +123,42 @@ namespace Wizard{
 			動画_再生,
 			動画_表示終了,
 			揺れ_背景,
+			MAX,
+		}
+
+		/// <summary>
+		/// Tag numbers of the scenario definition (same order as SETTING_TYPE).
+		/// </summary>
+		public enum TAG_NO
+		{
+			BGM_音量変更 = 0,
+			BGM_再生,
+			BGM_停止,
+			BGM_クロスフェード,
+			環境音_音量変更,
+			環境音_再生,
+			環境音_停止,
+			ボイス_再生,
+			SE_再生,
+			SE_停止,
+			背景,
+			キャラ,
+			プレファブ,
+			フォント,
+			音声,
+			メッセージ,
+			遷移条件,
+			黒帯,
+			黒帯解除,
+			白フェード,
+			白フェード解除,
+			エンディングUI変更,
+			エンディング再生,
+			動画UI変更,
+			動画_音量変更,
+			動画再生,
+			動画終了演出表示,
+			ゆらゆら背景,
 			MAX,
 		}
 
@@ -429,6 +466,8 @@ namespace Wizard{
 			前 = 0,
 			中間,
 			後,
+			手前 = 前,
+			背景 = 後,
 			MAX,
 		}
 

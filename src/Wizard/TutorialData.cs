@@ -127,5 +127,12 @@ namespace Wizard{
 			text2 = columns[index++];
 			text3 = columns[index++];
 		}
+
+		// The tutorial master keeps its rows as Tutorial; this gives the same row as TutorialData.
+		public static implicit operator TutorialData(Tutorial row)
+		{
+			return row == null ? null : new TutorialData(new string[] { row.popup_id.ToString(), row.tutorial_id.ToString(), row.popup_title, ((int)row.popup_type).ToString(),
+				string.Join(",", row.effect_path.ToArray()), string.Join(",", row.effect_position.ToArray()), row.text1, row.text2, row.text3 });
+		}
 	}
 }

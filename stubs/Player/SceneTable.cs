@@ -9,7 +9,7 @@ namespace Player
 {
 	public static class SceneTable
 	{
-		static readonly System.Reflection.Assembly Game = typeof(Cute.GameSystem).Assembly;
+		static readonly System.Reflection.Assembly Game = System.Reflection.Assembly.Load("Assembly-CSharp");
 
 		/// <summary>The game's type by its full name; a type that is not in the build is reported and skipped.</summary>
 		static Type T(string name)

@@ -15,7 +15,7 @@ namespace Wizard.BattleMgr
 		/// <summary>
 		/// コンストラクタ
 		/// </summary>
-		public WithMulliganTutorialBattleMgrContentsCreator( string recordingFileName ) : base(recordingFileName)
+		public WithMulliganTutorialBattleMgrContentsCreator( string recordingFileName = null ) : base(recordingFileName)
 		{
 		}
 		

@@ -18,7 +18,10 @@ namespace Wizard.RoomMatch
 			IDLE	 = -1,		/// 待機中.
 			TIMEOUT	 = -2,		/// タイムアウトしている.
 			SUCCESS	 =  0,		/// 成功しています.
+			ERROR	 = -3,		/// server error.
 		}
+		public enum eRule { Normal, TwoPick }
+		public enum eMODE { OWNER, VISITOR, WATCHER }
 		public static class JudgeResult { public const eRESULT IDLE = eRESULT.IDLE, TIMEOUT = eRESULT.TIMEOUT, SUCCESS = eRESULT.SUCCESS; }
 		///	処理結果.
 		public eRESULT					Result		{ get; set; }
@@ -31,6 +34,10 @@ namespace Wizard.RoomMatch
 
 		///	リアルタイム通信代理人.
 		public RealTimeNetworkBattleAgent networkAgent { get; private set; }
+		public RealTimeNetworkBattleAgent NetworkAgent { get { return networkAgent; } }
+		/// Room rule (normal / 2Pick) and whether this client only watches.
+		public eRule Rule { get; set; }
+		public bool IsWatch { get; set; }
 
 		///	プレイヤーコントローラ(自分).
 		public PlayerControllerForOwn OwnCtrl;

@@ -394,7 +394,7 @@ namespace Wizard.UIFriend
             this.CategoryMenuUpdate(true);
         }
 
-        public void CategoryMenuUpdate(bool in_ScrollReset)
+        public void CategoryMenuUpdate(bool in_ScrollReset = false)
         {
             if (this.ChoiceCategory == CATEGORY.SEARCH)
             {

@@ -425,7 +425,7 @@ namespace Wizard.UIFriend
             }
             else
             {
-                Dialog.Create(in_ErrorNo);
+                ErrorDialog.Dialog.Create(in_ErrorNo);
             }
         }
 
@@ -445,7 +445,7 @@ namespace Wizard.UIFriend
             }
             else
             {
-                Dialog.Create(in_ErrorNo);
+                ErrorDialog.Dialog.Create(in_ErrorNo);
             }
 
             if (FriendClass.ChoiceCategory == Friend.CATEGORY.BATTLE_PLAYER)
@@ -466,7 +466,7 @@ namespace Wizard.UIFriend
         public void AddOkErrorExec(NetworkTask.ResultCode in_ResultCode)
         {
             FriendClass.SetApplyRecivedPlayerList(NetworkTask.ResultCode.Success);
-            Dialog.Create(1559);
+            ErrorDialog.Dialog.Create(1559);
         }
 
 
@@ -483,7 +483,7 @@ namespace Wizard.UIFriend
             }
             else
             {
-                Dialog.Create(in_ErrorNo);
+                ErrorDialog.Dialog.Create(in_ErrorNo);
             }
 
             if( FriendClass.ChoiceCategory == Friend.CATEGORY.BATTLE_PLAYER )
@@ -513,7 +513,7 @@ namespace Wizard.UIFriend
             }
             else
             {
-                Dialog.Create(in_ErrorNo);
+                ErrorDialog.Dialog.Create(in_ErrorNo);
             }
         }
 

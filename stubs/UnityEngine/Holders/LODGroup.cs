@@ -15,6 +15,8 @@ namespace UnityEngine
 		float[] m_Heights = new float[0];
 		Renderer[][] m_Renderers = new Renderer[0][];
 
+		// A disabled group no longer switches levels; the renderers keep their state.
+		public bool enabled { get; set; } = true;
 		public int lodCount { get { return m_Heights.Length; } }
 		public LOD[] GetLODs()
 		{

@@ -173,7 +173,7 @@ namespace MELVEFEN.Main.Utility
 			for(int i=0;i<_inputCount;i++){
 				FlInput.DownTypes t = _inputList[i].GetDown(collision,camera);
 				_downTypeList.Add((int)t);
-				if(t != FlInput.DownTypes.None)anyDown = true;
+				if(t != FlInput.DownTypes.NotDown)anyDown = true;
 			}
 			return anyDown;
 		}
@@ -183,7 +183,7 @@ namespace MELVEFEN.Main.Utility
 			for(int i=0;i<_inputCount;i++){
 				FlInput.DownLoopTypes t = _inputList[i].GetDownLoop(collision,camera);
 				_downLoopTypeList.Add((int)t);
-				if(t != FlInput.DownLoopTypes.None)anyLoop = true;
+				if(t != FlInput.DownLoopTypes.NotDownLoop)anyLoop = true;
 			}
 			return anyLoop;
 		}
@@ -193,7 +193,7 @@ namespace MELVEFEN.Main.Utility
 			for(int i=0;i<_inputCount;i++){
 				FlInput.UpTypes t = _inputList[i].GetUp(collision,camera);
 				_upTypeList.Add((int)t);
-				if(t != FlInput.UpTypes.None)anyUp = true;
+				if(t != FlInput.UpTypes.NotUp)anyUp = true;
 			}
 			return anyUp;
 		}

@@ -168,12 +168,12 @@ namespace MELVEFEN.Main.Utility
 			// 押したタイプが下か（最初に押したか）
 			bool flag = false;
 			// DownTypeList and InputList are read as parallel lists, where entry i of one
-			// describes entry i of the other. The first entry marked DownFirst wins, so with types
+			// describes entry i of the other. The first entry marked DownInRange wins, so with types
 			// [held, DownFirst] the second input is captured.
 			for (int i = 0; i < FlMonoSingleton<FlInputManager>.Instance.DownTypeList.Count; i++)
 			{
 				// 最初に押したか
-				if (FlInput.DownTypes.DownFirst == FlMonoSingleton<FlInputManager>.Instance.DownTypeList[i])
+				if ((int)FlInput.DownTypes.DownInRange == FlMonoSingleton<FlInputManager>.Instance.DownTypeList[i])
 				{
 					flag = true;
 					// 入力情報を取得
@@ -218,7 +218,7 @@ namespace MELVEFEN.Main.Utility
 			for (int i = 0; i < FlMonoSingleton<FlInputManager>.Instance.DownLoopTypeList.Count; i++)
 			{
 				// 範囲内でドラッグ中か
-				if (FlInput.DownLoopTypes.DownLoopInRange == FlMonoSingleton<FlInputManager>.Instance.DownLoopTypeList[i])
+				if ((int)FlInput.DownLoopTypes.DownLoopInRange == FlMonoSingleton<FlInputManager>.Instance.DownLoopTypeList[i])
 				{
 					flag = true;
 					// 入力情報を取得

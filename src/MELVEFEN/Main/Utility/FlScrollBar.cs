@@ -223,7 +223,7 @@ namespace MELVEFEN.Main.Utility
             // ボタンアクションループ時ループ再生をしない
             this._moveButton.SetEnableLoopMotionInDownLoop(false);
 
-            this._moveButton.SetExclusiveAction(false, FlButton.ActionTypes.Press);
+            this._moveButton.SetExclusiveAction(false);
 
             this._moveButton.SetContinuousInput(true);
 
@@ -618,7 +618,7 @@ namespace MELVEFEN.Main.Utility
             this.ExecuteAction(this.ActionDownLoop, true);
             this.SetLog("ActionDownLoop");
 
-            if (this.IsDownLoop() == false)
+            if (this.IsDownLoop() == FlInput.DownLoopTypes.NotDownLoop)
             {
                 this.Update_Loop_Init();
             }

@@ -38,7 +38,8 @@ namespace MELVEFEN.Main.Utility
 		public enum ScrollModeTypes
 		{
 			Normal = 0,
-			Endless
+			Endless,
+			Clamp = Normal, // the scroll list's name for Normal
 		}
 
 		/// <summary>
@@ -685,7 +686,7 @@ namespace MELVEFEN.Main.Utility
 			}
 
 			// アップ状態
-			if (IsUp() == true)
+			if (IsUp() != FlInput.UpTypes.NotUp)
 			{
 				// On release the position computed from the last touch point this frame is kept,
 				// and inertia begins from the input's averaged speed and direction.

@@ -584,7 +584,7 @@ namespace MELVEFEN.Main.Utility
         /// </summary>
         private void Update_DownLoop_Loop()
         {
-            if (this.IsDownLoop() == false)
+            if (this.IsDownLoop() == FlInput.DownLoopTypes.NotDownLoop)
             {
                 this.Update_Loop_Init();
             }

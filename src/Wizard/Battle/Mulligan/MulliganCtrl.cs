@@ -10,6 +10,7 @@ using System.Collections.Generic;
 using Wizard.Battle.Card;
 using Wizard.Battle.Player;
 using Wizard.Battle.View.Vfx;
+using Wizard.Battle.Tutorial;
 
 namespace Wizard.Battle.Mulligan
 {

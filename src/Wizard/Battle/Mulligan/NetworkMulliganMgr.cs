@@ -6,6 +6,7 @@
  * runs, because that method reads it directly.
  */
 using System.Collections.Generic;
+using Wizard.Battle.View.Vfx;
 
 namespace Wizard.Battle.Mulligan
 {

@@ -7,6 +7,7 @@
  * icons. If the simulation used a random skill, a random-skill notice is shown instead of icons.
  */
 using System;
+using System.Linq;
 using Wizard.Battle.Card;
 using Wizard.Battle.Controller.Udp;
 using Wizard.Battle.Layer;

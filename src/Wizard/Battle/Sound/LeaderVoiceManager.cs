@@ -1,5 +1,6 @@
 using System.Collections.Generic;
 using Cute;
+using Wizard.Battle.View.Vfx;
 
 namespace Wizard.Battle.Sound
 {

@@ -29,6 +29,8 @@ namespace Wizard.Battle.Touch
         /// </summary>
         private readonly Func<BattleCardBase, BattleCardBase, VfxBase> _onFocusAttackTarget;
         private readonly Func<VfxBase> _onUnfocusAttackTarget;
+        // where the focus effects play (the battle's own manager unless a prediction manager is given)
+        private readonly VfxMgr _focusVfxMgr;
 
         //攻撃出来なかった時に攻撃処理を止める
         public bool stopAttack = false;
@@ -52,6 +54,14 @@ namespace Wizard.Battle.Touch
             _onUnfocusAttackTarget = onUnfocusAttackTarget;
 
             _attackSelectControl = _battlePlayerView.AttackSelectControl;
+            _focusVfxMgr = battleMgr.VfxMgr;
+        }
+
+        public AttackTargetSelectTouchProcessor(BattleMgrBase battleMgr, BattleCardBase touchCard, InputMgr inputMgr, VfxMgr predictionVfxMgr,
+            Func<BattleCardBase, BattleCardBase, VfxBase> onFocusAttackTarget, Func<VfxBase> onUnfocusAttackTarget)
+            : this(battleMgr, touchCard, inputMgr, onFocusAttackTarget, onUnfocusAttackTarget)
+        {
+            _focusVfxMgr = predictionVfxMgr ?? battleMgr.VfxMgr;
         }
 
         public override VfxBase Update(float dt, Camera camera)
@@ -64,7 +74,7 @@ namespace Wizard.Battle.Touch
                 // OnSelectTarget does nothing for the rest of it.
                 _lastFocusedObject = null;
                 stopAttack = true;
-                return Vfx.NullVfx.GetInstance();
+                return NullVfx.GetInstance();
             }
 
 
@@ -311,7 +321,7 @@ namespace Wizard.Battle.Touch
                         _attackSelectControl.RegisterAttackTarget(targetCard.BattleCardView);
 
                         // エフェクトON準備処理の実行
-                        _battleMgr.VfxMgr.RegisterImmediateVfx(
+                        _focusVfxMgr.RegisterImmediateVfx(
                             VfxResultEventExtension.GetAllFuncVfxResults(_onFocusAttackTarget, _firstTouchCard,
                                 targetCard));
                     }
@@ -332,11 +342,11 @@ namespace Wizard.Battle.Touch
                     _battlePlayerView.HideAlertDialogue();
 
                     // エフェクトOFF準備処理
-                    _battleMgr.VfxMgr.RegisterImmediateVfx(
+                    _focusVfxMgr.RegisterImmediateVfx(
                         VfxResultEventExtension.GetAllFuncVfxResults(_onUnfocusAttackTarget));
                 }
 
-                return Vfx.NullVfx.GetInstance();
+                return NullVfx.GetInstance();
             };
 
             // Unlike the immediate effects in OnFocusTarget, the unfocus effect goes on the
@@ -357,7 +367,7 @@ namespace Wizard.Battle.Touch
                     VfxResultEventExtension.GetAllFuncVfxResults(_onUnfocusAttackTarget));
 
 
-                return Vfx.NullVfx.GetInstance();
+                return NullVfx.GetInstance();
             };
 
             OnNotSelectTarget += (lastFocusedCard) =>
@@ -385,7 +395,7 @@ namespace Wizard.Battle.Touch
                 // ガード効果範囲内からカメラ移動した時の対策
                 if (stopAttack)
                 {
-                    return Vfx.NullVfx.GetInstance();
+                    return NullVfx.GetInstance();
                 }
 
                 bool re = _battleMgr.BattlePlayer.IsSelfTurn;
@@ -404,7 +414,7 @@ namespace Wizard.Battle.Touch
                     _attackSelectControl.CancelAttackSelect(false, _battleMgr.BattleEnemy);
                 }
 
-                return Vfx.NullVfx.GetInstance();
+                return NullVfx.GetInstance();
             };
         }
 

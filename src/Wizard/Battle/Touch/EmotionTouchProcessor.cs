@@ -136,7 +136,7 @@ namespace Wizard.Battle.Touch {
 		public const string MESAGE_PREFAB_PATH = "UI/Battle/EmotionMessage";
 		public EmotionShowMessageVfx(string message) {
 			this.Register(InstantVfx.Create(() => {
-				PanelMgr panelMgr = BattleMgrBase.GetIns().BattlePlayer.PlayerBattleView;
+				var panelMgr = BattleMgrBase.GetIns().BattlePlayer.PlayerBattleView;
 				panelMgr.ShowAlert(PanelMgr.BattleAlertType.SelectedEmotionIcon, false, message);
 			}));
 		}
@@ -154,7 +154,7 @@ namespace Wizard.Battle.Touch {
 				var messageLabel = messageObject.transform.FindChild("Scale").FindChild("MessageLabel").GetComponent<UILabel>();
 				messageLabel.text = message;
 				messageObject.transform.position = position;
-				PanelMgr panelMgr = BattleMgrBase.GetIns().BattlePlayer.PlayerBattleView;
+				var panelMgr = BattleMgrBase.GetIns().BattlePlayer.PlayerBattleView;
 				panelMgr.HideAlertDialogue(PanelMgr.BattleAlertType.SelectedEmotionIcon);
 			}));
 		}
@@ -168,7 +168,7 @@ namespace Wizard.Battle.Touch {
 			this.Register(InstantVfx.Create(() => {
 				var messageObject = resourceMgr.GetSharedObject(EmotionShowMessageVfx.MESAGE_PREFAB_PATH);
 				messageObject.SetActive(false);
-				PanelMgr panelMgr = BattleMgrBase.GetIns().BattlePlayer.PlayerBattleView;
+				var panelMgr = BattleMgrBase.GetIns().BattlePlayer.PlayerBattleView;
 				panelMgr.HideAlertDialogue(PanelMgr.BattleAlertType.SelectedEmotionIcon);
 			}));
 		}
@@ -177,7 +177,7 @@ namespace Wizard.Battle.Touch {
 	public class EmotionShowNoSelectedMessageVfx : SequentialVfxPlayer {
 		public EmotionShowNoSelectedMessageVfx() {
 			this.Register(InstantVfx.Create(() => {
-				PanelMgr panelMgr = BattleMgrBase.GetIns().BattlePlayer.PlayerBattleView;
+				var panelMgr = BattleMgrBase.GetIns().BattlePlayer.PlayerBattleView;
 				panelMgr.ShowAlert(PanelMgr.BattleAlertType.NoSelectedEmotionIcon, false, null);
 			}));
 		}
@@ -186,7 +186,7 @@ namespace Wizard.Battle.Touch {
 	public class EmotionHideNoSelectedMessageVfx : SequentialVfxPlayer {
 		public EmotionHideNoSelectedMessageVfx() {
 			this.Register(InstantVfx.Create(() => {
-				PanelMgr panelMgr = BattleMgrBase.GetIns().BattlePlayer.PlayerBattleView;
+				var panelMgr = BattleMgrBase.GetIns().BattlePlayer.PlayerBattleView;
 				panelMgr.HideAlertDialogue(PanelMgr.BattleAlertType.NoSelectedEmotionIcon);
 			}));
 		}

@@ -121,7 +121,7 @@ namespace Wizard.Battle.Touch {
 	public class EvolutionShowMessageVfx : SequentialVfxPlayer {
 		public EvolutionShowMessageVfx() {
 			this.Register(InstantVfx.Create(() => {
-				PanelMgr panelMgr = BattleMgrBase.GetIns().BattlePlayer.PlayerBattleView;
+				var panelMgr = BattleMgrBase.GetIns().BattlePlayer.PlayerBattleView;
 				panelMgr.ShowAlert(PanelMgr.BattleAlertType.NoSelectedEvolutionTarget, false, null);
 			}));
 		}
@@ -130,7 +130,7 @@ namespace Wizard.Battle.Touch {
 	public class EvolutionHideMessageVfx : SequentialVfxPlayer {
 		public EvolutionHideMessageVfx(IBattleResourceMgr resourceMgr) {
 			this.Register(InstantVfx.Create(() => {
-				PanelMgr panelMgr = BattleMgrBase.GetIns().BattlePlayer.PlayerBattleView;
+				var panelMgr = BattleMgrBase.GetIns().BattlePlayer.PlayerBattleView;
 				panelMgr.HideAlertDialogue(PanelMgr.BattleAlertType.NoSelectedEvolutionTarget);
 			}));
 		}

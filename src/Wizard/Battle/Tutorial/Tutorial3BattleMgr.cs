@@ -17,22 +17,6 @@ using Wizard.Battle.UI;
 using Wizard.Battle.View.Vfx;
 using Wizard.Battle.Mulligan;
 using Wizard.BattleMgr;
-using GlobalBool = Wizard.Battle.Param.GlobalBool;
-using EF = Wizard.Battle.Param.EnumType.EvoFakeType;
-using P = Wizard.Battle.Param.EnumType.Place;
-using C = Wizard.Battle.Param.EnumType.Color;
-using CL = Wizard.Battle.Param.EnumType.Class;
-using R = Wizard.Battle.Param.EnumType.Rarity;
-using CT = Wizard.Battle.Param.EnumType.CardType;
-using AT = Wizard.Battle.Param.EnumType.AttackType;
-using TL = Wizard.Battle.Param.EnumType.TargetLimit;
-using TT = Wizard.Battle.Param.EnumType.TriggerType;
-using TA = Wizard.Battle.Param.EnumType.TargetAttribute;
-using CS = Wizard.Battle.Param.EnumType.CardStatus;
-using SE = Wizard.Battle.Param.EnumType.SkillEffectType;
-using SET = Wizard.Battle.Param.EnumType.SkillEventType;
-using SCT = Wizard.Battle.Param.EnumType.SkillConditionType;
-using CIT = Wizard.Battle.Param.EnumType.CounterInvokeType;
 
 namespace Wizard.Battle.Tutorial
 {

@@ -16,9 +16,9 @@ namespace Wizard.Battle.Tutorial
       _tutorialBattleMgr = tutorialBattleMgr;
     }
 
-    protected override SkillTargetSelectTouchProcessor CreateSkillTargetSelectTouchProcessor(OperateMgr operateMgr, BattleCardBase actingCard, IEnumerable<BattleCardBase> targetCards, InputMgr inputMgr, VfxMgr predictionVfxMgr)
+    protected override SkillTargetSelectTouchProcessor CreateSkillTargetSelectTouchProcessor(OperateMgr operateMgr, BattleCardBase actingCard, IEnumerable<BattleCardBase> targetCards, InputMgr inputMgr)
     {
-      return new TutorialSkillTargetSelectTouchProcessor(_tutorialBattleMgr, operateMgr, actingCard, targetCards, inputMgr, predictionVfxMgr, _tutorialBattleMgr);
+      return new TutorialSkillTargetSelectTouchProcessor(_tutorialBattleMgr, operateMgr, actingCard, targetCards, inputMgr, null, _tutorialBattleMgr);
     }
 
     protected override EvolutionTouchProcessor CreateEvolutionTouchProcessor(InputMgr inputMgr, bool isDetailPanelEvolution = false)
@@ -26,9 +26,9 @@ namespace Wizard.Battle.Tutorial
       return new TutorialEvolutionTouchProcessor(_tutorialBattleMgr, inputMgr, _tutorialBattleMgr.BattleResourceMgr, isDetailPanelEvolution);
     }
 
-    protected override EmotionTouchProcessor CreateEmotionTouchProcessor(BattleMgrBase battleMgr, InputMgr inputMgr, VfxMgr emotionVfxMgr)
+    protected override EmotionTouchProcessor CreateEmotionTouchProcessor(BattleMgrBase battleMgr, InputMgr inputMgr)
     {
-      return new NullEmotionTouchProcessor(this.BattlePlayer.PlayerEmotion, battleMgr.BattleResourceMgr, battleMgr.TouchControl, inputMgr, emotionVfxMgr);
+      return new NullEmotionTouchProcessor(this.BattlePlayer.PlayerEmotion, battleMgr.BattleResourceMgr, inputMgr);
     }
 
     //進化(スキルを使う)をTouchできるか否か

@@ -14,9 +14,9 @@ namespace Wizard.Battle.Tutorial
       _CanPlayerAct = CanPlayerAct;
     }
 
-    protected override EmotionTouchProcessor CreateEmotionTouchProcessor(BattleMgrBase battleMgr, InputMgr inputMgr, VfxMgr emotionVfxMgr)
+    protected override EmotionTouchProcessor CreateEmotionTouchProcessor(BattleMgrBase battleMgr, InputMgr inputMgr)
     {
-      return new NullEmotionTouchProcessor(this.BattlePlayer.PlayerEmotion, battleMgr.BattleResourceMgr, battleMgr.TouchControl, inputMgr, emotionVfxMgr);
+      return new NullEmotionTouchProcessor(this.BattlePlayer.PlayerEmotion, battleMgr.BattleResourceMgr, inputMgr);
     }
 
     protected override bool IsFeasibleAttack()

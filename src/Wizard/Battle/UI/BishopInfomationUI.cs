@@ -3,6 +3,7 @@ using System.Linq;
 using System.Collections;
 using System.Collections.Generic;
 using Wizard.Battle.View;
+using Wizard.Battle.View.Vfx;
 
 namespace Wizard.Battle.UI
 {

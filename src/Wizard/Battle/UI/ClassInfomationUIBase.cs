@@ -7,6 +7,7 @@
  */
 using System.Collections.Generic;
 using UnityEngine;
+using Wizard.Battle.View.Vfx;
 
 namespace Wizard.Battle.UI
 {

@@ -11,6 +11,7 @@ using System.Linq;
 using UnityEngine;
 using Wizard.Battle;
 using Wizard.Battle.View;
+using Wizard.Battle.View.Vfx;
 
 namespace Wizard.Battle.UI
 {

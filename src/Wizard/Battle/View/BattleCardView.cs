@@ -863,6 +863,28 @@ namespace Wizard.Battle.View
             return NullVfx.GetInstance();
         }
 
+        // Writes the card's current cost (and a follower's attack and life) on its template, as a card in hand shows them.
+        public virtual VfxBase ShowHandCardInfo()
+        {
+            return InstantVfx.Create(() =>
+            {
+                UpdateCost(CardInfo.Cost);
+                if (CardInfo.IsUnit)
+                {
+                    UpdateOffence(CardInfo.Atk);
+                    UpdateLife(CardInfo.Life);
+                }
+            });
+        }
+
+        // Hides the hand number labels (cost, attack, life) while the card is shown enlarged away from the hand.
+        public virtual void HideHandCardInfo()
+        {
+            CardTemplate.NormalCostLabelTemp.enabled = false;
+            CardTemplate.NormalAtkLabelTemp.enabled = false;
+            CardTemplate.NormalLifeLabelTemp.enabled = false;
+        }
+
         public virtual VfxBase RecoveryInHand()
         {
             // Restores a hand card after recovery. All steps run in parallel, and the sequence

@@ -650,7 +650,7 @@ namespace Wizard.Battle.View
 		/// <param name="hitCard">Hit card.</param>
 		/// <param name="position">Position.</param>
 		/// <param name="rotation">Rotation.</param>
-		public void MoveCardCancel(BattleCardBase hitCard, Vector3 position, Quaternion rotation, bool IsPress)
+		public void MoveCardCancel(BattleCardBase hitCard, Vector3 position, Quaternion rotation, bool IsPress = true)
 		{
 			ParallelVfxPlayer player = ParallelVfxPlayer.Create();
 			player.Register(new StopCardMoveVfx(hitCard, position, rotation));
@@ -1193,7 +1193,7 @@ namespace Wizard.Battle.View
 			DialogBase dialog = UIManager.GetInstance().CreateDialogClose();
 
 			dialog.SetSize(DialogBase.Size.BATTLE_LOG);
-			dialog.SetWindowFrameVisible(false);
+			dialog.SetWindowFrameVisible(false, false);
 			dialog.SetWindowSprite("Battle", "frame_battle_log");
 
 			dialog.transform.localPosition = DialogBase.BATTLELOG_WINDOWSPRITE_POS;
@@ -1221,7 +1221,7 @@ namespace Wizard.Battle.View
 			DialogBase dialog = UIManager.GetInstance().CreateDialogClose();
 
 			dialog.SetSize(DialogBase.Size.BATTLE_MENU);
-			dialog.SetWindowFrameVisible(true);
+			dialog.SetWindowFrameVisible(true, true);
 			dialog.SetWindowSpritePosition(DialogBase.BATTLEMENU_WINDOWSPRITE_POS);
 
 			dialog.SetTitleLabel(dialogText.Get("Battle_0407"));

@@ -42,7 +42,7 @@ namespace Wizard.Battle.View
 
             vfx.Register(
                 new WaitLoadResourceVfx(
-                    loadPaths: new string[] { assetPath }
+                    resourcePathCollection: new string[] { assetPath }
                 )
             );
             vfx.Register(_resourceMgr.LoadRerityMaterial(true, true, param.Rarity));

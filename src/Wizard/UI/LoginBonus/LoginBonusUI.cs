@@ -23,6 +23,8 @@ namespace Wizard.UI.LoginBonus
 			ICON_2,
 			ICON_3,
 			MAX,
+			GET1 = ICON_1,	// 今回の報酬 (通常)
+			GET2 = ICON_2,	// 今回の報酬 (大)
 		}
 
 		// 名称テーブル

@@ -186,7 +186,7 @@ namespace Wizard.Battle.View.Vfx
         // 攻撃可能状態開始演出生成
         public virtual VfxBase CreateQuick(bool hasAttacksRemaining)
         {
-            return new QuickVfx(m_battleCardView, hasAttacksRemaining);
+            return new QuickVfx(m_battleCardView, hasAttacksRemaining, false); // quick may attack the class at once
         }
 
         // 潜伏状態開始演出生成

@@ -19,6 +19,12 @@ namespace Wizard.Battle.View.Vfx
 
 		protected abstract string DamageMotionName { get; }
 
+		// Where the damage number appears (the target card's position).
+		protected virtual Vector3 StartPosition
+		{
+			get { return _targetCardView.CardWrapObject.transform.position; }
+		}
+
 		protected DamageVfxBase(IBattleCardView targetCardView)
 		{
 			_battleMgr = BattleMgrBase.GetIns();
@@ -70,7 +76,7 @@ namespace Wizard.Battle.View.Vfx
 		protected virtual void SetupNumberAnimation(int value)
 		{
 			_battleMgr.DamageCount++;
-			_numberObject.transform.position = _targetCardView.CardWrapObject.transform.position;
+			_numberObject.transform.position = StartPosition;
 			_numberObject.SetActive(true);
 			FlRoot root = _numberObject.transform.FindChild("MOT_root").GetComponent<FlRoot>();
 			FlMotion motion = FlUtility.FindUI<FlMotion>(root, root.gameObject, "MOT_root", false);
@@ -116,6 +122,12 @@ namespace Wizard.Battle.View.Vfx
 			}));
 		}
 
+		// A hit pushes the player's cards up and the opponent's down.
+		protected static Vector3 GetKnockbackDirection(IBattleCardView cardView)
+		{
+			return cardView.CardInfo.IsPlayer ? Vector3.up : Vector3.down;
+		}
+
 		protected override string DamageMotionName
 		{
 			get
@@ -127,7 +139,7 @@ namespace Wizard.Battle.View.Vfx
 		protected override void SetupNumberAnimation(int value)
 		{
 			base.SetupNumberAnimation(value);
-			Vector3 knockbackDirection = _targetCardView.CardInfo.IsPlayer ? Vector3.up : Vector3.down;
+			Vector3 knockbackDirection = GetKnockbackDirection(_targetCardView);
 			Vector3[] path = new Vector3[2]
 			{
 				_targetCardView.Transform.position - knockbackDirection * KNOCKBACK_AMOUNT,

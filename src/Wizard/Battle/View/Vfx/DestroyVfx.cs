@@ -14,6 +14,17 @@ namespace Wizard.Battle.View.Vfx
 			_resourceMgr = resourceMgr;
 		}
 
+		// needed by BanishHandVfx: in this sequence the loading part simply runs before the main part
+		protected void RegisterToLoadingVfx(VfxBase vfx)
+		{
+			Register(vfx);
+		}
+
+		protected void RegisterToMainVfx(VfxBase vfx)
+		{
+			Register(vfx);
+		}
+
 		protected VfxBase CreateUnloadResourceVfx()
 		{
 			return (_view.CardInfo.IsEvolution) ? _resourceMgr.UnloadCardImageMaterial(_view.CardInfo.CardId, _view.CardInfo.IsEvolution, _view.CardInfo.IsUnit) : NullVfx.GetInstance();

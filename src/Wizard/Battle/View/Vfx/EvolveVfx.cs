@@ -137,13 +137,13 @@ namespace Wizard.Battle.View.Vfx
             switch (approachEvolCount)
             {
                 case 2:
-                    this.Register(card.SelfBattlePlayer.Emotion.PlayEmotion(ClassCharaPrm.EmotionType.EVOLUTION_2));
+                    this.Register(card.SelfBattlePlayer.Emotion.PlayEmotion(ClassCharaPrm.EmotionType.EVOLUTION_2, 1.5f));
                     break;
                 case 3:
-                    this.Register(card.SelfBattlePlayer.Emotion.PlayEmotion(ClassCharaPrm.EmotionType.EVOLUTION_3));
+                    this.Register(card.SelfBattlePlayer.Emotion.PlayEmotion(ClassCharaPrm.EmotionType.EVOLUTION_3, 1.5f));
                     break;
                 default:
-                    this.Register(card.SelfBattlePlayer.Emotion.PlayEmotion(ClassCharaPrm.EmotionType.EVOLUTION_1));
+                    this.Register(card.SelfBattlePlayer.Emotion.PlayEmotion(ClassCharaPrm.EmotionType.EVOLUTION_1, 1.5f));
                     break;
             }
             

@@ -5,7 +5,7 @@ namespace Wizard.Battle.View.Vfx
 {
     public class InstantVfx : VfxBase
     {
-        private InstantVfx(Action action)
+        public InstantVfx(Action action)
         {
             _action = action;
         }

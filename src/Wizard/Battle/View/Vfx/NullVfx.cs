@@ -4,7 +4,7 @@ namespace Wizard.Battle.View.Vfx
 	{
 		private static NullVfx _instance;
 
-		protected NullVfx() { }
+		public NullVfx() { }
 
 		public static NullVfx GetInstance()
 		{

@@ -7,9 +7,9 @@ namespace Wizard.Battle.View.Vfx
     {
         private readonly List<VfxBase> _vfxList = new List<VfxBase>();
 
-        protected ParallelVfxPlayer(){}
+        public ParallelVfxPlayer(){}
 
-        protected ParallelVfxPlayer(IEnumerable<VfxBase> vfxCollection)
+        public ParallelVfxPlayer(IEnumerable<VfxBase> vfxCollection)
         {
             foreach (var vfx in vfxCollection)
             {
@@ -17,7 +17,7 @@ namespace Wizard.Battle.View.Vfx
             }
         }
 
-        protected ParallelVfxPlayer(params VfxBase[] vfxCollection)
+        public ParallelVfxPlayer(params VfxBase[] vfxCollection)
         {
             foreach (var vfx in vfxCollection)
             {

@@ -11,9 +11,9 @@ using System.Linq;
 
         private VfxBase m_currentVfx;
 
-        protected SequentialVfxPlayer() { }
+        public SequentialVfxPlayer() { }
 
-        protected SequentialVfxPlayer(IEnumerable<VfxBase> vfxCollection)
+        public SequentialVfxPlayer(IEnumerable<VfxBase> vfxCollection)
         {
             foreach (var vfx in vfxCollection)
             {
@@ -21,7 +21,7 @@ using System.Linq;
             }
         }
 
-        protected SequentialVfxPlayer(params VfxBase[] vfxCollection)
+        public SequentialVfxPlayer(params VfxBase[] vfxCollection)
         {
             foreach (var vfx in vfxCollection)
             {

@@ -3,7 +3,7 @@ using System.Collections.Generic;
 
 namespace Wizard.Battle.View.Vfx
 {
-    public class VfxBase
+    public class VfxBaseJoined : VfxBase // renamed: the global VfxBase is the one root (see src/VfxBase.cs)
     {
         public virtual bool IsEnd { get; protected set; }
         public virtual void Update(float dt, List<IEffectVfx> effectVfxList) { }

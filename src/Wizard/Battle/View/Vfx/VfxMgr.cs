@@ -60,6 +60,16 @@ namespace Wizard.Battle.View.Vfx
             m_sequentialVfxPlayer.Update(dt, effectVfxList);
         }
 
+        // needed by SequentialVfxPlayer/ParallelVfxPlayer: a finished Vfx that shows an effect joins the effect list once
+        public static void CheckAndAddEffectVfxList(VfxBase vfx, List<IEffectVfx> effectVfxList)
+        {
+            var effectVfx = vfx as IEffectVfx;
+            if (effectVfx != null && effectVfxList != null && !effectVfxList.Contains(effectVfx))
+            {
+                effectVfxList.Add(effectVfx);
+            }
+        }
+
         /// <summary>
         /// 破棄処理
         /// </summary>

@@ -25,6 +25,10 @@ namespace Wizard.Scripts.Network.Data.TaskData.Arena {
         /// </summary>
 		public int num;
 
+        /// ログインボーナスの演出ID (2 = 大) と報酬名; a reward without them gets 0 and the item's name
+        public int _effectId;
+        public string _name;
+
         /// <summary>
         /// コンストラクタ
         /// </summary>
@@ -137,6 +141,8 @@ namespace Wizard.Scripts.Network.Data.TaskData.Arena {
                         break;
                     }
             }
+            _effectId = data.Keys.Contains("effect_id") ? data["effect_id"].ToInt() : 0;
+            _name = data.Keys.Contains("name") ? data["name"].ToString() : this.item.name;
         }
     }
 }

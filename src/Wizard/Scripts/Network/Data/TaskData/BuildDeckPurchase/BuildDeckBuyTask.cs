@@ -61,7 +61,7 @@ namespace Wizard.Scripts.Network.Data.TaskData.BuildDeckPurchase
 				if (!GameMgr.GetIns().GetDataMgrIns().GetUserOwnCardData().ContainsKey(cardId))
 				{
 					GameMgr.GetIns().GetDataMgrIns().GetUserOwnCardIdList().Add(cardId);
-					ParameterManager.cIndividualPrm cIndividualPrm = GameMgr.GetIns().GetDataMgrIns().GetAllPrm(cardId);
+					PlayerPrm cIndividualPrm = GameMgr.GetIns().GetDataMgrIns().GetAllPrm(cardId);
 					cIndividualPrm.SetIsNew(true);
 				}
 				GameMgr.GetIns().GetDataMgrIns().IncreseUserOwnCardData(cardId, amount);

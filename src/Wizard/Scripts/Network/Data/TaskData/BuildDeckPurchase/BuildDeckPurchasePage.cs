@@ -80,7 +80,7 @@ namespace Wizard.Scripts.Network.Data.TaskData.BuildDeckPurchase
             {
                 MyPageUINew.GetInstance().GoToShopCard();
             };
-            var topObj = UIManager.GetInstance().CreateTopBar
+            var topObj = UIManager.GetInstance().creatTopBar
                 (gameObject
                 , (string)Wizard.Data.SystemText.Get("Shop_0116")
                 , UIManager.ViewScene.MyPage

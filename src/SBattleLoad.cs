@@ -1,0 +1,52 @@
+// Stands for the battle scene's loader: waits for the battle manager, loads the field and both sides' resources, then starts the opening.
+using System;
+using System.Collections;
+using UnityEngine;
+using Wizard;
+
+public class SBattleLoad : MonoBehaviour
+{
+	// Prefab of the life-pool icon the leader characters clone next to their portrait.
+	public GameObject LifePoolIcon;
+
+	public bool isLoadEnd { get; private set; }
+
+	public event Action OnEndWaitCallBack;
+
+	public void WaitCallBack()
+	{
+		isLoadEnd = false;
+		StartCoroutine(Load());
+	}
+
+	private IEnumerator Load()
+	{
+		while (BattleMgrBase.GetIns() == null)
+		{
+			yield return null;
+		}
+		BattleMgrBase battleMgr = BattleMgrBase.GetIns();
+		battleMgr.m_SBattleLoad = this;
+		BackGroundBase field = battleMgr.CreateBattleField();
+		while (field != null && !field.IsLoadDone)
+		{
+			yield return null;
+		}
+		// Network battles take the turn order from the match; -1 lets the manager decide.
+		int firstAttack = -1;
+		if (GameMgr.GetIns().m_isNetworkBattle)
+		{
+			while (ToolboxGame.RealTimeNetworkBattle == null || !ToolboxGame.RealTimeNetworkBattle.isOpen())
+			{
+				yield return null;
+			}
+			firstAttack = ToolboxGame.RealTimeNetworkBattle.isFirstPlayer();
+		}
+		isLoadEnd = true;
+		if (OnEndWaitCallBack != null)
+		{
+			OnEndWaitCallBack();
+		}
+		battleMgr.OnLoadEnd(firstAttack);
+	}
+}

@@ -1,0 +1,118 @@
+// Mulligan of a battle without a network opponent: both sides draw the opening hand, the AI swaps its cards,
+// and the battle starts when the player submits (at once when there is no mulligan screen).
+using System.Collections.Generic;
+using Wizard.Battle.Mulligan;
+using Wizard.Battle.View.Vfx;
+
+namespace Wizard.Battle.Phase
+{
+	public class MulliganPhase : IPhase
+	{
+		public const int FIRST_HAND_COUNT = 3;
+
+		protected readonly BattleMgrBase _battleMgr;
+		private bool _isSetup;
+		private bool _isStarted;
+		private readonly bool _drawFirstHand;
+		private readonly bool _keepHand;
+		private bool _hasMulliganScreen;
+
+		// drawFirstHand=false keeps the hands as they are (scripted battles deal their own); keepHand=true submits at once (recovered battles).
+		public MulliganPhase(BattleMgrBase battleMgr, bool drawFirstHand = true, bool keepHand = false)
+		{
+			_battleMgr = battleMgr;
+			_drawFirstHand = drawFirstHand;
+			_keepHand = keepHand;
+		}
+
+		public virtual VfxBase Setup()
+		{
+			_isSetup = true;
+			var seq = SequentialVfxPlayer.Create();
+			IMulliganMgr mulliganMgr = _battleMgr.m_MulliganMgr;
+			MulliganInfoControl info = (_battleMgr.m_BtlUIContainer != null) ? _battleMgr.m_BtlUIContainer.GetComponentInChildren<MulliganInfoControl>() : null;
+			_hasMulliganScreen = _drawFirstHand && info != null && !(mulliganMgr is NullMulliganMgr);
+			if (_hasMulliganScreen)
+			{
+				seq.Register(mulliganMgr.InitMulligan(info, _battleMgr.BattlePlayer.PlayerBattleView));
+				seq.Register(mulliganMgr.MulliganStartDraw(_battleMgr.BattlePlayer, _battleMgr.BattleEnemy, _battleMgr.m_FirstFlg, _battleMgr.SkillProcessor));
+				info.Show(MulliganInfoControl.ViewType.Player);
+			}
+			else
+			{
+				seq.Register(DrawFirstHand(_battleMgr.BattlePlayer));
+				seq.Register(DrawFirstHand(_battleMgr.BattleEnemy));
+			}
+			if (_battleMgr.m_EnemyAI != null)
+			{
+				var abandon = new List<BattleCardBase>();
+				_battleMgr.m_EnemyAI.Mulligan(abandon, _battleMgr.BattleEnemy, _battleMgr.BattlePlayer);
+				SwapCards(_battleMgr.BattleEnemy, abandon);
+			}
+			return seq;
+		}
+
+		private VfxBase DrawFirstHand(BattlePlayerBase player)
+		{
+			int count = FIRST_HAND_COUNT - player.HandCardList.Count;
+			if (!_drawFirstHand || count <= 0)
+			{
+				return NullVfx.GetInstance();
+			}
+			return player.DrawDeckToHand(count, _battleMgr.SkillProcessor).Vfx;
+		}
+
+		// The swapped cards go back into the deck and as many new ones are drawn from the top.
+		private void SwapCards(BattlePlayerBase player, IList<BattleCardBase> abandon)
+		{
+			var positions = new List<int>();
+			foreach (BattleCardBase card in abandon)
+			{
+				positions.Add(player.HandCardList.IndexOf(card));
+			}
+			for (int i = 0; i < abandon.Count && player.DeckCardList.Count > 0; i++)
+			{
+				if (positions[i] < 0)
+				{
+					continue;
+				}
+				BattleCardBase drawn = player.DeckCardList[0];
+				player.DeckCardList.RemoveAt(0);
+				player.HandCardList[positions[i]] = drawn;
+				player.DeckCardList.Add(abandon[i]);
+			}
+			player.ShuffleDeck(_battleMgr.m_stableRandom);
+			player.CallRecordingMulligan(abandon, positions);
+		}
+
+		public virtual VfxWith<IPhase> Update(float dt)
+		{
+			if (!_isSetup || _isStarted || !_battleMgr.VfxMgr.IsEnd)
+			{
+				return new VfxWith<IPhase>(NullVfx.GetInstance(), null);
+			}
+			if (!_battleMgr.IsMulliganSubmitted && (_keepHand || !_hasMulliganScreen))
+			{
+				_battleMgr.MulliganSubmit();
+			}
+			if (!_battleMgr.IsMulliganSubmitted)
+			{
+				return new VfxWith<IPhase>(NullVfx.GetInstance(), null);
+			}
+			_isStarted = true;
+			var seq = SequentialVfxPlayer.Create();
+			seq.Register(_battleMgr.m_MulliganMgr.CompleteMulligan(_battleMgr));
+			seq.Register(_battleMgr.StartBattle());
+			return new VfxWith<IPhase>(seq, null);
+		}
+
+		public virtual VfxBase Teardown()
+		{
+			return InstantVfx.Create(() => _battleMgr.BattlePlayer.UpdateHandCardsPlayability(false));
+		}
+
+		public virtual void Pause()
+		{
+		}
+	}
+}

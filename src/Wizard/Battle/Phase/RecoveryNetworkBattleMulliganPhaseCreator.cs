@@ -1,0 +1,24 @@
+// Phase factory of a recovered network battle that broke off before the mulligan ended: recording goes on into the same file and the mulligan is exchanged again.
+using Wizard.Battle.Recovery;
+
+namespace Wizard.Battle.Phase
+{
+	public class RecoveryNetworkBattleMulliganPhaseCreator : NetworkBattlePhaseCreator
+	{
+		protected readonly IRecoveryManager _recoveryManager;
+		protected readonly RecoveryRecoerdManager _recordManager;
+
+		public RecoveryNetworkBattleMulliganPhaseCreator(BattleMgrBase battleMgr, IRecoveryManager recoveryManager, RecoveryRecoerdManager recordManager) : base((NetworkBattleMgr)battleMgr)
+		{
+			_recoveryManager = recoveryManager;
+			_recordManager = recordManager;
+		}
+
+		// Once the recovery replay ends, the record follows the resumed battle again.
+		public override IPhase CreateMainPhase()
+		{
+			_recoveryManager.OnEndDataRecovery += () => _recordManager.SetupNetworkInfoRecord();
+			return base.CreateMainPhase();
+		}
+	}
+}

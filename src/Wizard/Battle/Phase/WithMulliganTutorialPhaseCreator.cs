@@ -1,0 +1,15 @@
+// Phase factory of the tutorial that teaches the mulligan: tutorial loading, then a normal opening-hand draw and redraw.
+namespace Wizard.Battle.Phase
+{
+	public class WithMulliganTutorialPhaseCreator : StandardTutorialPhaseCreator
+	{
+		public WithMulliganTutorialPhaseCreator(BattleMgrBase battleMgr) : base(battleMgr)
+		{
+		}
+
+		public override IPhase CreateMulliganPhase()
+		{
+			return new MulliganPhase(_battleMgr, true);
+		}
+	}
+}
