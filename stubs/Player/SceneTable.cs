@@ -39,6 +39,15 @@ namespace Player
 			c.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).SetValue(c, value);
 		}
 
+		/// <summary>The fade sprite blocks touches with a box collider, as the scene's fade object has.</summary>
+		static void AddFadeColliders(GameObject root)
+		{
+			foreach (Component fade in root.GetComponentsInChildren(T("FadeManager"), true)) {
+				var sprite = (Component)fade.GetType().GetField("feadSprite", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(fade);
+				if (sprite != null && sprite.GetComponent<BoxCollider>() == null) sprite.gameObject.AddComponent<BoxCollider>();
+			}
+		}
+
 		public static void Register()
 		{
 			Runtime.ResourcesFolder = System.IO.Path.Combine(AppContext.BaseDirectory, "Data");
@@ -55,9 +64,10 @@ namespace Player
 					O("Movie", "Cute.MovieManager", "UnityEngine.Camera")));
 			Runtime.RegisterScene("_Network",
 				O("_Network", "Cute.BootNetwork", "Cute.NetworkManager").Do(go => Set(go, "Cute.BootNetwork", "_autoSetup", true)));
-			Runtime.RegisterScene("_Debug", O("_Debug", "Cute.DebugManager", "Cute.MemoryCalculation").With(O("UIRootDebug")));
+			Runtime.RegisterScene("_Debug", O("_Debug", "Cute.DebugManager", "Cute.MemoryCalculation").With(
+				O("UIRootDebug"), O("DebugPage", "Cute.DebugPage"), O("DebugMenu", "DebugMenu")));
 			Runtime.RegisterScene("_Game",
-				O("_Game", "Cute.GameSystem", "UIManager", "UIBase_CardManager").With(O("UIRoot", "UIRoot").With(O("CameraUI", "UnityEngine.Camera", "UICamera"))));
+				O("_Game", "Cute.GameSystem", "UIManager", "UIBase_CardManager").Do(AddFadeColliders).With(O("UIRoot", "UIRoot").With(O("CameraUI", "UnityEngine.Camera", "UICamera"))));
 			Runtime.RegisterScene("GameMgr", O("GameMgr", "Wizard.SetUp").With(O("_ShaderLevelMgr", "ShaderLevelMgr")));
 			Runtime.RegisterScene("_Splash", O("SplashController", "Cute.SplashController"));
 			Runtime.RegisterScene("GameTitle", O("GameTitleController", "Cute.GameTitleController"));
@@ -66,6 +76,8 @@ namespace Player
 			Runtime.RegisterScene("_SoftwareReset", O("SoftwareResetScene", "Cute.SoftwareResetScene"));
 
 			Runtime.RegisterPrefab("Prefab/ObbCamera", O("ObbCamera", "UnityEngine.Camera").With(O("LoadingLabel", "UILabel")));
+			Runtime.RegisterPrefab("Debug/DebugLabel", O("DebugLabel", "UILabel", "UIAnchor"));
+			Runtime.RegisterPrefab("Debug/DebugButton", O("DebugButton", "UIButton", "UnityEngine.BoxCollider").With(O("Label", "UILabel")));
 			Runtime.RegisterPrefab("Prefab/ObbShifter", O("ObbShifter", "ObbShifter"));
 			Runtime.RegisterPrefab("Prefab/Container/_UIContainer", O("_UIContainer"));
 			Runtime.RegisterPrefab("Prefab/Container/_EffectContainer", O("_EffectContainer"));
