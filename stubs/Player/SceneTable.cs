@@ -7,7 +7,7 @@ using UnityEngine.StandIn;
 
 namespace Player
 {
-	public static class SceneTable
+	public static partial class SceneTable
 	{
 		static readonly System.Reflection.Assembly Game = System.Reflection.Assembly.Load("Assembly-CSharp");
 
@@ -39,18 +39,37 @@ namespace Player
 			c.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).SetValue(c, value);
 		}
 
-		/// <summary>The fade sprite blocks touches with a box collider, as the scene's fade object has.</summary>
-		static void AddFadeColliders(GameObject root)
+		/// <summary>A field that the scene file points at a prefab: the live child that the fill gave it is dropped, and the
+		/// field gets the template registered under "Template/TYPE/FIELD" (a GameObject or the field's component).</summary>
+		static void Prefabs(GameObject go, string type)
 		{
-			foreach (Component fade in root.GetComponentsInChildren(T("FadeManager"), true)) {
-				var sprite = (Component)fade.GetType().GetField("feadSprite", System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).GetValue(fade);
-				if (sprite != null && sprite.GetComponent<BoxCollider>() == null) sprite.gameObject.AddComponent<BoxCollider>();
+			Component c = go.GetComponent(T(type));
+			foreach (string path in Templates.Where(p => p.StartsWith("Template/" + type + "/"))) {
+				var f = c.GetType().GetField(path.Substring(path.LastIndexOf('/') + 1), System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+				var live = f.GetValue(c) as UnityEngine.Object;
+				GameObject template = Resources.Load<GameObject>(path);
+				f.SetValue(c, f.FieldType == typeof(GameObject) ? (object)template : template.GetComponent(f.FieldType));
+				GameObject liveObject = live is Component ? ((Component)live).gameObject : live as GameObject;
+				if (liveObject != null && liveObject != go) UnityEngine.Object.DestroyImmediate(liveObject);
 			}
+		}
+
+		static readonly System.Collections.Generic.List<string> Templates = new System.Collections.Generic.List<string>();
+
+		/// <summary>Registers the prefab that a scene component's field points at (see Prefabs).</summary>
+		static void Template(string type, string field, ObjectSpec root)
+		{
+			string path = "Template/" + type + "/" + field;
+			if (!Templates.Contains(path)) Templates.Add(path);
+			Runtime.RegisterPrefab(path, root);
 		}
 
 		public static void Register()
 		{
 			Runtime.ResourcesFolder = System.IO.Path.Combine(AppContext.BaseDirectory, "Data");
+			RegisterDialogs();
+			RegisterLoading();
+			RegisterHome();
 
 			Runtime.RegisterScene("_Boot",
 				O("GameSystem", "Cute.GameSystem"), O("SystemSeed", "Cute.SystemSeed"), O("NetworkSeed", "Cute.NetworkSeed"),
@@ -67,7 +86,7 @@ namespace Player
 			Runtime.RegisterScene("_Debug", O("_Debug", "Cute.DebugManager", "Cute.MemoryCalculation").With(
 				O("UIRootDebug"), O("DebugPage", "Cute.DebugPage"), O("DebugMenu", "DebugMenu")));
 			Runtime.RegisterScene("_Game",
-				O("_Game", "Cute.GameSystem", "UIManager", "UIBase_CardManager").Do(AddFadeColliders).With(O("UIRoot", "UIRoot").With(O("CameraUI", "UnityEngine.Camera", "UICamera"))));
+				O("_Game", "Cute.GameSystem", "UIManager", "UIBase_CardManager").Do(go => Prefabs(go, "UIManager")).With(O("UIRoot", "UIRoot").With(O("CameraUI", "UnityEngine.Camera", "UICamera"))));
 			Runtime.RegisterScene("GameMgr", O("GameMgr", "Wizard.SetUp").With(O("_ShaderLevelMgr", "ShaderLevelMgr")));
 			Runtime.RegisterScene("_Splash", O("SplashController", "Cute.SplashController"));
 			Runtime.RegisterScene("GameTitle", O("GameTitleController", "Cute.GameTitleController"));
@@ -84,8 +103,6 @@ namespace Player
 			Runtime.RegisterPrefab("Prefab/Container/_SubUIContainer", O("_SubUIContainer").With(O("Camera", "UnityEngine.Camera")));
 			Runtime.RegisterPrefab("UI/Splash", O("Splash", "SplashUI"));
 			Runtime.RegisterPrefab("UI/Title", O("Title", "Wizard.Title.TitleUI"));
-			Runtime.RegisterPrefab("UI/MyPage", O("MyPage", "MyPageUINew", "MyPageCardMoveNew"));
-			Runtime.RegisterPrefab("UI/MyPageSub_OBT", O("MyPageSub_OBT", "MyPageUI"));
 		}
 	}
 }
