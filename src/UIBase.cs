@@ -31,10 +31,8 @@ public class UIBase : MonoBehaviour
 
 	private void Update()
 	{
-		if (isFirstStarted)
-		{
-			onMove();
-		}
+		// A view that declares its own Start (LoadingBase) hides this one and still moves each frame.
+		onMove();
 	}
 
 	public void Open()

@@ -152,6 +152,8 @@ namespace Cute
 				group.Add(Resolve(entry, alwaysFullPath));
 			}
 			loadingMax += group.Count;
+			// An async load ends in a later frame, as the engine's asset loads do, even with nothing to fetch.
+			yield return null;
 			yield return AssetManager.Download(group);
 			for (int i = 0; i < group.Count; i++) {
 				AssetManager.Retain(group[i]);

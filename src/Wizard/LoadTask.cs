@@ -228,6 +228,10 @@ namespace Wizard
 
 			// 戦闘途中かどうか
 			Data.Load.data.is_return_battle = ResponseData[ResponseNode.RESPONSE_DATA_DATA][ResponseNode.RESPONSE_DATA_IS_RETURN_BATTLE].ToBoolean();
+			JsonData loginBonus = ResponseData[ResponseNode.RESPONSE_DATA_DATA].Keys.Contains("login_bonus") ? ResponseData[ResponseNode.RESPONSE_DATA_DATA]["login_bonus"] : null;
+			if (loginBonus != null && loginBonus.Keys.Contains("normal")) Data.Load.data._normalLoginBonusData = new Wizard.UI.LoginBonus.NormalData(loginBonus["normal"]);
+			if (loginBonus != null && loginBonus.Keys.Contains("continuous")) Data.Load.data._continuousLoginBonusData = new Wizard.UI.LoginBonus.ContinuousData(loginBonus["continuous"]);
+			if (loginBonus != null && loginBonus.Keys.Contains("special")) Data.Load.data._specialLoginBonusData = new Wizard.UI.LoginBonus.SpecialData(loginBonus["special"]);
 
 			return errorCode;
 		}

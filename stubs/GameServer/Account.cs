@@ -91,7 +91,8 @@ namespace GameServer
 		{
 			var u = c.U ?? (c.U = Create(c, c.Udid));
 			u.AddStat("login");
-			return J.O(
+			var bonus = LoginBonus(u, c.T.C.login_bonus);
+			var d = J.O(
 				ResponseNode.RESPONSE_DATA_USER_INFO, J.O(ResponseNode.RESPONSE_DATA_USER_NAME, u.Name, ResponseNode.RESPONSE_DATA_USER_BIRTH, u.Birth,
 					ResponseNode.RESPONSE_DATA_SELECTED_EMBLEM_ID, u.Emblem, ResponseNode.RESPONSE_DATA_SELECTED_DEGREE_ID, u.Degree, ResponseNode.RESPONSE_DATA_COUNTRY_CODE, u.Country),
 				ResponseNode.RESPONSE_DATA_USER_CRYSTAL_COUNT, J.Crystal(u),
@@ -115,6 +116,20 @@ namespace GameServer
 				ResponseNode.RESPONSE_DATA_LOADING_EXCLUSION_CARD_LIST, new List<object>(),
 				ResponseNode.RESPONSE_DATA_IS_RETURN_BATTLE, u.UnfinishedBattle != 0,
 				"user_config", J.O("is_skip_gacha_effect", u.SkipGacha));
+			if (bonus != null) d["login_bonus"] = J.O("normal", bonus);
+			return d;
+		}
+
+		/// <summary>The first load of a day gives the next day's reward of the login bonus (straight to the user) and
+		/// answers the campaign with it; later loads that day answer none.</summary>
+		static Dictionary<string, object> LoginBonus(User u, LoginBonusDef lb)
+		{
+			string today = DateTime.Now.ToString("yyyy-MM-dd");
+			if (lb.rewards.Count == 0 || u.LoginDay == today) return null;
+			u.LoginDay = today;
+			int i = u.LoginCount++ % lb.rewards.Count;
+			Api.Grant(u, lb.rewards[i], "Login bonus " + (i + 1));
+			return J.O("campaign_id", lb.campaign_id, "name", lb.name, "now_count", i + 1, "is_next_reward", i + 1 < lb.rewards.Count, "reward", J.L(lb.rewards.Select(J.Reward)));
 		}
 
 		/// <summary>The default deck of each class, built from the basic cards.</summary>

@@ -51,6 +51,7 @@ namespace GameServer
 		public int crystal_cost = 150, rupy_cost = 150, ticket_id = 1, ticket_cost = 1, max_battles = 5, deck_size = 30, max_lose = 2;
 		public List<List<Reward>> rewards = new List<List<Reward>>();
 	}
+	public class LoginBonusDef { public int campaign_id = 1; public string name = ""; public List<Reward> rewards = new List<Reward>(); }
 	public class BpReward { public int id, required_point; public Reward reward = new Reward(); }
 	public class TotalBp { public int id = 1; public string announce = "", begin = "", end = ""; public List<BpReward> rewards = new List<BpReward>(); }
 	public class Config
@@ -69,6 +70,7 @@ namespace GameServer
 		public Dictionary<string, string> tournaments = new Dictionary<string, string>();
 		public ArenaDef arena = new ArenaDef();
 		public TotalBp total_bp = new TotalBp();
+		public LoginBonusDef login_bonus = new LoginBonusDef();
 		public List<int> maintenance = new List<int>();
 		public int friend_max = 20, apply_max = 10, win_bp = 100, lose_bp = 50, master_rank = 0, battle_exp = 100, foil_cost = 10;
 	}

@@ -77,7 +77,7 @@ namespace Player
 			Runtime.Step();
 		}
 
-		/// <summary>The screen: the active objects, with each label's text.</summary>
+		/// <summary>The screen: the active objects, with each label's text and each texture's name.</summary>
 		public static string Tree()
 		{
 			StringBuilder sb = new StringBuilder();
@@ -92,6 +92,8 @@ namespace Player
 			sb.Append(' ', depth * 2).Append(t.name);
 			UILabel label = t.GetComponent<UILabel>();
 			if (label != null && !string.IsNullOrEmpty(label.text)) sb.Append(" \"").Append(label.text.Replace("\n", "\\n")).Append('"');
+			UITexture texture = t.GetComponent<UITexture>();
+			if (texture != null && texture.mainTexture != null && !string.IsNullOrEmpty(texture.mainTexture.name)) sb.Append(" [").Append(texture.mainTexture.name).Append(']');
 			sb.Append('\n');
 			for (int i = 0; i < t.childCount; i++) {
 				Transform c = t.GetChild(i);

@@ -93,15 +93,18 @@ namespace UnityEngine
 		public static T Instantiate<T>(T original, Vector3 position, Quaternion rotation, Transform parent) where T : Object { return (T)Instantiate((Object)original, position, rotation, parent); }
 
 		/// <summary>Every live object of the type on active objects of the loaded scenes.</summary>
-		public static Object[] FindObjectsOfType(Type type)
+		public static Object[] FindObjectsOfType(Type type) { return Find(type, false); }
+
+		/// <summary>The scene objects of the type (inactive ones too when asked); as in the engine, the array's element
+		/// type is the asked type, so `as T[]` works.</summary>
+		internal static Object[] Find(Type type, bool inactiveToo)
 		{
 			List<Object> found = new List<Object>();
 			foreach (GameObject go in Engine.AllSceneObjects()) {
-				if (!go.activeInHierarchy) continue;
+				if (!inactiveToo && !go.activeInHierarchy) continue;
 				if (type.IsInstanceOfType(go)) found.Add(go);
 				foreach (Component c in go.m_Components) if (type.IsInstanceOfType(c)) found.Add(c);
 			}
-			// As in the engine, the array's element type is the asked type, so `as T[]` works.
 			Object[] typed = (Object[])Array.CreateInstance(type, found.Count);
 			found.CopyTo(typed);
 			return typed;

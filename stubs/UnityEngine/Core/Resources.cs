@@ -91,17 +91,7 @@ namespace UnityEngine
 		}
 
 		/// <summary>Every live object of the type in the loaded scenes, inactive ones included.</summary>
-		public static Object[] FindObjectsOfTypeAll(Type type)
-		{
-			List<Object> found = new List<Object>();
-			foreach (GameObject go in Engine.AllSceneObjects()) {
-				if (type.IsInstanceOfType(go)) found.Add(go);
-				foreach (Component c in go.m_Components) if (type.IsInstanceOfType(c)) found.Add(c);
-			}
-			Object[] typed = (Object[])Array.CreateInstance(type, found.Count);
-			found.CopyTo(typed);
-			return typed;
-		}
+		public static Object[] FindObjectsOfTypeAll(Type type) { return Object.Find(type, true); }
 
 		public static Object GetBuiltinResource(Type type, string path) { return Placeholder(type, Normalize(path)); }
 

@@ -23,6 +23,7 @@ namespace UnityEngine
 		readonly Task m_Task;
 		readonly int m_StartFrame;
 		bool m_Done, m_Waited;
+		int m_PollFrame = -1, m_Polls;
 		byte[] m_Bytes = new byte[0];
 		string m_Error;
 		readonly Dictionary<string, string> m_Headers = new Dictionary<string, string>();
@@ -51,6 +52,9 @@ namespace UnityEngine
 		{
 			get {
 				if (!m_Done && m_Task.IsCompleted && Time.frameCount > m_StartFrame) m_Done = true;
+				// Polled again within one frame: the caller blocks on the load (a busy loop), which then finishes under it.
+				if (!m_Done && Time.frameCount == m_PollFrame && ++m_Polls > 1) m_Done = m_Task.Wait(WaitMilliseconds);
+				if (Time.frameCount != m_PollFrame) { m_PollFrame = Time.frameCount; m_Polls = 1; }
 				return m_Done;
 			}
 		}

@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.AndroidJavaClass: this is not Android, so no Java class is reached; calls do nothing and reads give the type's default.
+// Stand-in for UnityEngine.AndroidJavaClass: this is not Android, so no Java class is reached; calls do nothing and reads give the type's default ("" for a string: no device name).
 namespace UnityEngine
 {
 	public class AndroidJavaClass : System.IDisposable
@@ -7,8 +7,9 @@ namespace UnityEngine
 
 		public string className { get; private set; }
 		public void CallStatic(string methodName, params object[] args) { }
-		public T CallStatic<T>(string methodName, params object[] args) { return default(T); }
-		public T GetStatic<T>(string fieldName) { return default(T); }
+		public T CallStatic<T>(string methodName, params object[] args) { return Empty<T>(); }
+		public T GetStatic<T>(string fieldName) { return Empty<T>(); }
+		static T Empty<T>() { return typeof(T) == typeof(string) ? (T)(object)"" : default(T); }
 		public void Dispose() { }
 	}
 }
