@@ -130,13 +130,25 @@ namespace GameServer
 			string root = Path.GetFullPath(ResourceRoot);
 			string[] parts = Uri.UnescapeDataString(path).Split('/').Where(p => p.Length > 0 && p != "." && p != "..").ToArray();
 			for (int skip = 0; skip < parts.Length; skip++) {
-				string file = Path.GetFullPath(Path.Combine(root, Path.Combine(parts.Skip(skip).ToArray())));
-				if (!file.StartsWith(root, StringComparison.Ordinal) || !System.IO.File.Exists(file)) continue;
+				string file = Find(root, parts.Skip(skip));
+				if (file == null || !file.StartsWith(root, StringComparison.Ordinal)) continue;
 				Reply(ctx, 200, "application/octet-stream", System.IO.File.ReadAllBytes(file));
 				return;
 			}
 			if (path.EndsWith("manifest/assetmanifest", StringComparison.OrdinalIgnoreCase)) { Reply(ctx, 200, "text/plain", Encoding.UTF8.GetBytes(Manifest())); return; }
 			Reply(ctx, 404, "text/plain", Encoding.UTF8.GetBytes("not found: " + path));
+		}
+
+		/// <summary>The file under root by its path, each name matched ignoring case (the manifest names files in lower case).</summary>
+		static string Find(string root, IEnumerable<string> parts)
+		{
+			string dir = root;
+			foreach (string part in parts) {
+				if (!Directory.Exists(dir)) return null;
+				dir = Directory.EnumerateFileSystemEntries(dir).FirstOrDefault(e => string.Equals(Path.GetFileName(e), part, StringComparison.OrdinalIgnoreCase));
+				if (dir == null) return null;
+			}
+			return System.IO.File.Exists(dir) ? Path.GetFullPath(dir) : null;
 		}
 
 		string manifest;

@@ -1,4 +1,5 @@
 // The scene table, part: the dialog templates that UIManager opens (plain, input, setting, account, friend, shop, reward) and what they carry.
+using System.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;
 
@@ -6,28 +7,23 @@ namespace Player
 {
 	public static partial class SceneTable
 	{
-		static ObjectSpec Btn(string name) { return O(name, "UIButton", "UISprite", "UnityEngine.BoxCollider"); }
+		/// <summary>Fields of an abstract NGUI type (UIRect) take the rect on the child named after the field.</summary>
+		static void Rects(GameObject go, string type, params string[] fields)
+		{
+			foreach (string f in fields) Set(go, type, f, go.transform.Find(f).GetComponent<UIRect>());
+		}
+
+		static ObjectSpec SpriteButton(string name) { return O(name, "UIButton", "UISprite", "UnityEngine.BoxCollider"); }
 
 		static void RegisterDialogs()
 		{
-			Runtime.RegisterPrefab("Template/DialogBase/backViewOriginal", O("DialogBackView", "NguiObjs", "UIPanel").With(O("Back", "UISprite", "UnityEngine.BoxCollider"))
-				.Do(go => Set(go, "NguiObjs", "sprites", new[] { go.GetComponentInChildren<UISprite>() })));
-			Template("UIManager", "dialogOriginalClose", O("DialogClose", "DialogBase", "UIPanel").With(
-				Btn("button1"), Btn("button2"), Btn("button3"), Btn("CloseButton"), Btn("contactButton"),
-				O("scrollView", "UIScrollView", "UIPanel"), O("scrollRect", "UIPanel"), O("scrollBarRect", "UIWidget"),
-				O("m_firstCollider", "UISprite", "UnityEngine.BoxCollider"))
-				.Do(go => {
-					UnityEngine.Object.DestroyImmediate(go.transform.Find("backViewOriginal").gameObject);
-					Set(go, "DialogBase", "backViewOriginal", Resources.Load<GameObject>("Template/DialogBase/backViewOriginal"));
-					Set(go, "DialogBase", "scrollRect", go.transform.Find("scrollRect").GetComponent<UIPanel>());
-					Set(go, "DialogBase", "scrollBarRect", go.transform.Find("scrollBarRect").GetComponent<UIWidget>());
-				}));
+			Template("UIManager", "dialogOriginalClose", O("DialogClose", "DialogBase", "UIPanel").With(O("backViewOriginal", "UIPanel", "NguiObjs", "UISprite", "UnityEngine.BoxCollider").Do(go => Set(go, "NguiObjs", "sprites", new[] { go.GetComponent<UISprite>() })), 
+				O("scrollView", "UIScrollView", "UIPanel"), O("scrollRect", "UIWidget"), O("scrollBarRect", "UIWidget"),
+				SpriteButton("button1"), SpriteButton("button2"), SpriteButton("button3"), SpriteButton("contactButton"), SpriteButton("CloseButton"), O("m_firstCollider", "UISprite", "UnityEngine.BoxCollider"))
+				.Do(go => Rects(go, "DialogBase", "scrollRect", "scrollBarRect")));
 			Template("UIManager", "dialogInputOriginalClose", O("DialogInput", "NguiObjs").With(
-				O("Input", "UIInputWizard", "UnityEngine.BoxCollider").With(O("label", "UILabel")),
-				O("Placeholder", "UILabel"), O("EmblemName", "UILabel"), O("EmblemInfo", "UILabel"))
-				.Do(go => Set(go, "NguiObjs", "labels", new[] { go.transform.Find("Input/label").GetComponent<UILabel>(),
-					go.transform.Find("Placeholder").GetComponent<UILabel>(), go.transform.Find("EmblemName").GetComponent<UILabel>(),
-					go.transform.Find("EmblemInfo").GetComponent<UILabel>() })));
+				O("Input", "UIInputWizard", "UnityEngine.BoxCollider").With(O("label", "UILabel")), O("Placeholder", "UILabel"), O("Caption", "UILabel"), O("Note", "UILabel"))
+				.Do(go => Set(go, "NguiObjs", "labels", new[] { "Input/label", "Placeholder", "Caption", "Note" }.Select(p => go.transform.Find(p).GetComponent<UILabel>()).ToArray())));
 			Template("UIManager", "MaintenancePanel", O("MaintenancePanel"));
 			Template("UIManager", "roomIdInputObj", O("RoomIdInput"));
 			Template("UIManager", "settingBaseOriginal", O("SettingBase", "Wizard.Dialog.Setting.SettingBase"));
