@@ -11,11 +11,11 @@ namespace Player
 	{
 		static GameServer.Server server;
 
-		/// <summary>Starts the servers' stand-in (unless GAME_HOSTS is set), fills the scene table and loads _Boot.</summary>
+		/// <summary>Starts the servers' stand-in (unless GAME_HOSTS is set; its state kept beside the saved data), fills the scene table and loads _Boot.</summary>
 		public static void Boot()
 		{
 			if (server == null && string.IsNullOrEmpty(Environment.GetEnvironmentVariable("GAME_HOSTS"))) {
-				server = GameServer.Server.Start();
+				server = GameServer.Server.Start(Runtime.DataFolder);
 				server.MapHosts();
 			}
 			Runtime.Reset();
