@@ -37,15 +37,6 @@ public class BattleEnemy : BattlePlayerBase
 		return enemy;
 	}
 
-	protected override BattleCardBase InstantiateCard(int cardId, int index)
-	{
-		if (IsVirtual)
-		{
-			return base.InstantiateCard(cardId, index);
-		}
-		return _battleMgr.DynamicCreateCard(cardId, false, RealTimeNetworkBattleAgent.NetworkCardPlaceState.None, index).Value;
-	}
-
 	protected override VfxBase CreateDrawVfx(List<BattleCardBase> drawCards)
 	{
 		if (IsVirtual || drawCards.Count == 0)

@@ -51,15 +51,6 @@ public class BattlePlayer : BattlePlayerBase
 		return player;
 	}
 
-	protected override BattleCardBase InstantiateCard(int cardId, int index)
-	{
-		if (IsVirtual)
-		{
-			return base.InstantiateCard(cardId, index);
-		}
-		return _battleMgr.DynamicCreateCard(cardId, true, RealTimeNetworkBattleAgent.NetworkCardPlaceState.None, index).Value;
-	}
-
 	protected override VfxBase CreateDrawVfx(List<BattleCardBase> drawCards)
 	{
 		if (IsVirtual || drawCards.Count == 0)

@@ -791,9 +791,14 @@ public abstract class BattlePlayerBase : IBattlePlayerReadOnlyInfo
 		return InstantiateCard(cardId, index);
 	}
 
-	protected virtual BattleCardBase InstantiateCard(int cardId, int index)
+	// A virtual player (the AI's look-ahead) makes plain cards; the real one makes them through the battle manager.
+	private BattleCardBase InstantiateCard(int cardId, int index)
 	{
-		return CardCreatorBase.CreateVirtualCard(cardId, index, IsPlayer, this, m_opponent, NullInnerOptionsBuilder.GetInstance());
+		if (IsVirtual)
+		{
+			return CardCreatorBase.CreateVirtualCard(cardId, index, IsPlayer, this, m_opponent, NullInnerOptionsBuilder.GetInstance());
+		}
+		return _battleMgr.DynamicCreateCard(cardId, IsPlayer, RealTimeNetworkBattleAgent.NetworkCardPlaceState.None, index).Value;
 	}
 
 	public BattleCardBase FindCardFromGameObject(GameObject obj)
