@@ -97,17 +97,6 @@ namespace Player
 			if (buttons != null) n.buttons = Parts<UIButton>(go, buttons);
 		}
 
-		/// <summary>Points a field at another object of the prefab, dropping the child that the fill made for it.</summary>
-		static void Point(GameObject go, string type, string field, GameObject target)
-		{
-			Component c = go.GetComponent(T(type));
-			var f = c.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Public);
-			object old = f.GetValue(c);
-			GameObject oldObject = old is Component ? ((Component)old).gameObject : old as GameObject;
-			f.SetValue(c, f.FieldType == typeof(GameObject) ? (object)target : target.GetComponent(f.FieldType));
-			if (oldObject != null && oldObject != go && oldObject.name == field) Object.DestroyImmediate(oldObject);
-		}
-
 		/// <summary>Moves the children that the fill made for fields (named after them) under the object at path.</summary>
 		static void Under(GameObject go, string path, params string[] names)
 		{

@@ -33,24 +33,34 @@ namespace Player
 			return Enumerable.Range(0, count).Select(i => O(prefix + i, "CriAtomSource")).ToArray();
 		}
 
+		static System.Reflection.FieldInfo Field(Component c, string field)
+		{
+			return c.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
+		}
+
 		static void Set(GameObject go, string type, string field, object value)
 		{
 			Component c = go.GetComponent(T(type));
-			c.GetType().GetField(field, System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic).SetValue(c, value);
+			Field(c, field).SetValue(c, value);
+		}
+
+		/// <summary>Points a field at another object (the object or its component of the field's type), dropping the child that the fill made for it.</summary>
+		static void Point(GameObject go, string type, string field, GameObject target)
+		{
+			Component c = go.GetComponent(T(type));
+			var f = Field(c, field);
+			object old = f.GetValue(c);
+			GameObject oldObject = old is Component ? ((Component)old).gameObject : old as GameObject;
+			f.SetValue(c, f.FieldType == typeof(GameObject) ? (object)target : target.GetComponent(f.FieldType));
+			if (oldObject != null && oldObject != go && oldObject.name == field) UnityEngine.Object.DestroyImmediate(oldObject);
 		}
 
 		/// <summary>A field that the scene file points at a prefab: the live child that the fill gave it is dropped, and the
 		/// field gets the template registered under "Template/TYPE/FIELD" (a GameObject or the field's component).</summary>
 		static void Prefabs(GameObject go, string type)
 		{
-			Component c = go.GetComponent(T(type));
 			foreach (string path in Templates.Where(p => p.StartsWith("Template/" + type + "/"))) {
-				var f = c.GetType().GetField(path.Substring(path.LastIndexOf('/') + 1), System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic);
-				var live = f.GetValue(c) as UnityEngine.Object;
-				GameObject template = Resources.Load<GameObject>(path);
-				f.SetValue(c, f.FieldType == typeof(GameObject) ? (object)template : template.GetComponent(f.FieldType));
-				GameObject liveObject = live is Component ? ((Component)live).gameObject : live as GameObject;
-				if (liveObject != null && liveObject != go) UnityEngine.Object.DestroyImmediate(liveObject);
+				Point(go, type, path.Substring(path.LastIndexOf('/') + 1), Resources.Load<GameObject>(path));
 			}
 		}
 
