@@ -6,6 +6,7 @@ using System.Linq;
 using Cute;
 using Wizard;
 using Wizard.ToolboxScene;
+using Wizard.Battle.Tutorial;
 
 public class AreaSelectUI : UIBase
 {

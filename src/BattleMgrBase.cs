@@ -161,7 +161,7 @@ public abstract class BattleMgrBase
 
 	protected virtual bool IsStoryTutorial { get { return false; } }
 
-	public static bool isTutorial { get { return s_instance is Wizard.Battle.Tutorial.TutorialBattleMgrBase || s_instance is TutorialBattleMgrBase; } }
+	public static bool isTutorial { get { return s_instance is Wizard.Battle.Tutorial.TutorialBattleMgrBase; } }
 
 	public static BattleMgrBase GetIns()
 	{

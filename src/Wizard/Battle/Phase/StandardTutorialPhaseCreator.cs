@@ -9,15 +9,10 @@ namespace Wizard.Battle.Phase
 
 		public override IPhase CreateFirstPhase()
 		{
-			var oldTutorial = _battleMgr as TutorialBattleMgrBase;
-			if (oldTutorial != null)
-			{
-				return new TutorialLoadingPhase(oldTutorial);
-			}
 			var tutorial = _battleMgr as Wizard.Battle.Tutorial.TutorialBattleMgrBase;
 			if (tutorial != null)
 			{
-				return new InitialHandLoadingPhase(tutorial, tutorial.SetupInitialHandVfx);
+				return new TutorialLoadingPhase(tutorial);
 			}
 			return base.CreateFirstPhase();
 		}

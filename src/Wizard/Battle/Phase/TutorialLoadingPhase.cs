@@ -5,6 +5,7 @@
 using Wizard.Battle.Controller.Udp;
 using Wizard.Battle.Layer;
 using Wizard.Battle.View.Vfx;
+using Wizard.Battle.Tutorial;
 
 namespace Wizard.Battle.Phase
 {
