@@ -8,8 +8,6 @@ namespace Player
 	{
 		static void RegisterTitle()
 		{
-			// A new user's first view (tutorial step 1): every field is a component the table fills; BgArea is tapped on.
-			Runtime.RegisterPrefab("UI/Prologue", O("Prologue", "Wizard.Prologue").With(O("BgArea", "UIButton", "UnityEngine.BoxCollider")));
 		}
 	}
 }
