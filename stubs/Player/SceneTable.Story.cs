@@ -34,6 +34,8 @@ namespace Player
 				O("Line"), O("PlayVoice", "UIDragScrollView", "UnityEngine.BoxCollider")).Do(go => Objs(go, new[] { "Line", "PlayVoice" }, null, new[] { "Name", "Message" }, null)));
 			Runtime.RegisterPrefab("Template/ScenarioUI/m_partsEnding", O("EndingTitle", "EndingTitleUI").With(O("TobeLabel", "UILabel", "TypewriterEffect"))
 				.Do(go => Point(go, "EndingTitleUI", "TobeTypewriter", go.transform.Find("TobeLabel").gameObject)));
+			// The tutorial battles' skip button (anchored to the UI camera).
+			Runtime.RegisterPrefab("Prefab/UI/Tutorial/BtnSkipTutorial", O("BtnSkipTutorial", "UIButton", "UIAnchor", "UnityEngine.BoxCollider"));
 			// The map's chapter-icon effects (EffectData.json): blank, as all effect art here.
 			foreach (string effect in new[] { "cmn_map_mapicon_cleared", "cmn_map_mapicon_notcleared" }) Runtime.RegisterPrefab("Effect2D/" + effect, O(effect));
 			// A story character: its Fl motion tree (MOT_root, with the face motion under it).
