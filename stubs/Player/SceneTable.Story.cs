@@ -25,6 +25,7 @@ namespace Player
 				O("m_labelMessage", "UILabel", "TypewriterEffect"), O("NameTag").With(O("NameLabel", "UILabel")), O("m_partsLogScrollView", "UIScrollView", "UIPanel"))
 				.Do(go => {
 					Point(go, "Wizard.ScenarioUI", "m_typewriterMessage", go.transform.Find("m_labelMessage").gameObject);
+					go.transform.Find("m_labelMessage").GetComponent<UILabel>().width = 1000;
 					Set(go, "Wizard.ScenarioUI", "m_objNameTagList", new[] { go.transform.Find("NameTag").gameObject });
 					Set(go, "Wizard.ScenarioUI", "m_labelNameTagList", Parts<UILabel>(go, "NameTag/NameLabel"));
 					Point(go, "Wizard.ScenarioUI", "m_partsLogItem", Resources.Load<GameObject>("Template/ScenarioUI/m_partsLogItem"));
