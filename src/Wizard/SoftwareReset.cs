@@ -1,6 +1,6 @@
 /*
  * The game's soft reset ("return to title"). setAction registers the game-side clean-up: the
- * game manager, the real-time battle agent and ToolboxGame are cleared and the game roots
+ * game manager, the real-time battle agent, ToolboxGame and the load-done flag are cleared and the game roots
  * (GameMgr, _Game) are destroyed, so their seeds load them afresh and boot runs again. exec then
  * runs the framework reset, optionally booting into a debug scene.
  */
@@ -33,6 +33,7 @@ namespace Wizard
 			ToolboxGame.DestroyNetworkAgent();
 			GameMgr.Destroy();
 			ToolboxGame.Clear();
+			Global.IS_LOAD_ALLDONE = false;
 			for (int i = 0; i < GameRootNames.Length; i++) {
 				GameObject root = GameObject.Find(GameRootNames[i]);
 				if (root != null) {

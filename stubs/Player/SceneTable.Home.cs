@@ -27,6 +27,13 @@ namespace Player
 				.Do(go => Objs(go, null, null, new[] { "Label" }, null)));
 			foreach (string deco in new[] { "Name", "Atk", "Life", "Cost" }) Runtime.RegisterPrefab("Prefab/CardDeco/" + deco, O(deco).With(O(deco + "Label", "UILabel")
 				.Do(go => go.GetComponent<UILabel>().material = new Material(Shader.Find("Unlit/Transparent Colored")))));
+			Runtime.RegisterPrefab("CardDeco/CardBase", O("CardBase", "UnityEngine.BoxCollider", "UnityEngine.MeshRenderer", "UnityEngine.MeshFilter").With(O("CardBase_Specular", "UnityEngine.MeshFilter", "UnityEngine.MeshRenderer")));
+			foreach (string card in new[] { "Unit", "Spell", "Field" }) {
+				Runtime.RegisterPrefab("HandCard/" + card, O(card, "NguiObjs", "UnityEngine.LODGroup", "UnityEngine.BoxCollider").With(
+					O("Front", "UnityEngine.MeshFilter", "UnityEngine.MeshRenderer"), O("Back", "UnityEngine.MeshFilter", "UnityEngine.MeshRenderer"), O("Frame", "UITexture"), O("Art", "UITexture"))
+					.Do(go => go.GetComponent<NguiObjs>().textures = Parts<UITexture>(go, "Frame", "Art")));
+				Runtime.RegisterPrefab("HandCardSpecular/Specular" + card, O("Specular" + card, "UnityEngine.MeshFilter", "UnityEngine.MeshRenderer"));
+			}
 			Runtime.RegisterPrefab("Prefab/CardDeco/SkillDisc", O("SkillDisc").With(O("Label", "UILabel")));
 			Runtime.RegisterPrefab("UI/MyPageSub_OBT", O("MyPageSub_OBT", "MyPageUI").With(O("BgEffects").With(O("Day", "UnityEngine.ParticleSystem"),
 				O("Night", "UnityEngine.ParticleSystem"), O("Morning", "UnityEngine.ParticleSystem")))

@@ -77,6 +77,10 @@ namespace Player
 		public static void Register()
 		{
 			Runtime.ResourcesFolder = System.IO.Path.Combine(AppContext.BaseDirectory, "Data");
+			// The art under ResourcesManager's folders that the code loads without naming a type: materials, meshes, else textures.
+			foreach (string f in Enum.GetNames(T("Cute.ResourcesManager+AssetLoadPathType")).Except(new[] { "CardDeco", "Effect2D", "Effect3D", "HandCard", "Master", "CharaMaster", "Story" })) {
+				Runtime.ArtFolders[f] = f.Contains("Material") || f.Contains("Specular") ? typeof(Material) : f.Contains("Mesh") ? typeof(Mesh) : typeof(Texture2D);
+			}
 			RegisterDialogs();
 			RegisterLoading();
 			RegisterHome();

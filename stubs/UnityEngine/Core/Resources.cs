@@ -58,6 +58,8 @@ namespace UnityEngine
 			}
 			if (typeof(Object).IsAssignableFrom(type) && !type.IsAbstract && type != typeof(Object) && type != typeof(GameObject)
 				&& type != typeof(TextAsset) && !typeof(Component).IsAssignableFrom(type)) return Placeholder(type, path);
+			Type art;
+			if (prefab == null && type == typeof(Object) && Runtime.ArtFolders.TryGetValue(path.Split('/')[0], out art)) return Placeholder(art, path);
 			if (prefab == null && s_Missing.Add(path)) Debug.LogWarning("Resources.Load: nothing at '" + path + "' (" + type.Name + ")");
 			return null;
 		}

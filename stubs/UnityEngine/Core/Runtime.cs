@@ -26,6 +26,9 @@ namespace UnityEngine.StandIn
 		/// <summary>Folder that Resources.Load reads text assets from (path + .txt/.bytes/.json/.csv or none).</summary>
 		public static string ResourcesFolder;
 
+		/// <summary>The asset type of the art under a Resources folder (its first part), for loads that name no type: a missing one is a blank of that type.</summary>
+		public static readonly Dictionary<string, Type> ArtFolders = new Dictionary<string, Type>(StringComparer.OrdinalIgnoreCase);
+
 		/// <summary>Receives every log (message, stack trace, type); when null, logs go to standard error.</summary>
 		public static Action<string, string, LogType> LogHandler;
 
