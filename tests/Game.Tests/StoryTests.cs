@@ -10,7 +10,7 @@ namespace Game.Tests
 {
 	public class StoryTests : IDisposable
 	{
-		const string Camera = "_Game/UIRoot/CameraUI", Dialog = "_Game/frontLayer/DialogClose(Clone)", Scenario = Camera + "/Scenario";
+		const string Camera = Home.Camera, Scenario = Camera + "/Scenario";
 		readonly string data = Path.Combine(Path.GetTempPath(), "story-tests-" + Guid.NewGuid().ToString("N"));
 
 		public StoryTests()
@@ -28,32 +28,7 @@ namespace Game.Tests
 			try { Directory.Delete(data, true); } catch (IOException) { }
 		}
 
-		static bool Reach(string path, float seconds = 30f) { return Runtime.RunUntil(() => Player.Game.Find(path) != null, seconds); }
-
 		static string Text(string path) { GameObject go = Player.Game.Find(path); return go == null ? null : go.GetComponent<UILabel>().text; }
-
-		static void Press(string buttonText)
-		{
-			Assert.True(Runtime.RunUntil(() => Text(Dialog + "/button1_Label") == buttonText, 20f));
-			Player.Game.Click(Dialog + "/button1");
-			Runtime.Run(1f);
-		}
-
-		/// <summary>A new user through the title steps to the Prologue (tutorial step 1).</summary>
-		static void ToPrologue()
-		{
-			Player.Game.Boot();
-			Assert.True(Reach(Camera + "/Title"));
-			Player.Game.Click(Camera + "/Title/TapToStartButton");
-			Press("Agree");
-			Press("Agree");
-			Assert.True(Reach(Dialog + "/DialogInput(Clone)/Input"));
-			Player.Game.Type(Dialog + "/DialogInput(Clone)/Input", "Aoi");
-			Player.Game.Click(Dialog + "/button1");
-			Runtime.Run(1f);
-			Press("OK");
-			Assert.True(Reach(Camera + "/Prologue", 60f));
-		}
 
 		/// <summary>Taps the scenario's background until its message shows text, then returns that text.</summary>
 		static string NextMessage()
@@ -66,16 +41,16 @@ namespace Game.Tests
 		[Fact]
 		public void NewUserGoesFromThePrologueThroughAreaSelectAndTheScenarioToTheFirstTutorialBattle()
 		{
-			ToPrologue();
+			Home.NewUser("Aoi");
 			// The typewriter types the prologue text out, then the tap icon shows.
 			Assert.True(Runtime.RunUntil(() => Text(Camera + "/Prologue/m_PrologueLabel") == Wizard.Data.SystemText.Get("Story_0021") && Player.Game.Find(Camera + "/Prologue/TapIcon") != null, 10f));
 			Player.Game.Click(Camera + "/Prologue/BgArea");
 			string chapter = Camera + "/AreaSelect/ChapterListScrollView/chapterlist_00";
-			Assert.True(Reach(chapter, 30f));
+			Assert.True(Home.Reach(chapter, 30f));
 			Assert.Equal(Wizard.Data.Master.TutorialDic["TT_chaptertitle_01"], Text(chapter + "/NameLabel"));
 			Runtime.Run(3f);
 			Player.Game.Click(chapter + "/Frame");
-			Press(Wizard.Data.SystemText.Get("Dia_ChapterSelect_001_Button"));
+			Home.Press(Wizard.Data.SystemText.Get("Dia_ChapterSelect_001_Button"));
 			// The script (scenario_0_0_1) pages on tap: the first message types out, a tap shows the next.
 			Assert.True(Runtime.RunUntil(() => Text(Scenario + "/m_labelMessage") == "This is the Prologue's lesson.", 30f));
 			Assert.Equal("Let's learn to battle with cards.", NextMessage());
@@ -83,6 +58,7 @@ namespace Game.Tests
 			Assert.True(Player.Game.Find(Scenario + "/m_objCharaRoot/chara_guide(Clone)") != null);
 			Player.Game.Click(Scenario + "/m_objColliderBg");
 			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is Wizard.Battle.Tutorial.Tutorial1BattleMgr, 10f));
+			Assert.Empty(Home.Exceptions);
 		}
 	}
 }
