@@ -2,7 +2,7 @@
  * Full-screen movie player used by MovieTextureManager. Load puts a screen object under the
  * parent and checks the movie file; the player becomes ready on the next frame. Playback advances
  * with the frame time until the movie's length is reached, then the end callback fires. There is
- * no video decoder here, so a movie's length is zero: it ends on the frame after Play.
+ * no video decoder here: the length is read from the file's movie header (MP4 mvhd: timescale, duration).
  */
 using System;
 using System.IO;
@@ -41,9 +41,38 @@ namespace Cute
 				_screen.transform.parent = _parent;
 			}
 			_screen.AddComponent<Driver>().Player = this;
-			_durationMs = 0;
+			_durationMs = File.Exists(path) ? ReadDurationMs(File.ReadAllBytes(path)) : 0;
 			_positionMs = 0;
 			_state = State.Loading;
+		}
+
+		/// <summary>The length in the MP4 movie header (version 0: 32-bit times, version 1: 64-bit), 0 without one.</summary>
+		private static int ReadDurationMs(byte[] bytes)
+		{
+			for (int i = 4; i + 4 <= bytes.Length; i++) {
+				if (bytes[i] != 'm' || bytes[i + 1] != 'v' || bytes[i + 2] != 'h' || bytes[i + 3] != 'd') {
+					continue;
+				}
+				int at = i + 4;
+				bool wide = bytes[at] == 1;
+				at += 4 + (wide ? 16 : 8);
+				if (at + (wide ? 12 : 8) > bytes.Length) {
+					return 0;
+				}
+				long timescale = ReadUInt(bytes, at, 4);
+				long duration = ReadUInt(bytes, at + 4, wide ? 8 : 4);
+				return timescale == 0 ? 0 : (int)(duration * 1000 / timescale);
+			}
+			return 0;
+		}
+
+		private static long ReadUInt(byte[] bytes, int at, int count)
+		{
+			long value = 0;
+			for (int i = 0; i < count; i++) {
+				value = (value << 8) | bytes[at + i];
+			}
+			return value;
 		}
 
 		public void Unload()

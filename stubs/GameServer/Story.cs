@@ -14,7 +14,8 @@ namespace GameServer
 				"story_master_list", J.L(c.T.C.story.Select(ch => J.O("story_id", ch.story_id, "chapter_id", ch.chapter_id, "x_coordinate", ch.x, "y_coordinate", ch.y,
 					"enemy_class_id", ch.enemy_class_id, "enemy_ai_level", ch.enemy_ai_level, "bg_file_name", ch.bg, "landmark", ch.landmark, "battle3dfield_id", ch.field,
 					"skin_id_override", ch.skin, "is_available_deck", ch.available_deck, "story_reward", J.L(ch.rewards.Select(J.Reward))))),
-				"user_story_list", J.L(c.Me.Story.Select(q => J.O("story_id", q.StoryId, "chapter_id", q.ChapterId, "is_finish", q.Finish, "play_count", q.Plays, "win", q.Win, "lose", q.Lose)))));
+				"user_story_list", J.L(c.T.C.story.Where(ch => Open(c, ch)).Select(ch => c.Me.Story.FirstOrDefault(x => x.StoryId == ch.story_id && x.ChapterId == ch.chapter_id) ?? new Quest { StoryId = ch.story_id, ChapterId = ch.chapter_id })
+					.Select(q => J.O("story_id", q.StoryId, "chapter_id", q.ChapterId, "is_finish", q.Finish, "play_count", q.Plays, "win", q.Win, "lose", q.Lose)))));
 			a.On("story/start", Start);
 			a.On("story/finish", Finish);
 		}
@@ -26,14 +27,20 @@ namespace GameServer
 			return q;
 		}
 
+		/// <summary>A chapter is open when it is its story's first or the one before it is cleared.</summary>
+		static bool Open(Ctx c, Chapter ch)
+		{
+			var before = c.T.C.story.Where(x => x.story_id == ch.story_id && x.chapter_id < ch.chapter_id).OrderBy(x => x.chapter_id).LastOrDefault();
+			return before == null || c.Me.Story.Any(q => q.StoryId == before.story_id && q.ChapterId == before.chapter_id && q.Finish == 1);
+		}
+
 		static Chapter Find(Ctx c) => c.T.C.story.FirstOrDefault(x => x.story_id == c.Int("story_id") && x.chapter_id == c.Int("chapter_id")) ?? throw new ApiError(Api.RC_USER_STATUS);
 
 		static object Start(Ctx c)
 		{
 			var u = c.Me;
 			var ch = Find(c);
-			var before = c.T.C.story.Where(x => x.story_id == ch.story_id && x.chapter_id < ch.chapter_id).OrderBy(x => x.chapter_id).LastOrDefault();
-			if (before != null && !u.Story.Any(q => q.StoryId == before.story_id && q.ChapterId == before.chapter_id && q.Finish == 1)) throw new ApiError(Api.RC_USER_STATUS);
+			if (!Open(c, ch)) throw new ApiError(Api.RC_USER_STATUS);
 			// A chapter without deck choice plays the default deck of its story's class.
 			var side = Battle.Resolve(c, ch.available_deck == 0 ? 90 + ch.story_id : c.Int("deck_no"), "story");
 			Progress(u, ch.story_id, ch.chapter_id).Plays++;

@@ -30,11 +30,12 @@ namespace Game.Tests
 
 		static string Text(string path) { GameObject go = Player.Game.Find(path); return go == null ? null : go.GetComponent<UILabel>().text; }
 
-		/// <summary>Taps the scenario's background until its message shows text, then returns that text.</summary>
+		/// <summary>Taps the scenario's background, then returns the next message once it typed out.</summary>
 		static string NextMessage()
 		{
 			Player.Game.Click(Scenario + "/m_objColliderBg");
-			Runtime.Run(3f);
+			Runtime.Run(0.5f);
+			Player.Game.Click(Scenario + "/m_objColliderBg");
 			return Text(Scenario + "/m_labelMessage");
 		}
 
@@ -51,11 +52,18 @@ namespace Game.Tests
 			Runtime.Run(3f);
 			Player.Game.Click(chapter + "/Frame");
 			Home.Press(Wizard.Data.SystemText.Get("Dia_ChapterSelect_001_Button"));
-			// The script (scenario_0_0_1) pages on tap: the first message types out, a tap shows the next.
+			// The script (scenario_0_0_1) opens with a full-screen movie as long as its clip (3 s), then pages on tap: the first
+			// message types out, a tap shows the next with its voice cue.
+			Assert.True(Runtime.RunUntil(() => Cute.Toolbox.MovieTextureManager.fullScreen.IsPlaying(), 30f));
+			Assert.Equal(3000, Cute.Toolbox.MovieTextureManager.fullScreen.GetDuration());
+			Runtime.Run(2.5f);
+			Assert.True(Cute.Toolbox.MovieTextureManager.fullScreen.IsPlaying());
 			Assert.True(Runtime.RunUntil(() => Text(Scenario + "/m_labelMessage") == "This is the Prologue's lesson.", 30f));
 			Assert.Equal("Let's learn to battle with cards.", NextMessage());
 			Assert.Equal("Guide", Text(Scenario + "/NameTag/NameLabel"));
+			Assert.True(GameMgr.GetIns().GetSoundMgrIns().IsVoicePlaying());
 			Assert.True(Player.Game.Find(Scenario + "/m_objCharaRoot/chara_guide(Clone)") != null);
+			Runtime.Run(1f);
 			Player.Game.Click(Scenario + "/m_objColliderBg");
 			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is Wizard.Battle.Tutorial.Tutorial1BattleMgr, 10f));
 			Assert.Empty(Home.Exceptions);
