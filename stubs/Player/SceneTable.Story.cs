@@ -17,7 +17,7 @@ namespace Player
 				O("ChapterListObj", "NguiObjs", "UIDragScrollView").With(O("Frame", "UISprite", "UIButton", "UnityEngine.BoxCollider"), O("Unselect", "UISprite"),
 					O("ClearedMask", "UISprite"), O("NameLabel", "UILabel"), O("ClearLabel", "UILabel"), O("TapEffectLocator"))
 					.Do(go => Objs(go, new[] { "TapEffectLocator" }, new[] { "Frame", "Unselect", "ClearedMask" }, new[] { "NameLabel", "ClearLabel" }, new[] { "Frame" })),
-				O("BGDragCollision", "UIEventListener")));
+				O("BGDragCollision", "UIEventListener"), ClearPresentInfo()));
 
 			// The scenario player: a tappable background, the message label with its typewriter, one name tag, the log's item
 			// (name and message labels, a divider and a voice button) and the ending title (a prefab added when a script ends the story).
@@ -41,6 +41,27 @@ namespace Player
 			foreach (string effect in new[] { "cmn_map_mapicon_cleared", "cmn_map_mapicon_notcleared" }) Runtime.RegisterPrefab("Effect2D/" + effect, O(effect));
 			// A story character: its Fl motion tree (MOT_root, with the face motion under it).
 			Runtime.RegisterPrefab("StoryCharacter/chara_guide", O("chara_guide").With(O("MOT_root", "MELVEFEN.Main.FlRoot").With(O("MOT_mc_face"))));
+		}
+
+		/// <summary>The chapter's clear reward panel (AreaSelInfo): one reward slot (a ClearPresentObj over the children named
+		/// after its fields) and the card detail it opens, a template.</summary>
+		static ObjectSpec ClearPresentInfo()
+		{
+			System.Type slot = T("ClearPresentObj");
+			var fields = slot.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Where(f => f.IsDefined(typeof(SerializeField), false)).ToArray();
+			Template("AreaSelInfo", "CardDetailPrefab", O("CardDetail", "CardDetailUI").With(O("CardShadow").With(O("ShadowTexture", "UITexture"))));
+			return O("ClearPresentInfo", "AreaSelInfo").With(O("ClearPresent0").With(fields.Select(f => f.FieldType == typeof(GameObject) ? O(f.Name) : O(f.Name, f.FieldType.FullName)).ToArray()))
+				.Do(go => {
+					object present = System.Activator.CreateInstance(slot);
+					foreach (var f in fields) {
+						GameObject child = go.transform.Find("ClearPresent0/" + f.Name).gameObject;
+						f.SetValue(present, f.FieldType == typeof(GameObject) ? (object)child : child.GetComponent(f.FieldType));
+					}
+					System.Array presents = System.Array.CreateInstance(slot, 1);
+					presents.SetValue(present, 0);
+					Set(go, "AreaSelInfo", "ClearPresent", presents);
+					Prefabs(go, "AreaSelInfo");
+				});
 		}
 	}
 }
