@@ -31,7 +31,6 @@ namespace Player
 			Template("UIManager", "friendBaseOriginal", O("FriendBase", "FriendBase"));
 			Template("UIManager", "accountBaseOriginal", O("AccountBase", "Wizard.AccountBase"));
 			Template("UIManager", "_rewardBase", O("RewardBase", "RewardBase"));
-			Template("UIManager", "DeckSelectOriginal", O("DeckSelect"));
 			Template("UIManager", "_support", O("Support"));
 			Template("UIManager", "VideoHostingHUDPrefab", O("VideoHostingHUD", "VideoHostingHUD"));
 			Template("UIManager", "VideoHostingSettingRootPrefab", O("VideoHostingSettingRoot", "VideoHostingSettingRoot"));

@@ -1,0 +1,35 @@
+// The scene table, part: the deck window (UIManager's DeckSelectOriginal), the class selection view and the battle's prefabs.
+using System.Linq;
+using UnityEngine;
+using UnityEngine.StandIn;
+
+namespace Player
+{
+	public static partial class SceneTable
+	{
+		static void RegisterBattle()
+		{
+			Template("UIManager", "DeckSelectOriginal", DeckSelect());
+		}
+
+		/// <summary>The deck window: DeckListUI with the custom and default deck grids under the sliding table, the entry
+		/// originals (a deck, "new", an empty slot), the page markers and the dialog's arrows.</summary>
+		static ObjectSpec DeckSelect()
+		{
+			return O("DeckSelect", "DeckListUI", "UIPanel").With(
+				O("TabeleBase").With(O("m_DeckListTable", "UIGrid"), O("m_DefDeckListTable", "UIGrid")),
+				DeckEntry("m_DeckExistOrigin", "UIButton", "UITexture", "UnityEngine.BoxCollider").With(O("Incomplete"), O("Label0", "UILabel"), O("Label1", "UILabel"), O("Label2", "UILabel"), O("Sleeve", "UITexture"))
+					.Do(go => { Objs(go, new[] { "Incomplete" }, null, new[] { "Label0", "Label1", "Label2" }, null); Set(go, "NguiObjs", "textures", Parts<UITexture>(go, "Sleeve")); }),
+				DeckEntry("m_DeckNewOrigin", "UIButton", "UnityEngine.BoxCollider"), DeckEntry("m_DeckEmptyOrigin"),
+				O("dialogWindowBase", "NguiObjs").With(O("FlickArea"), Button("Left"), Button("Right"))
+					.Do(go => Objs(go, new[] { "FlickArea" }, null, null, new[] { "Left", "Right" })),
+				O("Radio0", "UISprite"), O("Radio1", "UISprite"))
+				.Do(go => Set(go, "DeckListUI", "Radios", Parts<UISprite>(go, "Radio0", "Radio1")));
+		}
+
+		static ObjectSpec DeckEntry(string name, params string[] types)
+		{
+			return O(name, new[] { "NguiObjs", "DeckIndex" }.Concat(types).ToArray());
+		}
+	}
+}
