@@ -13,6 +13,11 @@ namespace Player
 				new[] { "_sleeveSelectOriginal", "SleeveSelection" }, new[] { "_deckPreviewPrefab", "UICardList" }, new[] { "_cardDetailPrefab", "CardDetailUI" } })
 				Template("DeckListUI", prefab[0], O(prefab[0], prefab[1]));
 			Template("UIManager", "DeckSelectOriginal", DeckSelect());
+			Runtime.RegisterPrefab("UI/ClassSelectionPage", O("ClassSelectionPage", "ClassSelectionPage").With(Enumerable.Range(1, 7).Select(i => Button("Class" + i))
+				.Concat(new[] { O("m_LevelPanel").With(Enumerable.Range(1, 5).Select(i => Button("Level" + i)).ToArray()) }).ToArray()).Do(go => {
+					Set(go, "ClassSelectionPage", "m_ClassButtons", Parts<UIButton>(go, Enumerable.Range(1, 7).Select(i => "Class" + i).ToArray()));
+					Set(go, "ClassSelectionPage", "m_LevelButtons", Parts<UIButton>(go, Enumerable.Range(1, 5).Select(i => "m_LevelPanel/Level" + i).ToArray()));
+				}));
 			Runtime.RegisterPrefab("UI/DeckList/DeckDecision", O("DeckDecision", "DeckDecisionUI", "UIWidget"));
 		}
 
