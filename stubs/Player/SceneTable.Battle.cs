@@ -18,6 +18,8 @@ namespace Player
 					Set(go, "ClassSelectionPage", "m_ClassButtons", Parts<UIButton>(go, Enumerable.Range(1, 7).Select(i => "Class" + i).ToArray()));
 					Set(go, "ClassSelectionPage", "m_LevelButtons", Parts<UIButton>(go, Enumerable.Range(1, 5).Select(i => "m_LevelPanel/Level" + i).ToArray()));
 				}));
+			Runtime.RegisterPrefab("UI/Battle", O("Battle", "BattleUI"));
+			RegisterFields();
 			Runtime.RegisterPrefab("UI/DeckList/DeckDecision", O("DeckDecision", "DeckDecisionUI", "UIWidget"));
 		}
 
@@ -43,6 +45,31 @@ namespace Player
 		static ObjectSpec DeckEntry(string name, params string[] types)
 		{
 			return O(name, new[] { "NguiObjs", "DeckIndex" }.Concat(types).ToArray());
+		}
+	
+		/// <summary>The battle fields (Background/bf_CODE_01): the model root with its animated parts, the particles under it,
+		/// the sound list and the shader colour manager, as each field's BattleFieldBuild finds them.</summary>
+		static void RegisterFields()
+		{
+			Field("arna", 9, new string[0], "opening");
+			Field("ocsl", 2, new[] { "coffin", "sword", "tapestry_a", "tapestry_b", "chain_a", "chain_b", "chain_c", "chain_d", "chain_e", "grate" },
+				"opening", "coffin_open", "coffin_close", "coffin_gimic_1", "coffin_gimic_2", "fog", "candle");
+			Field("vlca", 3, new[] { "obj1" }, "pillar1", "pillar2", "pillar3", "obj1_fog", "obj1_stay", "obj1_shake");
+			Field("plce", 4, new[] { "chandelier", "armor", "tapestry_a", "tapestry_b" }, "armor_threat", "armor_demo");
+			Field("ctdl", 5, new string[0], "monu", "monu_2", "monu_summon", "monu_gimic_1");
+			Field("labo", 7, new[] { "golem", "bookfall_1", "bookfall_2" }, "book_1", "book_2");
+			Field("gate", 8, new string[0], "plasma_gimic_1", "opening", "shake");
+		}
+
+		static void Field(string code, int id, string[] parts, params string[] particles)
+		{
+			string model = code == "gate" ? "md_bf_gate_01" : "md_bf_" + code + "_root";
+			// The temple's monuments light one child a gimmick count (three).
+			var systems = particles.Select(p => O(p, "UnityEngine.ParticleSystem").With(p.StartsWith("monu") && !p.Contains("_s") && !p.Contains("_g")
+				? Enumerable.Range(1, 3).Select(i => O(p + "_" + i, "UnityEngine.ParticleSystem")).ToArray() : new ObjectSpec[0]));
+			Runtime.RegisterPrefab("Background/bf_" + code + "_01", O("bf_" + code + "_01", "AudioList").With(
+				O(model).With(parts.Select(p => O("md_bf_" + code + "_01_" + p, "UnityEngine.Animator")).Concat(new[] { O("Particles" + id.ToString("00")).With(systems.ToArray()) }).ToArray()),
+				O("SetMaterialColorBGManager", "SetShaderGlobalColorBG")));
 		}
 	}
 }
