@@ -99,6 +99,7 @@ namespace Cute
 
                 moviePlayers.Add(player);
             }
+            playerMax = moviePlayers.Count;
         }
 
         public void Load(PlayerId playerId, string moviePath, Action finishCallback = null)

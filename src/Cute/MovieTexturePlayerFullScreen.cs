@@ -1,28 +1,21 @@
 /*
- * Full-screen movie player used by MovieTextureManager. Load puts a screen object under the
- * parent and checks the movie file; the player becomes ready on the next frame. Playback advances
- * with the frame time until the movie's length is reached, then the end callback fires. There is
- * no video decoder here, so a movie's length is zero: it ends on the frame after Play.
+ * Full-screen movie player used by MovieTextureManager, over CRI Mana. Load puts a screen object under the parent
+ * and reads the movie; the player becomes ready on the next frame. Playback advances with the frame time until the
+ * movie's length (from the movie file) is reached, then the end callback fires.
  */
 using System;
-using System.IO;
 using UnityEngine;
 
 namespace Cute
 {
 	public class MovieTexturePlayerFullScreen
 	{
-		private enum State { None, Loading, Ready, Playing, Paused, Stopped, Finished }
-
 		public event Action CallbackReady;
 		public event Action CallbackEnd;
 
 		private Transform _parent;
 		private GameObject _screen;
-		private State _state = State.None;
-		private float _positionMs;
-		private int _durationMs;
-		private float _volume = 1f;
+		private CriMana.Player _player = new CriMana.Player();
 
 		public void SetParent(Transform parent)
 		{
@@ -32,18 +25,13 @@ namespace Cute
 		public void Load(string filename)
 		{
 			Unload();
-			string path = filename.StartsWith("file://") ? filename.Substring("file://".Length) : filename;
-			if (!File.Exists(path)) {
-				Debug.LogWarning("Movie file not found: " + filename);
-			}
 			_screen = new GameObject("MovieTextureFullScreen");
 			if (_parent != null) {
 				_screen.transform.parent = _parent;
 			}
 			_screen.AddComponent<Driver>().Player = this;
-			_durationMs = 0;
-			_positionMs = 0;
-			_state = State.Loading;
+			_player.SetFile(filename);
+			_player.Prepare();
 		}
 
 		public void Unload()
@@ -52,85 +40,78 @@ namespace Cute
 				UnityEngine.Object.Destroy(_screen);
 				_screen = null;
 			}
-			_state = State.None;
+			_player.Stop();
 		}
 
 		public void Play()
 		{
-			if (_state == State.Ready || _state == State.Paused || _state == State.Stopped || _state == State.Finished) {
-				if (_state != State.Paused) {
-					_positionMs = 0;
-				}
-				_state = State.Playing;
+			if (_player.IsPaused()) {
+				_player.Pause(false);
+			} else {
+				_player.Start();
 			}
 		}
 
 		public void Stop()
 		{
-			if (_state == State.Playing || _state == State.Paused) {
-				_state = State.Stopped;
+			if (IsPlaying() || IsPaused()) {
+				_player.Stop();
 			}
 		}
 
 		public void Pause()
 		{
-			if (_state == State.Playing) {
-				_state = State.Paused;
-			}
+			_player.Pause(true);
 		}
 
 		public void SetVolume(float volume)
 		{
-			_volume = Mathf.Clamp01(volume);
+			_player.SetVolume(volume);
 		}
 
 		public float GetVolume()
 		{
-			return _volume;
+			return _player.volume;
 		}
 
 		public int GetSeekPosition()
 		{
-			return (int)_positionMs;
+			return (int)_player.time;
 		}
 
 		public int GetDuration()
 		{
-			return _durationMs;
+			return _player.movieInfo == null ? 0 : (int)_player.movieInfo.totalTimeMs;
 		}
 
 		public int GetCurrentSeekPercent()
 		{
-			return (_durationMs <= 0) ? 100 : (int)(_positionMs * 100 / _durationMs);
+			int duration = GetDuration();
+			return (duration <= 0) ? 100 : GetSeekPosition() * 100 / duration;
 		}
 
 		public void SeekTo(int seek)
 		{
-			_positionMs = Mathf.Clamp(seek, 0, _durationMs);
+			_player.SetSeekPosition(seek);
 		}
 
-		public bool IsReady() { return _state == State.Ready; }
-		public bool IsPlaying() { return _state == State.Playing; }
-		public bool IsPaused() { return _state == State.Paused; }
-		public bool IsStopped() { return _state == State.Stopped; }
-		public bool IsFinished() { return _state == State.Finished; }
+		public bool IsReady() { return _player.status == CriMana.Player.Status.Ready; }
+		public bool IsPlaying() { return _player.status == CriMana.Player.Status.Playing && !_player.IsPaused(); }
+		public bool IsPaused() { return _player.IsPaused(); }
+		public bool IsStopped() { return _player.status == CriMana.Player.Status.Stop && _screen != null; }
+		public bool IsFinished() { return _player.status == CriMana.Player.Status.PlayEnd; }
 
-		private void Tick(float deltaSeconds)
+		private void Tick()
 		{
-			if (_state == State.Loading) {
-				_state = State.Ready;
-				if (CallbackReady != null) {
-					CallbackReady();
-				}
-			} else if (_state == State.Playing) {
-				_positionMs += deltaSeconds * 1000f;
-				if (_positionMs >= _durationMs) {
-					_positionMs = _durationMs;
-					_state = State.Finished;
-					if (CallbackEnd != null) {
-						CallbackEnd();
-					}
-				}
+			CriMana.Player.Status before = _player.status;
+			_player.Update();
+			if (before == _player.status) {
+				return;
+			}
+			if (_player.status == CriMana.Player.Status.Ready && CallbackReady != null) {
+				CallbackReady();
+			} else if (_player.status == CriMana.Player.Status.PlayEnd && CallbackEnd != null) {
+				CallbackEnd();
 			}
 		}
 
@@ -144,7 +125,7 @@ namespace Cute
 			private void Update()
 			{
 				if (Player != null) {
-					Player.Tick(Time.deltaTime);
+					Player.Tick();
 				}
 			}
 		}

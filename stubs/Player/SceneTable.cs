@@ -81,6 +81,7 @@ namespace Player
 			RegisterLoading();
 			RegisterHome();
 			RegisterTitle();
+			RegisterPlatform();
 
 			Runtime.RegisterScene("_Boot",
 				O("GameSystem", "Cute.GameSystem"), O("SystemSeed", "Cute.SystemSeed"), O("NetworkSeed", "Cute.NetworkSeed"),
@@ -91,7 +92,7 @@ namespace Player
 					"Cute.QualityManager", "Cute.AssetManager", "Cute.ResourcesManager", "Cute.DownloadManager",
 					"Cute.AudioManager", "Cute.AudioCriSetting", "Cute.NativeCallbackReceiver", "Cute.MovieTextureManager").With(
 					O("_bgmParent").With(Sources("Bgm", 2)), O("_seParent").With(Sources("Se", 8)), O("_voiceParent").With(Sources("Voice", 4)),
-					O("Movie", "Cute.MovieManager", "UnityEngine.Camera")));
+					O("Movie", "Cute.MovieManager", "UnityEngine.Camera").With(MoviePlayers())));
 			Runtime.RegisterScene("_Network",
 				O("_Network", "Cute.BootNetwork", "Cute.NetworkManager").Do(go => Set(go, "Cute.BootNetwork", "_autoSetup", true)));
 			Runtime.RegisterScene("_Debug", O("_Debug", "Cute.DebugManager", "Cute.MemoryCalculation").With(

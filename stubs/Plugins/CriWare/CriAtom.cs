@@ -1,6 +1,7 @@
 // Stand-in for CRI ADX2's CriAtom (cue sheet registry, categories, bus analyzer), CriAtomCueSheet, CriAtomExAcb,
 // CriAtomEx.CueInfo and CriAtomExCategory. No sound: cue sheets register by name, volumes and category states hold
-// their values. Without audio files a cue has a plain fixed length (CriAtomEx.DefaultCueLengthMs).
+// their values. Without audio files a cue has a plain fixed length (CriAtomEx.DefaultCueLengthMs); the cue data loops
+// the BGM cues (named bgm_...), as the game's sound data does, and plays the others once.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -85,6 +86,9 @@ public class CriAtomExAcb
 public static class CriAtomEx
 {
 	public const long DefaultCueLengthMs = 1000;
+
+	// The loop is set in the sound data: music cues loop, the others play once.
+	internal static bool IsLoopCue(string cueName) { return cueName != null && cueName.StartsWith("bgm_"); }
 
 	public struct CueInfo
 	{

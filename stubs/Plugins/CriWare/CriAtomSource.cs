@@ -1,6 +1,6 @@
 // Stand-in for CRI ADX2's CriAtomSource component, its CriAtomExPlayer and CriAtomExPlayback: no sound; a source
-// reports Playing for its cue's length (CriAtomEx.DefaultCueLengthMs, looping cues until stopped), then PlayEnd until
-// Stop; pause holds the clock; volume, fader and AISAC settings hold their values. Time runs on Time.realtimeSinceStartup.
+// reports Playing for its cue's length (CriAtomEx.DefaultCueLengthMs; until stopped when the source or the cue data
+// loops it), then PlayEnd until Stop; pause holds the clock; volume, fader and AISAC settings hold their values. Time runs on Time.realtimeSinceStartup.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -123,7 +123,7 @@ public class CriAtomExPlayer
 	internal CriAtomSource.Status GetStatus()
 	{
 		if (!m_Playing) return CriAtomSource.Status.Stop;
-		if (!m_Loop && Elapsed >= CriAtomEx.DefaultCueLengthMs / 1000f) return CriAtomSource.Status.PlayEnd;
+		if (!m_Loop && !CriAtomEx.IsLoopCue(cueName) && Elapsed >= CriAtomEx.DefaultCueLengthMs / 1000f) return CriAtomSource.Status.PlayEnd;
 		return CriAtomSource.Status.Playing;
 	}
 }

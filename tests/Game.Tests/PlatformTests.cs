@@ -1,0 +1,92 @@
+// The platform parts from the Player's boot: movies for their clip's length, looping music, the debug menu, the screen
+// and quality objects, analytics and the battery.
+using System;
+using System.IO;
+using System.Linq;
+using Cute;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class PlatformTests : IDisposable
+	{
+		readonly string data = Path.Combine(Path.GetTempPath(), "platform-tests-" + Guid.NewGuid().ToString("N"));
+
+		public PlatformTests()
+		{
+			Cute.BootApp.BootScene = "Title";
+			Runtime.DataFolder = data;
+			Wizard.Data.Load.data = null;
+			Global.IS_LOAD_ALLDONE = false;
+		}
+
+		public void Dispose()
+		{
+			Cute.BootApp.BootScene = null;
+			Player.Game.Shutdown();
+			try { Directory.Delete(data, true); } catch (IOException) { }
+		}
+
+		static bool Reach(string path, float seconds = 30f) { return Runtime.RunUntil(() => Player.Game.Find(path) != null, seconds); }
+
+		/// <summary>An MP4 file's header boxes: the movie's time scale and length ('mvhd'), a track of the given frame size ('tkhd').</summary>
+		static string Mp4(string folder, int lengthMs, int width, int height)
+		{
+			byte[] mvhd = Box("mvhd", new byte[12].Concat(Be(1000)).Concat(Be(lengthMs)).Concat(new byte[80]).ToArray());
+			byte[] tkhd = Box("tkhd", new byte[76].Concat(Be(width << 16)).Concat(Be(height << 16)).ToArray());
+			string file = Path.Combine(folder, "clip.mp4");
+			Directory.CreateDirectory(folder);
+			File.WriteAllBytes(file, Box("ftyp", System.Text.Encoding.ASCII.GetBytes("isom\0\0\0\0")).Concat(Box("moov", mvhd.Concat(Box("trak", tkhd)).ToArray())).ToArray());
+			return file;
+		}
+
+		static byte[] Box(string type, byte[] body) { return Be(body.Length + 8).Concat(System.Text.Encoding.ASCII.GetBytes(type)).Concat(body).ToArray(); }
+
+		static byte[] Be(int v) { return new[] { (byte)(v >> 24), (byte)(v >> 16), (byte)(v >> 8), (byte)v }; }
+
+		[Fact]
+		public void MoviesPlayForTheirClipsLength()
+		{
+			Player.Game.Boot();
+			Assert.True(Runtime.RunUntil(() => Toolbox.MovieManager != null && Toolbox.MovieTextureManager != null && CustomPreference.isPreferenceComplete, 20f));
+			string clip = Mp4(data, 2500, 320, 180);
+
+			MovieManager movies = Toolbox.MovieManager;
+			bool loaded = false, finished = false;
+			movies.Load(MovieManager.PlayerId.PLAYER_01, clip, () => loaded = true);
+			Runtime.Step();
+			Assert.True(loaded && movies.IsReady(MovieManager.PlayerId.PLAYER_01));
+			Assert.Equal(new[] { 320f, 180f }, movies.GetCriMovie(MovieManager.PlayerId.PLAYER_01).GetMovieRectInfo());
+			Assert.Equal(2500, movies.GetDuration(MovieManager.PlayerId.PLAYER_01));
+			movies.Play(MovieManager.PlayerId.PLAYER_01, () => finished = true);
+			Runtime.Run(2f);
+			Assert.True(movies.IsPlay(MovieManager.PlayerId.PLAYER_01));
+			Assert.False(movies.IsStopAll());
+			Runtime.Run(0.6f);
+			Assert.True(finished && movies.IsStopped(MovieManager.PlayerId.PLAYER_01));
+			Assert.True(movies.IsStopAll());
+
+			movies.Load(MovieManager.PlayerId.PLAYER_02, Path.Combine(data, "none.mp4"));
+			Assert.True(movies.IsError(MovieManager.PlayerId.PLAYER_02));
+
+			// The scenario's full-screen movie, from the download folder.
+			Mp4(Path.Combine(Application.persistentDataPath, "m"), 1500, 1280, 720);
+			MovieTextureManager.FullScreen screen = Toolbox.MovieTextureManager.fullScreen;
+			int ready = 0, ended = 0;
+			screen.SetCallbackReady(() => ready++);
+			screen.SetCallbackEnd(() => ended++);
+			screen.Load("m/clip.mp4");
+			Runtime.Step();
+			Assert.Equal(1, ready);
+			screen.Play();
+			Runtime.Run(1f);
+			Assert.True(screen.IsPlaying());
+			Assert.Equal(0, ended);
+			Runtime.Run(0.6f);
+			Assert.Equal(1, ended);
+			Assert.True(screen.IsFinished());
+		}
+	}
+}
