@@ -116,6 +116,12 @@ public class GameMgr
 		return (ScreenAspect > 0.7f)? Global.WideFieldOfView : Global.NormalFieldOfView;	
 	}
 
+	// A window's new aspect ratio (width / height) for the field of view choice above.
+	public void ChangeAspectRatio(float aspectRatio)
+	{
+		ScreenAspect = 1f / aspectRatio;
+	}
+
 	public void BuildDeckData()
 	{
 		//デッキ構築

@@ -47,6 +47,7 @@ namespace Cute
 
 			// 指定シーンが存在する場合、指定シーンへ遷移
 			if (BootScene != null) {
+				Toolbox.DebugManager.isEnable = true;
 				Toolbox.SceneManager.ChangeScene(BootScene);
 			} else {
 				Toolbox.SceneManager.ChangeScene(SceneType._Splash, string.Empty);

@@ -299,10 +299,18 @@ namespace Cute
 			
 			float ratio = (nnn/ _gameResolution.x );
 			
-			_gameResolution = new Vector2(_gameResolution.x * ratio, _gameResolution.y * ratio);
+			ChangeResolution( (int)(_gameResolution.x * ratio), (int)(_gameResolution.y * ratio), DeviceManager.isFullScreen);
 			
-			Screen.SetResolution( (int)_gameResolution.x, (int)_gameResolution.y, DeviceManager.isFullScreen);
+		}
+		
+		/// <summary>
+		/// Sets the game resolution to the given size.
+		/// </summary>
+		public void ChangeResolution(int width, int height, bool fullScreen)
+		{
+			_gameResolution = new Vector2(width, height);
 			
+			Screen.SetResolution( width, height, fullScreen);
 		}
 		
 		

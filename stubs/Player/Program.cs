@@ -1,6 +1,7 @@
 // The start: a console program that does the Unity player's part and no more. It starts the servers'
 // stand-in (unless GAME_HOSTS names other servers), fills the engine's scene table, loads _Boot and
 // runs the player loop, reading the commands `tree`, `click PATH`, `type PATH TEXT`, `wait SECONDS`, `quit`.
+// A scene name as the argument makes a debug start: the boot goes to that scene (BootApp.BootScene), e.g. Title.
 using System;
 
 namespace Player
@@ -9,6 +10,7 @@ namespace Player
 	{
 		public static int Main(string[] args)
 		{
+			if (args.Length > 0) Cute.BootApp.BootScene = args[0];
 			Game.Boot();
 			Console.WriteLine("ready: tree | click PATH | type PATH TEXT | wait SECONDS | quit");
 			string line;

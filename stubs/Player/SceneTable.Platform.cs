@@ -16,6 +16,10 @@ namespace Player
 
 		static void RegisterPlatform()
 		{
+			// The debug menu's scene jumps and debug boots: scenes whose contents no code reads.
+			foreach (string scene in new[] { "Battle", "CardList", "ServerTest", "DebugCommand", "BrowserTest", "NodeTest", "PaymentTest" }) {
+				Runtime.RegisterScene(scene, O(scene));
+			}
 		}
 	}
 }

@@ -94,7 +94,7 @@ namespace Player
 			Runtime.RegisterScene("_System",
 				O("_System", "Cute.BootSystem", "Cute.SavedataManager", "Cute.DeviceManager", "Cute.SceneChangeManager",
 					"Cute.QualityManager", "Cute.AssetManager", "Cute.ResourcesManager", "Cute.DownloadManager",
-					"Cute.AudioManager", "Cute.AudioCriSetting", "Cute.NativeCallbackReceiver", "Cute.MovieTextureManager").With(
+					"Cute.AudioManager", "Cute.AudioCriSetting", "Cute.NativeCallbackReceiver", "Cute.MovieTextureManager", "Cute.GraphicsManager", "FoxAnalyticsSession").With(
 					O("_bgmParent").With(Sources("Bgm", 2)), O("_seParent").With(Sources("Se", 8)), O("_voiceParent").With(Sources("Voice", 4)),
 					O("Movie", "Cute.MovieManager", "UnityEngine.Camera").With(MoviePlayers())));
 			Runtime.RegisterScene("_Network",
@@ -102,7 +102,7 @@ namespace Player
 			Runtime.RegisterScene("_Debug", O("_Debug", "Cute.DebugManager", "Cute.MemoryCalculation").With(
 				O("UIRootDebug"), O("DebugPage", "Cute.DebugPage"), O("DebugMenu", "DebugMenu")));
 			Runtime.RegisterScene("_Game",
-				O("_Game", "Cute.GameSystem", "UIManager", "UIBase_CardManager").Do(go => Prefabs(go, "UIManager")).With(O("UIRoot", "UIRoot").With(O("CameraUI", "UnityEngine.Camera", "UICamera")), O("m_myPageUICameraObj", "UnityEngine.Camera"), O("WebViewManager", "Cute.WebViewManager"), O("VideoHosting", "VideoHostingUtil", "VideoHostingManager"), O("TaskManager", "TaskManager")));
+				O("_Game", "Cute.GameSystem", "UIManager", "UIBase_CardManager").Do(go => Prefabs(go, "UIManager")).With(O("UIRoot", "UIRoot").With(O("CameraUI", "UnityEngine.Camera", "UICamera", "AspectCamera")), O("m_myPageUICameraObj", "UnityEngine.Camera"), O("WebViewManager", "Cute.WebViewManager"), O("VideoHosting", "VideoHostingUtil", "VideoHostingManager"), O("TaskManager", "TaskManager")));
 			Runtime.RegisterScene("GameMgr", O("GameMgr", "Wizard.SetUp").With(O("_ShaderLevelMgr", "ShaderLevelMgr")));
 			Runtime.RegisterScene("_Splash", O("SplashController", "Cute.SplashController"));
 			Runtime.RegisterScene("GameTitle", O("GameTitleController", "Cute.GameTitleController"));
@@ -112,11 +112,11 @@ namespace Player
 
 			Runtime.RegisterPrefab("Prefab/ObbCamera", O("ObbCamera", "UnityEngine.Camera").With(O("LoadingLabel", "UILabel")));
 			Runtime.RegisterPrefab("Debug/DebugLabel", O("DebugLabel", "UILabel", "UIAnchor"));
-			Runtime.RegisterPrefab("Debug/DebugButton", O("DebugButton", "UIButton", "UnityEngine.BoxCollider").With(O("Label", "UILabel")));
+			Runtime.RegisterPrefab("Debug/DebugButton", O("DebugButton", "UIButton", "UnityEngine.BoxCollider", "UIAnchor").With(O("Label", "UILabel")));
 			Runtime.RegisterPrefab("Prefab/ObbShifter", O("ObbShifter", "ObbShifter"));
 			Runtime.RegisterPrefab("Prefab/Container/_UIContainer", O("_UIContainer"));
 			Runtime.RegisterPrefab("Prefab/Container/_EffectContainer", O("_EffectContainer"));
-			Runtime.RegisterPrefab("Prefab/Container/_SubUIContainer", O("_SubUIContainer").With(O("Camera", "UnityEngine.Camera")));
+			Runtime.RegisterPrefab("Prefab/Container/_SubUIContainer", O("_SubUIContainer").With(O("Camera", "UnityEngine.Camera", "AspectCameraPerspective")));
 			Runtime.RegisterPrefab("UI/Splash", O("Splash", "SplashUI"));
 			Runtime.RegisterPrefab("UI/Title", O("Title", "Wizard.Title.TitleUI"));
 		}

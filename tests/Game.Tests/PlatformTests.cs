@@ -88,5 +88,27 @@ namespace Game.Tests
 			Assert.Equal(1, ended);
 			Assert.True(screen.IsFinished());
 		}
+	
+		static void Hold(float x, float y, float seconds)
+		{
+			InputState.MousePosition = new Vector3(x, y, 0f);
+			InputState.MouseButtons[0] = true;
+			Runtime.Run(seconds);
+			InputState.MouseButtons[0] = false;
+			Runtime.Step();
+		}
+
+		[Fact]
+		public void DebugStartOpensTheMenuOnALongPressAndItsJumpsRun()
+		{
+			const string Menu = "_Debug/UIRootDebug/DebugMenu";
+			Player.Game.Boot();
+			Assert.True(Reach("_Game/UIRoot/CameraUI/Title"));
+			Hold(640f, 700f, 1.5f);
+			Assert.NotNull(Player.Game.Find(Menu + "/Scene"));
+			Player.Game.Click(Menu + "/Scene");
+			Player.Game.Click(Menu + "/Deck");
+			Assert.True(Runtime.RunUntil(() => GameObject.Find("CardList") != null, 10f));
+		}
 	}
 }

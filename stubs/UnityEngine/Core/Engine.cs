@@ -249,6 +249,7 @@ namespace UnityEngine
 				RunInvokes();
 				Coroutines.Resume(false);
 				RunMessage("LateUpdate");
+				Camera.Render();
 				Coroutines.Resume(true);
 				ProcessDestroys();
 				s_Behaviours.RemoveAll(mb => mb.m_Destroyed);

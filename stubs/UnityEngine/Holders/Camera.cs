@@ -1,4 +1,4 @@
-// Stand-in for UnityEngine.Camera: holds its settings and does the real projection between world, viewport and screen (screen size from Screen or the target texture); renders nothing.
+// Stand-in for UnityEngine.Camera: holds its settings and does the real projection between world, viewport and screen (screen size from Screen or the target texture); renders nothing, but calls onPreRender for each enabled camera each frame.
 using System.Collections.Generic;
 
 namespace UnityEngine
@@ -51,6 +51,11 @@ namespace UnityEngine
 				l.Sort((a, b) => a.depth.CompareTo(b.depth));
 				return l.ToArray();
 			}
+		}
+		// The frame's rendering draws nothing: each enabled camera, lowest depth first, gets its onPreRender call.
+		internal static void Render()
+		{
+			if (onPreRender != null) foreach (Camera c in allCameras) onPreRender(c);
 		}
 		public static Camera main { get { foreach (Camera c in allCameras) if (c.CompareTag("MainCamera")) return c; return null; } }
 		public static Camera current { get { return null; } }
