@@ -42,4 +42,9 @@ public class BattleCoroutine
 	{
 		m_battleCoroutineObject.GetComponent<MonoBehaviour>().StopCoroutine( enumerator );
 	}
+
+	public void StopAllCoroutines()
+	{
+		m_battleCoroutineObject.GetComponent<MonoBehaviour>().StopAllCoroutines();
+	}
 }

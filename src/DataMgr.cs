@@ -46,6 +46,8 @@ public class DataMgr
     }
 
     public BattleType m_BattleType = BattleType.NONE;
+    // a room 2Pick battle (30-card decks), set by the replay of one
+    public bool _roomTwoPickFlg;
 
     //データ
     private bool m_SelectDefDeck;
@@ -927,6 +929,12 @@ public class DataMgr
     public IList<int> GetCurrentEnemyDeckData()
     {
         return m_CurrentEnemyDeckData;
+    }
+
+    // the battle mode's title by the server's match type (1 free, 2 rank, 3 room, 4 2Pick)
+    public string GetBattleNameFromMatchType(int matchType)
+    {
+        return Wizard.Data.SystemText.Get("Battle_" + matchType.ToString("0000"));
     }
 
     public int GetClassId()

@@ -157,6 +157,8 @@ public class EffectMgr {
         CMN_ARENA_DECIDE_2,    //カード決定選択演出
         CMN_ARENA_DECIDE_3,    //decided card, on the place it left
         CMN_ARENA_DECK_1,      //cards reaching the deck info
+        CMN_ARENA_CLASS_1,     //class chosen in the 2Pick class select
+        CMN_ARENA_CLASS_2,     //class decided in the 2Pick class select
         CMN_MAP_CHAPTER_1,     //章情報
 
         CMN_MAP_MAPICON_CLEARED,    // クリアしたマップアイコン

@@ -40,6 +40,9 @@ public class GameMgr
 	public bool IsWatchBattle { get; set; }
 	public bool IsReplayBattle { get; set; }
 	public bool IsAdmin { get; set; }
+	// the running replay (ReplayDialogContent starts it, NetworkReplayBattleMgr disposes it)
+	public Wizard.Replay.ReplayController _ReplayControl;
+	public void DisposeReplayControl() { _ReplayControl = null; }
 	// the user info of a watched or replayed battle (both players' info dictionaries, decks, turn order)
 	private readonly NetworkUserInfoData _networkUserInfoData = new NetworkUserInfoData();
 	public NetworkUserInfoData GetNetworkUserInfoData() { return _networkUserInfoData; }

@@ -10,6 +10,11 @@ using System.Collections.Generic;
 /// </summary>
 public class LoadDetail{
 	/// <summary>
+	/// The unfinished-battle notice has been shown (MyPageFinishBattleTask)
+	/// </summary>
+	public bool IsCheckedBattle;
+
+	/// <summary>
 	/// ユーザー構造体
 	/// </summary>
 	public UserInfo user_info;

@@ -101,7 +101,7 @@ public class Matching {
         yield return new WaitForSeconds(3);
     }
 
-    public void FirstSetting(int classId, int selDeck, bool def) {
+    public virtual void FirstSetting(int classId, int selDeck, bool def) {
         goMatchingDataReady = false;
         isDefaultDeck = def;
         SelectDeckID = selDeck;
@@ -307,7 +307,7 @@ public class Matching {
     }
 
     // バトルページに行く
-    protected virtual void GotoBattle() {
+    public virtual void GotoBattle() {
         StartTimeOut(GAMESTART_MATCHING);
         TaskManager.GetInstance().ClearTraceLog();
     }
@@ -340,6 +340,12 @@ public class Matching {
         UIManager.GetInstance().OffViewAllOutside(UIManager.ViewScene.Battle);
         Wizard.ToolboxGame.UIManager.closeInSceneLoadingBattle();
     }
+
+    // 戦闘シーンロード終了報告(観戦戦はしない)
+    protected virtual void SendFinshBattleLoad() { }
+
+    // 戦闘後のタスク(観戦戦は作らない)
+    protected virtual FinishTaskBase GetBattleFinishTask() { return null; }
 
     // 結果送信
     public virtual void FinishTask(GameObject returnObj, int class_chara_id, int resultType, int total_turn) { }
@@ -406,7 +412,7 @@ public class Matching {
     }
 
     // 停止
-    void StopTimeOut() {
+    protected void StopTimeOut() {
         if (timeOutCoroutine != null) {
             baseObj.StopCoroutine(timeOutCoroutine);
             timeOutCoroutine = null;

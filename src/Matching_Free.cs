@@ -19,7 +19,7 @@ public class Matching_Free : Matching {
         });
     }
 
-    protected override void GotoBattle() {
+    public override void GotoBattle() {
         base.GotoBattle();
 
         Wizard.FreeBattleFinishLoadTask task = new Wizard.FreeBattleFinishLoadTask();

@@ -19,7 +19,7 @@ public class Matching_RankMatch : Matching {
         });
     }
 
-    protected override void GotoBattle() {
+    public override void GotoBattle() {
         base.GotoBattle();
 
         Wizard.RankBattleFinishLoadTask task = new Wizard.RankBattleFinishLoadTask();

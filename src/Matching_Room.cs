@@ -153,7 +153,7 @@ public class Matching_Room : Matching
 		});
 	}
 
-	protected override void GotoBattle()
+	public override void GotoBattle()
 	{
 		base.GotoBattle();
 

@@ -35,7 +35,7 @@ public class Matching_RoomWatch : Matching
 
 		// Alive通信停止
 		StopTimeOut();
-		StopAlive_EmitAndReceiveCheck();
+		StopAliveCheck();
 	}
 
 
@@ -83,7 +83,7 @@ public class Matching_RoomWatch : Matching
 	}
 	#endregion
 
-	protected override void DisConnect(System.Action onDisconnected = null)
+	public override void DisConnect(System.Action onDisconnected = null)
 	{
 		base.DisConnect(onDisconnected);
 

@@ -49,7 +49,7 @@ public class Matching_TwoPick : Matching
 		});
 	}
 
-	protected override void GotoBattle()
+	public override void GotoBattle()
 	{
 		base.GotoBattle();
 		

@@ -406,7 +406,8 @@ public class RealTimeNetworkAgent : MonoBehaviour {
 	{
 		battle = 1,
 		matching,
-		room
+		room,
+		watch
 	}
 	
 	/// <summary>

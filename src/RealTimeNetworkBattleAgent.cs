@@ -103,6 +103,7 @@ public class RealTimeNetworkBattleAgent : RealTimeNetworkAgent {
         Touch                       ,
         SpecialWin                  ,   // 特殊勝利 (watching)
         Maintenance                 ,   // メンテナンス (watching)
+        BattleStart                 ,   // the room battle begins (watching, replay)
     }
 
     private Dictionary<string, object> selfInfo = new Dictionary<string, object>();

@@ -810,9 +810,8 @@ public class TaskManager : MonoBehaviour {
     /// トレースログをサーバに送信する
     /// </summary>
     /// <param name="onSended">通信完了時に呼び出されるデリゲート</param>
-    public void SendTraceLog(Action onSended)
+    public void SendTraceLog(Action onSended, string key = "TraceLog")
     {
-        string key = "TraceLog";
         string log = string.Empty;
         if (PlayerPrefs.HasKey(key))
         {
@@ -878,6 +877,19 @@ public class TaskManager : MonoBehaviour {
     {
         AccumulateTraceLog(log);
         PlayerPrefs.SetString("LastTraceLog", PlayerPrefs.GetString("LastTraceLog", string.Empty) + "\n" + log);
+    }
+
+    // The running battle's trace (the consistency report sends it).
+    public void SendLastTraceLog(Action onSended)
+    {
+        SendTraceLog(onSended, "LastTraceLog");
+    }
+
+    // A battle's trace starts again at its first turn; each turn is marked in it.
+    public void SetLastTraceLogTurn(int turn)
+    {
+        if (turn == 1) PlayerPrefs.DeleteKey("LastTraceLog");
+        AccumulateLastTraceLog("Turn:" + turn);
     }
 
     public void ClearTraceLog()

@@ -47,6 +47,7 @@ public class TwoPickUI : UIBase
 	[SerializeField] public TwoPickUIClassSelect ClassSelObj;
 	[SerializeField] public TwoPickUICardPick CardPickObj;
 	[HideInInspector] public int selectClassId;
+	public int selectSkinId { get { return GameMgr.GetIns().GetDataMgrIns().GetClassCharaPrm()[selectClassId].GetSkinId(); } }
 	[HideInInspector] public UICardList _uiCardListClass;
 
 	#region プレハブ

@@ -125,6 +125,9 @@ public class UIManager : MonoBehaviour, Cute.IManager
 	private GameObject _support;
 
 	[SerializeField]
+	private GameObject _replayDialog;
+
+	[SerializeField]
 	private RewardBase _rewardBase;
 
 	private List<UnityEngine.Object[]> assetBundleDatas;
@@ -1571,6 +1574,30 @@ public class UIManager : MonoBehaviour, Cute.IManager
 	    };
 
 	 	return dialog;
+	}
+
+	// The replay list (Data.ReplayInfo, from ReplayInfoTask) in a dialog; a replay chosen closes it.
+	public DialogBase CreateReplayDialog(){
+		DialogBase dialog = CreateDialogClose();
+		dialog.SetSize(DialogBase.Size.L);
+		dialog.SetTitleLabel(Data.SystemText.Get("Dia_Replay_001"));
+		dialog.SetButtonLayout(DialogBase.ButtonLayout.GrayBtn);
+		dialog.SetButtonText(Data.SystemText.Get("Common_0008"));
+
+		Wizard.ReplayDialog replay = (Instantiate(this._replayDialog) as GameObject).GetComponent<Wizard.ReplayDialog>();
+		dialog.SetObj(replay.gameObject);
+		replay.OnClickReplayButton = dialog.Close;
+		replay.SetupContents(Data.ReplayInfo.Items, null);
+		return dialog;
+	}
+
+	// The top bar's back button goes back to backScene, or runs onBack when one is given.
+	public void SetBackButtonEvent(GameObject obj, UIManager.ViewScene backScene, EventDelegate onBack){
+		this.setBackScene(obj, backScene);
+		if (onBack != null) {
+			this.TopBar.buttons[0].onClick.Clear();
+			this.TopBar.buttons[0].onClick.Add(onBack);
+		}
 	}
 
 	private void PrepareOpenUrl(Action onFinish){

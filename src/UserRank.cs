@@ -14,6 +14,7 @@ public class UserRank : HeaderData
 	public int next_rank_necessary_point;
 	public int successive_win_number;
 	public int is_promotion;
+	public bool is_master_rank;
 	public string create_time;
 	public string update_time;
 	public string delete_time;

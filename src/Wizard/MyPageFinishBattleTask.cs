@@ -47,7 +47,7 @@ namespace Wizard
             {
                 // Class and rank-match lists go to the data manager before the rank fields below
                 // are read.
-                GameMgr.GetIns().GetDataMgrIns().SetClassPrm(ResponseData["data"]["user_class_list"], ResponseData["data"]["user_rank_match_list"]);
+                GameMgr.GetIns().GetDataMgrIns().SetClassCharaPrm(ResponseData["data"]["user_class_list"], ResponseData["data"]["user_rank_match_list"]);
 
                 LoadDetail load = Data.Load.data;
                 JsonData userRankData = ResponseData["data"]["user_rank"];

@@ -142,9 +142,9 @@ namespace Wizard
                 }
             }
             [SerializeField]
-            private PlayerInfo m_playerInfo;
+            public PlayerInfo m_playerInfo;
             [SerializeField]
-            private PlayerInfo m_enemyInfo;
+            public PlayerInfo m_enemyInfo;
             [SerializeField]
             private NguiObjs m_messageObjs;
 
@@ -198,9 +198,9 @@ namespace Wizard
             private NguiObjs _topBarObject;
 
             // 画面遷移によるリソース削除を行うためにOpen時にリストに保持する
-            List<string> RoomResourcePathList;
+            public List<string> RoomResourcePathList;
 
-            CardDetailUI CardDetail;
+            public CardDetailUI CardDetail;
             static readonly int DetailLayer = LayerMask.NameToLayer("Detail");
 
             private bool _isEventSetting = false;
@@ -798,6 +798,7 @@ namespace Wizard
 
                 deckID = in_deckID;
                 isDeckDefault = isDefault;
+                _deckData = deckData;
 
                 Room.OwnCtrl.SelectDeck(deckData, isDefault);
             }
@@ -845,6 +846,90 @@ namespace Wizard
                 }
                 _uiCardList.SetActive(true);
                 UIManager.GetInstance().closeInSceneCenterLoading(true);
+            }
+
+            /// <summary>The room's own panel (hidden while the 2Pick draft shows)</summary>
+            [SerializeField] public UIPanel RoomBasePanel;
+
+            /// <summary>The deck view's card list (the 2Pick draft fills it)</summary>
+            public UICardList UiCardList
+            {
+                get
+                {
+                    if (_uiCardList == null)
+                    {
+                        _uiCardList = GameObject.Instantiate(_DeckViewPrefab).GetComponent<UICardList>();
+                        _uiCardList.Init(this.gameObject, CardDetail, string.Empty, _OnBtnDeckViewClose, LayerMask.LayerToName(DetailLayer), true, string.Empty);
+                        _uiCardList.SetActive(false);
+                    }
+                    return _uiCardList;
+                }
+            }
+
+            /// <summary>Which deck button the room shows: deck select, or (2Pick) create a draft or view it</summary>
+            public enum eButtonMode { Normal, TwoPickDeckCreate, TwoPickDeckView }
+
+            public void SetDeckButton(eButtonMode mode)
+            {
+                m_btnDeckSelect.gameObject.SetActive(mode != eButtonMode.TwoPickDeckView);
+                _DeckViewButton.SetActive(mode != eButtonMode.TwoPickDeckCreate);
+            }
+
+            private DeckData _deckData;
+
+            public DeckData GetDeckData()
+            {
+                return _deckData;
+            }
+
+            /// <summary>The deck this player takes into the room battle (a 2Pick draft has none here: the server holds it)</summary>
+            public void SetDeckData(DeckData deck)
+            {
+                _deckData = deck;
+                IsSelectedDeck = true;
+            }
+
+            public DialogBase CreateDialog(string title, string text, Action onOk)
+            {
+                DialogBase dialog = UIManager.GetInstance().CreateDialogClose();
+                dialog.SetTitleLabel(title);
+                dialog.SetText(text);
+                dialog.SetButtonLayout(DialogBase.ButtonLayout.OkBtn);
+                dialog.onPushButton1 = onOk;
+                return dialog;
+            }
+
+            /// <summary>2Pick: the opponent's drafted card count, as shown</summary>
+            public void UpdateDeckCreateNumber(int number)
+            {
+                Room.OppoCtrl.Target.DeckCreateNumber = number;
+                m_enemyInfo.UpdateState(number.ToString());
+            }
+
+            /// <summary>2Pick: this player's drafted card count, told to the opponent</summary>
+            public void EmitDeckCreateNumber(int number)
+            {
+                Room.OwnCtrl.Target.DeckCreateNumber = number;
+                Room.OwnCtrl.NotifyDeckCreateNumber(null);
+            }
+
+            public void DeckViewClose()
+            {
+                if (_uiCardList != null)
+                {
+                    _OnBtnDeckViewClose();
+                }
+            }
+
+            /// <summary>A deck button shows the deck's class character, loaded first</summary>
+            public void SetDeckViewButtonTextureWithLoad(NguiObjs deckView, DeckData deckData)
+            {
+                string classId = deckData.GetDeckClassID().ToString("00");
+                var paths = new List<string> { ResourcesManager.GetAssetTypePath(classId, ResourcesManager.AssetLoadPathType.ClassCharaBase, false) };
+                StartCoroutine(ResourcesManager.LoadAssetGroupAsync(paths, () =>
+                {
+                    deckView.textures[0].mainTexture = ResourcesManager.LoadObject(ResourcesManager.GetAssetTypePath(classId, ResourcesManager.AssetLoadPathType.ClassCharaBase, true), true, false) as Texture;
+                }));
             }
 
             void _OnBtnDeckViewClose()
@@ -1128,7 +1213,7 @@ namespace Wizard
                 saveOpponentData.Rank = rank;
             }
 
-            protected void CloseAllDialog()
+            public void CloseAllDialog()
             {
                 //ダイアログも全て破棄
                 FriendTaskClass.DialogDestroy();

@@ -145,7 +145,7 @@ namespace Wizard.Replay
 			UIManager.GetInstance().createInSceneLoadingMatching( true, false );
 			UIManager.GetInstance().closeInSceneLoading( true );
 
-			int playerCharaClassId = GameMgr.GetIns().GetDataMgrIns().GetPlayerClassId();
+			int playerCharaClassId = GameMgr.GetIns().GetDataMgrIns().GetClassId();
 			int playerDeckId       = GameMgr.GetIns().GetDataMgrIns().GetSelectDeckId();
 			bool playerDefDeckFlag = GameMgr.GetIns().GetDataMgrIns().GetSelectDefDeck();
 

@@ -142,6 +142,11 @@ namespace Wizard.RoomMatch
 		public int Win{ get; set; }
 
 		/// <summary>
+		/// 2Pick: cards of the deck drafted so far
+		/// </summary>
+		public int DeckCreateNumber { get; set; }
+
+		/// <summary>
 		/// フレンド判定
 		/// </summary>
 		public bool IsFriend { get; set; }
@@ -150,6 +155,11 @@ namespace Wizard.RoomMatch
 		/// Opponent ID
 		/// </summary>
 		public int ViewerId { get; set; }
+
+		/// <summary>
+		/// In the room (created or entered, not yet gone)
+		/// </summary>
+		public bool IsValid { get; private set; }
 
 		/// <summary>
 		/// 対戦開始
@@ -212,12 +222,21 @@ namespace Wizard.RoomMatch
 		}
 
 		/// <summary>
+		/// Ready for the room's battle that is set up (watching): ready, as the room shows it
+		/// </summary>
+		public virtual void ReadyRoom()
+		{
+			this.Ready();
+		}
+
+		/// <summary>
 		/// ルーム入室
 		/// </summary>
 		public virtual void EnterRoom()
 		{
 			// A player who has just entered always starts as not ready.
 			this.IsReady = false;
+			this.IsValid = true;
 
 			this.OnEnterRoom.Call();
 		}
@@ -229,6 +248,7 @@ namespace Wizard.RoomMatch
 		{
 			// Leaving clears the flag, so a later entry cannot inherit an old ready.
 			this.IsReady = false;
+			this.IsValid = false;
 
 			this.OnExitRoom.Call();
 		}
@@ -239,6 +259,7 @@ namespace Wizard.RoomMatch
 		public virtual void KickRoom()
 		{
 			// Unlike exit and close, a kick does not touch IsReady here.
+			this.IsValid = false;
 			this.OnKickRoom.Call();
 		}
 
@@ -249,6 +270,7 @@ namespace Wizard.RoomMatch
 		{
 			// A new room starts with its creator not ready.
 			this.IsReady = false;
+			this.IsValid = true;
 
 			this.OnCreateRoom.Call();
 		}
@@ -259,6 +281,7 @@ namespace Wizard.RoomMatch
 		{
 			// Closing clears the flag before listeners tear down the room view.
 			this.IsReady = false;
+			this.IsValid = false;
 
 			this.OnCloseRoom.Call();
 		}

@@ -43,6 +43,14 @@ namespace Wizard.RoomMatch
 			DECK_CLOSE,
 		}
 
+		///	ルームロジック.
+		protected RoomConnectController m_room = null;
+
+		public PlayerController(Player target, RoomConnectController room) : this(target)
+		{
+			m_room = room;
+		}
+
 		public PlayerController(Player target)
 		{
 			// The setter is private, so a controller drives the same Player for its whole life.
@@ -139,6 +147,14 @@ namespace Wizard.RoomMatch
 		public virtual void EnterRoomServer(int roomId)
 		{
 			// The base never reads roomId, which is why the opponent controller can pass 0.
+			this.Target.EnterRoom();
+		}
+
+		/// <summary>
+		/// ルーム対戦の初期化
+		/// </summary>
+		public virtual void InitilizeRoomBattleServer(int roomId)
+		{
 			this.Target.EnterRoom();
 		}
 

@@ -17,7 +17,6 @@ namespace Wizard.RoomMatch
 		private const float RETRY_INTERVAL = 1f;
 
 		protected RealTimeNetworkAgent m_roomNetwork;
-		protected RoomConnectController m_room;
 
 		/// <summary>
 		/// Once this is true, OnReceived ignores all input. BattleStart sets it, and other code can
@@ -25,9 +24,8 @@ namespace Wizard.RoomMatch
 		/// </summary>
 		public bool stopReceive = false;
 
-		public PlayerControllerForOpponent(Player target, RealTimeNetworkAgent roomNetwork, RoomConnectController room) : base(target)
+		public PlayerControllerForOpponent(Player target, RealTimeNetworkAgent roomNetwork, RoomConnectController room) : base(target, room)
 		{
-			this.m_room = room;
 			this.m_roomNetwork = roomNetwork;
 			// Plain assignment replaces any earlier handler, so only this controller receives the
 			// agent's events.

@@ -13,9 +13,6 @@ namespace Wizard.RoomMatch
 
 		public bool _isInitFlg = false;
 
-		///	ルームロジック.
-		protected RoomConnectController m_room = null;
-
 		/// タスク中であるかどうか.
 		public bool IsTaskExe = false;
 
@@ -29,9 +26,8 @@ namespace Wizard.RoomMatch
 		/// </summary>
 		/// <param name="target">ターゲットプレイヤー.</param>
 		/// <param name="room">ルームロジックのポインタ.</param>
-		public PlayerControllerForOwn(Player target, RoomConnectController room) : base(target)
+		public PlayerControllerForOwn(Player target, RoomConnectController room) : base(target, room)
 		{
-			m_room = room;
 			target.Emblem = PlayerStaticData.UserEmblemID;
 			target.Degree = PlayerStaticData.UserDegreeID;
 			target.Country = PlayerStaticData.UserCountryCode;
@@ -229,6 +225,52 @@ namespace Wizard.RoomMatch
 				m_room.networkAgent.EmitMsgPack(EMOTE_URI, RealTimeNetworkAgent.EmitCategory.room, param, null, false);
 			}
 			base.Emote(id);
+		}
+
+		/// <summary>2Pick: resets this player's draft.</summary>
+		public void DeckReset(Action callback)
+		{
+			var task = new OpenRoom2PickBattleDeckResetTask();
+			task.SetParameter();
+			this.ConnectAPI(task, callback);
+		}
+
+		/// <summary>2Pick: begins the draft (the candidate classes).</summary>
+		public void BeginDeckCreate(Action callback)
+		{
+			var task = new OpenRoom2PickBattleBeginDeckCreateTask();
+			task.SetParameter();
+			this.ConnectAPI(task, callback);
+		}
+
+		/// <summary>2Pick: the chosen class.</summary>
+		public void SetSelectClass(int classId, Action callback)
+		{
+			var task = new OpenRoom2PickBattleSelectClassTask();
+			task.SetParameter(classId);
+			this.ConnectAPI(task, callback);
+		}
+
+		/// <summary>2Pick: the chosen pair of cards.</summary>
+		public void SetSelectCard(int selectedId, Action callback)
+		{
+			var task = new OpenRoom2PickBattleSelectCardTask();
+			task.SetParameter(selectedId);
+			this.ConnectAPI(task, callback);
+		}
+
+		/// <summary>2Pick: tells the opponent how many cards this player's draft holds.</summary>
+		public void NotifyDeckCreateNumber(Action callback)
+		{
+			if (!this.IsEnableEmit)
+			{
+				callback.Call();
+				return;
+			}
+			var param = new Dictionary<string, object>() {
+				{ "number", this.Target.DeckCreateNumber },
+			};
+			m_room.networkAgent.EmitMsgPack("DeckCreateNumber", RealTimeNetworkAgent.EmitCategory.room, param, callback, true);
 		}
 
 		/// <summary>Emits the notify.</summary>

@@ -108,7 +108,7 @@ namespace Wizard.RoomMatch
                 yield return null;
             }
             //最初はinitWatchをする
-            m_room.NetworkAgent.EmitMsgPack(SEND_PARAMETER.InitWatch.ToString(), RealTimeNetworkAgent.EmitCategory.watch, null, null, true, false);
+            m_room.NetworkAgent.EmitMsgPack(SEND_PARAMETER.InitWatch.ToString(), RealTimeNetworkAgent.EmitCategory.watch, null, null, true);
 
             while (!isReceivedInitWatch)
             {
@@ -352,8 +352,8 @@ namespace Wizard.RoomMatch
                             StartTimeOut(LOADING_TIMER);
                         }
                         // 戦闘に入場できる準備が入っている状態であり、かつ両者が最終状態の場合、戦闘画面へ移る
-                        PlayerControllerForWatching own = (PlayerControllerForWatching)m_room.OwnCtrl;
-                        PlayerControllerForWatching oppo = (PlayerControllerForWatching)m_room.OppoCtrl;
+                        PlayerControllerForWatching own = (PlayerControllerForWatching)(PlayerController)m_room.OwnCtrl;
+                        PlayerControllerForWatching oppo = (PlayerControllerForWatching)(PlayerController)m_room.OppoCtrl;
                         if (own.GetCurrentState() == MAX_STATE && oppo.GetCurrentState() == MAX_STATE)
                         {
                             m_room.NetworkAgent.OnReceivedEvent -= OnReceived;
@@ -436,8 +436,8 @@ namespace Wizard.RoomMatch
                         UIManager.GetInstance().closeInSceneLoadingBattle();
                     };
 
-                    PlayerControllerForWatching own = (PlayerControllerForWatching)m_room.OwnCtrl;
-                    PlayerControllerForWatching oppo = (PlayerControllerForWatching)m_room.OppoCtrl;
+                    PlayerControllerForWatching own = (PlayerControllerForWatching)(PlayerController)m_room.OwnCtrl;
+                    PlayerControllerForWatching oppo = (PlayerControllerForWatching)(PlayerController)m_room.OppoCtrl;
                     // time outした段階で両者とも結果受信待ちならばマイルームへ戻る
                     if (own.GetCurrentState() >= MAX_STATE && oppo.GetCurrentState() >= MAX_STATE)
                     {

@@ -38,6 +38,11 @@ namespace Wizard.RoomMatch
 		/// Room rule (normal / 2Pick) and whether this client only watches.
 		public eRule Rule { get; set; }
 		public bool IsWatch { get; set; }
+		/// Raised once connected with the players set up (the watchers start watching).
+		public Action OnConnect;
+		/// Battles of the room so far, as the watch data tells them.
+		public int TotalBattleNum { get; set; }
+		public int TotalWatchBattleNum { get; set; }
 
 		///	プレイヤーコントローラ(自分).
 		public PlayerControllerForOwn OwnCtrl;
@@ -104,6 +109,7 @@ namespace Wizard.RoomMatch
 
 			//	プレイヤーの生成.
 			this.InitPlayerController();
+			this.OnConnect.Call();
 
 			InitResultCheck();
 			//	自分が部屋ホストであればサーバートランザクションを発生させる.

@@ -102,7 +102,7 @@ namespace Wizard.RoomMatch
             // player cannot leave mid-setup through the footer.
             UIManager.GetInstance().createInSceneCenterLoading(false, false, true);
 
-            UIManager.GetInstance().ShowFooterMenu(false);
+            UIManager.GetInstance().ShowFooterMenu(false, this.gameObject);
 
             bool taskSuccesFlag = false;
             // RoomUI.Room.OwnCtrl must be a PlayerControllerForOwn here, because the result of the
@@ -261,7 +261,7 @@ namespace Wizard.RoomMatch
         {
             // Only the draft rule resets anything here; under other rules the opponent's exit is
             // ignored.
-            if (RoomUI.Room.Rule == global::RoomConnectController.eRule.TwoPick)
+            if (RoomUI.Room.Rule == RoomConnectController.eRule.TwoPick)
             {
                 // 初期化中の場合.
                 if (DeckCreateFlag == true)
@@ -333,7 +333,7 @@ namespace Wizard.RoomMatch
             // out.
             TweenAlpha.Begin(this._RootObject, IN_FADE_TIME, 0);
 
-            UIManager.GetInstance().ShowFooterMenu(true);
+            UIManager.GetInstance().ShowFooterMenu(true, this.gameObject);
 
 
             // Clearing the flag and the coroutine reference makes a later exit call skip the
