@@ -24,6 +24,9 @@ namespace Player
 			Runtime.Step();
 		}
 
+		/// <summary>The servers' stand-in this Player started (null when GAME_HOSTS names others); its HostSetting points another Player at it.</summary>
+		public static GameServer.Server Server => server;
+
 		public static void Shutdown()
 		{
 			Runtime.Reset();

@@ -10,6 +10,7 @@ namespace Player
 		public static int Main(string[] args)
 		{
 			Game.Boot();
+			if (Game.Server != null) Console.WriteLine("servers: GAME_HOSTS=\"" + Game.Server.HostSetting + "\"");
 			Console.WriteLine("ready: tree | click PATH | type PATH TEXT | wait SECONDS | quit");
 			string line;
 			while ((line = Console.ReadLine()) != null) {

@@ -12,7 +12,8 @@
 //   the message) when connecting or the socket fails. With Reconnection on, a lost link is retried after
 //   ReconnectionDelay, up to ReconnectionAttempts times. Emits made while not open wait and go out on (re)connect.
 // Received messages and events are queued by the socket's thread and delivered on the main thread, from the Update of
-// a hidden pump object (BestHTTP.SocketIO.Pump, made on the first Open).
+// a hidden pump object (BestHTTP.SocketIO.Pump, made on the first Open), which keeps the frames at the real clock's pace
+// while a link is open.
 using System;
 using System.Collections;
 using System.Collections.Concurrent;
@@ -351,8 +352,19 @@ namespace BestHTTP.SocketIO
 
 		internal static void Unregister(SocketManager m) { s_managers.Remove(m); }
 
+		static readonly System.Diagnostics.Stopwatch s_clock = System.Diagnostics.Stopwatch.StartNew();
+		static double s_last;
+
+		// While a link is open the frames keep the real clock's pace, as the engine's player does, so that the other
+		// side's messages arrive in the frames they would (a frame otherwise takes no real time).
 		void Update()
 		{
+			if (s_managers.Count > 0)
+			{
+				double wait = s_last + Time.deltaTime * 1000.0 - s_clock.Elapsed.TotalMilliseconds;
+				if (wait > 0) Thread.Sleep((int)Math.Ceiling(wait));
+				s_last = s_clock.Elapsed.TotalMilliseconds;
+			}
 			foreach (SocketManager m in s_managers.ToArray()) m.Deliver();
 		}
 

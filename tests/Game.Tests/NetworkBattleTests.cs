@@ -1,0 +1,92 @@
+// Network battles: matching against the servers' stand-in, the relay, the arena, rooms and replays.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>The second side of a battle, played by the test through the stand-in's API and a relay socket of its own.</summary>
+	class Opponent
+	{
+		readonly GameServer.Server server = Player.Game.Server;
+		readonly BestHTTP.SocketIO.SocketManager socket;
+		readonly MsgPack.BoxingPacker packer = new MsgPack.BoxingPacker();
+		public readonly string Udid = Guid.NewGuid().ToString();
+		public readonly int ViewerId;
+		public readonly List<Dictionary<string, JsonElement>> Received = new List<Dictionary<string, JsonElement>>();
+		int seq;
+
+		public Opponent()
+		{
+			ViewerId = Convert.ToInt32(Data(Call("tool/signup"))["viewer_id"]);
+			socket = new BestHTTP.SocketIO.SocketManager(new Uri("http://" + server.Root + "/socket.io/"));
+			socket.Socket.On("synchronize", (s, p, args) => Received.Add(JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(
+				Cute.CryptAES.decryptForNode((string)packer.Unpack((byte[])args[0])))));
+		}
+
+		public Dictionary<string, object> Call(string route, params (string, object)[] p)
+		{
+			return server.Api.Handle(route, p.ToDictionary(x => x.Item1, x => x.Item2), Udid, 0, "");
+		}
+
+		public static Dictionary<string, object> Data(Dictionary<string, object> answer) { return (Dictionary<string, object>)answer["data"]; }
+
+		public void Emit(string uri, int cat, params (string, object)[] p)
+		{
+			var msg = p.ToDictionary(x => x.Item1, x => x.Item2);
+			msg["uri"] = uri; msg["cat"] = cat; msg["viewerId"] = ViewerId; msg["pubSeq"] = ++seq;
+			socket.Socket.Emit("msg", (s, pk, a) => { }, packer.Pack(Cute.CryptAES.encryptForNode(JsonSerializer.Serialize(msg))));
+		}
+
+		public Dictionary<string, JsonElement> Got(string uri) { return Received.LastOrDefault(m => m["uri"].GetString() == uri); }
+
+		public void Close() { socket.Close(); }
+	}
+
+	public class NetworkBattleTests : IDisposable
+	{
+		readonly string data = Path.Combine(Path.GetTempPath(), "network-tests-" + Guid.NewGuid().ToString("N"));
+
+		public NetworkBattleTests()
+		{
+			Cute.BootApp.BootScene = "Title";
+			Runtime.DataFolder = data;
+			Wizard.Data.Load.data = null;
+			Global.IS_LOAD_ALLDONE = false;
+		}
+
+		public void Dispose()
+		{
+			Cute.BootApp.BootScene = null;
+			Player.Game.Shutdown();
+			try { Directory.Delete(data, true); } catch (IOException) { }
+		}
+
+		[Fact]
+		public void FreeMatchPairsTwoUsers()
+		{
+			Home.Open();
+			var dataMgr = GameMgr.GetIns().GetDataMgrIns();
+			dataMgr.m_BattleType = DataMgr.BattleType.FREEBATTLE;
+			int deck = dataMgr.m_DefaultDeckDataDict.Keys.First();
+			deckSelectEnd.freeMachDeckSelectEnd(new object[] { deck, true }, false);
+			Assert.True(Home.Reach(Home.Camera + "/RankMatch"));
+			// the user waits in matching (the stand-in answers "retry"), then the second side joins the relay and asks
+			Assert.True(Runtime.RunUntil(() => Player.Game.Server.Api.Lobby.Waiting.ContainsKey(Wizard.PlayerStaticData.UserViewerID), 30f));
+			var b = new Opponent();
+			b.Emit("InitBattle", 2);
+			Runtime.Run(1f);
+			Assert.Equal(3004, Convert.ToInt32(Opponent.Data(b.Call("free_battle/do_matching", ("deck_no", 91)))["matching_state"]));
+			b.Emit("Matched", 2, ("isOwner", 0));
+			// both sides are told whom they play: the user's matching takes the other's class as the enemy's
+			Assert.True(Runtime.RunUntil(() => b.Got("Matched") != null && dataMgr.GetEnemyClassId() == 1, 30f));
+			Assert.Equal("Aoi", b.Got("Matched")["oppoInfo"].GetProperty("userName").GetString());
+			Assert.Equal(RealTimeNetworkBattleAgent.MatchingStatus.Entry, Wizard.ToolboxGame.RealTimeNetworkBattle.CurrentMatchingStatus);
+			b.Close();
+		}
+	}
+}
