@@ -12,6 +12,7 @@ namespace Player
 		{
 			if (args.Length > 0) Cute.BootApp.BootScene = args[0];
 			Game.Boot();
+			if (Game.Server != null) Console.WriteLine("servers: GAME_HOSTS=\"" + Game.Server.HostSetting + "\"");
 			Console.WriteLine("ready: tree | click PATH | type PATH TEXT | wait SECONDS | quit");
 			string line;
 			while ((line = Console.ReadLine()) != null) {

@@ -87,6 +87,7 @@ namespace Player
 			RegisterTitle();
 			RegisterBattle();
 			RegisterPlatform();
+			RegisterNetwork();
 
 			Runtime.RegisterScene("_Boot",
 				O("GameSystem", "Cute.GameSystem"), O("SystemSeed", "Cute.SystemSeed"), O("NetworkSeed", "Cute.NetworkSeed"),
