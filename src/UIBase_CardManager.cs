@@ -1080,7 +1080,7 @@ public class UIBase_CardManager : MonoBehaviour
             }
 
             CreateEndFlag = false;
-            SleeveId = GameMgr.GetIns().GetDataMgrIns().GetCustomDeck_UsingDeckId(m_DeckID).GetDeckSleeveID();
+            SleeveId = GameMgr.GetIns().GetDataMgrIns().GetCustomDeck_UsingDeckId(m_DeckID) == null ? 1 : GameMgr.GetIns().GetDataMgrIns().GetCustomDeck_UsingDeckId(m_DeckID).GetDeckSleeveID();
             if (SleeveId == 0) { SleeveId = 1; }
 
             loadKind = LOAD_KIND.SELECT_DATA;

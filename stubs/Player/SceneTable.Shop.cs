@@ -24,8 +24,19 @@ namespace Player
 				Calls(Part(go, popup, "_buttonPurchase"), popup, "OnBtnPurchase");
 				Calls(Part(go, popup, "_buttonMax"), popup, "OnBtnMax");
 			}));
-			Template("GachaUI", "m_PrefabDialogResult", O("ResultBuyCardPack", "Wizard.GachaResultBuyCardPack"));
+			Template("GachaUI", "m_PrefabDialogResult", O("ResultBuyCardPack", "Wizard.GachaResultBuyCardPack").With(O("Indicator", "UIGrid").With(O("Base", "UIToggle")))
+				.Do(go => Point(go, "Wizard.GachaResultBuyCardPack", "m_IndicatorBase", go.transform.Find("Indicator/Base").gameObject)));
 			Runtime.RegisterPrefab("Gacha/GachaObj", O("GachaObj", "GachaObj").With(O("m_ClanLabels")));
+			// What the opening loads for the servers' stand-in's pack (10001): its box (an animation) and effects, the cards' effects.
+			Runtime.RegisterPrefab("PackBox/md_gachabox_10001", O("md_gachabox_10001", "UnityEngine.Animation"));
+			foreach (string effect in new[] { "gch_box_idle_1_10001", "gch_box_tap_1_10001", "gch_box_shine_1_10001", "cmn_gacha_stay_2", "cmn_gacha_stay_3", "cmn_gacha_stay_4" })
+				Runtime.RegisterPrefab("Effect2D/" + effect, O(effect));
+			Runtime.RegisterPrefab("Effect2D/cmn_gacha_move_1", O("cmn_gacha_move_1").With(O("Trail", "UnityEngine.TrailRenderer")));
+			// The 2D card that the result lists show: name, (tribe), attack, life, cost, number, (evolved), new mark; image, frame, class icon.
+			string[] cardLabels = { "Name", "Tribe", "Atk", "Life", "Cost", "Number", "Evolved", "New" }, cardTextures = { "Image", "Frame", "ClassIcon" };
+			Runtime.RegisterPrefab("Prefab/Cards/CardListTemplate", O("CardListTemplate", "NguiObjs", "UITexture").With(
+				cardLabels.Select(l => O(l, "UILabel")).Concat(cardTextures.Select(t => O(t, "UITexture"))).Concat(new[] { O("NumberBase", "UISprite") }).ToArray())
+				.Do(go => { Objs(go, null, new[] { "NumberBase" }, cardLabels, null); go.GetComponent<NguiObjs>().textures = Parts<UITexture>(go, cardTextures); }));
 		}
 
 		/// <summary>The object a component's field holds (its own child, made by the fill).</summary>

@@ -12,7 +12,7 @@ namespace Game.Tests
 {
 	public class ShopTests : IDisposable
 	{
-		const string Camera = "_Game/UIRoot/CameraUI", Dialog = "_Game/frontLayer/DialogClose(Clone)";
+		const string Camera = Home.Camera, Dialog = Home.Dialog;
 		readonly string data = Path.Combine(Path.GetTempPath(), "shop-tests-" + Guid.NewGuid().ToString("N"));
 		readonly ITestOutputHelper output;
 
@@ -32,44 +32,19 @@ namespace Game.Tests
 			try { Directory.Delete(data, true); } catch (IOException) { }
 		}
 
-		static bool Reach(string path, float seconds = 30f) { return Runtime.RunUntil(() => Player.Game.Find(path) != null, seconds); }
+		static bool Reach(string path, float seconds = 30f) { return Home.Reach(path, seconds); }
 
-		static string Text(string path) { return Player.Game.Find(path).GetComponent<UILabel>().text; }
-
-		static void Press(string buttonText)
-		{
-			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Dialog + "/button1_Label") != null && Text(Dialog + "/button1_Label") == buttonText, 20f));
-			Player.Game.Click(Dialog + "/button1");
-			Runtime.Run(1f);
-		}
-
-		static void Home()
-		{
-			Player.Game.Boot();
-			Assert.True(Reach(Camera + "/Title"));
-			Player.Game.Click(Camera + "/Title/TapToStartButton");
-			Press("Agree");
-			Press("Agree");
-			Assert.True(Reach(Dialog + "/DialogInput(Clone)/Input"));
-			Player.Game.Type(Dialog + "/DialogInput(Clone)/Input", "Aoi");
-			Player.Game.Click(Dialog + "/button1");
-			Runtime.Run(1f);
-			Press("OK");
-			Assert.True(Reach(Camera + "/Prologue", 60f));
-			DebugMenu.main.OnClickToolTutorialTest();
-			Assert.True(Runtime.RunUntil(() => Wizard.Data.Load.data.user_tutorial.tutorial_step == 100, 10f));
-			Wizard.SoftwareReset.exec();
-			Assert.True(Reach(Camera + "/Title"));
-			Player.Game.Click(Camera + "/Title/TapToStartButton");
-			Assert.True(Reach(Camera + "/MyPage/NameFrameRoot/NameFrame/UserNameLabel", 60f));
-			Runtime.Run(5f);
-		}
+		static string Text(string path) { return Home.Text(path); }
 
 		[Fact]
 		public void PackBoughtAndOpenedAddsItsCards()
 		{
-			Home();
-			UIManager.GetInstance().ChangeViewScene(UIManager.ViewScene.Gacha);
+			Home.Open();
+			var h = Runtime.LogHandler; Runtime.LogHandler = (m, st, t) => { h(m, st, t); output.WriteLine(t + ": " + m + (t == LogType.Exception ? st : "")); };
+			Player.Game.Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Shop");
+			Runtime.Run(2f);
+			output.WriteLine(Player.Game.Tree());
+			Player.Game.Click(Home.Page + "/MenuShop/Pack");
 			Runtime.Run(10f);
 			Player.Game.Click(Camera + "/Gacha/m_ButtonPurchaseRupy");
 			Runtime.Run(3f);
@@ -78,11 +53,15 @@ namespace Game.Tests
 			output.WriteLine(Player.Game.Tree());
 			Player.Game.Click(Dialog + "/button1");
 			Runtime.Run(20f);
+			Player.Game.Click(Camera + "/Gacha/m_CardPackMgr/SkipBtn");
+			Runtime.Run(20f);
 			var fm = Player.Game.Find("_Game/LoadingLayer/Fade(Clone)").GetComponent<FadeManager>();
 			output.WriteLine("FADE " + fm.getFadeScene() + " " + fm.enabled + " " + Time.deltaTime + " " + Time.timeScale);
 			var nm = Cute.Toolbox.NetworkManager;
 			output.WriteLine("NET " + nm.GetType().GetField("isConnect", System.Reflection.BindingFlags.NonPublic|System.Reflection.BindingFlags.Instance).GetValue(nm) + " " + nm.GetType().GetField("lastRequestTask", System.Reflection.BindingFlags.NonPublic|System.Reflection.BindingFlags.Instance).GetValue(nm));
 			output.WriteLine("STATE " + System.Text.RegularExpressions.Regex.Match(File.ReadAllText(Path.Combine(data, "server-state.json")), "\"Rupy\":[0-9]+"));
+			var rd = (Component)typeof(GachaUI).GetField("resultInnerDialog", System.Reflection.BindingFlags.NonPublic|System.Reflection.BindingFlags.Instance).GetValue(GachaUI.GetInstance());
+			output.WriteLine("RESULT " + (rd == null ? "null" : rd.gameObject.activeSelf + " " + rd.transform.parent?.name + " " + rd.transform.childCount));
 			output.WriteLine("PACKOPEN " + (Wizard.Data.PackOpen.data == null ? "null" : Wizard.Data.PackOpen.data.pack_list.Count.ToString()));
 			output.WriteLine(Player.Game.Tree());
 			output.WriteLine(Player.Game.Tree());
