@@ -6,7 +6,6 @@ using System.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Game.Tests
 {
@@ -14,11 +13,8 @@ namespace Game.Tests
 	{
 		const string Camera = Home.Camera, Dialog = Home.Dialog;
 		readonly string data = Path.Combine(Path.GetTempPath(), "shop-tests-" + Guid.NewGuid().ToString("N"));
-		readonly ITestOutputHelper output;
-
-		public ShopTests(ITestOutputHelper output)
+		public ShopTests()
 		{
-			this.output = output;
 			Cute.BootApp.BootScene = "Title";
 			Runtime.DataFolder = data;
 			Wizard.Data.Load.data = null;
@@ -36,35 +32,43 @@ namespace Game.Tests
 
 		static string Text(string path) { return Home.Text(path); }
 
-		[Fact]
-		public void PackBoughtAndOpenedAddsItsCards()
+		/// <summary>The user as the servers' stand-in saved it.</summary>
+		GameServer.User Saved() { return GameServer.Store.Open(data).Users.Values.Single(); }
+
+		static void Shop(string button)
 		{
-			Home.Open();
-			var h = Runtime.LogHandler; Runtime.LogHandler = (m, st, t) => { h(m, st, t); output.WriteLine(t + ": " + m + (t == LogType.Exception ? st : "")); };
 			Player.Game.Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Shop");
 			Runtime.Run(2f);
-			output.WriteLine(Player.Game.Tree());
-			Player.Game.Click(Home.Page + "/MenuShop/Pack");
-			Runtime.Run(10f);
+			Player.Game.Click(Home.Page + "/MenuShop/" + button);
+		}
+
+		[Fact]
+		public void PackBoughtWithRupiesIsOpenedAndItsCardsAdded()
+		{
+			Home.Open();
+			int rupy = Saved().Rupy, cards = Saved().Cards.Values.Sum();
+			Shop("Pack");
+			Assert.True(Reach(Camera + "/Gacha/m_drumrollManager/_grid/0"));
+			Runtime.Run(1f);
 			Player.Game.Click(Camera + "/Gacha/m_ButtonPurchaseRupy");
-			Runtime.Run(3f);
+			Assert.True(Reach(Dialog + "/SelectBuyNum(Clone)/_buttonPurchase"));
 			Player.Game.Click(Dialog + "/SelectBuyNum(Clone)/_buttonPurchase");
-			Runtime.Run(3f);
-			output.WriteLine(Player.Game.Tree());
+			Assert.True(Reach(Dialog + "/PurchaseConfirm(Clone)"));
+			Assert.Equal((rupy - 100).ToString(), Text(Dialog + "/PurchaseConfirm(Clone)/m_LabelAfterItemCnt"));
 			Player.Game.Click(Dialog + "/button1");
-			Runtime.Run(20f);
+			// The opening starts (its box and the drawn cards); skipping it shows the result list.
+			Assert.True(Reach("_Game/GachaObj(Clone)/m_GachaBox/md_gachabox_10001(Clone)"));
+			Runtime.Run(5f);
 			Player.Game.Click(Camera + "/Gacha/m_CardPackMgr/SkipBtn");
-			Runtime.Run(20f);
-			var fm = Player.Game.Find("_Game/LoadingLayer/Fade(Clone)").GetComponent<FadeManager>();
-			output.WriteLine("FADE " + fm.getFadeScene() + " " + fm.enabled + " " + Time.deltaTime + " " + Time.timeScale);
-			var nm = Cute.Toolbox.NetworkManager;
-			output.WriteLine("NET " + nm.GetType().GetField("isConnect", System.Reflection.BindingFlags.NonPublic|System.Reflection.BindingFlags.Instance).GetValue(nm) + " " + nm.GetType().GetField("lastRequestTask", System.Reflection.BindingFlags.NonPublic|System.Reflection.BindingFlags.Instance).GetValue(nm));
-			output.WriteLine("STATE " + System.Text.RegularExpressions.Regex.Match(File.ReadAllText(Path.Combine(data, "server-state.json")), "\"Rupy\":[0-9]+"));
-			var rd = (Component)typeof(GachaUI).GetField("resultInnerDialog", System.Reflection.BindingFlags.NonPublic|System.Reflection.BindingFlags.Instance).GetValue(GachaUI.GetInstance());
-			output.WriteLine("RESULT " + (rd == null ? "null" : rd.gameObject.activeSelf + " " + rd.transform.parent?.name + " " + rd.transform.childCount));
-			output.WriteLine("PACKOPEN " + (Wizard.Data.PackOpen.data == null ? "null" : Wizard.Data.PackOpen.data.pack_list.Count.ToString()));
-			output.WriteLine(Player.Game.Tree());
-			output.WriteLine(Player.Game.Tree());
+			Assert.True(Reach(Dialog + "/ResultBuyCardPack(Clone)/cardObjPool", 30f));
+			Runtime.Run(5f);
+			var drawn = Wizard.Data.PackOpen.data.pack_list;
+			Assert.Equal(8, drawn.Count);
+			int shown = Player.Game.Find(Dialog + "/ResultBuyCardPack(Clone)").GetComponentsInChildren<NguiObjs>().Count(c => c.name.StartsWith("SELECT_DATA"));
+			Assert.Equal(drawn.Select(c => c.card_id).Distinct().Count(), shown);
+			Assert.Equal(rupy - 100, Saved().Rupy);
+			Assert.Equal(cards + 8, Saved().Cards.Values.Sum());
+			Assert.Empty(Home.Exceptions);
 		}
 	}
 }
