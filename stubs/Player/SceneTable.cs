@@ -89,6 +89,7 @@ namespace Player
 			RegisterPlatform();
 			RegisterNetwork();
 			RegisterStory();
+			RegisterShop();
 
 			Runtime.RegisterScene("_Boot",
 				O("GameSystem", "Cute.GameSystem"), O("SystemSeed", "Cute.SystemSeed"), O("NetworkSeed", "Cute.NetworkSeed"),
