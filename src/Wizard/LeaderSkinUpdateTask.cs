@@ -49,7 +49,7 @@ namespace Wizard
 
 			DataMgr dataMgr = GameMgr.GetIns().GetDataMgrIns();
 			ClassCharacterMasterData skin = dataMgr.GetCharaPrmBySkinId( _param.leader_skin_id );
-			dataMgr.GetClassPrm( _param.class_id ).SetCurrentCharaId( skin.chara_id );
+			dataMgr.GetAllClassPrm( _param.class_id ).SetClassCharaId( skin.chara_id );
 			
 			return resultCode;
 		}

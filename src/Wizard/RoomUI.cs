@@ -55,6 +55,7 @@ namespace Wizard
                 [SerializeField] private GameObject m_commentbg;
                 [SerializeField] private UILabel m_comment;
                 [SerializeField] private GameObject _aliveCheckObject;
+                [SerializeField] private GameObject m_deckCreateNumber;
 
                 public GameObject Parent
                 {
@@ -135,6 +136,11 @@ namespace Wizard
                     _aliveCheckObject.SetActive(disp);
                 }
 
+                public void SetDeckCreateNumberDisp(bool disp)
+                {
+                    m_deckCreateNumber.SetActive(disp);
+                }
+
                 public void RemoveResource()
                 {
                     // リソースが一つでもあったら削除
@@ -144,9 +150,9 @@ namespace Wizard
             [SerializeField]
             private PlayerInfo m_playerInfo;
             [SerializeField]
-            private PlayerInfo m_enemyInfo;
+            public PlayerInfo m_enemyInfo;
             [SerializeField]
-            private NguiObjs m_messageObjs;
+            public NguiObjs m_messageObjs;
 
             /// <summary>
             /// 背景。現状立ち絵を置いているSpriteRenederが背景の土台
@@ -908,10 +914,18 @@ namespace Wizard
             /// <summary>
             /// 相手の状態でマークと申請ボタンの表示を切り替える
             /// </summary>
-            void UpdateFriendUI()
+            public void UpdateFriendUI()
+            {
+                UpdateFriendUI(Room.OppoCtrl.Target.IsFriend);
+            }
+
+            /// <summary>
+            /// 友達かどうかでマークと申請ボタンの表示を切り替える
+            /// </summary>
+            public void UpdateFriendUI(bool isFriend)
             {
                 //今対戦している人が友達かどうかで表示を変える
-                if (Room.OppoCtrl.Target.IsFriend == true)
+                if (isFriend == true)
                 {
                     _FriendMark.SetActive(true);
                     _FrinedAddButton.gameObject.SetActive(false);

@@ -271,7 +271,7 @@ namespace Wizard.UIFriend
                 item.Rank = friend.rank;
                 item.Country = friend.countryCode;
                 item.LoginTime = friend.lastPlayTime;
-                item.TaskTime = this.UnixTimeToDateTime(Data.FriendInfo.servertime);
+                item.TaskTime = UnixTimeToDateTime(Data.FriendInfo.servertime);
                 this.PlayerList.Add(item);
             }
             this.FriendMax = Data.FriendInfo.data.friendMaxCount;
@@ -296,7 +296,7 @@ namespace Wizard.UIFriend
                 item.Rank = apply.rank;
                 item.Country = apply.countryCode;
                 item.ApplyTime = apply.applyedTime;
-                item.TaskTime = this.UnixTimeToDateTime(Data.SendFriendApplyInfo.servertime);
+                item.TaskTime = UnixTimeToDateTime(Data.SendFriendApplyInfo.servertime);
                 this.PlayerList.Add(item);
             }
             this.FriendApplyMax = Data.SendFriendApplyInfo.data.sendApplyMaxCount;
@@ -320,7 +320,7 @@ namespace Wizard.UIFriend
                 item.Rank = apply.rank;
                 item.Country = apply.countryCode;
                 item.ApplyReceivedTime = apply.applyedTime;
-                item.TaskTime = this.UnixTimeToDateTime(Data.ReceiveFriendApplyInfo.servertime);
+                item.TaskTime = UnixTimeToDateTime(Data.ReceiveFriendApplyInfo.servertime);
                 this.PlayerList.Add(item);
             }
             this.isAccessArray[1] = true;
@@ -719,7 +719,7 @@ namespace Wizard.UIFriend
             }
         }
 
-        protected DateTime UnixTimeToDateTime(int unixTime)
+        public static DateTime UnixTimeToDateTime(int unixTime)
         {
             DateTime time = new DateTime(0x7b2, 1, 1, 0, 0, 0, DateTimeKind.Utc);
             return time.AddSeconds(unixTime);

@@ -172,7 +172,7 @@ namespace Wizard.UIFriend
         /// ログアウトしてからどれだけ時間が経ったかをテキストで返す
         /// </summary>
         /// <returns></returns>
-        protected String GetTimeText(DateTime Time, DateTime NowTime)
+        public static String GetTimeText(DateTime Time, DateTime NowTime)
         {
             TimeSpan tSpan = NowTime - Time;
 

@@ -16,12 +16,12 @@ namespace Wizard.UI.Common
         /// タブのスプライト.
         /// </summary>
         [UnityEngine.SerializeField]
-        private UISprite _sprite;
+        public UISprite _sprite;
         /// <summary>
         /// Tab. Btnのトゥイーンポジション
         /// </summary>
         [UnityEngine.SerializeField]
-        private TweenPosition _tweenPos;
+        public TweenPosition _tweenPos;
 
         /// <summary>
         /// タブが非選択.
@@ -43,7 +43,7 @@ namespace Wizard.UI.Common
         /// <summary>
         /// 選択中かを表す読み取り専用プロパティ.
         /// </summary>
-        public bool IsSelected { get; private set; }
+        public bool IsSelected { get; set; }
 
         public void Init(UIEventListener.VoidDelegate onClick, string spriteBaseName, float posY_tabOff, float posY_tabOn)
         {

@@ -17,7 +17,7 @@ namespace Wizard.UI.Common
 	public class TabList : MonoBehaviour
 	{
 		[SerializeField]
-		UIGrid _grid;
+		public UIGrid _grid;
 		[SerializeField]
 		Tab _partsTab;
 		[SerializeField]
@@ -29,11 +29,11 @@ namespace Wizard.UI.Common
 		/// Local Y of the off and on marker transforms. They are read in Awake and passed to every
 		/// tab as its unselected and selected heights.
 		/// </summary>
-		float _posY_tabOff;
+		public float _posY_tabOff;
 
-		float _posY_tabOn;
+		public float _posY_tabOn;
 
-		private List<Tab> _tabList = new List<Tab>();
+		public List<Tab> _tabList = new List<Tab>();
 
 		void Awake()
 		{

@@ -2,6 +2,7 @@ using Cute;
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
+using Wizard.UI.Common;
 using Wizard.UI.Ranking;
 
 
@@ -202,7 +203,7 @@ namespace Wizard.UI.Profile
             }
 
             m_isGotMastersMenuInfo = false;
-            if (IsOpenMastersMenu())
+            if (IsOpenMasterMenu())
             {
                 var task = new Wizard.Scripts.Network.Task.Ranking.MyMasterPointHistoriesTask();
                 task.SetParameter();
@@ -350,10 +351,10 @@ namespace Wizard.UI.Profile
             for (int i = 0; i < TAB_NUM; i++)
             {
                 string objName = ((i == 0) ? "Main" : "Class_" + i) + "(Clone)";
-                Tab tab = NGUITools.AddChild(_tabList._obj_tabListRoot, _partsTab).GetComponent<Tab>();
+                Tab tab = NGUITools.AddChild(_tabList._grid.gameObject, _partsTab).GetComponent<Tab>();
                 _tabList._tabList.Add(tab);
                 tab.name = objName;
-                tab._isSelected = (i != 0);
+                tab.IsSelected = (i != 0);
 
                 int newIdx = i;
                 UIEventListener.Get(tab.gameObject).onClick += delegate { soundMgr.PlaySe(Se.TYPE.SYS_TOGGLE_ON); ChangePage(newIdx, true); };
@@ -443,7 +444,7 @@ namespace Wizard.UI.Profile
             _mainPage._label_winNum.text = PlayerStaticData.UserRankWinCount.ToString();
             _mainPage._label_userId.text = VideoHostingUtil.GetUserIDHidden(string.Format("{0:#,0}", PlayerStaticData.UserViewerID).Replace(",", " "));
 
-            bool isOpenMastersMenu = IsOpenMastersMenu();
+            bool isOpenMastersMenu = IsOpenMasterMenu();
             _mainPage._obj_battlePointRoot.SetActive(!isOpenMastersMenu);
             _mainPage._obj_masterPointRoot.SetActive(isOpenMastersMenu);
 
@@ -684,7 +685,7 @@ namespace Wizard.UI.Profile
         }
         private void InitMastersMenu()
         {
-            if (!IsOpenMastersMenu() || !m_isGotMastersMenuInfo) { return; }
+            if (!IsOpenMasterMenu() || !m_isGotMastersMenuInfo) { return; }
 
             ResourcesManager resMgr = Cute.Toolbox.ResourcesManager;
             UIManager uiMgr = UIManager.GetInstance();
@@ -766,7 +767,7 @@ namespace Wizard.UI.Profile
             rankingItemRootObj.SetActive(false);
         }
 
-        private bool IsOpenMastersMenu()
+        public bool IsOpenMasterMenu()
         {
             return (PlayerStaticData.IsMasterRank() && Data.MyPage.data.IsMasterPointRanking);
         }
@@ -885,8 +886,8 @@ namespace Wizard.UI.Profile
         private void ChangeTabStatus(int idx, bool isActive, bool isAnimate)
         {
             Tab tab = _tabList._tabList[idx];
-            if (tab._isSelected == isActive) { return; }
-            tab._isSelected = isActive;
+            if (tab.IsSelected == isActive) { return; }
+            tab.IsSelected = isActive;
             tab._sprite.spriteName = ((idx == 0) ? "profile_tab_mydata" : "profile_tab_" + idx.ToString("00")) + ((isActive) ? "_on" : "_off");
 
             // タブの移動
@@ -912,9 +913,11 @@ namespace Wizard.UI.Profile
         //------------------------------------------------------
         // ロック処理
         //------------------------------------------------------
-        private void Lock() { m_lockCnt++; }
-        private void Unlock() { m_lockCnt--; }
+        public void Lock() { m_lockCnt++; }
+        public void Unlock() { m_lockCnt--; }
         private bool IsLocked() { return (0 < m_lockCnt); }
+        public bool IsGotMasterMenuInfo { get { return m_isGotMastersMenuInfo; } }
+        public void AddToLoadList(string path) { m_loadList.Add(path); }
         //------------------------------------------------------
         // 遷移アニメーション
         //------------------------------------------------------
@@ -1105,7 +1108,7 @@ namespace Wizard.UI.Profile
             TransformParam param = new TransformParam();
             param.Save(selectListTrans);
             SystemText systemText = Data.SystemText;
-            DialogBase ret = UIManager.GetInstance().CreateDialogClose(Transit: false);
+            DialogBase ret = UIManager.GetInstance().CreateDialogClose(false);
             ret.SetSize(DialogBase.Size.M);
             ret.SetTitleLabel(systemText.Get(titleStringId));
             ret.SetButtonLayout(DialogBase.ButtonLayout.DecisionBtn);
@@ -1165,7 +1168,7 @@ namespace Wizard.UI.Profile
             TransformParam param = new TransformParam();
             param.Save(rankListTexTrans);
             SystemText systemText = Data.SystemText;
-            DialogBase dialog = UIManager.GetInstance().CreateDialogClose(Transit: false);
+            DialogBase dialog = UIManager.GetInstance().CreateDialogClose(false);
             dialog.SetSize(DialogBase.Size.M);
             dialog.SetTitleLabel(systemText.Get("Profile_0012"));
             dialog.SetButtonLayout(DialogBase.ButtonLayout.OkBtn);
@@ -1202,7 +1205,7 @@ namespace Wizard.UI.Profile
                 TransformParam param = new TransformParam();
                 param.Save(rankingTrans);
                 SystemText systemText = Data.SystemText;
-                DialogBase dialog = UIManager.GetInstance().CreateDialogClose(Transit: false);
+                DialogBase dialog = UIManager.GetInstance().CreateDialogClose(false);
                 dialog.SetSize(DialogBase.Size.M);
                 dialog.SetTitleLabel(systemText.Get("Profile_0021"));
                 dialog.SetButtonLayout(DialogBase.ButtonLayout.OkBtn);
@@ -1266,7 +1269,7 @@ namespace Wizard.UI.Profile
             PreventTouch_MastersMenu_On();
             Invoke("PreventTouch_MastersMenu_Off", duration);
 
-            m_mastersMenuDialog = UIManager.GetInstance().CreateDialogClose(Transit: false);
+            m_mastersMenuDialog = UIManager.GetInstance().CreateDialogClose(false);
             m_mastersMenuDialog.gameObject.SetActive(false);
             m_mastersMenuDialog.InactiveBackView();
             m_mastersMenuDialog.OnCloseStart += delegate { CloseMastersMenu(); };
