@@ -86,6 +86,8 @@ public class DataMgr
     /// クエスト用のデフォルトデッキ リスト
     /// </summary>
     public IDictionary<int, DeckData> m_DefaultDeckDataDict;
+    // Cards the user protected from dismantling (CardProtectTask keeps it in step with the server).
+    public List<int> FavoriteCardList = new List<int>();
 
 
     //全カードのID

@@ -26,7 +26,7 @@ public class DeckDecisionUI : MonoBehaviour
     /// </summary>
     public bool IsShowSimpleStageOption { get; set; }
 
-    public void Start()
+    public virtual void Start()
     {
         var widget = GetComponent<UIWidget>();
         m_text.text = Data.SystemText.Get("Card_0006", DeckName);
@@ -45,7 +45,7 @@ public class DeckDecisionUI : MonoBehaviour
     //=========================================================================
     //簡易ステージON/OFFトグル
     //=========================================================================
-    private Wizard.Dialog.Setting.ItemToggle SettingToggle_SimpleStage()
+    protected Wizard.Dialog.Setting.ItemToggle SettingToggle_SimpleStage(bool isSeparatorLine = true)
     {
         var systemText = Data.SystemText;
 
@@ -61,7 +61,7 @@ public class DeckDecisionUI : MonoBehaviour
             bool value = item.GetValue();
             PlayerPrefsWrapper.SetBool(PlayerPrefsWrapper.SIMPLE_STAGE, value);
         });
-        item.SetActive_SeparatorLine(true);
+        item.SetActive_SeparatorLine(isSeparatorLine);
 
         return item;
     }

@@ -186,7 +186,8 @@ namespace GameServer
 			"is_complete_deck", d.Cards.Count == 40 ? 1 : 0, "is_available_deck", d.Cards.Count == 40 ? 1 : 0,
 			"maintenance_card_ids", L(d.Cards.Where(id => t.C.maintenance.Contains(id)).Distinct()));
 
-		public static List<object> Decks(User u, Tables t) => L(u.Decks.Values.OrderBy(d => d.No).Select(d => Deck(d, t)));
+		/// <summary>Every deck slot, an empty one with no class and no cards.</summary>
+		public static List<object> Decks(User u, Tables t) => L(Enumerable.Range(1, GameServer.Decks.MaxDecks).Select(no => Deck(u.Decks.TryGetValue(no, out var d) ? d : new Deck { No = no }, t)));
 
 		public static Dictionary<string, object> Friend(User f) => O(
 			"viewer_id", f.ViewerId, "name", f.Name, "country_code", f.Country, "rank", f.Rank,

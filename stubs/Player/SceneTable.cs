@@ -81,6 +81,7 @@ namespace Player
 			RegisterLoading();
 			RegisterHome();
 			RegisterTitle();
+			RegisterDecks();
 
 			Runtime.RegisterScene("_Boot",
 				O("GameSystem", "Cute.GameSystem"), O("SystemSeed", "Cute.SystemSeed"), O("NetworkSeed", "Cute.NetworkSeed"),
