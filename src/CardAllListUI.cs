@@ -8,6 +8,8 @@ using Cute;
 using Toolbox = Cute.Toolbox;
 using UnityEngine;
 using Wizard;
+using Wizard.DeckCardEdit;
+using DeckCardEdit = Wizard.DeckCardEdit;
 
 using ResMan = Cute.ResourcesManager;
 
