@@ -10,6 +10,7 @@ namespace Player
 		static void RegisterDecks()
 		{
 			Runtime.RegisterPrefab("UI/DeckList", DeckList());
+			Runtime.RegisterPrefab("UI/DeckCardEdit", DeckCardEdit());
 		}
 
 		/// <summary>Labels named Label0..Label(n-1).</summary>
@@ -49,6 +50,46 @@ namespace Player
 		static ObjectSpec CardDetail()
 		{
 			return O("CardDetail", "CardDetailUI").With(O("CardShadow").With(O("ShadowTexture", "UITexture")));
+		}
+
+		/// <summary>The filter (FilterController): the settings panel (DeckDisplaySettings: 9 cost, 9 class, 5 type and 4 rarity buttons) and OK/cancel.</summary>
+		static ObjectSpec Filter(string name)
+		{
+			string[] cost = Names("Cost/CostButton", 9), cls = Names("Class/ClassButton", 9), type = Names("Type/TypeButton", 5), rarity = Names("Type/RarityButton", 4);
+			return O(name, "FilterController").With(O("m_settings", "DeckDisplaySettings").With(
+					O("Cost").With(Names("CostButton", 9).Select(b => Button(b)).ToArray()),
+					O("Class").With(Names("ClassButton", 9).Select(b => O(b, "UIButton", "UITexture", "UnityEngine.BoxCollider")).ToArray()),
+					O("Type").With(Names("TypeButton", 5).Concat(Names("RarityButton", 4)).Select(b => Button(b)).ToArray())).Do(go => {
+						Set(go, "DeckDisplaySettings", "CostButtons", Parts<UIButton>(go, cost));
+						Set(go, "DeckDisplaySettings", "ClassButtons", Parts<UIButton>(go, cls));
+						Set(go, "DeckDisplaySettings", "TypeButtons", Parts<UIButton>(go, type));
+						Set(go, "DeckDisplaySettings", "RarityButtons", Parts<UIButton>(go, rarity));
+					}),
+				Button("m_okButton"), Button("m_cancelButton"));
+		}
+
+		/// <summary>The deck editor: the state scene with the deck-edit and card-drag states, the deck and page grids, the card template,
+		/// the filter, the name, count and page labels and the buttons.</summary>
+		static ObjectSpec DeckCardEdit()
+		{
+			var sleeve = O("m_sleeveOriginal", "UITexture");
+			sleeve.Active = false;
+			return O("DeckCardEdit", "Wizard.DeckCardEdit.DeckCardEditUI").With(
+				O("m_stateScene", "MecanimSceneBase"),
+				O("m_stateDeckEdit", "Wizard.DeckCardEdit.DeckCardEditUI_State_DeckEdit"),
+				O("m_stateCardDrag", "Wizard.DeckCardEdit.DeckCardEditUI_State_CardDrag"),
+				O("m_deckRoot", "Wizard.DeckCardEdit.DeckCardEditUI_Positioning"), O("m_pageRoot", "Wizard.DeckCardEdit.DeckCardEditUI_Positioning"),
+				sleeve, Filter("m_filter"),
+				Button("m_saveButton"), Button("m_autoButton"), Button("m_nameButton"), Button("m_filterButton"), Button("m_nextPageButton"), Button("m_prevPageButton")
+			).Do(go => {
+				GameObject edit = go.transform.Find("m_stateDeckEdit").gameObject, drag = go.transform.Find("m_stateCardDrag").gameObject;
+				Point(edit, "Wizard.DeckCardEdit.DeckCardEditUI_State_DeckEdit", "m_scene", go);
+				Point(edit, "Wizard.DeckCardEdit.DeckCardEditUI_State_DeckEdit", "m_stateCardDrag", drag);
+				Point(edit, "Wizard.DeckCardEdit.DeckCardEditUI_State_DeckEdit", "m_deckPositioning", go.transform.Find("m_deckRoot").gameObject);
+				Point(edit, "Wizard.DeckCardEdit.DeckCardEditUI_State_DeckEdit", "m_pagePositioning", go.transform.Find("m_pageRoot").gameObject);
+				Point(drag, "Wizard.DeckCardEdit.DeckCardEditUI_State_CardDrag", "m_scene", go);
+				Point(drag, "Wizard.DeckCardEdit.DeckCardEditUI_State_CardDrag", "m_stateDeckEdit", edit);
+			});
 		}
 	}
 }
