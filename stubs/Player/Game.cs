@@ -42,17 +42,27 @@ namespace Player
 			}
 		}
 
-		/// <summary>Finds an active object by its path of names from a root, e.g. "_Game/UIRoot/Title".</summary>
+		/// <summary>Finds an active object by its path of names from a root, e.g. "_Game/UIRoot/Title"; where siblings share a
+		/// name (two dialogs), the last (the one on top) is tried first.</summary>
 		public static GameObject Find(string path)
 		{
 			string[] names = path.Trim('/').Split('/');
 			foreach (GameObject root in Runtime.RootObjects) {
 				if (root == null || !root.activeInHierarchy || root.name != names[0]) continue;
-				Transform t = root.transform;
-				for (int i = 1; i < names.Length && t != null; i++) {
-					t = t.Find(names[i]);
-				}
-				if (t != null && t.gameObject.activeInHierarchy) return t.gameObject;
+				Transform t = Find(root.transform, names, 1);
+				if (t != null) return t.gameObject;
+			}
+			return null;
+		}
+
+		static Transform Find(Transform t, string[] names, int i)
+		{
+			if (i == names.Length) return t;
+			for (int c = t.childCount - 1; c >= 0; c--) {
+				Transform child = t.GetChild(c);
+				if (child.name != names[i] || !child.gameObject.activeInHierarchy) continue;
+				Transform found = Find(child, names, i + 1);
+				if (found != null) return found;
 			}
 			return null;
 		}

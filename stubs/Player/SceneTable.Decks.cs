@@ -26,10 +26,15 @@ namespace Player
 		static ObjectSpec DeckList()
 		{
 			Template("DeckListUI", "_deckEditDialogOriginal", O("DeckEditDialog", "NguiObjs").With(Labels(7).Concat(Enumerable.Range(0, 6).Select(i => O("Texture" + i, "UITexture")))
-				.Concat(new[] { O("CostCurve", "CostCurveUI"), O("ClassLevel", "UIProgressBar"), Button("DeckCode"), Button("Sleeve"), Button("Rename") }).ToArray())
+				.Concat(new[] { CostCurve(), O("ClassLevel", "UIProgressBar"), Button("DeckCode"), Button("Sleeve"), Button("Rename") }).ToArray())
 				.Do(go => { Objs(go, new[] { "CostCurve", "ClassLevel" }, null, Names("Label", 7), new[] { "DeckCode", "Sleeve", "Rename" }); Textures(go, Names("Texture", 6)); }));
 			Template("DeckListUI", "m_DeckCreateMenuPrefab", O("DeckCreateMenu", "DeckCreateMenuUI", "UIWidget").With(Button("m_btnCreateNew"), Button("m_btnCopy"), Button("m_btnDeckCode")));
 			Template("DeckListUI", "_cardDetailPrefab", CardDetail());
+			Template("DeckListUI", "_sleeveSelectOriginal", O("SleeveSelection", "SleeveSelection").With(O("Objs", "NguiObjs").With(
+				O("List", "UITable"), O("Frame"), O("Scroll", "UIScrollView"), O("Selected"), O("Chosen", "UITexture"), O("Item", "UITexture", "UIButton", "UnityEngine.BoxCollider"), O("Name", "UILabel"))
+				.Do(go => { Objs(go, new[] { "List", "Frame", "Scroll", "Selected" }, null, new[] { "Name" }, null); Textures(go, "Chosen", "Item"); go.transform.Find("Item").gameObject.SetActive(false); })));
+			Template("DeckListUI", "_deckPreviewPrefab", O("DeckPreview", "UICardList"));
+			Template("DeckListUI", "_deckSleeveOriginal", O("DeckSleeve", "NguiObjs"));
 			return O("DeckList", "DeckListUI", "UIPanel").With(
 				O("m_DeckExistOrigin", "NguiObjs", "UIButton", "UITexture", "DeckIndex", "UnityEngine.BoxCollider").With(Labels(3).Concat(new[] { O("Incomplete"), O("Sleeve", "UITexture") }).ToArray())
 					.Do(go => { Objs(go, new[] { "Incomplete" }, null, Names("Label", 3), null); Textures(go, "Sleeve"); }),
@@ -89,6 +94,15 @@ namespace Player
 				Point(edit, "Wizard.DeckCardEdit.DeckCardEditUI_State_DeckEdit", "m_pagePositioning", go.transform.Find("m_pageRoot").gameObject);
 				Point(drag, "Wizard.DeckCardEdit.DeckCardEditUI_State_CardDrag", "m_scene", go);
 				Point(drag, "Wizard.DeckCardEdit.DeckCardEditUI_State_CardDrag", "m_stateDeckEdit", edit);
+			});
+		}
+
+		/// <summary>The cost curve: a bar (with its count) for each cost 0 to 8 and over.</summary>
+		static ObjectSpec CostCurve()
+		{
+			return O("CostCurve", "CostCurveUI").With(Names("Bar", 9).Select(b => O(b, "UISprite")).Concat(Names("Count", 9).Select(c => O(c, "UILabel"))).ToArray()).Do(go => {
+				Set(go, "CostCurveUI", "_bars", Parts<UISprite>(go, Names("Bar", 9)).Cast<UIWidget>().ToArray());
+				Set(go, "CostCurveUI", "_countLabels", Parts<UILabel>(go, Names("Count", 9)));
 			});
 		}
 	}
