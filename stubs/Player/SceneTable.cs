@@ -90,6 +90,7 @@ namespace Player
 			RegisterNetwork();
 			RegisterStory();
 			RegisterShop();
+			RegisterDecks();
 
 			Runtime.RegisterScene("_Boot",
 				O("GameSystem", "Cute.GameSystem"), O("SystemSeed", "Cute.SystemSeed"), O("NetworkSeed", "Cute.NetworkSeed"),
