@@ -35,6 +35,12 @@ namespace Player
 				O("Line"), O("PlayVoice", "UIDragScrollView", "UnityEngine.BoxCollider")).Do(go => Objs(go, new[] { "Line", "PlayVoice" }, null, new[] { "Name", "Message" }, null)));
 			Runtime.RegisterPrefab("Template/ScenarioUI/m_partsEnding", O("EndingTitle", "EndingTitleUI").With(O("TobeLabel", "UILabel", "TypewriterEffect"))
 				.Do(go => Point(go, "EndingTitleUI", "TobeTypewriter", go.transform.Find("TobeLabel").gameObject)));
+			// The end roll (ViewScene.Ending): nine story lines, the roll's tween and the skip button.
+			Runtime.RegisterPrefab("UI/Ending", O("Ending", "Wizard.Ending").With(Enumerable.Range(1, 9).Select(i => O("Line" + i, "UILabel"))
+				.Concat(new[] { O("m_BtnSkip", "NguiObjs").With(Button("Button"), O("Label", "UILabel")) }).ToArray()).Do(go => {
+					Set(go, "Wizard.Ending", "m_PrologueLabel", Parts<UILabel>(go, Enumerable.Range(1, 9).Select(i => "Line" + i).ToArray()));
+					Objs(go.transform.Find("m_BtnSkip").gameObject, null, null, new[] { "Label" }, new[] { "Button" });
+				}));
 			// The tutorial battles' skip button (anchored to the UI camera).
 			Runtime.RegisterPrefab("Prefab/UI/Tutorial/BtnSkipTutorial", O("BtnSkipTutorial", "UIButton", "UIAnchor", "UnityEngine.BoxCollider"));
 			// The map's chapter-icon effects (EffectData.json): blank, as all effect art here.
