@@ -45,6 +45,13 @@ namespace Player
 			Runtime.RegisterPrefab("Prefab/UI/Tutorial/BtnSkipTutorial", O("BtnSkipTutorial", "UIButton", "UIAnchor", "UnityEngine.BoxCollider"));
 			// The map's chapter-icon effects (EffectData.json): blank, as all effect art here.
 			foreach (string effect in new[] { "cmn_map_mapicon_cleared", "cmn_map_mapicon_notcleared" }) Runtime.RegisterPrefab("Effect2D/" + effect, O(effect));
+			// The tutorial's effects (EffectTutorialData.json): blank, the "nice" one with its label and tweens.
+			foreach (string effect in new[] { "cmn_tutorial_tap_1", "cmn_tutorial_tap_2", "cmn_tutorial_drag_1", "cmn_tutorial_drag_2" }) Runtime.RegisterPrefab("Effect2D/" + effect, O(effect));
+			Runtime.RegisterPrefab("Effect2D/cmn_tutorial_nice_1", O("cmn_tutorial_nice_1").With(O("Label", "UILabel", "TweenAlpha", "TweenScale")));
+			// The tutorial's popups (Prefab/UI/Tutorial/<popup type>): a picture and up to three lines.
+			foreach (string popup in new[] { "TutorialPopupTypeA", "TutorialPopupTypeB", "TutorialPopupTypeC", "TutorialPopupTypeD" })
+				Runtime.RegisterPrefab("Prefab/UI/Tutorial/" + popup, O(popup, "NguiObjs").With(O("Picture", "UITexture"), O("Text1", "UILabel"), O("Text2", "UILabel"), O("Text3", "UILabel"))
+					.Do(go => { Objs(go, null, null, new[] { "Text1", "Text2", "Text3" }, null); go.GetComponent<NguiObjs>().textures = Parts<UITexture>(go, "Picture"); }));
 			// A story character: its Fl motion tree (MOT_root, with the face motion under it).
 			Runtime.RegisterPrefab("StoryCharacter/chara_guide", O("chara_guide").With(O("MOT_root", "MELVEFEN.Main.FlRoot").With(O("MOT_mc_face"))));
 		}
