@@ -94,8 +94,12 @@ namespace Cute
 			categoryList = list ?? new string[0];
 		}
 
+		/// <summary>The files' index belongs to one save folder: another folder starts it anew.</summary>
 		public static void createSavePath()
 		{
+			if (savePath != Application.persistentDataPath) {
+				handles.Clear();
+			}
 			savePath = Application.persistentDataPath;
 			foreach (string dir in new[] { BUNDLE_DIR, BGM_DIR, SE_DIR, VOICE_DIR, MOVIE_DIR }) {
 				Directory.CreateDirectory(savePath + "/" + dir);
