@@ -19,9 +19,8 @@ namespace Cute
 
 		public string fileName { get; private set; }
 		public AssetManifest assetManifest { get; set; }
-		public string url { get { return AssetManager.GetFileURL(fileName); } }
-		/// <summary>Under the cache root as it is now (createSavePath sets it at each start).</summary>
-		public string localCachePath { get { return AssetManager.GetLocalPath(fileName); } }
+		public string url { get; private set; }
+		public string localCachePath { get; private set; }
 		public ASSET_TYPE assetType { get; private set; }
 		/// <summary>Hash of the local copy (computed once, set again by each download).</summary>
 		public string dataHash { get; set; }
@@ -32,6 +31,8 @@ namespace Cute
 		{
 			this.fileName = fileName;
 			assetManifest = manifest;
+			url = AssetManager.GetFileURL(fileName);
+			localCachePath = AssetManager.GetLocalPath(fileName);
 			string ext = Path.GetExtension(fileName);
 			if (ext == AssetManager.BUNDLE_EXTENSION) {
 				assetType = fileName.StartsWith("scene_") ? ASSET_TYPE.SCENE : ASSET_TYPE.ASSETBUNDLE;
