@@ -68,5 +68,24 @@ namespace Game.Tests
 			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is Wizard.Battle.Tutorial.Tutorial1BattleMgr, 10f));
 			Assert.Empty(Home.Exceptions);
 		}
+	
+
+		[Fact]
+		public void ScenarioSkipShowsTheSummaryAndGoesOnToTheNextStep()
+		{
+			Home.NewUser("Aoi");
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Camera + "/Prologue/TapIcon") != null && Text(Camera + "/Prologue/m_PrologueLabel") != "", 10f));
+			Player.Game.Click(Camera + "/Prologue/BgArea");
+			string chapter = Camera + "/AreaSelect/ChapterListScrollView/chapterlist_00";
+			Assert.True(Home.Reach(chapter, 30f));
+			Runtime.Run(3f);
+			Player.Game.Click(chapter + "/Frame");
+			Home.Press(Wizard.Data.SystemText.Get("Dia_ChapterSelect_001_Button"));
+			Assert.True(Runtime.RunUntil(() => Text(Scenario + "/m_labelMessage") == "This is the Prologue's lesson.", 30f));
+			Player.Game.Click(Scenario + "/m_objSkipBtn");
+			Assert.True(Runtime.RunUntil(() => (Text(Home.Dialog + "/DetailMsg") ?? "").Replace("\n", " ") == "Your first battle awaits.", 5f));
+			Home.Press(Wizard.Data.SystemText.Get("Scenario_0004"));
+			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is Wizard.Battle.Tutorial.Tutorial1BattleMgr, 10f));
+		}
 	}
 }
