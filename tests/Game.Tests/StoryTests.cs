@@ -63,6 +63,7 @@ namespace Game.Tests
 			Assert.Equal("Guide", Text(Scenario + "/NameTag/NameLabel"));
 			Assert.True(GameMgr.GetIns().GetSoundMgrIns().IsVoicePlaying());
 			Assert.True(Player.Game.Find(Scenario + "/m_objCharaRoot/chara_guide(Clone)") != null);
+			Assert.NotNull(Player.Game.Find(Scenario + "/m_spriteBackBg").GetComponent<SpriteRenderer>().sprite);
 			Runtime.Run(1f);
 			Player.Game.Click(Scenario + "/m_objColliderBg");
 			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is Wizard.Battle.Tutorial.Tutorial1BattleMgr, 10f));
