@@ -1,4 +1,5 @@
 // Stands for the battle manager of a battle against the computer (practice, story): the opponent is the AI set up from DataMgr.
+using Wizard.Battle.View.Vfx;
 using Wizard.BattleMgr;
 
 public class SingleBattleMgr : BattleMgrBase
@@ -14,5 +15,13 @@ public class SingleBattleMgr : BattleMgrBase
 		enemyAI.LoadBufferedBattleState();
 		_EnemyAI = enemyAI;
 		BattleEnemy.EnableEnemyAI = true;
+	}
+
+	// A side that has to draw from an empty deck loses, as in the other modes.
+	protected override void SetupEvent()
+	{
+		base.SetupEvent();
+		BattlePlayer.OnShortageDeck += () => SequentialVfxPlayer.Create(new PlayerDeckOutVfx(BattlePlayer, this), DeadClass(true));
+		BattleEnemy.OnShortageDeck += () => SequentialVfxPlayer.Create(new EnemyDeckOutVfx(BattleEnemy, this), DeadClass(false));
 	}
 }

@@ -47,12 +47,14 @@ namespace Game.Tests
 			Click(Home.Camera + "/ClassSelectionPage/m_LevelPanel/Level1");
 			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() != null && BattleMgrBase.GetIns().BattlePlayer.Class != null, 60f));
 			var mgr = BattleMgrBase.GetIns();
-			for (int i = 0; i < 20; i++) {
+			for (int i = 0; i < 60 && !mgr.IsBattleEnd; i++) {
 				Runtime.Run(3f);
-				Console.Error.WriteLine("STATE " + mgr.GetState() + " turn " + mgr.TurnCount + " hand " + mgr.BattlePlayer.HandCardList.Count + " deck " + mgr.BattlePlayer.DeckCardList.Count
-					+ " ehand " + mgr.BattleEnemy.HandCardList.Count + " pp " + mgr.BattlePlayer.Pp + " life " + mgr.BattlePlayer.Class.Life + "/" + mgr.BattleEnemy.Class.Life);
+				if (mgr.BattlePlayer.IsSelfTurn) mgr.OperateMgr.PlayerTurnEnd(false);
+				File.AppendAllText("/tmp/bt/log", "\n" + "STATE " + mgr.GetState() + " turn " + mgr.TurnCount + " hand " + mgr.BattlePlayer.HandCardList.Count + " deck " + mgr.BattlePlayer.DeckCardList.Count
+					+ " ehand " + mgr.BattleEnemy.HandCardList.Count + " edeck " + mgr.BattleEnemy.DeckCardList.Count + " efield " + mgr.BattleEnemy.ClassAndInPlayCardList.Count + " field " + mgr.BattlePlayer.ClassAndInPlayCardList.Count + " end " + mgr.IsBattleEnd + " pp " + mgr.BattlePlayer.Pp + " life " + mgr.BattlePlayer.Class.Life + "/" + mgr.BattleEnemy.Class.Life);
 			}
-			Console.Error.WriteLine(string.Join("\n", Home.Exceptions));
+			Runtime.Run(20f);
+			File.AppendAllText("/tmp/bt/log", "\n" + string.Join("\n", Home.Exceptions) + Player.Game.Tree());
 		}
 	}
 }
