@@ -77,8 +77,8 @@ public class BattleFinishSendBase
 
 		DataMgr dataMgr = GameMgr.GetIns().GetDataMgrIns();
 		data.SettingFinishBattleParameter(
-			dataMgr.GetPlayerClassId()
-			, _networkBattleMgr.GetbattleFinishStatus()
+			dataMgr.GetClassId()
+			, (TaskManager.BattleFinishStatus)_networkBattleMgr.GetbattleFinishStatus()
 			, _networkBattleMgr.TurnCount
 			, cumulativeEvolutionCount
 			, cumulativeEvolutionCountByEnemy

@@ -47,7 +47,7 @@ public class Skill_draw : SkillBaseDraw
         else
         {
             seq.Register(new OpponentDrawCardVfx(targetCards));
-            seq.Register(new OpponentDrawCardToHandVfx(targetCards));
+            seq.Register(new OpponentDrawCardToHandVfx(targetCards, 0.4f));
         }
 
         var drawEffectVfx = new SequentialVfxPlayer();

@@ -15,7 +15,7 @@ public class AIExecuteLineQuery {
     var dataMgrIns = GameMgr.GetIns().GetDataMgrIns();
     var dataLibrary = (dataMgrIns.m_AIDataLibrary as AIDataLibrary);
 
-    curExecuteLine = dataLibrary.CreateExecuteLineData(dataMgrIns.GetPlayerClassId());
+    curExecuteLine = dataLibrary.CreateExecuteLineData(dataMgrIns.GetClassId());
     curProspectedDamageList = curExecuteLine.ConvertToProspectedDamageList();
   }
 

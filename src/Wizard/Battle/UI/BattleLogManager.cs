@@ -344,6 +344,17 @@ namespace Wizard.Battle.UI
 			}
 		}
 
+		// The card a skill selected, listed indented under the log of the card whose skill it is.
+		public void CreateSkillSelect(BattleCardBase selectCard, BattleCardBase ownerCard) {
+			if (_reactiveLogList == null) {
+				return;
+			}
+			BattleLogHeaderBase header = new BattleLogHeaderBase(_logTable, selectCard, _battleMgr, _operateMgr, _battlePlayer);
+			header.SettingIndentOffset();
+			_HeaderList.Add(header);
+			_reactiveLogList.Add(header._logEntryTemplate.gameObject);
+		}
+
 		public void CreateSkillBanish(List<BattleCardBase> banishCards) {
 			if (_reactiveLogList == null) {
 				return;
