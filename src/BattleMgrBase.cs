@@ -272,6 +272,13 @@ public abstract class BattleMgrBase
 		return FindOrCreateChild(m_Battle3DContainer, name);
 	}
 
+	// Sets each side's view on its status panel (the prefabs the battle view loaded) and the battle's containers.
+	public void SetupBattleView()
+	{
+		BattlePlayer.BattleView.Setup(GameMgr.GetIns().GetPrefabMgrIns().CreateIns("Prefab/UI/StatusPanelP"), m_BtlUIContainer, m_BtlContainer, m_Battle3DContainer);
+		BattleEnemy.BattleView.Setup(GameMgr.GetIns().GetPrefabMgrIns().CreateIns("Prefab/UI/StatusPanelE"), m_BtlUIContainer, m_BtlContainer, m_Battle3DContainer);
+	}
+
 	// Builds the field (background) once; its kind comes from CreateBackgroundId.
 	public BackGroundBase CreateBattleField()
 	{

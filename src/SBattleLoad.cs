@@ -32,6 +32,7 @@ public class SBattleLoad : MonoBehaviour
 		{
 			yield return null;
 		}
+		battleMgr.SetupBattleView();
 		// Network battles take the turn order from the match; -1 lets the manager decide.
 		int firstAttack = -1;
 		if (GameMgr.GetIns().m_isNetworkBattle)

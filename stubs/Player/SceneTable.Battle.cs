@@ -18,7 +18,9 @@ namespace Player
 					Set(go, "ClassSelectionPage", "m_ClassButtons", Parts<UIButton>(go, Enumerable.Range(1, 7).Select(i => "Class" + i).ToArray()));
 					Set(go, "ClassSelectionPage", "m_LevelButtons", Parts<UIButton>(go, Enumerable.Range(1, 5).Select(i => "m_LevelPanel/Level" + i).ToArray()));
 				}));
-			Runtime.RegisterPrefab("UI/Battle", O("Battle", "BattleUI"));
+			Runtime.RegisterPrefab("UI/Battle", O("Battle", "BattleUI").With(BattleContainer()));
+			Runtime.RegisterPrefab("Prefab/UI/StatusPanelP", StatusPanel("StatusPanelP", "PlayerStatusPanelControl"));
+			Runtime.RegisterPrefab("Prefab/UI/StatusPanelE", StatusPanel("StatusPanelE", "EnemyStatusPanelControl"));
 			RegisterFields();
 			Runtime.RegisterPrefab("UI/DeckList/DeckDecision", O("DeckDecision", "DeckDecisionUI", "UIWidget"));
 		}
@@ -47,6 +49,41 @@ namespace Player
 			return O(name, new[] { "NguiObjs", "DeckIndex" }.Concat(types).ToArray());
 		}
 	
+		/// <summary>The battle's scene objects that BattleMgrBase finds by name: the 3D side (card holders, the camera, both
+		/// sides' hand and field grids) and the UI side (menu and turn-end buttons, the graveyard and banish roots).</summary>
+		static ObjectSpec BattleContainer()
+		{
+			return O("BattleContainer").With(
+				O("Battle3DContainer").With(O("CardHolder", "UnityEngine.BoxCollider"), O("ECardHolder", "UnityEngine.BoxCollider"),
+					O("Camera", "UnityEngine.Camera", "BattleCamera"), O("ArrowHead")),
+				O("HandDeck", "UIGrid", "UnityEngine.BoxCollider"), O("FieldCard", "UIGrid"), O("EHandDeck", "UIGrid", "UnityEngine.BoxCollider"), O("EFieldCard", "UIGrid"),
+				O("BattleUIContainer", "BattleUIContainer").With(O("ButtonControl", "Wizard.BattleButtonControl"),
+					O("MenuBtn", "Wizard.WizardUIButton", "UISprite", "UnityEngine.BoxCollider"), O("TurnEndBtn", "UIButton", "TurnEndButtonUI", "UnityEngine.BoxCollider"),
+					O("PlayerSemetary"), O("PlayerBanish"), O("EnemySemetary"), O("EnemyBanish"))
+					.Do(go => { Point(go, "BattleUIContainer", "BattleMenuBtn", go.transform.Find("MenuBtn").gameObject); }),
+				O("CutInContainer"));
+		}
+
+		/// <summary>A side's status panel: the leader status (graveyard and deck icons), the evolution panel, the play-point
+		/// panel with its ten pips, the labels its control writes.</summary>
+		static ObjectSpec StatusPanel(string name, string control)
+		{
+			return O(name, control).With(
+				O("AnchorL").With(O("StatusPanel", "UISprite").With(O("GraveIcon", "UISprite"), O("DeckIcon", "UISprite"), O("DeckLabel", "UILabel"), O("GraveLabel", "UILabel"), O("HandCountLabel", "UILabel"))),
+				O("AnchorB").With(O("EpPanel", "UISprite").With(O("EpIcon", "UISprite"), O("EpLabel", "UILabel"), O("Ep0", "UISprite"), O("Ep1", "UISprite"), O("Ep2", "UISprite"))),
+				O("PPPanel").With(new[] { O("PPIcon").With(O("PPSprite"), O("PPLabel", "UILabel")), O("PPMaxLabel", "UILabel") }
+					.Concat(Enumerable.Range(0, 10).Select(i => O("PP" + i, "UISprite"))).ToArray())
+			).Do(go => {
+				Point(go, control, "StatusPanel", go.transform.Find("AnchorL/StatusPanel").gameObject);
+				foreach (var f in new[] { "EpPanel:AnchorB/EpPanel", "EpIcon:AnchorB/EpPanel/EpIcon", "EpLabel:AnchorB/EpPanel/EpLabel", "DeckIconSprite:AnchorL/StatusPanel/DeckIcon",
+					"GraveIconSprite:AnchorL/StatusPanel/GraveIcon", "DeckLabel:AnchorL/StatusPanel/DeckLabel", "GraveLabel:AnchorL/StatusPanel/GraveLabel",
+					"HandCountLabel:AnchorL/StatusPanel/HandCountLabel", "PPLabel:PPPanel/PPIcon/PPLabel", "PPMaxLabel:PPPanel/PPMaxLabel" })
+					Point(go, control, f.Split(':')[0], go.transform.Find(f.Split(':')[1]).gameObject);
+				Set(go, control, "EpList", Parts<UISprite>(go, "AnchorB/EpPanel/Ep0", "AnchorB/EpPanel/Ep1", "AnchorB/EpPanel/Ep2"));
+				if (Field(go.GetComponent(T(control)), "PPList") != null) Set(go, control, "PPList", Parts<UISprite>(go, Enumerable.Range(0, 10).Select(i => "PPPanel/PP" + i).ToArray()));
+			});
+		}
+
 		/// <summary>The battle fields (Background/bf_CODE_01): the model root with its animated parts, the particles under it,
 		/// the sound list and the shader colour manager, as each field's BattleFieldBuild finds them.</summary>
 		static void RegisterFields()

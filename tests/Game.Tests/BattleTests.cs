@@ -45,7 +45,7 @@ namespace Game.Tests
 			Click(Dialog + "/button1");
 			Click(Home.Camera + "/ClassSelectionPage/Class2");
 			Click(Home.Camera + "/ClassSelectionPage/m_LevelPanel/Level1");
-			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() != null && BattleMgrBase.GetIns().BattlePlayer.Class != null, 60f));
+			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() != null && BattleMgrBase.GetIns().BattlePlayer.Class != null, 60f), string.Join("\n", Home.Exceptions));
 			var mgr = BattleMgrBase.GetIns();
 			for (int i = 0; i < 60 && !mgr.IsBattleEnd; i++) {
 				Runtime.Run(3f);
