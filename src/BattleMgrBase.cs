@@ -8,6 +8,7 @@ using Wizard;
 using Wizard.Battle;
 using Wizard.Battle.Mulligan;
 using Wizard.Battle.Phase;
+using Wizard.Battle.Player.Emotion;
 using Wizard.Battle.Recovery;
 using Wizard.Battle.Resource;
 using Wizard.Battle.View;
@@ -556,6 +557,11 @@ public abstract class BattleMgrBase
 		IList<int> deckIds = (isPlayer ? dataMgr.GetCurrentDeckData() : dataMgr.GetCurrentEnemyDeckData()) ?? new List<int>();
 		int classId = isPlayer ? dataMgr.GetClassId() : dataMgr.GetEnemyClassId();
 		BattleCardBase classCard = CreateClassCard(classId, isPlayer, player);
+		if (player.Emotion == null)
+		{
+			ClassBattleCardViewBase classView = classCard.BattleCardView as ClassBattleCardViewBase;
+			player.SetEmotion(new EmotionBase(isPlayer ? dataMgr.GetSkinId() : dataMgr.GetEnemySkinId(), classView != null ? classView.ClassCharacter : null));
+		}
 		var deck = new List<BattleCardBase>();
 		for (int i = 0; i < deckIds.Count && i < MaxDeckCount; i++)
 		{

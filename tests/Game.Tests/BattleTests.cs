@@ -36,7 +36,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void PracticeBattleFromHomeToResult()
+		public void PracticeBattleFromHomeToTheLeadersDeath()
 		{
 			Home.Open();
 			Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Quest");
@@ -45,16 +45,22 @@ namespace Game.Tests
 			Click(Dialog + "/button1");
 			Click(Home.Camera + "/ClassSelectionPage/Class2");
 			Click(Home.Camera + "/ClassSelectionPage/m_LevelPanel/Level1");
-			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() != null && BattleMgrBase.GetIns().BattlePlayer.Class != null, 60f), string.Join("\n", Home.Exceptions));
+			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is SingleBattleMgr && BattleMgrBase.GetIns().GetState() == BattleMgrBase.STATE_TYPE.MAIN, 60f), string.Join("\n", Home.Exceptions));
 			var mgr = BattleMgrBase.GetIns();
-			for (int i = 0; i < 60 && !mgr.IsBattleEnd; i++) {
-				Runtime.Run(3f);
-				if (mgr.BattlePlayer.IsSelfTurn) mgr.OperateMgr.PlayerTurnEnd(false);
-				File.AppendAllText("/tmp/bt/log", "\n" + "STATE " + mgr.GetState() + " turn " + mgr.TurnCount + " hand " + mgr.BattlePlayer.HandCardList.Count + " deck " + mgr.BattlePlayer.DeckCardList.Count
-					+ " ehand " + mgr.BattleEnemy.HandCardList.Count + " edeck " + mgr.BattleEnemy.DeckCardList.Count + " efield " + mgr.BattleEnemy.ClassAndInPlayCardList.Count + " field " + mgr.BattlePlayer.ClassAndInPlayCardList.Count + " end " + mgr.IsBattleEnd + " pp " + mgr.BattlePlayer.Pp + " life " + mgr.BattlePlayer.Class.Life + "/" + mgr.BattleEnemy.Class.Life);
+			Assert.Equal(2, GameMgr.GetIns().GetDataMgrIns().GetEnemyClassId());
+			Assert.Equal(40, GameMgr.GetIns().GetDataMgrIns().GetCurrentEnemyDeckData().Count);
+			// The player ends each turn with the turn-end button; the AI plays, attacks, and the leaders' life runs out.
+			int maxPp = 0;
+			for (int i = 0; i < 40 && !mgr.IsBattleEnd; i++) {
+				Assert.True(Runtime.RunUntil(() => mgr.IsBattleEnd || mgr.BattlePlayer.IsSelfTurn && mgr.VfxMgr.IsEnd, 60f));
+				if (mgr.IsBattleEnd) break;
+				maxPp = Math.Max(maxPp, mgr.BattlePlayer.Pp);
+				Player.Game.Click(Home.Camera + "/Battle/BattleContainer/BattleUIContainer/TurnEndBtn");
+				Assert.True(Runtime.RunUntil(() => mgr.IsBattleEnd || !mgr.BattlePlayer.IsSelfTurn, 10f));
 			}
-			Runtime.Run(20f);
-			File.AppendAllText("/tmp/bt/log", "\n" + string.Join("\n", Home.Exceptions) + Player.Game.Tree());
+			Assert.True(mgr.IsBattleEnd);
+			Assert.True(mgr.BattlePlayer.Class.Life <= 0);
+			Assert.True(mgr.BattleEnemy.ClassAndInPlayCardList.Count > 1 && maxPp > 1);
 		}
 	}
 }
