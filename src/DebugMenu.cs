@@ -172,6 +172,7 @@ public class DebugMenu : MonoBehaviour
     /// </summary>
     public void CreateMenu()
     {
+        created_menu_ = true;
         var rootAnchor = _rootObject;
         this.transform.parent = rootAnchor.transform;
 

@@ -90,7 +90,7 @@ namespace Player
 			Runtime.RegisterScene("_Boot",
 				O("GameSystem", "Cute.GameSystem"), O("SystemSeed", "Cute.SystemSeed"), O("NetworkSeed", "Cute.NetworkSeed"),
 				O("DebugSeed", "Cute.DebugSeed"), O("GameSeed", "Cute.GameSeed"), O("GameManagerSeed", "GameManagerSeed"),
-				O("BootApp", "Cute.BootApp"), O("CriWareInitializer", "CriWareInitializer"));
+				O("BootApp", "Cute.BootApp"), O("CriWareInitializer", "CriWareInitializer"), O("Camera", "UnityEngine.Camera"));
 			Runtime.RegisterScene("_System",
 				O("_System", "Cute.BootSystem", "Cute.SavedataManager", "Cute.DeviceManager", "Cute.SceneChangeManager",
 					"Cute.QualityManager", "Cute.AssetManager", "Cute.ResourcesManager", "Cute.DownloadManager",

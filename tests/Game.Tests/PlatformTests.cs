@@ -25,6 +25,7 @@ namespace Game.Tests
 		public void Dispose()
 		{
 			Cute.BootApp.BootScene = null;
+			Runtime.LogHandler = null;
 			Player.Game.Shutdown();
 			try { Directory.Delete(data, true); } catch (IOException) { }
 		}
@@ -89,26 +90,97 @@ namespace Game.Tests
 			Assert.True(screen.IsFinished());
 		}
 	
-		static void Hold(float x, float y, float seconds)
+		/// <summary>Holds the pointer at a place until the screen shows the expected change (at most 3 s).</summary>
+		static void Hold(float x, float y, Func<bool> until)
 		{
 			InputState.MousePosition = new Vector3(x, y, 0f);
 			InputState.MouseButtons[0] = true;
-			Runtime.Run(seconds);
+			Assert.True(Runtime.RunUntil(until, 3f));
 			InputState.MouseButtons[0] = false;
 			Runtime.Step();
 		}
 
-		[Fact]
-		public void DebugStartOpensTheMenuOnALongPressAndItsJumpsRun()
+		static void Tap(float x, float y)
 		{
-			const string Menu = "_Debug/UIRootDebug/DebugMenu";
+			InputState.MousePosition = new Vector3(x, y, 0f);
+			InputState.MouseButtons[0] = true;
+			Runtime.Step();
+			InputState.MouseButtons[0] = false;
+			Runtime.Step();
+		}
+
+		const string Menu = "_Debug/UIRootDebug/DebugMenu", Page = "_Debug/UIRootDebug/DebugPage";
+
+		static bool Shown(string path) { return Player.Game.Find(path) != null; }
+
+		[Fact]
+		public void DebugStartOpensTheMenuOnALongPressItsPageAndItsJumpsAndDebugBootsRun()
+		{
+			var errors = new System.Collections.Generic.List<string>();
+			Runtime.LogHandler = (message, stack, type) => { if (type == LogType.Exception || type == LogType.Error) errors.Add(message + stack); };
 			Player.Game.Boot();
 			Assert.True(Reach("_Game/UIRoot/CameraUI/Title"));
-			Hold(640f, 700f, 1.5f);
-			Assert.NotNull(Player.Game.Find(Menu + "/Scene"));
+			Tap(640f, 700f);
+			Tap(640f, 700f);
+			Assert.True(Shown(Page + "/FPS"));
+			Tap(640f, 700f);
+			Tap(640f, 700f);
+			Assert.True(Shown(Page + "/TQA"));
+			Hold(640f, 700f, () => !Shown(Page + "/TQA"));
+			Hold(640f, 700f, () => Shown(Menu + "/Tool"));
+			Player.Game.Click(Menu + "/Tool");
+			Player.Game.Click(Menu + "/ServerTest");
+			Assert.True(Runtime.RunUntil(() => GameObject.Find("/ServerTest") != null, 20f));
+			Assert.True(Toolbox.DebugManager.isEnable);
+			Hold(640f, 700f, () => !Shown(Menu + "/ServerTest"));
+			Hold(640f, 700f, () => Shown(Menu + "/Scene"));
 			Player.Game.Click(Menu + "/Scene");
 			Player.Game.Click(Menu + "/Deck");
-			Assert.True(Runtime.RunUntil(() => GameObject.Find("CardList") != null, 10f));
+			Assert.True(Runtime.RunUntil(() => GameObject.Find("/CardList") != null, 10f));
+			Assert.Empty(errors);
+		}
+
+		[Fact]
+		public void ScreenPartsFitTheCamerasAndTheWindowAndANormalStartKeepsTheDebugMenuShut()
+		{
+			Cute.BootApp.BootScene = null;
+			var logs = new System.Collections.Generic.List<string>();
+			Runtime.LogHandler = (message, stack, type) => logs.Add(message);
+			Player.Game.Boot();
+			Assert.True(Reach("_Game/UIRoot/CameraUI/Title", 60f));
+			Assert.Single(logs, "FoxPlugin: start session");
+			Runtime.SetApplicationPaused(true);
+			Runtime.SetApplicationPaused(false);
+			Assert.Equal(2, logs.Count(l => l == "FoxPlugin: start session"));
+
+			// The camera that renders first clears to transparent; the one it replaces gets its own clear flags back.
+			Camera low = new GameObject("Low").AddComponent<Camera>(), lower = new GameObject("Lower").AddComponent<Camera>();
+			low.depth = -1f;
+			lower.depth = 5f;
+			Runtime.Step();
+			Assert.Equal(CameraClearFlags.SolidColor, low.clearFlags);
+			Assert.Equal(Color.clear, low.backgroundColor);
+			lower.depth = -2f;
+			Runtime.Step();
+			Assert.Equal(CameraClearFlags.Skybox, low.clearFlags);
+			Assert.Equal(CameraClearFlags.SolidColor, lower.clearFlags);
+			Assert.Equal(0.75f, Player.Game.Find("_Game/UIRoot/CameraUI").GetComponent<Camera>().orthographicSize, 3);
+			Assert.Equal(58.7f, GameMgr.GetIns().GetGameObjMgrIns().GetSubUICamera().fieldOfView, 1);
+
+			WindowResize.SetResolution(3000, 1000);
+			Assert.Equal(new[] { 1777, 1000 }, new[] { Screen.width, Screen.height });
+			Assert.Equal(0.5625f, GameMgr.GetIns().ScreenAspect, 3);
+			WindowResize.SetResolution(1000, 1000);
+			Assert.Equal(new[] { 1000, 750 }, new[] { Screen.width, Screen.height });
+			Assert.Equal(0.75f, GameMgr.GetIns().ScreenAspect, 2);
+			WindowResize.SetResolution(1280, 720);
+
+			InputState.MousePosition = new Vector3(640f, 700f, 0f);
+			InputState.MouseButtons[0] = true;
+			Runtime.Run(1.5f);
+			InputState.MouseButtons[0] = false;
+			Assert.False(Toolbox.DebugManager.isEnable);
+			Assert.Null(Player.Game.Find("_Debug/UIRootDebug/DebugMenu/Scene"));
 		}
 	}
 }
