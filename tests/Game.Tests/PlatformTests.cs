@@ -30,6 +30,21 @@ namespace Game.Tests
 			try { Directory.Delete(data, true); } catch (IOException) { }
 		}
 
+		[Fact]
+		public void TitleMusicLoopsAndAButtonSoundEnds()
+		{
+			Player.Game.Boot();
+			Assert.True(Reach("_Game/UIRoot/CameraUI/Title"));
+			CriAtomSource bgm = Player.Game.Find("_System/_bgmParent").GetComponentsInChildren<CriAtomSource>().Single(s => s.status != CriAtomSource.Status.Stop);
+			Assert.Equal("bgm_ttl_main", bgm.cueName);
+			Runtime.Run(5f);
+			Assert.Equal(CriAtomSource.Status.Playing, bgm.status);
+			GameMgr.GetIns().GetSoundMgrIns().PlaySe(Se.TYPE.SYS_BTN_DECIDE);
+			CriAtomSource se = Player.Game.Find("_System/_seParent").GetComponentsInChildren<CriAtomSource>().Single(s => s.status == CriAtomSource.Status.Playing);
+			Runtime.Run(1.5f);
+			Assert.Equal(CriAtomSource.Status.PlayEnd, se.status);
+		}
+
 		static bool Reach(string path, float seconds = 30f) { return Runtime.RunUntil(() => Player.Game.Find(path) != null, seconds); }
 
 		/// <summary>An MP4 file's header boxes: the movie's time scale and length ('mvhd'), a track of the given frame size ('tkhd').</summary>
