@@ -27,6 +27,8 @@ public class DialogRewardScroll : MonoBehaviour {
     private UILabel _emptyLabel;
 	private GameObject[] Items;
 	private List<ItemAcquireHistory> _currentList;
+	// The handler of the rows' loaded art, which the dialog's opener unloads when the dialog closes.
+	public ResourceHandler Handler;
 
     public List<ItemAcquireHistory> CurrentList
     {

@@ -1651,6 +1651,65 @@ public class UIManager : MonoBehaviour, Cute.IManager
 	    };
 	    return dialog;
 	}
+
+	// CreateOpenURLWindow for a title and URL given as they are.
+	public static DialogBase ShowDialogUrl(string title, string url){
+		SystemText systemText = Data.SystemText;
+		DialogBase dialog = GetInstance().CreateDialogClose();
+		dialog.SetTitleLabel( title );
+		dialog.SetText(systemText.Get("Common_0208"), false);
+		dialog.SetButtonLayout( DialogBase.ButtonLayout.BlueBtn_CancelBtn );
+		dialog.SetButtonText(systemText.Get("Dia_Web_001_Button"));
+		dialog.onPushButton1 = ( ) => {
+			GetInstance().PrepareOpenUrl(( ) => {
+				Application.OpenURL( url );
+			});
+		};
+		return dialog;
+	}
+
+	// OpenWebView with the callbacks of its dialog's closing (start and end).
+	public DialogBase OpenWebView( WebViewType webviewtype, Action onClose, Action onCloseStart = null ){
+		DialogBase dialog = OpenWebView( webviewtype );
+		dialog.OnClose += onClose;
+		dialog.OnCloseStart += onCloseStart;
+		return dialog;
+	}
+
+	// A picker dialog: one row a text in its scroll view, the chosen one highlighted; a row tapped calls onSelect with its index.
+	public DialogBase CreateDrumrollDialogClose( List<string> texts, int index, Action<int> onSelect ){
+		DialogBase dialog = CreateDialogClose();
+		dialog.SetButtonLayout( DialogBase.ButtonLayout.OkBtn );
+		List<UILabel> labels = new List<UILabel>();
+		Action<int> select = ( int selected ) => {
+			for ( int i = 0; i < labels.Count; i++ ){
+				labels[i].color = i == selected ? LabelDefine.TEXT_COLOR_BUTTON_ENABLE : LabelDefine.TEXT_COLOR_BUTTON_DISABLE;
+			}
+		};
+		for ( int i = 0; i < texts.Count; i++ ){
+			int rowIndex = i;
+			GameObject row = NGUITools.AddChild( dialog.gameObject );
+			row.name = "Item" + i;
+			dialog.AttachToScrollView( row.transform );
+			row.transform.localPosition = new Vector3( 0, -60 * i, 0 );
+			UILabel label = row.AddComponent<UILabel>();
+			label.text = texts[i];
+			labels.Add( label );
+			row.AddComponent<BoxCollider>();
+			row.AddComponent<UIButton>().onClick.Add( new EventDelegate( ( ) => {
+				GameMgr.GetIns().GetSoundMgrIns().PlaySe( Se.TYPE.SYS_BTN_DECIDE );
+				select( rowIndex );
+				onSelect( rowIndex );
+			}));
+		}
+		select( index );
+		return dialog;
+	}
+
+	// The language picker (SwitchLanguage); decideCallback runs once a new language is set.
+	public void CreateSwitchLanguageDialog( Action decideCallback ){
+		new SwitchLanguage().CreateSwitchLanguageDialog( decideCallback );
+	}
 	public bool isCardFirstLoadEnd(){
 		return uiCardManager.getLoadEnd();
 	}

@@ -481,6 +481,30 @@ public class VideoHostingUtil : SingletonMonoBehaviour<VideoHostingUtil>
         dialog.SetText(textData.Get("VideoHosting_0072"), false);
     }
 
+    // Shows the achievements unless a live broadcast runs (the privacy tab would stop it): then the dialog telling so.
+    public static void CheckVideoHostingAndShowAchievement(Action showAchievement)
+    {
+        if (SingletonMonoBehaviour<VideoHostingManager>.instance.IsPublising() && !SingletonMonoBehaviour<VideoHostingManager>.instance.IsPublishingPause())
+        {
+            CreateDialogAchievementEnter();
+        }
+        else
+        {
+            showAchievement();
+        }
+    }
+
+    public static void CreateDialogNotSupported()
+    {
+        SystemText textData = Data.SystemText;
+        DialogBase dialog = UIManager.GetInstance().CreateDialogClose(false);
+        dialog.SetSize(DialogBase.Size.S);
+        dialog.SetButtonLayout(DialogBase.ButtonLayout.OkBtn);
+        dialog.SetTitleLabel(textData.Get("Common_0021"));
+        dialog.SetButtonText(textData.Get("Common_0004"));
+        dialog.SetText(textData.Get("VideoHosting_0068"), false);
+    }
+
     public static void CreateDialogPrivacyBuyCrystalEnter(Action cbPushOK)
     {
         SystemText textData = Data.SystemText;

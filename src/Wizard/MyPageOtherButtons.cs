@@ -215,7 +215,7 @@ public class MyPageOtherButtons : UIBase
 			// 新規作成を押したときに呼ばれる
 			var onClickOkEvent = new EventDelegate(() =>
 				{
-				UIManager.GetInstance().createAccount (AccountBase.DisplayType.OTHER, AccountBase.TransitionOriginalScreen.OTHER);
+				UIManager.GetInstance().creatAccount (AccountBase.DisplayType.OTHER, AccountBase.TransitionOriginalScreen.OTHER);
 				});
 
 			dialog1.SetButtonDelegate(onClickOkEvent, null, null, null);
@@ -254,7 +254,7 @@ public class MyPageOtherButtons : UIBase
 		// 引き継ぎへを押したときに呼ばれる
 		var onClickOkEvent = new EventDelegate(() =>
 			{
-			UIManager.GetInstance().createAccount (AccountBase.DisplayType.ACCOUNT, AccountBase.TransitionOriginalScreen.OTHER);
+			UIManager.GetInstance().creatAccount (AccountBase.DisplayType.ACCOUNT, AccountBase.TransitionOriginalScreen.OTHER);
 			});
 
 		dialog3.SetTitleLabel(systemText.Get("Account_0087"));

@@ -109,7 +109,7 @@ namespace Wizard{
 		/// <summary>
 		/// Inits the frame work settings.
 		/// </summary>
-		private void InitFrameWorkSettings() {
+		public void InitFrameWorkSettings() {
 			// Scheme, signature, URLs, folders and language are all set before createResourcePath,
 			// so the resource path is built from these values.
 			CustomPreference.SetScemeMode(CustomPreference.eSchemeType.Http);
