@@ -224,6 +224,7 @@ namespace GameServer
 		{
 			var u = c.Me;
 			if (u.TransitionCode == "") u.TransitionCode = NewCode(c);
+			Console.Error.WriteLine("GameServer: transition code " + u.TransitionCode + " of viewer " + u.ViewerId + " mailed to " + c.Str("mail_address"));
 			return J.O("transition_code", u.TransitionCode, "viewer_id", u.ViewerId);
 		}
 

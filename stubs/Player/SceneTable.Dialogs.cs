@@ -26,13 +26,10 @@ namespace Player
 				.Do(go => Set(go, "NguiObjs", "labels", new[] { "Input/label", "Placeholder", "Caption", "Note" }.Select(p => go.transform.Find(p).GetComponent<UILabel>()).ToArray())));
 			Template("UIManager", "MaintenancePanel", O("MaintenancePanel"));
 			Template("UIManager", "roomIdInputObj", O("RoomIdInput"));
-			Template("UIManager", "settingBaseOriginal", O("SettingBase", "Wizard.Dialog.Setting.SettingBase"));
 			Template("UIManager", "buyCrystalOriginal", O("BuyCrystal", "BuyCrystal"));
 			Template("UIManager", "friendBaseOriginal", O("FriendBase", "FriendBase"));
-			Template("UIManager", "accountBaseOriginal", O("AccountBase", "Wizard.AccountBase"));
 			Template("UIManager", "_rewardBase", O("RewardBase", "RewardBase"));
 			Template("UIManager", "DeckSelectOriginal", O("DeckSelect"));
-			Template("UIManager", "_support", O("Support"));
 			Template("UIManager", "VideoHostingHUDPrefab", O("VideoHostingHUD", "VideoHostingHUD"));
 			Template("UIManager", "VideoHostingSettingRootPrefab", O("VideoHostingSettingRoot", "VideoHostingSettingRoot"));
 		}

@@ -1,4 +1,4 @@
-// The scene table, part: the home page's menus: the gift box (UI/Mail) and the other menu's dialogs.
+// The scene table, part: the home page's menus: the gift box (UI/Mail) and the other menu's dialogs (settings, account transfer, contact).
 using System.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -19,6 +19,44 @@ namespace Player
 					Point(go, "Mail", "_mailItem", go.transform.Find("_scrollView/_mailItem").gameObject);
 					Point(go, "Mail", "_historyLabel", go.transform.Find("_historyButton/_historyLabel").gameObject);
 				}));
+
+			// Settings: the rows are prefabs of their own (a toggle and a volume slider; the parent field stays unset).
+			Template("UIManager", "settingBaseOriginal", O("SettingBase", "Wizard.Dialog.Setting.SettingBase").With(O("m_scrollView"))
+				.Do(go => Prefabs(go, "Wizard.Dialog.Setting.SettingBase")));
+			Template("Wizard.Dialog.Setting.SettingBase", "m_itemToggle", O("ItemToggle", "Wizard.Dialog.Setting.ItemToggle"));
+			Template("Wizard.Dialog.Setting.SettingBase", "m_itemSlider", O("ItemSlider", "Wizard.Dialog.Setting.ItemSlider").Do(go => Unset(go, "Wizard.Dialog.Setting.ItemSlider", "m_parant")));
+
+			// Account transfer: the code and sign-in buttons with the issue button (TransferContainer), the texts above and
+			// below them, and the mail address input with the privacy policy check (InputContainer).
+			Template("UIManager", "accountBaseOriginal", O("AccountBase", "Wizard.AccountBase").With(
+				O("TransferContainer").With(O("ButtonGrid", "UIGrid").With(Labelled("BtnTransferCode"), Labelled("BtnGameCenter"), Labelled("BtnGoogle"), Labelled("BtnFaceBook")), Labelled("ButtonGetCode")),
+				O("TopContainer").With(O("CommonLabelTop", "UILabel")), O("TitleContainer").With(O("AccountInfoTop", "UILabel"), O("AccountInfoBtm", "UILabel")),
+				O("OtherContainer").With(O("CommonLabelBtm", "UILabel")),
+				O("InputContainer").With(O("UserInputArea", "UIInput", "UnityEngine.BoxCollider"), O("CheckBoxPrivacyPolicy", "UIToggle", "UnityEngine.BoxCollider"),
+					O("CheckBoxPrivacyPolicyLabel", "UILabel"), Labelled("ButtonOpenPrivacyPolicy")))
+				.Do(go => {
+					foreach (string path in new[] { "TransferContainer/ButtonGrid", "TransferContainer/ButtonGrid/BtnTransferCode", "TransferContainer/ButtonGrid/BtnGameCenter", "TransferContainer/ButtonGrid/BtnGoogle",
+						"TransferContainer/ButtonGrid/BtnFaceBook", "TransferContainer/ButtonGetCode", "TopContainer/CommonLabelTop", "TitleContainer/AccountInfoTop", "TitleContainer/AccountInfoBtm",
+						"OtherContainer/CommonLabelBtm", "InputContainer/UserInputArea", "InputContainer/CheckBoxPrivacyPolicy", "InputContainer/CheckBoxPrivacyPolicyLabel", "InputContainer/ButtonOpenPrivacyPolicy" })
+						Point(go, "Wizard.AccountBase", path.Substring(path.LastIndexOf('/') + 1), go.transform.Find(path).gameObject);
+				}));
+
+			// Contact: four check rows (user id, app version, OS version, device), each a check button and its label.
+			Template("UIManager", "_support", O("Support", "DialogSupport").With(O("_table", "UITable").With(Enumerable.Range(0, 4).Select(i =>
+				O("Row" + i).With(O("Check", "UIButton", "UISprite", "UnityEngine.BoxCollider").Do(go => go.GetComponent<UISprite>().spriteName = "btn_check_off"), O("Label", "UILabel"))).ToArray())));
+		}
+
+		/// <summary>A NguiObjs button: its UIButton child "Button" (buttons[0]) and its label "Label" (labels[0]).</summary>
+		static ObjectSpec Labelled(string name)
+		{
+			return O(name, "NguiObjs").With(Button("Button"), O("Label", "UILabel")).Do(go => Objs(go, null, null, new[] { "Label" }, new[] { "Button" }));
+		}
+
+		/// <summary>Leaves a field that nothing reads unset, dropping the child the fill made for it.</summary>
+		static void Unset(GameObject go, string type, string field)
+		{
+			Object.DestroyImmediate(go.transform.Find(field).gameObject);
+			Set(go, type, field, null);
 		}
 	}
 }

@@ -139,7 +139,9 @@ namespace UnityEngine
 				if (m == null) continue;
 				received = true;
 				ParameterInfo[] ps = m.GetParameters();
-				Engine.Call(mb, m, ps.Length == 0 ? null : new[] { value });
+				// A message method that returns IEnumerator runs as a coroutine, as the engine does.
+				System.Collections.IEnumerator routine = Engine.Call(mb, m, ps.Length == 0 ? null : new[] { value }) as System.Collections.IEnumerator;
+				if (routine != null && Object.Alive(mb)) mb.StartCoroutine(routine);
 			}
 			if (!received && options == SendMessageOptions.RequireReceiver) Debug.LogError("SendMessage " + methodName + " has no receiver!");
 		}
