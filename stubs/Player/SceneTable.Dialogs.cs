@@ -29,7 +29,6 @@ namespace Player
 			Template("UIManager", "buyCrystalOriginal", O("BuyCrystal", "BuyCrystal"));
 			Template("UIManager", "friendBaseOriginal", O("FriendBase", "FriendBase"));
 			Template("UIManager", "_rewardBase", O("RewardBase", "RewardBase"));
-			Template("UIManager", "DeckSelectOriginal", O("DeckSelect"));
 			Template("UIManager", "VideoHostingHUDPrefab", O("VideoHostingHUD", "VideoHostingHUD"));
 			Template("UIManager", "VideoHostingSettingRootPrefab", O("VideoHostingSettingRoot", "VideoHostingSettingRoot"));
 		}

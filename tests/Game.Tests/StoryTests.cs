@@ -1,0 +1,72 @@
+// Tutorial and story: a new user from the Prologue through the tutorial's area select to its scenario, the scenario
+// player paging its script to the end.
+using System;
+using System.IO;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class StoryTests : IDisposable
+	{
+		const string Camera = Home.Camera, Scenario = Camera + "/Scenario";
+		readonly string data = Path.Combine(Path.GetTempPath(), "story-tests-" + Guid.NewGuid().ToString("N"));
+
+		public StoryTests()
+		{
+			Cute.BootApp.BootScene = "Title";
+			Runtime.DataFolder = data;
+			Wizard.Data.Load.data = null;
+			Global.IS_LOAD_ALLDONE = false;
+		}
+
+		public void Dispose()
+		{
+			Cute.BootApp.BootScene = null;
+			Player.Game.Shutdown();
+			try { Directory.Delete(data, true); } catch (IOException) { }
+		}
+
+		static string Text(string path) { GameObject go = Player.Game.Find(path); return go == null ? null : go.GetComponent<UILabel>().text; }
+
+		/// <summary>Taps the scenario's background, then returns the next message once it typed out.</summary>
+		static string NextMessage()
+		{
+			Player.Game.Click(Scenario + "/m_objColliderBg");
+			Runtime.Run(0.5f);
+			Player.Game.Click(Scenario + "/m_objColliderBg");
+			return Text(Scenario + "/m_labelMessage");
+		}
+
+		[Fact]
+		public void NewUserGoesFromThePrologueThroughAreaSelectAndTheScenarioToTheFirstTutorialBattle()
+		{
+			Home.NewUser("Aoi");
+			// The typewriter types the prologue text out, then the tap icon shows.
+			Assert.True(Runtime.RunUntil(() => Text(Camera + "/Prologue/m_PrologueLabel") == Wizard.Data.SystemText.Get("Story_0021") && Player.Game.Find(Camera + "/Prologue/TapIcon") != null, 10f));
+			Player.Game.Click(Camera + "/Prologue/BgArea");
+			string chapter = Camera + "/AreaSelect/ChapterListScrollView/chapterlist_00";
+			Assert.True(Home.Reach(chapter, 30f));
+			Assert.Equal(Wizard.Data.Master.TutorialDic["TT_chaptertitle_01"], Text(chapter + "/NameLabel"));
+			Runtime.Run(3f);
+			Player.Game.Click(chapter + "/Frame");
+			Home.Press(Wizard.Data.SystemText.Get("Dia_ChapterSelect_001_Button"));
+			// The script (scenario_0_0_1) opens with a full-screen movie as long as its clip (3 s), then pages on tap: the first
+			// message types out, a tap shows the next with its voice cue.
+			Assert.True(Runtime.RunUntil(() => Cute.Toolbox.MovieTextureManager.fullScreen.IsPlaying(), 30f));
+			Assert.Equal(3000, Cute.Toolbox.MovieTextureManager.fullScreen.GetDuration());
+			Runtime.Run(2.5f);
+			Assert.True(Cute.Toolbox.MovieTextureManager.fullScreen.IsPlaying());
+			Assert.True(Runtime.RunUntil(() => Text(Scenario + "/m_labelMessage") == "This is the Prologue's lesson.", 30f));
+			Assert.Equal("Let's learn to battle with cards.", NextMessage());
+			Assert.Equal("Guide", Text(Scenario + "/NameTag/NameLabel"));
+			Assert.True(GameMgr.GetIns().GetSoundMgrIns().IsVoicePlaying());
+			Assert.True(Player.Game.Find(Scenario + "/m_objCharaRoot/chara_guide(Clone)") != null);
+			Runtime.Run(1f);
+			Player.Game.Click(Scenario + "/m_objColliderBg");
+			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is Wizard.Battle.Tutorial.Tutorial1BattleMgr, 10f));
+			Assert.Empty(Home.Exceptions);
+		}
+	}
+}
