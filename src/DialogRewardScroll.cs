@@ -28,7 +28,7 @@ public class DialogRewardScroll : MonoBehaviour {
 	private GameObject[] Items;
 	private List<ItemAcquireHistory> _currentList;
 	// The handler of the rows' loaded art, which the dialog's opener unloads when the dialog closes.
-	public ResourceHandler Handler;
+	public ResourceHandler Handler { get; set; }
 
     public List<ItemAcquireHistory> CurrentList
     {

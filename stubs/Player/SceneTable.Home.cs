@@ -49,10 +49,11 @@ namespace Player
 				Menu("Free", null, new[] { O("_RankMatchCardMenuIcon", "UITexture"), Info("Info", 3, "CreateButton", "JoinButton") }, "Free", "Rank", "Room"),
 				Menu("Arena", null, new[] { Info("Base", 0) }, "TwoPick"), Menu("Card", null, null, "Deck", "AllList"),
 				Menu("Shop", null, new[] { Info("Info", 0, "SupplyButton") }, "Pack", "Sleeve", "Crystal"),
-				Menu("Setting", null, null, OtherButtons),
+				OtherMenu(Menu("Setting", null, null, OtherButtons)),
 				O("BackButton", "NguiObjs").With(O("TitleLabel", "UILabel"), Button("Button").With(O("Label", "UILabel")))
 					.Do(go => Objs(go, null, null, new[] { "TitleLabel", "Button/Label" }, new[] { "Button" }))
 			).Do(go => {
+				Prefabs(go, "MyPageUINew");
 				Set(go, "MyPageUINew", "ButtonList", Menus.Select(m => go.transform.Find("Menu" + m).GetComponent<NguiObjs>()).ToList());
 				Transform menuHome = go.transform.Find("MenuHome"), notification = go.transform.Find("MenuSetting/Notification");
 				Point(go, "MyPageUINew", "_RankMatchCardMenuIcon", go.transform.Find("MenuFree/_RankMatchCardMenuIcon").gameObject);

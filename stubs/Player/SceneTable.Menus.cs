@@ -20,6 +20,12 @@ namespace Player
 					Point(go, "Mail", "_historyLabel", go.transform.Find("_historyButton/_historyLabel").gameObject);
 				}));
 
+			// The item acquisition history (the home page's and the newer other menu's) and the legal notices' menu.
+			Template("MyPageUINew", "DialogRewardScroll", RewardScroll());
+			Template("Wizard.MyPageOtherButtons", "_dialogRewardScroll", RewardScroll());
+			Template("Wizard.MyPageOtherButtons", "_dialogNotificationMenu", O("NotificationMenu", "Wizard.NotificationMenu").With(Button("TOS"), Button("Copyright"), Button("PrivacyPolicy"))
+				.Do(go => { foreach (string b in new[] { "TOS", "Copyright", "PrivacyPolicy" }) go.transform.Find(b).GetComponent<UIButton>().onClick.Add(new EventDelegate(go.GetComponent<Wizard.NotificationMenu>(), "OnBtn" + b)); }));
+
 			// Settings: the rows are prefabs of their own (a toggle and a volume slider; the parent field stays unset).
 			Template("UIManager", "settingBaseOriginal", O("SettingBase", "Wizard.Dialog.Setting.SettingBase").With(O("m_scrollView"))
 				.Do(go => Prefabs(go, "Wizard.Dialog.Setting.SettingBase")));
@@ -44,6 +50,48 @@ namespace Player
 			// Contact: four check rows (user id, app version, OS version, device), each a check button and its label.
 			Template("UIManager", "_support", O("Support", "DialogSupport").With(O("_table", "UITable").With(Enumerable.Range(0, 4).Select(i =>
 				O("Row" + i).With(O("Check", "UIButton", "UISprite", "UnityEngine.BoxCollider").Do(go => go.GetComponent<UISprite>().spriteName = "btn_check_off"), O("Label", "UILabel"))).ToArray())));
+		}
+
+		static readonly string[] PoolButtons = { "Replay", "SwitchLanguage", "CodeInput", "PortalSite", "OffcialSite", "Shutdown" };   // MyPageOtherButtons' buttons the older menu lacks
+
+		/// <summary>The home page's other menu (MenuSetting) is also the newer MyPageOtherButtons: its buttons are the menu's own, the
+		/// menu is its grid, and the buttons only it has wait in its pool (those it lists move into the grid, the rest stay hidden).</summary>
+		static ObjectSpec OtherMenu(ObjectSpec menu)
+		{
+			const string type = "Wizard.MyPageOtherButtons";
+			menu.Components = menu.Components.Concat(new[] { type, "MyPageOtherButtonMove", "UIGrid" }.Select(T)).ToArray();
+			menu.Children = menu.Children.Concat(new[] { O("_buttonPool").With(PoolButtons.Select(b => Button(b)).ToArray()) }).ToArray();
+			System.Action<GameObject> setup = menu.Setup;
+			menu.Setup = go => {
+				setup(go);
+				Prefabs(go, type);
+				Point(go, type, "_girdButtons", go);
+				Point(go, type, "_labelVideoHosting", go.transform.Find("VideoHosting/Label").gameObject);
+				Point(go, "MyPageOtherButtonMove", "_myPageOtherBtns", go);
+				foreach (string b in new[] { "Profile", "Ranking", "Setting", "Help", "GameGuide", "ItemHistory", "Achievement", "Data", "AccountConnect", "Contact", "Notification", "VideoHosting", "ReturnTitle" })
+					Point(go, type, "_btn" + (b == "ItemHistory" ? "ItemsHistory" : b), go.transform.Find(b).gameObject);
+				Component buttons = go.GetComponent(T(type));
+				foreach (string b in PoolButtons) {
+					GameObject button = go.transform.Find("_buttonPool/" + b).gameObject;
+					Point(go, type, "_btn" + b, button);
+					button.GetComponent<UIButton>().onClick.Add(new EventDelegate((MonoBehaviour)buttons, "OnBtn" + b));
+				}
+			};
+			return menu;
+		}
+
+		/// <summary>The item acquisition history list: the wrap content's rows (copies of Item) in the scroll view, its bars and the empty text.</summary>
+		static ObjectSpec RewardScroll()
+		{
+			var item = O("Item", "UISprite", "AchievementWindowBase");
+			item.Active = false;
+			return O("DialogRewardScroll", "DialogRewardScroll").With(O("ScrollView", "UIScrollView", "UIPanel").With(O("WrapContent", "UIWrapContentWizard")),
+				O("ScrollBar", "UIScrollBarWrapContent"), O("WrapScrollbar", "WrapContentsScrollBarSize"), item, O("_emptyLabel", "UILabel")).Do(go => {
+					GameObject wrap = go.transform.Find("ScrollView/WrapContent").gameObject;
+					Point(go, "DialogRewardScroll", "WrapContent", wrap);
+					Point(go.transform.Find("ScrollBar").gameObject, "UIScrollBarWrapContent", "m_WrapContents", wrap);
+					Point(go.transform.Find("WrapScrollbar").gameObject, "WrapContentsScrollBarSize", "wrapContent", wrap);
+				});
 		}
 
 		/// <summary>A NguiObjs button: its UIButton child "Button" (buttons[0]) and its label "Label" (labels[0]).</summary>
