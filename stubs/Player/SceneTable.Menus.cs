@@ -26,6 +26,12 @@ namespace Player
 			Template("Wizard.MyPageOtherButtons", "_dialogNotificationMenu", O("NotificationMenu", "Wizard.NotificationMenu").With(Button("TOS"), Button("Copyright"), Button("PrivacyPolicy"))
 				.Do(go => { foreach (string b in new[] { "TOS", "Copyright", "PrivacyPolicy" }) go.transform.Find(b).GetComponent<UIButton>().onClick.Add(new EventDelegate(go.GetComponent<Wizard.NotificationMenu>(), "OnBtn" + b)); }));
 
+			// Missions: the list's scroll view and its row template (name, progress, reward; a retire or receive button).
+			Runtime.RegisterPrefab("UI/Mission", O("Mission", "Mission").With(O("m_MissionBase", "MissionBase").With(O("MissionScrollView", "UIScrollView", "UIPanel").With(
+				O("ListItemObjs", "NguiObjs").With(O("Name", "UILabel"), O("Progress", "UILabel"), O("Reward", "UILabel"), Button("Button").With(O("Label", "UILabel")))
+					.Do(go => Objs(go, null, null, new[] { "Name", "Progress", "Reward" }, new[] { "Button" }))))
+				.Do(go => Point(go, "MissionBase", "ListItemObjs", go.transform.Find("MissionScrollView/ListItemObjs").gameObject))));
+
 			// Settings: the rows are prefabs of their own (a toggle and a volume slider; the parent field stays unset).
 			Template("UIManager", "settingBaseOriginal", O("SettingBase", "Wizard.Dialog.Setting.SettingBase").With(O("m_scrollView"))
 				.Do(go => Prefabs(go, "Wizard.Dialog.Setting.SettingBase")));
