@@ -91,6 +91,7 @@ namespace Player
 			RegisterStory();
 			RegisterShop();
 			RegisterDecks();
+			RegisterMenus();
 
 			Runtime.RegisterScene("_Boot",
 				O("GameSystem", "Cute.GameSystem"), O("SystemSeed", "Cute.SystemSeed"), O("NetworkSeed", "Cute.NetworkSeed"),
