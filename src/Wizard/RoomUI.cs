@@ -198,9 +198,9 @@ namespace Wizard
             private NguiObjs _topBarObject;
 
             // 画面遷移によるリソース削除を行うためにOpen時にリストに保持する
-            public List<string> RoomResourcePathList;
+            [NonSerialized] public List<string> RoomResourcePathList;
 
-            public CardDetailUI CardDetail;
+            [NonSerialized] public CardDetailUI CardDetail;
             static readonly int DetailLayer = LayerMask.NameToLayer("Detail");
 
             private bool _isEventSetting = false;

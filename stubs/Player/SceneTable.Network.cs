@@ -12,6 +12,34 @@ namespace Player
 		{
 			Runtime.RegisterPrefab("UI/RankMatch", O("RankMatch", "RankMatchUI"));
 			Runtime.RegisterPrefab("TurnBase/_TurnBaseManager", O("_TurnBaseManager", "RealTimeNetworkBattleAgent"));
+			Template("UIManager", "_replayDialog", O("ReplayDialog", "Wizard.ReplayDialog"));
+			Template("Wizard.RoomMatch.RoomUI", "_CardDetailPrefab", O("CardDetail", "CardDetailUI").With(O("CardShadow").With(O("ShadowTexture", "UITexture"))));
+			Runtime.RegisterPrefab("Effect2D/scn_bg_mausoleum_1", O("scn_bg_mausoleum_1"));
+			Template("Wizard.RoomMatch.RoomUI", "_DeckViewPrefab", O("DeckView", "UICardList"));
+			Runtime.RegisterPrefab("UI/Room", O("Room", "Wizard.RoomMatch.RoomUI").With(
+				O("m_btnReady", "UISprite", "UIButton", "UnityEngine.BoxCollider").With(O("Label", "UILabel")), O("_kickButton", "UIButton", "UnityEngine.BoxCollider").With(O("Label", "UILabel"))).Do(go => {
+				Prefabs(go, "Wizard.RoomMatch.RoomUI");
+				Plain(go, "Wizard.RoomMatch.RoomUI", "m_playerInfo");
+				Plain(go, "Wizard.RoomMatch.RoomUI", "m_enemyInfo");
+			}));
+		}
+
+		/// <summary>A field of a plain serialized class (one the engine's fill leaves null when its constructor is not public):
+		/// a new one, under a child named after the field, with a child carrying each of its GameObject and component fields.</summary>
+		static void Plain(GameObject go, string type, string field)
+		{
+			Component c = go.GetComponent(T(type));
+			var f = Field(c, field);
+			object o = System.Activator.CreateInstance(f.FieldType, true);
+			var holder = new GameObject(field);
+			holder.transform.SetParent(go.transform, false);
+			foreach (var pf in f.FieldType.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)) {
+				if (pf.FieldType != typeof(GameObject) && !typeof(Component).IsAssignableFrom(pf.FieldType)) continue;
+				var child = new GameObject(pf.Name);
+				child.transform.SetParent(holder.transform, false);
+				pf.SetValue(o, pf.FieldType == typeof(GameObject) ? (object)child : child.AddComponent(pf.FieldType));
+			}
+			f.SetValue(c, o);
 		}
 	}
 }

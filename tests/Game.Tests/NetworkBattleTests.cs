@@ -88,5 +88,20 @@ namespace Game.Tests
 			Assert.Equal(RealTimeNetworkBattleAgent.MatchingStatus.Entry, Wizard.ToolboxGame.RealTimeNetworkBattle.CurrentMatchingStatus);
 			b.Close();
 		}
+	
+
+		[Fact]
+		public void RoomCreatedAndEnteredById()
+		{
+			Home.Open();
+			Player.Game.Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Free");
+			Runtime.Run(2f);
+			Player.Game.Click(Home.Page + "/MenuFree/Room");
+			Player.Game.Click(Home.Page + "/MenuFree/Info/CreateButton");
+			Assert.True(Home.Reach(Home.Camera + "/Room"));
+			Runtime.Run(3f);
+			Console.WriteLine(Player.Game.Tree());
+			Console.WriteLine("EXC " + string.Join("\n", Home.Exceptions));
+		}
 	}
 }
