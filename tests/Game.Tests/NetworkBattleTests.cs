@@ -90,18 +90,41 @@ namespace Game.Tests
 		}
 	
 
-		[Fact]
-		public void RoomCreatedAndEnteredById()
+		const string Room = Home.Camera + "/Room";
+
+		/// <summary>The owner creates a room from the home page's Free menu; its id shows in the room view.</summary>
+		static int CreateRoom()
 		{
 			Home.Open();
 			Player.Game.Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Free");
 			Runtime.Run(2f);
 			Player.Game.Click(Home.Page + "/MenuFree/Room");
 			Player.Game.Click(Home.Page + "/MenuFree/Info/CreateButton");
-			Assert.True(Home.Reach(Home.Camera + "/Room"));
-			Runtime.Run(3f);
-			Console.WriteLine(Player.Game.Tree());
-			Console.WriteLine("EXC " + string.Join("\n", Home.Exceptions));
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Room + "/m_labelRoomID") != null && Home.Text(Room + "/m_labelRoomID") != "", 30f));
+			return int.Parse(Home.Text(Room + "/m_labelRoomID"));
+		}
+
+		[Fact]
+		public void RoomCreatedEnteredByIdAndKicked()
+		{
+			int roomId = CreateRoom();
+			Assert.Equal(Wizard.PlayerStaticData.UserViewerID, Player.Game.Server.Api.Lobby.Rooms[roomId].Owner);
+
+			// a guest enters by the id and says so on the relay: the owner's room shows the guest
+			var b = new Opponent();
+			Assert.Equal(0, Convert.ToInt32(Opponent.Data(b.Call("open_room_battle/enter_room", ("room_id", roomId)))["result_reason"]));
+			b.Emit("RoomEntry", 3, ("isFriend", 0));
+			string guest = Player.Game.Server.Db.Get(b.ViewerId).Name;
+			Assert.True(Runtime.RunUntil(() => Wizard.RoomMatch.RoomUI.Room.OppoCtrl.Target.ViewerId == b.ViewerId, 30f));
+			Assert.Equal(guest, Wizard.RoomMatch.RoomUI.Room.OppoCtrl.Target.Name);
+			Assert.Equal("Aoi", Convert.ToString(((System.Collections.Generic.Dictionary<string, object>)Opponent.Data(b.Call("open_room_battle/enter_room", ("room_id", roomId)))["oppo_info"])["userName"]));
+
+			// the owner kicks the guest: the stand-in drops the visitor and the guest is told on the relay
+			Wizard.RoomMatch.RoomUI.Room.OwnCtrl.KickRoom();
+			Assert.True(Runtime.RunUntil(() => b.Got("Kick") != null, 30f));
+			Assert.Equal(0, Player.Game.Server.Api.Lobby.Rooms[roomId].Visitor);
+			b.Close();
+			Assert.Empty(Home.Exceptions);
 		}
 	}
 }
