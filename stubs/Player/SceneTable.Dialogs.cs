@@ -25,7 +25,6 @@ namespace Player
 				O("Input", "UIInputWizard", "UnityEngine.BoxCollider").With(O("label", "UILabel")), O("Placeholder", "UILabel"), O("Caption", "UILabel"), O("Note", "UILabel"))
 				.Do(go => Set(go, "NguiObjs", "labels", new[] { "Input/label", "Placeholder", "Caption", "Note" }.Select(p => go.transform.Find(p).GetComponent<UILabel>()).ToArray())));
 			Template("UIManager", "MaintenancePanel", O("MaintenancePanel"));
-			Template("UIManager", "roomIdInputObj", O("RoomIdInput"));
 			Template("UIManager", "settingBaseOriginal", O("SettingBase", "Wizard.Dialog.Setting.SettingBase"));
 			Template("UIManager", "buyCrystalOriginal", O("BuyCrystal", "BuyCrystal"));
 			Template("UIManager", "friendBaseOriginal", O("FriendBase", "FriendBase"));

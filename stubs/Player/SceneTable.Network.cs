@@ -12,6 +12,10 @@ namespace Player
 		{
 			Runtime.RegisterPrefab("UI/RankMatch", O("RankMatch", "RankMatchUI"));
 			Runtime.RegisterPrefab("TurnBase/_TurnBaseManager", O("_TurnBaseManager", "RealTimeNetworkBattleAgent"));
+			// the room id keypad: five digit slots, a button per digit (named after it) and a clear button
+			string[] digits = Enumerable.Range(0, 10).Select(i => i.ToString()).ToArray(), slots = Enumerable.Range(0, 5).Select(i => "Slot" + i).ToArray();
+			Template("UIManager", "roomIdInputObj", O("RoomIdInput", "RoomIDInput").With(slots.Select(n => O(n, "UILabel")).Concat(digits.Select(d => Button(d))).ToArray())
+				.Do(go => { Set(go, "RoomIDInput", "m_InputArea", Parts<UILabel>(go, slots)); Set(go, "RoomIDInput", "m_InputBtns", Parts<UIButton>(go, digits)); }));
 			Template("UIManager", "_replayDialog", O("ReplayDialog", "Wizard.ReplayDialog"));
 			Template("Wizard.RoomMatch.RoomUI", "_CardDetailPrefab", O("CardDetail", "CardDetailUI").With(O("CardShadow").With(O("ShadowTexture", "UITexture"))));
 			Runtime.RegisterPrefab("Effect2D/scn_bg_mausoleum_1", O("scn_bg_mausoleum_1"));
