@@ -36,7 +36,8 @@ namespace GameServer
 			a.On("payment/start|payment_pc/start", c => throw new ApiError(303));
 			a.On("payment/finish|payment_pc/finish", c => throw new ApiError(303));
 			a.On("payment/cancel|payment/send_log", c => J.O());
-			a.On("rank_battle/add_client_log|report/battle_report|debug/memcache_flush", c => J.O());
+			a.On("rank_battle/add_client_log", c => { c.Me.ClientLogs.Add(c.Str("log")); return J.O(); });
+			a.On("report/battle_report|debug/memcache_flush", c => J.O());
 			a.On("information/top", c => J.O("information_list", J.L(c.T.C.information.Select(n => J.O("id", n.id, "title", n.title, "update_time", n.time)))));
 			a.On("information/detail/1", c => { var n = c.T.C.information.LastOrDefault(); if (n != null) c.Me.AnnounceRead = n.id; return n == null ? J.O() : J.O("id", n.id, "title", n.title, "body", n.body); });
 			a.On("tournament/signup", c => {

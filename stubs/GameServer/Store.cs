@@ -90,6 +90,8 @@ namespace GameServer
 		public List<Quest> Story = new List<Quest>();
 		public ArenaRun Arena;
 		public List<Replay> Replays = new List<Replay>();
+		/// <summary>The trace logs the client uploaded (rank_battle/add_client_log).</summary>
+		public List<string> ClientLogs = new List<string>();
 		public List<History> Histories = new List<History>();
 		public List<Played> PlayedWith = new List<Played>();
 		public List<int> Friends = new List<int>();

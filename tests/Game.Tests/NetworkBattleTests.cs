@@ -57,6 +57,8 @@ namespace Game.Tests
 			Runtime.DataFolder = data;
 			Wizard.Data.Load.data = null;
 			Global.IS_LOAD_ALLDONE = false;
+			// nor the asset handles of an earlier test's data folder and server
+			((System.Collections.IDictionary)typeof(Cute.AssetManager).GetField("handles", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
 		}
 
 		public void Dispose()
@@ -125,6 +127,21 @@ namespace Game.Tests
 			Assert.Equal(0, Player.Game.Server.Api.Lobby.Rooms[roomId].Visitor);
 			b.Close();
 			Assert.Empty(Home.Exceptions);
+		}
+	
+		[Fact]
+		public void TraceLogSentAtTitle()
+		{
+			Home.Open();
+			var user = Player.Game.Server.Db.Get(Wizard.PlayerStaticData.UserViewerID);
+			TaskManager.GetInstance().AccumulateTraceLog("ConductError");
+			// the next start's title step sends what the last run gathered, and forgets it once the server has it
+			Wizard.SoftwareReset.exec();
+			Assert.True(Home.Reach(Home.Camera + "/Title"));
+			Player.Game.Click(Home.Camera + "/Title/TapToStartButton");
+			Assert.True(Runtime.RunUntil(() => user.ClientLogs.Any(l => l.Contains("ConductError")), 30f));
+			Assert.StartsWith("ID:" + user.ViewerId, user.ClientLogs.Last());
+			Assert.False(UnityEngine.PlayerPrefs.HasKey("TraceLog"));
 		}
 	}
 }
