@@ -1,8 +1,10 @@
 /*
- * The crystal shop inside the buy-crystal dialog: the player's crystals and one row per store product
- * (name and price from PaymentImpl). Tapping a row selects it; the dialog's first button buys the selected
- * product (the dialog stays open so the purchase can finish and the count refresh), the second closes it.
+ * The crystal shop inside the buy-crystal dialog: the player's crystals and one row per store product (name and
+ * price from PaymentPC on the desktop players, from PaymentImpl on the phones). Tapping a row selects it; the dialog's
+ * first button buys the selected product (the dialog stays open so the purchase can finish and the count refresh),
+ * the second closes it.
  */
+using System.Collections.Generic;
 using UnityEngine;
 using Wizard;
 
@@ -42,13 +44,24 @@ public class CreateItemList : MonoBehaviour
 	private void Start()
 	{
 		UpdateCrystalCount();
-		PaymentImpl payment = PaymentImpl.GetInstance();
-		foreach (string productId in payment.ProductIdList)
+		List<string> ids;
+		Dictionary<string, string> names, prices;
+		if (PaymentPC.IsPlatform)
+		{
+			PaymentPC payment = PaymentPC.GetInstance();
+			ids = payment.ProductIdList; names = payment.ProductNameList; prices = payment.FormatProductPriceList;
+		}
+		else
+		{
+			PaymentImpl payment = PaymentImpl.GetInstance();
+			ids = payment.ProductIdList; names = payment.ProductNameList; prices = payment.FormatProductPriceList;
+		}
+		foreach (string productId in ids)
 		{
 			string id = productId;
 			string name, price;
-			if (!payment.ProductNameList.TryGetValue(id, out name)) name = id;
-			payment.FormatProductPriceList.TryGetValue(id, out price);
+			if (!names.TryGetValue(id, out name)) name = id;
+			prices.TryGetValue(id, out price);
 			GameObject row = NGUITools.AddChild(_grid.gameObject, _itemTemplate.gameObject);
 			row.name = id;
 			row.SetActive(true);
@@ -73,7 +86,14 @@ public class CreateItemList : MonoBehaviour
 			return;
 		}
 		GameMgr.GetIns().GetSoundMgrIns().PlaySe(Se.TYPE.SYS_BTN_DECIDE);
-		PaymentImpl.GetInstance().purchaceStart(_selectedProductId);
+		if (PaymentPC.IsPlatform)
+		{
+			PaymentPC.GetInstance().purchaceStart(_selectedProductId);
+		}
+		else
+		{
+			PaymentImpl.GetInstance().purchaceStart(_selectedProductId);
+		}
 	}
 
 	public void BirthCancelButtonClickCallBack()

@@ -71,6 +71,12 @@ public class PaymentPC : MonoBehaviour
 
     public PaymentUI paymentUI { get; private set; }
 
+    /// <summary>The desktop players buy through this class, the phones through PaymentImpl.</summary>
+    public static bool IsPlatform
+    {
+        get { return Application.platform == RuntimePlatform.WindowsPlayer || Application.platform == RuntimePlatform.OSXPlayer; }
+    }
+
     
     void Awake()
     {
@@ -145,10 +151,11 @@ public class PaymentPC : MonoBehaviour
     /// <param name='ProductId'>プロダクトID</param>
     public void purchaceStart(string ProductId)
     {
-        // Builds the start parameters through the start task and remembers the chosen store
-        // product id in selectedStoreProductId.
+        // Builds the start parameters through the start task, sends it (its answer goes to the store
+        // platform) and remembers the chosen store product id in selectedStoreProductId.
         PaymentPCStartTask task = new PaymentPCStartTask();
         task.SetParameter(ProductId);
+        StartCoroutine(Cute.Toolbox.NetworkManager.Connect(task));
         selectedStoreProductId = ProductId;
     }
 
@@ -160,14 +167,14 @@ public class PaymentPC : MonoBehaviour
         PaymentPCFinishTask task = new PaymentPCFinishTask();
 
         task.SetParameter(ProductId, string.Empty, string.Empty);
-        // The task's own timeout popup is skipped; HTTP failures go to paymentUI.PurchaseFailedPC
+        // The task's own timeout popup is skipped; HTTP failures go to paymentUI.PurchaseFailed
         // instead.
         task.SkipCuteTimeOutPopup();
 
         StartCoroutine(
             Cute.Toolbox.NetworkManager.Connect(
                 task,
-                onSuccess: (code) => // 通信に成功した場合
+                callbackOnSuccess: (code) => // 通信に成功した場合
                 {
                     string productName = string.Empty;
                     // TryGetValue sets productName to null when the id is not in the list, so
@@ -180,7 +187,7 @@ public class PaymentPC : MonoBehaviour
                         ConsumePurchaseSucceeded();
                     }
                 },
-                onHttpError: paymentUI.PurchaseFailedPC
+                callbackOnFailure: (code) => paymentUI.PurchaseFailed()
             )
         );
     }
@@ -219,15 +226,15 @@ public class PaymentPC : MonoBehaviour
         StartCoroutine(
             Cute.Toolbox.NetworkManager.Connect(
                 task,
-                onSuccess: (resultCode) => // 通信に成功した場合
+                callbackOnSuccess: (resultCode) => // 通信に成功した場合
                 {
                     if (ProductListSucceeded != null)
                     {
                         ProductListSucceeded();
                     }
                 },
-                onHttpError: OnItemListFailure,
-                onResultCodeError: OnItemListResultCodeError
+                callbackOnFailure: OnItemListFailure,
+                callbackOnResultCodeError: OnItemListResultCodeError
             )
         );
     }

@@ -1942,6 +1942,13 @@ public class UIManager : MonoBehaviour, Cute.IManager
 			GameMgr.GetIns().GetSoundMgrIns().PlaySe(Se.TYPE.SYS_BTN_DECIDE);
 		}
 
+		if (PaymentPC.IsPlatform) {
+			PaymentPC paymentPC = PaymentPC.GetInstance();
+			paymentPC.initialize();
+			paymentPC.ProductListFailed += PaymentListErrorDialog;
+			paymentPC.ProductListSucceeded += CheckVideoHostingRunningAndOpenItemList;
+			return;
+		}
 		PaymentImpl payment = PaymentImpl.GetInstance();
 		payment.initialize();
 
@@ -1980,7 +1987,7 @@ public class UIManager : MonoBehaviour, Cute.IManager
 		dialog.isNotCloseWindow = true;
 		dialog.SetButtonText( Data.SystemText.Get( "Dia_BuyCrystal_001_Button" ) );
 		dialog.OnClose = ( ) => {
-			PaymentImpl.GetInstance().finalize();
+			if (PaymentPC.IsPlatform) PaymentPC.GetInstance().finalize(); else PaymentImpl.GetInstance().finalize();
 			if ( VideoHostingUtil.IsAutoPauseRecording() || VideoHostingUtil.IsAutoPausePublishing() ) {
 				VideoHostingUtil.CreateDialogPrivacyBuyCrystalExit();
 			}

@@ -31,7 +31,7 @@ namespace Cute
 
         public PaymentPCStartTask()
         {
-            Debug.LogError("PC版のplatformが不正");
+            _platform = new PCStorePlatform();
         }
 
         public void SetParameter(string ProductId)

@@ -31,11 +31,6 @@ namespace GameServer
 			a.On("transition/update_transition_code", UpdateCode);
 			a.On("transition/get_game_data_by_social_account", c => J.O());   // no game data is ever linked to a social account
 			a.On("transition/update_social_account", c => throw new ApiError(Api.RC_USER_STATUS));
-			// Billing: the store never takes money here, so every purchase answer is "not paid".
-			a.On("payment/item_list|payment_pc/item_list", c => J.L(c.T.C.payment.Select(p => J.O("id", p.id, "store_product_id", p.store_product_id, "name", p.name, "text", p.text, "price", p.price, "purchase_limit", p.purchase_limit))));
-			a.On("payment/start|payment_pc/start", c => throw new ApiError(303));
-			a.On("payment/finish|payment_pc/finish", c => throw new ApiError(303));
-			a.On("payment/cancel|payment/send_log", c => J.O());
 			a.On("rank_battle/add_client_log|report/battle_report|debug/memcache_flush", c => J.O());
 			a.On("information/top", c => J.O("information_list", J.L(c.T.C.information.Select(n => J.O("id", n.id, "title", n.title, "update_time", n.time)))));
 			a.On("information/detail/1", c => { var n = c.T.C.information.LastOrDefault(); if (n != null) c.Me.AnnounceRead = n.id; return n == null ? J.O() : J.O("id", n.id, "title", n.title, "body", n.body); });

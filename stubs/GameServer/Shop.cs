@@ -48,6 +48,18 @@ namespace GameServer
 				foreach (var p in left) { c.U.Purchases[p.product_id] = 1; GiveSkin(c.U, p); }
 				return J.O("user_crystal_count", J.Crystal(c.U));
 			});
+			// Billing: the store never takes money here, so a started purchase is only ever cancelled and finishing one is refused.
+			a.On("payment/item_list|payment_pc/item_list", c => J.L(c.T.C.payment.Select(p => J.O("id", p.id, "store_product_id", p.store_product_id, "name", p.name, "text", p.text, "price", p.price, "purchase_limit", p.purchase_limit))));
+			a.On("payment/start|payment_pc/start", c => {
+				var pay = c.Has("payment") ? c.P["payment"] as IDictionary<string, object> : null;
+				string id = pay != null && pay.ContainsKey("product_id") ? Convert.ToString(pay["product_id"]) : c.Str("product_id");
+				var p = c.T.C.payment.FirstOrDefault(x => x.store_product_id == id) ?? throw new ApiError(Api.RC_USER_STATUS);
+				c.Me.PaymentStarted = p.store_product_id;
+				return J.O("product_id", p.store_product_id, "price", p.price);
+			});
+			a.On("payment/finish|payment_pc/finish", c => throw new ApiError(303));
+			a.On("payment/cancel", c => { c.Me.PaymentStarted = ""; return J.O(); });
+			a.On("payment/send_log", c => J.O());
 			a.On("item_acquire_history/info", c => J.O(ResponseNode.RESPONSE_DATA_HISTORIES, J.L(c.Me.Histories.Select(h => J.O("reward_type", h.RewardType, "reward_detail_id", h.RewardId, "reward_number", h.Count, "reason", h.Reason, "create_time", h.Time)))));
 		}
 

@@ -73,7 +73,7 @@ namespace GameServer
 		public int PromoCount, PromoWin, PromoLose, PromoResult;
 		public bool Promotion;
 		public int InviteFlags = 7, AnnounceRead, UnfinishedBattle;
-		public string LoginDay = "";
+		public string LoginDay = "", PaymentStarted = "";
 		public int LoginCount;
 		public Dictionary<int, int> Cards = new Dictionary<int, int>(), Items = new Dictionary<int, int>();
 		public List<int> Protected = new List<int>(), Sleeves = new List<int>(), Emblems = new List<int>(), Degrees = new List<int>(), LeaderSkins = new List<int>();

@@ -24,6 +24,7 @@ namespace Game.Tests
 		public void Dispose()
 		{
 			Cute.BootApp.BootScene = null;
+			Application.platform = RuntimePlatform.WindowsPlayer;
 			Player.Game.Shutdown();
 			try { Directory.Delete(data, true); } catch (IOException) { }
 		}
@@ -35,6 +36,13 @@ namespace Game.Tests
 		/// <summary>The user as the servers' stand-in saved it.</summary>
 		GameServer.User Saved() { return GameServer.Store.Open(data).Users.Values.Single(); }
 
+		/// <summary>The home page with its notice (the information page it opens) closed.</summary>
+		static void Open()
+		{
+			Home.Open();
+			Home.Press("Close");
+		}
+
 		static void Shop(string button)
 		{
 			Player.Game.Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Shop");
@@ -45,7 +53,7 @@ namespace Game.Tests
 		[Fact]
 		public void PackBoughtWithRupiesIsOpenedAndItsCardsAdded()
 		{
-			Home.Open();
+			Open();
 			int rupy = Saved().Rupy, cards = Saved().Cards.Values.Sum();
 			Shop("Pack");
 			Assert.True(Reach(Camera + "/Gacha/m_drumrollManager/_grid/0"));
@@ -69,6 +77,44 @@ namespace Game.Tests
 			Assert.Equal(rupy - 100, Saved().Rupy);
 			Assert.Equal(cards + 8, Saved().Cards.Values.Sum());
 			Assert.Empty(Home.Exceptions);
+		}
+
+		/// <summary>Whether an open dialog shows the text (the dialogs stack under one name).</summary>
+		static bool Shows(string text)
+		{
+			return Player.Game.Find("_Game/frontLayer").GetComponentsInChildren<UILabel>().Any(l => l.name == "DetailMsg" && l.text == text);
+		}
+
+		/// <summary>The home page's crystal button lists the products; the first one bought is answered unpaid.</summary>
+		void BuyCrystalsUnpaid(string answer)
+		{
+			Open();
+			int crystals = Saved().TotalCrystal;
+			Player.Game.Click(Home.Page + "/TopBase/BuyCrystalButton");
+			Assert.True(Reach(Dialog + "/BuyCrystal(Clone)/_grid/crystal_310"));
+			Assert.Equal(crystals.ToString(), Text(Dialog + "/BuyCrystal(Clone)/_crystalLabel"));
+			Assert.StartsWith("60 Crystals", Text(Dialog + "/BuyCrystal(Clone)/_grid/crystal_60/Label"));
+			Player.Game.Click(Dialog + "/BuyCrystal(Clone)/_grid/crystal_60");
+			Player.Game.Click(Dialog + "/button1");
+			Assert.True(Runtime.RunUntil(() => Shows(Wizard.Data.SystemText.Get(answer)), 10f));
+			Assert.Equal(crystals, Saved().TotalCrystal);
+			Assert.Equal(crystals, Wizard.PlayerStaticData.UserCrystalCount);
+			Assert.Empty(Home.Exceptions);
+		}
+
+		[Fact]
+		public void CrystalsOnAPhoneAreListedAndAPurchaseIsAnsweredUnpaid()
+		{
+			Application.platform = RuntimePlatform.Android;
+			BuyCrystalsUnpaid("Shop_0084");
+			Assert.Equal("", Saved().PaymentStarted);   // started, then cancelled
+		}
+
+		[Fact]
+		public void CrystalsOnTheDesktopAreListedAndAPurchaseIsAnsweredUnpaid()
+		{
+			BuyCrystalsUnpaid("Shop_0085");
+			Assert.Equal("crystal_60", Saved().PaymentStarted);
 		}
 	}
 }

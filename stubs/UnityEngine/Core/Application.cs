@@ -41,7 +41,8 @@ namespace UnityEngine
 		public static string persistentDataPath { get { return Dir("persistent"); } }
 		public static string streamingAssetsPath { get { return Dir("StreamingAssets"); } }
 
-		public static RuntimePlatform platform { get { return RuntimePlatform.WindowsPlayer; } }
+		/// <summary>A desktop player's; tests set a phone's to run the phone paths.</summary>
+		public static RuntimePlatform platform { get; set; } = RuntimePlatform.WindowsPlayer;
 		public static string version { get { return "1.0.0"; } }
 		public static int targetFrameRate { get; set; } = -1;
 		public static SystemLanguage systemLanguage { get { return SystemLanguage.English; } }
