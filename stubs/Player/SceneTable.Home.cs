@@ -56,6 +56,7 @@ namespace Player
 				Set(go, "MyPageUINew", "ButtonList", Menus.Select(m => go.transform.Find("Menu" + m).GetComponent<NguiObjs>()).ToList());
 				Transform menuHome = go.transform.Find("MenuHome"), notification = go.transform.Find("MenuSetting/Notification");
 				Point(go, "MyPageUINew", "_RankMatchCardMenuIcon", go.transform.Find("MenuFree/_RankMatchCardMenuIcon").gameObject);
+				Calls(go.transform.Find("MenuShop/Sleeve").gameObject, go.GetComponent(T("MyPageUINew")), "ClickShopSupply", go.transform.Find("MenuShop/Info").gameObject);
 				Point(go, "MyPageCardMoveNew", "cardMoveManager", menuHome.gameObject);
 				Point(menuHome.gameObject, "MyPageCharaMenu", "cardManager", go);
 				Point(go.transform.Find("m_CardDetail").gameObject, "MyPageCardDetail", "prefabCardDetailWindow", Resources.Load<GameObject>("Template/MyPageCardDetail/prefabCardDetailWindow"));

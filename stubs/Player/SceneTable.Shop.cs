@@ -29,6 +29,24 @@ namespace Player
 			}));
 			Template("GachaUI", "m_PrefabDialogResult", O("ResultBuyCardPack", "Wizard.GachaResultBuyCardPack").With(O("Indicator", "UIGrid").With(O("Base", "UIToggle")))
 				.Do(go => Point(go, "Wizard.GachaResultBuyCardPack", "m_IndicatorBase", go.transform.Find("Indicator/Base").gameObject)));
+			Runtime.RegisterPrefab("UI/CardSleevePurchasePage", O("CardSleevePurchasePage", "CardSleevePurchasePage").With(
+				O("SleeveScrollView", "UIScrollView", "UIPanel").With(O("WrapContent", "UIWrapContent").With(Enumerable.Range(0, 3).Select(i => SleevePlate("Plate" + i)).ToArray())),
+				SleevePlate("SleevePlateTemplate"))
+				.Do(go => {
+					go.transform.Find("SleeveScrollView").GetComponent<UIScrollView>().movement = UIScrollView.Movement.Horizontal;
+					Point(go, "CardSleevePurchasePage", "_wrapContent", go.transform.Find("SleeveScrollView/WrapContent").gameObject);
+					Prefabs(go, "CardSleevePurchasePage");
+				}));
+			Template("CardSleevePurchasePage", "SleevePurchaseDialog", O("SelectBuyMeans", "Wizard.CardSleeveSelectBuyMeansDialog").With(Textures("_sleeveTextureGrid", "UIGrid"))
+				.Do(go => {
+					Component dialog = go.GetComponent(T("Wizard.CardSleeveSelectBuyMeansDialog"));
+					Set(go, "Wizard.CardSleeveSelectBuyMeansDialog", "_uiSleeveTextureList", Parts<UITexture>(go.transform.Find("_sleeveTextureGrid").gameObject, "0", "1", "2", "3"));
+					Calls(Part(go, dialog, "m_buttonCrystal"), dialog, "OnPushButtonCrystal");
+					Calls(Part(go, dialog, "m_buttonRupy"), dialog, "OnPushButtonRupy");
+				}));
+			Template("CardSleevePurchasePage", "_PrefabDialogPurchaseConfirm", O("PurchaseConfirm", "Wizard.PurchaseConfirm"));
+			Template("CardSleevePurchasePage", "_PrefabDialogSleeveDetail", O("SleeveDetail", "Wizard.CardSleeveDetailWindow").With(Textures("_sleeveTextureGrid", "UIGrid"))
+				.Do(go => Set(go, "Wizard.CardSleeveDetailWindow", "_uiSleeveTextureList", Parts<UITexture>(go.transform.Find("_sleeveTextureGrid").gameObject, "0", "1", "2", "3"))));
 			Runtime.RegisterPrefab("Gacha/GachaObj", O("GachaObj", "GachaObj").With(O("m_ClanLabels")));
 			// What the opening loads for the servers' stand-in's pack (10001): its box (an animation) and effects, the cards' effects.
 			Runtime.RegisterPrefab("PackBox/md_gachabox_10001", O("md_gachabox_10001", "UnityEngine.Animation"));
@@ -40,6 +58,18 @@ namespace Player
 			Runtime.RegisterPrefab("Prefab/Cards/CardListTemplate", O("CardListTemplate", "NguiObjs", "UITexture").With(
 				cardLabels.Select(l => O(l, "UILabel")).Concat(cardTextures.Select(t => O(t, "UITexture"))).Concat(new[] { O("NumberBase", "UISprite") }).ToArray())
 				.Do(go => { Objs(go, null, new[] { "NumberBase" }, cardLabels, null); go.GetComponent<NguiObjs>().textures = Parts<UITexture>(go, cardTextures); }));
+		}
+
+		/// <summary>A sleeve product's plate: its name, buy button and the four sleeve pictures.</summary>
+		static ObjectSpec SleevePlate(string name)
+		{
+			return O(name, "CardSleevePlate").With(Textures("Sleeves")).Do(go => Set(go, "CardSleevePlate", "_uiSleeveTextureList", Parts<UITexture>(go.transform.Find("Sleeves").gameObject, "0", "1", "2", "3")));
+		}
+
+		/// <summary>Four sleeve pictures (0..3) under one object.</summary>
+		static ObjectSpec Textures(string name, params string[] types)
+		{
+			return O(name, types).With(Enumerable.Range(0, 4).Select(i => O(i.ToString(), "UITexture")).ToArray());
 		}
 
 		/// <summary>The object a component's field holds (its own child, made by the fill).</summary>

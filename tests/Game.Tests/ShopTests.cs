@@ -119,5 +119,86 @@ namespace Game.Tests
 			BuyCrystalsUnpaid("Shop_0085");
 			Assert.Equal("crystal_60", Saved().PaymentStarted);
 		}
+
+		const string Sleeves = Camera + "/CardSleevePurchasePage/SleeveScrollView/WrapContent";
+
+		/// <summary>The sleeve shop from the home page's Shop → Sleeve → supply button.</summary>
+		static void SleeveShop()
+		{
+			Shop("Sleeve");
+			Assert.True(Reach(Home.Page + "/MenuShop/Info/SupplyButton"));
+			Player.Game.Click(Home.Page + "/MenuShop/Info/SupplyButton");
+			Assert.True(Runtime.RunUntil(() => Plate("Class Sleeves I") != null, 30f));
+			Runtime.Run(1f);
+		}
+
+		/// <summary>The plate showing the product.</summary>
+		static string Plate(string product)
+		{
+			var wrap = Player.Game.Find(Sleeves);
+			var plate = wrap == null ? null : wrap.GetComponentsInChildren<CardSleevePlate>().FirstOrDefault(p => p.ProductInfo != null && p.ProductInfo.name == product);
+			return plate == null ? null : Sleeves + "/" + plate.name;
+		}
+
+		/// <summary>Buys the product from its plate, paying with rupies or crystals, and confirms.</summary>
+		static void BuySleeve(string product, string pay)
+		{
+			Player.Game.Click(Plate(product) + "/m_BtnBuy");
+			Assert.True(Reach(Dialog + "/SelectBuyMeans(Clone)/" + pay));
+			Player.Game.Click(Dialog + "/SelectBuyMeans(Clone)/" + pay);
+		}
+
+		[Fact]
+		public void SleeveBoughtWithRupiesIsOwnedAndItsPlateShowsIt()
+		{
+			Open();
+			int rupy = Saved().Rupy;
+			var owned = Saved().Sleeves;
+			SleeveShop();
+			BuySleeve("Class Sleeves I", "m_buttonRupy");
+			Assert.True(Reach(Dialog + "/PurchaseConfirm(Clone)"));
+			Assert.Equal((rupy - 2000).ToString(), Text(Dialog + "/PurchaseConfirm(Clone)/m_LabelAfterItemCnt"));
+			Player.Game.Click(Dialog + "/button1");
+			Assert.True(Runtime.RunUntil(() => Shows(Wizard.Data.SystemText.Get("Dia_PurchaseSuccess_001_Body", "Class Sleeves I")), 20f));
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Plate("Class Sleeves I") + "/m_LabelPurchased") != null, 20f));
+			Assert.Null(Player.Game.Find(Plate("Class Sleeves I") + "/m_BtnBuy"));
+			Assert.Equal(rupy - 2000, Saved().Rupy);
+			Assert.Equal(owned.Concat(new[] { 2, 3 }), Saved().Sleeves);
+			Assert.Empty(Home.Exceptions);
+		}
+
+		[Fact]
+		public void NotEnoughCrystalsShowTheShortageInTheSleeveShopAndForPacks()
+		{
+			Open();
+			var owned = Saved().Sleeves;
+			SleeveShop();
+			BuySleeve("Class Sleeves I", "m_buttonCrystal");
+			Assert.True(Reach(Dialog + "/PurchaseConfirm(Clone)"));
+			Player.Game.Click(Dialog + "/button1");
+			Assert.True(Runtime.RunUntil(() => Shows(Wizard.Data.SystemText.Get("Dia_PurchaseSuccess_001_Body", "Class Sleeves I")), 20f));
+			Home.Press("OK");
+			BuySleeve("Class Sleeves III", "m_buttonCrystal");
+			Assert.True(Reach(Dialog + "/PurchaseConfirm(Clone)"));
+			Player.Game.Click(Dialog + "/button1");
+			Assert.True(Runtime.RunUntil(() => Shows(Wizard.Data.SystemText.Get("Dia_PurchaseSuccess_001_Body", "Class Sleeves III")), 20f));
+			Home.Press("OK");
+			Assert.Equal(0, Saved().TotalCrystal);
+			// 200 crystals asked, none held: the shortage, and no purchase.
+			BuySleeve("Class Sleeves II", "m_buttonCrystal");
+			Assert.True(Runtime.RunUntil(() => Shows(Wizard.Data.SystemText.Get("Dia_CrystalShortage_001_Body")), 10f));
+			Assert.Null(Player.Game.Find(Dialog + "/PurchaseConfirm(Clone)"));
+			Assert.Equal(owned.Concat(new[] { 2, 3, 6, 7, 8 }), Saved().Sleeves);
+			// The day's crystal pack (50) the same.
+			Home.Press("OK");
+			Player.Game.Click(Camera + "/CardSleevePurchasePage/TopBar(Clone)/BackButton");
+			Shop("Pack");
+			Assert.True(Reach(Camera + "/Gacha/m_drumrollManager/_grid/0"));
+			Runtime.Run(1f);
+			Player.Game.Click(Camera + "/Gacha/m_ButtonPurchaseDaily");
+			Assert.True(Runtime.RunUntil(() => Shows(Wizard.Data.SystemText.Get("Dia_CrystalShortage_001_Body")), 10f));
+			Assert.Null(Player.Game.Find(Dialog + "/PurchaseConfirm(Clone)"));
+			Assert.Empty(Home.Exceptions);
+		}
 	}
 }
