@@ -200,5 +200,61 @@ namespace Game.Tests
 			Assert.Null(Player.Game.Find(Dialog + "/PurchaseConfirm(Clone)"));
 			Assert.Empty(Home.Exceptions);
 		}
+
+		/// <summary>Sends a task as the game does (the pages that would send it have no opener) and waits for its success.</summary>
+		static void Send(Cute.NetworkTask task)
+		{
+			bool done = false;
+			Cute.Toolbox.NetworkManager.StartCoroutine(Cute.Toolbox.NetworkManager.Connect(task, c => done = true));
+			Assert.True(Runtime.RunUntil(() => done, 10f));
+		}
+
+		[Fact]
+		public void PrebuiltDeckCallsListBuyAndFindAnEmptySlot()
+		{
+			Open();
+			var shop = new Wizard.Scripts.Network.Data.TaskData.BuildDeckPurchase.BuildDeckPurchaseInfoTask();
+			shop.SetParameter();
+			Send(shop);
+			var product = Wizard.Data.BuildDeckPurchaseInfo.seriesList.Single().productList.Single();
+			Assert.Equal(1500, product.saleInfo.costRupy);
+			Assert.Equal(40, product.cardList.Sum(c => c._number));
+			int rupy = Saved().Rupy, owned = GameMgr.GetIns().GetDataMgrIns().GetUserOwnCardData().Values.Sum();
+			var buy = new Wizard.Scripts.Network.Data.TaskData.BuildDeckPurchase.BuildDeckBuyTask();
+			buy.SetParameter(product.product_id, Wizard.ShopCommonUtility.SalesType.rupy);
+			Send(buy);
+			Assert.Equal(rupy - 1500, Saved().Rupy);
+			Assert.Equal(rupy - 1500, Wizard.Data.Load.data.user_crystal_count.rupy);
+			Assert.Equal(owned + 40, GameMgr.GetIns().GetDataMgrIns().GetUserOwnCardData().Values.Sum());
+			Send(shop);
+			Assert.Equal(1, Wizard.Data.BuildDeckPurchaseInfo.seriesList.Single().productList.Single().purchase_num_current);
+			var empty = new Wizard.EmptyDeckInfoTask();
+			empty.SetParameter();
+			Send(empty);
+			Assert.Equal(GameServer.Decks.EmptyNo(Saved()), Wizard.Data.EmptyDeckInfo.EmptyDeckID);
+		}
+
+		[Fact]
+		public void LeaderSkinCallsBuyOneThenTheRestOfTheSeriesAndMarkThemAcquired()
+		{
+			Open();
+			var dataMgr = GameMgr.GetIns().GetDataMgrIns();
+			Assert.False(dataMgr.GetCharaPrmBySkinId(2).IsAcquired);
+			int crystals = Saved().TotalCrystal;
+			var single = new Wizard.Scripts.Network.Data.TaskData.SkinPurchase.SkinBuySingleTask();
+			single.SetParameter(301, Wizard.ShopCommonUtility.SalesType.crystal);
+			Send(single);
+			Assert.Equal(crystals - 300, Wizard.Data.Load.data.user_crystal_count.total_crystal);
+			var rest = new Wizard.Scripts.Network.Data.TaskData.SkinPurchase.SkinBuyMultiRewardTask();
+			rest.SetParameter(1);
+			Send(rest);
+			Assert.Equal(new[] { 1, 2 }, Saved().LeaderSkins);
+			var info = new Wizard.LeaderSkinInfoTask();
+			info.SetParameter();
+			Send(info);
+			Assert.True(dataMgr.GetCharaPrmBySkinId(1).IsAcquired);
+			Assert.True(dataMgr.GetCharaPrmBySkinId(2).IsAcquired);
+			Assert.Equal(crystals - 300, Saved().TotalCrystal);
+		}
 	}
 }
