@@ -19,18 +19,18 @@ namespace GameServer
 				ResponseNode.RESPONSE_DATA_APPROVE_APPLY_COUNT, c.U.Friends.Count));
 			a.On("friend/send_apply", SendApply);
 			a.On("friend/approve_apply", c => {
-				var x = c.Db.Applies.FirstOrDefault(p => p.Id == c.Int("apply_id") && p.To == c.Me.ViewerId) ?? throw new ApiError(1562);
+				var x = c.Db.Applies.FirstOrDefault(p => p.Id == c.Int("apply_id") && p.To == c.Me.ViewerId) ?? throw new ApiError(1559);
 				var other = c.Db.Get(x.From);
 				c.Db.Applies.Remove(x);
-				if (other == null) throw new ApiError(1562);
+				if (other == null) throw new ApiError(1559);
 				if (c.U.Friends.Count >= c.T.C.friend_max) throw new ApiError(1551);
 				if (other.Friends.Count >= c.T.C.friend_max) throw new ApiError(1552);
 				MakeFriends(c.U, other);
 				return J.O();
 			});
-			a.On("friend/cancel_apply", c => { if (c.Db.Applies.RemoveAll(p => p.Id == c.Int("apply_id") && p.From == c.Me.ViewerId) == 0) throw new ApiError(1561); return J.O(); });
+			a.On("friend/cancel_apply", c => { if (c.Db.Applies.RemoveAll(p => p.Id == c.Int("apply_id") && p.From == c.Me.ViewerId) == 0) throw new ApiError(1559); return J.O(); });
 			a.On("friend/cancel_apply_all", c => { c.Db.Applies.RemoveAll(p => p.From == c.Me.ViewerId); return J.O(); });
-			a.On("friend/reject_apply", c => { if (c.Db.Applies.RemoveAll(p => p.Id == c.Int("apply_id") && p.To == c.Me.ViewerId) == 0) throw new ApiError(1560); return J.O(); });
+			a.On("friend/reject_apply", c => { if (c.Db.Applies.RemoveAll(p => p.Id == c.Int("apply_id") && p.To == c.Me.ViewerId) == 0) throw new ApiError(1559); return J.O(); });
 			a.On("friend/reject_apply_all", c => { c.Db.Applies.RemoveAll(p => p.To == c.Me.ViewerId); return J.O(); });
 			a.On("friend/reject_friend", c => {
 				var other = c.Db.Get(c.Int("friend_id"));
@@ -40,7 +40,8 @@ namespace GameServer
 			});
 			a.On("friend/search_user", c => {
 				var other = c.Db.Get(c.Int("search_viewer_id"));
-				return J.O(ResponseNode.RESPONSE_DATA_USER_INFO, other == null || other == c.Me ? J.O() : J.Friend(other));
+				if (other == null || other == c.Me) throw new ApiError(1557);
+				return J.O(ResponseNode.RESPONSE_DATA_USER_INFO, J.Friend(other));
 			});
 			a.On("friend/played_together_info", c => J.O(ResponseNode.RESPONSE_DATA_HISTORIES, J.L(c.Me.PlayedWith.Select(p => Played(c, p)).Where(x => x != null))));
 			a.On("invite/get_friend_list", c => J.O("friends", Friends(c)));

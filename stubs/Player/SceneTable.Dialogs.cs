@@ -28,7 +28,6 @@ namespace Player
 			Template("UIManager", "roomIdInputObj", O("RoomIdInput"));
 			Template("UIManager", "settingBaseOriginal", O("SettingBase", "Wizard.Dialog.Setting.SettingBase"));
 			Template("UIManager", "buyCrystalOriginal", O("BuyCrystal", "BuyCrystal"));
-			Template("UIManager", "friendBaseOriginal", O("FriendBase", "FriendBase"));
 			Template("UIManager", "accountBaseOriginal", O("AccountBase", "Wizard.AccountBase"));
 			Template("UIManager", "_rewardBase", O("RewardBase", "RewardBase"));
 			Template("UIManager", "DeckSelectOriginal", O("DeckSelect"));

@@ -85,6 +85,7 @@ namespace Player
 			RegisterLoading();
 			RegisterHome();
 			RegisterTitle();
+			RegisterSocial();
 
 			Runtime.RegisterScene("_Boot",
 				O("GameSystem", "Cute.GameSystem"), O("SystemSeed", "Cute.SystemSeed"), O("NetworkSeed", "Cute.NetworkSeed"),

@@ -1,0 +1,107 @@
+// The social views from the home page's other menu (friends, profile, ranking), room invitations between two users,
+// and the battle-point reward and tournament sign-up calls, against the servers' stand-in.
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class SocialTests : IDisposable
+	{
+		const string Camera = Home.Camera, Dialog = Home.Dialog, Friend = Camera + "/Friend", Menu = Friend + "/CategoryMenu", Rows = Friend + "/ScrollObject/ScrollViewObject/WrapContents";
+		readonly string data = Path.Combine(Path.GetTempPath(), "social-tests-" + Guid.NewGuid().ToString("N"));
+
+		public SocialTests()
+		{
+			Cute.BootApp.BootScene = "Title";
+			As("a");
+		}
+
+		public void Dispose()
+		{
+			Cute.BootApp.BootScene = null;
+			Player.Game.Shutdown();
+			try { Directory.Delete(data, true); } catch (IOException) { }
+		}
+
+		/// <summary>Plays the user whose saved data is in the folder (a new device: its own id); the servers' stand-in stays.</summary>
+		void As(string user)
+		{
+			Runtime.DataFolder = Path.Combine(data, user);
+			Wizard.Data.Load.data = null;
+			Global.IS_LOAD_ALLDONE = false;
+		}
+
+		/// <summary>A user signed up before returns to the home page.</summary>
+		static void Login(string name)
+		{
+			Wizard.SoftwareReset.exec();
+			Assert.True(Home.Reach(Camera + "/Title"));
+			Home.Exceptions.Clear();   // the home page's own soft reset logs some (MyPageUINew.OnDisable); not this test's job
+			Player.Game.Click(Camera + "/Title/TapToStartButton");
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Home.Page + "/NameFrameRoot/NameFrame/UserNameLabel") != null
+				&& Home.Text(Home.Page + "/NameFrameRoot/NameFrame/UserNameLabel") == name && !Player.Game.Tree().Contains("LoadingInScene(Clone)"), 60f));
+		}
+
+		/// <summary>A second user in the same process, on a new device, past the tutorial to the home page (the served
+		/// files were downloaded by the first: no download dialog; the first-visit tips seen).</summary>
+		void SecondUser(string name)
+		{
+			As("b");
+			Home.SignUp(name);
+			Assert.True(Home.Reach(Camera + "/Prologue", 60f));
+			Runtime.Run(2f);
+			DebugMenu.main.OnClickToolTutorialTest();
+			Assert.True(Runtime.RunUntil(() => Wizard.Data.Load.data.user_tutorial.tutorial_step == 100, 10f));
+			Wizard.PlayerPrefsWrapper.SetValue(Wizard.PlayerPrefsWrapper.FIRST_TIPS, int.MaxValue.ToString());
+			Login(name);
+		}
+
+		/// <summary>Opens a view from the home page's other menu.</summary>
+		static void Open(string button, string view)
+		{
+			Player.Game.Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Setting");
+			Runtime.Run(2f);
+			Player.Game.Click(Home.Page + "/MenuSetting/" + button);
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Camera + "/" + view) != null && !Player.Game.Tree().Contains("LoadingInScene"), 30f));
+			Runtime.Run(1f);
+		}
+
+		static void Dump() { var w = Player.Game.Find(Rows); File.WriteAllText("/tmp/social-tree.txt", Player.Game.Tree() + string.Join("\n", Home.Exceptions) + (w == null ? "no wrap" : string.Join(",", w.transform.Cast<UnityEngine.Transform>().Select(t => t.name + ":" + t.gameObject.activeSelf + ":" + t.localPosition.y)))); }
+
+		static void Click(string path) { Assert.NotNull(Player.Game.Find(path)); Player.Game.Click(path); Runtime.Run(2f); }
+
+		static string Row(int i) { return Home.Text(Rows + "/" + i + "/FriendName"); }
+
+		[Fact]
+		public void FriendRequestSentByOneUserIsApprovedByTheOther()
+		{
+			Home.Open("Aoi");
+			int aoi = Wizard.PlayerStaticData.UserViewerID;
+			SecondUser("Ren");
+			Open("Friend", "Friend");
+			Click(Menu + "/SearchButton");
+			Player.Game.Type(Friend + "/PlayerSearchObject/UIInputObject", aoi.ToString());
+			Click(Friend + "/PlayerSearchObject/PlayerSearchButton");
+			Assert.Equal("Aoi", Home.Text(Dialog + "/FriendInfoObject(Clone)/FriendName"));
+			Click(Dialog + "/button1");
+			Click(Dialog + "/button1");
+			Click(Menu + "/ApplyButton");
+			Assert.Equal("Aoi", Row(0));
+
+			As("a");
+			Login("Aoi");
+			Open("Friend", "Friend");
+			Assert.Equal("1", Home.Text(Menu + "/PopSprite/PopLabel"));
+			Click(Menu + "/ApplyReceivedButton");
+			Assert.Equal("Ren", Row(0));
+			Click(Rows + "/0/RightButton");
+			Click(Dialog + "/button1");
+			Click(Menu + "/FriendButton");
+			Assert.Equal("Ren", Row(0));
+			Assert.Empty(Home.Exceptions);
+		}
+	}
+}
