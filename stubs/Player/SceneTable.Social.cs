@@ -15,6 +15,7 @@ namespace Player
 			Template("UIManager", "friendBaseOriginal", O("FriendBase", "FriendBase"));
 			Runtime.RegisterPrefab("Template/Friend/FriendInfoObject", O("FriendInfoObject", "Wizard.UIFriend.FriendDataDialog"));
 			Runtime.RegisterPrefab("UI/Friend", Friend());
+			RegisterProfile();
 		}
 
 		/// <summary>Adds to a button's onClick the call of a method of a component (by its type) on another object.</summary>
@@ -75,6 +76,58 @@ namespace Player
 					Point(go, "Wizard.UIFriend.FriendData", "RightButtonLabel", go.transform.Find("RightButton/RightButtonLabel").gameObject);
 					Point(go, "Wizard.UIFriend.FriendData", "LeftButtonLabel", go.transform.Find("LeftButton/LeftButtonLabel").gameObject);
 				});
+		}
+
+		/// <summary>An NguiObjs with the children "labels0..", "textures0..", "objs0.." in its arrays; setup runs after.</summary>
+		static ObjectSpec Objs(string name, int labels, int textures, int objs, System.Action<GameObject> setup = null)
+		{
+			return LdObjs(name, labels, textures, objs).Then(setup);
+		}
+
+		static ObjectSpec Hidden(ObjectSpec spec) { spec.Active = false; return spec; }
+
+		/// <summary>Runs a second setup after the spec's own.</summary>
+		static ObjectSpec Then(this ObjectSpec spec, System.Action<GameObject> setup)
+		{
+			var first = spec.Setup;
+			return setup == null ? spec : spec.Do(go => { if (first != null) first(go); setup(go); });
+		}
+
+		static void RegisterProfile()
+		{
+			const string P = "Wizard.UI.Profile.ProfileUI";
+			Runtime.RegisterPrefab("Template/Profile/_partsTab", O("Tab", "Wizard.UI.Common.Tab", "UnityEngine.BoxCollider"));
+			Runtime.RegisterPrefab("Template/Profile/_partsClassPageItem", O("ClassPageItem", "Wizard.UI.Profile.ClassPageItem"));
+			Runtime.RegisterPrefab("Template/Profile/_partsWinNumItem", O("WinNumItem", "Wizard.UI.Profile.ClassWinNumItem"));
+			// The select list's page frame (a panel with its tweens) and item (collider, select and new marks, sprite, texture, name).
+			foreach (string kind in new[] { "Emblem", "Degree", "Country" }) {
+				Runtime.RegisterPrefab("Template/ProfileSelectList/m_parts" + kind + "Grid", O(kind + "Grid", "NguiObjs", "UIPanel", "TweenPosition", "TweenAlpha").Do(go => {
+					var n = go.GetComponent<NguiObjs>();
+					n.panels = new[] { go.GetComponent<UIPanel>() };
+					n.tweenPosition = go.GetComponent<TweenPosition>();
+					n.tweenAlpha = go.GetComponent<TweenAlpha>();
+				}));
+				Runtime.RegisterPrefab("Template/ProfileSelectList/m_parts" + kind + "Package", Objs(kind + "Package", 1, 1, 4, go => {
+					go.transform.Find("objs0").gameObject.AddComponent<UISprite>();
+					go.transform.Find("objs0").gameObject.AddComponent<BoxCollider>();
+					go.transform.Find("objs1").gameObject.AddComponent<TweenAlpha>();
+					go.transform.Find("objs2").gameObject.AddComponent<TweenPosition>();
+					go.transform.Find("objs2").gameObject.AddComponent<TweenAlpha>();
+				}));
+			}
+			Runtime.RegisterPrefab("Template/Profile/m_partsSelectList", O("SelectList", "Wizard.ProfileSelectList").Do(go => {
+				foreach (string f in new[] { "Emblem", "Degree", "Country" })
+					foreach (string part in new[] { "Grid", "Package" }) Point(go, "Wizard.ProfileSelectList", "m_parts" + f + part, Resources.Load<GameObject>("Template/ProfileSelectList/m_parts" + f + part));
+			}));
+			Runtime.RegisterPrefab("UI/Profile", O("Profile", P).With(
+				O("m_objPreventTouch", "UISprite"),
+				Hidden(Objs("m_nguiObjsMastersMenu", 8, 2, 8, go => go.transform.Find("objs4").gameObject.AddComponent<UIGrid>())),
+				Hidden(O("m_nguiObjsPastMasterRanking", "NguiObjs").With(O("ScrollView", "UIPanel", "UIScrollView", "UIGrid"), Objs("RankingItem", 7, 0, 0))
+					.Do(go => go.GetComponent<NguiObjs>().objs = new[] { "ScrollView", "RankingItem" }.Select(c => go.transform.Find(c).gameObject).ToList()))
+			).Do(go => {
+				foreach (string f in new[] { "_partsTab", "_partsClassPageItem", "_partsWinNumItem", "m_partsSelectList" })
+					Point(go, P, f, Resources.Load<GameObject>("Template/Profile/" + f));
+			}));
 		}
 	}
 }

@@ -103,5 +103,33 @@ namespace Game.Tests
 			Assert.Equal("Ren", Row(0));
 			Assert.Empty(Home.Exceptions);
 		}
+
+		[Fact]
+		public void ProfileRenamesTheUserAndChangesItsEmblemAndKeepsANameTheServerRefuses()
+		{
+			const string Page = Camera + "/Profile/_mainPage";
+			Home.Open("Aoi");
+			Open("Profile", "Profile");
+			Assert.Equal("Aoi", Home.Text(Page + "/_label_userName"));
+			Click(Page + "/_obj_userNameChangeBtn");
+			Player.Game.Type(Dialog + "/DialogInput(Clone)/Input", "Kai");
+			Click(Dialog + "/button1");
+			Assert.Equal("Kai", Home.Text(Page + "/_label_userName"));
+			Click(Dialog + "/button1");
+
+			Click(Page + "/_obj_userNameChangeBtn");
+			Player.Game.Type(Dialog + "/DialogInput(Clone)/Input", "Kai\u0007");
+			Click(Dialog + "/button1");
+			Click("_Game/SystemLayer/DialogClose(Clone)/button1");   // the server's refusal
+			Assert.Equal("Kai", Home.Text(Page + "/_label_userName"));
+
+			Assert.Equal("1", Player.Game.Find(Page + "/_tex_emblem").GetComponent<UITexture>().mainTexture.name);
+			Click(Page + "/_obj_emblemChangeBtn");
+			Click(Dialog + "/EmblemSelectList(Clone)/m_objPanel/Frame1 (Clone)/1 (Clone)/objs0");   // the page shows in the second frame first
+			Click(Dialog + "/button1");
+			Assert.Equal("2", Player.Game.Find(Page + "/_tex_emblem").GetComponent<UITexture>().mainTexture.name);
+			Assert.Equal(2, Wizard.PlayerStaticData.UserEmblemID);
+			Assert.Empty(Home.Exceptions);
+		}
 	}
 }
