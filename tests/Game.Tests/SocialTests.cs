@@ -45,20 +45,6 @@ namespace Game.Tests
 				&& Home.Text(Home.Page + "/NameFrameRoot/NameFrame/UserNameLabel") == name && !Player.Game.Tree().Contains("LoadingInScene(Clone)"), 60f));
 		}
 
-		/// <summary>A second user in the same process, on a new device, past the tutorial to the home page (the served
-		/// files were downloaded by the first: no download dialog; the first-visit tips seen).</summary>
-		void SecondUser(string name)
-		{
-			As("b");
-			Home.SignUp(name);
-			Assert.True(Home.Reach(Camera + "/Prologue", 60f));
-			Runtime.Run(2f);
-			DebugMenu.main.OnClickToolTutorialTest();
-			Assert.True(Runtime.RunUntil(() => Wizard.Data.Load.data.user_tutorial.tutorial_step == 100, 10f));
-			Wizard.PlayerPrefsWrapper.SetValue(Wizard.PlayerPrefsWrapper.FIRST_TIPS, int.MaxValue.ToString());
-			Login(name);
-		}
-
 		/// <summary>Opens a view from the home page's other menu.</summary>
 		static void Open(string button, string view)
 		{
@@ -80,7 +66,8 @@ namespace Game.Tests
 		{
 			Home.Open("Aoi");
 			int aoi = Wizard.PlayerStaticData.UserViewerID;
-			SecondUser("Ren");
+			As("b");
+			Home.Open("Ren");
 			Open("Friend", "Friend");
 			Click(Menu + "/SearchButton");
 			Player.Game.Type(Friend + "/PlayerSearchObject/UIInputObject", aoi.ToString());
