@@ -16,6 +16,7 @@ namespace Player
 			Runtime.RegisterPrefab("Template/Friend/FriendInfoObject", O("FriendInfoObject", "Wizard.UIFriend.FriendDataDialog"));
 			Runtime.RegisterPrefab("UI/Friend", Friend());
 			RegisterProfile();
+			RegisterRanking();
 		}
 
 		/// <summary>Adds to a button's onClick the call of a method of a component (by its type) on another object.</summary>
@@ -127,6 +128,22 @@ namespace Player
 			).Do(go => {
 				foreach (string f in new[] { "_partsTab", "_partsClassPageItem", "_partsWinNumItem", "m_partsSelectList" })
 					Point(go, P, f, Resources.Load<GameObject>("Template/Profile/" + f));
+			}));
+		}
+
+		/// <summary>The ranking view: the menu (its older copy hidden), the normal and the class list and the parts they clone.</summary>
+		static void RegisterRanking()
+		{
+			const string R = "Wizard.UI.Ranking.RankingUI", N = "Wizard.UI.Ranking.";
+			foreach (string f in new[] { "_partsMenuItem_2Labels", "_partsMenuItem_3Labels" })
+				Runtime.RegisterPrefab("Template/Ranking/" + f, O("MenuItem", N + "MenuItem", "UnityEngine.BoxCollider"));
+			Runtime.RegisterPrefab("Template/Ranking/_partsHeader", O("Header", N + "Header").With(O("_obj_seasonBtn", "UIButton", "UnityEngine.BoxCollider")));
+			Runtime.RegisterPrefab("Template/Ranking/_partsRankingItem", O("RankingItem", N + "RankingItem"));
+			Runtime.RegisterPrefab("Template/Ranking/_partsErrorMsg", O("ErrorMsg", "UILabel"));
+			Runtime.RegisterPrefab("Template/Ranking/_partsClassBtn", O("ClassBtn", N + "ClassBtnItem", "UISprite", "UnityEngine.BoxCollider"));
+			Runtime.RegisterPrefab("UI/Ranking", O("Ranking", R).Do(go => {
+				foreach (string f in new[] { "_partsMenuItem_2Labels", "_partsMenuItem_3Labels", "_partsHeader", "_partsRankingItem", "_partsErrorMsg", "_partsClassBtn" })
+					Point(go, R, f, Resources.Load<GameObject>("Template/Ranking/" + f));
 			}));
 		}
 	}

@@ -118,5 +118,38 @@ namespace Game.Tests
 			Assert.Equal(2, Wizard.PlayerStaticData.UserEmblemID);
 			Assert.Empty(Home.Exceptions);
 		}
+
+		/// <summary>The debug tool's battle points for the user playing (the program's DebugTask).</summary>
+		static void AddBattlePoints(int n)
+		{
+			var task = new Wizard.DebugTask("add_battle_point");
+			task.SetParameter(n);
+			bool done = false;
+			UIManager.GetInstance().StartCoroutine(Cute.Toolbox.NetworkManager.Connect(task, c => done = true));
+			Assert.True(Runtime.RunUntil(() => done, 10f));
+		}
+
+		[Fact]
+		public void RankingListsTheUsersByBattlePointsAndSwitchesToClassWins()
+		{
+			const string Ranking = Camera + "/Ranking", List = Ranking + "/_normalRankingCompo/_scrollView";
+			Home.Open("Aoi");
+			AddBattlePoints(300);
+			As("b");
+			Home.Open("Ren");
+			AddBattlePoints(100);
+			Open("Ranking", "Ranking");
+			Assert.Equal("Aoi", Home.Text(List + "/1(Clone)/_label_playerName"));
+			Assert.Equal("300", Home.Text(List + "/1(Clone)/_label_winNum"));
+			Assert.Equal("Ren", Home.Text(List + "/2(Clone)/_label_playerName"));
+			Assert.NotNull(Player.Game.Find(List + "/2(Clone)/_obj_youMarkSprite"));
+			Assert.Null(Player.Game.Find(List + "/1(Clone)/_obj_youMarkSprite"));
+			Assert.Null(Player.Game.Find(List + "/3(Clone)"));
+
+			Click(Ranking + "/_menuOBT/_obj_grid/1(Clone)");
+			Assert.Null(Player.Game.Find(List));
+			Assert.NotNull(Player.Game.Find(Ranking + "/_classRankingCompo/_obj_errorMsgPos/ErrorMsg(Clone)"));   // no class wins yet
+			Assert.Empty(Home.Exceptions);
+		}
 	}
 }
