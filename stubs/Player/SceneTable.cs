@@ -92,6 +92,7 @@ namespace Player
 			RegisterShop();
 			RegisterDecks();
 			RegisterMenus();
+			RegisterSocial();
 
 			Runtime.RegisterScene("_Boot",
 				O("GameSystem", "Cute.GameSystem"), O("SystemSeed", "Cute.SystemSeed"), O("NetworkSeed", "Cute.NetworkSeed"),
