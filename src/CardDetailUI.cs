@@ -398,7 +398,7 @@ public class CardDetailUI : UIBase
         {
         case CardBasePrm.CharaType.NORMAL:
             {
-                var frames = UnitCardObj.GetComponentsInChildren<MeshFilter>();
+                var frames = UnitCardObj.GetComponentsInChildren<MeshFilter>(true);
                 frames[0].sharedMesh = ResourcesManager.LoadObject<Mesh>(ResourcesManager.GetAssetTypePath("md_card_unit", ResourcesManager.AssetLoadPathType.CardFrameMesh, true));
                 frames[1].sharedMesh = ResourcesManager.LoadObject<Mesh>(ResourcesManager.GetAssetTypePath("md_card_unit_low", ResourcesManager.AssetLoadPathType.CardFrameMesh, true));
                 const float X_ANGLE = 0f;
@@ -409,7 +409,7 @@ public class CardDetailUI : UIBase
             break;
         case CardBasePrm.CharaType.SPELL:
             {
-                var frames = SpellCardObj.GetComponentsInChildren<MeshFilter>();
+                var frames = SpellCardObj.GetComponentsInChildren<MeshFilter>(true);
                 frames[0].sharedMesh = ResourcesManager.LoadObject<Mesh>(ResourcesManager.GetAssetTypePath("md_card_spell", ResourcesManager.AssetLoadPathType.CardFrameMesh, true));
                 frames[1].sharedMesh = ResourcesManager.LoadObject<Mesh>(ResourcesManager.GetAssetTypePath("md_card_spell_low", ResourcesManager.AssetLoadPathType.CardFrameMesh, true));
                 const float X_ANGLE = 0f;
@@ -421,7 +421,7 @@ public class CardDetailUI : UIBase
         case CardBasePrm.CharaType.FIELD:
         case CardBasePrm.CharaType.CHANT_FIELD:
             { 
-                var frames = FieldCardObj.GetComponentsInChildren<MeshFilter>();
+                var frames = FieldCardObj.GetComponentsInChildren<MeshFilter>(true);
                 frames[0].sharedMesh = ResourcesManager.LoadObject<Mesh>(ResourcesManager.GetAssetTypePath("md_card_field", ResourcesManager.AssetLoadPathType.CardFrameMesh, true));
                 frames[1].sharedMesh = ResourcesManager.LoadObject<Mesh>(ResourcesManager.GetAssetTypePath("md_card_field_low", ResourcesManager.AssetLoadPathType.CardFrameMesh, true));
                 const float X_ANGLE = 0f;

@@ -97,8 +97,8 @@ namespace GameServer
 			var opt = new JsonSerializerOptions { IncludeFields = true, ReadCommentHandling = JsonCommentHandling.Skip, AllowTrailingCommas = true };
 			t.C = File.Exists(configPath) ? JsonSerializer.Deserialize<Config>(File.ReadAllText(configPath), opt) : new Config();
 			foreach (var r in t.Rows("card_master")) {
-				if (r.Length < 45) continue;
-				var c = new CardRow { Id = I(r[0]), FoilId = I(r[1]), IsFoil = I(r[3]) != 0, CharType = I(r[5]), Clan = I(r[6]), Rarity = I(r[14]), GetEther = I(r[43]), UseEther = I(r[44]) };
+				if (r.Length < 48) continue;
+				var c = new CardRow { Id = I(r[0]), FoilId = I(r[1]), IsFoil = I(r[3]) != 0, CharType = I(r[5]), Clan = I(r[6]), Rarity = I(r[14]), GetEther = I(r[46]), UseEther = I(r[47]) };
 				c.Set = c.Id / 1000000;
 				if (c.Id > 0) t.Cards[c.Id] = c;
 			}

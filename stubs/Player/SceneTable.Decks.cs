@@ -11,6 +11,8 @@ namespace Player
 		{
 			Runtime.RegisterPrefab("UI/DeckList", DeckList());
 			Runtime.RegisterPrefab("UI/DeckCardEdit", DeckCardEdit());
+			Runtime.RegisterPrefab("UI/CardAllList", CardAllList());
+			Runtime.RegisterPrefab("Effect2D/cmn_craft_track_1", O("cmn_craft_track_1"));   // the red ether's track when a card is crafted or dismantled
 		}
 
 		/// <summary>Labels named Label0..Label(n-1).</summary>
@@ -51,10 +53,17 @@ namespace Player
 			});
 		}
 
-		/// <summary>The card detail (CardDetailUI): the shadow with its texture; the rest is the fill's.</summary>
+		/// <summary>The card detail (CardDetailUI) with CardMake: the shadow with its texture, the captions and the values
+		/// (0 tribe, 1 class, 2 red ether held, 3 got by dismantling, 4 used by crafting, 5 owned); the rest is the fill's.</summary>
 		static ObjectSpec CardDetail()
 		{
-			return O("CardDetail", "CardDetailUI").With(O("CardShadow").With(O("ShadowTexture", "UITexture")));
+			Template("CardDetailUI", "PurchaseConfirmPrefab", O("PurchaseConfirm", "Wizard.PurchaseConfirm"));
+			return O("CardDetail", "CardDetailUI", "CardMake").With(O("CardShadow").With(O("ShadowTexture", "UITexture")),
+				O("Labels").With(Labels(15)), O("Values").With(Labels(6))).Do(go => {
+					Prefabs(go, "CardDetailUI");
+					Set(go, "CardDetailUI", "Labels", Parts<UILabel>(go, Names("Labels/Label", 15)));
+					Set(go, "CardDetailUI", "LabelsValue", Parts<UILabel>(go, Names("Values/Label", 6)));
+				});
 		}
 
 		/// <summary>The filter (FilterController): the settings panel (DeckDisplaySettings: 9 cost, 9 class, 5 type and 4 rarity buttons) and OK/cancel.</summary>
@@ -103,6 +112,29 @@ namespace Player
 			return O("CostCurve", "CostCurveUI").With(Names("Bar", 9).Select(b => O(b, "UISprite")).Concat(Names("Count", 9).Select(c => O(c, "UILabel"))).ToArray()).Do(go => {
 				Set(go, "CostCurveUI", "_bars", Parts<UISprite>(go, Names("Bar", 9)).Cast<UIWidget>().ToArray());
 				Set(go, "CostCurveUI", "_countLabels", Parts<UILabel>(go, Names("Count", 9)));
+			});
+		}
+
+		/// <summary>The card list: the card grid and its card template, the page buttons, the counts, the filter and search, the list and
+		/// craft tabs, and the sell-all view (its rarity rows: labels 0 rarity, 1 cards, 2 red ether) with CardMake beside.</summary>
+		static ObjectSpec CardAllList()
+		{
+			Template("CardAllListUI", "CardDetailPrefab", CardDetail());
+			var sleeve = O("SleeveOriginal", "UITexture");
+			sleeve.Active = false;
+			var sellAll = O("SellAll", "UnityEngine.BoxCollider").With(Names("Rarity", 4).Select(r => O(r, "NguiObjs").With(Labels(3)).Do(go => Objs(go, null, null, Names("Label", 3), null)))
+				.Concat(Names("Value", 3).Select(v => O(v, "UILabel"))).ToArray());
+			sellAll.Active = false;
+			return O("CardAllList", "CardAllListUI", "CardMake").With(
+				O("AllCardGrid", "Wizard.DeckCardEdit.DeckCardEditUI_Positioning"), sleeve, sellAll,
+				Button("BtnNextPage"), Button("BtnPrevPage"), O("BtnNextPageGrayout"), O("BtnPrevPageGrayout"), Button("CardSortingButton"), Button("BtnSellAll"),
+				Button("BtnCardList"), Button("BtnCardCraft"), O("CardShadow", "UITexture"), O("_searchInput", "UIInput", "UnityEngine.BoxCollider").With(O("Label", "UILabel")),
+				O("Sell").With(Labels(3)), Filter("Filter")
+			).Do(go => {
+				Prefabs(go, "CardAllListUI");
+				Set(go, "CardAllListUI", "SellAllDialogObjs", Parts<NguiObjs>(go, Names("SellAll/Rarity", 4)));
+				Set(go, "CardAllListUI", "LabelsValueSell", Parts<UILabel>(go, Names("SellAll/Value", 3)));
+				Set(go, "CardAllListUI", "LabelsSell", Parts<UILabel>(go, Names("Sell/Label", 3)));
 			});
 		}
 	}
