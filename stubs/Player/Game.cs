@@ -55,13 +55,15 @@ namespace Player
 			return null;
 		}
 
+		/// <summary>A name "NAME#K" takes only the K-th (from 0) active sibling of that name, e.g. a row of a list.</summary>
 		static Transform Find(Transform t, string[] names, int i)
 		{
 			if (i == names.Length) return t;
-			for (int c = t.childCount - 1; c >= 0; c--) {
-				Transform child = t.GetChild(c);
-				if (child.name != names[i] || !child.gameObject.activeInHierarchy) continue;
-				Transform found = Find(child, names, i + 1);
+			string[] part = names[i].Split('#');
+			var same = Enumerable.Range(0, t.childCount).Select(t.GetChild).Where(c => c.name == part[0] && c.gameObject.activeInHierarchy).ToList();
+			if (part.Length > 1) same = same.Skip(int.Parse(part[1])).Take(1).ToList();
+			for (int c = same.Count - 1; c >= 0; c--) {
+				Transform found = Find(same[c], names, i + 1);
 				if (found != null) return found;
 			}
 			return null;
