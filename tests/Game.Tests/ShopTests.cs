@@ -17,13 +17,17 @@ namespace Game.Tests
 		{
 			Cute.BootApp.BootScene = "Title";
 			Runtime.DataFolder = data;
+			// What a fresh process starts with: no load/index answer, the title's download not done, no asset handles
+			// (a handle keeps the cache path of the data folder it was made under).
 			Wizard.Data.Load.data = null;
 			Global.IS_LOAD_ALLDONE = false;
+			((System.Collections.IDictionary)typeof(Cute.AssetManager).GetField("handles", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
 		}
 
 		public void Dispose()
 		{
 			Cute.BootApp.BootScene = null;
+			Application.platform = RuntimePlatform.WindowsPlayer;
 			Player.Game.Shutdown();
 			try { Directory.Delete(data, true); } catch (IOException) { }
 		}
@@ -35,6 +39,13 @@ namespace Game.Tests
 		/// <summary>The user as the servers' stand-in saved it.</summary>
 		GameServer.User Saved() { return GameServer.Store.Open(data).Users.Values.Single(); }
 
+		/// <summary>The home page with its notice (the information page it opens) closed.</summary>
+		static void Open()
+		{
+			Home.Open();
+			Home.Press("Close");
+		}
+
 		static void Shop(string button)
 		{
 			Player.Game.Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Shop");
@@ -45,7 +56,7 @@ namespace Game.Tests
 		[Fact]
 		public void PackBoughtWithRupiesIsOpenedAndItsCardsAdded()
 		{
-			Home.Open();
+			Open();
 			int rupy = Saved().Rupy, cards = Saved().Cards.Values.Sum();
 			Shop("Pack");
 			Assert.True(Reach(Camera + "/Gacha/m_drumrollManager/_grid/0"));
@@ -69,6 +80,181 @@ namespace Game.Tests
 			Assert.Equal(rupy - 100, Saved().Rupy);
 			Assert.Equal(cards + 8, Saved().Cards.Values.Sum());
 			Assert.Empty(Home.Exceptions);
+		}
+
+		/// <summary>Whether an open dialog shows the text (the dialogs stack under one name).</summary>
+		static bool Shows(string text)
+		{
+			return Player.Game.Find("_Game/frontLayer").GetComponentsInChildren<UILabel>().Any(l => l.name == "DetailMsg" && l.text == text);
+		}
+
+		/// <summary>The home page's crystal button lists the products; the first one bought is answered unpaid.</summary>
+		void BuyCrystalsUnpaid(string answer)
+		{
+			Open();
+			int crystals = Saved().TotalCrystal;
+			Player.Game.Click(Home.Page + "/TopBase/BuyCrystalButton");
+			Assert.True(Reach(Dialog + "/BuyCrystal(Clone)/_grid/crystal_310"));
+			Assert.Equal(crystals.ToString(), Text(Dialog + "/BuyCrystal(Clone)/_crystalLabel"));
+			Assert.StartsWith("60 Crystals", Text(Dialog + "/BuyCrystal(Clone)/_grid/crystal_60/Label"));
+			Player.Game.Click(Dialog + "/BuyCrystal(Clone)/_grid/crystal_60");
+			Player.Game.Click(Dialog + "/button1");
+			Assert.True(Runtime.RunUntil(() => Shows(Wizard.Data.SystemText.Get(answer)), 10f));
+			Assert.Equal(crystals, Saved().TotalCrystal);
+			Assert.Equal(crystals, Wizard.PlayerStaticData.UserCrystalCount);
+			Assert.Empty(Home.Exceptions);
+		}
+
+		[Fact]
+		public void CrystalsOnAPhoneAreListedAndAPurchaseIsAnsweredUnpaid()
+		{
+			Application.platform = RuntimePlatform.Android;
+			BuyCrystalsUnpaid("Shop_0084");
+			Assert.Equal("", Saved().PaymentStarted);   // started, then cancelled
+		}
+
+		[Fact]
+		public void CrystalsOnTheDesktopAreListedAndAPurchaseIsAnsweredUnpaid()
+		{
+			BuyCrystalsUnpaid("Shop_0085");
+			Assert.Equal("crystal_60", Saved().PaymentStarted);
+		}
+
+		const string Sleeves = Camera + "/CardSleevePurchasePage/SleeveScrollView/WrapContent";
+
+		/// <summary>The sleeve shop from the home page's Shop → Sleeve → supply button.</summary>
+		static void SleeveShop()
+		{
+			Shop("Sleeve");
+			Assert.True(Reach(Home.Page + "/MenuShop/Info/SupplyButton"));
+			Player.Game.Click(Home.Page + "/MenuShop/Info/SupplyButton");
+			Assert.True(Runtime.RunUntil(() => Plate("Class Sleeves I") != null, 30f));
+			Runtime.Run(1f);
+		}
+
+		/// <summary>The plate showing the product.</summary>
+		static string Plate(string product)
+		{
+			var wrap = Player.Game.Find(Sleeves);
+			var plate = wrap == null ? null : wrap.GetComponentsInChildren<CardSleevePlate>().FirstOrDefault(p => p.ProductInfo != null && p.ProductInfo.name == product);
+			return plate == null ? null : Sleeves + "/" + plate.name;
+		}
+
+		/// <summary>Buys the product from its plate, paying with rupies or crystals, and confirms.</summary>
+		static void BuySleeve(string product, string pay)
+		{
+			Player.Game.Click(Plate(product) + "/m_BtnBuy");
+			Assert.True(Reach(Dialog + "/SelectBuyMeans(Clone)/" + pay));
+			Player.Game.Click(Dialog + "/SelectBuyMeans(Clone)/" + pay);
+		}
+
+		[Fact]
+		public void SleeveBoughtWithRupiesIsOwnedAndItsPlateShowsIt()
+		{
+			Open();
+			int rupy = Saved().Rupy;
+			var owned = Saved().Sleeves;
+			SleeveShop();
+			BuySleeve("Class Sleeves I", "m_buttonRupy");
+			Assert.True(Reach(Dialog + "/PurchaseConfirm(Clone)"));
+			Assert.Equal((rupy - 2000).ToString(), Text(Dialog + "/PurchaseConfirm(Clone)/m_LabelAfterItemCnt"));
+			Player.Game.Click(Dialog + "/button1");
+			Assert.True(Runtime.RunUntil(() => Shows(Wizard.Data.SystemText.Get("Dia_PurchaseSuccess_001_Body", "Class Sleeves I")), 20f));
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Plate("Class Sleeves I") + "/m_LabelPurchased") != null, 20f));
+			Assert.Null(Player.Game.Find(Plate("Class Sleeves I") + "/m_BtnBuy"));
+			Assert.Equal(rupy - 2000, Saved().Rupy);
+			Assert.Equal(owned.Concat(new[] { 2, 3 }), Saved().Sleeves);
+			Assert.Empty(Home.Exceptions);
+		}
+
+		[Fact]
+		public void NotEnoughCrystalsShowTheShortageInTheSleeveShopAndForPacks()
+		{
+			Open();
+			var owned = Saved().Sleeves;
+			SleeveShop();
+			BuySleeve("Class Sleeves I", "m_buttonCrystal");
+			Assert.True(Reach(Dialog + "/PurchaseConfirm(Clone)"));
+			Player.Game.Click(Dialog + "/button1");
+			Assert.True(Runtime.RunUntil(() => Shows(Wizard.Data.SystemText.Get("Dia_PurchaseSuccess_001_Body", "Class Sleeves I")), 20f));
+			Home.Press("OK");
+			BuySleeve("Class Sleeves III", "m_buttonCrystal");
+			Assert.True(Reach(Dialog + "/PurchaseConfirm(Clone)"));
+			Player.Game.Click(Dialog + "/button1");
+			Assert.True(Runtime.RunUntil(() => Shows(Wizard.Data.SystemText.Get("Dia_PurchaseSuccess_001_Body", "Class Sleeves III")), 20f));
+			Home.Press("OK");
+			Assert.Equal(0, Saved().TotalCrystal);
+			// 200 crystals asked, none held: the shortage, and no purchase.
+			BuySleeve("Class Sleeves II", "m_buttonCrystal");
+			Assert.True(Runtime.RunUntil(() => Shows(Wizard.Data.SystemText.Get("Dia_CrystalShortage_001_Body")), 10f));
+			Assert.Null(Player.Game.Find(Dialog + "/PurchaseConfirm(Clone)"));
+			Assert.Equal(owned.Concat(new[] { 2, 3, 6, 7, 8 }), Saved().Sleeves);
+			// The day's crystal pack (50) the same.
+			Home.Press("OK");
+			Player.Game.Click(Camera + "/CardSleevePurchasePage/TopBar(Clone)/BackButton");
+			Shop("Pack");
+			Assert.True(Reach(Camera + "/Gacha/m_drumrollManager/_grid/0"));
+			Runtime.Run(1f);
+			Player.Game.Click(Camera + "/Gacha/m_ButtonPurchaseDaily");
+			Assert.True(Runtime.RunUntil(() => Shows(Wizard.Data.SystemText.Get("Dia_CrystalShortage_001_Body")), 10f));
+			Assert.Null(Player.Game.Find(Dialog + "/PurchaseConfirm(Clone)"));
+			Assert.Empty(Home.Exceptions);
+		}
+
+		/// <summary>Sends a task as the game does (the pages that would send it have no opener) and waits for its success.</summary>
+		static void Send(Cute.NetworkTask task)
+		{
+			bool done = false;
+			Cute.Toolbox.NetworkManager.StartCoroutine(Cute.Toolbox.NetworkManager.Connect(task, c => done = true));
+			Assert.True(Runtime.RunUntil(() => done, 10f));
+		}
+
+		[Fact]
+		public void PrebuiltDeckCallsListBuyAndFindAnEmptySlot()
+		{
+			Open();
+			var shop = new Wizard.Scripts.Network.Data.TaskData.BuildDeckPurchase.BuildDeckPurchaseInfoTask();
+			shop.SetParameter();
+			Send(shop);
+			var product = Wizard.Data.BuildDeckPurchaseInfo.seriesList.Single().productList.Single();
+			Assert.Equal(1500, product.saleInfo.costRupy);
+			Assert.Equal(40, product.cardList.Sum(c => c._number));
+			int rupy = Saved().Rupy, owned = GameMgr.GetIns().GetDataMgrIns().GetUserOwnCardData().Values.Sum();
+			var buy = new Wizard.Scripts.Network.Data.TaskData.BuildDeckPurchase.BuildDeckBuyTask();
+			buy.SetParameter(product.product_id, Wizard.ShopCommonUtility.SalesType.rupy);
+			Send(buy);
+			Assert.Equal(rupy - 1500, Saved().Rupy);
+			Assert.Equal(rupy - 1500, Wizard.Data.Load.data.user_crystal_count.rupy);
+			Assert.Equal(owned + 40, GameMgr.GetIns().GetDataMgrIns().GetUserOwnCardData().Values.Sum());
+			Send(shop);
+			Assert.Equal(1, Wizard.Data.BuildDeckPurchaseInfo.seriesList.Single().productList.Single().purchase_num_current);
+			var empty = new Wizard.EmptyDeckInfoTask();
+			empty.SetParameter();
+			Send(empty);
+			Assert.Equal(GameServer.Decks.EmptyNo(Saved()), Wizard.Data.EmptyDeckInfo.EmptyDeckID);
+		}
+
+		[Fact]
+		public void LeaderSkinCallsBuyOneThenTheRestOfTheSeriesAndMarkThemAcquired()
+		{
+			Open();
+			var dataMgr = GameMgr.GetIns().GetDataMgrIns();
+			Assert.False(dataMgr.GetCharaPrmBySkinId(2).IsAcquired);
+			int crystals = Saved().TotalCrystal;
+			var single = new Wizard.Scripts.Network.Data.TaskData.SkinPurchase.SkinBuySingleTask();
+			single.SetParameter(301, Wizard.ShopCommonUtility.SalesType.crystal);
+			Send(single);
+			Assert.Equal(crystals - 300, Wizard.Data.Load.data.user_crystal_count.total_crystal);
+			var rest = new Wizard.Scripts.Network.Data.TaskData.SkinPurchase.SkinBuyMultiRewardTask();
+			rest.SetParameter(1);
+			Send(rest);
+			Assert.Equal(new[] { 1, 2 }, Saved().LeaderSkins);
+			var info = new Wizard.LeaderSkinInfoTask();
+			info.SetParameter();
+			Send(info);
+			Assert.True(dataMgr.GetCharaPrmBySkinId(1).IsAcquired);
+			Assert.True(dataMgr.GetCharaPrmBySkinId(2).IsAcquired);
+			Assert.Equal(crystals - 300, Saved().TotalCrystal);
 		}
 	}
 }
