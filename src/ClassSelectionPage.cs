@@ -66,6 +66,7 @@ public class ClassSelectionPage : UIBase
 		case eMode.StorySelect:
 			GameMgr.GetIns().GetSoundMgrIns().PlaySe(Se.TYPE.SYS_BTN_DECIDE_TRANS);
 			dataMgr.SelectedClassCharID = classId;
+			AreaSelectUI.AREASELECT_MODE = AreaSelectUI.AreaSelectMode.Story;
 			UIManager.GetInstance().ChangeViewScene(UIManager.ViewScene.AreaSelect);
 			break;
 		case eMode.PracticeSelect:
