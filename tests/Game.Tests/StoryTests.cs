@@ -91,6 +91,39 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void UserBetweenTutorialBattlesStartsAgainOnTheAreaSelectAtThatStep()
+		{
+			Home.NewUser("Aoi");
+			var user = Player.Game.Server.Db.Get(Wizard.PlayerStaticData.UserViewerID);
+			// Step 11 (the first battle won): its chapter's scenario after the battle leads to the second battle.
+			user.TutorialStep = 11;
+			Wizard.SoftwareReset.exec();
+			Assert.True(Home.Reach(Camera + "/Title"));
+			Player.Game.Click(Camera + "/Title/TapToStartButton");
+			string chapter = Camera + "/AreaSelect/ChapterListScrollView/chapterlist_01";
+			Assert.True(Home.Reach(chapter, 60f));
+			Assert.Null(Player.Game.Find(Camera + "/AreaSelect/ChapterListScrollView/chapterlist_02"));
+			Runtime.Run(5f);
+			Player.Game.Click(chapter + "/Frame");
+			Home.Press(Wizard.Data.SystemText.Get("Dia_ChapterSelect_001_Button"));
+			Assert.True(Runtime.RunUntil(() => Text(Scenario + "/m_labelMessage") == "Well done. Another rival is waiting.", 30f));
+			Player.Game.Click(Scenario + "/m_objSkipBtn");
+			Home.Press(Wizard.Data.SystemText.Get("Scenario_0004"));
+			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is Wizard.Battle.Tutorial.Tutorial2BattleMgr, 10f));
+			// Step 21 (the second battle won): its chapter goes straight to the third battle, the one with the mulligan.
+			user.TutorialStep = 21;
+			Wizard.SoftwareReset.exec();
+			Assert.True(Home.Reach(Camera + "/Title"));
+			Player.Game.Click(Camera + "/Title/TapToStartButton");
+			chapter = Camera + "/AreaSelect/ChapterListScrollView/chapterlist_02";
+			Assert.True(Home.Reach(chapter, 60f));
+			Runtime.Run(5f);
+			Player.Game.Click(chapter + "/Frame");
+			Home.Press(Wizard.Data.SystemText.Get("Dia_ChapterSelect_001_Button"));
+			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is Wizard.Battle.Tutorial.Tutorial3BattleMgr, 10f));
+		}
+
+		[Fact]
 		public void StoryChapterGoesFromAreaSelectThroughItsScenarioToItsBattle()
 		{
 			Home.Open();
