@@ -57,8 +57,6 @@ namespace Game.Tests
 			Runtime.DataFolder = data;
 			Wizard.Data.Load.data = null;
 			Global.IS_LOAD_ALLDONE = false;
-			// nor the asset handles of an earlier test's data folder and server
-			((System.Collections.IDictionary)typeof(Cute.AssetManager).GetField("handles", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
 		}
 
 		public void Dispose()

@@ -17,11 +17,9 @@ namespace Game.Tests
 		{
 			Cute.BootApp.BootScene = "Title";
 			Runtime.DataFolder = data;
-			// What a fresh process starts with: no load/index answer, the title's download not done, no asset handles
-			// (a handle keeps the cache path of the data folder it was made under).
+			// What a fresh process starts with: no load/index answer, the title's download not done.
 			Wizard.Data.Load.data = null;
 			Global.IS_LOAD_ALLDONE = false;
-			((System.Collections.IDictionary)typeof(Cute.AssetManager).GetField("handles", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
 		}
 
 		public void Dispose()
