@@ -276,6 +276,24 @@ public abstract class BattleMgrBase
 	// Sets each side's view on its status panel (the prefabs the battle view loaded) and the battle's containers.
 	public void SetupBattleView()
 	{
+		// A manager made before the battle view opened (the tutorial's, the story's, a recovered battle's) made its own
+		// containers: its camera and field move into the view's, and it takes the view's.
+		GameObject view = GameObject.Find("Battle/BattleContainer");
+		if (view != null && view != m_BtlContainer)
+		{
+			Transform view3D = FindOrCreateChild(view, "Battle3DContainer").transform;
+			foreach (string name in new[] { "Camera", "Field" })
+			{
+				Transform old = view3D.FindChild(name);
+				if (old != null)
+				{
+					UnityEngine.Object.DestroyImmediate(old.gameObject);
+				}
+				m_Battle3DContainer.transform.FindChild(name).parent = view3D;
+			}
+			UnityEngine.Object.DestroyImmediate(m_BtlContainer);
+			FindSceneObjects();
+		}
 		BattlePlayer.BattleView.Setup(GameMgr.GetIns().GetPrefabMgrIns().CreateIns("Prefab/UI/StatusPanelP"), m_BtlUIContainer, m_BtlContainer, m_Battle3DContainer);
 		BattleEnemy.BattleView.Setup(GameMgr.GetIns().GetPrefabMgrIns().CreateIns("Prefab/UI/StatusPanelE"), m_BtlUIContainer, m_BtlContainer, m_Battle3DContainer);
 	}
