@@ -38,6 +38,9 @@ namespace Player
 			case "wait": Runtime.Run(float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture)); return "ok";
 			case "click": Click(parts[1]); return "ok";
 			case "type": Type(parts[1], parts.Length > 2 ? parts[2] : ""); return "ok";
+			case "press": Touch(parts[1], true, TouchPhase.Began); return "ok";
+			case "drag": Touch(parts[1], true, TouchPhase.Moved); return "ok";
+			case "release": Touch(parts.Length > 1 ? parts[1] : null, false, TouchPhase.Ended); return "ok";
 			default: return "unknown command: " + parts[0];
 			}
 		}
@@ -85,6 +88,31 @@ namespace Player
 			input.value = text;
 			input.Submit();
 			Runtime.Step();
+		}
+
+		/// <summary>The finger (and the mouse's left button) at an object's place on the screen, as the engine's Input gives it:
+		/// pressed, moved while held, or lifted (at its last place when no object is named); then one frame runs.</summary>
+		public static void Touch(string path, bool down, TouchPhase phase)
+		{
+			if (path != null) {
+				GameObject go = Find(path);
+				if (go == null) throw new ArgumentException("no active object " + path);
+				InputState.MousePosition = ScreenPoint(go);
+			}
+			InputState.MouseButtons[0] = down;
+			InputState.Touches.Clear();
+			InputState.Touches.Add(new UnityEngine.Touch { fingerId = 0, position = InputState.MousePosition, phase = phase });
+			Runtime.Step();
+			if (!down) InputState.Touches.Clear();
+		}
+
+		/// <summary>Where an object shows: through the deepest enabled camera whose culling mask takes its layer.</summary>
+		static Vector3 ScreenPoint(GameObject go)
+		{
+			Camera cam = Camera.allCameras.Where(c => (c.cullingMask & (1 << go.layer)) != 0).LastOrDefault();
+			if (cam == null) throw new ArgumentException("no camera shows " + go.name);
+			Vector3 p = cam.WorldToScreenPoint(go.transform.position);
+			return new Vector3(p.x, p.y, 0f);
 		}
 
 		/// <summary>The screen: the active objects, with each label's text and each texture's name.</summary>
