@@ -73,7 +73,7 @@ namespace GameServer
 		public int PromoCount, PromoWin, PromoLose, PromoResult;
 		public bool Promotion;
 		public int InviteFlags = 7, AnnounceRead, UnfinishedBattle;
-		public string LoginDay = "";
+		public string LoginDay = "", PaymentStarted = "";
 		public int LoginCount;
 		public Dictionary<int, int> Cards = new Dictionary<int, int>(), Items = new Dictionary<int, int>();
 		public List<int> Protected = new List<int>(), Sleeves = new List<int>(), Emblems = new List<int>(), Degrees = new List<int>(), LeaderSkins = new List<int>();
@@ -90,6 +90,8 @@ namespace GameServer
 		public List<Quest> Story = new List<Quest>();
 		public ArenaRun Arena;
 		public List<Replay> Replays = new List<Replay>();
+		/// <summary>The trace logs the client uploaded (rank_battle/add_client_log).</summary>
+		public List<string> ClientLogs = new List<string>();
 		public List<History> Histories = new List<History>();
 		public List<Played> PlayedWith = new List<Played>();
 		public List<int> Friends = new List<int>();

@@ -1,0 +1,147 @@
+// Network battles: matching against the servers' stand-in, the relay, the arena, rooms and replays.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Text.Json;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Game.Tests
+{
+	/// <summary>The second side of a battle, played by the test through the stand-in's API and a relay socket of its own.</summary>
+	class Opponent
+	{
+		readonly GameServer.Server server = Player.Game.Server;
+		readonly BestHTTP.SocketIO.SocketManager socket;
+		readonly MsgPack.BoxingPacker packer = new MsgPack.BoxingPacker();
+		public readonly string Udid = Guid.NewGuid().ToString();
+		public readonly int ViewerId;
+		public readonly List<Dictionary<string, JsonElement>> Received = new List<Dictionary<string, JsonElement>>();
+		int seq;
+
+		public Opponent()
+		{
+			ViewerId = Convert.ToInt32(Data(Call("tool/signup"))["viewer_id"]);
+			socket = new BestHTTP.SocketIO.SocketManager(new Uri("http://" + server.Root + "/socket.io/"));
+			socket.Socket.On("synchronize", (s, p, args) => Received.Add(JsonSerializer.Deserialize<Dictionary<string, JsonElement>>(
+				Cute.CryptAES.decryptForNode((string)packer.Unpack((byte[])args[0])))));
+		}
+
+		public Dictionary<string, object> Call(string route, params (string, object)[] p)
+		{
+			return server.Api.Handle(route, p.ToDictionary(x => x.Item1, x => x.Item2), Udid, 0, "");
+		}
+
+		public static Dictionary<string, object> Data(Dictionary<string, object> answer) { return (Dictionary<string, object>)answer["data"]; }
+
+		public void Emit(string uri, int cat, params (string, object)[] p)
+		{
+			var msg = p.ToDictionary(x => x.Item1, x => x.Item2);
+			msg["uri"] = uri; msg["cat"] = cat; msg["viewerId"] = ViewerId; msg["pubSeq"] = ++seq;
+			socket.Socket.Emit("msg", (s, pk, a) => { }, packer.Pack(Cute.CryptAES.encryptForNode(JsonSerializer.Serialize(msg))));
+		}
+
+		public Dictionary<string, JsonElement> Got(string uri) { return Received.LastOrDefault(m => m["uri"].GetString() == uri); }
+
+		public void Close() { socket.Close(); }
+	}
+
+	public class NetworkBattleTests : IDisposable
+	{
+		readonly string data = Path.Combine(Path.GetTempPath(), "network-tests-" + Guid.NewGuid().ToString("N"));
+
+		public NetworkBattleTests()
+		{
+			Cute.BootApp.BootScene = "Title";
+			Runtime.DataFolder = data;
+			Wizard.Data.Load.data = null;
+			Global.IS_LOAD_ALLDONE = false;
+			// nor the asset handles of an earlier test's data folder and server
+			((System.Collections.IDictionary)typeof(Cute.AssetManager).GetField("handles", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
+		}
+
+		public void Dispose()
+		{
+			Cute.BootApp.BootScene = null;
+			Player.Game.Shutdown();
+			try { Directory.Delete(data, true); } catch (IOException) { }
+		}
+
+		[Fact]
+		public void FreeMatchPairsTwoUsers()
+		{
+			Home.Open();
+			var dataMgr = GameMgr.GetIns().GetDataMgrIns();
+			dataMgr.m_BattleType = DataMgr.BattleType.FREEBATTLE;
+			int deck = dataMgr.m_DefaultDeckDataDict.Keys.First();
+			deckSelectEnd.freeMachDeckSelectEnd(new object[] { deck, true }, false);
+			Assert.True(Home.Reach(Home.Camera + "/RankMatch"));
+			// the user waits in matching (the stand-in answers "retry"), then the second side joins the relay and asks
+			Assert.True(Runtime.RunUntil(() => Player.Game.Server.Api.Lobby.Waiting.ContainsKey(Wizard.PlayerStaticData.UserViewerID), 30f));
+			var b = new Opponent();
+			b.Emit("InitBattle", 2);
+			Runtime.Run(1f);
+			Assert.Equal(3004, Convert.ToInt32(Opponent.Data(b.Call("free_battle/do_matching", ("deck_no", 91)))["matching_state"]));
+			b.Emit("Matched", 2, ("isOwner", 0));
+			// both sides are told whom they play: the user's matching takes the other's class as the enemy's
+			Assert.True(Runtime.RunUntil(() => b.Got("Matched") != null && dataMgr.GetEnemyClassId() == 1, 30f));
+			Assert.Equal("Aoi", b.Got("Matched")["oppoInfo"].GetProperty("userName").GetString());
+			Assert.Equal(RealTimeNetworkBattleAgent.MatchingStatus.Entry, Wizard.ToolboxGame.RealTimeNetworkBattle.CurrentMatchingStatus);
+			b.Close();
+		}
+	
+
+		const string Room = Home.Camera + "/Room";
+
+		/// <summary>The owner creates a room from the home page's Free menu; its id shows in the room view.</summary>
+		static int CreateRoom()
+		{
+			Home.Open();
+			Player.Game.Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Free");
+			Runtime.Run(2f);
+			Player.Game.Click(Home.Page + "/MenuFree/Room");
+			Player.Game.Click(Home.Page + "/MenuFree/Info/CreateButton");
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Room + "/m_labelRoomID") != null && Home.Text(Room + "/m_labelRoomID") != "", 30f));
+			return int.Parse(Home.Text(Room + "/m_labelRoomID"));
+		}
+
+		[Fact]
+		public void RoomCreatedEnteredByIdAndKicked()
+		{
+			int roomId = CreateRoom();
+			Assert.Equal(Wizard.PlayerStaticData.UserViewerID, Player.Game.Server.Api.Lobby.Rooms[roomId].Owner);
+
+			// a guest enters by the id and says so on the relay: the owner's room shows the guest
+			var b = new Opponent();
+			Assert.Equal(0, Convert.ToInt32(Opponent.Data(b.Call("open_room_battle/enter_room", ("room_id", roomId)))["result_reason"]));
+			b.Emit("RoomEntry", 3, ("isFriend", 0));
+			string guest = Player.Game.Server.Db.Get(b.ViewerId).Name;
+			Assert.True(Runtime.RunUntil(() => Wizard.RoomMatch.RoomUI.Room.OppoCtrl.Target.ViewerId == b.ViewerId, 30f));
+			Assert.Equal(guest, Wizard.RoomMatch.RoomUI.Room.OppoCtrl.Target.Name);
+			Assert.Equal("Aoi", Convert.ToString(((System.Collections.Generic.Dictionary<string, object>)Opponent.Data(b.Call("open_room_battle/enter_room", ("room_id", roomId)))["oppo_info"])["userName"]));
+
+			// the owner kicks the guest: the stand-in drops the visitor and the guest is told on the relay
+			Wizard.RoomMatch.RoomUI.Room.OwnCtrl.KickRoom();
+			Assert.True(Runtime.RunUntil(() => b.Got("Kick") != null, 30f));
+			Assert.Equal(0, Player.Game.Server.Api.Lobby.Rooms[roomId].Visitor);
+			b.Close();
+			Assert.Empty(Home.Exceptions);
+		}
+	
+		[Fact]
+		public void TraceLogSentAtTitle()
+		{
+			Home.Open();
+			var user = Player.Game.Server.Db.Get(Wizard.PlayerStaticData.UserViewerID);
+			TaskManager.GetInstance().AccumulateTraceLog("ConductError");
+			// the next start's title step sends what the last run gathered, and forgets it once the server has it
+			Wizard.SoftwareReset.exec();
+			Assert.True(Home.Reach(Home.Camera + "/Title"));
+			Player.Game.Click(Home.Camera + "/Title/TapToStartButton");
+			Assert.True(Runtime.RunUntil(() => user.ClientLogs.Any(l => l.Contains("ConductError")), 30f));
+			Assert.StartsWith("ID:" + user.ViewerId, user.ClientLogs.Last());
+			Assert.False(UnityEngine.PlayerPrefs.HasKey("TraceLog"));
+		}
+	}
+}
