@@ -59,9 +59,22 @@ namespace Player
 				O("HandDeck", "UIGrid", "UnityEngine.BoxCollider"), O("FieldCard", "UIGrid"), O("EHandDeck", "UIGrid", "UnityEngine.BoxCollider"), O("EFieldCard", "UIGrid"),
 				O("BattleUIContainer", "BattleUIContainer").With(O("ButtonControl", "Wizard.BattleButtonControl"),
 					O("MenuBtn", "Wizard.WizardUIButton", "UISprite", "UnityEngine.BoxCollider"), O("TurnEndBtn", "UIButton", "TurnEndButtonUI", "UnityEngine.BoxCollider"),
-					O("PlayerSemetary"), O("PlayerBanish"), O("EnemySemetary"), O("EnemyBanish"))
+					O("PlayerSemetary"), O("PlayerBanish"), O("EnemySemetary"), O("EnemyBanish"), BattleResult())
 					.Do(go => { Point(go, "BattleUIContainer", "BattleMenuBtn", go.transform.Find("MenuBtn").gameObject); }),
 				O("CutInContainer"));
+		}
+
+		/// <summary>The result screen: the leader's picture and shadow, the special result line, the achievement log and the
+		/// button grid's mission, home, retry and report buttons (each with its label).</summary>
+		static ObjectSpec BattleResult()
+		{
+			string[] buttons = { "MissionBtnObj", "HomeBtnObj", "RetryBtnObj", "ReportBtnObj" };
+			return O("BattleResultNew", "BattleResultNewControl").With(new[] {
+				O("ClassCharObj", "NguiObjs").With(O("Chara", "UITexture"), O("Shadow", "UITexture")).Do(go => Set(go, "NguiObjs", "textures", Parts<UITexture>(go, "Chara", "Shadow"))),
+				O("AchieveLogPanel", "NguiObjs").With(O("Label", "UILabel")).Do(go => Objs(go, null, null, new[] { "Label" }, null)),
+				O("ResultInfo", "NguiObjs").With(O("Label", "UILabel"), O("Sprite", "UISprite")).Do(go => Objs(go, null, new[] { "Sprite" }, new[] { "Label" }, null)),
+				O("ButtonGrid", "UIGrid").With(buttons.Select(b => O(b, "NguiObjs").With(Button("Button"), O("Label", "UILabel")).Do(go => Objs(go, null, null, new[] { "Label" }, new[] { "Button" }))).ToArray())
+			}).Do(go => { foreach (string b in buttons) Point(go, "BattleResultNewControl", b, go.transform.Find("ButtonGrid/" + b).gameObject); });
 		}
 
 		/// <summary>A side's status panel: the leader status (graveyard and deck icons), the evolution panel, the play-point

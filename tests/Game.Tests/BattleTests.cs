@@ -36,7 +36,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void PracticeBattleFromHomeToTheLeadersDeath()
+		public void PracticeBattleFromHomeToResultAndBackHome()
 		{
 			Home.Open();
 			Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Quest");
@@ -61,6 +61,13 @@ namespace Game.Tests
 			Assert.True(mgr.IsBattleEnd);
 			Assert.True(mgr.BattlePlayer.Class.Life <= 0);
 			Assert.True(mgr.BattleEnemy.ClassAndInPlayCardList.Count > 1 && maxPp > 1);
+			// The result reports the loss (practice/finish) and its home button goes back to the home page.
+			var user = Player.Game.Server.Db.Get(Wizard.PlayerStaticData.UserViewerID);
+			Assert.True(Runtime.RunUntil(() => user.Stat("practice") == 1, 30f));
+			string home = Home.Camera + "/Battle/BattleContainer/BattleUIContainer/BattleResultNew/ButtonGrid/HomeBtnObj/Button";
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(home) != null, 30f));
+			Player.Game.Click(home);
+			Assert.True(Home.Reach(Home.Page + "/NameFrameRoot/NameFrame/UserNameLabel", 30f));
 		}
 	}
 }
