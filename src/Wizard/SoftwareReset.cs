@@ -1,7 +1,7 @@
 /*
  * The game's soft reset ("return to title"). setAction registers the game-side clean-up: the
- * game manager, the real-time battle agent, ToolboxGame and the load-done flag are cleared and the game roots
- * (GameMgr, _Game) are put out at once (their coroutines stop) and destroyed, so their seeds load them afresh and boot runs again. exec then
+ * real-time battle agent and the load-done flag are cleared and the game roots (GameMgr, _Game) are
+ * destroyed, so their seeds load them afresh and boot runs again. exec then
  * runs the framework reset, optionally booting into a debug scene.
  */
 using Cute;
@@ -30,14 +30,14 @@ namespace Wizard
 
 		private static void ResetGame()
 		{
+			// GameMgr and ToolboxGame are not cleared here: the roots go at the end of the frame, and until then the
+			// running click handlers and the views' OnDisable still reach them; a destroyed UIManager reads as null
+			// and boot makes a new GameMgr.
 			ToolboxGame.DestroyNetworkAgent();
-			GameMgr.Destroy();
-			ToolboxGame.Clear();
 			Global.IS_LOAD_ALLDONE = false;
 			for (int i = 0; i < GameRootNames.Length; i++) {
 				GameObject root = GameObject.Find(GameRootNames[i]);
 				if (root != null) {
-					root.SetActive(false);
 					Object.Destroy(root);
 				}
 			}
