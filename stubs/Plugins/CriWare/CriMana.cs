@@ -19,7 +19,7 @@ namespace CriMana
 
 	public class Player
 	{
-		public enum Status { Stop, Dechead, Prep, Ready, Playing, PlayEnd, Error }
+		public enum Status { Stop, Dechead, Ready, Playing, PlayEnd, Error }
 
 		string m_Path;
 		bool m_Paused;
@@ -54,7 +54,7 @@ namespace CriMana
 		public void Start()
 		{
 			if (status == Status.Stop || status == Status.PlayEnd) Prepare();
-			if (status == Status.Dechead || status == Status.Prep || status == Status.Ready) status = Status.Playing;
+			if (status == Status.Dechead || status == Status.Ready) status = Status.Playing;
 		}
 
 		public void Stop()
