@@ -1,6 +1,7 @@
 /*
  * The UI text table of the current language, read from Data/SystemText.json beside the game assembly:
- * {"<language code>": {"<key>": "<text>", ...}, ...}, the code being CustomPreference's language ("Eng").
+ * {"<language code>": {"<key>": "<text>", ...}, ...}, the code being the saved language setting (LANG_SETTING) or
+ * CustomPreference's language ("Eng"); a language the file has no table for reads "Eng".
  * Get fills {0}, {1}, ... with the arguments; a key missing from the table gives an empty string.
  */
 using System.Collections.Generic;
@@ -29,7 +30,8 @@ namespace Wizard
 
 		public void Initialize()
 		{
-			string region = CustomPreference.GetLanguage();
+			// The language the player chose (SwitchLanguage saves it), else the one the framework settings name.
+			string region = SavedataManager.GetString("LANG_SETTING", CustomPreference.GetLanguage());
 			texts.Clear();
 			string path = Path.Combine(Path.Combine(Path.GetDirectoryName(typeof(SystemText).Assembly.Location), "Data"), FILE_NAME);
 			if (!File.Exists(path))

@@ -96,7 +96,7 @@ namespace GameServer
 				}
 				else if (ctx.Request.HttpMethod == "POST" && path.StartsWith(AppPrefix, StringComparison.OrdinalIgnoreCase)) Call(ctx, path.Substring(AppPrefix.Length));
 				else if (ctx.Request.HttpMethod == "POST" && path.StartsWith(DeckBuilderPrefix, StringComparison.OrdinalIgnoreCase)) Call(ctx, path.Substring(DeckBuilderPrefix.Length));
-				else if (path.StartsWith(AppPrefix + "information/", StringComparison.OrdinalIgnoreCase)) Reply(ctx, 200, "text/html; charset=utf-8", Encoding.UTF8.GetBytes(Page(path.Substring(AppPrefix.Length))));
+				else if (path.StartsWith(AppPrefix + "information/", StringComparison.OrdinalIgnoreCase) || path.StartsWith(AppPrefix + "faq/", StringComparison.OrdinalIgnoreCase)) Reply(ctx, 200, "text/html; charset=utf-8", Encoding.UTF8.GetBytes(Page(path.Substring(AppPrefix.Length))));
 				else File(ctx, path);
 			}
 			catch (Exception e) {
@@ -170,7 +170,7 @@ namespace GameServer
 			return manifest = sb.ToString();
 		}
 
-		/// <summary>The web pages the client opens on the app server (notices, terms, policy...).</summary>
+		/// <summary>The web pages the client opens on the app server (notices, terms, policy, help...).</summary>
 		string Page(string route)
 		{
 			string name = route.Split('?')[0].Trim('/');
