@@ -96,6 +96,10 @@ namespace Cute
 
 		public static void createSavePath()
 		{
+			// The handles hold their local copy's path and hash: another save folder starts without them.
+			if (savePath != Application.persistentDataPath) {
+				handles.Clear();
+			}
 			savePath = Application.persistentDataPath;
 			foreach (string dir in new[] { BUNDLE_DIR, BGM_DIR, SE_DIR, VOICE_DIR, MOVIE_DIR }) {
 				Directory.CreateDirectory(savePath + "/" + dir);
