@@ -94,9 +94,9 @@ namespace Cute
 			categoryList = list ?? new string[0];
 		}
 
+		/// <summary>The files' index belongs to one save folder: another folder starts it anew.</summary>
 		public static void createSavePath()
 		{
-			// The handles hold their local copy's path and hash: another save folder starts without them.
 			if (savePath != Application.persistentDataPath) {
 				handles.Clear();
 			}

@@ -1,7 +1,7 @@
 /*
  * The game's soft reset ("return to title"). setAction registers the game-side clean-up: the
  * real-time battle agent and the load-done flag are cleared and the game roots (GameMgr, _Game) are
- * destroyed, so their seeds load them afresh and boot runs again. exec then
+ * put out at once (their coroutines stop) and destroyed, so their seeds load them afresh and boot runs again. exec then
  * runs the framework reset, optionally booting into a debug scene.
  */
 using Cute;
@@ -38,6 +38,7 @@ namespace Wizard
 			for (int i = 0; i < GameRootNames.Length; i++) {
 				GameObject root = GameObject.Find(GameRootNames[i]);
 				if (root != null) {
+					root.SetActive(false);
 					Object.Destroy(root);
 				}
 			}
