@@ -57,7 +57,7 @@ namespace Game.Tests
 			Runtime.DataFolder = data;
 			Wizard.Data.Load.data = null;
 			Global.IS_LOAD_ALLDONE = false;
-			// nor the asset handles of an earlier test's data folder and server
+			// A fresh process has no asset handles of an earlier test's data folder and server either.
 			((System.Collections.IDictionary)typeof(Cute.AssetManager).GetField("handles", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
 		}
 
@@ -68,17 +68,24 @@ namespace Game.Tests
 			try { Directory.Delete(data, true); } catch (IOException) { }
 		}
 
-		[Fact]
-		public void FreeMatchPairsTwoUsers()
+		/// <summary>The user on the home page picks a default deck for a free battle (the deck window's end): the matching view
+		/// opens and the user waits in the stand-in's matching (it answers "retry").</summary>
+		static DataMgr StartFreeMatching()
 		{
 			Home.Open();
 			var dataMgr = GameMgr.GetIns().GetDataMgrIns();
 			dataMgr.m_BattleType = DataMgr.BattleType.FREEBATTLE;
-			int deck = dataMgr.m_DefaultDeckDataDict.Keys.First();
-			deckSelectEnd.freeMachDeckSelectEnd(new object[] { deck, true }, false);
+			deckSelectEnd.freeMachDeckSelectEnd(new object[] { dataMgr.m_DefaultDeckDataDict.Keys.First(), true }, false);
 			Assert.True(Home.Reach(Home.Camera + "/RankMatch"));
-			// the user waits in matching (the stand-in answers "retry"), then the second side joins the relay and asks
 			Assert.True(Runtime.RunUntil(() => Player.Game.Server.Api.Lobby.Waiting.ContainsKey(Wizard.PlayerStaticData.UserViewerID), 30f));
+			return dataMgr;
+		}
+
+		[Fact]
+		public void FreeMatchPairsTwoUsers()
+		{
+			var dataMgr = StartFreeMatching();
+			// the second side joins the relay and asks
 			var b = new Opponent();
 			b.Emit("InitBattle", 2);
 			Runtime.Run(1f);
@@ -91,6 +98,17 @@ namespace Game.Tests
 			b.Close();
 		}
 	
+
+		[Fact]
+		public void MatchingCancelledGoesBackHome()
+		{
+			StartFreeMatching();
+			Player.Game.Click(Home.Camera + "/RankMatch/CancelButton");
+			Assert.True(Home.Reach(Home.Page + "/NameFrameRoot/NameFrame/UserNameLabel"));
+			Assert.Null(Wizard.ToolboxGame.RealTimeNetworkBattle);
+			Assert.Null(Player.Game.Find(Home.Camera + "/RankMatch"));
+			Assert.Empty(Home.Exceptions);
+		}
 
 		const string Room = Home.Camera + "/Room";
 
