@@ -17,7 +17,7 @@ namespace Player
 				O("ChapterListObj", "NguiObjs", "UIDragScrollView").With(O("Frame", "UISprite", "UIButton", "UnityEngine.BoxCollider"), O("Unselect", "UISprite"),
 					O("ClearedMask", "UISprite"), O("NameLabel", "UILabel"), O("ClearLabel", "UILabel"), O("TapEffectLocator"))
 					.Do(go => Objs(go, new[] { "TapEffectLocator" }, new[] { "Frame", "Unselect", "ClearedMask" }, new[] { "NameLabel", "ClearLabel" }, new[] { "Frame" })),
-				O("BGDragCollision", "UIEventListener")));
+				O("BGDragCollision", "UIEventListener"), ClearPresentInfo()));
 
 			// The scenario player: a tappable background, the message label with its typewriter, one name tag, the log's item
 			// (name and message labels, a divider and a voice button) and the ending title (a prefab added when a script ends the story).
@@ -35,12 +35,46 @@ namespace Player
 				O("Line"), O("PlayVoice", "UIDragScrollView", "UnityEngine.BoxCollider")).Do(go => Objs(go, new[] { "Line", "PlayVoice" }, null, new[] { "Name", "Message" }, null)));
 			Runtime.RegisterPrefab("Template/ScenarioUI/m_partsEnding", O("EndingTitle", "EndingTitleUI").With(O("TobeLabel", "UILabel", "TypewriterEffect"))
 				.Do(go => Point(go, "EndingTitleUI", "TobeTypewriter", go.transform.Find("TobeLabel").gameObject)));
+			// The end roll (ViewScene.Ending): nine story lines, the roll's tween and the skip button.
+			Runtime.RegisterPrefab("UI/Ending", O("Ending", "Wizard.Ending").With(Enumerable.Range(1, 9).Select(i => O("Line" + i, "UILabel"))
+				.Concat(new[] { O("m_BtnSkip", "NguiObjs").With(Button("Button"), O("Label", "UILabel")) }).ToArray()).Do(go => {
+					Set(go, "Wizard.Ending", "m_PrologueLabel", Parts<UILabel>(go, Enumerable.Range(1, 9).Select(i => "Line" + i).ToArray()));
+					Objs(go.transform.Find("m_BtnSkip").gameObject, null, null, new[] { "Label" }, new[] { "Button" });
+				}));
 			// The tutorial battles' skip button (anchored to the UI camera).
 			Runtime.RegisterPrefab("Prefab/UI/Tutorial/BtnSkipTutorial", O("BtnSkipTutorial", "UIButton", "UIAnchor", "UnityEngine.BoxCollider"));
 			// The map's chapter-icon effects (EffectData.json): blank, as all effect art here.
 			foreach (string effect in new[] { "cmn_map_mapicon_cleared", "cmn_map_mapicon_notcleared" }) Runtime.RegisterPrefab("Effect2D/" + effect, O(effect));
+			// The tutorial's effects (EffectTutorialData.json): blank, the "nice" one with its label and tweens.
+			foreach (string effect in new[] { "cmn_tutorial_tap_1", "cmn_tutorial_tap_2", "cmn_tutorial_drag_1", "cmn_tutorial_drag_2" }) Runtime.RegisterPrefab("Effect2D/" + effect, O(effect));
+			Runtime.RegisterPrefab("Effect2D/cmn_tutorial_nice_1", O("cmn_tutorial_nice_1").With(O("Label", "UILabel", "TweenAlpha", "TweenScale")));
+			// The tutorial's popups (Prefab/UI/Tutorial/<popup type>): a picture and up to three lines.
+			foreach (string popup in new[] { "TutorialPopupTypeA", "TutorialPopupTypeB", "TutorialPopupTypeC", "TutorialPopupTypeD" })
+				Runtime.RegisterPrefab("Prefab/UI/Tutorial/" + popup, O(popup, "NguiObjs").With(O("Picture", "UITexture"), O("Text1", "UILabel"), O("Text2", "UILabel"), O("Text3", "UILabel"))
+					.Do(go => { Objs(go, null, null, new[] { "Text1", "Text2", "Text3" }, null); go.GetComponent<NguiObjs>().textures = Parts<UITexture>(go, "Picture"); }));
 			// A story character: its Fl motion tree (MOT_root, with the face motion under it).
 			Runtime.RegisterPrefab("StoryCharacter/chara_guide", O("chara_guide").With(O("MOT_root", "MELVEFEN.Main.FlRoot").With(O("MOT_mc_face"))));
+		}
+
+		/// <summary>The chapter's clear reward panel (AreaSelInfo): one reward slot (a ClearPresentObj over the children named
+		/// after its fields) and the card detail it opens, a template.</summary>
+		static ObjectSpec ClearPresentInfo()
+		{
+			System.Type slot = T("ClearPresentObj");
+			var fields = slot.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.NonPublic).Where(f => f.IsDefined(typeof(SerializeField), false)).ToArray();
+			Template("AreaSelInfo", "CardDetailPrefab", O("CardDetail", "CardDetailUI").With(O("CardShadow").With(O("ShadowTexture", "UITexture"))));
+			return O("ClearPresentInfo", "AreaSelInfo").With(O("ClearPresent0").With(fields.Select(f => f.FieldType == typeof(GameObject) ? O(f.Name) : O(f.Name, f.FieldType.FullName)).ToArray()))
+				.Do(go => {
+					object present = System.Activator.CreateInstance(slot);
+					foreach (var f in fields) {
+						GameObject child = go.transform.Find("ClearPresent0/" + f.Name).gameObject;
+						f.SetValue(present, f.FieldType == typeof(GameObject) ? (object)child : child.GetComponent(f.FieldType));
+					}
+					System.Array presents = System.Array.CreateInstance(slot, 1);
+					presents.SetValue(present, 0);
+					Set(go, "AreaSelInfo", "ClearPresent", presents);
+					Prefabs(go, "AreaSelInfo");
+				});
 		}
 	}
 }
