@@ -68,17 +68,25 @@ namespace Game.Tests
 			try { Directory.Delete(data, true); } catch (IOException) { }
 		}
 
-		/// <summary>The user on the home page picks a default deck for a free battle (the deck window's end): the matching view
-		/// opens and the user waits in the stand-in's matching (it answers "retry").</summary>
+		static void Click(string path)
+		{
+			Assert.True(Home.Reach(path), "no " + path);
+			Player.Game.Click(path);
+			Runtime.Run(1f);
+		}
+
+		/// <summary>Home → Free → Free → the deck window's first default deck: the matching view opens and the user waits in
+		/// the stand-in's matching (it answers "retry").</summary>
 		static DataMgr StartFreeMatching()
 		{
 			Home.Open();
-			var dataMgr = GameMgr.GetIns().GetDataMgrIns();
-			dataMgr.m_BattleType = DataMgr.BattleType.FREEBATTLE;
-			deckSelectEnd.freeMachDeckSelectEnd(new object[] { dataMgr.m_DefaultDeckDataDict.Keys.First(), true }, false);
+			Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Free");
+			Click(Home.Page + "/MenuFree/Free");
+			Click(Home.Dialog + "/DeckSelect(Clone)/TabeleBase/m_DefDeckListTable/0");
+			Click(Home.Dialog + "/button1");
 			Assert.True(Home.Reach(Home.Camera + "/RankMatch"));
 			Assert.True(Runtime.RunUntil(() => Player.Game.Server.Api.Lobby.Waiting.ContainsKey(Wizard.PlayerStaticData.UserViewerID), 30f));
-			return dataMgr;
+			return GameMgr.GetIns().GetDataMgrIns();
 		}
 
 		[Fact]
