@@ -992,7 +992,7 @@ namespace Wizard
             /// <param name="inIsEnable">初期化の状態True=Enable/False=Disable</param>
             private void SetButtonEnable( GameObject inButtonObject, bool inIsEnable )
             {
-                inButtonObject.GetComponentInChildren < UILabel >().color = inIsEnable ? LabelDefine.TEXT_COLOR_BUTTON_ENABLE : LabelDefine.TEXT_COLOR_BUTTON_DISABLE;
+                inButtonObject.GetComponentInChildren < UILabel >(true).color = inIsEnable ? LabelDefine.TEXT_COLOR_BUTTON_ENABLE : LabelDefine.TEXT_COLOR_BUTTON_DISABLE;
                 inButtonObject.GetComponent < UIButton >().isEnabled = inIsEnable;
             }
 

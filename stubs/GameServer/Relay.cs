@@ -80,7 +80,7 @@ namespace GameServer
 					catch (Exception e) { Console.Error.WriteLine("GameServer relay: " + e.Message); }
 				}
 			}
-			catch (WebSocketException) { }
+			catch (Exception e) when (e is WebSocketException || e is OperationCanceledException) { }   // the link dropped, or the server stopped
 			finally {
 				lock (all) all.Remove(conn);
 				Lost(conn);

@@ -15,7 +15,13 @@ namespace Player
 			// the room id keypad: five digit slots, a button per digit (named after it) and a clear button
 			string[] digits = Enumerable.Range(0, 10).Select(i => i.ToString()).ToArray(), slots = Enumerable.Range(0, 5).Select(i => "Slot" + i).ToArray();
 			Template("UIManager", "roomIdInputObj", O("RoomIdInput", "RoomIDInput").With(slots.Select(n => O(n, "UILabel")).Concat(digits.Select(d => Button(d))).ToArray())
-				.Do(go => { Set(go, "RoomIDInput", "m_InputArea", Parts<UILabel>(go, slots)); Set(go, "RoomIDInput", "m_InputBtns", Parts<UIButton>(go, digits)); }));
+				.Do(go => {
+					Set(go, "RoomIDInput", "m_InputArea", Parts<UILabel>(go, slots));
+					Set(go, "RoomIDInput", "m_InputBtns", Parts<UIButton>(go, digits));
+					// the dialog it sits in is set by the code that opens it, not by the prefab
+					Set(go, "RoomIDInput", "CurrentDialogBase", null);
+					Object.DestroyImmediate(go.transform.Find("CurrentDialogBase").gameObject);
+				}));
 			Template("UIManager", "_replayDialog", O("ReplayDialog", "Wizard.ReplayDialog"));
 			Template("Wizard.RoomMatch.RoomUI", "_CardDetailPrefab", O("CardDetail", "CardDetailUI").With(O("CardShadow").With(O("ShadowTexture", "UITexture"))));
 			Runtime.RegisterPrefab("Effect2D/scn_bg_mausoleum_1", O("scn_bg_mausoleum_1"));

@@ -156,6 +156,25 @@ namespace Game.Tests
 		}
 	
 		[Fact]
+		public void RoomEnteredByIdOnTheKeypad()
+		{
+			// the other user owns a room; this one types its id on the Free menu's room keypad and enters
+			Home.Open();
+			var b = new Opponent();
+			int roomId = Convert.ToInt32(Opponent.Data(b.Call("open_room_battle/create_room"))["room_id"]);
+			Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Free");
+			Click(Home.Page + "/MenuFree/Room");
+			Click(Home.Page + "/MenuFree/Info/JoinButton");
+			foreach (char d in roomId.ToString()) Player.Game.Click(Home.Dialog + "/RoomIdInput(Clone)/" + d);
+			Click(Home.Dialog + "/button1");
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Room + "/m_labelRoomID") != null && Home.Text(Room + "/m_labelRoomID") == roomId.ToString("00000"), 30f));
+			Assert.Equal(Wizard.PlayerStaticData.UserViewerID, Player.Game.Server.Api.Lobby.Rooms[roomId].Visitor);
+			Assert.Equal(Player.Game.Server.Db.Get(b.ViewerId).Name, Wizard.RoomMatch.RoomUI.Room.OppoCtrl.Target.Name);
+			b.Close();
+			Assert.Empty(Home.Exceptions);
+		}
+
+		[Fact]
 		public void TraceLogSentAtTitle()
 		{
 			Home.Open();
