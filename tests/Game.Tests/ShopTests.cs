@@ -61,6 +61,12 @@ namespace Game.Tests
 			Shop("Pack");
 			Assert.True(Reach(Camera + "/Gacha/m_drumrollManager/_grid/0"));
 			Runtime.Run(1f);
+			// The odds page.
+			Player.Game.Click(Camera + "/Gacha/m_RateButton");
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Dialog + "/titleLabel") != null && Text(Dialog + "/titleLabel") == Wizard.Data.SystemText.Get("Shop_0004"), 10f));
+			var url = typeof(WebViewObject).GetField("url", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+			Assert.True(Runtime.RunUntil(() => UnityEngine.Object.FindObjectsOfType<WebViewObject>().Any(w => ((string)url.GetValue(w) ?? "").Contains("/information/gacharate")), 10f));
+			Home.Press("Close");
 			Player.Game.Click(Camera + "/Gacha/m_ButtonPurchaseRupy");
 			Assert.True(Reach(Dialog + "/SelectBuyNum(Clone)/_buttonPurchase"));
 			Player.Game.Click(Dialog + "/SelectBuyNum(Clone)/_buttonPurchase");
