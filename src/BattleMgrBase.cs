@@ -8,6 +8,7 @@ using Wizard;
 using Wizard.Battle;
 using Wizard.Battle.Mulligan;
 using Wizard.Battle.Phase;
+using Wizard.Battle.Player.Emotion;
 using Wizard.Battle.Recovery;
 using Wizard.Battle.Resource;
 using Wizard.Battle.View;
@@ -270,6 +271,13 @@ public abstract class BattleMgrBase
 	public GameObject GetBattle3DContainerChild(string name)
 	{
 		return FindOrCreateChild(m_Battle3DContainer, name);
+	}
+
+	// Sets each side's view on its status panel (the prefabs the battle view loaded) and the battle's containers.
+	public void SetupBattleView()
+	{
+		BattlePlayer.BattleView.Setup(GameMgr.GetIns().GetPrefabMgrIns().CreateIns("Prefab/UI/StatusPanelP"), m_BtlUIContainer, m_BtlContainer, m_Battle3DContainer);
+		BattleEnemy.BattleView.Setup(GameMgr.GetIns().GetPrefabMgrIns().CreateIns("Prefab/UI/StatusPanelE"), m_BtlUIContainer, m_BtlContainer, m_Battle3DContainer);
 	}
 
 	// Builds the field (background) once; its kind comes from CreateBackgroundId.
@@ -549,6 +557,11 @@ public abstract class BattleMgrBase
 		IList<int> deckIds = (isPlayer ? dataMgr.GetCurrentDeckData() : dataMgr.GetCurrentEnemyDeckData()) ?? new List<int>();
 		int classId = isPlayer ? dataMgr.GetClassId() : dataMgr.GetEnemyClassId();
 		BattleCardBase classCard = CreateClassCard(classId, isPlayer, player);
+		if (player.Emotion == null)
+		{
+			ClassBattleCardViewBase classView = classCard.BattleCardView as ClassBattleCardViewBase;
+			player.SetEmotion(new EmotionBase(isPlayer ? dataMgr.GetSkinId() : dataMgr.GetEnemySkinId(), classView != null ? classView.ClassCharacter : null));
+		}
 		var deck = new List<BattleCardBase>();
 		for (int i = 0; i < deckIds.Count && i < MaxDeckCount; i++)
 		{
