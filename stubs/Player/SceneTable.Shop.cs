@@ -20,12 +20,12 @@ namespace Player
 					Prefabs(go, "GachaUI");
 					Calls(go.transform.Find("m_RateButton").gameObject, go.GetComponent(T("GachaUI")), "OnBtnShowGachaRate", go.transform.Find("m_RateButton").gameObject);
 				}));
-			Template("GachaUI", "CardDetailPrefab", O("CardDetail", "CardDetailUI"));
+			Template("GachaUI", "CardDetailPrefab", CardDetail());
 			Template("GachaUI", "m_PrefabDialogPurchaseConfirm", O("PurchaseConfirm", "Wizard.PurchaseConfirm"));
 			Template("GachaUI", "m_PrefabDialogSelectBuyNumber", O("SelectBuyNum", "Wizard.GachaSelectBuyNumPopup").Do(go => {
 				Component popup = go.GetComponent(T("Wizard.GachaSelectBuyNumPopup"));
-				Calls(Part(go, popup, "_buttonPurchase"), popup, "OnBtnPurchase");
-				Calls(Part(go, popup, "_buttonMax"), popup, "OnBtnMax");
+				Calls(Part(popup, "_buttonPurchase"), popup, "OnBtnPurchase");
+				Calls(Part(popup, "_buttonMax"), popup, "OnBtnMax");
 			}));
 			Template("GachaUI", "m_PrefabDialogResult", O("ResultBuyCardPack", "Wizard.GachaResultBuyCardPack").With(O("Indicator", "UIGrid").With(O("Base", "UIToggle")))
 				.Do(go => Point(go, "Wizard.GachaResultBuyCardPack", "m_IndicatorBase", go.transform.Find("Indicator/Base").gameObject)));
@@ -37,15 +37,15 @@ namespace Player
 					Point(go, "CardSleevePurchasePage", "_wrapContent", go.transform.Find("SleeveScrollView/WrapContent").gameObject);
 					Prefabs(go, "CardSleevePurchasePage");
 				}));
-			Template("CardSleevePurchasePage", "SleevePurchaseDialog", O("SelectBuyMeans", "Wizard.CardSleeveSelectBuyMeansDialog").With(Textures("_sleeveTextureGrid", "UIGrid"))
+			Template("CardSleevePurchasePage", "SleevePurchaseDialog", O("SelectBuyMeans", "Wizard.CardSleeveSelectBuyMeansDialog").With(SleevePictures("_sleeveTextureGrid", "UIGrid"))
 				.Do(go => {
 					Component dialog = go.GetComponent(T("Wizard.CardSleeveSelectBuyMeansDialog"));
 					Set(go, "Wizard.CardSleeveSelectBuyMeansDialog", "_uiSleeveTextureList", Parts<UITexture>(go.transform.Find("_sleeveTextureGrid").gameObject, "0", "1", "2", "3"));
-					Calls(Part(go, dialog, "m_buttonCrystal"), dialog, "OnPushButtonCrystal");
-					Calls(Part(go, dialog, "m_buttonRupy"), dialog, "OnPushButtonRupy");
+					Calls(Part(dialog, "m_buttonCrystal"), dialog, "OnPushButtonCrystal");
+					Calls(Part(dialog, "m_buttonRupy"), dialog, "OnPushButtonRupy");
 				}));
 			Template("CardSleevePurchasePage", "_PrefabDialogPurchaseConfirm", O("PurchaseConfirm", "Wizard.PurchaseConfirm"));
-			Template("CardSleevePurchasePage", "_PrefabDialogSleeveDetail", O("SleeveDetail", "Wizard.CardSleeveDetailWindow").With(Textures("_sleeveTextureGrid", "UIGrid"))
+			Template("CardSleevePurchasePage", "_PrefabDialogSleeveDetail", O("SleeveDetail", "Wizard.CardSleeveDetailWindow").With(SleevePictures("_sleeveTextureGrid", "UIGrid"))
 				.Do(go => Set(go, "Wizard.CardSleeveDetailWindow", "_uiSleeveTextureList", Parts<UITexture>(go.transform.Find("_sleeveTextureGrid").gameObject, "0", "1", "2", "3"))));
 			Runtime.RegisterPrefab("Gacha/GachaObj", O("GachaObj", "GachaObj").With(O("m_ClanLabels")));
 			// What the opening loads for the servers' stand-in's pack (10001): its box (an animation) and effects, the cards' effects.
@@ -63,17 +63,17 @@ namespace Player
 		/// <summary>A sleeve product's plate: its name, buy button and the four sleeve pictures.</summary>
 		static ObjectSpec SleevePlate(string name)
 		{
-			return O(name, "CardSleevePlate").With(Textures("Sleeves")).Do(go => Set(go, "CardSleevePlate", "_uiSleeveTextureList", Parts<UITexture>(go.transform.Find("Sleeves").gameObject, "0", "1", "2", "3")));
+			return O(name, "CardSleevePlate").With(SleevePictures("Sleeves")).Do(go => Set(go, "CardSleevePlate", "_uiSleeveTextureList", Parts<UITexture>(go.transform.Find("Sleeves").gameObject, "0", "1", "2", "3")));
 		}
 
 		/// <summary>Four sleeve pictures (0..3) under one object.</summary>
-		static ObjectSpec Textures(string name, params string[] types)
+		static ObjectSpec SleevePictures(string name, params string[] types)
 		{
 			return O(name, types).With(Enumerable.Range(0, 4).Select(i => O(i.ToString(), "UITexture")).ToArray());
 		}
 
 		/// <summary>The object a component's field holds (its own child, made by the fill).</summary>
-		static GameObject Part(GameObject go, Component c, string field)
+		static GameObject Part(Component c, string field)
 		{
 			object v = Field(c, field).GetValue(c);
 			return v is Component ? ((Component)v).gameObject : (GameObject)v;
