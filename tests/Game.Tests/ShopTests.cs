@@ -153,7 +153,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void SleeveBoughtWithRupiesIsOwnedAndItsPlateShowsIt()
+		public void SleeveBoughtWithRupiesIsOwnedShownAndSetOnADeck()
 		{
 			Open();
 			int rupy = Saved().Rupy;
@@ -168,6 +168,16 @@ namespace Game.Tests
 			Assert.Null(Player.Game.Find(Plate("Class Sleeves I") + "/m_BtnBuy"));
 			Assert.Equal(rupy - 2000, Saved().Rupy);
 			Assert.Equal(owned.Concat(new[] { 2, 3 }), Saved().Sleeves);
+			// Set on a deck: the deck dialog hides its sleeve button (the code's own choice), so the call SleeveSelection's
+			// decision makes is sent here.
+			var save = new Wizard.DeckUpdateTask();
+			save.SetParameter(1, 1, "Forest", 0, new int[0]);
+			Send(save);
+			var set = new Wizard.SleeveSetTask();
+			set.SetParameter(1, 2);
+			Send(set);
+			Assert.Equal(2, GameMgr.GetIns().GetDataMgrIns().GetCustomDeck_UsingDeckId(1).GetDeckSleeveID());
+			Assert.Equal(2, Saved().Decks[1].SleeveId);
 			Assert.Empty(Home.Exceptions);
 		}
 
