@@ -2,7 +2,7 @@
  * The crystal shop inside the buy-crystal dialog: the player's crystals and one row per store product (name and
  * price from PaymentPC on the desktop players, from PaymentImpl on the phones). Tapping a row selects it; the dialog's
  * first button buys the selected product (the dialog stays open so the purchase can finish and the count refresh),
- * the second closes it.
+ * the second closes it; a link opens the fund settlement notice.
  */
 using System.Collections.Generic;
 using UnityEngine;
@@ -94,6 +94,12 @@ public class CreateItemList : MonoBehaviour
 		{
 			PaymentImpl.GetInstance().purchaceStart(_selectedProductId);
 		}
+	}
+
+	/// <summary>The dialog's link to the fund settlement notice (the legal page on prepaid crystals).</summary>
+	public void OnClickFundSettlement()
+	{
+		UIManager.GetInstance().OpenWebView(UIManager.WebViewType.FUND_SETTLEMENT);
 	}
 
 	public void BirthCancelButtonClickCallBack()

@@ -10,9 +10,11 @@ namespace Player
 	{
 		static void RegisterShop()
 		{
-			// The crystal list (CreateItemList): the user's crystals, the products' grid and the row each product copies.
+			// The crystal list (CreateItemList): the user's crystals, the products' grid, the row each product copies and the
+			// link to the fund settlement notice.
 			Template("UIManager", "buyCrystalOriginal", O("BuyCrystal", "BuyCrystal", "CreateItemList").With(O("_crystalLabel", "UILabel"), O("_grid", "UIGrid"),
-				Button("_itemTemplate").With(O("Label", "UILabel"))));
+				Button("_itemTemplate").With(O("Label", "UILabel")), Button("FundSettlementButton"))
+				.Do(go => Calls(go.transform.Find("FundSettlementButton").gameObject, go.GetComponent(T("CreateItemList")), "OnClickFundSettlement")));
 			Runtime.RegisterPrefab("UI/Gacha", O("Gacha", "GachaUI").With(
 				O("m_CardPackMgr", "CardPackManager").With(O("TouchObj", "NguiObjs").With(O("Label", "UILabel")).Do(go => Objs(go, null, null, new[] { "Label" }, null))),
 				O("m_RateButton", "UIButton", "UnityEngine.BoxCollider"))

@@ -101,6 +101,9 @@ namespace Game.Tests
 			Assert.True(Reach(Dialog + "/BuyCrystal(Clone)/_grid/crystal_310"));
 			Assert.Equal(crystals.ToString(), Text(Dialog + "/BuyCrystal(Clone)/_crystalLabel"));
 			Assert.StartsWith("60 Crystals", Text(Dialog + "/BuyCrystal(Clone)/_grid/crystal_60/Label"));
+			Player.Game.Click(Dialog + "/BuyCrystal(Clone)/FundSettlementButton");
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find("_Game/frontLayer").GetComponentsInChildren<UILabel>().Any(l => l.name == "titleLabel" && l.text == Wizard.Data.SystemText.Get("Shop_0077")), 10f));
+			Player.Game.Click(Dialog + "#1/button1");
 			Player.Game.Click(Dialog + "/BuyCrystal(Clone)/_grid/crystal_60");
 			Player.Game.Click(Dialog + "/button1");
 			Assert.True(Runtime.RunUntil(() => Shows(Wizard.Data.SystemText.Get(answer)), 10f));
