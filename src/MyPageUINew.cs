@@ -117,6 +117,8 @@ public class MyPageUINew : UIBase
 
 	[SerializeField]
 	private	GameObject	InviteIcon;	// mark shown while a room battle invitation waits
+	[SerializeField]
+	private	RoomInviteReceiveDialog	InviteReceiveDialogPrefab;	// the list of invitations the mark opens
 
 	[SerializeField]
 	private	UIButton	MailButton;
@@ -581,6 +583,13 @@ public class MyPageUINew : UIBase
 	// Shows or hides the room battle invitation mark
 	public void InviteIconDisp(bool isDisp) {
 		InviteIcon.SetActive(isDisp);
+	}
+
+	// Opens the list of room battle invitations received (the invitation mark's button)
+	public void OnClickInviteIcon() {
+		RoomInviteReceiveDialog dialog = Instantiate(InviteReceiveDialogPrefab);
+		dialog.MyPageUINewClass = this;
+		dialog.ReceivedListGetTask();
 	}
 
 	//メニューごとの表示
@@ -1284,6 +1293,11 @@ public class MyPageUINew : UIBase
 
 		// 未受取ミッション数反映
 		refreshMissionCount();
+
+		// 届いているルーム対戦の招待
+		MyPageRefreshTask refreshTask = new MyPageRefreshTask();
+		refreshTask.SetParameter();
+		StartCoroutine(Toolbox.NetworkManager.Connect(refreshTask, code => InviteIconDisp(Data.MyPage.data.ReceiveInviteCount > 0), BaseTask.OnRequestFailed, BaseTask.OnFailedErrorCode, true));
 
 		TwoPickIn.is_TaskEnd = true;
 

@@ -66,6 +66,7 @@ namespace Player
 				Under(go, "LeftBase", "MailButton", "InfoButton", "MissionButton");
 				Under(go, "LeftBase/MailButton", "MailNumberLabel");
 				Under(go, "LeftBase/MissionButton", "MissionNumberLabel");
+				SocialHome(go);
 			});
 		}
 

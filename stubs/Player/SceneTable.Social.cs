@@ -17,6 +17,7 @@ namespace Player
 			Runtime.RegisterPrefab("UI/Friend", Friend());
 			RegisterProfile();
 			RegisterRanking();
+			Runtime.RegisterPrefab("Template/MyPageUINew/InviteReceiveDialogPrefab", InviteList("RoomInviteReceiveDialog", "RoomInviteReceiveDialog", "RoomInviteFriendColum"));
 		}
 
 		/// <summary>Adds to a button's onClick the call of a method of a component (by its type) on another object.</summary>
@@ -145,6 +146,36 @@ namespace Player
 				foreach (string f in new[] { "_partsMenuItem_2Labels", "_partsMenuItem_3Labels", "_partsHeader", "_partsRankingItem", "_partsErrorMsg", "_partsClassBtn" })
 					Point(go, R, f, Resources.Load<GameObject>("Template/Ranking/" + f));
 			}));
+		}
+
+		/// <summary>The home page's invitation mark (a button opening the received list) and the list's prefab.</summary>
+		static void SocialHome(GameObject myPage)
+		{
+			GameObject icon = myPage.transform.Find("InviteIcon").gameObject;
+			icon.AddComponent<UIButton>();
+			icon.AddComponent<BoxCollider>();
+			OnClick(icon, myPage, "MyPageUINew", "OnClickInviteIcon");
+			Point(myPage, "MyPageUINew", "InviteReceiveDialogPrefab", Resources.Load<GameObject>("Template/MyPageUINew/InviteReceiveDialogPrefab"));
+		}
+
+		/// <summary>A list of players in a dialog (the room invitation lists): the wrapped rows, each with its button and
+		/// underline, in a clipped scroll view, with the scroll bar and area the list hides when all rows fit.</summary>
+		static ObjectSpec InviteList(string name, string type, string row)
+		{
+			return O(name, type).With(O("ScrollViewObject", "UIPanel", "UIScrollView").With(
+					O("WrapContents", "UIWrapContent").With(Enumerable.Range(0, 5).Select(i => O("Row" + i, row).With(Button("ButtonObject").With(O("ButtonLabel", "UILabel")))
+						.Do(go => Point(go, row, "ButtonLabel", go.transform.Find("ButtonObject/ButtonLabel").gameObject))).ToArray()),
+					O("WrapScrollbarSize", "WrapContentsScrollBarSize", "UIWidget")),
+				O("ScrollBarObject", "UIScrollBarWrapContent").With(O("Bar", "UISprite")), O("ScrollAreaObject")).Do(go => {
+				GameObject wrap = go.transform.Find("ScrollViewObject/WrapContents").gameObject;
+				UIPanel list = go.transform.Find("ScrollViewObject").GetComponent<UIPanel>();
+				list.clipping = UIDrawCall.Clipping.SoftClip;
+				list.baseClipRegion = new Vector4(0, 0, 1000, 500);
+				wrap.transform.localPosition = new Vector3(0, 200, 0);
+				Point(go, type, "WrapContents", wrap);
+				Point(go, type, "WrapScrollbarSize", go.transform.Find("ScrollViewObject/WrapScrollbarSize").gameObject);
+				Point(go.transform.Find("ScrollViewObject/WrapScrollbarSize").gameObject, "WrapContentsScrollBarSize", "wrapContent", wrap);
+			});
 		}
 	}
 }

@@ -151,5 +151,64 @@ namespace Game.Tests
 			Assert.NotNull(Player.Game.Find(Ranking + "/_classRankingCompo/_obj_errorMsgPos/ErrorMsg(Clone)"));   // no class wins yet
 			Assert.Empty(Home.Exceptions);
 		}
+
+		/// <summary>Runs one of the program's tasks to its answer; the result code, or 0 when the call failed.</summary>
+		static int Call(Wizard.BaseTask task)
+		{
+			int code = -1;
+			task.SkipAllCuteResultCodeCheckErrorPopup();
+			UIManager.GetInstance().StartCoroutine(Cute.Toolbox.NetworkManager.Connect(task, c => code = 1, c => code = 0, e => code = e));
+			Assert.True(Runtime.RunUntil(() => code >= 0, 10f));
+			return code;
+		}
+
+		[Fact]
+		public void RoomInvitationFromAFriendShowsOnTheHomePageAndIsAccepted()
+		{
+			const string List = Dialog + "/RoomInviteReceiveDialog(Clone)/ScrollViewObject/WrapContents";
+			Home.Open("Aoi");
+			int aoi = Wizard.PlayerStaticData.UserViewerID;
+			As("b");
+			Home.Open("Ren");
+			int ren = Wizard.PlayerStaticData.UserViewerID;
+			Assert.Null(Player.Game.Find(Home.Page + "/InviteIcon"));
+			var apply = new Wizard.FriendApplySendTask();
+			apply.SetParameter(aoi);
+			Assert.Equal(1, Call(apply));
+
+			As("a");
+			Login("Aoi");
+			var received = new Wizard.ReceiveFriendApplyInfoTask();
+			received.SetParameter();
+			Assert.Equal(1, Call(received));
+			var approve = new Wizard.FriendApplyApproveTask();
+			approve.SetParameter((int)Wizard.Data.ReceiveFriendApplyInfo.data.applyList[0].id);
+			Assert.Equal(1, Call(approve));
+			var room = new Wizard.RoomMatch.RoomConnectController(0, true);
+			var create = new Wizard.OpenRoomBattleCreateRoomTask(room);
+			create.SetParameter();
+			Assert.Equal(1, Call(create));
+			var invite = new Wizard.InviteFriendTask();
+			invite.SetParameter(ren, Wizard.RoomMatch.RoomInviteFriend.SERVER_ROOM_RULE_NORMAL, room.RoomID);
+			Assert.Equal(1, Call(invite));
+			invite = new Wizard.InviteFriendTask();
+			invite.SetParameter(aoi + 1000, Wizard.RoomMatch.RoomInviteFriend.SERVER_ROOM_RULE_NORMAL, room.RoomID);
+			Assert.NotEqual(1, Call(invite));   // only a friend can be invited
+
+			As("b");
+			Login("Ren");
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Home.Page + "/InviteIcon") != null, 10f));
+			Click(Home.Page + "/InviteIcon");
+			Assert.Equal("Aoi", Home.Text(List + "/0/FriendName"));
+			Assert.Null(Player.Game.Find(List + "/1/FriendName"));
+			Assert.Empty(Home.Exceptions);
+			Click(List + "/0/ButtonObject");
+			Assert.Equal(room.RoomID, Wizard.Data.InviteFriendBattle.RoomId);
+			Assert.Equal(Wizard.RoomMatch.RoomConnectController.eRule.Normal, Wizard.Data.InviteFriendBattle.Rule);
+			var refresh = new Wizard.MyPageRefreshTask();
+			refresh.SetParameter();
+			Assert.Equal(1, Call(refresh));
+			Assert.Equal(0, Wizard.Data.MyPage.data.ReceiveInviteCount);   // the invitation was used
+		}
 	}
 }
