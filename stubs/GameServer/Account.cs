@@ -51,7 +51,7 @@ namespace GameServer
 			a.On("debug/update_card|debug/update_card_1|debug/update_card_2", c => { foreach (var k in c.T.Pool(null)) c.Me.AddCard(k.Id, Math.Max(0, Math.Max(1, c.Int("param_1")) - c.U.CardCount(k.Id))); return J.O(); });
 			a.On("debug/reset_sleeve", c => { c.Me.Sleeves.Clear(); c.U.Sleeves.AddRange(c.T.C.start.sleeves); return J.O(); });
 			a.On("debug/release_class_chara", c => { foreach (int id in c.T.ClassIds) c.Me.Class(id).Available = true; return J.O(); });
-			a.On("rank_match/add_battle_point", c => { c.Me.BattlePoint += c.Int("param_1"); return J.O(); });
+			a.On("rank_match/add_battle_point", c => { c.Me.BattlePoint += c.Int("param_1"); c.U.AddStat("total_bp", c.Int("param_1")); return J.O(); });
 		}
 
 		/// <summary>Creates a user for a device id, with the starting currencies, cards, sleeves and gifts.</summary>

@@ -55,8 +55,6 @@ namespace Game.Tests
 			Runtime.Run(1f);
 		}
 
-		static void Dump() { var w = Player.Game.Find(Rows); File.WriteAllText("/tmp/social-tree.txt", Player.Game.Tree() + string.Join("\n", Home.Exceptions) + (w == null ? "no wrap" : string.Join(",", w.transform.Cast<UnityEngine.Transform>().Select(t => t.name + ":" + t.gameObject.activeSelf + ":" + t.localPosition.y)))); }
-
 		static void Click(string path) { Assert.NotNull(Player.Game.Find(path)); Player.Game.Click(path); Runtime.Run(2f); }
 
 		static string Row(int i) { return Home.Text(Rows + "/" + i + "/FriendName"); }
@@ -70,6 +68,10 @@ namespace Game.Tests
 			Home.Open("Ren");
 			Open("Friend", "Friend");
 			Click(Menu + "/SearchButton");
+			Player.Game.Type(Friend + "/PlayerSearchObject/UIInputObject", "999999999");
+			Click(Friend + "/PlayerSearchObject/PlayerSearchButton");
+			Click("_Game/SystemLayer/DialogClose(Clone)/button1");   // no such user
+			Assert.Null(Player.Game.Find(Dialog));
 			Player.Game.Type(Friend + "/PlayerSearchObject/UIInputObject", aoi.ToString());
 			Click(Friend + "/PlayerSearchObject/PlayerSearchButton");
 			Assert.Equal("Aoi", Home.Text(Dialog + "/FriendInfoObject(Clone)/FriendName"));
@@ -209,6 +211,38 @@ namespace Game.Tests
 			refresh.SetParameter();
 			Assert.Equal(1, Call(refresh));
 			Assert.Equal(0, Wizard.Data.MyPage.data.ReceiveInviteCount);   // the invitation was used
+		}
+
+		[Fact]
+		public void BattlePointRewardsAndTournamentSignUpDoTheirRoundTrips()
+		{
+			Home.Open("Aoi");
+			var period = new Wizard.Scripts.Network.Task.TotalBpReward.PeriodInfoTask();
+			period.SetParameter();
+			Assert.Equal(1, Call(period));
+			int id = Wizard.Data.TotalBpPeriodInfo.data.period.id;
+			Assert.Equal(1, id);
+			var receive = new Wizard.Scripts.Network.Task.TotalBpReward.ReceiveTask();
+			receive.SetParameter(id, 1);
+			Assert.NotEqual(1, Call(receive));   // 100 battle points needed
+			AddBattlePoints(600);
+			receive = new Wizard.Scripts.Network.Task.TotalBpReward.ReceiveTask();
+			receive.SetParameter(id, 1);
+			Assert.Equal(1, Call(receive));
+			Assert.Equal(100, Wizard.Data.TotalBpRewardReceiveResult.rewards.Single().num);
+			var all = new Wizard.Scripts.Network.Task.TotalBpReward.ReceiveAllTask();
+			all.SetParameter(id);
+			Assert.Equal(1, Call(all));
+			Assert.Equal(Wizard.Item.Id.Ticket, Wizard.Data.TotalBpRewardReceiveResult.rewards.Single().item.id);   // the 500 point reward; 1000 not reached
+
+			var signUp = new Wizard.TournamentSignupTask();
+			signUp.SetParameter("local-cup", "wrong");
+			Assert.NotEqual(1, Call(signUp));
+			signUp = new Wizard.TournamentSignupTask();
+			signUp.SetParameter("local-cup", "cup2016");
+			Assert.Equal(1, Call(signUp));
+			Assert.Equal(Wizard.PlayerStaticData.UserViewerID, Cute.Certification.ViewerId);
+			Assert.Empty(Home.Exceptions);
 		}
 	}
 }
