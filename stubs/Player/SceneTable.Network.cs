@@ -25,6 +25,7 @@ namespace Player
 				Prefabs(go, "Wizard.RoomMatch.RoomUI");
 				Plain(go, "Wizard.RoomMatch.RoomUI", "m_playerInfo");
 				Plain(go, "Wizard.RoomMatch.RoomUI", "m_enemyInfo");
+				SocialRoom(go);
 			}));
 		}
 

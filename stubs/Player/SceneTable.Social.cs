@@ -18,6 +18,8 @@ namespace Player
 			RegisterProfile();
 			RegisterRanking();
 			Runtime.RegisterPrefab("Template/MyPageUINew/InviteReceiveDialogPrefab", InviteList("RoomInviteReceiveDialog", "RoomInviteReceiveDialog", "RoomInviteFriendColum"));
+			Runtime.RegisterPrefab("Template/RoomInviteFriend/_FriendDialogPrefab", InviteList("RoomInviteDialog", "Wizard.RoomMatch.RoomInviteDialog", "RoomInviteFriendColum").Then(go =>
+				Point(go, "Wizard.RoomMatch.RoomInviteDialog", "_inviteCheckDialogPrefab", Resources.Load<GameObject>("Template/Friend/FriendInfoObject"))));
 		}
 
 		/// <summary>Adds to a button's onClick the call of a method of a component (by its type) on another object.</summary>
@@ -156,6 +158,27 @@ namespace Player
 			icon.AddComponent<BoxCollider>();
 			OnClick(icon, myPage, "MyPageUINew", "OnClickInviteIcon");
 			Point(myPage, "MyPageUINew", "InviteReceiveDialogPrefab", Resources.Load<GameObject>("Template/MyPageUINew/InviteReceiveDialogPrefab"));
+		}
+
+		/// <summary>The room's invitation part (RoomInviteFriend beside the room view): the invite button, the normal and
+		/// invite-cancel button groups, the opponent's side it greys while an invited friend is awaited, the friend list prefab.</summary>
+		static void SocialRoom(GameObject room)
+		{
+			const string I = "Wizard.RoomMatch.RoomInviteFriend";
+			GameObject invite = new GameObject("InviteFriend");
+			invite.transform.SetParent(room.transform, false);
+			Component part = invite.AddComponent(T(I));
+			foreach (string f in new[] { "_NormalButtonRootObject", "_InviteCancelButtonRootObject", "_InviteButtonObject" }) {
+				GameObject child = new GameObject(f);
+				child.transform.SetParent(invite.transform, false);
+				if (f != "_NormalButtonRootObject") { child.AddComponent<UIButton>(); child.AddComponent<BoxCollider>(); }
+				Field(part, f).SetValue(part, child);
+			}
+			Field(part, "_GlayOutRootObject").SetValue(part, room.transform.Find("m_enemyInfo").gameObject);
+			Field(part, "_roomUI").SetValue(part, room.GetComponent(T("Wizard.RoomMatch.RoomUI")));
+			Field(part, "_FriendDialogPrefab").SetValue(part, Resources.Load<GameObject>("Template/RoomInviteFriend/_FriendDialogPrefab"));
+			OnClick(invite.transform.Find("_InviteButtonObject").gameObject, invite, I, "OnInviteFriendButton");
+			OnClick(invite.transform.Find("_InviteCancelButtonRootObject").gameObject, invite, I, "OnClickInviteCancel");
 		}
 
 		/// <summary>A list of players in a dialog (the room invitation lists): the wrapped rows, each with its button and

@@ -164,10 +164,18 @@ namespace Game.Tests
 			return code;
 		}
 
-		[Fact]
-		public void RoomInvitationFromAFriendShowsOnTheHomePageAndIsAccepted()
+		/// <summary>Presses the first button of the dialog opened last.</summary>
+		static void PressTop()
 		{
-			const string List = Dialog + "/RoomInviteReceiveDialog(Clone)/ScrollViewObject/WrapContents";
+			var top = Player.Game.Find("_Game/frontLayer").transform.Cast<UnityEngine.Transform>().Last(t => t.gameObject.activeSelf && t.name == "DialogClose(Clone)");
+			top.Find("button1").gameObject.SendMessage("OnClick", UnityEngine.SendMessageOptions.DontRequireReceiver);
+			Runtime.Run(2f);
+		}
+
+		[Fact]
+		public void RoomOwnerInvitesAFriendWhoseHomePageShowsTheInvitationAndAcceptsIt()
+		{
+			const string Room = Camera + "/Room", Invite = Room + "/InviteFriend";
 			Home.Open("Aoi");
 			int aoi = Wizard.PlayerStaticData.UserViewerID;
 			As("b");
@@ -186,31 +194,33 @@ namespace Game.Tests
 			var approve = new Wizard.FriendApplyApproveTask();
 			approve.SetParameter((int)Wizard.Data.ReceiveFriendApplyInfo.data.applyList[0].id);
 			Assert.Equal(1, Call(approve));
-			var room = new Wizard.RoomMatch.RoomConnectController(0, true);
-			var create = new Wizard.OpenRoomBattleCreateRoomTask(room);
-			create.SetParameter();
-			Assert.Equal(1, Call(create));
-			var invite = new Wizard.InviteFriendTask();
-			invite.SetParameter(ren, Wizard.RoomMatch.RoomInviteFriend.SERVER_ROOM_RULE_NORMAL, room.RoomID);
-			Assert.Equal(1, Call(invite));
-			invite = new Wizard.InviteFriendTask();
-			invite.SetParameter(aoi + 1000, Wizard.RoomMatch.RoomInviteFriend.SERVER_ROOM_RULE_NORMAL, room.RoomID);
-			Assert.NotEqual(1, Call(invite));   // only a friend can be invited
+			Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Free");
+			Player.Game.Click(Home.Page + "/MenuFree/Room");
+			Player.Game.Click(Home.Page + "/MenuFree/Info/CreateButton");
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Room + "/m_labelRoomID") != null && Home.Text(Room + "/m_labelRoomID") != "", 30f));
+			int roomId = int.Parse(Home.Text(Room + "/m_labelRoomID"));
+			Click(Invite + "/_InviteButtonObject");
+			Assert.Equal("Ren", Home.Text(Dialog + "/RoomInviteDialog(Clone)/ScrollViewObject/WrapContents/0/FriendName"));
+			Click(Dialog + "/RoomInviteDialog(Clone)/ScrollViewObject/WrapContents/0/ButtonObject");
+			PressTop();   // invite Ren
+			PressTop();   // invitation sent
+			Assert.NotNull(Player.Game.Find(Invite + "/_InviteCancelButtonRootObject"));
+			Assert.Contains(Player.Game.Server.Db.Invites, i => i.From == aoi && i.To == ren && i.RoomId == roomId);
+			Assert.Empty(Home.Exceptions);
 
 			As("b");
 			Login("Ren");
+			const string List = Dialog + "/RoomInviteReceiveDialog(Clone)/ScrollViewObject/WrapContents";
 			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Home.Page + "/InviteIcon") != null, 10f));
 			Click(Home.Page + "/InviteIcon");
 			Assert.Equal("Aoi", Home.Text(List + "/0/FriendName"));
 			Assert.Null(Player.Game.Find(List + "/1/FriendName"));
 			Assert.Empty(Home.Exceptions);
 			Click(List + "/0/ButtonObject");
-			Assert.Equal(room.RoomID, Wizard.Data.InviteFriendBattle.RoomId);
-			Assert.Equal(Wizard.RoomMatch.RoomConnectController.eRule.Normal, Wizard.Data.InviteFriendBattle.Rule);
-			var refresh = new Wizard.MyPageRefreshTask();
-			refresh.SetParameter();
-			Assert.Equal(1, Call(refresh));
-			Assert.Equal(0, Wizard.Data.MyPage.data.ReceiveInviteCount);   // the invitation was used
+			Assert.Equal(roomId, Wizard.Data.InviteFriendBattle.RoomId);
+			Assert.Empty(Player.Game.Server.Db.Invites);
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Room) != null, 30f));   // Ren joins Aoi's room
+			Assert.Equal(ren, Player.Game.Server.Api.Lobby.Rooms[roomId].Visitor);
 		}
 
 		[Fact]
