@@ -39,7 +39,7 @@ namespace Player
 			switch (parts[0]) {
 			case "tree": return Tree();
 			case "wait": Runtime.Run(float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture)); return "ok";
-			case "click": Click(parts[1]); return "ok";
+			case "click": Click(parts.Length > 2 ? parts[1] + " " + parts[2] : parts[1]); return "ok";   // a name may hold a space ("Frame0 (Clone)")
 			case "type": Type(parts[1], parts.Length > 2 ? parts[2] : ""); return "ok";
 			default: return "unknown command: " + parts[0];
 			}
