@@ -1,4 +1,5 @@
-// The scene table, part: the social views (UI/Friend, UI/Profile, UI/Ranking) and UIManager's friend template, with
+// The scene table, part: the social views (UI/Friend, UI/Profile, UI/Ranking), UIManager's friend template, and the room
+// invitation parts (the room's RoomInviteFriend, the home page's invitation mark and the two invitation lists), with
 // the components and children their code reads and the button events their prefabs wire.
 using System.Linq;
 using UnityEngine;
@@ -57,11 +58,7 @@ namespace Player
 					Point(go, F, p.Substring(p.LastIndexOf('/') + 1), go.transform.Find(p).gameObject);
 				Point(go, F, "FriendInfoObject", Resources.Load<GameObject>("Template/Friend/FriendInfoObject"));
 				GameObject wrap = go.transform.Find("ScrollObject/ScrollViewObject/WrapContents").gameObject;
-				// Five rows of 100 fill the list's clip area from its top, so none wraps round.
-				UIPanel list = go.transform.Find("ScrollObject/ScrollViewObject").GetComponent<UIPanel>();
-				list.clipping = UIDrawCall.Clipping.SoftClip;
-				list.baseClipRegion = new Vector4(0, 0, 1000, 500);
-				wrap.transform.localPosition = new Vector3(0, 200, 0);
+				Clip(go.transform.Find("ScrollObject/ScrollViewObject").gameObject, wrap);
 				Point(go.transform.Find("ScrollObject/ScrollViewObject/WrapScrollbarSize").gameObject, "WrapContentsScrollBarSize", "wrapContent", wrap);
 				foreach (Transform row in wrap.transform) Point(row.gameObject, "Wizard.UIFriend.FriendData", "FriendClass", go);
 				var input = go.transform.Find("PlayerSearchObject/UIInputObject").GetComponent<UIInput>();
@@ -70,6 +67,15 @@ namespace Player
 				OnClick(go.transform.Find("AllSendApplyRemoveButton").gameObject, go, F, "FriendApplyAllRemoveButtonCallBack");
 				OnClick(go.transform.Find("AllGetApplyRemoveButton").gameObject, go, F, "FriendGetApplyAllRemoveButtonCallBack");
 			});
+		}
+
+		/// <summary>A list's clipped scroll view: its five rows of 100 fill the clip area from its top, so none wraps round.</summary>
+		static void Clip(GameObject scrollView, GameObject wrap)
+		{
+			UIPanel list = scrollView.GetComponent<UIPanel>();
+			list.clipping = UIDrawCall.Clipping.SoftClip;
+			list.baseClipRegion = new Vector4(0, 0, 1000, 500);
+			wrap.transform.localPosition = new Vector3(0, 200, 0);
 		}
 
 		/// <summary>A row of the friend list (its other parts are filled after its fields): the two buttons with their labels.</summary>
@@ -191,10 +197,7 @@ namespace Player
 					O("WrapScrollbarSize", "WrapContentsScrollBarSize", "UIWidget")),
 				O("ScrollBarObject", "UIScrollBarWrapContent").With(O("Bar", "UISprite")), O("ScrollAreaObject")).Do(go => {
 				GameObject wrap = go.transform.Find("ScrollViewObject/WrapContents").gameObject;
-				UIPanel list = go.transform.Find("ScrollViewObject").GetComponent<UIPanel>();
-				list.clipping = UIDrawCall.Clipping.SoftClip;
-				list.baseClipRegion = new Vector4(0, 0, 1000, 500);
-				wrap.transform.localPosition = new Vector3(0, 200, 0);
+				Clip(go.transform.Find("ScrollViewObject").gameObject, wrap);
 				Point(go, type, "WrapContents", wrap);
 				Point(go, type, "WrapScrollbarSize", go.transform.Find("ScrollViewObject/WrapScrollbarSize").gameObject);
 				Point(go.transform.Find("ScrollViewObject/WrapScrollbarSize").gameObject, "WrapContentsScrollBarSize", "wrapContent", wrap);
