@@ -1,4 +1,5 @@
-// The scene table, part: the social views (UI/Friend, UI/Profile, UI/Ranking) and UIManager's friend template, with
+// The scene table, part: the social views (UI/Friend, UI/Profile, UI/Ranking), UIManager's friend template, and the room
+// invitation parts (the room's RoomInviteFriend, the home page's invitation mark and the two invitation lists), with
 // the components and children their code reads and the button events their prefabs wire.
 using System.Linq;
 using UnityEngine;
@@ -17,6 +18,9 @@ namespace Player
 			Runtime.RegisterPrefab("UI/Friend", Friend());
 			RegisterProfile();
 			RegisterRanking();
+			Runtime.RegisterPrefab("Template/MyPageUINew/InviteReceiveDialogPrefab", InviteList("RoomInviteReceiveDialog", "RoomInviteReceiveDialog", "RoomInviteFriendColum"));
+			Runtime.RegisterPrefab("Template/RoomInviteFriend/_FriendDialogPrefab", InviteList("RoomInviteDialog", "Wizard.RoomMatch.RoomInviteDialog", "RoomInviteFriendColum").Then(go =>
+				Point(go, "Wizard.RoomMatch.RoomInviteDialog", "_inviteCheckDialogPrefab", Resources.Load<GameObject>("Template/Friend/FriendInfoObject"))));
 		}
 
 		/// <summary>Adds to a button's onClick the call of a method of a component (by its type) on another object.</summary>
@@ -54,11 +58,7 @@ namespace Player
 					Point(go, F, p.Substring(p.LastIndexOf('/') + 1), go.transform.Find(p).gameObject);
 				Point(go, F, "FriendInfoObject", Resources.Load<GameObject>("Template/Friend/FriendInfoObject"));
 				GameObject wrap = go.transform.Find("ScrollObject/ScrollViewObject/WrapContents").gameObject;
-				// Five rows of 100 fill the list's clip area from its top, so none wraps round.
-				UIPanel list = go.transform.Find("ScrollObject/ScrollViewObject").GetComponent<UIPanel>();
-				list.clipping = UIDrawCall.Clipping.SoftClip;
-				list.baseClipRegion = new Vector4(0, 0, 1000, 500);
-				wrap.transform.localPosition = new Vector3(0, 200, 0);
+				Clip(go.transform.Find("ScrollObject/ScrollViewObject").gameObject, wrap);
 				Point(go.transform.Find("ScrollObject/ScrollViewObject/WrapScrollbarSize").gameObject, "WrapContentsScrollBarSize", "wrapContent", wrap);
 				foreach (Transform row in wrap.transform) Point(row.gameObject, "Wizard.UIFriend.FriendData", "FriendClass", go);
 				var input = go.transform.Find("PlayerSearchObject/UIInputObject").GetComponent<UIInput>();
@@ -67,6 +67,15 @@ namespace Player
 				OnClick(go.transform.Find("AllSendApplyRemoveButton").gameObject, go, F, "FriendApplyAllRemoveButtonCallBack");
 				OnClick(go.transform.Find("AllGetApplyRemoveButton").gameObject, go, F, "FriendGetApplyAllRemoveButtonCallBack");
 			});
+		}
+
+		/// <summary>A list's clipped scroll view: its five rows of 100 fill the clip area from its top, so none wraps round.</summary>
+		static void Clip(GameObject scrollView, GameObject wrap)
+		{
+			UIPanel list = scrollView.GetComponent<UIPanel>();
+			list.clipping = UIDrawCall.Clipping.SoftClip;
+			list.baseClipRegion = new Vector4(0, 0, 1000, 500);
+			wrap.transform.localPosition = new Vector3(0, 200, 0);
 		}
 
 		/// <summary>A row of the friend list (its other parts are filled after its fields): the two buttons with their labels.</summary>
@@ -145,6 +154,54 @@ namespace Player
 				foreach (string f in new[] { "_partsMenuItem_2Labels", "_partsMenuItem_3Labels", "_partsHeader", "_partsRankingItem", "_partsErrorMsg", "_partsClassBtn" })
 					Point(go, R, f, Resources.Load<GameObject>("Template/Ranking/" + f));
 			}));
+		}
+
+		/// <summary>The home page's invitation mark (a button opening the received list) and the list's prefab.</summary>
+		static void SocialHome(GameObject myPage)
+		{
+			GameObject icon = myPage.transform.Find("InviteIcon").gameObject;
+			icon.AddComponent<UIButton>();
+			icon.AddComponent<BoxCollider>();
+			OnClick(icon, myPage, "MyPageUINew", "OnClickInviteIcon");
+			Point(myPage, "MyPageUINew", "InviteReceiveDialogPrefab", Resources.Load<GameObject>("Template/MyPageUINew/InviteReceiveDialogPrefab"));
+		}
+
+		/// <summary>The room's invitation part (RoomInviteFriend beside the room view): the invite button, the normal and
+		/// invite-cancel button groups, the opponent's side it greys while an invited friend is awaited, the friend list prefab.</summary>
+		static void SocialRoom(GameObject room)
+		{
+			const string I = "Wizard.RoomMatch.RoomInviteFriend";
+			GameObject invite = new GameObject("InviteFriend");
+			invite.transform.SetParent(room.transform, false);
+			Component part = invite.AddComponent(T(I));
+			foreach (string f in new[] { "_NormalButtonRootObject", "_InviteCancelButtonRootObject", "_InviteButtonObject" }) {
+				GameObject child = new GameObject(f);
+				child.transform.SetParent(invite.transform, false);
+				if (f != "_NormalButtonRootObject") { child.AddComponent<UIButton>(); child.AddComponent<BoxCollider>(); }
+				Field(part, f).SetValue(part, child);
+			}
+			Field(part, "_GlayOutRootObject").SetValue(part, room.transform.Find("m_enemyInfo").gameObject);
+			Field(part, "_roomUI").SetValue(part, room.GetComponent(T("Wizard.RoomMatch.RoomUI")));
+			Field(part, "_FriendDialogPrefab").SetValue(part, Resources.Load<GameObject>("Template/RoomInviteFriend/_FriendDialogPrefab"));
+			OnClick(invite.transform.Find("_InviteButtonObject").gameObject, invite, I, "OnInviteFriendButton");
+			OnClick(invite.transform.Find("_InviteCancelButtonRootObject").gameObject, invite, I, "OnClickInviteCancel");
+		}
+
+		/// <summary>A list of players in a dialog (the room invitation lists): the wrapped rows, each with its button and
+		/// underline, in a clipped scroll view, with the scroll bar and area the list hides when all rows fit.</summary>
+		static ObjectSpec InviteList(string name, string type, string row)
+		{
+			return O(name, type).With(O("ScrollViewObject", "UIPanel", "UIScrollView").With(
+					O("WrapContents", "UIWrapContent").With(Enumerable.Range(0, 5).Select(i => O("Row" + i, row).With(Button("ButtonObject").With(O("ButtonLabel", "UILabel")))
+						.Do(go => Point(go, row, "ButtonLabel", go.transform.Find("ButtonObject/ButtonLabel").gameObject))).ToArray()),
+					O("WrapScrollbarSize", "WrapContentsScrollBarSize", "UIWidget")),
+				O("ScrollBarObject", "UIScrollBarWrapContent").With(O("Bar", "UISprite")), O("ScrollAreaObject")).Do(go => {
+				GameObject wrap = go.transform.Find("ScrollViewObject/WrapContents").gameObject;
+				Clip(go.transform.Find("ScrollViewObject").gameObject, wrap);
+				Point(go, type, "WrapContents", wrap);
+				Point(go, type, "WrapScrollbarSize", go.transform.Find("ScrollViewObject/WrapScrollbarSize").gameObject);
+				Point(go.transform.Find("ScrollViewObject/WrapScrollbarSize").gameObject, "WrapContentsScrollBarSize", "wrapContent", wrap);
+			});
 		}
 	}
 }
