@@ -96,6 +96,8 @@ namespace Cute
 
 		public static void createSavePath()
 		{
+			// The handles hold local paths and hashes under the save path: another save path starts them afresh.
+			if (savePath != Application.persistentDataPath) handles.Clear();
 			savePath = Application.persistentDataPath;
 			foreach (string dir in new[] { BUNDLE_DIR, BGM_DIR, SE_DIR, VOICE_DIR, MOVIE_DIR }) {
 				Directory.CreateDirectory(savePath + "/" + dir);
