@@ -40,6 +40,9 @@ public class GameMgr
 	public bool IsWatchBattle { get; set; }
 	public bool IsReplayBattle { get; set; }
 	public bool IsAdmin { get; set; }
+	// the running replay (ReplayDialogContent starts it, NetworkReplayBattleMgr disposes it)
+	public Wizard.Replay.ReplayController _ReplayControl;
+	public void DisposeReplayControl() { _ReplayControl = null; }
 	// the user info of a watched or replayed battle (both players' info dictionaries, decks, turn order)
 	private readonly NetworkUserInfoData _networkUserInfoData = new NetworkUserInfoData();
 	public NetworkUserInfoData GetNetworkUserInfoData() { return _networkUserInfoData; }
@@ -114,6 +117,12 @@ public class GameMgr
 	{
 		// アスペクト比が1.4以上であれば、ワイド端末(1.77、1.6など)のFOV値で、1.33~1.39の端末は通常のFOV値を返す
 		return (ScreenAspect > 0.7f)? Global.WideFieldOfView : Global.NormalFieldOfView;	
+	}
+
+	// A window's new aspect ratio (width / height) for the field of view choice above.
+	public void ChangeAspectRatio(float aspectRatio)
+	{
+		ScreenAspect = 1f / aspectRatio;
 	}
 
 	public void BuildDeckData()

@@ -24,6 +24,9 @@ namespace Player
 			Runtime.Step();
 		}
 
+		/// <summary>The servers' stand-in this Player started (null when GAME_HOSTS names others); its HostSetting points another Player at it.</summary>
+		public static GameServer.Server Server => server;
+
 		public static void Shutdown()
 		{
 			Runtime.Reset();
@@ -42,8 +45,8 @@ namespace Player
 			}
 		}
 
-		/// <summary>Finds an active object by its path of names from a root, e.g. "_Game/UIRoot/Title"; where siblings share a
-		/// name (two dialogs), the last (the one on top) is tried first.</summary>
+		/// <summary>Finds an active object by its path of names from a root, e.g. "_Game/UIRoot/Title"; where siblings share
+		/// a name (dialogs stacked), the front-most one, added last, that has the rest of the path.</summary>
 		public static GameObject Find(string path)
 		{
 			string[] names = path.Trim('/').Split('/');

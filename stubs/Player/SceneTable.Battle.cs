@@ -1,0 +1,112 @@
+// The scene table, part: the deck window (UIManager's DeckSelectOriginal), the class selection view and the battle's prefabs.
+using System.Linq;
+using UnityEngine;
+using UnityEngine.StandIn;
+
+namespace Player
+{
+	public static partial class SceneTable
+	{
+		static void RegisterBattle()
+		{
+			foreach (var prefab in new[] { new[] { "m_DeckCreateMenuPrefab", "DeckCreateMenuUI" }, new[] { "_deckEditDialogOriginal", "NguiObjs" }, new[] { "_deckSleeveOriginal", "NguiObjs" },
+				new[] { "_sleeveSelectOriginal", "SleeveSelection" }, new[] { "_deckPreviewPrefab", "UICardList" }, new[] { "_cardDetailPrefab", "CardDetailUI" } })
+				Template("DeckListUI", prefab[0], O(prefab[0], prefab[1]));
+			Template("UIManager", "DeckSelectOriginal", DeckSelect());
+			Runtime.RegisterPrefab("UI/ClassSelectionPage", O("ClassSelectionPage", "ClassSelectionPage").With(Enumerable.Range(1, 7).Select(i => Button("Class" + i))
+				.Concat(new[] { O("m_LevelPanel").With(Enumerable.Range(1, 5).Select(i => Button("Level" + i)).ToArray()) }).ToArray()).Do(go => {
+					Set(go, "ClassSelectionPage", "m_ClassButtons", Parts<UIButton>(go, Enumerable.Range(1, 7).Select(i => "Class" + i).ToArray()));
+					Set(go, "ClassSelectionPage", "m_LevelButtons", Parts<UIButton>(go, Enumerable.Range(1, 5).Select(i => "m_LevelPanel/Level" + i).ToArray()));
+				}));
+			Runtime.RegisterPrefab("UI/Battle", O("Battle", "BattleUI").With(BattleContainer()));
+			Runtime.RegisterPrefab("Prefab/UI/StatusPanelP", StatusPanel("StatusPanelP", "PlayerStatusPanelControl"));
+			Runtime.RegisterPrefab("Prefab/UI/StatusPanelE", StatusPanel("StatusPanelE", "EnemyStatusPanelControl"));
+			RegisterFields();
+			Runtime.RegisterPrefab("UI/DeckList/DeckDecision", O("DeckDecision", "DeckDecisionUI", "UIWidget"));
+		}
+
+		/// <summary>The deck window: DeckListUI with the custom and default deck grids under the sliding table, the entry
+		/// originals (a deck, "new", an empty slot), the page markers and the dialog's arrows.</summary>
+		static ObjectSpec DeckSelect()
+		{
+			return O("DeckSelect", "DeckListUI", "UIPanel").With(
+				O("TabeleBase"), O("m_DeckListTable", "UIGrid"), O("m_DefDeckListTable", "UIGrid"),
+				DeckEntry("m_DeckExistOrigin", "UIButton", "UITexture", "UnityEngine.BoxCollider").With(O("Incomplete"), O("Label0", "UILabel"), O("Label1", "UILabel"), O("Label2", "UILabel"), O("Sleeve", "UITexture"))
+					.Do(go => { Objs(go, new[] { "Incomplete" }, null, new[] { "Label0", "Label1", "Label2" }, null); Set(go, "NguiObjs", "textures", Parts<UITexture>(go, "Sleeve")); }),
+				DeckEntry("m_DeckNewOrigin", "UIButton", "UnityEngine.BoxCollider"), DeckEntry("m_DeckEmptyOrigin"),
+				O("dialogWindowBase", "NguiObjs").With(O("FlickArea"), Button("Left"), Button("Right"))
+					.Do(go => Objs(go, new[] { "FlickArea" }, null, null, new[] { "Left", "Right" })),
+				O("Radio0", "UISprite"), O("Radio1", "UISprite"))
+				.Do(go => {
+					Set(go, "DeckListUI", "Radios", Parts<UISprite>(go, "Radio0", "Radio1"));
+					Under(go, "TabeleBase", "m_DeckListTable", "m_DefDeckListTable");
+					Prefabs(go, "DeckListUI");
+				});
+		}
+
+		static ObjectSpec DeckEntry(string name, params string[] types)
+		{
+			return O(name, new[] { "NguiObjs", "DeckIndex" }.Concat(types).ToArray());
+		}
+	
+		/// <summary>The battle's scene objects that BattleMgrBase finds by name: the 3D side (card holders, the camera, both
+		/// sides' hand and field grids) and the UI side (menu and turn-end buttons, the graveyard and banish roots).</summary>
+		static ObjectSpec BattleContainer()
+		{
+			return O("BattleContainer").With(
+				O("Battle3DContainer").With(O("CardHolder", "UnityEngine.BoxCollider"), O("ECardHolder", "UnityEngine.BoxCollider"),
+					O("Camera", "UnityEngine.Camera", "BattleCamera"), O("ArrowHead")),
+				O("HandDeck", "UIGrid", "UnityEngine.BoxCollider"), O("FieldCard", "UIGrid"), O("EHandDeck", "UIGrid", "UnityEngine.BoxCollider"), O("EFieldCard", "UIGrid"),
+				O("BattleUIContainer", "BattleUIContainer").With(O("ButtonControl", "Wizard.BattleButtonControl"),
+					O("MenuBtn", "Wizard.WizardUIButton", "UISprite", "UnityEngine.BoxCollider"), O("TurnEndBtn", "UIButton", "TurnEndButtonUI", "UnityEngine.BoxCollider"),
+					O("PlayerSemetary"), O("PlayerBanish"), O("EnemySemetary"), O("EnemyBanish"))
+					.Do(go => { Point(go, "BattleUIContainer", "BattleMenuBtn", go.transform.Find("MenuBtn").gameObject); }),
+				O("CutInContainer"));
+		}
+
+		/// <summary>A side's status panel: the leader status (graveyard and deck icons), the evolution panel, the play-point
+		/// panel with its ten pips, the labels its control writes.</summary>
+		static ObjectSpec StatusPanel(string name, string control)
+		{
+			return O(name, control).With(
+				O("AnchorL").With(O("StatusPanel", "UISprite").With(O("GraveIcon", "UISprite"), O("DeckIcon", "UISprite"), O("DeckLabel", "UILabel"), O("GraveLabel", "UILabel"), O("HandCountLabel", "UILabel"))),
+				O("AnchorB").With(O("EpPanel", "UISprite").With(O("EpIcon", "UISprite"), O("EpLabel", "UILabel"), O("Ep0", "UISprite"), O("Ep1", "UISprite"), O("Ep2", "UISprite"))),
+				O("PPPanel").With(new[] { O("PPIcon").With(O("PPSprite"), O("PPLabel", "UILabel")), O("PPMaxLabel", "UILabel") }
+					.Concat(Enumerable.Range(0, 10).Select(i => O("PP" + i, "UISprite"))).ToArray())
+			).Do(go => {
+				Point(go, control, "StatusPanel", go.transform.Find("AnchorL/StatusPanel").gameObject);
+				foreach (var f in new[] { "EpPanel:AnchorB/EpPanel", "EpIcon:AnchorB/EpPanel/EpIcon", "EpLabel:AnchorB/EpPanel/EpLabel", "DeckIconSprite:AnchorL/StatusPanel/DeckIcon",
+					"GraveIconSprite:AnchorL/StatusPanel/GraveIcon", "DeckLabel:AnchorL/StatusPanel/DeckLabel", "GraveLabel:AnchorL/StatusPanel/GraveLabel",
+					"HandCountLabel:AnchorL/StatusPanel/HandCountLabel", "PPLabel:PPPanel/PPIcon/PPLabel", "PPMaxLabel:PPPanel/PPMaxLabel" })
+					Point(go, control, f.Split(':')[0], go.transform.Find(f.Split(':')[1]).gameObject);
+				Set(go, control, "EpList", Parts<UISprite>(go, "AnchorB/EpPanel/Ep0", "AnchorB/EpPanel/Ep1", "AnchorB/EpPanel/Ep2"));
+				if (Field(go.GetComponent(T(control)), "PPList") != null) Set(go, control, "PPList", Parts<UISprite>(go, Enumerable.Range(0, 10).Select(i => "PPPanel/PP" + i).ToArray()));
+			});
+		}
+
+		/// <summary>The battle fields (Background/bf_CODE_01): the model root with its animated parts, the particles under it,
+		/// the sound list and the shader colour manager, as each field's BattleFieldBuild finds them.</summary>
+		static void RegisterFields()
+		{
+			Field("arna", 9, new string[0], "opening");
+			Field("ocsl", 2, new[] { "coffin", "sword", "tapestry_a", "tapestry_b", "chain_a", "chain_b", "chain_c", "chain_d", "chain_e", "grate" },
+				"opening", "coffin_open", "coffin_close", "coffin_gimic_1", "coffin_gimic_2", "fog", "candle");
+			Field("vlca", 3, new[] { "obj1" }, "pillar1", "pillar2", "pillar3", "obj1_fog", "obj1_stay", "obj1_shake");
+			Field("plce", 4, new[] { "chandelier", "armor", "tapestry_a", "tapestry_b" }, "armor_threat", "armor_demo");
+			Field("ctdl", 5, new string[0], "monu", "monu_2", "monu_summon", "monu_gimic_1");
+			Field("labo", 7, new[] { "golem", "bookfall_1", "bookfall_2" }, "book_1", "book_2");
+			Field("gate", 8, new string[0], "plasma_gimic_1", "opening", "shake");
+		}
+
+		static void Field(string code, int id, string[] parts, params string[] particles)
+		{
+			string model = code == "gate" ? "md_bf_gate_01" : "md_bf_" + code + "_root";
+			// The temple's monuments light one child a gimmick count (three).
+			var systems = particles.Select(p => O(p, "UnityEngine.ParticleSystem").With(p.StartsWith("monu") && !p.Contains("_s") && !p.Contains("_g")
+				? Enumerable.Range(1, 3).Select(i => O(p + "_" + i, "UnityEngine.ParticleSystem")).ToArray() : new ObjectSpec[0]));
+			Runtime.RegisterPrefab("Background/bf_" + code + "_01", O("bf_" + code + "_01", "AudioList").With(
+				O(model).With(parts.Select(p => O("md_bf_" + code + "_01_" + p, "UnityEngine.Animator")).Concat(new[] { O("Particles" + id.ToString("00")).With(systems.ToArray()) }).ToArray()),
+				O("SetMaterialColorBGManager", "SetShaderGlobalColorBG")));
+		}
+	}
+}
