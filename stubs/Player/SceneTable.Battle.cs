@@ -9,9 +9,6 @@ namespace Player
 	{
 		static void RegisterBattle()
 		{
-			foreach (var prefab in new[] { new[] { "m_DeckCreateMenuPrefab", "DeckCreateMenuUI" }, new[] { "_deckEditDialogOriginal", "NguiObjs" }, new[] { "_deckSleeveOriginal", "NguiObjs" },
-				new[] { "_sleeveSelectOriginal", "SleeveSelection" }, new[] { "_deckPreviewPrefab", "UICardList" }, new[] { "_cardDetailPrefab", "CardDetailUI" } })
-				Template("DeckListUI", prefab[0], O(prefab[0], prefab[1]));
 			Template("UIManager", "DeckSelectOriginal", DeckSelect());
 			Runtime.RegisterPrefab("UI/ClassSelectionPage", O("ClassSelectionPage", "ClassSelectionPage").With(Enumerable.Range(1, 7).Select(i => Button("Class" + i))
 				.Concat(new[] { O("m_LevelPanel").With(Enumerable.Range(1, 5).Select(i => Button("Level" + i)).ToArray()) }).ToArray()).Do(go => {
