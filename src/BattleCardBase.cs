@@ -167,6 +167,10 @@ public class BattleCardBase : IReadOnlyBattleCardInfo, IBattleCardUniqueID
 			Skills.Complete();
 			EvolutionSkills.Complete();
 		}
+		if (!IsClass && !IsViewless)
+		{
+			BattleCardView.SetupIconAnimations(this, Skills);
+		}
 		IsEvolution = CharType == CardBasePrm.CharaType.EVOLUTION;
 		if (SelfBattlePlayer != null)
 		{

@@ -18,10 +18,12 @@ namespace Player
 					Set(go, "ClassSelectionPage", "m_ClassButtons", Parts<UIButton>(go, Enumerable.Range(1, 7).Select(i => "Class" + i).ToArray()));
 					Set(go, "ClassSelectionPage", "m_LevelButtons", Parts<UIButton>(go, Enumerable.Range(1, 5).Select(i => "m_LevelPanel/Level" + i).ToArray()));
 				}));
-			Runtime.RegisterPrefab("UI/Battle", O("Battle", "BattleUI").With(BattleContainer()));
+			Runtime.RegisterPrefab("UI/Battle", O("Battle", "BattleUI").With(BattleContainer(), O("m_SBattleLoad", "SBattleLoad").With(O("LifePoolIcon").With(O("LifeLabel", "UILabel")))));
+			Runtime.RegisterPrefab("Effect2D/cmn_frame_class_1", O("cmn_frame_class_1", "UnityEngine.ParticleSystem"));
 			Runtime.RegisterPrefab("Prefab/UI/StatusPanelP", StatusPanel("StatusPanelP", "PlayerStatusPanelControl"));
 			Runtime.RegisterPrefab("Prefab/UI/StatusPanelE", StatusPanel("StatusPanelE", "EnemyStatusPanelControl"));
 			RegisterFields();
+			Runtime.RegisterPrefab("Effect2D/pf_ef_damage", O("pf_ef_damage").With(O("MOT_root", "MELVEFEN.Main.FlRoot").With(O("OBJ_num", "MELVEFEN.Main.Utility.FlImageNumberComponent"))));
 			Runtime.RegisterPrefab("UI/DeckList/DeckDecision", O("DeckDecision", "DeckDecisionUI", "UIWidget"));
 		}
 
@@ -59,9 +61,18 @@ namespace Player
 				O("HandDeck", "UIGrid", "UnityEngine.BoxCollider"), O("FieldCard", "UIGrid"), O("EHandDeck", "UIGrid", "UnityEngine.BoxCollider"), O("EFieldCard", "UIGrid"),
 				O("BattleUIContainer", "BattleUIContainer").With(O("ButtonControl", "Wizard.BattleButtonControl"),
 					O("MenuBtn", "Wizard.WizardUIButton", "UISprite", "UnityEngine.BoxCollider"), O("TurnEndBtn", "UIButton", "TurnEndButtonUI", "UnityEngine.BoxCollider"),
-					O("PlayerSemetary"), O("PlayerBanish"), O("EnemySemetary"), O("EnemyBanish"), BattleResult())
+					O("PlayerSemetary"), O("PlayerBanish"), O("EnemySemetary"), O("EnemyBanish"), BattleResult(),
+					O("BattleStart", "BattleStartControl").With(UserPanel("UserPanelP"), UserPanel("UserPanelE")))
 					.Do(go => { Point(go, "BattleUIContainer", "BattleMenuBtn", go.transform.Find("MenuBtn").gameObject); }),
 				O("CutInContainer"));
+		}
+
+		/// <summary>A side's panel on the start banner: three labels and three pictures.</summary>
+		static ObjectSpec UserPanel(string name)
+		{
+			string[] labels = { "Label0", "Label1", "Label2" }, textures = { "Texture0", "Texture1", "Texture2" };
+			return O(name, "NguiObjs").With(labels.Select(l => O(l, "UILabel")).Concat(textures.Select(t => O(t, "UITexture"))).ToArray())
+				.Do(go => { Objs(go, null, null, labels, null); Set(go, "NguiObjs", "textures", Parts<UITexture>(go, textures)); });
 		}
 
 		/// <summary>The result screen: the leader's picture and shadow, the special result line, the achievement log and the
@@ -98,7 +109,7 @@ namespace Player
 		}
 
 		/// <summary>The battle fields (Background/bf_CODE_01): the model root with its animated parts, the particles under it,
-		/// the sound list and the shader colour manager, as each field's BattleFieldBuild finds them.</summary>
+		/// the sound list (its gimmick cues) and the shader colour manager, as each field's BattleFieldBuild finds them.</summary>
 		static void RegisterFields()
 		{
 			Field("arna", 9, new string[0], "opening");
@@ -119,7 +130,8 @@ namespace Player
 				? Enumerable.Range(1, 3).Select(i => O(p + "_" + i, "UnityEngine.ParticleSystem")).ToArray() : new ObjectSpec[0]));
 			Runtime.RegisterPrefab("Background/bf_" + code + "_01", O("bf_" + code + "_01", "AudioList").With(
 				O(model).With(parts.Select(p => O("md_bf_" + code + "_01_" + p, "UnityEngine.Animator")).Concat(new[] { O("Particles" + id.ToString("00")).With(systems.ToArray()) }).ToArray()),
-				O("SetMaterialColorBGManager", "SetShaderGlobalColorBG")));
+				O("SetMaterialColorBGManager", "SetShaderGlobalColorBG")).Do(go => Set(go, "AudioList", "GimicAudioList",
+					Enumerable.Range(1, 7).Select(i => "se_field_" + code + "_gimic_" + i).ToArray())));
 		}
 	}
 }

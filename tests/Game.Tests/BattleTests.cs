@@ -68,6 +68,7 @@ namespace Game.Tests
 			Assert.True(Runtime.RunUntil(() => Player.Game.Find(home) != null, 30f));
 			Player.Game.Click(home);
 			Assert.True(Home.Reach(Home.Page + "/NameFrameRoot/NameFrame/UserNameLabel", 30f));
+			Assert.Empty(Home.Exceptions);
 		}
 	}
 }

@@ -1,4 +1,4 @@
-// The opening of a battle: the start banner plays, then the mulligan phase follows once the effects are done.
+// The opening of a battle: the leaders and both sides' resources load, the field pans, the start banner plays, then the mulligan phase follows once the effects are done.
 using Wizard.Battle.View.Vfx;
 
 namespace Wizard.Battle.Phase
@@ -17,7 +17,7 @@ namespace Wizard.Battle.Phase
 		public virtual VfxBase Setup()
 		{
 			_isSetup = true;
-			return (_battleMgr.m_BattleStartControl != null) ? _battleMgr.m_BattleStartControl.CreateStartVfx() : NullVfx.GetInstance();
+			return new DefaultOpeningVfx(_battleMgr.BackGround);
 		}
 
 		public virtual VfxWith<IPhase> Update(float dt)
