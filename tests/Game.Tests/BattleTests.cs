@@ -35,8 +35,8 @@ namespace Game.Tests
 			Runtime.Run(1f);
 		}
 
-		[Fact]
-		public void PracticeBattleFromHomeToResultAndBackHome()
+		/// <summary>Home → Quest → Practice → the first default deck → Royal at the first level, up to the battle's main phase.</summary>
+		static BattleMgrBase StartPractice()
 		{
 			Home.Open();
 			Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Quest");
@@ -46,13 +46,24 @@ namespace Game.Tests
 			Click(Home.Camera + "/ClassSelectionPage/Class2");
 			Click(Home.Camera + "/ClassSelectionPage/m_LevelPanel/Level1");
 			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is SingleBattleMgr && BattleMgrBase.GetIns().GetState() == BattleMgrBase.STATE_TYPE.MAIN, 60f), string.Join("\n", Home.Exceptions));
-			var mgr = BattleMgrBase.GetIns();
+			return BattleMgrBase.GetIns();
+		}
+
+		static void WaitForPlayerTurn(BattleMgrBase mgr)
+		{
+			Assert.True(Runtime.RunUntil(() => mgr.IsBattleEnd || mgr.BattlePlayer.IsSelfTurn && mgr.VfxMgr.IsEnd, 60f));
+		}
+
+		[Fact]
+		public void PracticeBattleFromHomeToResultAndBackHome()
+		{
+			var mgr = StartPractice();
 			Assert.Equal(2, GameMgr.GetIns().GetDataMgrIns().GetEnemyClassId());
 			Assert.Equal(40, GameMgr.GetIns().GetDataMgrIns().GetCurrentEnemyDeckData().Count);
 			// The player ends each turn with the turn-end button; the AI plays, attacks, and the leaders' life runs out.
 			int maxPp = 0;
 			for (int i = 0; i < 40 && !mgr.IsBattleEnd; i++) {
-				Assert.True(Runtime.RunUntil(() => mgr.IsBattleEnd || mgr.BattlePlayer.IsSelfTurn && mgr.VfxMgr.IsEnd, 60f));
+				WaitForPlayerTurn(mgr);
 				if (mgr.IsBattleEnd) break;
 				maxPp = Math.Max(maxPp, mgr.BattlePlayer.Pp);
 				Player.Game.Click(Home.Camera + "/Battle/BattleContainer/BattleUIContainer/TurnEndBtn");
@@ -68,6 +79,48 @@ namespace Game.Tests
 			Assert.True(Runtime.RunUntil(() => Player.Game.Find(home) != null, 30f));
 			Player.Game.Click(home);
 			Assert.True(Home.Reach(Home.Page + "/NameFrameRoot/NameFrame/UserNameLabel", 30f));
+			Assert.Empty(Home.Exceptions);
+		}
+
+		[Fact]
+		public void PlayPointsDrawPlayAndAttack()
+		{
+			var mgr = StartPractice();
+			var me = mgr.BattlePlayer;
+			WaitForPlayerTurn(mgr);
+			// Play points: as many as the player's turns (at most 10), full at the turn's start; each turn draws one card.
+			int pp = me.PpTotal, hand = me.HandCardList.Count;
+			Assert.True(pp >= 1 && me.Pp == pp);
+			mgr.OperateMgr.PlayerTurnEnd(false);
+			Runtime.Run(1f);
+			WaitForPlayerTurn(mgr);
+			Assert.Equal(pp + 1, me.PpTotal);
+			Assert.Equal(me.PpTotal, me.Pp);
+			Assert.Equal(Math.Min(hand + 1, 9), me.HandCardList.Count);
+			// Playing a follower pays its cost and puts it on the field; one without enough play points stays in hand.
+			var unit = me.HandCardList.Where(c => c.IsUnit && c.Cost <= me.Pp).OrderByDescending(c => c.Cost).First();
+			var dear = me.HandCardList.FirstOrDefault(c => c.Cost > me.Pp);
+			int before = me.Pp;
+			mgr.VfxMgr.RegisterSequentialVfx(mgr.OperateMgr.SetCard(unit, true));
+			Assert.True(Runtime.RunUntil(() => mgr.VfxMgr.IsEnd, 20f));
+			Assert.Equal(before - unit.Cost, me.Pp);
+			Assert.Contains(unit, me.ClassAndInPlayCardList);
+			Assert.DoesNotContain(unit, me.HandCardList);
+			if (dear != null) {
+				mgr.VfxMgr.RegisterSequentialVfx(mgr.OperateMgr.SetCard(dear, true));
+				Runtime.Run(1f);
+				Assert.Contains(dear, me.HandCardList);
+			}
+			// The next turn the follower attacks the enemy leader for its attack.
+			mgr.OperateMgr.PlayerTurnEnd(false);
+			Runtime.Run(1f);
+			WaitForPlayerTurn(mgr);
+			if (me.ClassAndInPlayCardList.Contains(unit) && !mgr.BattleEnemy.ClassAndInPlayCardList.Any(c => !c.IsClass)) {
+				int life = mgr.BattleEnemy.Class.Life;
+				mgr.VfxMgr.RegisterSequentialVfx(mgr.OperateMgr.Attack(unit, mgr.BattleEnemy.Class, true));
+				Assert.True(Runtime.RunUntil(() => mgr.VfxMgr.IsEnd, 20f));
+				Assert.Equal(life - unit.Atk, mgr.BattleEnemy.Class.Life);
+			}
 			Assert.Empty(Home.Exceptions);
 		}
 	}
