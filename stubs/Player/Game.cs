@@ -96,19 +96,26 @@ namespace Player
 		}
 
 		/// <summary>The finger (and the mouse's left button) at an object's place on the screen, as the engine's Input gives it:
-		/// pressed, moved while held, or lifted (at its last place when no object is named); then one frame runs.</summary>
+		/// pressed, moved while held, or lifted (at its last place when no object is named), NGUI's OnPress going to the pressed
+		/// object; then one frame runs.</summary>
+		static GameObject pressed;
+
 		public static void Touch(string path, bool down, TouchPhase phase)
 		{
+			GameObject go = null;
 			if (path != null) {
-				GameObject go = Find(path);
+				go = Find(path);
 				if (go == null) throw new ArgumentException("no active object " + path);
 				InputState.MousePosition = ScreenPoint(go);
 			}
 			InputState.MouseButtons[0] = down;
 			InputState.Touches.Clear();
 			InputState.Touches.Add(new UnityEngine.Touch { fingerId = 0, position = InputState.MousePosition, phase = phase });
+			// NGUI's camera tells the pressed widget, and the same one when the finger lifts.
+			if (phase == TouchPhase.Began) pressed = go;
+			if (phase != TouchPhase.Moved && pressed != null) pressed.SendMessage("OnPress", down, SendMessageOptions.DontRequireReceiver);
 			Runtime.Step();
-			if (!down) InputState.Touches.Clear();
+			if (!down) { InputState.Touches.Clear(); pressed = null; }
 		}
 
 		/// <summary>Where an object shows: through the deepest enabled camera whose culling mask takes its layer.</summary>

@@ -19,6 +19,7 @@ namespace Player
 					Set(go, "ClassSelectionPage", "m_LevelButtons", Parts<UIButton>(go, Enumerable.Range(1, 5).Select(i => "m_LevelPanel/Level" + i).ToArray()));
 				}));
 			Runtime.RegisterPrefab("UI/Battle", O("Battle", "BattleUI").With(BattleContainer(), O("m_SBattleLoad", "SBattleLoad").With(O("LifePoolIcon").With(O("LifeLabel", "UILabel")))));
+			Runtime.RegisterPrefab("Prefab/UI/Menu/BattleMenu", O("BattleMenu", "BattleMenuMgr").With(UserPanel("UserPanelP"), UserPanel("UserPanelE")));
 			Runtime.RegisterPrefab("Effect2D/cmn_frame_class_1", O("cmn_frame_class_1", "UnityEngine.ParticleSystem"));
 			Runtime.RegisterPrefab("Prefab/UI/StatusPanelP", StatusPanel("StatusPanelP", "PlayerStatusPanelControl"));
 			Runtime.RegisterPrefab("Prefab/UI/StatusPanelE", StatusPanel("StatusPanelE", "EnemyStatusPanelControl"));
@@ -67,10 +68,10 @@ namespace Player
 				O("CutInContainer"));
 		}
 
-		/// <summary>A side's panel on the start banner: three labels and three pictures.</summary>
+		/// <summary>A side's panel on the start banner and the battle menu: three labels and five pictures.</summary>
 		static ObjectSpec UserPanel(string name)
 		{
-			string[] labels = { "Label0", "Label1", "Label2" }, textures = { "Texture0", "Texture1", "Texture2" };
+			string[] labels = { "Label0", "Label1", "Label2" }, textures = { "Texture0", "Texture1", "Texture2", "Texture3", "Texture4" };
 			return O(name, "NguiObjs").With(labels.Select(l => O(l, "UILabel")).Concat(textures.Select(t => O(t, "UITexture"))).ToArray())
 				.Do(go => { Objs(go, null, null, labels, null); Set(go, "NguiObjs", "textures", Parts<UITexture>(go, textures)); });
 		}

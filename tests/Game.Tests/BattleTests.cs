@@ -124,4 +124,21 @@ namespace Game.Tests
 			Assert.Empty(Home.Exceptions);
 		}
 	}
+
+		[Fact]
+		public void RetireFromTheBattleMenuLoses()
+		{
+			var mgr = StartPractice();
+			WaitForPlayerTurn(mgr);
+			Player.Game.Touch(Home.Camera + "/Battle/BattleContainer/BattleUIContainer/MenuBtn", true, TouchPhase.Began);
+			Player.Game.Touch(null, false, TouchPhase.Ended);
+			Click(Dialog + "/button2");
+			Click(Dialog + "/button1");
+			var user = Player.Game.Server.Db.Get(Wizard.PlayerStaticData.UserViewerID);
+			Assert.True(Runtime.RunUntil(() => user.Stat("practice") == 1, 30f));
+			Assert.True(mgr.IsBattleEnd);
+			Assert.Equal(0, user.Stat("practice_win"));
+			Assert.Empty(Home.Exceptions);
+		}
+	}
 }
