@@ -123,7 +123,6 @@ namespace Game.Tests
 			}
 			Assert.Empty(Home.Exceptions);
 		}
-	}
 
 		[Fact]
 		public void RetireFromTheBattleMenuLoses()
