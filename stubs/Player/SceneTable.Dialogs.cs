@@ -18,7 +18,7 @@ namespace Player
 		static void RegisterDialogs()
 		{
 			Template("UIManager", "dialogOriginalClose", O("DialogClose", "DialogBase", "UIPanel").With(O("backViewOriginal", "UIPanel", "NguiObjs", "UISprite", "UnityEngine.BoxCollider").Do(go => Set(go, "NguiObjs", "sprites", new[] { go.GetComponent<UISprite>() })), 
-				O("scrollView", "UIScrollView", "UIPanel"), O("scrollRect", "UIWidget"), O("scrollBarRect", "UIWidget"),
+				O("scrollView", "UIScrollView", "UIPanel"), O("scrollRect", "UIPanel"), O("scrollBarRect", "UIWidget"),
 				SpriteButton("button1"), SpriteButton("button2"), SpriteButton("button3"), SpriteButton("contactButton"), SpriteButton("CloseButton"), O("m_firstCollider", "UISprite", "UnityEngine.BoxCollider"))
 				.Do(go => Rects(go, "DialogBase", "scrollRect", "scrollBarRect")));
 			Template("UIManager", "dialogInputOriginalClose", O("DialogInput", "NguiObjs").With(

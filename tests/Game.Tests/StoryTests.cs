@@ -153,5 +153,53 @@ namespace Game.Tests
 			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is Wizard.Battle.Tutorial.StoryTutorialElfBattleMgr, 10f));
 			Assert.Empty(Home.Exceptions);
 		}
+
+		/// <summary>A new user from the Prologue, skipping the scenario, to the first tutorial battle's first player turn.</summary>
+		static Wizard.Battle.Tutorial.Tutorial1BattleMgr StartTutorial1()
+		{
+			Home.NewUser("Aoi");
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Camera + "/Prologue/TapIcon") != null && Text(Camera + "/Prologue/m_PrologueLabel") != "", 10f));
+			Player.Game.Click(Camera + "/Prologue/BgArea");
+			string chapter = Camera + "/AreaSelect/ChapterListScrollView/chapterlist_00";
+			Assert.True(Home.Reach(chapter, 30f));
+			Runtime.Run(3f);
+			Player.Game.Click(chapter + "/Frame");
+			Home.Press(Wizard.Data.SystemText.Get("Dia_ChapterSelect_001_Button"));
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Scenario + "/m_objSkipBtn") != null && Text(Scenario + "/m_labelMessage") != "", 30f));
+			Player.Game.Click(Scenario + "/m_objSkipBtn");
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Home.Dialog + "/DetailMsg") != null, 5f));
+			Home.Press(Wizard.Data.SystemText.Get("Scenario_0004"));
+			var prev = Runtime.LogHandler; Runtime.LogHandler = (m, st, t) => { Console.WriteLine("LOG " + t + " " + m + " " + (t != UnityEngine.LogType.Log ? st : "")); prev(m, st, t); };
+			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is Wizard.Battle.Tutorial.Tutorial1BattleMgr mgr && mgr.GetState() == BattleMgrBase.STATE_TYPE.MAIN, 60f), string.Join("\n", Home.Exceptions));
+			return (Wizard.Battle.Tutorial.Tutorial1BattleMgr)BattleMgrBase.GetIns();
+		}
+
+		[Fact]
+		public void FirstTutorialBattleRunsItsScriptedSteps()
+		{
+			var mgr = StartTutorial1();
+			// The first step is the popup: the hand card can't be played until it is closed, then only that card's play is allowed.
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Home.Dialog + "/button1") != null, 30f));
+			var card = mgr.BattlePlayer.HandCardList.Single();
+			var dlg = UIManager.GetInstance().NowOpenDialog;
+			Console.WriteLine("POPUPCOUNT " + typeof(Wizard.Battle.Tutorial.TutorialBattleMgrBase).GetField("TutorialPopupCount", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public)?.GetValue(mgr));
+			try { dlg.SetDepthAndSortingOrder(6, 1); Console.WriteLine("A ok"); dlg.SetButtonLayout(DialogBase.ButtonLayout.OkBtn); Console.WriteLine("B ok"); dlg.SetBackViewLayer(24); Console.WriteLine("C ok"); dlg.WindowSprite.gameObject.tag = "BattleUI"; Console.WriteLine("D ok"); Console.WriteLine(Wizard.Data.Master.TutorialDictionary[1][0].popup_title); } catch (Exception e) { Console.WriteLine("EXC " + e); }
+			Console.WriteLine("DLG " + dlg.name + " n=" + dlg.button1.onClick.Count + " " + string.Join(",", UnityEngine.Object.FindObjectsOfType<DialogBase>().Select(d => d.name)));
+			var tr = Player.Game.Tree(); Console.WriteLine(tr.Substring(tr.IndexOf("frontLayer")));
+			Assert.True(mgr.IsActionTypeExecutable(Wizard.Battle.Tutorial.TutorialAction.ActionType.POPUP));
+			Assert.False(card.AreCanPlayConditionsFulfilled);
+			Player.Game.Click(Home.Dialog + "/button1");
+			Runtime.Run(1f);
+			foreach (Wizard.Battle.Tutorial.TutorialAction.ActionType t in Enum.GetValues(typeof(Wizard.Battle.Tutorial.TutorialAction.ActionType))) if (mgr.IsActionTypeExecutable(t)) Console.WriteLine("ACTION0 " + t);
+			Console.WriteLine("DIALOG " + (Player.Game.Find(Home.Dialog + "/button1") != null) + string.Join("\n", Home.Exceptions));
+			Assert.True(mgr.IsActionTypeExecutable(Wizard.Battle.Tutorial.TutorialAction.ActionType.PLAY));
+			Assert.True(card.AreCanPlayConditionsFulfilled);
+			mgr.VfxMgr.RegisterSequentialVfx(mgr.OperateMgr.SetCard(card, true));
+			Runtime.Run(5f);
+			foreach (Wizard.Battle.Tutorial.TutorialAction.ActionType t in Enum.GetValues(typeof(Wizard.Battle.Tutorial.TutorialAction.ActionType))) if (mgr.IsActionTypeExecutable(t)) Console.WriteLine("ACTION " + t);
+			Console.WriteLine("STATE " + mgr.GetState() + " self " + mgr.BattlePlayer.IsSelfTurn + " hand " + string.Join(",", mgr.BattlePlayer.HandCardList.Select(c => c.CardId)) + " field " + string.Join(",", mgr.BattlePlayer.ClassAndInPlayCardList.Select(c => c.CardId)) + " dialog " + (Player.Game.Find(Home.Dialog + "/button1") != null));
+			Console.WriteLine(string.Join("\n", Home.Exceptions));
+			Assert.Empty(Home.Exceptions);
+		}
 	}
 }
