@@ -174,6 +174,33 @@ namespace Game.Tests
 			return (Wizard.Battle.Tutorial.Tutorial1BattleMgr)BattleMgrBase.GetIns();
 		}
 
+		/// <summary>Takes each scripted step the tutorial allows (popups closed, the allowed card played, attacking or evolving,
+		/// the turn ended when no step is left) until the battle ends.</summary>
+		static void PlayTutorialSteps(Wizard.Battle.Tutorial.TutorialBattleMgrBase mgr)
+		{
+			var me = mgr.BattlePlayer;
+			for (int i = 0; i < 400 && !mgr.IsBattleEnd; i++) {
+				Runtime.Run(0.5f);
+				if (Player.Game.Find(Home.Dialog + "/button1") != null) { Player.Game.Click(Home.Dialog + "/button1"); continue; }
+				if (!me.IsSelfTurn || !mgr.VfxMgr.IsEnd) continue;
+				var A = Wizard.Battle.Tutorial.TutorialAction.ActionType.ATTACK;
+				var mine = me.ClassAndInPlayCardList.ToList();
+				var theirs = mgr.BattleEnemy.ClassAndInPlayCardList.ToList();
+				string acts = string.Join(",", Enum.GetValues(typeof(Wizard.Battle.Tutorial.TutorialAction.ActionType)).Cast<Wizard.Battle.Tutorial.TutorialAction.ActionType>().Where(mgr.IsActionTypeExecutable));
+				Console.WriteLine("STEP " + i + " " + acts + " hand " + string.Join(",", me.HandCardList.Select(c => c.CardId)) + " field " + string.Join(",", mine.Select(c => c.CardId)) + " vs " + string.Join(",", theirs.Select(c => c.CardId)));
+				if (mgr.IsActionTypeExecutable(Wizard.Battle.Tutorial.TutorialAction.ActionType.PLAY)) {
+					mgr.VfxMgr.RegisterSequentialVfx(mgr.OperateMgr.SetCard(me.HandCardList.First(c => c.AreCanPlayConditionsFulfilled), true));
+				} else if (mgr.IsActionTypeExecutable(A)) {
+					mgr.VfxMgr.RegisterSequentialVfx(mgr.OperateMgr.Attack(mine.First(c => c.AreCanAttackConditionsFulfilled), theirs.First(c => c.AreCanBeAttackedConditionsFulfilled), true));
+				} else if (mgr.IsActionTypeExecutable(Wizard.Battle.Tutorial.TutorialAction.ActionType.EVOLVE)) {
+					mgr.VfxMgr.RegisterSequentialVfx(mgr.OperateMgr.Evolution(mine.First(c => c.AreCanEvolveConditionsFulfilled), true, false));
+				} else if (acts == "") {
+					mgr.OperateMgr.PlayerTurnEnd(false);
+					Runtime.Run(1f);
+				}
+			}
+		}
+
 		[Fact]
 		public void FirstTutorialBattleRunsItsScriptedSteps()
 		{
@@ -181,6 +208,7 @@ namespace Game.Tests
 			// The first step is the popup: the hand card can't be played until it is closed, then only that card's play is allowed.
 			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Home.Dialog + "/button1") != null, 30f));
 			var card = mgr.BattlePlayer.HandCardList.Single();
+			Console.WriteLine("CARD " + card.BaseParameter.BaseCardId + " view " + (card.BattleCardView == null) + " go " + (card.BattleCardView?.GameObject == null));
 			var dlg = UIManager.GetInstance().NowOpenDialog;
 			Console.WriteLine("POPUPCOUNT " + typeof(Wizard.Battle.Tutorial.TutorialBattleMgrBase).GetField("TutorialPopupCount", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public)?.GetValue(mgr));
 			try { dlg.SetDepthAndSortingOrder(6, 1); Console.WriteLine("A ok"); dlg.SetButtonLayout(DialogBase.ButtonLayout.OkBtn); Console.WriteLine("B ok"); dlg.SetBackViewLayer(24); Console.WriteLine("C ok"); dlg.WindowSprite.gameObject.tag = "BattleUI"; Console.WriteLine("D ok"); Console.WriteLine(Wizard.Data.Master.TutorialDictionary[1][0].popup_title); } catch (Exception e) { Console.WriteLine("EXC " + e); }
@@ -195,10 +223,7 @@ namespace Game.Tests
 			Assert.True(mgr.IsActionTypeExecutable(Wizard.Battle.Tutorial.TutorialAction.ActionType.PLAY));
 			Assert.True(card.AreCanPlayConditionsFulfilled);
 			mgr.VfxMgr.RegisterSequentialVfx(mgr.OperateMgr.SetCard(card, true));
-			Runtime.Run(5f);
-			foreach (Wizard.Battle.Tutorial.TutorialAction.ActionType t in Enum.GetValues(typeof(Wizard.Battle.Tutorial.TutorialAction.ActionType))) if (mgr.IsActionTypeExecutable(t)) Console.WriteLine("ACTION " + t);
-			Console.WriteLine("STATE " + mgr.GetState() + " self " + mgr.BattlePlayer.IsSelfTurn + " hand " + string.Join(",", mgr.BattlePlayer.HandCardList.Select(c => c.CardId)) + " field " + string.Join(",", mgr.BattlePlayer.ClassAndInPlayCardList.Select(c => c.CardId)) + " dialog " + (Player.Game.Find(Home.Dialog + "/button1") != null));
-			Console.WriteLine(string.Join("\n", Home.Exceptions));
+			PlayTutorialSteps(mgr);
 			Assert.Empty(Home.Exceptions);
 		}
 	}

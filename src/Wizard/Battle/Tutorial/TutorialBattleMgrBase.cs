@@ -325,6 +325,7 @@ namespace Wizard.Battle.Tutorial
 		public override void DisposeBattleGameObj ()
 		{
 			base.DisposeBattleGameObj();
+			BattleMgrBase.isRandomDraw = true;
 			UnityEngine.Object.Destroy (this.TutoSkipBtn.gameObject);
 			for (var i = 0; i < this.TutoEffectList.Count; i++)
 			{
@@ -1150,6 +1151,7 @@ namespace Wizard.Battle.Tutorial
 		protected virtual void InitializeDeck ()
 		{
 			DataMgr DataMgrIns = GameMgr.GetIns().GetDataMgrIns();
+			BattleMgrBase.isRandomDraw = false;
             List<int> playerCardIDList = this.CreatePlayerDeck();
             DataMgrIns.SetCurrentDeckData(playerCardIDList);
 			DataMgrIns.SetPlayerCharaId(this.PlayerCharaID);
