@@ -81,7 +81,10 @@ namespace Wizard.Battle.Phase
 				player.HandCardList[positions[i]] = drawn;
 				player.DeckCardList.Add(abandon[i]);
 			}
-			player.ShuffleDeck(_battleMgr.m_stableRandom);
+			if (BattleMgrBase.isRandomDraw)
+			{
+				player.ShuffleDeck(_battleMgr.m_stableRandom);
+			}
 			player.CallRecordingMulligan(abandon, positions);
 		}
 
