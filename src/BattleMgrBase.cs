@@ -448,6 +448,13 @@ public abstract class BattleMgrBase
 		SetupBattlePlayersEvent();
 		SetUpOperateEvent(OperateMgr);
 		SetupInstantEndTurnConditions();
+		BattleEnemy.OnPlayerActive += () =>
+		{
+			if (_EnemyAI != null && BattleEnemy.EnableEnemyAI)
+			{
+				_EnemyAI.ExecuteEnemyAI(true);
+			}
+		};
 		SetupPlayerClassEvent();
 		SetupOpponentClassEvent();
 	}
@@ -494,16 +501,12 @@ public abstract class BattleMgrBase
 		operateMgr.OnTurnEnd += () => BattlePlayer.UpdateHandCardsPlayability(true);
 	}
 
-	// The enemy's turn ends on its own when the AI gives up (no AI: immediately after its start).
+	// The enemy's turn ends on its own without an AI (immediately after its start); the AI's turn starts from SetupEvent.
 	protected virtual void SetupInstantEndTurnConditions()
 	{
 		BattleEnemy.OnPlayerActive += () =>
 		{
-			if (_EnemyAI != null && BattleEnemy.EnableEnemyAI)
-			{
-				_EnemyAI.ExecuteEnemyAI(true);
-			}
-			else if (!(this is NetworkBattleMgr) && !(this is NetworkBattleManagerBase))
+			if (!(_EnemyAI != null && BattleEnemy.EnableEnemyAI) && !(this is NetworkBattleMgr) && !(this is NetworkBattleManagerBase))
 			{
 				VfxMgr.RegisterSequentialVfx(EnemyTurnEnd());
 			}
