@@ -154,8 +154,8 @@ namespace Game.Tests
 			Assert.Empty(Home.Exceptions);
 		}
 
-		/// <summary>A new user from the Prologue, skipping the scenario, to the first tutorial battle's first player turn.</summary>
-		static Wizard.Battle.Tutorial.Tutorial1BattleMgr StartTutorial1()
+		[Fact]
+		public void FirstTutorialBattleAllowsOnlyTheStepsMoveAndItsEnemyPlaysItsScript()
 		{
 			Home.NewUser("Aoi");
 			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Camera + "/Prologue/TapIcon") != null && Text(Camera + "/Prologue/m_PrologueLabel") != "", 10f));
@@ -169,61 +169,29 @@ namespace Game.Tests
 			Player.Game.Click(Scenario + "/m_objSkipBtn");
 			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Home.Dialog + "/DetailMsg") != null, 5f));
 			Home.Press(Wizard.Data.SystemText.Get("Scenario_0004"));
-			var prev = Runtime.LogHandler; Runtime.LogHandler = (m, st, t) => { Console.WriteLine("LOG " + t + " " + m + " " + (t != UnityEngine.LogType.Log ? st : "")); prev(m, st, t); };
-			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is Wizard.Battle.Tutorial.Tutorial1BattleMgr mgr && mgr.GetState() == BattleMgrBase.STATE_TYPE.MAIN, 60f), string.Join("\n", Home.Exceptions));
-			return (Wizard.Battle.Tutorial.Tutorial1BattleMgr)BattleMgrBase.GetIns();
-		}
-
-		/// <summary>Takes each scripted step the tutorial allows (popups closed, the allowed card played, attacking or evolving,
-		/// the turn ended when no step is left) until the battle ends.</summary>
-		static void PlayTutorialSteps(Wizard.Battle.Tutorial.TutorialBattleMgrBase mgr)
-		{
+			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is Wizard.Battle.Tutorial.Tutorial1BattleMgr b && b.GetState() == BattleMgrBase.STATE_TYPE.MAIN, 60f), string.Join("\n", Home.Exceptions));
+			var mgr = (Wizard.Battle.Tutorial.Tutorial1BattleMgr)BattleMgrBase.GetIns();
 			var me = mgr.BattlePlayer;
-			for (int i = 0; i < 400 && !mgr.IsBattleEnd; i++) {
-				Runtime.Run(0.5f);
-				if (Player.Game.Find(Home.Dialog + "/button1") != null) { Player.Game.Click(Home.Dialog + "/button1"); continue; }
-				if (!me.IsSelfTurn || !mgr.VfxMgr.IsEnd) continue;
-				var A = Wizard.Battle.Tutorial.TutorialAction.ActionType.ATTACK;
-				var mine = me.ClassAndInPlayCardList.ToList();
-				var theirs = mgr.BattleEnemy.ClassAndInPlayCardList.ToList();
-				string acts = string.Join(",", Enum.GetValues(typeof(Wizard.Battle.Tutorial.TutorialAction.ActionType)).Cast<Wizard.Battle.Tutorial.TutorialAction.ActionType>().Where(mgr.IsActionTypeExecutable));
-				Console.WriteLine("STEP " + i + " " + acts + " hand " + string.Join(",", me.HandCardList.Select(c => c.CardId)) + " field " + string.Join(",", mine.Select(c => c.CardId)) + " vs " + string.Join(",", theirs.Select(c => c.CardId)));
-				if (mgr.IsActionTypeExecutable(Wizard.Battle.Tutorial.TutorialAction.ActionType.PLAY)) {
-					mgr.VfxMgr.RegisterSequentialVfx(mgr.OperateMgr.SetCard(me.HandCardList.First(c => c.AreCanPlayConditionsFulfilled), true));
-				} else if (mgr.IsActionTypeExecutable(A)) {
-					mgr.VfxMgr.RegisterSequentialVfx(mgr.OperateMgr.Attack(mine.First(c => c.AreCanAttackConditionsFulfilled), theirs.First(c => c.AreCanBeAttackedConditionsFulfilled), true));
-				} else if (mgr.IsActionTypeExecutable(Wizard.Battle.Tutorial.TutorialAction.ActionType.EVOLVE)) {
-					mgr.VfxMgr.RegisterSequentialVfx(mgr.OperateMgr.Evolution(mine.First(c => c.AreCanEvolveConditionsFulfilled), true, false));
-				} else if (acts == "") {
-					mgr.OperateMgr.PlayerTurnEnd(false);
-					Runtime.Run(1f);
-				}
-			}
-		}
-
-		[Fact]
-		public void FirstTutorialBattleRunsItsScriptedSteps()
-		{
-			var mgr = StartTutorial1();
-			// The first step is the popup: the hand card can't be played until it is closed, then only that card's play is allowed.
+			// The scripted deck is dealt in order: the first turn's popup, then the one card the step names.
 			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Home.Dialog + "/button1") != null, 30f));
-			var card = mgr.BattlePlayer.HandCardList.Single();
-			Console.WriteLine("CARD " + card.BaseParameter.BaseCardId + " view " + (card.BattleCardView == null) + " go " + (card.BattleCardView?.GameObject == null));
-			var dlg = UIManager.GetInstance().NowOpenDialog;
-			Console.WriteLine("POPUPCOUNT " + typeof(Wizard.Battle.Tutorial.TutorialBattleMgrBase).GetField("TutorialPopupCount", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public)?.GetValue(mgr));
-			try { dlg.SetDepthAndSortingOrder(6, 1); Console.WriteLine("A ok"); dlg.SetButtonLayout(DialogBase.ButtonLayout.OkBtn); Console.WriteLine("B ok"); dlg.SetBackViewLayer(24); Console.WriteLine("C ok"); dlg.WindowSprite.gameObject.tag = "BattleUI"; Console.WriteLine("D ok"); Console.WriteLine(Wizard.Data.Master.TutorialDictionary[1][0].popup_title); } catch (Exception e) { Console.WriteLine("EXC " + e); }
-			Console.WriteLine("DLG " + dlg.name + " n=" + dlg.button1.onClick.Count + " " + string.Join(",", UnityEngine.Object.FindObjectsOfType<DialogBase>().Select(d => d.name)));
-			var tr = Player.Game.Tree(); Console.WriteLine(tr.Substring(tr.IndexOf("frontLayer")));
+			var card = me.HandCardList.Single();
+			Assert.Equal(100011010, card.CardId);
+			// While the popup is the step, the card can't be played, nor any attack made; closing it allows the card's play.
 			Assert.True(mgr.IsActionTypeExecutable(Wizard.Battle.Tutorial.TutorialAction.ActionType.POPUP));
 			Assert.False(card.AreCanPlayConditionsFulfilled);
+			Assert.False(mgr.IsActionTypeExecutable(Wizard.Battle.Tutorial.TutorialAction.ActionType.ATTACK));
 			Player.Game.Click(Home.Dialog + "/button1");
 			Runtime.Run(1f);
-			foreach (Wizard.Battle.Tutorial.TutorialAction.ActionType t in Enum.GetValues(typeof(Wizard.Battle.Tutorial.TutorialAction.ActionType))) if (mgr.IsActionTypeExecutable(t)) Console.WriteLine("ACTION0 " + t);
-			Console.WriteLine("DIALOG " + (Player.Game.Find(Home.Dialog + "/button1") != null) + string.Join("\n", Home.Exceptions));
 			Assert.True(mgr.IsActionTypeExecutable(Wizard.Battle.Tutorial.TutorialAction.ActionType.PLAY));
 			Assert.True(card.AreCanPlayConditionsFulfilled);
 			mgr.VfxMgr.RegisterSequentialVfx(mgr.OperateMgr.SetCard(card, true));
-			PlayTutorialSteps(mgr);
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Home.Dialog + "/button1") != null, 10f));
+			Assert.Contains(card, me.ClassAndInPlayCardList);
+			Player.Game.Click(Home.Dialog + "/button1");
+			// No step left: the turn ends, and the scripted enemy plays its first card.
+			Assert.True(Runtime.RunUntil(() => !mgr.IsActionTypeExecutable(Wizard.Battle.Tutorial.TutorialAction.ActionType.POPUP) && mgr.VfxMgr.IsEnd, 10f));
+			mgr.OperateMgr.PlayerTurnEnd(false);
+			Assert.True(Runtime.RunUntil(() => me.IsSelfTurn && mgr.BattleEnemy.ClassAndInPlayCardList.Any(c => c.CardId == 900111010), 30f));
 			Assert.Empty(Home.Exceptions);
 		}
 	}
