@@ -83,7 +83,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void PlayPointsDrawPlayAndAttack()
+		public void PlayPointsDrawPlayAttackAndEvolve()
 		{
 			var mgr = StartPractice();
 			var me = mgr.BattlePlayer;
@@ -121,6 +121,30 @@ namespace Game.Tests
 				Assert.True(Runtime.RunUntil(() => mgr.VfxMgr.IsEnd, 20f));
 				Assert.Equal(life - unit.Atk, mgr.BattleEnemy.Class.Life);
 			}
+			// Once the side's waiting turns are over, a follower on the field evolves for evolution points, once a turn.
+			for (int i = 0; i < 8 && !me.IsEvolve; i++) {
+				var next = me.HandCardList.Where(c => c.IsUnit && c.Cost <= me.Pp).OrderByDescending(c => c.Cost).FirstOrDefault();
+				if (next != null) mgr.VfxMgr.RegisterSequentialVfx(mgr.OperateMgr.SetCard(next, true));
+				Assert.True(Runtime.RunUntil(() => mgr.VfxMgr.IsEnd, 20f));
+				mgr.OperateMgr.PlayerTurnEnd(false);
+				Runtime.Run(1f);
+				WaitForPlayerTurn(mgr);
+			}
+			var evolving = me.ClassAndInPlayCardList.FirstOrDefault(c => me.CanEvolution(c, false));
+			if (evolving == null) {
+				var play = me.HandCardList.Where(c => c.IsUnit && c.Cost <= me.Pp).OrderBy(c => c.Cost).First();
+				mgr.VfxMgr.RegisterSequentialVfx(mgr.OperateMgr.SetCard(play, true));
+				Assert.True(Runtime.RunUntil(() => mgr.VfxMgr.IsEnd, 20f));
+				evolving = play;
+			}
+			int ep = me.EvolCount, atk = evolving.Atk;
+			var other = me.ClassAndInPlayCardList.FirstOrDefault(c => c != evolving && me.CanEvolution(c, false));
+			mgr.VfxMgr.RegisterSequentialVfx(mgr.OperateMgr.Evolution(evolving, true, false));
+			Assert.True(Runtime.RunUntil(() => mgr.VfxMgr.IsEnd, 20f));
+			Assert.True(evolving.IsEvolution);
+			Assert.Equal(ep - evolving.ConsumEp, me.EvolCount);
+			Assert.Equal(atk + evolving.BaseParameter.EvoAtk - evolving.BaseParameter.Atk, evolving.Atk);
+			if (other != null) Assert.False(me.CanEvolution(other, false));
 			Assert.Empty(Home.Exceptions);
 		}
 
