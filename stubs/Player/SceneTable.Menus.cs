@@ -1,4 +1,5 @@
-// The scene table, part: the home page's menus: the gift box (UI/Mail) and the other menu's dialogs (settings, account transfer, contact).
+// The scene table, part: the home page's menus: the gift box (UI/Mail), missions (UI/Mission), the other menu as MyPageOtherButtons
+// and its dialogs (item history, settings, account transfer, contact).
 using System.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;
