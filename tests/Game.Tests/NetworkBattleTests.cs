@@ -66,17 +66,32 @@ namespace Game.Tests
 			try { Directory.Delete(data, true); } catch (IOException) { }
 		}
 
+		static void Click(string path)
+		{
+			Assert.True(Home.Reach(path), "no " + path);
+			Player.Game.Click(path);
+			Runtime.Run(1f);
+		}
+
+		/// <summary>Home → Free → Free → the deck window's first default deck: the matching view opens and the user waits in
+		/// the stand-in's matching (it answers "retry").</summary>
+		static DataMgr StartFreeMatching()
+		{
+			Home.Open();
+			Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Free");
+			Click(Home.Page + "/MenuFree/Free");
+			Click(Home.Dialog + "/DeckSelect(Clone)/TabeleBase/m_DefDeckListTable/0");
+			Click(Home.Dialog + "/button1");
+			Assert.True(Home.Reach(Home.Camera + "/RankMatch"));
+			Assert.True(Runtime.RunUntil(() => Player.Game.Server.Api.Lobby.Waiting.ContainsKey(Wizard.PlayerStaticData.UserViewerID), 30f));
+			return GameMgr.GetIns().GetDataMgrIns();
+		}
+
 		[Fact]
 		public void FreeMatchPairsTwoUsers()
 		{
-			Home.Open();
-			var dataMgr = GameMgr.GetIns().GetDataMgrIns();
-			dataMgr.m_BattleType = DataMgr.BattleType.FREEBATTLE;
-			int deck = dataMgr.m_DefaultDeckDataDict.Keys.First();
-			deckSelectEnd.freeMachDeckSelectEnd(new object[] { deck, true }, false);
-			Assert.True(Home.Reach(Home.Camera + "/RankMatch"));
-			// the user waits in matching (the stand-in answers "retry"), then the second side joins the relay and asks
-			Assert.True(Runtime.RunUntil(() => Player.Game.Server.Api.Lobby.Waiting.ContainsKey(Wizard.PlayerStaticData.UserViewerID), 30f));
+			var dataMgr = StartFreeMatching();
+			// the second side joins the relay and asks
 			var b = new Opponent();
 			b.Emit("InitBattle", 2);
 			Runtime.Run(1f);
@@ -89,6 +104,17 @@ namespace Game.Tests
 			b.Close();
 		}
 	
+
+		[Fact]
+		public void MatchingCancelledGoesBackHome()
+		{
+			StartFreeMatching();
+			Player.Game.Click(Home.Camera + "/RankMatch/CancelButton");
+			Assert.True(Home.Reach(Home.Page + "/NameFrameRoot/NameFrame/UserNameLabel"));
+			Assert.Null(Wizard.ToolboxGame.RealTimeNetworkBattle);
+			Assert.Null(Player.Game.Find(Home.Camera + "/RankMatch"));
+			Assert.Empty(Home.Exceptions);
+		}
 
 		const string Room = Home.Camera + "/Room";
 
@@ -127,6 +153,25 @@ namespace Game.Tests
 			Assert.Empty(Home.Exceptions);
 		}
 	
+		[Fact]
+		public void RoomEnteredByIdOnTheKeypad()
+		{
+			// the other user owns a room; this one types its id on the Free menu's room keypad and enters
+			Home.Open();
+			var b = new Opponent();
+			int roomId = Convert.ToInt32(Opponent.Data(b.Call("open_room_battle/create_room"))["room_id"]);
+			Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Free");
+			Click(Home.Page + "/MenuFree/Room");
+			Click(Home.Page + "/MenuFree/Info/JoinButton");
+			foreach (char d in roomId.ToString()) Player.Game.Click(Home.Dialog + "/RoomIdInput(Clone)/" + d);
+			Click(Home.Dialog + "/button1");
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Room + "/m_labelRoomID") != null && Home.Text(Room + "/m_labelRoomID") == roomId.ToString("00000"), 30f));
+			Assert.Equal(Wizard.PlayerStaticData.UserViewerID, Player.Game.Server.Api.Lobby.Rooms[roomId].Visitor);
+			Assert.Equal(Player.Game.Server.Db.Get(b.ViewerId).Name, Wizard.RoomMatch.RoomUI.Room.OppoCtrl.Target.Name);
+			b.Close();
+			Assert.Empty(Home.Exceptions);
+		}
+
 		[Fact]
 		public void TraceLogSentAtTitle()
 		{

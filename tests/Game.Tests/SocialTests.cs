@@ -55,8 +55,6 @@ namespace Game.Tests
 			Runtime.Run(1f);
 		}
 
-		static void Dump() { var w = Player.Game.Find(Rows); File.WriteAllText("/tmp/social-tree.txt", Player.Game.Tree() + string.Join("\n", Home.Exceptions) + (w == null ? "no wrap" : string.Join(",", w.transform.Cast<UnityEngine.Transform>().Select(t => t.name + ":" + t.gameObject.activeSelf + ":" + t.localPosition.y)))); }
-
 		static void Click(string path) { Assert.NotNull(Player.Game.Find(path)); Player.Game.Click(path); Runtime.Run(2f); }
 
 		static string Row(int i) { return Home.Text(Rows + "/" + i + "/FriendName"); }
@@ -70,6 +68,10 @@ namespace Game.Tests
 			Home.Open("Ren");
 			Open("Friend", "Friend");
 			Click(Menu + "/SearchButton");
+			Player.Game.Type(Friend + "/PlayerSearchObject/UIInputObject", "999999999");
+			Click(Friend + "/PlayerSearchObject/PlayerSearchButton");
+			Click("_Game/SystemLayer/DialogClose(Clone)/button1");   // no such user
+			Assert.Null(Player.Game.Find(Dialog));
 			Player.Game.Type(Friend + "/PlayerSearchObject/UIInputObject", aoi.ToString());
 			Click(Friend + "/PlayerSearchObject/PlayerSearchButton");
 			Assert.Equal("Aoi", Home.Text(Dialog + "/FriendInfoObject(Clone)/FriendName"));
@@ -149,6 +151,107 @@ namespace Game.Tests
 			Click(Ranking + "/_menuOBT/_obj_grid/1(Clone)");
 			Assert.Null(Player.Game.Find(List));
 			Assert.NotNull(Player.Game.Find(Ranking + "/_classRankingCompo/_obj_errorMsgPos/ErrorMsg(Clone)"));   // no class wins yet
+			Assert.Empty(Home.Exceptions);
+		}
+
+		/// <summary>Runs one of the program's tasks to its answer; the result code, or 0 when the call failed.</summary>
+		static int Call(Wizard.BaseTask task)
+		{
+			int code = -1;
+			task.SkipAllCuteResultCodeCheckErrorPopup();
+			UIManager.GetInstance().StartCoroutine(Cute.Toolbox.NetworkManager.Connect(task, c => code = 1, c => code = 0, e => code = e));
+			Assert.True(Runtime.RunUntil(() => code >= 0, 10f));
+			return code;
+		}
+
+		/// <summary>Presses the first button of the dialog opened last.</summary>
+		static void PressTop()
+		{
+			var top = Player.Game.Find("_Game/frontLayer").transform.Cast<UnityEngine.Transform>().Last(t => t.gameObject.activeSelf && t.name == "DialogClose(Clone)");
+			top.Find("button1").gameObject.SendMessage("OnClick", UnityEngine.SendMessageOptions.DontRequireReceiver);
+			Runtime.Run(2f);
+		}
+
+		[Fact]
+		public void RoomOwnerInvitesAFriendWhoseHomePageShowsTheInvitationAndAcceptsIt()
+		{
+			const string Room = Camera + "/Room", Invite = Room + "/InviteFriend";
+			Home.Open("Aoi");
+			int aoi = Wizard.PlayerStaticData.UserViewerID;
+			As("b");
+			Home.Open("Ren");
+			int ren = Wizard.PlayerStaticData.UserViewerID;
+			Assert.Null(Player.Game.Find(Home.Page + "/InviteIcon"));
+			var apply = new Wizard.FriendApplySendTask();
+			apply.SetParameter(aoi);
+			Assert.Equal(1, Call(apply));
+
+			As("a");
+			Login("Aoi");
+			var received = new Wizard.ReceiveFriendApplyInfoTask();
+			received.SetParameter();
+			Assert.Equal(1, Call(received));
+			var approve = new Wizard.FriendApplyApproveTask();
+			approve.SetParameter((int)Wizard.Data.ReceiveFriendApplyInfo.data.applyList[0].id);
+			Assert.Equal(1, Call(approve));
+			Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Free");
+			Player.Game.Click(Home.Page + "/MenuFree/Room");
+			Player.Game.Click(Home.Page + "/MenuFree/Info/CreateButton");
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Room + "/m_labelRoomID") != null && Home.Text(Room + "/m_labelRoomID") != "", 30f));
+			int roomId = int.Parse(Home.Text(Room + "/m_labelRoomID"));
+			Click(Invite + "/_InviteButtonObject");
+			Assert.Equal("Ren", Home.Text(Dialog + "/RoomInviteDialog(Clone)/ScrollViewObject/WrapContents/0/FriendName"));
+			Click(Dialog + "/RoomInviteDialog(Clone)/ScrollViewObject/WrapContents/0/ButtonObject");
+			PressTop();   // invite Ren
+			PressTop();   // invitation sent
+			Assert.NotNull(Player.Game.Find(Invite + "/_InviteCancelButtonRootObject"));
+			Assert.Contains(Player.Game.Server.Db.Invites, i => i.From == aoi && i.To == ren && i.RoomId == roomId);
+			Assert.Empty(Home.Exceptions);
+
+			As("b");
+			Login("Ren");
+			const string List = Dialog + "/RoomInviteReceiveDialog(Clone)/ScrollViewObject/WrapContents";
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Home.Page + "/InviteIcon") != null, 10f));
+			Click(Home.Page + "/InviteIcon");
+			Assert.Equal("Aoi", Home.Text(List + "/0/FriendName"));
+			Assert.Null(Player.Game.Find(List + "/1/FriendName"));
+			Assert.Empty(Home.Exceptions);
+			Click(List + "/0/ButtonObject");
+			Assert.Equal(roomId, Wizard.Data.InviteFriendBattle.RoomId);
+			Assert.Empty(Player.Game.Server.Db.Invites);
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Room) != null, 30f));   // Ren joins Aoi's room
+			Assert.Equal(ren, Player.Game.Server.Api.Lobby.Rooms[roomId].Visitor);
+		}
+
+		[Fact]
+		public void BattlePointRewardsAndTournamentSignUpDoTheirRoundTrips()
+		{
+			Home.Open("Aoi");
+			var period = new Wizard.Scripts.Network.Task.TotalBpReward.PeriodInfoTask();
+			period.SetParameter();
+			Assert.Equal(1, Call(period));
+			int id = Wizard.Data.TotalBpPeriodInfo.data.period.id;
+			Assert.Equal(1, id);
+			var receive = new Wizard.Scripts.Network.Task.TotalBpReward.ReceiveTask();
+			receive.SetParameter(id, 1);
+			Assert.NotEqual(1, Call(receive));   // 100 battle points needed
+			AddBattlePoints(600);
+			receive = new Wizard.Scripts.Network.Task.TotalBpReward.ReceiveTask();
+			receive.SetParameter(id, 1);
+			Assert.Equal(1, Call(receive));
+			Assert.Equal(100, Wizard.Data.TotalBpRewardReceiveResult.rewards.Single().num);
+			var all = new Wizard.Scripts.Network.Task.TotalBpReward.ReceiveAllTask();
+			all.SetParameter(id);
+			Assert.Equal(1, Call(all));
+			Assert.Equal(Wizard.Item.Id.Ticket, Wizard.Data.TotalBpRewardReceiveResult.rewards.Single().item.id);   // the 500 point reward; 1000 not reached
+
+			var signUp = new Wizard.TournamentSignupTask();
+			signUp.SetParameter("local-cup", "wrong");
+			Assert.NotEqual(1, Call(signUp));
+			signUp = new Wizard.TournamentSignupTask();
+			signUp.SetParameter("local-cup", "cup2016");
+			Assert.Equal(1, Call(signUp));
+			Assert.Equal(Wizard.PlayerStaticData.UserViewerID, Cute.Certification.ViewerId);
 			Assert.Empty(Home.Exceptions);
 		}
 	}
