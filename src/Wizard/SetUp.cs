@@ -138,6 +138,8 @@ namespace Wizard{
 
 
 			Cute.Toolbox.NetworkManager.NetworkUI = Wizard.NetworkUI.GetInstance();
+			// The sign-in services the account link and transfer use (one object kept across resets).
+			Cute.SocialServiceUtility.CreateInstance();
 
 			SoftwareReset.setAction();
 			// Preferences are marked complete before certification starts, so certification runs
