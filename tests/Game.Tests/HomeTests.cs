@@ -208,5 +208,22 @@ namespace Game.Tests
 			Assert.True(Home.Reach(Home.Camera + "/Title/TapToStartButton", 60f));
 			Assert.Empty(Home.Exceptions);
 		}
+	
+		[Fact]
+		public void ContactOpensTheHelpURLWithTheCheckedInformationAndHelpItsWebView()
+		{
+			OpenMenu("Contact");
+			var opened = new System.Collections.Generic.List<string>();
+			var log = Runtime.LogHandler;
+			Runtime.LogHandler = (message, stack, type) => { log(message, stack, type); opened.Add(message); };
+			Assert.True(Home.Reach(Dialog + "/Support(Clone)/_table/Row0/Check"));
+			Assert.Equal("Send my user ID", Home.Text(Dialog + "/Support(Clone)/_table/Row0/Label"));
+			Player.Game.Click(Dialog + "/Support(Clone)/_table/Row0/Check");
+			Home.Press("Open");
+			Assert.True(Runtime.RunUntil(() => opened.Contains("Application.OpenURL: https://support.example/contact?lang=en&userid=" + Cute.Certification.ViewerId), 10f));
+			Player.Game.Click(Menu + "/Help");
+			Assert.True(Runtime.RunUntil(() => opened.Any(m => m.StartsWith("WebViewObject: load ") && m.EndsWith("/faq/top?lang=Eng")), 10f));
+			Assert.Empty(Home.Exceptions);
+		}
 	}
 }
