@@ -151,6 +151,9 @@ namespace Game.Tests
 			Click(Ranking + "/_menuOBT/_obj_grid/1(Clone)");
 			Assert.Null(Player.Game.Find(List));
 			Assert.NotNull(Player.Game.Find(Ranking + "/_classRankingCompo/_obj_errorMsgPos/ErrorMsg(Clone)"));   // no class wins yet
+			string header = Ranking + "/_classRankingCompo/_obj_headerPos/Header(Clone)", term = Home.Text(header + "/_label_aggregateTerm");
+			Click(header + "/_obj_seasonBtn");
+			Assert.NotEqual(term, Home.Text(header + "/_label_aggregateTerm"));   // last month's list
 			Assert.Empty(Home.Exceptions);
 		}
 

@@ -41,7 +41,7 @@ namespace Wizard.UI.Common
         private float _posY_tabOn;
 
         /// <summary>
-        /// 選択中かを表す読み取り専用プロパティ.
+        /// 選択中かを表すプロパティ.
         /// </summary>
         public bool IsSelected { get; set; }
 
