@@ -36,9 +36,9 @@ namespace Player
 			const string F = "Wizard.UIFriend.Friend", M = "Wizard.UIFriend.FriendCategoryMenu";
 			return O("Friend", F).With(
 				O("CategoryMenu", M).With(FriendCategories.Select(b => Button(b).With(O("Label", "UILabel"))).Concat(new[] { O("MenuCursor"), O("PopSprite", "UISprite").With(O("PopLabel", "UILabel")) }).ToArray()),
-				O("ScrollObject").With(O("ScrollContentsObject", "UISprite"), O("ScrollAreaObject"),
+				O("ScrollObject").With(O("ScrollAreaObject"), O("ScrollContentsObject", "UISprite").With(
 					O("ScrollViewObject", "UIPanel", "UIScrollView").With(O("WrapContents", "UIWrapContent").With(Enumerable.Range(0, 5).Select(i => FriendRow("Row" + i)).ToArray()),
-						O("WrapScrollbarSize", "WrapContentsScrollBarSize", "UIWidget")),
+						O("WrapScrollbarSize", "WrapContentsScrollBarSize", "UIWidget"))),
 					O("ScrollBarObject", "UIScrollBarWrapContent").With(O("Bar", "UISprite"))),
 				O("PlayerSearchObject").With(O("UIInputObject", "UIInput", "UnityEngine.BoxCollider"), Button("PlayerSearchButton").With(O("PlayerSearchButtonLabel", "UILabel"))),
 				O("NoneObject", "UISprite").With(O("NoneLabel", "UILabel")),
@@ -52,14 +52,14 @@ namespace Player
 				Set(menu, M, "ButtonObject", FriendCategories.Select(b => menu.transform.Find(b).gameObject).ToArray());
 				string[] calls = { "FriendButtonCallBack", "ApplyButtonCallBack", "ApplyReceivedButtonCallBack", "BattleButtonCallBack", "SearchButtonCallBack" };
 				for (int i = 0; i < calls.Length; i++) OnClick(menu.transform.Find(FriendCategories[i]).gameObject, menu, M, calls[i]);
-				foreach (string p in new[] { "ScrollObject/ScrollContentsObject", "ScrollObject/ScrollAreaObject", "ScrollObject/ScrollViewObject", "ScrollObject/ScrollBarObject",
+				foreach (string p in new[] { "ScrollObject/ScrollContentsObject", "ScrollObject/ScrollAreaObject", "ScrollObject/ScrollContentsObject/ScrollViewObject", "ScrollObject/ScrollBarObject",
 					"NoneObject/NoneLabel", "AllSendApplyRemoveButton/AllSendApplyRemoveLabel", "AllGetApplyRemoveButton/AllGetApplyRemoveLabel", "PlayerSearchObject/UIInputObject", "PlayerSearchObject/PlayerSearchButton",
-					"PlayerSearchObject/PlayerSearchButton/PlayerSearchButtonLabel", "ScrollObject/ScrollViewObject/WrapContents", "ScrollObject/ScrollViewObject/WrapScrollbarSize" })
+					"PlayerSearchObject/PlayerSearchButton/PlayerSearchButtonLabel", "ScrollObject/ScrollContentsObject/ScrollViewObject/WrapContents", "ScrollObject/ScrollContentsObject/ScrollViewObject/WrapScrollbarSize" })
 					Point(go, F, p.Substring(p.LastIndexOf('/') + 1), go.transform.Find(p).gameObject);
 				Point(go, F, "FriendInfoObject", Resources.Load<GameObject>("Template/Friend/FriendInfoObject"));
-				GameObject wrap = go.transform.Find("ScrollObject/ScrollViewObject/WrapContents").gameObject;
-				Clip(go.transform.Find("ScrollObject/ScrollViewObject").gameObject, wrap);
-				Point(go.transform.Find("ScrollObject/ScrollViewObject/WrapScrollbarSize").gameObject, "WrapContentsScrollBarSize", "wrapContent", wrap);
+				GameObject wrap = go.transform.Find("ScrollObject/ScrollContentsObject/ScrollViewObject/WrapContents").gameObject;
+				Clip(go.transform.Find("ScrollObject/ScrollContentsObject/ScrollViewObject").gameObject, wrap);
+				Point(go.transform.Find("ScrollObject/ScrollContentsObject/ScrollViewObject/WrapScrollbarSize").gameObject, "WrapContentsScrollBarSize", "wrapContent", wrap);
 				foreach (Transform row in wrap.transform) Point(row.gameObject, "Wizard.UIFriend.FriendData", "FriendClass", go);
 				var input = go.transform.Find("PlayerSearchObject/UIInputObject").GetComponent<UIInput>();
 				input.onChange.Add(new EventDelegate(go.GetComponent(T(F)) as MonoBehaviour, "PlayerSearchInputOnChange"));

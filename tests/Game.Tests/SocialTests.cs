@@ -10,7 +10,7 @@ namespace Game.Tests
 {
 	public class SocialTests : IDisposable
 	{
-		const string Camera = Home.Camera, Dialog = Home.Dialog, Friend = Camera + "/Friend", Menu = Friend + "/CategoryMenu", Rows = Friend + "/ScrollObject/ScrollViewObject/WrapContents";
+		const string Camera = Home.Camera, Dialog = Home.Dialog, Friend = Camera + "/Friend", Menu = Friend + "/CategoryMenu", Rows = Friend + "/ScrollObject/ScrollContentsObject/ScrollViewObject/WrapContents";
 		readonly string data = Path.Combine(Path.GetTempPath(), "social-tests-" + Guid.NewGuid().ToString("N"));
 
 		public SocialTests()
@@ -90,6 +90,11 @@ namespace Game.Tests
 			Click(Dialog + "/button1");
 			Click(Menu + "/FriendButton");
 			Assert.Equal("Ren", Row(0));
+			Click(Rows + "/0/RightButton");   // remove
+			Click(Dialog + "/button1");
+			Click(Dialog + "/button1");
+			Assert.Null(Player.Game.Find(Rows + "/0/FriendName"));
+			Assert.Empty(Player.Game.Server.Db.Get(aoi).Friends);
 			Assert.Empty(Home.Exceptions);
 		}
 
