@@ -39,7 +39,6 @@ namespace Game.Tests
 		{
 			Wizard.SoftwareReset.exec();
 			Assert.True(Home.Reach(Camera + "/Title"));
-			Home.Exceptions.Clear();   // the home page's own soft reset logs some (MyPageUINew.OnDisable); not this test's job
 			Player.Game.Click(Camera + "/Title/TapToStartButton");
 			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Home.Page + "/NameFrameRoot/NameFrame/UserNameLabel") != null
 				&& Home.Text(Home.Page + "/NameFrameRoot/NameFrame/UserNameLabel") == name && !Player.Game.Tree().Contains("LoadingInScene(Clone)"), 60f));
