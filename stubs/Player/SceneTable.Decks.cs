@@ -35,7 +35,8 @@ namespace Player
 			Template("DeckListUI", "_sleeveSelectOriginal", O("SleeveSelection", "SleeveSelection").With(O("Objs", "NguiObjs").With(
 				O("List", "UITable"), O("Frame"), O("Scroll", "UIScrollView"), O("Selected"), O("Chosen", "UITexture"), O("Item", "UITexture", "UIButton", "UnityEngine.BoxCollider"), O("Name", "UILabel"))
 				.Do(go => { Objs(go, new[] { "List", "Frame", "Scroll", "Selected" }, null, new[] { "Name" }, null); Textures(go, "Chosen", "Item"); go.transform.Find("Item").gameObject.SetActive(false); })));
-			Template("DeckListUI", "_deckPreviewPrefab", O("DeckPreview", "UICardList"));
+			Template("DeckListUI", "_deckPreviewPrefab", O("DeckPreview", "UICardList").With(O("_itemTemplate", "NguiObjs").With(Labels(3).Concat(new[] { O("Header", "UITexture") }).ToArray())
+				.Do(go => { Objs(go, null, null, Names("Label", 3), null); Textures(go, "Header"); }), Button("_closeButton")));
 			Template("DeckListUI", "_deckSleeveOriginal", O("DeckSleeve", "NguiObjs"));
 			return O("DeckList", "DeckListUI", "UIPanel").With(
 				O("m_DeckExistOrigin", "NguiObjs", "UIButton", "UITexture", "DeckIndex", "UnityEngine.BoxCollider").With(Labels(3).Concat(new[] { O("Incomplete"), O("Sleeve", "UITexture") }).ToArray())
