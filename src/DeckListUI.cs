@@ -132,7 +132,7 @@ public class DeckListUI : UIBase
 	/// <summary> ダイアログ モード： 親側ダイアログがOpenされているか？ </summary>
 	private bool dialogOpen = false;
 	/// <summary> ダイアログ モード： 表示ページ </summary>
-	private int deckType = -1;
+	private int deckType = 0;
 	/// <summary> ダイアログ モード：継承・設定項目 </summary>
 	private bool isBattleEnd = false;
 	/// <summary> ダイアログ モード：親側ダイアログ </summary>
