@@ -1,4 +1,5 @@
-// Cards and decks from the home page: a new deck built in the editor and saved, renamed and deleted in the deck list,
+// Cards and decks from the home page: a new deck built in the editor and saved, renamed and deleted in the deck list, chosen
+// in the deck window and copied,
 // its code exported and imported, the card list filtered and a card dismantled and crafted; then the rules they rest on.
 using System;
 using System.IO;
@@ -129,6 +130,22 @@ namespace Game.Tests
 			DeckData copy = Decks.GetCustomDeck_UsingDeckId(2);
 			Assert.Equal(3, copy.GetDeckClassID());
 			Assert.Equal(Decks.GetCustomDeck_UsingDeckId(1).GetCardIdList().OrderBy(id => id), copy.GetCardIdList().OrderBy(id => id));
+			Assert.True(Home.Exceptions.Count == 0, string.Join("\n", Home.Exceptions));
+		}
+
+		[Fact]
+		public void SavedDeckIsChosenInTheDeckWindowAndCopied()
+		{
+			Home.Open();
+			CardMenu("Deck");
+			NewDeck(4);
+			Click(Rows + "/1#0");
+			Click(Home.Dialog + "/DeckCreateMenu(Clone)/m_btnCopy", 2f);
+			Click(Home.Dialog + "/DeckSelect(Clone)/TabeleBase/m_DeckListTable/0", 2f);
+			Click(Home.Dialog + "/button1", 3f);   // copy
+			var editor = Player.Game.Find(Editor).GetComponent<DeckCardEditUI>();
+			Assert.Equal(Decks.GetCustomDeck_UsingDeckId(1).GetCardIdList().OrderBy(id => id), editor.DeckList.Cards.SelectMany(c => Enumerable.Repeat(c.ids, c.cardNum)));
+			Assert.Equal(CardBasePrm.ClanType.DRAGON, DeckCardEditUI.CurrentClassType);
 			Assert.True(Home.Exceptions.Count == 0, string.Join("\n", Home.Exceptions));
 		}
 
