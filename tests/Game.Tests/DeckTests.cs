@@ -1,6 +1,6 @@
 // Cards and decks from the home page: a new deck built in the editor and saved, renamed and deleted in the deck list, chosen
-// in the deck window and copied,
-// its code exported and imported, the card list filtered and a card dismantled and crafted; then the rules they rest on.
+// in the deck window and copied, its code exported and imported, the card list filtered and a card dismantled and crafted;
+// then the rules they rest on.
 using System;
 using System.IO;
 using System.Linq;
