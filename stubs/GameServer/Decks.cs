@@ -12,7 +12,8 @@ namespace GameServer
 
 		public static void Register(Api a)
 		{
-			a.On("deck/info", c => J.O("user_deck", One(c, c.Int("deck_no"))));
+			// deck 0: every deck (the client re-reads them all after cards were dismantled)
+			a.On("deck/info", c => J.O("user_deck", c.Int("deck_no") == 0 ? J.Decks(c.Me, c.T) : One(c, c.Int("deck_no"))));
 			a.On("deck/update", Update);
 			a.On("deck/update_name", c => {
 				var d = Get(c, c.Int("deck_no"));

@@ -204,10 +204,11 @@ namespace Game.Tests
 			Click(Home.Dialog + "/button1", 3f);
 			Assert.Null(Player.Game.Find(Editor));
 
-			// A legendary dismantled once cannot be crafted back with the red ether it gave.
+			// A legendary of the deck dismantled once leaves the deck (re-read) and cannot be crafted back with the red ether it gave.
 			Click(List + "/TopBar(Clone)/BackButton", 3f);
 			CardMenu("AllList");
-			int legend = Decks.GetUserOwnCardData().Keys.First(id => Wizard.CardMaster.GetInstance().GetCardParameterFromId(id).Rarity == 4);
+			var inDeck = Decks.GetCustomDeck_UsingDeckId(1).GetCardIdList();
+			int legend = inDeck.First(id => Wizard.CardMaster.GetInstance().GetCardParameterFromId(id).Rarity == 4 && inDeck.Count(c => c == id) == Decks.GetUserOwnCardData()[id]);
 			Assert.True(Wizard.PlayerStaticData.UserRedEtherCount + Wizard.CardMaster.GetInstance().GetCardParameterFromId(legend).GetRedEther
 				< Wizard.CardMaster.GetInstance().GetCardParameterFromId(legend).UseRedEther);
 			Click(Cards + "/CardSortingButton");
@@ -217,6 +218,7 @@ namespace Game.Tests
 			Click(Detail + "/ButtonSell");
 			Click(Home.Dialog + "/button1", 3f);
 			Assert.NotNull(Player.Game.Find(Detail + "/ButtonBuy_grey"));
+			Assert.Equal(Decks.GetUserOwnCardData()[legend], Decks.GetCustomDeck_UsingDeckId(1).GetCardIdList().Count(id => id == legend));
 		}
 	}
 }
