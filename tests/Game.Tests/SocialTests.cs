@@ -10,7 +10,7 @@ namespace Game.Tests
 {
 	public class SocialTests : IDisposable
 	{
-		const string Camera = Home.Camera, Dialog = Home.Dialog, Friend = Camera + "/Friend", Menu = Friend + "/CategoryMenu", Rows = Friend + "/ScrollObject/ScrollViewObject/WrapContents";
+		const string Camera = Home.Camera, Dialog = Home.Dialog, Friend = Camera + "/Friend", Menu = Friend + "/CategoryMenu", Rows = Friend + "/ScrollObject/ScrollContentsObject/ScrollViewObject/WrapContents";
 		readonly string data = Path.Combine(Path.GetTempPath(), "social-tests-" + Guid.NewGuid().ToString("N"));
 
 		public SocialTests()
@@ -39,7 +39,6 @@ namespace Game.Tests
 		{
 			Wizard.SoftwareReset.exec();
 			Assert.True(Home.Reach(Camera + "/Title"));
-			Home.Exceptions.Clear();   // the home page's own soft reset logs some (MyPageUINew.OnDisable); not this test's job
 			Player.Game.Click(Camera + "/Title/TapToStartButton");
 			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Home.Page + "/NameFrameRoot/NameFrame/UserNameLabel") != null
 				&& Home.Text(Home.Page + "/NameFrameRoot/NameFrame/UserNameLabel") == name && !Player.Game.Tree().Contains("LoadingInScene(Clone)"), 60f));
@@ -90,6 +89,11 @@ namespace Game.Tests
 			Click(Dialog + "/button1");
 			Click(Menu + "/FriendButton");
 			Assert.Equal("Ren", Row(0));
+			Click(Rows + "/0/RightButton");   // remove
+			Click(Dialog + "/button1");
+			Click(Dialog + "/button1");
+			Assert.Null(Player.Game.Find(Rows + "/0/FriendName"));
+			Assert.Empty(Player.Game.Server.Db.Get(aoi).Friends);
 			Assert.Empty(Home.Exceptions);
 		}
 
@@ -151,6 +155,9 @@ namespace Game.Tests
 			Click(Ranking + "/_menuOBT/_obj_grid/1(Clone)");
 			Assert.Null(Player.Game.Find(List));
 			Assert.NotNull(Player.Game.Find(Ranking + "/_classRankingCompo/_obj_errorMsgPos/ErrorMsg(Clone)"));   // no class wins yet
+			string header = Ranking + "/_classRankingCompo/_obj_headerPos/Header(Clone)", term = Home.Text(header + "/_label_aggregateTerm");
+			Click(header + "/_obj_seasonBtn");
+			Assert.NotEqual(term, Home.Text(header + "/_label_aggregateTerm"));   // last month's list
 			Assert.Empty(Home.Exceptions);
 		}
 
