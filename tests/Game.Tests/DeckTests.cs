@@ -1,5 +1,6 @@
-// Cards and decks from the home page: a new deck built in the editor and saved, renamed and deleted in the deck list,
-// its code exported and imported, the card list filtered and a card dismantled and crafted; then the rules they rest on.
+// Cards and decks from the home page: a new deck built in the editor and saved, renamed and deleted in the deck list, chosen
+// in the deck window and copied, its code exported and imported, the card list filtered and a card dismantled and crafted;
+// then the rules they rest on.
 using System;
 using System.IO;
 using System.Linq;
@@ -133,6 +134,22 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void SavedDeckIsChosenInTheDeckWindowAndCopied()
+		{
+			Home.Open();
+			CardMenu("Deck");
+			NewDeck(4);
+			Click(Rows + "/1#0");
+			Click(Home.Dialog + "/DeckCreateMenu(Clone)/m_btnCopy", 2f);
+			Click(Home.Dialog + "/DeckSelect(Clone)/TabeleBase/m_DeckListTable/0", 2f);
+			Click(Home.Dialog + "/button1", 3f);   // copy
+			var editor = Player.Game.Find(Editor).GetComponent<DeckCardEditUI>();
+			Assert.Equal(Decks.GetCustomDeck_UsingDeckId(1).GetCardIdList().OrderBy(id => id), editor.DeckList.Cards.SelectMany(c => Enumerable.Repeat(c.ids, c.cardNum)));
+			Assert.Equal(CardBasePrm.ClanType.DRAGON, DeckCardEditUI.CurrentClassType);
+			Assert.True(Home.Exceptions.Count == 0, string.Join("\n", Home.Exceptions));
+		}
+
+		[Fact]
 		public void CardListIsFilteredAndACardDismantledAndCrafted()
 		{
 			Home.Open();
@@ -187,10 +204,11 @@ namespace Game.Tests
 			Click(Home.Dialog + "/button1", 3f);
 			Assert.Null(Player.Game.Find(Editor));
 
-			// A legendary dismantled once cannot be crafted back with the red ether it gave.
+			// A legendary of the deck dismantled once leaves the deck (re-read) and cannot be crafted back with the red ether it gave.
 			Click(List + "/TopBar(Clone)/BackButton", 3f);
 			CardMenu("AllList");
-			int legend = Decks.GetUserOwnCardData().Keys.First(id => Wizard.CardMaster.GetInstance().GetCardParameterFromId(id).Rarity == 4);
+			var inDeck = Decks.GetCustomDeck_UsingDeckId(1).GetCardIdList();
+			int legend = inDeck.First(id => Wizard.CardMaster.GetInstance().GetCardParameterFromId(id).Rarity == 4 && inDeck.Count(c => c == id) == Decks.GetUserOwnCardData()[id]);
 			Assert.True(Wizard.PlayerStaticData.UserRedEtherCount + Wizard.CardMaster.GetInstance().GetCardParameterFromId(legend).GetRedEther
 				< Wizard.CardMaster.GetInstance().GetCardParameterFromId(legend).UseRedEther);
 			Click(Cards + "/CardSortingButton");
@@ -200,6 +218,7 @@ namespace Game.Tests
 			Click(Detail + "/ButtonSell");
 			Click(Home.Dialog + "/button1", 3f);
 			Assert.NotNull(Player.Game.Find(Detail + "/ButtonBuy_grey"));
+			Assert.Equal(Decks.GetUserOwnCardData()[legend], Decks.GetCustomDeck_UsingDeckId(1).GetCardIdList().Count(id => id == legend));
 		}
 	}
 }
