@@ -48,6 +48,11 @@ public class SBattleLoad : MonoBehaviour
 		{
 			OnEndWaitCallBack();
 		}
+		// A player tells the relay it has loaded (a watcher does not): with both sides loaded, the matching reports it.
+		if (GameMgr.GetIns().m_isNetworkBattle && !GameMgr.GetIns().IsWatchBattle)
+		{
+			ToolboxGame.RealTimeNetworkBattle.EmitMsgPack(RealTimeNetworkBattleAgent.NetworkDataURI.Loaded);
+		}
 		battleMgr.OnLoadEnd(firstAttack);
 	}
 }

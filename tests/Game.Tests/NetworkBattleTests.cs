@@ -103,9 +103,19 @@ namespace Game.Tests
 			Assert.True(Runtime.RunUntil(() => b.Got("Matched") != null && dataMgr.GetEnemyClassId() == 1, 30f));
 			Assert.Equal("Aoi", b.Got("Matched")["oppoInfo"].GetProperty("userName").GetString());
 			Assert.Equal(RealTimeNetworkBattleAgent.MatchingStatus.Entry, Wizard.ToolboxGame.RealTimeNetworkBattle.CurrentMatchingStatus);
+
+			// the battle loads: both sides say "Loaded", the other's "Alive" lets the user report the load (finish_load)
+			var match = Player.Game.Server.Api.Lobby.ByViewer[b.ViewerId];
+			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is NetworkBattleMgr && BattleMgrBase.GetIns().m_SBattleLoad != null && BattleMgrBase.GetIns().m_SBattleLoad.isLoadEnd, 30f));
+			b.Emit("Loaded", 2);
+			Assert.True(Runtime.RunUntil(() => b.Received.Count(m => m["uri"].GetString() == "Loaded") >= 2, 30f));
+			b.Emit("Alive", 2);
+			Assert.True(Runtime.RunUntil(() => Wizard.ToolboxGame.RealTimeNetworkBattle.CurrentMatchingStatus == RealTimeNetworkBattleAgent.MatchingStatus.Prepared, 30f));
+			Assert.True(match.Of(Wizard.PlayerStaticData.UserViewerID).Loaded);
+			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns().GetState() != BattleMgrBase.STATE_TYPE.LOADING, 30f));
 			b.Close();
+			Assert.Empty(Home.Exceptions);
 		}
-	
 
 		[Fact]
 		public void MatchingCancelledGoesBackHome()
