@@ -17,11 +17,9 @@ namespace Game.Tests
 		{
 			Cute.BootApp.BootScene = "Title";
 			Runtime.DataFolder = data;
-			// What a fresh process starts with: no load/index answer, the title's download not done, no asset handles
-			// (a handle keeps the cache path of the data folder it was made under).
+			// What a fresh process starts with: no load/index answer, the title's download not done.
 			Wizard.Data.Load.data = null;
 			Global.IS_LOAD_ALLDONE = false;
-			((System.Collections.IDictionary)typeof(Cute.AssetManager).GetField("handles", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Static).GetValue(null)).Clear();
 		}
 
 		public void Dispose()
@@ -61,6 +59,12 @@ namespace Game.Tests
 			Shop("Pack");
 			Assert.True(Reach(Camera + "/Gacha/m_drumrollManager/_grid/0"));
 			Runtime.Run(1f);
+			// The odds page.
+			Player.Game.Click(Camera + "/Gacha/m_RateButton");
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Dialog + "/titleLabel") != null && Text(Dialog + "/titleLabel") == Wizard.Data.SystemText.Get("Shop_0004"), 10f));
+			var url = typeof(WebViewObject).GetField("url", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance);
+			Assert.True(Runtime.RunUntil(() => UnityEngine.Object.FindObjectsOfType<WebViewObject>().Any(w => ((string)url.GetValue(w) ?? "").Contains("/information/gacharate")), 10f));
+			Home.Press("Close");
 			Player.Game.Click(Camera + "/Gacha/m_ButtonPurchaseRupy");
 			Assert.True(Reach(Dialog + "/SelectBuyNum(Clone)/_buttonPurchase"));
 			Player.Game.Click(Dialog + "/SelectBuyNum(Clone)/_buttonPurchase");
@@ -97,6 +101,9 @@ namespace Game.Tests
 			Assert.True(Reach(Dialog + "/BuyCrystal(Clone)/_grid/crystal_310"));
 			Assert.Equal(crystals.ToString(), Text(Dialog + "/BuyCrystal(Clone)/_crystalLabel"));
 			Assert.StartsWith("60 Crystals", Text(Dialog + "/BuyCrystal(Clone)/_grid/crystal_60/Label"));
+			Player.Game.Click(Dialog + "/BuyCrystal(Clone)/FundSettlementButton");
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find("_Game/frontLayer").GetComponentsInChildren<UILabel>().Any(l => l.name == "titleLabel" && l.text == Wizard.Data.SystemText.Get("Shop_0077")), 10f));
+			Player.Game.Click(Dialog + "#1/button1");
 			Player.Game.Click(Dialog + "/BuyCrystal(Clone)/_grid/crystal_60");
 			Player.Game.Click(Dialog + "/button1");
 			Assert.True(Runtime.RunUntil(() => Shows(Wizard.Data.SystemText.Get(answer)), 10f));
@@ -149,7 +156,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void SleeveBoughtWithRupiesIsOwnedAndItsPlateShowsIt()
+		public void SleeveBoughtWithRupiesIsOwnedShownAndSetOnADeck()
 		{
 			Open();
 			int rupy = Saved().Rupy;
@@ -164,6 +171,16 @@ namespace Game.Tests
 			Assert.Null(Player.Game.Find(Plate("Class Sleeves I") + "/m_BtnBuy"));
 			Assert.Equal(rupy - 2000, Saved().Rupy);
 			Assert.Equal(owned.Concat(new[] { 2, 3 }), Saved().Sleeves);
+			// Set on a deck: the deck dialog hides its sleeve button (the code's own choice), so the call SleeveSelection's
+			// decision makes is sent here.
+			var save = new Wizard.DeckUpdateTask();
+			save.SetParameter(1, 1, "Forest", 0, new int[0]);
+			Send(save);
+			var set = new Wizard.SleeveSetTask();
+			set.SetParameter(1, 2);
+			Send(set);
+			Assert.Equal(2, GameMgr.GetIns().GetDataMgrIns().GetCustomDeck_UsingDeckId(1).GetDeckSleeveID());
+			Assert.Equal(2, Saved().Decks[1].SleeveId);
 			Assert.Empty(Home.Exceptions);
 		}
 

@@ -2,6 +2,7 @@
 // player paging its script to the end.
 using System;
 using System.IO;
+using System.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -63,9 +64,93 @@ namespace Game.Tests
 			Assert.Equal("Guide", Text(Scenario + "/NameTag/NameLabel"));
 			Assert.True(GameMgr.GetIns().GetSoundMgrIns().IsVoicePlaying());
 			Assert.True(Player.Game.Find(Scenario + "/m_objCharaRoot/chara_guide(Clone)") != null);
+			Assert.NotNull(Player.Game.Find(Scenario + "/m_spriteBackBg").GetComponent<SpriteRenderer>().sprite);
 			Runtime.Run(1f);
 			Player.Game.Click(Scenario + "/m_objColliderBg");
 			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is Wizard.Battle.Tutorial.Tutorial1BattleMgr, 10f));
+			Assert.Empty(Home.Exceptions);
+		}
+	
+
+		[Fact]
+		public void ScenarioSkipShowsTheSummaryAndGoesOnToTheNextStep()
+		{
+			Home.NewUser("Aoi");
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Camera + "/Prologue/TapIcon") != null && Text(Camera + "/Prologue/m_PrologueLabel") != "", 10f));
+			Player.Game.Click(Camera + "/Prologue/BgArea");
+			string chapter = Camera + "/AreaSelect/ChapterListScrollView/chapterlist_00";
+			Assert.True(Home.Reach(chapter, 30f));
+			Runtime.Run(3f);
+			Player.Game.Click(chapter + "/Frame");
+			Home.Press(Wizard.Data.SystemText.Get("Dia_ChapterSelect_001_Button"));
+			Assert.True(Runtime.RunUntil(() => Text(Scenario + "/m_labelMessage") == "This is the Prologue's lesson.", 30f));
+			Player.Game.Click(Scenario + "/m_objSkipBtn");
+			Assert.True(Runtime.RunUntil(() => (Text(Home.Dialog + "/DetailMsg") ?? "").Replace("\n", " ") == "Your first battle awaits.", 5f));
+			Home.Press(Wizard.Data.SystemText.Get("Scenario_0004"));
+			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is Wizard.Battle.Tutorial.Tutorial1BattleMgr, 10f));
+		}
+
+		[Fact]
+		public void UserBetweenTutorialBattlesStartsAgainOnTheAreaSelectAtThatStep()
+		{
+			Home.NewUser("Aoi");
+			var user = Player.Game.Server.Db.Get(Wizard.PlayerStaticData.UserViewerID);
+			// Step 11 (the first battle won): its chapter's scenario after the battle leads to the second battle.
+			user.TutorialStep = 11;
+			Wizard.SoftwareReset.exec();
+			Assert.True(Home.Reach(Camera + "/Title"));
+			Player.Game.Click(Camera + "/Title/TapToStartButton");
+			string chapter = Camera + "/AreaSelect/ChapterListScrollView/chapterlist_01";
+			Assert.True(Home.Reach(chapter, 60f));
+			Assert.Null(Player.Game.Find(Camera + "/AreaSelect/ChapterListScrollView/chapterlist_02"));
+			Runtime.Run(5f);
+			Player.Game.Click(chapter + "/Frame");
+			Home.Press(Wizard.Data.SystemText.Get("Dia_ChapterSelect_001_Button"));
+			Assert.True(Runtime.RunUntil(() => Text(Scenario + "/m_labelMessage") == "Well done. Another rival is waiting.", 30f));
+			Player.Game.Click(Scenario + "/m_objSkipBtn");
+			Home.Press(Wizard.Data.SystemText.Get("Scenario_0004"));
+			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is Wizard.Battle.Tutorial.Tutorial2BattleMgr, 10f));
+			// Step 21 (the second battle won): its chapter goes straight to the third battle, the one with the mulligan.
+			user.TutorialStep = 21;
+			Wizard.SoftwareReset.exec();
+			Assert.True(Home.Reach(Camera + "/Title"));
+			Player.Game.Click(Camera + "/Title/TapToStartButton");
+			chapter = Camera + "/AreaSelect/ChapterListScrollView/chapterlist_02";
+			Assert.True(Home.Reach(chapter, 60f));
+			Runtime.Run(5f);
+			Player.Game.Click(chapter + "/Frame");
+			Home.Press(Wizard.Data.SystemText.Get("Dia_ChapterSelect_001_Button"));
+			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is Wizard.Battle.Tutorial.Tutorial3BattleMgr, 10f));
+		}
+
+		[Fact]
+		public void StoryChapterGoesFromAreaSelectThroughItsScenarioToItsBattle()
+		{
+			Home.Open();
+			Player.Game.Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Quest");
+			Runtime.Run(1f);
+			Player.Game.Click(Home.Page + "/MenuQuest/Story");
+			Assert.True(Home.Reach(Camera + "/ClassSelectionPage/Class1"));
+			Runtime.Run(2f);
+			Player.Game.Click(Camera + "/ClassSelectionPage/Class1");
+			// story/info: the class's chapters, the first open; chapter 1 plays the class's default deck (story/start).
+			string chapter = Camera + "/AreaSelect/ChapterListScrollView/chapterlist_00";
+			Assert.True(Home.Reach(chapter, 30f));
+			Assert.Equal(Wizard.Data.Master.StoryWordDic["ST_chapter_01_01"], Text(chapter + "/NameLabel"));
+			Assert.Null(Player.Game.Find(Camera + "/AreaSelect/ChapterListScrollView/chapterlist_01"));
+			Runtime.Run(5f);
+			Player.Game.Click(chapter + "/Frame");
+			Home.Press(Wizard.Data.SystemText.Get("Dia_ChapterSelect_001_Button"));
+			var quest = Player.Game.Server.Db.Get(Wizard.PlayerStaticData.UserViewerID).Story.Single(q => q.StoryId == 1 && q.ChapterId == 1);
+			Assert.Equal(1, quest.Plays);
+			// Chapter 1 opens with the class's prologue, then the scenario before the battle, then the class's story tutorial battle.
+			Assert.True(Runtime.RunUntil(() => Text(Camera + "/Prologue/m_PrologueLabel") == Wizard.Data.SystemText.Get("Story_0021") && Player.Game.Find(Camera + "/Prologue/TapIcon") != null, 30f));
+			Player.Game.Click(Camera + "/Prologue/BgArea");
+			Assert.True(Runtime.RunUntil(() => Text(Scenario + "/m_labelMessage") == "Chapter 1 begins.", 30f));
+			Assert.Equal("A rival blocks the road.", NextMessage());
+			Runtime.Run(1f);
+			Player.Game.Click(Scenario + "/m_objColliderBg");
+			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is Wizard.Battle.Tutorial.StoryTutorialElfBattleMgr, 10f));
 			Assert.Empty(Home.Exceptions);
 		}
 	}
