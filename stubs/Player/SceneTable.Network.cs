@@ -22,7 +22,10 @@ namespace Player
 					Set(go, "RoomIDInput", "CurrentDialogBase", null);
 					Object.DestroyImmediate(go.transform.Find("CurrentDialogBase").gameObject);
 				}));
-			Template("UIManager", "_replayDialog", O("ReplayDialog", "Wizard.ReplayDialog"));
+			// the replay list: its scroll view (a panel) with the wrap content, the empty text, and a row per replay
+			Template("Wizard.ReplayDialog", "_replayDialogContent", O("ReplayDialogContent", "Wizard.ReplayDialogContent", "UIDragScrollView"));
+			Template("UIManager", "_replayDialog", O("ReplayDialog", "Wizard.ReplayDialog").With(O("_scrollView", "UIScrollView", "UIPanel").With(O("_wrapContent", "UIWrapContent")))
+				.Do(go => { Prefabs(go, "Wizard.ReplayDialog"); Point(go, "Wizard.ReplayDialog", "_wrapContent", go.transform.Find("_scrollView/_wrapContent").gameObject); }));
 			Template("Wizard.RoomMatch.RoomUI", "_CardDetailPrefab", O("CardDetail", "CardDetailUI").With(O("CardShadow").With(O("ShadowTexture", "UITexture"))));
 			Runtime.RegisterPrefab("Effect2D/scn_bg_mausoleum_1", O("scn_bg_mausoleum_1"));
 			Template("Wizard.RoomMatch.RoomUI", "_DeckViewPrefab", O("DeckView", "UICardList"));

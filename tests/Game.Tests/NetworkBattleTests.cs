@@ -183,6 +183,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ReplayListFromTheOtherMenu()
+		{
+			// a new user has no replays yet: the list (replay/info) opens in a dialog and says so
+			Home.Open();
+			Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Setting");
+			Click(Home.Page + "/MenuSetting/Replay");
+			Assert.True(Home.Reach(Home.Dialog + "/ReplayDialog(Clone)/_noReplayLabel"));
+			Assert.Empty(Wizard.Data.ReplayInfo.Items);
+			Assert.Empty(Home.Exceptions);
+		}
+
+		[Fact]
 		public void TraceLogSentAtTitle()
 		{
 			Home.Open();
