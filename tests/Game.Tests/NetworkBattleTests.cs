@@ -164,6 +164,30 @@ namespace Game.Tests
 		}
 	
 		[Fact]
+		public void RoomBattleStartsWhenBothAreReady()
+		{
+			int roomId = CreateRoom();
+			var b = new Opponent();
+			b.Call("open_room_battle/enter_room", ("room_id", roomId));
+			b.Emit("RoomEntry", 3, ("isFriend", 0));
+			Assert.True(Runtime.RunUntil(() => Wizard.RoomMatch.RoomUI.Room.OppoCtrl.Target.ViewerId == b.ViewerId, 30f));
+			// the owner picks a deck and is ready; the guest too: the relay starts the battle, the room's matching pairs them
+			Click(Room + "/m_btnDeckSelect");
+			Click(Home.Dialog + "/DeckSelect(Clone)/TabeleBase/m_DefDeckListTable/0");
+			Click(Home.Dialog + "/button1");
+			Click(Room + "/m_btnReady");
+			b.Call("open_room_battle/set_deck", ("deck_no", 91));
+			b.Emit("SetupComplete", 3);
+			Assert.True(Runtime.RunUntil(() => b.Got("BattleStart") != null && Player.Game.Server.Api.Lobby.ByViewer.ContainsKey(Wizard.PlayerStaticData.UserViewerID), 30f), string.Join("\n", Home.Exceptions));
+			b.Emit("InitBattle", 2);
+			Assert.Equal(2, Convert.ToInt32(Opponent.Data(b.Call("open_room_battle/do_matching", ("deck_no", 91)))["matching_state"]));
+			b.Emit("Matched", 2, ("isOwner", 0));
+			Assert.True(Runtime.RunUntil(() => b.Got("Matched") != null && GameMgr.GetIns().GetDataMgrIns().GetEnemyClassId() == 1, 30f), string.Join("\n", Home.Exceptions));
+			b.Close();
+			Assert.Empty(Home.Exceptions);
+		}
+
+		[Fact]
 		public void RoomEnteredByIdOnTheKeypad()
 		{
 			// the other user owns a room; this one types its id on the Free menu's room keypad and enters
