@@ -219,6 +219,24 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void RelayMessagesPlayInTheirOrder()
+		{
+			// a message ahead of a missing one waits; the missing one lets both play; one already held or played is dropped
+			var stock = new StockReceiveMgr("playSeq");
+			Func<int, Dictionary<string, object>> msg = n => new Dictionary<string, object> { { "uri", "PlayHand" }, { "playSeq", n } };
+			Assert.True(stock.CheckStockData(msg(2)));
+			stock.StockData(msg(2));
+			stock.CalcMaxSequenceNumber();
+			Assert.Equal(0, stock.SequenceNumberMax);
+			Assert.False(stock.CheckStockData(msg(2)));
+			stock.StockData(msg(1));
+			stock.CalcMaxSequenceNumber();
+			Assert.Equal(2, stock.SequenceNumberMax);
+			Assert.Equal(1, stock.GetSequenceNumber(stock.GetFrontData()));
+			Assert.False(stock.CheckStockData(msg(1)));
+		}
+
+		[Fact]
 		public void TraceLogSentAtTitle()
 		{
 			Home.Open();
