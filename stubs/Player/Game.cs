@@ -44,6 +44,7 @@ namespace Player
 			case "press": Touch(parts[1], true, TouchPhase.Began); return "ok";
 			case "drag": Touch(parts[1], true, TouchPhase.Moved); return "ok";
 			case "release": Touch(parts.Length > 1 ? parts[1] : null, false, TouchPhase.Ended); return "ok";
+			case "hold": string[] ys = parts[2].Split(' '); Hold(Number(parts[1]), Number(ys[0]), Number(ys[1])); return "ok";
 			default: return "unknown command: " + parts[0];
 			}
 		}
@@ -110,6 +111,18 @@ namespace Player
 			Runtime.Step();
 			if (!down) InputState.Touches.Clear();
 		}
+
+		/// <summary>A long press: the finger held still at a screen place (pixels, y up) for some seconds, then lifted.</summary>
+		public static void Hold(float x, float y, float seconds)
+		{
+			InputState.MousePosition = new Vector3(x, y, 0f);
+			Touch(null, true, TouchPhase.Began);
+			InputState.Touches[0] = new UnityEngine.Touch { fingerId = 0, position = InputState.MousePosition, phase = TouchPhase.Stationary };
+			Runtime.Run(seconds);
+			Touch(null, false, TouchPhase.Ended);
+		}
+
+		static float Number(string s) { return float.Parse(s, System.Globalization.CultureInfo.InvariantCulture); }
 
 		/// <summary>Where an object shows: through the deepest enabled camera whose culling mask takes its layer.</summary>
 		static Vector3 ScreenPoint(GameObject go)

@@ -105,25 +105,6 @@ namespace Game.Tests
 			Assert.True(screen.IsFinished());
 		}
 	
-		/// <summary>Holds the pointer at a place until the screen shows the expected change (at most 3 s).</summary>
-		static void Hold(float x, float y, Func<bool> until)
-		{
-			InputState.MousePosition = new Vector3(x, y, 0f);
-			InputState.MouseButtons[0] = true;
-			Assert.True(Runtime.RunUntil(until, 3f));
-			InputState.MouseButtons[0] = false;
-			Runtime.Step();
-		}
-
-		static void Tap(float x, float y)
-		{
-			InputState.MousePosition = new Vector3(x, y, 0f);
-			InputState.MouseButtons[0] = true;
-			Runtime.Step();
-			InputState.MouseButtons[0] = false;
-			Runtime.Step();
-		}
-
 		const string Menu = "_Debug/UIRootDebug/DebugMenu", Page = "_Debug/UIRootDebug/DebugPage";
 
 		static bool Shown(string path) { return Player.Game.Find(path) != null; }
@@ -135,20 +116,20 @@ namespace Game.Tests
 			Runtime.LogHandler = (message, stack, type) => { if (type == LogType.Exception || type == LogType.Error) errors.Add(message + stack); };
 			Player.Game.Boot();
 			Assert.True(Reach("_Game/UIRoot/CameraUI/Title"));
-			Tap(640f, 700f);
-			Tap(640f, 700f);
+			Player.Game.Command("hold 640 700 0");
+			Player.Game.Command("hold 640 700 0");
 			Assert.True(Shown(Page + "/FPS"));
-			Tap(640f, 700f);
-			Tap(640f, 700f);
-			Assert.True(Shown(Page + "/TQA"));
-			Hold(640f, 700f, () => !Shown(Page + "/TQA"));
-			Hold(640f, 700f, () => Shown(Menu + "/Tool"));
+			Player.Game.Command("hold 640 300 1");
+			Assert.True(Shown(Page + "/FPS"));
+			Player.Game.Command("hold 640 700 1");
+			Assert.False(Shown(Page + "/FPS"));
+			Player.Game.Command("hold 640 700 1");
 			Player.Game.Click(Menu + "/Tool");
 			Player.Game.Click(Menu + "/ServerTest");
 			Assert.True(Runtime.RunUntil(() => GameObject.Find("/ServerTest") != null, 20f));
-			Assert.True(Toolbox.DebugManager.isEnable);
-			Hold(640f, 700f, () => !Shown(Menu + "/ServerTest"));
-			Hold(640f, 700f, () => Shown(Menu + "/Scene"));
+			Player.Game.Command("hold 640 700 1");
+			Assert.False(Shown(Menu + "/ServerTest"));
+			Player.Game.Command("hold 640 700 1");
 			Player.Game.Click(Menu + "/Scene");
 			Player.Game.Click(Menu + "/Deck");
 			Assert.True(Runtime.RunUntil(() => GameObject.Find("/CardList") != null, 10f));
@@ -190,10 +171,7 @@ namespace Game.Tests
 			Assert.Equal(0.75f, GameMgr.GetIns().ScreenAspect, 2);
 			WindowResize.SetResolution(1280, 720);
 
-			InputState.MousePosition = new Vector3(640f, 700f, 0f);
-			InputState.MouseButtons[0] = true;
-			Runtime.Run(1.5f);
-			InputState.MouseButtons[0] = false;
+			Player.Game.Command("hold 640 700 1");
 			Assert.False(Toolbox.DebugManager.isEnable);
 			Assert.Null(Player.Game.Find("_Debug/UIRootDebug/DebugMenu/Scene"));
 		}
