@@ -31,6 +31,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void VideoHostingOnThisDesktopPlatformIsNotSupportedAndSaysSo()
+		{
+			Home.Open();
+			Home.Press("Close");
+			Assert.Equal(RuntimePlatform.WindowsPlayer, Application.platform);
+			// The home page's other menu hides its video hosting button; the newer menu's handler for it is what remains.
+			Player.Game.Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Setting");
+			Assert.True(Reach(Home.Page + "/MenuSetting/Setting"));
+			Player.Game.Find(Home.Page + "/MenuSetting").GetComponent<Wizard.MyPageOtherButtons>().OnBtnVideoHosting();
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Home.Dialog + "/DetailMsg") != null && Home.Text(Home.Dialog + "/DetailMsg") == Wizard.Data.SystemText.Get("VideoHosting_0068"), 10f));
+			Assert.IsType<VideoHostingImplNull>(Player.Game.Find("_Game/VideoHosting").GetComponent<VideoHostingImplBase>());
+		}
+
+		[Fact]
 		public void TitleMusicLoopsAndAButtonSoundEnds()
 		{
 			Player.Game.Boot();
