@@ -1,5 +1,5 @@
-// The platform parts from the Player's boot: movies for their clip's length, looping music, the debug menu, the screen
-// and quality objects, analytics and the battery.
+// The platform parts from the Player's boot: movies for their clip's length, looping music, video hosting, the debug
+// menu, the screen and quality objects, analytics.
 using System;
 using System.IO;
 using System.Linq;
@@ -118,7 +118,7 @@ namespace Game.Tests
 			Assert.Equal(1, ended);
 			Assert.True(screen.IsFinished());
 		}
-	
+
 		const string Menu = "_Debug/UIRootDebug/DebugMenu", Page = "_Debug/UIRootDebug/DebugPage";
 
 		static bool Shown(string path) { return Player.Game.Find(path) != null; }
@@ -164,16 +164,16 @@ namespace Game.Tests
 			Assert.Equal(2, logs.Count(l => l == "FoxPlugin: start session"));
 
 			// The camera that renders first clears to transparent; the one it replaces gets its own clear flags back.
-			Camera low = new GameObject("Low").AddComponent<Camera>(), lower = new GameObject("Lower").AddComponent<Camera>();
+			Camera low = new GameObject("Low").AddComponent<Camera>(), other = new GameObject("Other").AddComponent<Camera>();
 			low.depth = -1f;
-			lower.depth = 5f;
+			other.depth = 5f;
 			Runtime.Step();
 			Assert.Equal(CameraClearFlags.SolidColor, low.clearFlags);
 			Assert.Equal(Color.clear, low.backgroundColor);
-			lower.depth = -2f;
+			other.depth = -2f;
 			Runtime.Step();
 			Assert.Equal(CameraClearFlags.Skybox, low.clearFlags);
-			Assert.Equal(CameraClearFlags.SolidColor, lower.clearFlags);
+			Assert.Equal(CameraClearFlags.SolidColor, other.clearFlags);
 			Assert.Equal(0.75f, Player.Game.Find("_Game/UIRoot/CameraUI").GetComponent<Camera>().orthographicSize, 3);
 			Assert.Equal(58.7f, GameMgr.GetIns().GetGameObjMgrIns().GetSubUICamera().fieldOfView, 1);
 
