@@ -8,26 +8,9 @@ using Xunit;
 
 namespace Game.Tests
 {
-	public class BattleTests : IDisposable
+	public class BattleTests : GameTest
 	{
 		const string Dialog = Home.Dialog;
-		readonly string data = Path.Combine(Path.GetTempPath(), "battle-tests-" + Guid.NewGuid().ToString("N"));
-
-		public BattleTests()
-		{
-			Cute.BootApp.BootScene = "Title";
-			Runtime.DataFolder = data;
-			Wizard.Data.Load.data = null;
-			Global.IS_LOAD_ALLDONE = false;
-		}
-
-		public void Dispose()
-		{
-			Cute.BootApp.BootScene = null;
-			Player.Game.Shutdown();
-			try { Directory.Delete(data, true); } catch (IOException) { }
-		}
-
 		static void Click(string path)
 		{
 			Assert.True(Home.Reach(path), "no " + path);

@@ -10,27 +10,10 @@ using Xunit;
 
 namespace Game.Tests
 {
-	public class DeckTests : IDisposable
+	public class DeckTests : GameTest
 	{
 		const string List = Home.Camera + "/DeckList", Rows = List + "/TabeleBase/m_DeckListTable", Editor = Home.Camera + "/DeckCardEdit",
 			Cards = Home.Camera + "/CardAllList", Detail = Cards + "/CardDetail(Clone)", DeckDialog = Home.Dialog + "/DeckEditDialog(Clone)";
-		readonly string data = Path.Combine(Path.GetTempPath(), "deck-tests-" + Guid.NewGuid().ToString("N"));
-
-		public DeckTests()
-		{
-			Cute.BootApp.BootScene = "Title";
-			Runtime.DataFolder = data;
-			Wizard.Data.Load.data = null;
-			Global.IS_LOAD_ALLDONE = false;
-		}
-
-		public void Dispose()
-		{
-			Cute.BootApp.BootScene = null;
-			Player.Game.Shutdown();
-			try { Directory.Delete(data, true); } catch (IOException) { }
-		}
-
 		static DataMgr Decks { get { return GameMgr.GetIns().GetDataMgrIns(); } }
 
 		static void Click(string path, float wait = 1f)

@@ -1,11 +1,35 @@
 // Boots a new user past the tutorial (the debug menu's tutorial tool, as TitleTests does) to the home page, with the
 // first-visit tips already seen, so that every home menu is open.
 using System;
+using System.IO;
 using UnityEngine.StandIn;
 using Xunit;
 
 namespace Game.Tests
 {
+	/// <summary>A test class that boots the game: its own data folder, what a fresh process starts with (the debug boot to the
+	/// title, no load/index answer, the title's download not done), and the game shut down after each test.</summary>
+	public abstract class GameTest : IDisposable
+	{
+		protected readonly string data = Path.Combine(Path.GetTempPath(), "game-tests-" + Guid.NewGuid().ToString("N"));
+
+		protected GameTest()
+		{
+			Cute.BootApp.BootScene = "Title";
+			Runtime.DataFolder = data;
+			Wizard.Data.Load.data = null;
+			Global.IS_LOAD_ALLDONE = false;
+		}
+
+		public virtual void Dispose()
+		{
+			Cute.BootApp.BootScene = null;
+			Runtime.LogHandler = null;
+			Player.Game.Shutdown();
+			try { Directory.Delete(data, true); } catch (IOException) { }
+		}
+	}
+
 	public static class Home
 	{
 		public const string Camera = "_Game/UIRoot/CameraUI", Dialog = "_Game/frontLayer/DialogClose(Clone)", Page = Camera + "/MyPage";

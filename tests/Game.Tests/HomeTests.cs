@@ -8,26 +8,9 @@ using Xunit;
 
 namespace Game.Tests
 {
-	public class HomeTests : IDisposable
+	public class HomeTests : GameTest
 	{
 		const string Dialog = Home.Dialog, Page = Home.Page, Mail = Home.Camera + "/Mail", Menu = Page + "/MenuSetting", Error = "_Game/SystemLayer/DialogClose(Clone)";
-		readonly string data = Path.Combine(Path.GetTempPath(), "home-tests-" + Guid.NewGuid().ToString("N"));
-
-		public HomeTests()
-		{
-			Cute.BootApp.BootScene = "Title";
-			Runtime.DataFolder = data;
-			Wizard.Data.Load.data = null;
-			Global.IS_LOAD_ALLDONE = false;
-		}
-
-		public void Dispose()
-		{
-			Cute.BootApp.BootScene = null;
-			Player.Game.Shutdown();
-			try { Directory.Delete(data, true); } catch (IOException) { }
-		}
-
 		/// <summary>The home page with the notice it opens for a new user closed, the footer's other menu open and one of its buttons clicked.</summary>
 		static void OpenMenu(string button)
 		{

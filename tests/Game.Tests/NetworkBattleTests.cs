@@ -47,25 +47,8 @@ namespace Game.Tests
 		public void Close() { socket.Close(); }
 	}
 
-	public class NetworkBattleTests : IDisposable
+	public class NetworkBattleTests : GameTest
 	{
-		readonly string data = Path.Combine(Path.GetTempPath(), "network-tests-" + Guid.NewGuid().ToString("N"));
-
-		public NetworkBattleTests()
-		{
-			Cute.BootApp.BootScene = "Title";
-			Runtime.DataFolder = data;
-			Wizard.Data.Load.data = null;
-			Global.IS_LOAD_ALLDONE = false;
-		}
-
-		public void Dispose()
-		{
-			Cute.BootApp.BootScene = null;
-			Player.Game.Shutdown();
-			try { Directory.Delete(data, true); } catch (IOException) { }
-		}
-
 		static void Click(string path)
 		{
 			Assert.True(Home.Reach(path), "no " + path);

@@ -10,26 +10,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-	public class PlatformTests : IDisposable
+	public class PlatformTests : GameTest
 	{
-		readonly string data = Path.Combine(Path.GetTempPath(), "platform-tests-" + Guid.NewGuid().ToString("N"));
-
-		public PlatformTests()
-		{
-			Cute.BootApp.BootScene = "Title";
-			Runtime.DataFolder = data;
-			Wizard.Data.Load.data = null;
-			Global.IS_LOAD_ALLDONE = false;
-		}
-
-		public void Dispose()
-		{
-			Cute.BootApp.BootScene = null;
-			Runtime.LogHandler = null;
-			Player.Game.Shutdown();
-			try { Directory.Delete(data, true); } catch (IOException) { }
-		}
-
 		[Fact]
 		public void VideoHostingOnThisDesktopPlatformIsNotSupportedAndSaysSo()
 		{

@@ -9,25 +9,14 @@ using Xunit;
 
 namespace Game.Tests
 {
-	public class ShopTests : IDisposable
+	public class ShopTests : GameTest
 	{
 		const string Camera = Home.Camera, Dialog = Home.Dialog;
-		readonly string data = Path.Combine(Path.GetTempPath(), "shop-tests-" + Guid.NewGuid().ToString("N"));
-		public ShopTests()
-		{
-			Cute.BootApp.BootScene = "Title";
-			Runtime.DataFolder = data;
-			// What a fresh process starts with: no load/index answer, the title's download not done.
-			Wizard.Data.Load.data = null;
-			Global.IS_LOAD_ALLDONE = false;
-		}
 
-		public void Dispose()
+		public override void Dispose()
 		{
-			Cute.BootApp.BootScene = null;
 			Application.platform = RuntimePlatform.WindowsPlayer;
-			Player.Game.Shutdown();
-			try { Directory.Delete(data, true); } catch (IOException) { }
+			base.Dispose();
 		}
 
 		static bool Reach(string path, float seconds = 30f) { return Home.Reach(path, seconds); }

@@ -8,22 +8,13 @@ using Xunit;
 
 namespace Game.Tests
 {
-	public class SocialTests : IDisposable
+	public class SocialTests : GameTest
 	{
 		const string Camera = Home.Camera, Dialog = Home.Dialog, Friend = Camera + "/Friend", Menu = Friend + "/CategoryMenu", Rows = Friend + "/ScrollObject/ScrollContentsObject/ScrollViewObject/WrapContents";
-		readonly string data = Path.Combine(Path.GetTempPath(), "social-tests-" + Guid.NewGuid().ToString("N"));
 
 		public SocialTests()
 		{
-			Cute.BootApp.BootScene = "Title";
 			As("a");
-		}
-
-		public void Dispose()
-		{
-			Cute.BootApp.BootScene = null;
-			Player.Game.Shutdown();
-			try { Directory.Delete(data, true); } catch (IOException) { }
 		}
 
 		/// <summary>Plays the user whose saved data is in the folder (a new device: its own id); the servers' stand-in stays.</summary>

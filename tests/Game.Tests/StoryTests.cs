@@ -9,26 +9,9 @@ using Xunit;
 
 namespace Game.Tests
 {
-	public class StoryTests : IDisposable
+	public class StoryTests : GameTest
 	{
 		const string Camera = Home.Camera, Scenario = Camera + "/Scenario";
-		readonly string data = Path.Combine(Path.GetTempPath(), "story-tests-" + Guid.NewGuid().ToString("N"));
-
-		public StoryTests()
-		{
-			Cute.BootApp.BootScene = "Title";
-			Runtime.DataFolder = data;
-			Wizard.Data.Load.data = null;
-			Global.IS_LOAD_ALLDONE = false;
-		}
-
-		public void Dispose()
-		{
-			Cute.BootApp.BootScene = null;
-			Player.Game.Shutdown();
-			try { Directory.Delete(data, true); } catch (IOException) { }
-		}
-
 		static string Text(string path) { GameObject go = Player.Game.Find(path); return go == null ? null : go.GetComponent<UILabel>().text; }
 
 		/// <summary>Taps the scenario's background, then returns the next message once it typed out.</summary>

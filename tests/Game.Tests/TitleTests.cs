@@ -8,27 +8,9 @@ using Xunit;
 
 namespace Game.Tests
 {
-	public class TitleTests : IDisposable
+	public class TitleTests : GameTest
 	{
 		const string Camera = "_Game/UIRoot/CameraUI", Dialog = "_Game/frontLayer/DialogClose(Clone)";
-		readonly string data = Path.Combine(Path.GetTempPath(), "title-tests-" + Guid.NewGuid().ToString("N"));
-
-		public TitleTests()
-		{
-			Cute.BootApp.BootScene = "Title";
-			Runtime.DataFolder = data;
-			// What a fresh process starts with: no load/index answer, the title's download not done.
-			Wizard.Data.Load.data = null;
-			Global.IS_LOAD_ALLDONE = false;
-		}
-
-		public void Dispose()
-		{
-			Cute.BootApp.BootScene = null;
-			Player.Game.Shutdown();
-			try { Directory.Delete(data, true); } catch (IOException) { }
-		}
-
 		static bool Reach(string path, float seconds = 30f) { return Home.Reach(path, seconds); }
 
 		static string Text(string path) { return Home.Text(path); }
