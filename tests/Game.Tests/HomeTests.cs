@@ -8,26 +8,9 @@ using Xunit;
 
 namespace Game.Tests
 {
-	public class HomeTests : IDisposable
+	public class HomeTests : GameTest
 	{
 		const string Dialog = Home.Dialog, Page = Home.Page, Mail = Home.Camera + "/Mail", Menu = Page + "/MenuSetting", Error = "_Game/SystemLayer/DialogClose(Clone)";
-		readonly string data = Path.Combine(Path.GetTempPath(), "home-tests-" + Guid.NewGuid().ToString("N"));
-
-		public HomeTests()
-		{
-			Cute.BootApp.BootScene = "Title";
-			Runtime.DataFolder = data;
-			Wizard.Data.Load.data = null;
-			Global.IS_LOAD_ALLDONE = false;
-		}
-
-		public void Dispose()
-		{
-			Cute.BootApp.BootScene = null;
-			Player.Game.Shutdown();
-			try { Directory.Delete(data, true); } catch (IOException) { }
-		}
-
 		/// <summary>The home page with the notice it opens for a new user closed, the footer's other menu open and one of its buttons clicked.</summary>
 		static void OpenMenu(string button)
 		{
@@ -206,6 +189,23 @@ namespace Game.Tests
 			Home.Press("OK");
 			Assert.Equal("Jpn", Cute.SavedataManager.GetString("LANG_SETTING", ""));
 			Assert.True(Home.Reach(Home.Camera + "/Title/TapToStartButton", 60f));
+			Assert.Empty(Home.Exceptions);
+		}
+	
+		[Fact]
+		public void ContactOpensTheHelpURLWithTheCheckedInformationAndHelpItsWebView()
+		{
+			OpenMenu("Contact");
+			var opened = new System.Collections.Generic.List<string>();
+			var log = Runtime.LogHandler;
+			Runtime.LogHandler = (message, stack, type) => { log(message, stack, type); opened.Add(message); };
+			Assert.True(Home.Reach(Dialog + "/Support(Clone)/_table/Row0/Check"));
+			Assert.Equal("Send my user ID", Home.Text(Dialog + "/Support(Clone)/_table/Row0/Label"));
+			Player.Game.Click(Dialog + "/Support(Clone)/_table/Row0/Check");
+			Home.Press("Open");
+			Assert.True(Runtime.RunUntil(() => opened.Contains("Application.OpenURL: https://support.example/contact?lang=en&userid=" + Cute.Certification.ViewerId), 10f));
+			Player.Game.Click(Menu + "/Help");
+			Assert.True(Runtime.RunUntil(() => opened.Any(m => m.StartsWith("WebViewObject: load ") && m.EndsWith("/faq/top?lang=Eng")), 10f));
 			Assert.Empty(Home.Exceptions);
 		}
 	}

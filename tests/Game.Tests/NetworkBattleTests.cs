@@ -47,25 +47,8 @@ namespace Game.Tests
 		public void Close() { socket.Close(); }
 	}
 
-	public class NetworkBattleTests : IDisposable
+	public class NetworkBattleTests : GameTest
 	{
-		readonly string data = Path.Combine(Path.GetTempPath(), "network-tests-" + Guid.NewGuid().ToString("N"));
-
-		public NetworkBattleTests()
-		{
-			Cute.BootApp.BootScene = "Title";
-			Runtime.DataFolder = data;
-			Wizard.Data.Load.data = null;
-			Global.IS_LOAD_ALLDONE = false;
-		}
-
-		public void Dispose()
-		{
-			Cute.BootApp.BootScene = null;
-			Player.Game.Shutdown();
-			try { Directory.Delete(data, true); } catch (IOException) { }
-		}
-
 		static void Click(string path)
 		{
 			Assert.True(Home.Reach(path), "no " + path);
@@ -101,9 +84,19 @@ namespace Game.Tests
 			Assert.True(Runtime.RunUntil(() => b.Got("Matched") != null && dataMgr.GetEnemyClassId() == 1, 30f));
 			Assert.Equal("Aoi", b.Got("Matched")["oppoInfo"].GetProperty("userName").GetString());
 			Assert.Equal(RealTimeNetworkBattleAgent.MatchingStatus.Entry, Wizard.ToolboxGame.RealTimeNetworkBattle.CurrentMatchingStatus);
+
+			// the battle loads: both sides say "Loaded", the other's "Alive" lets the user report the load (finish_load)
+			var match = Player.Game.Server.Api.Lobby.ByViewer[b.ViewerId];
+			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is NetworkBattleMgr && BattleMgrBase.GetIns().m_SBattleLoad != null && BattleMgrBase.GetIns().m_SBattleLoad.isLoadEnd, 30f));
+			b.Emit("Loaded", 2);
+			Assert.True(Runtime.RunUntil(() => b.Received.Count(m => m["uri"].GetString() == "Loaded") >= 2, 30f));
+			b.Emit("Alive", 2);
+			Assert.True(Runtime.RunUntil(() => Wizard.ToolboxGame.RealTimeNetworkBattle.CurrentMatchingStatus == RealTimeNetworkBattleAgent.MatchingStatus.Prepared, 30f));
+			Assert.True(match.Of(Wizard.PlayerStaticData.UserViewerID).Loaded);
+			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns().GetState() != BattleMgrBase.STATE_TYPE.LOADING, 30f));
 			b.Close();
+			Assert.Empty(Home.Exceptions);
 		}
-	
 
 		[Fact]
 		public void MatchingCancelledGoesBackHome()
@@ -154,6 +147,30 @@ namespace Game.Tests
 		}
 	
 		[Fact]
+		public void RoomBattleStartsWhenBothAreReady()
+		{
+			int roomId = CreateRoom();
+			var b = new Opponent();
+			b.Call("open_room_battle/enter_room", ("room_id", roomId));
+			b.Emit("RoomEntry", 3, ("isFriend", 0));
+			Assert.True(Runtime.RunUntil(() => Wizard.RoomMatch.RoomUI.Room.OppoCtrl.Target.ViewerId == b.ViewerId, 30f));
+			// the owner picks a deck and is ready; the guest too: the relay starts the battle, the room's matching pairs them
+			Click(Room + "/m_btnDeckSelect");
+			Click(Home.Dialog + "/DeckSelect(Clone)/TabeleBase/m_DefDeckListTable/0");
+			Click(Home.Dialog + "/button1");
+			Click(Room + "/m_btnReady");
+			b.Call("open_room_battle/set_deck", ("deck_no", 91));
+			b.Emit("SetupComplete", 3);
+			Assert.True(Runtime.RunUntil(() => b.Got("BattleStart") != null && Player.Game.Server.Api.Lobby.ByViewer.ContainsKey(Wizard.PlayerStaticData.UserViewerID), 30f), string.Join("\n", Home.Exceptions));
+			b.Emit("InitBattle", 2);
+			Assert.Equal(2, Convert.ToInt32(Opponent.Data(b.Call("open_room_battle/do_matching", ("deck_no", 91)))["matching_state"]));
+			b.Emit("Matched", 2, ("isOwner", 0));
+			Assert.True(Runtime.RunUntil(() => b.Got("Matched") != null && GameMgr.GetIns().GetDataMgrIns().GetEnemyClassId() == 1, 30f), string.Join("\n", Home.Exceptions));
+			b.Close();
+			Assert.Empty(Home.Exceptions);
+		}
+
+		[Fact]
 		public void RoomEnteredByIdOnTheKeypad()
 		{
 			// the other user owns a room; this one types its id on the Free menu's room keypad and enters
@@ -170,6 +187,36 @@ namespace Game.Tests
 			Assert.Equal(Player.Game.Server.Db.Get(b.ViewerId).Name, Wizard.RoomMatch.RoomUI.Room.OppoCtrl.Target.Name);
 			b.Close();
 			Assert.Empty(Home.Exceptions);
+		}
+
+		[Fact]
+		public void ReplayListFromTheOtherMenu()
+		{
+			// a new user has no replays yet: the list (replay/info) opens in a dialog and says so
+			Home.Open();
+			Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Setting");
+			Click(Home.Page + "/MenuSetting/Replay");
+			Assert.True(Home.Reach(Home.Dialog + "/ReplayDialog(Clone)/_noReplayLabel"));
+			Assert.Empty(Wizard.Data.ReplayInfo.Items);
+			Assert.Empty(Home.Exceptions);
+		}
+
+		[Fact]
+		public void RelayMessagesPlayInTheirOrder()
+		{
+			// a message ahead of a missing one waits; the missing one lets both play; one already held or played is dropped
+			var stock = new StockReceiveMgr("playSeq");
+			Func<int, Dictionary<string, object>> msg = n => new Dictionary<string, object> { { "uri", "PlayHand" }, { "playSeq", n } };
+			Assert.True(stock.CheckStockData(msg(2)));
+			stock.StockData(msg(2));
+			stock.CalcMaxSequenceNumber();
+			Assert.Equal(0, stock.SequenceNumberMax);
+			Assert.False(stock.CheckStockData(msg(2)));
+			stock.StockData(msg(1));
+			stock.CalcMaxSequenceNumber();
+			Assert.Equal(2, stock.SequenceNumberMax);
+			Assert.Equal(1, stock.GetSequenceNumber(stock.GetFrontData()));
+			Assert.False(stock.CheckStockData(msg(1)));
 		}
 
 		[Fact]

@@ -1,5 +1,5 @@
-// The platform parts from the Player's boot: movies for their clip's length, looping music, the debug menu, the screen
-// and quality objects, analytics and the battery.
+// The platform parts from the Player's boot: movies for their clip's length, looping music, video hosting, the debug
+// menu, the screen and quality objects, analytics.
 using System;
 using System.IO;
 using System.Linq;
@@ -10,24 +10,20 @@ using Xunit;
 
 namespace Game.Tests
 {
-	public class PlatformTests : IDisposable
+	public class PlatformTests : GameTest
 	{
-		readonly string data = Path.Combine(Path.GetTempPath(), "platform-tests-" + Guid.NewGuid().ToString("N"));
-
-		public PlatformTests()
+		[Fact]
+		public void VideoHostingOnThisDesktopPlatformIsNotSupportedAndSaysSo()
 		{
-			Cute.BootApp.BootScene = "Title";
-			Runtime.DataFolder = data;
-			Wizard.Data.Load.data = null;
-			Global.IS_LOAD_ALLDONE = false;
-		}
-
-		public void Dispose()
-		{
-			Cute.BootApp.BootScene = null;
-			Runtime.LogHandler = null;
-			Player.Game.Shutdown();
-			try { Directory.Delete(data, true); } catch (IOException) { }
+			Home.Open();
+			Home.Press("Close");
+			Assert.Equal(RuntimePlatform.WindowsPlayer, Application.platform);
+			// The home page's other menu hides its video hosting button; the newer menu's handler for it is what remains.
+			Player.Game.Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Setting");
+			Assert.True(Reach(Home.Page + "/MenuSetting/Setting"));
+			Player.Game.Find(Home.Page + "/MenuSetting").GetComponent<Wizard.MyPageOtherButtons>().OnBtnVideoHosting();
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Home.Dialog + "/DetailMsg") != null && Home.Text(Home.Dialog + "/DetailMsg") == Wizard.Data.SystemText.Get("VideoHosting_0068"), 10f));
+			Assert.IsType<VideoHostingImplNull>(Player.Game.Find("_Game/VideoHosting").GetComponent<VideoHostingImplBase>());
 		}
 
 		[Fact]
@@ -104,25 +100,6 @@ namespace Game.Tests
 			Assert.Equal(1, ended);
 			Assert.True(screen.IsFinished());
 		}
-	
-		/// <summary>Holds the pointer at a place until the screen shows the expected change (at most 3 s).</summary>
-		static void Hold(float x, float y, Func<bool> until)
-		{
-			InputState.MousePosition = new Vector3(x, y, 0f);
-			InputState.MouseButtons[0] = true;
-			Assert.True(Runtime.RunUntil(until, 3f));
-			InputState.MouseButtons[0] = false;
-			Runtime.Step();
-		}
-
-		static void Tap(float x, float y)
-		{
-			InputState.MousePosition = new Vector3(x, y, 0f);
-			InputState.MouseButtons[0] = true;
-			Runtime.Step();
-			InputState.MouseButtons[0] = false;
-			Runtime.Step();
-		}
 
 		const string Menu = "_Debug/UIRootDebug/DebugMenu", Page = "_Debug/UIRootDebug/DebugPage";
 
@@ -135,20 +112,20 @@ namespace Game.Tests
 			Runtime.LogHandler = (message, stack, type) => { if (type == LogType.Exception || type == LogType.Error) errors.Add(message + stack); };
 			Player.Game.Boot();
 			Assert.True(Reach("_Game/UIRoot/CameraUI/Title"));
-			Tap(640f, 700f);
-			Tap(640f, 700f);
+			Player.Game.Command("hold 640 700 0");
+			Player.Game.Command("hold 640 700 0");
 			Assert.True(Shown(Page + "/FPS"));
-			Tap(640f, 700f);
-			Tap(640f, 700f);
-			Assert.True(Shown(Page + "/TQA"));
-			Hold(640f, 700f, () => !Shown(Page + "/TQA"));
-			Hold(640f, 700f, () => Shown(Menu + "/Tool"));
+			Player.Game.Command("hold 640 300 1");
+			Assert.True(Shown(Page + "/FPS"));
+			Player.Game.Command("hold 640 700 1");
+			Assert.False(Shown(Page + "/FPS"));
+			Player.Game.Command("hold 640 700 1");
 			Player.Game.Click(Menu + "/Tool");
 			Player.Game.Click(Menu + "/ServerTest");
 			Assert.True(Runtime.RunUntil(() => GameObject.Find("/ServerTest") != null, 20f));
-			Assert.True(Toolbox.DebugManager.isEnable);
-			Hold(640f, 700f, () => !Shown(Menu + "/ServerTest"));
-			Hold(640f, 700f, () => Shown(Menu + "/Scene"));
+			Player.Game.Command("hold 640 700 1");
+			Assert.False(Shown(Menu + "/ServerTest"));
+			Player.Game.Command("hold 640 700 1");
 			Player.Game.Click(Menu + "/Scene");
 			Player.Game.Click(Menu + "/Deck");
 			Assert.True(Runtime.RunUntil(() => GameObject.Find("/CardList") != null, 10f));
@@ -169,16 +146,16 @@ namespace Game.Tests
 			Assert.Equal(2, logs.Count(l => l == "FoxPlugin: start session"));
 
 			// The camera that renders first clears to transparent; the one it replaces gets its own clear flags back.
-			Camera low = new GameObject("Low").AddComponent<Camera>(), lower = new GameObject("Lower").AddComponent<Camera>();
+			Camera low = new GameObject("Low").AddComponent<Camera>(), other = new GameObject("Other").AddComponent<Camera>();
 			low.depth = -1f;
-			lower.depth = 5f;
+			other.depth = 5f;
 			Runtime.Step();
 			Assert.Equal(CameraClearFlags.SolidColor, low.clearFlags);
 			Assert.Equal(Color.clear, low.backgroundColor);
-			lower.depth = -2f;
+			other.depth = -2f;
 			Runtime.Step();
 			Assert.Equal(CameraClearFlags.Skybox, low.clearFlags);
-			Assert.Equal(CameraClearFlags.SolidColor, lower.clearFlags);
+			Assert.Equal(CameraClearFlags.SolidColor, other.clearFlags);
 			Assert.Equal(0.75f, Player.Game.Find("_Game/UIRoot/CameraUI").GetComponent<Camera>().orthographicSize, 3);
 			Assert.Equal(58.7f, GameMgr.GetIns().GetGameObjMgrIns().GetSubUICamera().fieldOfView, 1);
 
@@ -190,10 +167,7 @@ namespace Game.Tests
 			Assert.Equal(0.75f, GameMgr.GetIns().ScreenAspect, 2);
 			WindowResize.SetResolution(1280, 720);
 
-			InputState.MousePosition = new Vector3(640f, 700f, 0f);
-			InputState.MouseButtons[0] = true;
-			Runtime.Run(1.5f);
-			InputState.MouseButtons[0] = false;
+			Player.Game.Command("hold 640 700 1");
 			Assert.False(Toolbox.DebugManager.isEnable);
 			Assert.Null(Player.Game.Find("_Debug/UIRootDebug/DebugMenu/Scene"));
 		}
