@@ -138,7 +138,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void FirstTutorialBattleAllowsOnlyTheStepsMoveAndItsEnemyPlaysItsScript()
+		public void FirstTutorialBattleAllowsOnlyTheStepsMoveTurnByTurn()
 		{
 			Home.NewUser("Aoi");
 			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Camera + "/Prologue/TapIcon") != null && Text(Camera + "/Prologue/m_PrologueLabel") != "", 10f));
@@ -174,7 +174,20 @@ namespace Game.Tests
 			// No step left: the turn ends, and the scripted enemy plays its first card.
 			Assert.True(Runtime.RunUntil(() => !mgr.IsActionTypeExecutable(Wizard.Battle.Tutorial.TutorialAction.ActionType.POPUP) && mgr.VfxMgr.IsEnd, 10f));
 			mgr.OperateMgr.PlayerTurnEnd(false);
-			Assert.True(Runtime.RunUntil(() => me.IsSelfTurn && mgr.BattleEnemy.ClassAndInPlayCardList.Any(c => c.CardId == 900111010), 30f));
+			Assert.True(Runtime.RunUntil(() => me.IsSelfTurn && Player.Game.Find(Home.Dialog + "/button1") != null, 30f));
+			var rival = mgr.BattleEnemy.InPlayCards.Single();
+			Assert.Equal(900111010, rival.CardId);
+			// The second turn: after its popup the step is the attack on that card; the drawn card can't be played meanwhile.
+			var drawn = me.HandCardList.Single();
+			Assert.Equal(100011020, drawn.CardId);
+			Player.Game.Click(Home.Dialog + "/button1");
+			Runtime.Run(1f);
+			Assert.True(mgr.IsActionTypeExecutable(Wizard.Battle.Tutorial.TutorialAction.ActionType.ATTACK));
+			Assert.False(drawn.AreCanPlayConditionsFulfilled);
+			Assert.True(card.AreCanAttackConditionsFulfilled && rival.AreCanBeAttackedConditionsFulfilled);
+			mgr.VfxMgr.RegisterSequentialVfx(mgr.OperateMgr.Attack(card, rival, true));
+			Assert.True(Runtime.RunUntil(() => mgr.IsActionTypeExecutable(Wizard.Battle.Tutorial.TutorialAction.ActionType.POPUP) || Player.Game.Find(Home.Dialog + "/button1") != null, 10f));
+			Assert.DoesNotContain(rival, mgr.BattleEnemy.InPlayCards);
 			Assert.Empty(Home.Exceptions);
 		}
 	}
