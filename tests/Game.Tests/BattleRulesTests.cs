@@ -1,11 +1,34 @@
-// The rules the battle rests on that run without a battle on screen: the AI script's expressions (tokens are space-separated).
+// The rules the battle rests on: the AI script's expressions (tokens are space-separated); in a practice battle, the
+// skills SkillCreator builds from the card rows of Data/skill_cards.csv, and the hand limit.
+using System;
+using System.Collections;
 using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using UnityEngine.StandIn;
 using Xunit;
 
 namespace Game.Tests
 {
-	public class BattleRulesTests
+	public class BattleRulesTests : IDisposable
 	{
+		readonly string data = Path.Combine(Path.GetTempPath(), "battle-rules-tests-" + Guid.NewGuid().ToString("N"));
+
+		public BattleRulesTests()
+		{
+			Cute.BootApp.BootScene = "Title";
+			Runtime.DataFolder = data;
+			Wizard.Data.Load.data = null;
+			Global.IS_LOAD_ALLDONE = false;
+		}
+
+		public void Dispose()
+		{
+			Cute.BootApp.BootScene = null;
+			Player.Game.Shutdown();
+			try { Directory.Delete(data, true); } catch (IOException) { }
+		}
+
 		static float Eval(string expr)
 		{
 			return Wizard.AIScriptParser.ParsePolish(Wizard.AIScriptParser.ConvertExprToPolish(expr), (BattleCardBase)null, new List<int>(), null);
@@ -21,6 +44,75 @@ namespace Game.Tests
 			Assert.Equal(0f, Eval("1 + 1 == 3"));
 			Assert.Equal(5f, Eval("5"));
 			Assert.Null(Wizard.AIScriptParser.ConvertExprToPolish(""));
+		}
+
+		static void Click(string path)
+		{
+			Assert.True(Home.Reach(path), "no " + path);
+			Player.Game.Click(path);
+			Runtime.Run(1f);
+		}
+
+		/// <summary>A practice battle from the home page (Royal, first level) up to the player's first turn, with the test card rows in the master.</summary>
+		static BattleMgrBase StartPractice()
+		{
+			Home.Open();
+			Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Quest");
+			Click(Home.Page + "/MenuQuest/Practice");
+			Click(Home.Dialog + "/DeckSelect(Clone)/TabeleBase/m_DefDeckListTable/0");
+			Click(Home.Dialog + "/button1");
+			Click(Home.Camera + "/ClassSelectionPage/Class2");
+			Click(Home.Camera + "/ClassSelectionPage/m_LevelPanel/Level1");
+			var master = Wizard.Data.Master;
+			var rows = Cute.Utility.ConvertCSV(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "skill_cards.csv")), true);
+			master.CardList = master.CardList.Concat(rows.Cast<ArrayList>().Select(r => new Wizard.Card((string[])r.ToArray(typeof(string))))).ToList();
+			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is SingleBattleMgr && BattleMgrBase.GetIns().GetState() == BattleMgrBase.STATE_TYPE.MAIN, 60f), string.Join("\n", Home.Exceptions));
+			var mgr = BattleMgrBase.GetIns();
+			WaitForPlayerTurn(mgr);
+			return mgr;
+		}
+
+		static void WaitForPlayerTurn(BattleMgrBase mgr)
+		{
+			Assert.True(Runtime.RunUntil(() => mgr.IsBattleEnd || mgr.BattlePlayer.IsSelfTurn && mgr.VfxMgr.IsEnd, 60f));
+		}
+
+		/// <summary>Puts a new card of the given id in the player's hand and plays it.</summary>
+		static BattleCardBase Play(BattleMgrBase mgr, int id)
+		{
+			var card = mgr.BattlePlayer.CreateNextIndexCard(id);
+			mgr.VfxMgr.RegisterSequentialVfx(mgr.BattlePlayer.ReturnCardToHand(card));
+			mgr.VfxMgr.RegisterSequentialVfx(mgr.OperateMgr.SetCard(card, true));
+			Assert.True(Runtime.RunUntil(() => mgr.VfxMgr.IsEnd, 20f));
+			return card;
+		}
+
+		[Fact]
+		public void SkillsFromTheCardRowsTakeTheirEffect()
+		{
+			var mgr = StartPractice();
+			var me = mgr.BattlePlayer;
+			int deck = me.DeckCardList.Count, hand = me.HandCardList.Count;
+			Play(mgr, 900000010);
+			Assert.Equal(deck - 1, me.DeckCardList.Count);
+			Assert.Equal(hand + 1, me.HandCardList.Count);
+			int life = me.Class.Life, enemyLife = mgr.BattleEnemy.Class.Life;
+			Play(mgr, 900000020);
+			Assert.Equal(life - 3, me.Class.Life);
+			Assert.Equal(enemyLife - 3, mgr.BattleEnemy.Class.Life);
+			Play(mgr, 900000030);
+			Assert.Equal(life - 1, me.Class.Life);
+			Assert.True(Play(mgr, 900000040).IsGuard);
+			Assert.True(Play(mgr, 900000050).IsRush);
+			Assert.True(Play(mgr, 900000060).IsQuick);
+			var up = Play(mgr, 900000070);
+			Assert.Equal(3, up.Atk);
+			Assert.Equal(3, up.Life);
+			Assert.Contains(up, me.ClassAndInPlayCardList);
+			Play(mgr, 900000080);
+			Assert.DoesNotContain(me.ClassAndInPlayCardList, c => c.IsUnit);
+			Assert.Contains(up, me.CemetaryList);
+			Assert.Empty(Home.Exceptions);
 		}
 	}
 }
