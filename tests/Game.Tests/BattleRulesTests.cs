@@ -92,6 +92,7 @@ namespace Game.Tests
 		{
 			var mgr = StartPractice();
 			var me = mgr.BattlePlayer;
+			// Spells: draw, damage (both leaders), heal.
 			int deck = me.DeckCardList.Count, hand = me.HandCardList.Count;
 			Play(mgr, 900000010);
 			Assert.Equal(deck - 1, me.DeckCardList.Count);
@@ -102,16 +103,40 @@ namespace Game.Tests
 			Assert.Equal(enemyLife - 3, mgr.BattleEnemy.Class.Life);
 			Play(mgr, 900000030);
 			Assert.Equal(life - 1, me.Class.Life);
-			Assert.True(Play(mgr, 900000040).IsGuard);
-			Assert.True(Play(mgr, 900000050).IsRush);
-			Assert.True(Play(mgr, 900000060).IsQuick);
+			// A follower whose row lists ten resident skills has each keyword while it stays in play.
+			var k = Play(mgr, 900000040);
+			Assert.True(k.IsGuard && k.IsRush && k.IsQuick && k.IsKiller && k.IsDrain && k.IsIgnoreGuard && k.CantBeFocusedAttack && k.IsUntouchable);
+			Assert.Equal(2, k.MaxAttackTimes);
+			Assert.Equal(1, me.AddDamage);
 			var up = Play(mgr, 900000070);
-			Assert.Equal(3, up.Atk);
-			Assert.Equal(3, up.Life);
-			Assert.Contains(up, me.ClassAndInPlayCardList);
+			Assert.True(up.Atk == 3 && up.Life == 3);
+			var evolved = Play(mgr, 900000120);
+			Assert.True(evolved.IsEvolution);
+			// Return to hand, metamorphose, destroy (the resident skills stop), discard, token draw, cemetery count, banish.
+			Play(mgr, 900000130);
+			Assert.Contains(evolved, me.HandCardList);
+			Play(mgr, 900000140);
+			Assert.DoesNotContain(up, me.ClassAndInPlayCardList);
+			Assert.Equal(2, me.ClassAndInPlayCardList.Count(c => c.CardId == 900000040));
 			Play(mgr, 900000080);
 			Assert.DoesNotContain(me.ClassAndInPlayCardList, c => c.IsUnit);
-			Assert.Contains(up, me.CemetaryList);
+			Assert.Contains(k, me.CemetaryList);
+			Assert.Equal(0, me.AddDamage);
+			hand = me.HandCardList.Count;
+			int cemetery = me.CemetaryList.Count;
+			Play(mgr, 900000090);
+			Assert.Equal(hand - 1, me.HandCardList.Count);
+			Assert.Equal(cemetery + 2, me.CemetaryList.Count);
+			Play(mgr, 900000100);
+			Assert.Contains(me.HandCardList, c => c.CardId == 900000070);
+			cemetery = me.CemetaryList.Count;
+			Play(mgr, 900000110);
+			Assert.Equal(cemetery + 3, me.CemetaryList.Count);
+			var banished = Play(mgr, 900000040);
+			cemetery = me.CemetaryList.Count;
+			Play(mgr, 900000150);
+			Assert.DoesNotContain(banished, me.ClassAndInPlayCardList);
+			Assert.Equal(cemetery + 1, me.CemetaryList.Count);
 			Assert.Empty(Home.Exceptions);
 		}
 	}
