@@ -1,5 +1,5 @@
 // The rules the battle rests on: the AI script's expressions (tokens are space-separated); in a practice battle, the
-// skills SkillCreator builds from the card rows of Data/skill_cards.csv, and the hand limit.
+// skills SkillCreator builds from the card rows of Data/skill_cards.csv, guard and the hand limit.
 using System;
 using System.Collections;
 using System.Collections.Generic;
@@ -10,25 +10,8 @@ using Xunit;
 
 namespace Game.Tests
 {
-	public class BattleRulesTests : IDisposable
+	public class BattleRulesTests : GameTest
 	{
-		readonly string data = Path.Combine(Path.GetTempPath(), "battle-rules-tests-" + Guid.NewGuid().ToString("N"));
-
-		public BattleRulesTests()
-		{
-			Cute.BootApp.BootScene = "Title";
-			Runtime.DataFolder = data;
-			Wizard.Data.Load.data = null;
-			Global.IS_LOAD_ALLDONE = false;
-		}
-
-		public void Dispose()
-		{
-			Cute.BootApp.BootScene = null;
-			Player.Game.Shutdown();
-			try { Directory.Delete(data, true); } catch (IOException) { }
-		}
-
 		static float Eval(string expr)
 		{
 			return Wizard.AIScriptParser.ParsePolish(Wizard.AIScriptParser.ConvertExprToPolish(expr), (BattleCardBase)null, new List<int>(), null);
@@ -137,6 +120,38 @@ namespace Game.Tests
 			Play(mgr, 900000150);
 			Assert.DoesNotContain(banished, me.ClassAndInPlayCardList);
 			Assert.Equal(cemetery + 1, me.CemetaryList.Count);
+			Assert.Empty(Home.Exceptions);
+		}
+
+		[Fact]
+		public void GuardIsAttackedFirstAndTheHandHoldsNine()
+		{
+			var mgr = StartPractice();
+			BattlePlayerBase me = mgr.BattlePlayer, enemy = mgr.BattleEnemy;
+			// The enemy's quick follower (put in play for the test) must attack the player's guard while the guard is in play.
+			var guard = Play(mgr, 900000160);
+			var attacker = enemy.CreateNextIndexCard(900000170);
+			mgr.VfxMgr.RegisterSequentialVfx(Wizard.Battle.View.Vfx.SequentialVfxPlayer.Create(enemy.ReturnCardToHand(attacker), enemy.PlayCard(attacker),
+				attacker.Play(mgr.SkillProcessor), mgr.SkillProcessor.Process(mgr.GetBattlePlayerPair(false))));
+			Assert.True(Runtime.RunUntil(() => mgr.VfxMgr.IsEnd, 20f));
+			var targets = new List<BattleCardBase>();
+			mgr.OperateMgr.OnAttack += (a, t) => { if (!a.IsPlayer && guard.IsOnField) targets.Add(t); };
+			// A card coming to a full hand (nine) goes to the cemetery, as does the turn's draw.
+			while (me.HandCardList.Count < BattlePlayerBase.HAND_MAX)
+				mgr.VfxMgr.RegisterSequentialVfx(me.ReturnCardToHand(me.CreateNextIndexCard(900000170)));
+			var over = me.CreateNextIndexCard(900000170);
+			mgr.VfxMgr.RegisterSequentialVfx(me.ReturnCardToHand(over));
+			Assert.True(Runtime.RunUntil(() => mgr.VfxMgr.IsEnd, 20f));
+			Assert.Equal(BattlePlayerBase.HAND_MAX, me.HandCardList.Count);
+			Assert.Contains(over, me.CemetaryList);
+			var deck = me.DeckCardList.ToList();
+			mgr.OperateMgr.PlayerTurnEnd(false);
+			Runtime.Run(1f);
+			WaitForPlayerTurn(mgr);
+			Assert.Contains(guard, targets);
+			Assert.All(targets, t => Assert.Same(guard, t));
+			Assert.Equal(BattlePlayerBase.HAND_MAX, me.HandCardList.Count);
+			Assert.Contains(deck.Except(me.DeckCardList).Single(), me.CemetaryList);
 			Assert.Empty(Home.Exceptions);
 		}
 	}
