@@ -6,6 +6,7 @@
  * AIStyleQuery and AIParamQuery, while SimulateDamageAmount and GetOnBeforeAttackSelfBuff supply
  * damage reduction and a pre-attack self buff.
  */
+using System;
 using UnityEngine;
 
 using System.Linq;
@@ -50,6 +51,25 @@ namespace Wizard
         /// false.
         /// </summary>
         public bool isSneakCancel;      // 奇襲がキャンセルするものがあるか
+        public bool isBreakLast;        // 破壊時スキルをリーダー攻撃の後に処理するか
+
+        /// <summary>The simulated field holding this copy (set by AIVirtualField), and its break skills' hook.</summary>
+        public AIVirtualField Field;
+        public event Action<bool> OnDestroy;
+
+        public bool IsAlly { get { return Field != null && Field.allyCards.Contains(this); } }
+        public bool isAmulet { get { return originCard.IsField; } }
+        public bool IsDead { get { return life <= 0; } }
+
+        /// <summary>Destroyed in the simulation: life 0, and the break skills told whether the leader attacks are done.</summary>
+        public void Destroy()
+        {
+            life = 0;
+            if (OnDestroy != null)
+            {
+                OnDestroy(Field != null && Field.isLeaderAttackDone);
+            }
+        }
 
         /// <summary>
         /// カード設定を投げてパラメータを作る。
@@ -209,8 +229,9 @@ namespace Wizard
         /// ダメージ量をシミュレートする。
         /// </summary>
         /// <param name="damageAmount">ダメージ量。</param>
+        /// <param name="isSkillDamage">スキルによるダメージか（軽減は攻撃と同じ）。</param>
         /// <returns>軽減後のダメージ</returns>
-        public int SimulateDamageAmount(int damageAmount)
+        public int SimulateDamageAmount(int damageAmount, bool isSkillDamage = false)
         {
             int amount = damageAmount;
 

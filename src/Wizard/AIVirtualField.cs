@@ -73,6 +73,16 @@ namespace Wizard
         /// </summary>
         AIVirtualCard allyClass;
         AIVirtualCard enemyClass;
+
+        /// <summary>Each side's cards in this simulation, their skill damage bonus, and the break skills' hooks.</summary>
+        public List<AIVirtualCard> allyCards;
+        public List<AIVirtualCard> enemyCards;
+        public int allyAddDamage;
+        public int enemyAddDamage;
+        public bool isLeaderAttackDone;
+        public event Action OnAfterLeaderAttackSimulation;
+        public event Func<float> OnBattleFinished;
+        public event Action OnBeforeEvaluateThreaten;
         
         public AIVirtualField(
             EnemyAI ai,
@@ -181,6 +191,14 @@ namespace Wizard
                     ptn -= divisor;
                 }
             }        
+            allyCards = attackerSequence.Union(nonAttackers).ToList();
+            enemyCards = enemyGuardSequence.Union(enemyTargetSequence).Union(enemyNonTargets).ToList();
+            foreach (var card in allyCards.Concat(enemyCards))
+            {
+                card.Field = this;
+            }
+            allyAddDamage = ai.ALLY.AddDamage;
+            enemyAddDamage = ai.OPPONENT.AddDamage;
         }
 
         public IList<AIVirtualCard> AttackerSequence { get { return attackerSequence;  } }
@@ -254,6 +272,7 @@ namespace Wizard
 
                 if (defender.life <= 0)
                 {
+                    defender.Destroy();
                     enemyGuardSequence.RemoveAt(n);
                 }
             }
@@ -274,6 +293,7 @@ namespace Wizard
 
                 if (defender.life <= 0)
                 {
+                    defender.Destroy();
                     enemyTargetSequence.RemoveAt(n);
                 }
             }
@@ -304,6 +324,11 @@ namespace Wizard
                         classDamage += attacker.attack;
                     }
                 }
+            }
+            isLeaderAttackDone = true;
+            if (OnAfterLeaderAttackSimulation != null)
+            {
+                OnAfterLeaderAttackSimulation();
             }
             return true;
         }
@@ -376,6 +401,10 @@ namespace Wizard
                 }
 
                 float value = (ae - ee + breakBonus);
+                if (OnBattleFinished != null)
+                {
+                    value += OnBattleFinished.GetInvocationList().Sum(f => ((Func<float>)f)());
+                }
                 // If the opponent has evolutions left, 2 is added once to the counterattack total
                 // when any enemy unit survives.
                 if (AI.OPPONENT.EvolCount > 0)
@@ -396,6 +425,11 @@ namespace Wizard
                 
                 // The strongest single enemy follow-up from _EvaluateThreaten is taken off the
                 // score.
+                if (OnBeforeEvaluateThreaten != null)
+                {
+                    OnBeforeEvaluateThreaten();
+                    rAtkers.RemoveAll(enemy => enemy.IsDead);
+                }
                 float threat = _EvaluateThreaten(rAtkers);
                 value -= threat;
 
