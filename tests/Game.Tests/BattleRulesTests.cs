@@ -120,6 +120,21 @@ namespace Game.Tests
 			Play(mgr, 900000150);
 			Assert.DoesNotContain(banished, me.ClassAndInPlayCardList);
 			Assert.Equal(cemetery + 1, me.CemetaryList.Count);
+			// Cost change on a hand card, a follower summoned from the deck, spells kept from play, the deck replaced.
+			var dear = me.CreateNextIndexCard(900000170);
+			mgr.VfxMgr.RegisterSequentialVfx(me.ReturnCardToHand(dear));
+			Play(mgr, 900000180);
+			Assert.Equal(5, dear.Cost);
+			deck = me.DeckCardList.Count;
+			Play(mgr, 900000190);
+			Assert.Equal(deck - 1, me.DeckCardList.Count);
+			Assert.Single(me.ClassAndInPlayCardList, c => c.IsUnit);
+			var spell = me.CreateNextIndexCard(900000010);
+			mgr.VfxMgr.RegisterSequentialVfx(me.ReturnCardToHand(spell));
+			Play(mgr, 900000200);
+			Assert.True(spell.IsCantPlay);
+			Play(mgr, 900000210);
+			Assert.Equal(new[] { 900000170, 900000170 }, me.DeckCardList.Select(c => c.CardId));
 			Assert.Empty(Home.Exceptions);
 		}
 
