@@ -86,9 +86,10 @@ namespace Game.Tests
 			Assert.Equal(enemyLife - 3, mgr.BattleEnemy.Class.Life);
 			Play(mgr, 900000030);
 			Assert.Equal(life - 1, me.Class.Life);
-			// A follower whose row lists ten resident skills has each keyword while it stays in play.
+			// A follower whose row lists thirteen resident skills has each keyword while it stays in play.
 			var k = Play(mgr, 900000040);
 			Assert.True(k.IsGuard && k.IsRush && k.IsQuick && k.IsKiller && k.IsDrain && k.IsIgnoreGuard && k.CantBeFocusedAttack && k.IsUntouchable);
+			Assert.True(k.HasReflection("damage") && k.DamageCalculationAtk == 2 && k.ConsumEp == 0);
 			Assert.Equal(2, k.MaxAttackTimes);
 			Assert.Equal(1, me.AddDamage);
 			var up = Play(mgr, 900000070);
