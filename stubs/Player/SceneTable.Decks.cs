@@ -83,16 +83,18 @@ namespace Player
 				Button("m_okButton"), Button("m_cancelButton"));
 		}
 
-		/// <summary>The deck editor: the state scene with the deck-edit and card-drag states, the deck and page grids, the card template,
-		/// the filter, the name, count and page labels and the buttons.</summary>
+		/// <summary>The deck editor: the state scene with the deck-edit and card-drag states (the drop areas: the deck on the left, the
+		/// owned cards on the right), the deck and page grids, the card template (touched through its collider), the filter, the name,
+		/// count and page labels and the buttons.</summary>
 		static ObjectSpec DeckCardEdit()
 		{
-			var sleeve = O("m_sleeveOriginal", "UITexture");
+			var sleeve = O("m_sleeveOriginal", "UITexture", "UnityEngine.BoxCollider").Do(go => go.GetComponent<BoxCollider>().size = new Vector3(160f, 220f, 1f));
 			sleeve.Active = false;
 			return O("DeckCardEdit", "Wizard.DeckCardEdit.DeckCardEditUI").With(
 				O("m_stateScene", "MecanimSceneBase"),
 				O("m_stateDeckEdit", "Wizard.DeckCardEdit.DeckCardEditUI_State_DeckEdit"),
-				O("m_stateCardDrag", "Wizard.DeckCardEdit.DeckCardEditUI_State_CardDrag"),
+				O("m_stateCardDrag", "Wizard.DeckCardEdit.DeckCardEditUI_State_CardDrag").With(Area("m_areaInDeck", -320f), Area("m_areaOutDeck", 320f))
+					.Do(go => { Set(go, "Wizard.DeckCardEdit.DeckCardEditUI_State_CardDrag", "m_closeStateName_Insert", "Insert"); Set(go, "Wizard.DeckCardEdit.DeckCardEditUI_State_CardDrag", "m_closeStateName_Remove", "Remove"); }),
 				O("m_deckRoot", "Wizard.DeckCardEdit.DeckCardEditUI_Positioning"), O("m_pageRoot", "Wizard.DeckCardEdit.DeckCardEditUI_Positioning"),
 				sleeve, Filter("m_filter"),
 				Button("m_saveButton"), Button("m_autoButton"), Button("m_nameButton"), Button("m_filterButton"), Button("m_nextPageButton"), Button("m_prevPageButton")
@@ -104,7 +106,15 @@ namespace Player
 				Point(edit, "Wizard.DeckCardEdit.DeckCardEditUI_State_DeckEdit", "m_pagePositioning", go.transform.Find("m_pageRoot").gameObject);
 				Point(drag, "Wizard.DeckCardEdit.DeckCardEditUI_State_CardDrag", "m_scene", go);
 				Point(drag, "Wizard.DeckCardEdit.DeckCardEditUI_State_CardDrag", "m_stateDeckEdit", edit);
+				go.transform.Find("m_deckRoot").localPosition = new Vector3(-560f, 240f, 0f);
+				go.transform.Find("m_pageRoot").localPosition = new Vector3(80f, 240f, 0f);
 			});
+		}
+
+		/// <summary>A drop area of the card drag: half the screen, at x.</summary>
+		static ObjectSpec Area(string name, float x)
+		{
+			return O(name, "UnityEngine.BoxCollider").Do(go => { go.transform.localPosition = new Vector3(x, 0f, 0f); go.GetComponent<BoxCollider>().size = new Vector3(640f, 720f, 1f); });
 		}
 
 		/// <summary>The cost curve: a bar (with its count) for each cost 0 to 8 and over.</summary>

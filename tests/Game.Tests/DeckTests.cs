@@ -85,6 +85,41 @@ namespace Game.Tests
 			Assert.True(Home.Exceptions.Count == 0, string.Join("\n", Home.Exceptions));
 		}
 
+		/// <summary>A card of the editor dragged by touch (press, move, lift) to a drop area of the card drag state.</summary>
+		static void Drag(string card, string area)
+		{
+			Player.Game.Touch(card, true, UnityEngine.TouchPhase.Began);
+			Player.Game.Touch(Editor + "/m_stateCardDrag/" + area, true, UnityEngine.TouchPhase.Moved);
+			Player.Game.Touch(null, false, UnityEngine.TouchPhase.Ended);
+			Runtime.Run(1f);
+		}
+
+		[Fact]
+		public void CardsAreAddedAndRemovedByTouch()
+		{
+			Home.Open();
+			CardMenu("Deck");
+			Click(Rows + "/0#0");
+			Click(Home.Dialog + "/DeckCreateMenu(Clone)/m_btnCreateNew", 2f);
+			Click(Home.Camera + "/ClassSelectionPage/Class1", 3f);
+			var editor = Player.Game.Find(Editor).GetComponent<DeckCardEditUI>();
+			int a = editor.PagingList.Cards[0].ids, b = editor.PagingList.Cards[1].ids;
+			Drag(Editor + "/m_pageRoot/Card" + a, "m_areaInDeck");
+			Drag(Editor + "/m_pageRoot/Card" + b, "m_areaInDeck");
+			Drag(Editor + "/m_pageRoot/Card" + b, "m_areaInDeck");
+			Assert.Equal("3/40", Home.Text(Editor + "/m_cardCountLabel"));
+			Drag(Editor + "/m_deckRoot/Card" + a + "(Clone)", "m_areaOutDeck");   // a copy of the page card
+			Drag(Editor + "/m_deckRoot/Card" + b + "(Clone)", "m_areaInDeck");   // dropped back on the deck: stays
+			Assert.Equal("2/40", Home.Text(Editor + "/m_cardCountLabel"));
+			Click(Editor + "/m_saveButton", 3f);
+			Assert.Equal(new[] { b, b }, Decks.GetCustomDeck_UsingDeckId(1).GetCardIdList());
+			Assert.NotNull(Player.Game.Find(Rows + "/0/Incomplete"));
+			Click(Rows + "/0", 2f);
+			Click(Home.Dialog + "/button1", 3f);   // edit: the saved count
+			Assert.Equal("2/40", Home.Text(Editor + "/m_cardCountLabel"));
+			Assert.True(Home.Exceptions.Count == 0, string.Join("\n", Home.Exceptions));
+		}
+
 		[Fact]
 		public void DeckIsRenamedAndDeleted()
 		{
