@@ -86,17 +86,18 @@ namespace Game.Tests
 			Assert.Equal(enemyLife - 3, mgr.BattleEnemy.Class.Life);
 			Play(mgr, 900000030);
 			Assert.Equal(life - 1, me.Class.Life);
-			// A follower whose row lists thirteen resident skills has each keyword while it stays in play.
+			// A follower whose row lists fifteen skills has each keyword while it stays in play, and gives its side an extra turn.
 			var k = Play(mgr, 900000040);
 			Assert.True(k.IsGuard && k.IsRush && k.IsQuick && k.IsKiller && k.IsDrain && k.IsIgnoreGuard && k.CantBeFocusedAttack && k.IsUntouchable);
 			Assert.True(k.HasReflection("damage") && k.DamageCalculationAtk == 2 && k.ConsumEp == 0);
+			Assert.True(k.SkillBanishToDestroyCount == 1 && me.IsExtraTurn);
 			Assert.Equal(2, k.MaxAttackTimes);
 			Assert.Equal(1, me.AddDamage);
 			var up = Play(mgr, 900000070);
 			Assert.True(up.Atk == 3 && up.Life == 3);
 			var evolved = Play(mgr, 900000120);
 			Assert.True(evolved.IsEvolution);
-			// Return to hand, metamorphose, destroy (the resident skills stop), discard, token draw, cemetery count, banish.
+			// Return to hand, metamorphose, destroy (the resident skills stop; remove_by_destroy keeps the keyword row out of the cemetery), discard, token draw, cemetery count, banish.
 			Play(mgr, 900000130);
 			Assert.Contains(evolved, me.HandCardList);
 			Play(mgr, 900000140);
@@ -104,7 +105,7 @@ namespace Game.Tests
 			Assert.Equal(2, me.ClassAndInPlayCardList.Count(c => c.CardId == 900000040));
 			Play(mgr, 900000080);
 			Assert.DoesNotContain(me.ClassAndInPlayCardList, c => c.IsUnit);
-			Assert.Contains(k, me.CemetaryList);
+			Assert.DoesNotContain(k, me.CemetaryList); // removed on destroy, not to the cemetery
 			Assert.Equal(0, me.AddDamage);
 			hand = me.HandCardList.Count;
 			int cemetery = me.CemetaryList.Count;
