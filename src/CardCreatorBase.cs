@@ -94,7 +94,7 @@ public abstract class CardCreatorBase
 		template._spellBoostFrameEffect = AddInactiveChild(cardObj, "SpellBoostFrameEffect");
 		template.FieldNormalMeshTemp.SetActive(false);
 		template.FieldEvolMeshTemp.SetActive(false);
-		template.Collider = root.AddComponent<BoxCollider>();
+		template.Collider = cardObj.AddComponent<BoxCollider>();
 		return root;
 	}
 

@@ -22,6 +22,7 @@ namespace Player
 			Runtime.RegisterPrefab("Prefab/UI/StatusPanelE", StatusPanel("StatusPanelE", "EnemyStatusPanelControl"));
 			RegisterFields();
 			Runtime.RegisterPrefab("Effect2D/pf_ef_damage", O("pf_ef_damage").With(O("MOT_root", "MELVEFEN.Main.FlRoot").With(O("OBJ_num", "MELVEFEN.Main.Utility.FlImageNumberComponent"))));
+			Runtime.RegisterPrefab("Effect2D/cmn_card_move_1", O("cmn_card_move_1"));   // the trail of a card dragged from the hand (EffectData.json): blank
 			Runtime.RegisterPrefab("UI/DeckList/DeckDecision", O("DeckDecision", "DeckDecisionUI", "UIWidget"));
 		}
 
@@ -55,14 +56,20 @@ namespace Player
 		{
 			return O("BattleContainer").With(
 				O("Battle3DContainer").With(O("CardHolder", "UnityEngine.BoxCollider"), O("ECardHolder", "UnityEngine.BoxCollider"),
-					O("Camera", "UnityEngine.Camera", "BattleCamera"), O("ArrowHead")),
-				O("HandDeck", "UIGrid", "UnityEngine.BoxCollider"), O("FieldCard", "UIGrid"), O("EHandDeck", "UIGrid", "UnityEngine.BoxCollider"), O("EFieldCard", "UIGrid"),
+					O("Camera", "UnityEngine.Camera", "BattleCamera").With(O("m_Camera", "UnityEngine.Camera").Do(go => { go.transform.localPosition = new Vector3(0f, 0f, -1000f); go.GetComponent<Camera>().depth = 1f; })), O("ArrowHead")),
+				Place(O("HandDeck", "UIGrid", "UnityEngine.BoxCollider"), -470f), Place(O("FieldCard", "UIGrid"), -130f), Place(O("EHandDeck", "UIGrid", "UnityEngine.BoxCollider"), 470f), Place(O("EFieldCard", "UIGrid"), 130f),
 				O("BattleUIContainer", "BattleUIContainer").With(O("ButtonControl", "Wizard.BattleButtonControl"),
 					O("MenuBtn", "Wizard.WizardUIButton", "UISprite", "UnityEngine.BoxCollider"), O("TurnEndBtn", "UIButton", "TurnEndButtonUI", "UnityEngine.BoxCollider"),
 					O("PlayerSemetary"), O("PlayerBanish"), O("EnemySemetary"), O("EnemyBanish"), BattleResult(),
 					O("BattleStart", "BattleStartControl").With(UserPanel("UserPanelP"), UserPanel("UserPanelE")))
 					.Do(go => { Point(go, "BattleUIContainer", "BattleMenuBtn", go.transform.Find("MenuBtn").gameObject); }),
 				O("CutInContainer"));
+		}
+
+		/// <summary>A hand or field grid: laid out in the battle's world units (the UI root's pixels times 360), at its height on the board.</summary>
+		static ObjectSpec Place(ObjectSpec spec, float y)
+		{
+			return spec.Do(go => { go.transform.localPosition = new Vector3(0f, y, 0f); go.transform.localScale = Vector3.one * 360f; });
 		}
 
 		/// <summary>A side's panel on the start banner and the battle menu: three labels and five pictures.</summary>

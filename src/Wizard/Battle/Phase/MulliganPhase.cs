@@ -1,6 +1,7 @@
 // Mulligan of a battle without a network opponent: both sides draw the opening hand, the AI swaps its cards,
 // and the battle starts when the player submits (at once when there is no mulligan screen).
 using System.Collections.Generic;
+using System.Linq;
 using Wizard.Battle.Mulligan;
 using Wizard.Battle.View.Vfx;
 
@@ -59,7 +60,9 @@ namespace Wizard.Battle.Phase
 			{
 				return NullVfx.GetInstance();
 			}
-			return player.DrawDeckToHand(count, _battleMgr.SkillProcessor).Vfx;
+			// The opening hand joins the hand view, as a turn's draw does.
+			var drawn = player.DrawDeckToHand(count, _battleMgr.SkillProcessor).Vfx;
+			return SequentialVfxPlayer.Create(drawn, InstantVfx.Create(() => player.BattleView.HandView.AddCardsToView(player.HandCardList.Select(c => c.BattleCardView), 0f)));
 		}
 
 		// The swapped cards go back into the deck and as many new ones are drawn from the top.
