@@ -284,8 +284,6 @@ namespace Wizard.Battle.Tutorial
                 continuation.Register(this.DeadClass(false, BattleMgrBase.FINISH_TYPE.NORMAL));
                 return continuation;
             };
-            this.BattlePlayer.OnTurnEndFinish += this.ControlTurnStartOpponent;
-			this.BattleEnemy.OnTurnEndFinish += this.ControlTurnStart;
 		}
 
         public override void SetupBattlePlayersEvent()
@@ -325,6 +323,7 @@ namespace Wizard.Battle.Tutorial
 		public override void DisposeBattleGameObj ()
 		{
 			base.DisposeBattleGameObj();
+			BattleMgrBase.isRandomDraw = true;
 			UnityEngine.Object.Destroy (this.TutoSkipBtn.gameObject);
 			for (var i = 0; i < this.TutoEffectList.Count; i++)
 			{
@@ -1150,6 +1149,7 @@ namespace Wizard.Battle.Tutorial
 		protected virtual void InitializeDeck ()
 		{
 			DataMgr DataMgrIns = GameMgr.GetIns().GetDataMgrIns();
+			BattleMgrBase.isRandomDraw = false;
             List<int> playerCardIDList = this.CreatePlayerDeck();
             DataMgrIns.SetCurrentDeckData(playerCardIDList);
 			DataMgrIns.SetPlayerCharaId(this.PlayerCharaID);
