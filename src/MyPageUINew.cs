@@ -1300,6 +1300,8 @@ public class MyPageUINew : UIBase
 		StartCoroutine(Toolbox.NetworkManager.Connect(refreshTask, code => InviteIconDisp(Data.MyPage.data.ReceiveInviteCount > 0), BaseTask.OnRequestFailed, BaseTask.OnFailedErrorCode, true));
 
 		TwoPickIn.is_TaskEnd = true;
+		// the Arena tab, locked at the first start, opens when the servers say the 2Pick arena is on (not during the first visit's guide)
+		if (!m_isFirstGuid) UIManager.GetInstance()._Footer.SetButtonEnable((int)Constant.BattleType.Arena, Data.ArenaActiveList.dataArray[ArenaActiveList.TWO_PICK].isEnable);
 
 		this.NotificationMask = 0;
 

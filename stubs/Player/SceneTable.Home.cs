@@ -47,7 +47,7 @@ namespace Player
 			return O("MyPage", "MyPageUINew", "MyPageCardMoveNew").With(
 				Menu("Home", "MyPageCharaMenu", null), Menu("Quest", null, null, "Story", "Practice"),
 				Menu("Free", null, new[] { O("_RankMatchCardMenuIcon", "UITexture"), Info("Info", 3, "CreateButton", "JoinButton") }, "Free", "Rank", "Room"),
-				Menu("Arena", null, new[] { Info("Base", 0) }, "TwoPick"), Menu("Card", null, null, "Deck", "AllList"),
+				Menu("Arena", null, new[] { ArenaBase() }, "TwoPick"), Menu("Card", null, null, "Deck", "AllList"),
 				Menu("Shop", null, new[] { Info("Info", 0, "SupplyButton") }, "Pack", "Sleeve", "Crystal"),
 				OtherMenu(Menu("Setting", null, null, OtherButtons)),
 				O("BackButton", "NguiObjs").With(O("TitleLabel", "UILabel"), Button("Button").With(O("Label", "UILabel")))
@@ -58,6 +58,7 @@ namespace Player
 				Transform menuHome = go.transform.Find("MenuHome"), notification = go.transform.Find("MenuSetting/Notification");
 				Point(go, "MyPageUINew", "_RankMatchCardMenuIcon", go.transform.Find("MenuFree/_RankMatchCardMenuIcon").gameObject);
 				Calls(go.transform.Find("MenuShop/Sleeve").gameObject, go.GetComponent(T("MyPageUINew")), "ClickShopSupply", go.transform.Find("MenuShop/Info").gameObject);
+				Calls(go.transform.Find("MenuArena/TwoPick").gameObject, go.GetComponent(T("MyPageUINew")), "ClickArena", go.transform.Find("MenuArena/Base").gameObject);
 				Point(go, "MyPageCardMoveNew", "cardMoveManager", menuHome.gameObject);
 				Point(menuHome.gameObject, "MyPageCharaMenu", "cardManager", go);
 				Point(go.transform.Find("m_CardDetail").gameObject, "MyPageCardDetail", "prefabCardDetailWindow", Resources.Load<GameObject>("Template/MyPageCardDetail/prefabCardDetailWindow"));

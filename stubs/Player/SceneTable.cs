@@ -93,6 +93,7 @@ namespace Player
 			RegisterDecks();
 			RegisterMenus();
 			RegisterSocial();
+			RegisterArena();
 
 			Runtime.RegisterScene("_Boot",
 				O("GameSystem", "Cute.GameSystem"), O("SystemSeed", "Cute.SystemSeed"), O("NetworkSeed", "Cute.NetworkSeed"),
