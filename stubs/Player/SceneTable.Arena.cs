@@ -22,33 +22,28 @@ namespace Player
 			// the 2Pick view: the class choice panel (two classes, a decide button each), the card pick panel (two pairs, a
 			// select button each), the matching panel (battle orbs, rewards, the battle/deck/reward/retire buttons)
 			Template("TwoPickUI", "_cardListPrefab", O("CardList", "UICardList"));
-			Template("TwoPickUI", "CardDetailPrefab", O("CardDetail", "CardDetailUI").With(O("CardShadow").With(O("ShadowTexture", "UITexture"))));
+			Template("TwoPickUI", "CardDetailPrefab", CardDetail());
 			Template("TwoPickUI", "RewardDialogObject", O("TwoPickRewardDialog", "TwoPickRewardDialog"));
 			Runtime.RegisterPrefab("UI/TwoPick", O("TwoPick", "TwoPickUI").With(
 				O("ClassSelPanel", "UIPanel").With(O("ClassSelObj", "TwoPickUIClassSelect").With(Ngui("TitleObj", 0, 0, 1, 0), Ngui("ClassObj0", 0, 0, 0, 0, 3),
-					Ngui("ClassObj1", 0, 0, 0, 0, 3), Ngui("DecideBtn0", 0, 0, 1, 1), Ngui("DecideBtn1", 0, 0, 1, 1))),
+					Ngui("ClassObj1", 0, 0, 0, 0, 3), NguiButton("Btn0"), NguiButton("Btn1"))),
 				O("CardPickPanel", "UIPanel").With(O("CardPickObj", "TwoPickUICardPick").With(Ngui("ClassObj", 0, 0, 0, 0, 2), Ngui("PickCntObj", 0, 0, 2, 0),
-					Ngui("DeckCntObj", 0, 0, 2, 0), Ngui("DeckBtnObj", 0, 0, 1, 1), Ngui("SelectBtn0", 0, 0, 1, 1), Ngui("SelectBtn1", 0, 0, 1, 1), O("Cards0"), O("Cards1"))),
+					Ngui("DeckCntObj", 0, 0, 2, 0), Ngui("DeckBtnObj", 0, 0, 1, 1), NguiButton("SelectBtn0"), NguiButton("SelectBtn1"), O("Cards0"), O("Cards1"))),
 				O("MatchingPanel", "UIPanel").With(new[] { Ngui("ClassObj", 0, 0, 1, 0, 2), Ngui("WinCntObj", 0, 1, 1, 0), Ngui("SelecterObj", 1, 0, 1, 0),
 					Ngui("RewardGrpObj", 5, 0, 2, 0), Ngui("BattleBtnObj", 0, 0, 1, 1), Ngui("DeckBtnObj", 0, 0, 1, 1), Ngui("RewardBtnObj", 0, 0, 1, 1),
 					Ngui("RetireBtnObj", 0, 0, 2, 1) }.Concat(Enumerable.Range(0, 5).Select(i => Ngui("Orb" + i, 2, 1, 3, 0))).ToArray())
 			).Do(go => {
 				Prefabs(go, "TwoPickUI");
 				Transform cls = go.transform.Find("ClassSelPanel/ClassSelObj"), pick = go.transform.Find("CardPickPanel/CardPickObj"), match = go.transform.Find("MatchingPanel");
-				Point(go, "TwoPickUI", "ClassSelPanel", go.transform.Find("ClassSelPanel").gameObject);
-				Point(go, "TwoPickUI", "CardPickPanel", go.transform.Find("CardPickPanel").gameObject);
-				Point(go, "TwoPickUI", "MatchingPanel", match.gameObject);
 				Point(go, "TwoPickUI", "ClassSelObj", cls.gameObject);
 				Point(go, "TwoPickUI", "CardPickObj", pick.gameObject);
 				foreach (string n in new[] { "ClassObj", "WinCntObj", "SelecterObj", "RewardGrpObj", "BattleBtnObj", "DeckBtnObj", "RewardBtnObj", "RetireBtnObj" })
 					Point(go, "TwoPickUI", n, match.Find(n).gameObject);
 				Set(go, "TwoPickUI", "BattleOrbs", Parts<NguiObjs>(match.gameObject, "Orb0", "Orb1", "Orb2", "Orb3", "Orb4"));
 				Point(cls.gameObject, "TwoPickUIClassSelect", "TwoPickUIClass", go);
-				Point(cls.gameObject, "TwoPickUIClassSelect", "TitleObj", cls.Find("TitleObj").gameObject);
 				Set(cls.gameObject, "TwoPickUIClassSelect", "ClassObjs", Parts<NguiObjs>(cls.gameObject, "ClassObj0", "ClassObj1"));
-				Set(cls.gameObject, "TwoPickUIClassSelect", "DecideBtnObjs", Parts<NguiObjs>(cls.gameObject, "DecideBtn0", "DecideBtn1"));
+				Set(cls.gameObject, "TwoPickUIClassSelect", "DecideBtnObjs", Parts<NguiObjs>(cls.gameObject, "Btn0", "Btn1"));
 				Point(pick.gameObject, "TwoPickUICardPick", "ArenaUIScript", go);
-				foreach (string n in new[] { "ClassObj", "PickCntObj", "DeckCntObj", "DeckBtnObj" }) Point(pick.gameObject, "TwoPickUICardPick", n, pick.Find(n).gameObject);
 				Set(pick.gameObject, "TwoPickUICardPick", "SelectBtnObjs", Parts<NguiObjs>(pick.gameObject, "SelectBtn0", "SelectBtn1"));
 				Set(pick.gameObject, "TwoPickUICardPick", "CardContainer", new[] { pick.Find("Cards0").gameObject, pick.Find("Cards1").gameObject });
 			}));
@@ -61,6 +56,13 @@ namespace Player
 			return O(name, "NguiObjs").With(o.Select(n => O(n)).Concat(s.Select(n => O(n, "UISprite"))).Concat(l.Select(n => O(n, "UILabel")))
 				.Concat(b.Select(n => Button(n))).Concat(t.Select(n => O(n, "UITexture"))).ToArray())
 				.Do(go => { Objs(go, o, s, l, b); go.GetComponent<NguiObjs>().textures = Parts<UITexture>(go, t); });
+		}
+
+		/// <summary>A button that is its own NguiObjs (the code tells them apart by the button's name), with its label.</summary>
+		static ObjectSpec NguiButton(string name)
+		{
+			return O(name, "NguiObjs", "UIButton", "UnityEngine.BoxCollider").With(O("Label0", "UILabel"))
+				.Do(go => { Objs(go, null, null, new[] { "Label0" }, null); go.GetComponent<NguiObjs>().buttons = new[] { go.GetComponent<UIButton>() }; });
 		}
 
 		/// <summary>The Arena menu's second panel: the 2Pick entry (TwoPickIn), inactive until the menu's card is clicked.</summary>

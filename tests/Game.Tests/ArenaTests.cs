@@ -59,7 +59,17 @@ namespace Game.Tests
 			Runtime.Run(1f);
 			Player.Game.Click(Dialog + "/button1");
 			Runtime.Run(5f);
+			File.WriteAllText("/tmp/arena-tree2.txt", Player.Game.Tree() + string.Join("\n", Home.Exceptions));
 			Assert.Equal(rupy - 150, Saved().Rupy);
+			const string View = Camera + "/TwoPick", Pick = View + "/CardPickPanel/CardPickObj";
+			Assert.True(Reach(View + "/ClassSelPanel/ClassSelObj/Btn0"));
+			Player.Game.Click(View + "/ClassSelPanel/ClassSelObj/Btn0");
+			for (int i = 0; i < 15; i++) {
+				Assert.True(Reach(Pick + "/SelectBtn" + i % 2));
+				Player.Game.Click(Pick + "/SelectBtn" + i % 2);
+				Runtime.Run(1f);
+			}
+			File.WriteAllText("/tmp/arena-tree2.txt", Player.Game.Tree() + string.Join("\n", Home.Exceptions));
 			Assert.Empty(Home.Exceptions);
 		}
 	}
