@@ -21,19 +21,22 @@ namespace Player
 			Template("TwoPickIn", "RewardDialogObject", O("TwoPickRewardDialog", "TwoPickRewardDialog"));
 			// the 2Pick view: the class choice panel (two classes, a decide button each), the card pick panel (two pairs, a
 			// select button each), the matching panel (battle orbs, rewards, the battle/deck/reward/retire buttons)
-			Template("TwoPickUI", "_cardListPrefab", O("CardList", "UICardList"));
+			Template("TwoPickUI", "_cardListPrefab", O("CardList", "UICardList").With(O("_itemTemplate", "NguiObjs").With(Labels(3).Concat(new[] { O("Header", "UITexture") }).ToArray())
+				.Do(go => { Objs(go, null, null, Names("Label", 3), null); Textures(go, "Header"); })));
 			Template("TwoPickUI", "CardDetailPrefab", CardDetail());
 			Template("TwoPickUI", "RewardDialogObject", O("TwoPickRewardDialog", "TwoPickRewardDialog"));
 			Runtime.RegisterPrefab("UI/TwoPick", O("TwoPick", "TwoPickUI").With(
 				O("ClassSelPanel", "UIPanel").With(O("ClassSelObj", "TwoPickUIClassSelect").With(Ngui("TitleObj", 0, 0, 1, 0), Ngui("ClassObj0", 0, 0, 0, 0, 3),
 					Ngui("ClassObj1", 0, 0, 0, 0, 3), NguiButton("Btn0"), NguiButton("Btn1"))),
-				O("CardPickPanel", "UIPanel").With(O("CardPickObj", "TwoPickUICardPick").With(Ngui("ClassObj", 0, 0, 0, 0, 2), Ngui("PickCntObj", 0, 0, 2, 0),
+				O("CardPickPanel", "UIPanel").With(O("CardPickObj", "TwoPickUICardPick").With(Ngui("ClassObj", 0, 0, 0, 0, 2), Ngui("PickCntObj", 0, 0, 3, 0),
 					Ngui("DeckCntObj", 0, 0, 2, 0), Ngui("DeckBtnObj", 0, 0, 1, 1), NguiButton("SelectBtn0"), NguiButton("SelectBtn1"), O("Cards0"), O("Cards1"))),
 				O("MatchingPanel", "UIPanel").With(new[] { Ngui("ClassObj", 0, 0, 1, 0, 2), Ngui("WinCntObj", 0, 1, 1, 0), Ngui("SelecterObj", 1, 0, 1, 0),
 					Ngui("RewardGrpObj", 5, 0, 2, 0), Ngui("BattleBtnObj", 0, 0, 1, 1), Ngui("DeckBtnObj", 0, 0, 1, 1), Ngui("RewardBtnObj", 0, 0, 1, 1),
 					Ngui("RetireBtnObj", 0, 0, 2, 1) }.Concat(Enumerable.Range(0, 5).Select(i => Ngui("Orb" + i, 2, 1, 3, 0))).ToArray())
 			).Do(go => {
 				Prefabs(go, "TwoPickUI");
+				// the card list and the card detail are made by the code from the prefabs above, not by the prefab
+				foreach (string n in new[] { "CardDetail", "_uiCardListClass" }) { Set(go, "TwoPickUI", n, null); Object.DestroyImmediate(go.transform.Find(n).gameObject); }
 				Transform cls = go.transform.Find("ClassSelPanel/ClassSelObj"), pick = go.transform.Find("CardPickPanel/CardPickObj"), match = go.transform.Find("MatchingPanel");
 				Point(go, "TwoPickUI", "ClassSelObj", cls.gameObject);
 				Point(go, "TwoPickUI", "CardPickObj", pick.gameObject);
