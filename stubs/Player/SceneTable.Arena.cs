@@ -31,7 +31,8 @@ namespace Player
 				O("CardPickPanel", "UIPanel").With(O("CardPickObj", "TwoPickUICardPick").With(Ngui("ClassObj", 0, 0, 0, 0, 2), Ngui("PickCntObj", 0, 0, 3, 0),
 					Ngui("DeckCntObj", 0, 0, 2, 0), Ngui("DeckBtnObj", 0, 0, 1, 1), NguiButton("SelectBtn0"), NguiButton("SelectBtn1"), O("Cards0"), O("Cards1"))),
 				O("MatchingPanel", "UIPanel").With(new[] { Ngui("ClassObj", 0, 0, 1, 0, 2), Ngui("WinCntObj", 0, 1, 1, 0), Ngui("SelecterObj", 1, 0, 1, 0),
-					Ngui("RewardGrpObj", 5, 0, 2, 0), Ngui("BattleBtnObj", 0, 0, 1, 1), Ngui("DeckBtnObj", 0, 0, 1, 1), Ngui("RewardBtnObj", 0, 0, 1, 1),
+					O("RewardGrpObj", "NguiObjs").With(O("Get"), O("Arrow"), O("Next"), O("GetGrid", "UIGrid").With(Rewards("Get")), O("NextGrid", "UIGrid").With(Rewards("Next")), O("Label0", "UILabel"), O("Label1", "UILabel"))
+						.Do(go => Objs(go, new[] { "Get", "Arrow", "Next", "GetGrid", "NextGrid" }, null, new[] { "Label0", "Label1" }, null)), Ngui("BattleBtnObj", 2, 0, 1, 1), Ngui("DeckBtnObj", 0, 0, 1, 1), Ngui("RewardBtnObj", 0, 0, 1, 1),
 					Ngui("RetireBtnObj", 0, 0, 2, 1) }.Concat(Enumerable.Range(0, 5).Select(i => Ngui("Orb" + i, 2, 1, 3, 0))).ToArray())
 			).Do(go => {
 				Prefabs(go, "TwoPickUI");
@@ -42,6 +43,8 @@ namespace Player
 				Point(go, "TwoPickUI", "CardPickObj", pick.gameObject);
 				foreach (string n in new[] { "ClassObj", "WinCntObj", "SelecterObj", "RewardGrpObj", "BattleBtnObj", "DeckBtnObj", "RewardBtnObj", "RetireBtnObj" })
 					Point(go, "TwoPickUI", n, match.Find(n).gameObject);
+				Set(go, "TwoPickUI", "RewardGetItems", Parts<NguiObjs>(match.Find("RewardGrpObj/GetGrid").gameObject, "Get0", "Get1"));
+				Set(go, "TwoPickUI", "RewardNextItems", Parts<NguiObjs>(match.Find("RewardGrpObj/NextGrid").gameObject, "Next0", "Next1"));
 				Set(go, "TwoPickUI", "BattleOrbs", Parts<NguiObjs>(match.gameObject, "Orb0", "Orb1", "Orb2", "Orb3", "Orb4"));
 				Point(cls.gameObject, "TwoPickUIClassSelect", "TwoPickUIClass", go);
 				Set(cls.gameObject, "TwoPickUIClassSelect", "ClassObjs", Parts<NguiObjs>(cls.gameObject, "ClassObj0", "ClassObj1"));
@@ -60,6 +63,9 @@ namespace Player
 				.Concat(b.Select(n => Button(n))).Concat(t.Select(n => O(n, "UITexture"))).ToArray())
 				.Do(go => { Objs(go, o, s, l, b); go.GetComponent<NguiObjs>().textures = Parts<UITexture>(go, t); });
 		}
+
+		/// <summary>Two reward items (a count label, an item texture and a sprite each).</summary>
+		static ObjectSpec[] Rewards(string prefix) { return Enumerable.Range(0, 2).Select(i => Ngui(prefix + i, 0, 1, 1, 0, 1)).ToArray(); }
 
 		/// <summary>A button that is its own NguiObjs (the code tells them apart by the button's name), with its label.</summary>
 		static ObjectSpec NguiButton(string name)

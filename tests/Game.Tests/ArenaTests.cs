@@ -69,6 +69,12 @@ namespace Game.Tests
 				Player.Game.Click(Pick + "/SelectBtn" + i % 2);
 				Runtime.Run(1f);
 			}
+			Assert.True(Reach(View + "/MatchingPanel/BattleBtnObj"));
+			Assert.Equal(30, Saved().Arena.Cards.Count);
+			Runtime.Run(2f);
+			Player.Game.Click(View + "/MatchingPanel/BattleBtnObj/Button0");
+			Assert.True(Reach(Camera + "/RankMatch"));
+			Runtime.Run(3f);
 			File.WriteAllText("/tmp/arena-tree2.txt", Player.Game.Tree() + string.Join("\n", Home.Exceptions));
 			Assert.Empty(Home.Exceptions);
 		}
