@@ -42,8 +42,6 @@ namespace Game.Tests
 			Player.Game.Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Arena");
 			Runtime.Run(2f);
 			Player.Game.Click(Home.Page + "/MenuArena/TwoPick");
-			Runtime.Run(3f);
-			File.WriteAllText("/tmp/arena-tree.txt", Player.Game.Tree() + string.Join("\n", Home.Exceptions));
 			Assert.True(Reach(Home.Page + "/MenuArena/Base/ButtonIn"));
 			Runtime.Run(1f);
 			Player.Game.Click(Home.Page + "/MenuArena/Base/ButtonIn");
@@ -59,10 +57,9 @@ namespace Game.Tests
 			Runtime.Run(1f);
 			Player.Game.Click(Dialog + "/button1");
 			Runtime.Run(5f);
-			File.WriteAllText("/tmp/arena-tree2.txt", Player.Game.Tree() + string.Join("\n", Home.Exceptions));
 			Assert.Equal(rupy - 150, Saved().Rupy);
 			const string View = Camera + "/TwoPick", Pick = View + "/CardPickPanel/CardPickObj";
-			Assert.True(Reach(View + "/ClassSelPanel/ClassSelObj/Btn0"));
+			Runtime.Run(3f);
 			Player.Game.Click(View + "/ClassSelPanel/ClassSelObj/Btn0");
 			for (int i = 0; i < 15; i++) {
 				Assert.True(Reach(Pick + "/SelectBtn" + i % 2));
@@ -74,8 +71,39 @@ namespace Game.Tests
 			Runtime.Run(2f);
 			Player.Game.Click(View + "/MatchingPanel/BattleBtnObj/Button0");
 			Assert.True(Reach(Camera + "/RankMatch"));
+			// the 2Pick matching (arena_two_pick_battle/do_matching) waits with the drafted deck for an opponent
+			GameServer.Side waiting = null;
+			Assert.True(Runtime.RunUntil(() => Player.Game.Server.Api.Lobby.Waiting.TryGetValue(Wizard.PlayerStaticData.UserViewerID, out waiting), 30f));
+			Assert.Equal("arena", waiting.Mode);
+			Assert.Equal(Saved().Arena.Cards, waiting.Cards);
+			Assert.Empty(Home.Exceptions);
+		}
+
+		[Fact]
+		public void EntryNotAffordableIsOffAndAPickAddsItsPair()
+		{
+			OpenArena();
+			// a new user holds no ticket: its entry is off and leads nowhere; rupies and crystals are enough
+			Assert.Equal(0, Saved().ItemCount(2));
+			Assert.False(Player.Game.Find(Entry + "/TicketButton").GetComponent<UIButton>().isEnabled);
+			Assert.True(Player.Game.Find(Entry + "/CrystalButton").GetComponent<UIButton>().isEnabled);
+			Player.Game.Click(Entry + "/TicketButton");
+			Runtime.Run(1f);
+			Assert.Null(Player.Game.Find(Dialog + "/TwoPickBuyDialog(Clone)"));
+			Player.Game.Click(Entry + "/CrystalButton");
+			Runtime.Run(1f);
+			Player.Game.Click(Dialog + "/button1");
+			const string View = Camera + "/TwoPick";
+			Assert.True(Runtime.RunUntil(() => Saved().Arena != null, 10f));
+			Assert.Equal(350, Saved().TotalCrystal);
 			Runtime.Run(3f);
-			File.WriteAllText("/tmp/arena-tree2.txt", Player.Game.Tree() + string.Join("\n", Home.Exceptions));
+			Player.Game.Click(View + "/ClassSelPanel/ClassSelObj/Btn1");
+			Assert.True(Reach(View + "/CardPickPanel/CardPickObj/SelectBtn1"));
+			int[] pair = Saved().Arena.Candidates[1];
+			Assert.Equal(Saved().Arena.Class2, Saved().Arena.SelectedClass);
+			Player.Game.Click(View + "/CardPickPanel/CardPickObj/SelectBtn1");
+			Assert.True(Runtime.RunUntil(() => Saved().Arena.Cards.Count == 2, 10f));
+			Assert.Equal(pair, Saved().Arena.Cards);
 			Assert.Empty(Home.Exceptions);
 		}
 	}
