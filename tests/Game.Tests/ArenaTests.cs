@@ -1,0 +1,110 @@
+// The 2Pick arena from the home page: the entry paid in rupies, the class choice, the card picks to a full deck and the
+// matching view; a payment the user can't afford, and what one pick adds to the deck.
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class ArenaTests : IDisposable
+	{
+		const string Camera = Home.Camera, Dialog = Home.Dialog, Entry = Dialog + "/TwoPickInDialog(Clone)";
+		readonly string data = Path.Combine(Path.GetTempPath(), "arena-tests-" + Guid.NewGuid().ToString("N"));
+		public ArenaTests()
+		{
+			Cute.BootApp.BootScene = "Title";
+			Runtime.DataFolder = data;
+			// What a fresh process starts with: no load/index answer, the title's download not done.
+			Wizard.Data.Load.data = null;
+			Global.IS_LOAD_ALLDONE = false;
+		}
+
+		public void Dispose()
+		{
+			Cute.BootApp.BootScene = null;
+			Player.Game.Shutdown();
+			try { Directory.Delete(data, true); } catch (IOException) { }
+		}
+
+		static bool Reach(string path, float seconds = 30f) { return Home.Reach(path, seconds); }
+
+		/// <summary>The user as the servers' stand-in saved it.</summary>
+		GameServer.User Saved() { return GameServer.Store.Open(data).Users.Values.Single(); }
+
+		/// <summary>The home page, its notice closed, the Arena menu's 2Pick entry open.</summary>
+		static void OpenArena()
+		{
+			Home.Open();
+			Home.Press("Close");
+			Player.Game.Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Arena");
+			Runtime.Run(2f);
+			Player.Game.Click(Home.Page + "/MenuArena/TwoPick");
+			Assert.True(Reach(Home.Page + "/MenuArena/Base/ButtonIn"));
+			Runtime.Run(1f);
+			Player.Game.Click(Home.Page + "/MenuArena/Base/ButtonIn");
+			Assert.True(Reach(Entry));
+		}
+
+		[Fact]
+		public void DraftPaidInRupiesToAFullDeckOpensMatching()
+		{
+			OpenArena();
+			int rupy = Saved().Rupy;
+			Player.Game.Click(Entry + "/RupyButton");
+			Runtime.Run(1f);
+			Player.Game.Click(Dialog + "/button1");
+			Runtime.Run(5f);
+			Assert.Equal(rupy - 150, Saved().Rupy);
+			const string View = Camera + "/TwoPick", Pick = View + "/CardPickPanel/CardPickObj";
+			Runtime.Run(3f);
+			Player.Game.Click(View + "/ClassSelPanel/ClassSelObj/Btn0");
+			for (int i = 0; i < 15; i++) {
+				Assert.True(Reach(Pick + "/SelectBtn" + i % 2));
+				Player.Game.Click(Pick + "/SelectBtn" + i % 2);
+				Runtime.Run(1f);
+			}
+			Assert.True(Reach(View + "/MatchingPanel/BattleBtnObj"));
+			Assert.Equal(30, Saved().Arena.Cards.Count);
+			Runtime.Run(2f);
+			Player.Game.Click(View + "/MatchingPanel/BattleBtnObj/Button0");
+			Assert.True(Reach(Camera + "/RankMatch"));
+			// the 2Pick matching (arena_two_pick_battle/do_matching) waits with the drafted deck for an opponent
+			GameServer.Side waiting = null;
+			Assert.True(Runtime.RunUntil(() => Player.Game.Server.Api.Lobby.Waiting.TryGetValue(Wizard.PlayerStaticData.UserViewerID, out waiting), 30f));
+			Assert.Equal("arena", waiting.Mode);
+			Assert.Equal(Saved().Arena.Cards, waiting.Cards);
+			Assert.Empty(Home.Exceptions);
+		}
+
+		[Fact]
+		public void EntryNotAffordableIsOffAndAPickAddsItsPair()
+		{
+			OpenArena();
+			// a new user holds no ticket: its entry is off and leads nowhere; rupies and crystals are enough
+			Assert.Equal(0, Saved().ItemCount(2));
+			Assert.False(Player.Game.Find(Entry + "/TicketButton").GetComponent<UIButton>().isEnabled);
+			Assert.True(Player.Game.Find(Entry + "/CrystalButton").GetComponent<UIButton>().isEnabled);
+			Player.Game.Click(Entry + "/TicketButton");
+			Runtime.Run(1f);
+			Assert.Null(Player.Game.Find(Dialog + "/TwoPickBuyDialog(Clone)"));
+			Player.Game.Click(Entry + "/CrystalButton");
+			Runtime.Run(1f);
+			Player.Game.Click(Dialog + "/button1");
+			const string View = Camera + "/TwoPick";
+			Assert.True(Runtime.RunUntil(() => Saved().Arena != null, 10f));
+			Assert.Equal(350, Saved().TotalCrystal);
+			Runtime.Run(3f);
+			Player.Game.Click(View + "/ClassSelPanel/ClassSelObj/Btn1");
+			Assert.True(Reach(View + "/CardPickPanel/CardPickObj/SelectBtn1"));
+			int[] pair = Saved().Arena.Candidates[1];
+			Assert.Equal(Saved().Arena.Class2, Saved().Arena.SelectedClass);
+			Player.Game.Click(View + "/CardPickPanel/CardPickObj/SelectBtn1");
+			Assert.True(Runtime.RunUntil(() => Saved().Arena.Cards.Count == 2, 10f));
+			Assert.Equal(pair, Saved().Arena.Cards);
+			Assert.Empty(Home.Exceptions);
+		}
+	}
+}
