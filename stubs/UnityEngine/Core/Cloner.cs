@@ -95,6 +95,9 @@ namespace UnityEngine
 
 		static bool IsList(Type t) { return t.IsGenericType && t.GetGenericTypeDefinition() == typeof(List<>); }
 
+		/// <summary>The engine serializes a list only of values, strings, engine objects or [Serializable] classes; others stay null.</summary>
+		static bool IsSerializedElement(Type e) { return e.IsValueType || e == typeof(string) || typeof(Object).IsAssignableFrom(e) || e.IsSerializable; }
+
 		static object CloneValue(object v, Dictionary<Object, Object> map, int depth)
 		{
 			if (v == null) return null;
@@ -164,7 +167,7 @@ namespace UnityEngine
 					Type ft = f.FieldType;
 					if (ft == typeof(string)) f.SetValue(comp, "");
 					else if (ft.IsArray) f.SetValue(comp, Array.CreateInstance(ft.GetElementType(), 0));
-					else if (IsList(ft)) f.SetValue(comp, Activator.CreateInstance(ft));
+					else if (IsList(ft) && IsSerializedElement(ft.GetGenericArguments()[0])) f.SetValue(comp, Activator.CreateInstance(ft));
 					else if (IsSerializableClass(ft) && !ft.IsAbstract && ft.GetConstructor(Type.EmptyTypes) != null) f.SetValue(comp, Activator.CreateInstance(ft));
 					else if (IsFillable(ft)) {
 						Transform found = comp.transform.Find(f.Name);
