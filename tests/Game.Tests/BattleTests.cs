@@ -149,6 +149,63 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void PlayACardAndAttackByTouch()
+		{
+			var mgr = StartPractice();
+			var me = mgr.BattlePlayer;
+			var enemy = mgr.BattleEnemy;
+			string b = Home.Camera + "/Battle/BattleContainer/", leader = b + "Battle3DContainer/ClassRoot(Clone)#1/Collider";
+			bool played = false, attacked = false;
+			WaitForPlayerTurn(mgr);
+			for (int i = 0; i < 15 && !attacked && !mgr.IsBattleEnd; i++) {
+				// A follower on the field since the last turn, dragged onto the enemy leader (or a follower of theirs in the way), attacks it.
+				var unit = me.ClassAndInPlayCardList.FirstOrDefault(c => !c.IsClass);
+				if (unit != null) {
+					var target = enemy.ClassAndInPlayCardList.Where(c => !c.IsClass).OrderByDescending(c => c.IsGuard).FirstOrDefault() ?? enemy.Class;
+					int life = target.Life;
+					Drag(ObjectPath(unit), target.IsClass ? leader : ObjectPath(target));
+					Assert.True(Runtime.RunUntil(() => target.Life < life || !enemy.ClassAndInPlayCardList.Contains(target), 20f));
+					attacked = true;
+				}
+				// The hand's last card lies on top: dragged onto the field, it is played for its cost (as many as the play points pay for).
+				for (var card = me.HandCardList.LastOrDefault(); !attacked && card != null && card.IsUnit && card.Cost <= me.Pp && !me.IsInPlayFull && (!played || enemy.ClassAndInPlayCardList.All(c => c.IsClass)); card = me.HandCardList.LastOrDefault()) {
+					int pp = me.Pp;
+					Drag(ObjectPath(card), leader);
+					Assert.True(Runtime.RunUntil(() => me.ClassAndInPlayCardList.Contains(card) && mgr.VfxMgr.IsEnd, 20f));
+					Assert.Equal(pp - card.Cost, me.Pp);
+					played = true;
+				}
+				if (!attacked) EndTurn(mgr);
+			}
+			// The AI may clear the field or win first (the deal is random): the attack is checked whenever a follower lives to attack.
+			Assert.True(played);
+			Assert.Empty(Home.Exceptions);
+		}
+
+		/// <summary>The Player's path of a card's object, under the battle container.</summary>
+		static string ObjectPath(BattleCardBase card)
+		{
+			Transform t = card.BattleCardView.Transform;
+			return Home.Camera + "/Battle/BattleContainer/" + t.parent.name + "/" + t.name;
+		}
+
+		static void EndTurn(BattleMgrBase mgr)
+		{
+			mgr.OperateMgr.PlayerTurnEnd(false);
+			Runtime.Run(1f);
+			WaitForPlayerTurn(mgr);
+		}
+
+		/// <summary>A finger pressed on one object, moved to another's place and lifted, through the Player's commands.</summary>
+		static void Drag(string from, string to)
+		{
+			Assert.True(Home.Reach(from), "no " + from);
+			Player.Game.Command("press " + from);
+			Player.Game.Command("drag " + to);
+			Player.Game.Command("release");
+		}
+
+		[Fact]
 		public void RetireFromTheBattleMenuLoses()
 		{
 			var mgr = StartPractice();
