@@ -56,7 +56,7 @@ namespace Player
 		{
 			return O("BattleContainer").With(
 				O("Battle3DContainer").With(O("CardHolder", "UnityEngine.BoxCollider"), O("ECardHolder", "UnityEngine.BoxCollider"),
-					O("Camera", "UnityEngine.Camera", "BattleCamera").With(O("m_Camera", "UnityEngine.Camera").Do(go => { go.transform.localPosition = new Vector3(0f, 0f, -1000f); go.GetComponent<Camera>().depth = 1f; })), O("ArrowHead")),
+					O("Camera", "UnityEngine.Camera", "BattleCamera").With(O("m_Camera", "UnityEngine.Camera").Do(go => { go.transform.localPosition = new Vector3(0f, 0f, -1000f); go.GetComponent<Camera>().depth = 2f; })), O("ArrowHead")),
 				Place(O("HandDeck", "UIGrid", "UnityEngine.BoxCollider"), -470f), Place(O("FieldCard", "UIGrid"), -130f), Place(O("EHandDeck", "UIGrid", "UnityEngine.BoxCollider"), 470f), Place(O("EFieldCard", "UIGrid"), 130f),
 				O("BattleUIContainer", "BattleUIContainer").With(O("ButtonControl", "Wizard.BattleButtonControl"),
 					O("MenuBtn", "Wizard.WizardUIButton", "UISprite", "UnityEngine.BoxCollider"), O("TurnEndBtn", "UIButton", "TurnEndButtonUI", "UnityEngine.BoxCollider"),
