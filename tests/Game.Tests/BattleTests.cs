@@ -37,6 +37,18 @@ namespace Game.Tests
 			Assert.True(Runtime.RunUntil(() => mgr.IsBattleEnd || mgr.BattlePlayer.IsSelfTurn && mgr.VfxMgr.IsEnd, 60f));
 		}
 
+		/// <summary>The hand's followers that the play points afford, after as many of the player's turns as it takes (the dealt hand is random).</summary>
+		static System.Collections.Generic.List<BattleCardBase> Affordable(BattleMgrBase mgr)
+		{
+			var me = mgr.BattlePlayer;
+			for (int i = 0; i < 6 && !me.HandCardList.Any(c => c.IsUnit && c.Cost <= me.Pp); i++) {
+				mgr.OperateMgr.PlayerTurnEnd(false);
+				Runtime.Run(1f);
+				WaitForPlayerTurn(mgr);
+			}
+			return me.HandCardList.Where(c => c.IsUnit && c.Cost <= me.Pp).ToList();
+		}
+
 		[Fact]
 		public void PracticeBattleFromHomeToResultAndBackHome()
 		{
@@ -81,7 +93,7 @@ namespace Game.Tests
 			Assert.Equal(me.PpTotal, me.Pp);
 			Assert.Equal(Math.Min(hand + 1, 9), me.HandCardList.Count);
 			// Playing a follower pays its cost and puts it on the field; one without enough play points stays in hand.
-			var unit = me.HandCardList.Where(c => c.IsUnit && c.Cost <= me.Pp).OrderByDescending(c => c.Cost).First();
+			var unit = Affordable(mgr).OrderByDescending(c => c.Cost).First();
 			var dear = me.HandCardList.FirstOrDefault(c => c.Cost > me.Pp);
 			int before = me.Pp;
 			mgr.VfxMgr.RegisterSequentialVfx(mgr.OperateMgr.SetCard(unit, true));
@@ -115,7 +127,7 @@ namespace Game.Tests
 			}
 			var evolving = me.ClassAndInPlayCardList.FirstOrDefault(c => me.CanEvolution(c, false));
 			if (evolving == null) {
-				var play = me.HandCardList.Where(c => c.IsUnit && c.Cost <= me.Pp).OrderBy(c => c.Cost).First();
+				var play = Affordable(mgr).OrderBy(c => c.Cost).First();
 				mgr.VfxMgr.RegisterSequentialVfx(mgr.OperateMgr.SetCard(play, true));
 				Assert.True(Runtime.RunUntil(() => mgr.VfxMgr.IsEnd, 20f));
 				evolving = play;
