@@ -90,6 +90,13 @@ namespace Game.Tests
 		[Fact]
 		public void FreeMatchPairsTwoUsers()
 		{
+			StartFreeBattle().Close();
+			Assert.Empty(Home.Exceptions);
+		}
+
+		/// <summary>Both users matched in Free, the battle loaded on both sides and its opening started.</summary>
+		static Opponent StartFreeBattle()
+		{
 			var dataMgr = StartFreeMatching();
 			// the second side joins the relay and asks
 			var b = new Opponent();
@@ -108,10 +115,25 @@ namespace Game.Tests
 			b.Emit("Loaded", 2);
 			Assert.True(Runtime.RunUntil(() => b.Received.Count(m => m["uri"].GetString() == "Loaded") >= 2, 30f));
 			b.Emit("Alive", 2);
+			b.Call("free_battle/finish_load");
 			Assert.True(Runtime.RunUntil(() => Wizard.ToolboxGame.RealTimeNetworkBattle.CurrentMatchingStatus == RealTimeNetworkBattleAgent.MatchingStatus.Prepared, 30f));
 			Assert.True(match.Of(Wizard.PlayerStaticData.UserViewerID).Loaded);
 			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns().GetState() != BattleMgrBase.STATE_TYPE.LOADING, 30f));
+			return b;
+		}
+
+		[Fact]
+		public void OpponentLeavingIsAWin()
+		{
+			var b = StartFreeBattle();
+			var mgr = (NetworkBattleMgr)BattleMgrBase.GetIns();
+			// the other side's link drops: the relay reports it, and after the wait the user wins by disconnection
 			b.Close();
+			Assert.True(Runtime.RunUntil(() => mgr.opponentDisconnectToWinChecker.IsChecking, 30f));
+			Assert.True(Runtime.RunUntil(() => mgr.GetbattleFinishStatus() == (int)TaskManager.BattleFinishStatus.Disconnecte_Win, 90f), mgr.GetbattleFinishStatus() + string.Join("\n", Home.Exceptions));
+			// the win is reported to the servers (free_battle/finish)
+			var user = Player.Game.Server.Db.Get(Wizard.PlayerStaticData.UserViewerID);
+			Assert.True(Runtime.RunUntil(() => user.Stat("battle_win") == 1, 30f), mgr.GetState() + string.Join("\n", Home.Exceptions));
 			Assert.Empty(Home.Exceptions);
 		}
 
