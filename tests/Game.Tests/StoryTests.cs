@@ -9,26 +9,9 @@ using Xunit;
 
 namespace Game.Tests
 {
-	public class StoryTests : IDisposable
+	public class StoryTests : GameTest
 	{
 		const string Camera = Home.Camera, Scenario = Camera + "/Scenario";
-		readonly string data = Path.Combine(Path.GetTempPath(), "story-tests-" + Guid.NewGuid().ToString("N"));
-
-		public StoryTests()
-		{
-			Cute.BootApp.BootScene = "Title";
-			Runtime.DataFolder = data;
-			Wizard.Data.Load.data = null;
-			Global.IS_LOAD_ALLDONE = false;
-		}
-
-		public void Dispose()
-		{
-			Cute.BootApp.BootScene = null;
-			Player.Game.Shutdown();
-			try { Directory.Delete(data, true); } catch (IOException) { }
-		}
-
 		static string Text(string path) { GameObject go = Player.Game.Find(path); return go == null ? null : go.GetComponent<UILabel>().text; }
 
 		/// <summary>Taps the scenario's background, then returns the next message once it typed out.</summary>
@@ -151,6 +134,60 @@ namespace Game.Tests
 			Runtime.Run(1f);
 			Player.Game.Click(Scenario + "/m_objColliderBg");
 			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is Wizard.Battle.Tutorial.StoryTutorialElfBattleMgr, 10f));
+			Assert.Empty(Home.Exceptions);
+		}
+
+		[Fact]
+		public void FirstTutorialBattleAllowsOnlyTheStepsMoveTurnByTurn()
+		{
+			Home.NewUser("Aoi");
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Camera + "/Prologue/TapIcon") != null && Text(Camera + "/Prologue/m_PrologueLabel") != "", 10f));
+			Player.Game.Click(Camera + "/Prologue/BgArea");
+			string chapter = Camera + "/AreaSelect/ChapterListScrollView/chapterlist_00";
+			Assert.True(Home.Reach(chapter, 30f));
+			Runtime.Run(3f);
+			Player.Game.Click(chapter + "/Frame");
+			Home.Press(Wizard.Data.SystemText.Get("Dia_ChapterSelect_001_Button"));
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Scenario + "/m_objSkipBtn") != null && Text(Scenario + "/m_labelMessage") != "", 30f));
+			Player.Game.Click(Scenario + "/m_objSkipBtn");
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Home.Dialog + "/DetailMsg") != null, 5f));
+			Home.Press(Wizard.Data.SystemText.Get("Scenario_0004"));
+			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is Wizard.Battle.Tutorial.Tutorial1BattleMgr b && b.GetState() == BattleMgrBase.STATE_TYPE.MAIN, 60f), string.Join("\n", Home.Exceptions));
+			var mgr = (Wizard.Battle.Tutorial.Tutorial1BattleMgr)BattleMgrBase.GetIns();
+			var me = mgr.BattlePlayer;
+			// The scripted deck is dealt in order: the first turn's popup, then the one card the step names.
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Home.Dialog + "/button1") != null, 30f));
+			var card = me.HandCardList.Single();
+			Assert.Equal(100011010, card.CardId);
+			// While the popup is the step, the card can't be played, nor any attack made; closing it allows the card's play.
+			Assert.True(mgr.IsActionTypeExecutable(Wizard.Battle.Tutorial.TutorialAction.ActionType.POPUP));
+			Assert.False(card.AreCanPlayConditionsFulfilled);
+			Assert.False(mgr.IsActionTypeExecutable(Wizard.Battle.Tutorial.TutorialAction.ActionType.ATTACK));
+			Player.Game.Click(Home.Dialog + "/button1");
+			Runtime.Run(1f);
+			Assert.True(mgr.IsActionTypeExecutable(Wizard.Battle.Tutorial.TutorialAction.ActionType.PLAY));
+			Assert.True(card.AreCanPlayConditionsFulfilled);
+			mgr.VfxMgr.RegisterSequentialVfx(mgr.OperateMgr.SetCard(card, true));
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Home.Dialog + "/button1") != null, 10f));
+			Assert.Contains(card, me.ClassAndInPlayCardList);
+			Player.Game.Click(Home.Dialog + "/button1");
+			// No step left: the turn ends, and the scripted enemy plays its first card.
+			Assert.True(Runtime.RunUntil(() => !mgr.IsActionTypeExecutable(Wizard.Battle.Tutorial.TutorialAction.ActionType.POPUP) && mgr.VfxMgr.IsEnd, 10f));
+			mgr.OperateMgr.PlayerTurnEnd(false);
+			Assert.True(Runtime.RunUntil(() => me.IsSelfTurn && Player.Game.Find(Home.Dialog + "/button1") != null, 30f));
+			var rival = mgr.BattleEnemy.InPlayCards.Single();
+			Assert.Equal(900111010, rival.CardId);
+			// The second turn: after its popup the step is the attack on that card; the drawn card can't be played meanwhile.
+			var drawn = me.HandCardList.Single();
+			Assert.Equal(100011020, drawn.CardId);
+			Player.Game.Click(Home.Dialog + "/button1");
+			Runtime.Run(1f);
+			Assert.True(mgr.IsActionTypeExecutable(Wizard.Battle.Tutorial.TutorialAction.ActionType.ATTACK));
+			Assert.False(drawn.AreCanPlayConditionsFulfilled);
+			Assert.True(card.AreCanAttackConditionsFulfilled && rival.AreCanBeAttackedConditionsFulfilled);
+			mgr.VfxMgr.RegisterSequentialVfx(mgr.OperateMgr.Attack(card, rival, true));
+			Assert.True(Runtime.RunUntil(() => mgr.IsActionTypeExecutable(Wizard.Battle.Tutorial.TutorialAction.ActionType.POPUP) || Player.Game.Find(Home.Dialog + "/button1") != null, 10f));
+			Assert.DoesNotContain(rival, mgr.BattleEnemy.InPlayCards);
 			Assert.Empty(Home.Exceptions);
 		}
 	}
