@@ -23,6 +23,19 @@ namespace Game.Tests
 			return Text(Scenario + "/m_labelMessage");
 		}
 
+		/// <summary>A new user past the Prologue, on the tutorial's area select, starting its first chapter.</summary>
+		static void FirstTutorialChapter()
+		{
+			Home.NewUser("Aoi");
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Camera + "/Prologue/TapIcon") != null && Text(Camera + "/Prologue/m_PrologueLabel") != "", 10f));
+			Player.Game.Click(Camera + "/Prologue/BgArea");
+			string chapter = Camera + "/AreaSelect/ChapterListScrollView/chapterlist_00";
+			Assert.True(Home.Reach(chapter, 30f));
+			Runtime.Run(3f);
+			Player.Game.Click(chapter + "/Frame");
+			Home.Press(Wizard.Data.SystemText.Get("Dia_ChapterSelect_001_Button"));
+		}
+
 		[Fact]
 		public void NewUserGoesFromThePrologueThroughAreaSelectAndTheScenarioToTheFirstTutorialBattle()
 		{
@@ -58,14 +71,7 @@ namespace Game.Tests
 		[Fact]
 		public void ScenarioSkipShowsTheSummaryAndGoesOnToTheNextStep()
 		{
-			Home.NewUser("Aoi");
-			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Camera + "/Prologue/TapIcon") != null && Text(Camera + "/Prologue/m_PrologueLabel") != "", 10f));
-			Player.Game.Click(Camera + "/Prologue/BgArea");
-			string chapter = Camera + "/AreaSelect/ChapterListScrollView/chapterlist_00";
-			Assert.True(Home.Reach(chapter, 30f));
-			Runtime.Run(3f);
-			Player.Game.Click(chapter + "/Frame");
-			Home.Press(Wizard.Data.SystemText.Get("Dia_ChapterSelect_001_Button"));
+			FirstTutorialChapter();
 			Assert.True(Runtime.RunUntil(() => Text(Scenario + "/m_labelMessage") == "This is the Prologue's lesson.", 30f));
 			Player.Game.Click(Scenario + "/m_objSkipBtn");
 			Assert.True(Runtime.RunUntil(() => (Text(Home.Dialog + "/DetailMsg") ?? "").Replace("\n", " ") == "Your first battle awaits.", 5f));
@@ -140,14 +146,7 @@ namespace Game.Tests
 		[Fact]
 		public void FirstTutorialBattleAllowsOnlyTheStepsMoveTurnByTurn()
 		{
-			Home.NewUser("Aoi");
-			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Camera + "/Prologue/TapIcon") != null && Text(Camera + "/Prologue/m_PrologueLabel") != "", 10f));
-			Player.Game.Click(Camera + "/Prologue/BgArea");
-			string chapter = Camera + "/AreaSelect/ChapterListScrollView/chapterlist_00";
-			Assert.True(Home.Reach(chapter, 30f));
-			Runtime.Run(3f);
-			Player.Game.Click(chapter + "/Frame");
-			Home.Press(Wizard.Data.SystemText.Get("Dia_ChapterSelect_001_Button"));
+			FirstTutorialChapter();
 			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Scenario + "/m_objSkipBtn") != null && Text(Scenario + "/m_labelMessage") != "", 30f));
 			Player.Game.Click(Scenario + "/m_objSkipBtn");
 			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Home.Dialog + "/DetailMsg") != null, 5f));
