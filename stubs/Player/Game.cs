@@ -38,7 +38,7 @@ namespace Player
 			string[] parts = line.Split(new[] { ' ' }, 3, StringSplitOptions.RemoveEmptyEntries);
 			switch (parts[0]) {
 			case "tree": return Tree();
-			case "wait": Runtime.Run(float.Parse(parts[1], System.Globalization.CultureInfo.InvariantCulture)); return "ok";
+			case "wait": Runtime.Run(Number(parts[1])); return "ok";
 			case "click": Click(parts.Length > 2 ? parts[1] + " " + parts[2] : parts[1]); return "ok";   // a name may hold a space ("Frame0 (Clone)")
 			case "type": Type(parts[1], parts.Length > 2 ? parts[2] : ""); return "ok";
 			case "press": Touch(parts[1], true, TouchPhase.Began); return "ok";
@@ -96,11 +96,11 @@ namespace Player
 			Runtime.Step();
 		}
 
+		static GameObject pressed;
+
 		/// <summary>The finger (and the mouse's left button) at an object's place on the screen, as the engine's Input gives it:
 		/// pressed, moved while held, or lifted (at its last place when no object is named), NGUI's OnPress going to the pressed
 		/// object; then one frame runs.</summary>
-		static GameObject pressed;
-
 		public static void Touch(string path, bool down, TouchPhase phase)
 		{
 			GameObject go = null;
