@@ -1,4 +1,4 @@
-// Stands for the reading of a network battle's finish reply: class experience and level, the mode's own result fields (same names as the reply's keys), and the achieved missions and rewards.
+// Stands for the reading of a network battle's finish reply: class experience and level, the mode's own result fields (same names as the reply's keys), the achieved missions and rewards, and the server's decision that the battle agent acts on.
 using System.Reflection;
 using LitJson;
 
@@ -20,6 +20,10 @@ public class BattleFinishResponsProcessing
 		detail.class_chara_level = data.ToIntOrDefault("class_level", detail.class_chara_level);
 		FillFields(detail, data);
 		detail.AchievedInfo.Read(data);
+		if (Wizard.ToolboxGame.RealTimeNetworkBattle != null)
+		{
+			Wizard.ToolboxGame.RealTimeNetworkBattle.SetResult_decision(data.ToIntOrDefault("result_decision", 0));
+		}
 	}
 
 	// Each public field whose name is a key of the reply takes its value; object fields are filled the same way.
