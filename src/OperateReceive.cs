@@ -88,7 +88,7 @@ public class OperateReceive
 			}
 			break;
 		case NetworkDataURI.Retire:
-			ReceiveRetire(!actorIsPlayer);
+			ReceiveRetire(data.retireWin);
 			break;
 		case NetworkDataURI.BattleFinish:
 			if (battleMgr != null)

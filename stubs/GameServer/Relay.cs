@@ -4,7 +4,8 @@
 // events in the same form. It tells matched players about each other ("Matched"), fans out
 // "Loaded", passes "Alive", runs the private-room lobby (entry, ready, BattleStart...) and relays
 // every battle message to the opponent, numbered per receiver ("playSeq"), resending what a
-// receiver reports missing (PingStat "currentSeq") as "Resume".
+// receiver reports missing (PingStat "currentSeq") as "Resume". A retire or a battle's finish goes
+// to both players (a retire with "isWin" for each).
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -136,6 +137,17 @@ namespace GameServer
 					break;
 				case "PingStat":
 					if (m != null) Resend(m, conn.ViewerId, Int(msg.GetValueOrDefault("currentSeq")), TimeSpan.FromSeconds(3));
+					break;
+				case "Retire": case "BattleFinish":
+					// both players hear the end: a retire tells each whether it won, the winner's finish comes back to it too
+					if (m == null || !m.Full) break;
+					m.Log.Add(JsonSerializer.Serialize(new Dictionary<string, object>(Clean(msg)) { ["vid"] = conn.ViewerId }, JsonOut));
+					foreach (var s in new[] { m.A, m.B }) {
+						var end = Clean(msg);
+						if (uri == "Retire") end["isWin"] = s.ViewerId == conn.ViewerId ? 0 : 1;
+						Numbered(m, s.ViewerId, end);
+					}
+					foreach (var w in Watchers(m)) Send(w, new Dictionary<string, object>(Clean(msg)) { ["isPlayer"] = conn.ViewerId == m.A?.ViewerId ? 1 : 0 });
 					break;
 				default:
 					if (m == null || !m.Full) break;

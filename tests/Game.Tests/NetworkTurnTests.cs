@@ -1,31 +1,117 @@
+// Network battles played to their end: turns over the relay, a retire, the finish report and its result screen, Free and Rank.
 using System;
 using System.Linq;
+using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Game.Tests
 {
 	public class NetworkTurnTests : GameTest
 	{
-		readonly ITestOutputHelper output;
-		public NetworkTurnTests(ITestOutputHelper o) { output = o; }
+		const string Ui = Home.Camera + "/Battle/BattleContainer/BattleUIContainer";
+
+		/// <summary>Home → Free → Free (or Rank) → a default deck; the other side (the test's) matches, the user goes first,
+		/// the battle loads on both sides and its opening starts.</summary>
+		static Opponent StartBattle(string menu, string api)
+		{
+			Home.Open();
+			foreach (var path in new[] { "_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Free", Home.Page + "/MenuFree/" + menu,
+				Home.Dialog + "/DeckSelect(Clone)/TabeleBase/m_DefDeckListTable/0", Home.Dialog + "/button1" }) {
+				Assert.True(Home.Reach(path), "no " + path);
+				Player.Game.Click(path);
+				Runtime.Run(1f);
+			}
+			var lobby = Player.Game.Server.Api.Lobby;
+			Assert.True(Runtime.RunUntil(() => lobby.Waiting.ContainsKey(Wizard.PlayerStaticData.UserViewerID), 30f));
+			var b = new Opponent();
+			b.Emit("InitBattle", 2);
+			Runtime.Run(1f);
+			lock (Player.Game.Server.Db.Sync) {
+				Assert.Equal(3004, Convert.ToInt32(Opponent.Data(b.Call(api + "/do_matching", ("deck_no", 91)))["matching_state"]));
+				lobby.ByViewer[b.ViewerId].FirstViewer = Wizard.PlayerStaticData.UserViewerID;
+			}
+			b.Emit("Matched", 2, ("isOwner", 0));
+			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is NetworkBattleMgr && BattleMgrBase.GetIns().m_SBattleLoad != null && BattleMgrBase.GetIns().m_SBattleLoad.isLoadEnd, 30f));
+			b.Emit("Loaded", 2);
+			Assert.True(Runtime.RunUntil(() => b.Received.Count(m => m["uri"].GetString() == "Loaded") >= 2, 30f));
+			b.Emit("Alive", 2);
+			b.Call(api + "/finish_load");
+			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns().GetState() != BattleMgrBase.STATE_TYPE.LOADING, 30f));
+			return b;
+		}
+
+		/// <summary>The other side's mulligan is done ("Ready"): the user's battle starts with the user's turn.</summary>
+		static NetworkBattleMgr Begin(Opponent b)
+		{
+			var mgr = (NetworkBattleMgr)BattleMgrBase.GetIns();
+			b.Emit("Ready", 1, ("firstCard", mgr.BattleEnemy.HandCardList.Select(c => (object)c.Index).ToList()));
+			Assert.True(Runtime.RunUntil(() => mgr.BattlePlayer.IsSelfTurn && b.Got("TurnStart") != null, 30f), string.Join("\n", Home.Exceptions));
+			return mgr;
+		}
 
 		[Fact]
-		public void Scratch()
+		public void EachSidePlaysATurnOverTheRelay()
 		{
-			var b = NetworkBattleTests.StartFreeBattle();
-			var mgr = (NetworkBattleMgr)BattleMgrBase.GetIns();
-			var log = new System.Collections.Generic.List<string>();
-			var h = Runtime.LogHandler;
-			Runtime.LogHandler = (m, s, t) => { h(m, s, t); log.Add(t + ": " + m); };
+			var b = StartBattle("Free", "free_battle");
+			var mgr = Begin(b);
+			Assert.Equal(1, mgr.TurnCount);
+			// the user ends the turn: the other side gets it, numbered after the turn's start
+			Player.Game.Click(Ui + "/TurnEndBtn");
+			Assert.True(Runtime.RunUntil(() => b.Got("TurnEnd") != null && !mgr.BattlePlayer.IsSelfTurn, 30f));
+			Assert.True(b.Got("TurnEnd")["playSeq"].GetInt32() > b.Got("TurnStart")["playSeq"].GetInt32());
+			// the other side plays its turn: the user's battle follows it to the user's second turn, which the other side hears of
+			b.Emit("TurnStart", 1);
+			b.Emit("TurnEnd", 1);
+			Assert.True(Runtime.RunUntil(() => mgr.BattlePlayer.IsSelfTurn && mgr.TurnCount == 2, 30f), mgr.TurnCount + string.Join("\n", Home.Exceptions));
+			Assert.True(Runtime.RunUntil(() => b.Received.Count(m => m["uri"].GetString() == "TurnStart") == 2, 30f));
 			b.Close();
+			Assert.Empty(Home.Exceptions);
+		}
+
+		[Fact]
+		public void RetireIsReportedAndTheResultGoesHome()
+		{
+			var b = StartBattle("Free", "free_battle");
+			var mgr = Begin(b);
+			// the user retires from the battle menu: the relay tells both sides, the user's loss goes to free_battle/finish
+			Player.Game.Touch(Ui + "/MenuBtn", true, TouchPhase.Began);
+			Player.Game.Touch(null, false, TouchPhase.Ended);
+			Runtime.Run(1f);
+			Player.Game.Click(Home.Dialog + "/button2");
+			Runtime.Run(1f);
+			Player.Game.Click(Home.Dialog + "/button1");
+			Assert.True(Runtime.RunUntil(() => b.Got("Retire") != null, 30f));
+			Assert.Equal(1, b.Got("Retire")["isWin"].GetInt32());
 			var user = Player.Game.Server.Db.Get(Wizard.PlayerStaticData.UserViewerID);
-			bool res = Runtime.RunUntil(() => user.Stat("battle_win") == 1, 150f);
-			output.WriteLine("result " + res + " " + mgr.GetState());
-			for (int i = 0; i < 8; i++) { Runtime.Run(5f); output.WriteLine(string.Join("\n", Player.Game.Tree().Split('\n').Where(l => l.Contains("Result") || l.Contains("MyPage") || l.Contains("Btn")))); output.WriteLine("----" + Home.Exceptions.Count); }
-			output.WriteLine(string.Join("\n", Home.Exceptions));
-			output.WriteLine(string.Join("\n", log.Where(l => !l.Contains("SendMessage  has no"))));
+			Assert.True(Runtime.RunUntil(() => user.Stat("battle") == 1, 30f));
+			Assert.Equal(0, user.Stat("battle_win"));
+			Assert.Equal((int)TaskManager.BattleFinishStatus.Retire_Lose, mgr.GetbattleFinishStatus());
+			// the result screen's home button goes back to the home page
+			string home = Ui + "/BattleResultNew/ButtonGrid/HomeBtnObj/Button";
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(home) != null, 60f), Player.Game.Tree());
+			Player.Game.Click(home);
+			Assert.True(Home.Reach(Home.Page + "/NameFrameRoot/NameFrame/UserNameLabel", 60f));
+			b.Close();
+			Assert.Empty(Home.Exceptions);
+		}
+
+		[Fact]
+		public void RankWinByRetireGivesRankPoints()
+		{
+			var b = StartBattle("Rank", "rank_battle");
+			var mgr = Begin(b);
+			int before = Wizard.PlayerStaticData.UserBattlePoint;
+			// the other side retires: the user wins, rank_battle/finish gives the points and the result shows them
+			b.Emit("Retire", 1);
+			var user = Player.Game.Server.Db.Get(Wizard.PlayerStaticData.UserViewerID);
+			Assert.True(Runtime.RunUntil(() => user.RankWin == 1, 30f), string.Join("\n", Home.Exceptions));
+			Assert.Equal((int)TaskManager.BattleFinishStatus.Retire_Win, mgr.GetbattleFinishStatus());
+			Assert.True(Runtime.RunUntil(() => Wizard.Data.RankMatchFinish.data != null && Wizard.Data.RankMatchFinish.data.battle_point > 0, 30f));
+			Assert.Equal(user.BattlePoint - before, Wizard.Data.RankMatchFinish.data.battle_point);
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Ui + "/BattleResultNew/ButtonGrid/HomeBtnObj/Button") != null, 60f), Player.Game.Tree());
+			b.Close();
+			Assert.Empty(Home.Exceptions);
 		}
 	}
 }
