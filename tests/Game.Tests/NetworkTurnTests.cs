@@ -11,9 +11,9 @@ namespace Game.Tests
 	{
 		const string Ui = Home.Camera + "/Battle/BattleContainer/BattleUIContainer";
 
-		/// <summary>Home → Free → Free (or Rank) → a default deck; the other side (the test's) matches, the user goes first,
-		/// the battle loads on both sides and its opening starts.</summary>
-		static Opponent StartBattle(string menu, string api)
+		/// <summary>Home → Free → Free (or Rank) → a default deck; the other side (the test's) matches, the user goes first
+		/// (or second), the battle loads on both sides and its opening starts.</summary>
+		static Opponent StartBattle(string menu, string api, bool userFirst = true)
 		{
 			Home.Open();
 			foreach (var path in new[] { "_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Free", Home.Page + "/MenuFree/" + menu,
@@ -29,7 +29,7 @@ namespace Game.Tests
 			Runtime.Run(1f);
 			lock (Player.Game.Server.Db.Sync) {
 				Assert.Equal(3004, Convert.ToInt32(Opponent.Data(b.Call(api + "/do_matching", ("deck_no", 91)))["matching_state"]));
-				lobby.ByViewer[b.ViewerId].FirstViewer = Wizard.PlayerStaticData.UserViewerID;
+				lobby.ByViewer[b.ViewerId].FirstViewer = userFirst ? Wizard.PlayerStaticData.UserViewerID : b.ViewerId;
 			}
 			b.Emit("Matched", 2, ("isOwner", 0));
 			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is NetworkBattleMgr && BattleMgrBase.GetIns().m_SBattleLoad != null && BattleMgrBase.GetIns().m_SBattleLoad.isLoadEnd, 30f));
@@ -41,11 +41,13 @@ namespace Game.Tests
 			return b;
 		}
 
-		/// <summary>The other side's mulligan is done ("Ready"): the user's battle starts with the user's turn.</summary>
+		/// <summary>The other side's mulligan is done ("Ready"): the user's battle starts, with the user's turn (after the
+		/// other side's first turn where it goes first).</summary>
 		static NetworkBattleMgr Begin(Opponent b)
 		{
 			var mgr = (NetworkBattleMgr)BattleMgrBase.GetIns();
 			b.Emit("Ready", 1, ("firstCard", mgr.BattleEnemy.HandCardList.Select(c => (object)c.Index).ToList()));
+			if (!mgr.m_FirstFlg) { b.Emit("TurnStart", 1); b.Emit("TurnEnd", 1); }
 			Assert.True(Runtime.RunUntil(() => mgr.BattlePlayer.IsSelfTurn && b.Got("TurnStart") != null, 30f), string.Join("\n", Home.Exceptions));
 			return mgr;
 		}
@@ -72,7 +74,7 @@ namespace Game.Tests
 		[Fact]
 		public void RetireIsReportedAndTheResultGoesHome()
 		{
-			var b = StartBattle("Free", "free_battle");
+			var b = StartBattle("Free", "free_battle", userFirst: false);
 			var mgr = Begin(b);
 			// the user retires from the battle menu: the relay tells both sides, the user's loss goes to free_battle/finish
 			Player.Game.Touch(Ui + "/MenuBtn", true, TouchPhase.Began);
@@ -90,6 +92,8 @@ namespace Game.Tests
 			// the result screen's home button goes back to the home page
 			string home = Ui + "/BattleResultNew/ButtonGrid/HomeBtnObj/Button";
 			Assert.True(Runtime.RunUntil(() => Player.Game.Find(home) != null, 60f), Player.Game.Tree());
+			// the result sent the battle's trace log (the other side's turn start in it)
+			Assert.Contains(user.ClientLogs, l => l.Contains("ReceiveTurnStart"));
 			Player.Game.Click(home);
 			Assert.True(Home.Reach(Home.Page + "/NameFrameRoot/NameFrame/UserNameLabel", 60f));
 			b.Close();
