@@ -23,6 +23,7 @@ namespace Player
 			RegisterFields();
 			Runtime.RegisterPrefab("Effect2D/pf_ef_damage", O("pf_ef_damage").With(O("MOT_root", "MELVEFEN.Main.FlRoot").With(O("OBJ_num", "MELVEFEN.Main.Utility.FlImageNumberComponent"))));
 			Runtime.RegisterPrefab("Effect2D/cmn_card_move_1", O("cmn_card_move_1"));   // the trail of a card dragged from the hand (EffectData.json): blank
+			Runtime.RegisterPrefab("Prefab/UI/EvolutionConfirmation", O("EvolutionConfirmation").With(Button("ConfirmationButton")));
 			Runtime.RegisterPrefab("UI/DeckList/DeckDecision", O("DeckDecision", "DeckDecisionUI", "UIWidget"));
 		}
 
@@ -57,13 +58,30 @@ namespace Player
 			return O("BattleContainer").With(
 				O("Battle3DContainer").With(O("CardHolder", "UnityEngine.BoxCollider"), O("ECardHolder", "UnityEngine.BoxCollider"),
 					O("Camera", "UnityEngine.Camera", "BattleCamera").With(O("m_Camera", "UnityEngine.Camera").Do(go => { go.transform.localPosition = new Vector3(0f, 0f, -1000f); go.GetComponent<Camera>().depth = 2f; })), O("ArrowHead")),
-				Place(O("HandDeck", "UIGrid", "UnityEngine.BoxCollider"), -470f), Place(O("FieldCard", "UIGrid"), -130f), Place(O("EHandDeck", "UIGrid", "UnityEngine.BoxCollider"), 470f), Place(O("EFieldCard", "UIGrid"), 130f),
+				Place(O("HandDeck", "UIGrid"), -470f), Place(O("FieldCard", "UIGrid"), -130f), Place(O("EHandDeck", "UIGrid", "UnityEngine.BoxCollider"), 470f), Place(O("EFieldCard", "UIGrid"), 130f),
 				O("BattleUIContainer", "BattleUIContainer").With(O("ButtonControl", "Wizard.BattleButtonControl"),
 					O("MenuBtn", "Wizard.WizardUIButton", "UISprite", "UnityEngine.BoxCollider"), O("TurnEndBtn", "UIButton", "TurnEndButtonUI", "UnityEngine.BoxCollider"),
-					O("PlayerSemetary"), O("PlayerBanish"), O("EnemySemetary"), O("EnemyBanish"), BattleResult(),
+					O("PlayerSemetary"), O("PlayerBanish"), O("EnemySemetary"), O("EnemyBanish"), BattleResult(), DetailPanel(),
+					O("MulliganInfo", "Wizard.Battle.Mulligan.MulliganInfoControl").With(Button("SubmitBtn").With(O("Label", "UILabel")), O("AbandonZone", "UISprite"), O("AbandonZoneOpponent", "UIWidget"), O("EnemyReadyLabel", "UILabel")),
 					O("BattleStart", "BattleStartControl").With(UserPanel("UserPanelP"), UserPanel("UserPanelE")))
-					.Do(go => { Point(go, "BattleUIContainer", "BattleMenuBtn", go.transform.Find("MenuBtn").gameObject); }),
+					.Do(go => {
+						Point(go, "BattleUIContainer", "BattleMenuBtn", go.transform.Find("MenuBtn").gameObject);
+						Point(go.transform.Find("DetailPanel").gameObject, "DetailPanelControl", "battleButtonControl", go.transform.Find("ButtonControl").gameObject);
+					}),
 				O("CutInContainer"));
+		}
+
+		/// <summary>The card detail panel (the object BattleMgrBase takes for its DetailMgr): the normal and evolved pages
+		/// (sprite, collider, light frame, the description labels' colliders), the evolve button and the evolve-target mark
+		/// with their labels, the buff panel with its title (its colliders tagged as the touch controls test them); the other parts are the fill's children of their fields' names.</summary>
+		static ObjectSpec DetailPanel()
+		{
+			return O("DetailPanel", "DetailPanelControl").With(
+				O("NorPanel", "UISprite", "UnityEngine.BoxCollider").With(O("LightFrame")), O("EvoPanel", "UISprite", "UnityEngine.BoxCollider").With(O("LightFrame")),
+				O("NorDiscLabel", "UILabel", "UnityEngine.BoxCollider"), O("EvoDiscLabel", "UILabel", "UnityEngine.BoxCollider"),
+				Button("EvolutionButton").With(O("Label", "UILabel")), O("EvoTargetPanel").With(O("Label", "UILabel")),
+				O("BuffPanel", "UISprite", "UnityEngine.BoxCollider").With(O("TitleLabel", "UILabel")))
+				.Do(go => { foreach (var c in go.GetComponentsInChildren<BoxCollider>(true)) c.gameObject.tag = "DetailPanel"; });
 		}
 
 		/// <summary>A hand or field grid: laid out in the battle's world units (the UI root's pixels times 360), at its height on the board.</summary>
