@@ -52,13 +52,14 @@ namespace Player
 		}
 	
 		/// <summary>The battle's scene objects that BattleMgrBase finds by name: the 3D side (card holders, the camera, both
-		/// sides' hand and field grids) and the UI side (menu and turn-end buttons, the graveyard and banish roots).</summary>
+		/// sides' hand and field grids) and the UI side (menu and turn-end buttons, the graveyard and banish roots, the card
+		/// detail panel, the mulligan view whose decide button calls the button control's mulligan submit).</summary>
 		static ObjectSpec BattleContainer()
 		{
 			return O("BattleContainer").With(
 				O("Battle3DContainer").With(O("CardHolder", "UnityEngine.BoxCollider"), O("ECardHolder", "UnityEngine.BoxCollider"),
 					O("Camera", "UnityEngine.Camera", "BattleCamera").With(O("m_Camera", "UnityEngine.Camera").Do(go => { go.transform.localPosition = new Vector3(0f, 0f, -1000f); go.GetComponent<Camera>().depth = 2f; })), O("ArrowHead")),
-				Place(O("HandDeck", "UIGrid"), -470f), Place(O("FieldCard", "UIGrid"), -130f), Place(O("EHandDeck", "UIGrid", "UnityEngine.BoxCollider"), 470f), Place(O("EFieldCard", "UIGrid"), 130f),
+				Place(O("HandDeck", "UIGrid", "UnityEngine.BoxCollider"), -470f), Place(O("FieldCard", "UIGrid"), -130f), Place(O("EHandDeck", "UIGrid", "UnityEngine.BoxCollider"), 470f), Place(O("EFieldCard", "UIGrid"), 130f),
 				O("BattleUIContainer", "BattleUIContainer").With(O("ButtonControl", "Wizard.BattleButtonControl"),
 					O("MenuBtn", "Wizard.WizardUIButton", "UISprite", "UnityEngine.BoxCollider"), O("TurnEndBtn", "UIButton", "TurnEndButtonUI", "UnityEngine.BoxCollider"),
 					O("PlayerSemetary"), O("PlayerBanish"), O("EnemySemetary"), O("EnemyBanish"), BattleResult(), DetailPanel(),
@@ -67,6 +68,7 @@ namespace Player
 					.Do(go => {
 						Point(go, "BattleUIContainer", "BattleMenuBtn", go.transform.Find("MenuBtn").gameObject);
 						Point(go.transform.Find("DetailPanel").gameObject, "DetailPanelControl", "battleButtonControl", go.transform.Find("ButtonControl").gameObject);
+						go.transform.Find("MulliganInfo/SubmitBtn").GetComponent<UIButton>().onClick.Add(new EventDelegate(go.transform.Find("ButtonControl").GetComponent<Wizard.BattleButtonControl>(), "OnPressMulliganSubmit"));
 					}),
 				O("CutInContainer"));
 		}

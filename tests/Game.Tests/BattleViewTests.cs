@@ -57,7 +57,7 @@ namespace Game.Tests
 			Runtime.Run(0.2f);
 			Player.Game.Command("release " + ObjectPath(follower));
 			Assert.True(Runtime.RunUntil(() => panel.IsShow, 5f), "no detail of the follower");
-			follower = panel._card;
+			follower = panel._card;   // the card under the finger: played cards stay under the hand grid, where names repeat
 			Assert.True(follower.IsOnField && me.CanEvolution(follower, false));
 			Assert.True(panel.EvolveButton.gameObject.activeSelf && panel.EvolveButton.isEnabled);
 			// The evolve button asks for confirmation (the setting's default); the dialog's button evolves the follower.
