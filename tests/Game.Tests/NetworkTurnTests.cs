@@ -41,11 +41,16 @@ namespace Game.Tests
 			return b;
 		}
 
-		/// <summary>The other side's mulligan is done ("Ready"): the user's battle starts, with the user's turn (after the
-		/// other side's first turn where it goes first).</summary>
+		/// <summary>Both mulligans are decided (the user's on its mulligan view; the other side's "Ready"): the user's battle
+		/// starts, with the user's turn (after the other side's first turn where it goes first).</summary>
 		static NetworkBattleMgr Begin(Opponent b)
 		{
 			var mgr = (NetworkBattleMgr)BattleMgrBase.GetIns();
+			// the opening plays (the relay's real clock: some seconds), then the mulligan view deals the three cards
+			Assert.True(Runtime.RunUntil(() => mgr.m_MulliganMgr is Wizard.Battle.Mulligan.NetworkMulliganMgr && mgr.VfxMgr.IsEnd, 60f));
+			Player.Game.Click(Ui + "/MulliganInfo/SubmitBtn");
+			Assert.True(Runtime.RunUntil(() => b.Got("Ready") != null, 30f));
+			Assert.Equal(3, b.Got("Ready")["firstCard"].GetArrayLength());
 			b.Emit("Ready", 1, ("firstCard", mgr.BattleEnemy.HandCardList.Select(c => (object)c.Index).ToList()));
 			if (!mgr.m_FirstFlg) { b.Emit("TurnStart", 1); b.Emit("TurnEnd", 1); }
 			Assert.True(Runtime.RunUntil(() => mgr.BattlePlayer.IsSelfTurn && b.Got("TurnStart") != null, 30f), string.Join("\n", Home.Exceptions));
