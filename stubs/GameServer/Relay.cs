@@ -4,8 +4,9 @@
 // events in the same form. It tells matched players about each other ("Matched"), fans out
 // "Loaded", passes "Alive", runs the private-room lobby (entry, ready, BattleStart...) and relays
 // every battle message to the opponent, numbered per receiver ("playSeq"), resending what a
-// receiver reports missing (PingStat "currentSeq") as "Resume". A retire or a battle's finish goes
-// to both players (a retire with "isWin" for each).
+// receiver reports missing (PingStat "currentSeq") as "Resume". A mulligan's "Ready" is held until
+// the other player's is in; a retire or a battle's finish goes to both players (a retire with
+// "isWin" for each).
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -44,6 +45,7 @@ namespace GameServer
 		readonly List<Conn> all = new List<Conn>();
 		readonly Dictionary<(long, int), Outbox> outboxes = new Dictionary<(long, int), Outbox>();
 		readonly HashSet<long> matchedAsked = new HashSet<long>();
+		readonly Dictionary<(long, int), Dictionary<string, object>> mulligans = new Dictionary<(long, int), Dictionary<string, object>>();
 		readonly Dictionary<int, Match> current = new Dictionary<int, Match>();
 		readonly MsgPack.BoxingPacker packer = new MsgPack.BoxingPacker();
 
@@ -137,6 +139,17 @@ namespace GameServer
 					break;
 				case "PingStat":
 					if (m != null) Resend(m, conn.ViewerId, Int(msg.GetValueOrDefault("currentSeq")), TimeSpan.FromSeconds(3));
+					break;
+				case "Ready":
+					// the mulligans end together: each player's redraw is held until the other's is in, then both get the other's
+					if (m == null || !m.Full) break;
+					m.Log.Add(JsonSerializer.Serialize(new Dictionary<string, object>(Clean(msg)) { ["vid"] = conn.ViewerId }, JsonOut));
+					mulligans[(m.Id, conn.ViewerId)] = Clean(msg);
+					int oppo = m.Other(conn.ViewerId).ViewerId;
+					if (!mulligans.TryGetValue((m.Id, oppo), out var theirs)) break;
+					Numbered(m, conn.ViewerId, theirs);
+					Numbered(m, oppo, mulligans[(m.Id, conn.ViewerId)]);
+					foreach (var w in Watchers(m)) foreach (var s in new[] { m.A, m.B }) Send(w, new Dictionary<string, object>(mulligans[(m.Id, s.ViewerId)]) { ["isPlayer"] = s == m.A ? 1 : 0 });
 					break;
 				case "Retire": case "BattleFinish":
 					// both players hear the end: a retire tells each whether it won, the winner's finish comes back to it too

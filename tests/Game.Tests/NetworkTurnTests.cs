@@ -48,10 +48,13 @@ namespace Game.Tests
 			var mgr = (NetworkBattleMgr)BattleMgrBase.GetIns();
 			// the opening plays (the relay's real clock: some seconds), then the mulligan view deals the three cards
 			Assert.True(Runtime.RunUntil(() => mgr.m_MulliganMgr is Wizard.Battle.Mulligan.NetworkMulliganMgr && mgr.VfxMgr.IsEnd, 60f));
+			// the other side decides first: the relay holds its redraw until the user's is in, so the user's mulligan stays open
+			b.Emit("Ready", 1, ("firstCard", mgr.BattleEnemy.HandCardList.Select(c => (object)c.Index).ToList()));
+			Runtime.Run(2f);
+			Assert.False(mgr.IsMulliganSubmitted || mgr.BattlePlayer.IsSelfTurn || b.Got("Ready") != null);
 			Player.Game.Click(Ui + "/MulliganInfo/SubmitBtn");
 			Assert.True(Runtime.RunUntil(() => b.Got("Ready") != null, 30f));
 			Assert.Equal(3, b.Got("Ready")["firstCard"].GetArrayLength());
-			b.Emit("Ready", 1, ("firstCard", mgr.BattleEnemy.HandCardList.Select(c => (object)c.Index).ToList()));
 			if (!mgr.m_FirstFlg) { b.Emit("TurnStart", 1); b.Emit("TurnEnd", 1); }
 			Assert.True(Runtime.RunUntil(() => mgr.BattlePlayer.IsSelfTurn && b.Got("TurnStart") != null, 30f), string.Join("\n", Home.Exceptions));
 			return mgr;
