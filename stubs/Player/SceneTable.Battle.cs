@@ -69,6 +69,7 @@ namespace Player
 						Point(go, "BattleUIContainer", "BattleMenuBtn", go.transform.Find("MenuBtn").gameObject);
 						Point(go.transform.Find("DetailPanel").gameObject, "DetailPanelControl", "battleButtonControl", go.transform.Find("ButtonControl").gameObject);
 						go.transform.Find("MulliganInfo/SubmitBtn").GetComponent<UIButton>().onClick.Add(new EventDelegate(go.transform.Find("ButtonControl").GetComponent<Wizard.BattleButtonControl>(), "OnPressMulliganSubmit"));
+						go.transform.Find("MulliganInfo/SubmitBtn").gameObject.SetActive(false);   // shown by the mulligan phase (MulliganInfoControl.Show)
 					}),
 				O("CutInContainer"));
 		}

@@ -47,7 +47,8 @@ namespace Game.Tests
 		{
 			var mgr = (NetworkBattleMgr)BattleMgrBase.GetIns();
 			// the opening plays (the relay's real clock: some seconds), then the mulligan view deals the three cards
-			Assert.True(Runtime.RunUntil(() => mgr.m_MulliganMgr is Wizard.Battle.Mulligan.NetworkMulliganMgr && mgr.VfxMgr.IsEnd, 60f));
+			Assert.True(Home.Reach(Ui + "/MulliganInfo/SubmitBtn", 60f));
+			Assert.True(Runtime.RunUntil(() => mgr.VfxMgr.IsEnd, 30f));
 			// the other side decides first: the relay holds its redraw until the user's is in, so the user's mulligan stays open
 			b.Emit("Ready", 1, ("firstCard", mgr.BattleEnemy.HandCardList.Select(c => (object)c.Index).ToList()));
 			Runtime.Run(2f);
