@@ -97,6 +97,11 @@ public class NetworkBattleSender
 		}
 		Emit(NetworkDataURI.Echo, info);
 		_networkBattleData.isEchoWait = false;
+		// the played message leaves the receive stock now that its play is done (else it would be played again)
+		if (ToolboxGame.RealTimeNetworkBattle != null)
+		{
+			ToolboxGame.RealTimeNetworkBattle.UpdateReceiveSequence();
+		}
 	}
 
 	public void SendChatStamp(string stamp)
