@@ -71,8 +71,15 @@ namespace Game.Tests
 			Player.Game.Click(Ui + "/TurnEndBtn");
 			Assert.True(Runtime.RunUntil(() => b.Got("TurnEnd") != null && !mgr.BattlePlayer.IsSelfTurn, 30f));
 			Assert.True(b.Got("TurnEnd")["playSeq"].GetInt32() > b.Got("TurnStart")["playSeq"].GetInt32());
-			// the other side plays its turn: the user's battle follows it to the user's second turn, which the other side hears of
+			// the other side plays its turn, a one-cost follower from its hand (the card named as it goes public): the user's
+			// battle puts it on the other side's field, once, and answers with one echo; then the user's second turn starts
 			b.Emit("TurnStart", 1);
+			int id = mgr.BattlePlayer.AllCards.First(c => c.IsUnit && c.Cost == 1).CardId, idx = mgr.BattleEnemy.HandCardList[0].Index;
+			b.Emit("PlayHand", 1, ("playIdx", idx), ("knownList", new[] { new System.Collections.Generic.Dictionary<string, object> { { "idx", idx }, { "card_id", id }, { "to", 20 }, { "isSelf", 1 }, { "cost", 1 } } }));
+			Assert.True(Runtime.RunUntil(() => mgr.BattleEnemy.InPlayCards.Any(c => c.Index == idx && c.CardId == id) && b.Got("Echo") != null, 30f), string.Join("\n", Home.Exceptions));
+			Runtime.Run(2f);
+			Assert.Single(b.Received, m => m["uri"].GetString() == "Echo");
+			Assert.Equal(idx, b.Got("Echo")["playIdx"].GetInt32());
 			b.Emit("TurnEnd", 1);
 			Assert.True(Runtime.RunUntil(() => mgr.BattlePlayer.IsSelfTurn && mgr.TurnCount == 2, 30f), mgr.TurnCount + string.Join("\n", Home.Exceptions));
 			Assert.True(Runtime.RunUntil(() => b.Received.Count(m => m["uri"].GetString() == "TurnStart") == 2, 30f));
