@@ -943,6 +943,11 @@ public class BattleCardBase : IReadOnlyBattleCardInfo, IBattleCardUniqueID
 		return m_vfxCreator.CreateDraw(pos, BaseParameter != null && BaseParameter.Rarity >= 4);
 	}
 
+	public VfxBase Pick()
+	{
+		return m_vfxCreator.CreatePick();
+	}
+
 	public VfxBase Moving(Vector3 pos)
 	{
 		return m_vfxCreator.CreateMoving(pos);

@@ -550,7 +550,7 @@ public abstract class BattlePlayerBase : IBattlePlayerReadOnlyInfo
 		get { return InPlayCards.Count() >= IN_PLAY_MAX; }
 	}
 
-	// Plays a hand card: pays its cost, counts it, and moves it to the field (unit, field) or the graveyard (spell).
+	// Plays a hand card: pays its cost, counts it, and moves it to the field (unit, field) or the graveyard (spell), its view with it.
 	public VfxBase PlayCard(BattleCardBase card)
 	{
 		var seq = SequentialVfxPlayer.Create();
@@ -576,6 +576,13 @@ public abstract class BattlePlayerBase : IBattlePlayerReadOnlyInfo
 		else
 		{
 			seq.Register(PutInPlay(card));
+		}
+		if (!m_isVirtual && (card.IsSpell || ClassAndInPlayCardList.Contains(card)))
+		{
+			// The card leaves the hand view for the play queue, then its pick view takes it to the field (or the graveyard).
+			BattleView.HandView.RemoveCardFromView(card.BattleCardView, 0.3f);
+			seq.Register(BattleView.PlayQueueView.AddCardToViewVfx(card.BattleCardView, false));
+			seq.Register(card.Pick());
 		}
 		if (OnAddPlayCardAfterEvent != null)
 		{

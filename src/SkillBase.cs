@@ -190,14 +190,14 @@ public abstract class SkillBase
 		}
 	}
 
-	// Clears the can-play highlight of the owner and the targets at once (callers ignore the returned effect).
+	// Clears the can-play highlight of the owner and the targets at once (callers ignore the returned effect); leaders have none.
 	public virtual VfxBase Start(CallParameter parameter)
 	{
 		if (!BattleMgrBase.IsForecast)
 		{
 			foreach (var card in parameter.targetCards.Concat(new[] { SkillPrm.ownerCard }))
 			{
-				if (card != null && card.BattleCardView != null)
+				if (card != null && !card.IsClass && card.BattleCardView != null)
 				{
 					card.BattleCardView.HideCanPlayEffect();
 				}
