@@ -91,14 +91,21 @@ public class HandControl : MonoBehaviour
 		_handState = (enabled && _isPlayer) ? handState : HandState.NORMAL;
 	}
 
-	// Makes the card a child of the hand so the hand positions are its local positions.
+	// Makes the card a child of the hand's grid so the hand positions are its local positions.
 	public void AttachCardView(BattleCardView cardView)
 	{
 		if (cardView == null || cardView.Transform == null)
 		{
 			return;
 		}
-		cardView.Transform.parent = transform;
+		cardView.Transform.parent = Grid;
+	}
+
+	// Where the cards lie: the hand object's "Grid" child (in the battle's world units, while the hand object and its touch box
+	// are in UI pixels), or else the hand object itself.
+	private Transform Grid
+	{
+		get { var grid = transform.Find("Grid"); return (grid != null) ? grid : transform; }
 	}
 
 	public Vector3 GetHandCardPos(int idx)
@@ -153,9 +160,9 @@ public class HandControl : MonoBehaviour
 			{
 				continue;
 			}
-			if (target.parent != transform)
+			if (target.parent != Grid)
 			{
-				target.parent = transform;
+				target.parent = Grid;
 			}
 			var move = new Move
 			{

@@ -52,14 +52,21 @@ namespace Player
 		}
 	
 		/// <summary>The battle's scene objects that BattleMgrBase finds by name: the 3D side (card holders, the camera, both
-		/// sides' hand and field grids) and the UI side (menu and turn-end buttons, the graveyard and banish roots, the card
+		/// sides' hand and field grids; the player's hand object stays in UI pixels, as BattlePlayerView sizes its touch box
+		/// right of and above its origin, and holds in that box the grid its cards lie on) and the UI side (menu and turn-end buttons, the graveyard and banish roots, the card
 		/// detail panel, the mulligan view whose decide button calls the button control's mulligan submit).</summary>
 		static ObjectSpec BattleContainer()
 		{
 			return O("BattleContainer").With(
 				O("Battle3DContainer").With(O("CardHolder", "UnityEngine.BoxCollider"), O("ECardHolder", "UnityEngine.BoxCollider"),
 					O("Camera", "UnityEngine.Camera", "BattleCamera").With(O("m_Camera", "UnityEngine.Camera").Do(go => { go.transform.localPosition = new Vector3(0f, 0f, -1000f); go.GetComponent<Camera>().depth = 2f; })), O("ArrowHead")),
-				Place(O("HandDeck", "UIGrid", "UnityEngine.BoxCollider"), -470f), Place(O("FieldCard", "UIGrid"), -130f), Place(O("EHandDeck", "UIGrid", "UnityEngine.BoxCollider"), 470f), Place(O("EFieldCard", "UIGrid"), 130f),
+				O("HandDeck", "UIGrid", "UnityEngine.BoxCollider").With(O("Grid")).Do(go => {
+					go.transform.localPosition = new Vector3(-500f, -530f, 0f);
+					go.transform.Find("Grid").localPosition = new Vector3(500f, 60f, 0f);
+					go.transform.Find("Grid").localScale = Vector3.one * 360f;
+					go.GetComponent<UIGrid>().enabled = false;   // HandControl lays the cards out, not the grid
+				}),
+				Place(O("FieldCard", "UIGrid"), -130f), Place(O("EHandDeck", "UIGrid", "UnityEngine.BoxCollider"), 470f), Place(O("EFieldCard", "UIGrid"), 130f),
 				O("BattleUIContainer", "BattleUIContainer").With(O("ButtonControl", "Wizard.BattleButtonControl"),
 					O("MenuBtn", "Wizard.WizardUIButton", "UISprite", "UnityEngine.BoxCollider"), O("TurnEndBtn", "UIButton", "TurnEndButtonUI", "UnityEngine.BoxCollider"),
 					O("PlayerSemetary"), O("PlayerBanish"), O("EnemySemetary"), O("EnemyBanish"), BattleResult(), DetailPanel(),

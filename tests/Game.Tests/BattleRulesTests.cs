@@ -137,6 +137,10 @@ namespace Game.Tests
 			Assert.True(spell.IsCantPlay);
 			Play(mgr, 900000210);
 			Assert.Equal(new[] { 900000170, 900000170 }, me.DeckCardList.Select(c => c.CardId));
+			// A special win ends the battle as the card's side's win.
+			Play(mgr, 900000220);
+			Assert.True(Runtime.RunUntil(() => mgr.GetState() == BattleMgrBase.STATE_TYPE.RESULT, 10f));
+			Assert.Equal(1, mgr.isQuestSuccessful);
 			Assert.Empty(Home.Exceptions);
 		}
 

@@ -162,12 +162,13 @@ namespace Game.Tests
 					Assert.True(Runtime.RunUntil(() => target.Life < life || !enemy.ClassAndInPlayCardList.Contains(target), 20f));
 					attacked = true;
 				}
-				// The hand's last card lies on top: dragged onto the field, it is played for its cost (as many as the play points pay for).
+				// The hand's last card lies on top: dragged onto the field, it is played for its cost (as many as the play points pay for) and its object stands on the field grid.
 				for (var card = me.HandCardList.LastOrDefault(); !attacked && card != null && card.IsUnit && card.Cost <= me.Pp && !me.IsInPlayFull && (!played || enemy.ClassAndInPlayCardList.All(c => c.IsClass)); card = me.HandCardList.LastOrDefault()) {
 					int pp = me.Pp;
 					Drag(ObjectPath(card), leader);
 					Assert.True(Runtime.RunUntil(() => me.ClassAndInPlayCardList.Contains(card) && mgr.VfxMgr.IsEnd, 20f));
 					Assert.Equal(pp - card.Cost, me.Pp);
+					Assert.Equal("FieldCard", card.BattleCardView.Transform.parent.name);
 					played = true;
 				}
 				if (!attacked) EndTurn(mgr);
@@ -181,7 +182,9 @@ namespace Game.Tests
 		static string ObjectPath(BattleCardBase card)
 		{
 			Transform t = card.BattleCardView.Transform;
-			return Home.Camera + "/Battle/BattleContainer/" + t.parent.name + "/" + t.name;
+			string path = t.name;
+			for (t = t.parent; t.name != "BattleContainer"; t = t.parent) path = t.name + "/" + path;
+			return Home.Camera + "/Battle/BattleContainer/" + path;
 		}
 
 		static void EndTurn(BattleMgrBase mgr)

@@ -1,4 +1,5 @@
-// The battle's card detail panel in a practice battle: a tap on a follower on the field shows it, and its evolve button evolves it.
+// The battle's views in a practice battle: the hand zooms at a touch and a held hand card shows its detail; a tap on a follower
+// on the field shows its detail panel, and its evolve button evolves it.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -23,11 +24,13 @@ namespace Game.Tests
 		static string ObjectPath(BattleCardBase card)
 		{
 			Transform t = card.BattleCardView.Transform;
-			return Home.Camera + "/Battle/BattleContainer/" + t.parent.name + "/" + t.name;
+			string path = t.name;
+			for (t = t.parent; t.name != "BattleContainer"; t = t.parent) path = t.name + "/" + path;
+			return Home.Camera + "/Battle/BattleContainer/" + path;
 		}
 
-		[Fact]
-		public void TappedFollowerShowsTheDetailPanelAndItsEvolveButtonEvolves()
+		/// <summary>Home → Quest → Practice → the first default deck → Royal at the first level, up to the battle's main phase.</summary>
+		static BattleMgrBase StartPractice()
 		{
 			Home.Open();
 			Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Quest");
@@ -37,7 +40,34 @@ namespace Game.Tests
 			Click(Home.Camera + "/ClassSelectionPage/Class2");
 			Click(Home.Camera + "/ClassSelectionPage/m_LevelPanel/Level1");
 			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is SingleBattleMgr && BattleMgrBase.GetIns().GetState() == BattleMgrBase.STATE_TYPE.MAIN, 60f), string.Join("\n", Home.Exceptions));
-			var mgr = BattleMgrBase.GetIns();
+			return BattleMgrBase.GetIns();
+		}
+
+		[Fact]
+		public void TouchedHandZoomsAndAHeldCardShowsItsDetail()
+		{
+			var mgr = StartPractice();
+			var me = mgr.BattlePlayer;
+			var panel = mgr.m_DetailMgr.m_DetailPanelControl;
+			WaitForPlayerTurn(mgr);
+			// The first touch on the pulled-in hand zooms it; the card then held shows its detail panel.
+			var card = me.HandCardList.Last();
+			Player.Game.Command("press " + ObjectPath(card));
+			Player.Game.Command("release");
+			Assert.True(Runtime.RunUntil(() => me.HandControl.GetHandState() == HandControl.HandState.ZOOM, 2f), "the hand did not zoom");
+			Assert.False(panel.IsShow);
+			Runtime.Run(0.5f);
+			Player.Game.Command("press " + ObjectPath(card));
+			Assert.True(Runtime.RunUntil(() => panel.IsShow, 2f), "no detail of the held card");
+			Assert.Same(card, panel._card);
+			Player.Game.Command("release");
+			Assert.Empty(Home.Exceptions);
+		}
+
+		[Fact]
+		public void TappedFollowerShowsTheDetailPanelAndItsEvolveButtonEvolves()
+		{
+			var mgr = StartPractice();
 			var me = mgr.BattlePlayer;
 			var panel = mgr.m_DetailMgr.m_DetailPanelControl;
 			WaitForPlayerTurn(mgr);
@@ -57,7 +87,6 @@ namespace Game.Tests
 			Runtime.Run(0.2f);
 			Player.Game.Command("release " + ObjectPath(follower));
 			Assert.True(Runtime.RunUntil(() => panel.IsShow, 5f), "no detail of the follower");
-			follower = panel._card;   // the card under the finger: played cards stay under the hand grid, where names repeat
 			Assert.True(follower.IsOnField && me.CanEvolution(follower, false));
 			Assert.True(panel.EvolveButton.gameObject.activeSelf && panel.EvolveButton.isEnabled);
 			// The evolve button asks for confirmation (the setting's default); the dialog's button evolves the follower.
