@@ -65,6 +65,27 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void NetworkMulliganCardDraggedToTheGiveBackZoneIsExchanged()
+		{
+			var b = NetworkBattleTests.StartFreeBattle();
+			var mgr = BattleMgrBase.GetIns();
+			var me = mgr.BattlePlayer;
+			string info = Home.Camera + "/Battle/BattleContainer/BattleUIContainer/MulliganInfo";
+			Assert.True(Runtime.RunUntil(() => mgr.m_MulliganMgr.PlayerMlgCtrl != null && mgr.m_MulliganMgr.PlayerMlgCtrl.GetFirstDrawList().Count == 3 && mgr.VfxMgr.IsEnd, 30f), string.Join("\n", Home.Exceptions));
+			// An opening-hand card (the last lies on top) dragged up to the give-back zone is marked; the submit swaps it for a card from the deck.
+			var card = me.HandCardList.Last();
+			Player.Game.Command("press " + ObjectPath(card));
+			Player.Game.Command("drag " + info + "/AbandonZone");
+			Player.Game.Command("release");
+			Click(info + "/SubmitBtn");
+			Assert.True(Runtime.RunUntil(() => !me.HandCardList.Contains(card), 10f), "the card was not exchanged");
+			Assert.Contains(card, me.DeckCardList);
+			Assert.Equal(3, me.HandCardList.Count);
+			b.Close();
+			Assert.Empty(Home.Exceptions);
+		}
+
+		[Fact]
 		public void TappedFollowerShowsTheDetailPanelAndItsEvolveButtonEvolves()
 		{
 			var mgr = StartPractice();

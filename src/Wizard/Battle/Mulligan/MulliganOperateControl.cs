@@ -1,5 +1,7 @@
 // Stands for the player's mulligan operations: dragging an opening-hand card to give it back or keep it again.
 using System.Collections.Generic;
+using System.Linq;
+using UnityEngine;
 using Wizard.Battle.View.Vfx;
 
 namespace Wizard.Battle.Mulligan
@@ -61,6 +63,27 @@ namespace Wizard.Battle.Mulligan
 			m_MulliganView.DragStart();
 			return true;
 		}
+
+		// The finger: pressed on an opening-hand card it drags the card; lifted past the drag distance (up to the give-back zone,
+		// or down again), the card changes side.
+		public VfxBase Update(Camera camera)
+		{
+			InputMgr input = GameMgr.InputMgrIns();
+			if (input.IsDown())
+			{
+				Ray ray = camera.ScreenPointToRay(Input.mousePosition);
+				BattlePlayerBase player = BattleMgrBase.GetIns().BattlePlayer;
+				StartDrag(Physics.RaycastAll(ray.origin, ray.direction, Mathf.Infinity).OrderBy(h => h.distance)
+					.Select(h => player.FindCardFromGameObject(h.collider.transform.parent.gameObject)).FirstOrDefault(c => c != null));
+			}
+			else if (input.IsUp())
+			{
+				return EndDrag(Mathf.Abs(input.GetPos().y - input.GetFirstPos().y) >= DragDistance);
+			}
+			return NullVfx.GetInstance();
+		}
+
+		private const float DragDistance = 40f;
 
 		// The drag ends: over the other zone the card changes side, else the drag is cancelled.
 		public VfxBase EndDrag(bool droppedOnOtherSide)

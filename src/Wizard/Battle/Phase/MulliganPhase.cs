@@ -1,5 +1,5 @@
-// Mulligan of a battle without a network opponent: both sides draw the opening hand, the AI swaps its cards,
-// and the battle starts when the player submits (at once when there is no mulligan screen).
+// Mulligan of a battle without a network opponent: both sides draw the opening hand, the AI swaps its cards, the player's
+// drags mark cards to give back, and the battle starts when the player submits (at once when there is no mulligan screen).
 using System.Collections.Generic;
 using System.Linq;
 using Wizard.Battle.Mulligan;
@@ -17,6 +17,7 @@ namespace Wizard.Battle.Phase
 		private readonly bool _drawFirstHand;
 		private readonly bool _keepHand;
 		private bool _hasMulliganScreen;
+		private MulliganOperateControl _operateControl;
 
 		// drawFirstHand=false keeps the hands as they are (scripted battles deal their own); keepHand=true submits at once (recovered battles).
 		public MulliganPhase(BattleMgrBase battleMgr, bool drawFirstHand = true, bool keepHand = false)
@@ -37,7 +38,10 @@ namespace Wizard.Battle.Phase
 			{
 				seq.Register(mulliganMgr.InitMulligan(info, _battleMgr.BattlePlayer.PlayerBattleView));
 				seq.Register(mulliganMgr.MulliganStartDraw(_battleMgr.BattlePlayer, _battleMgr.BattleEnemy, _battleMgr.m_FirstFlg, _battleMgr.SkillProcessor));
+				seq.Register(JoinHandView(_battleMgr.BattlePlayer));
+				seq.Register(JoinHandView(_battleMgr.BattleEnemy));
 				info.Show(MulliganInfoControl.ViewType.Player);
+				_operateControl = new MulliganOperateControl(mulliganMgr.PlayerMlgCtrl);
 			}
 			else
 			{
@@ -60,9 +64,14 @@ namespace Wizard.Battle.Phase
 			{
 				return NullVfx.GetInstance();
 			}
-			// The opening hand joins the hand view, as a turn's draw does.
 			var drawn = player.DrawDeckToHand(count, _battleMgr.SkillProcessor).Vfx;
-			return SequentialVfxPlayer.Create(drawn, InstantVfx.Create(() => player.BattleView.HandView.AddCardsToView(player.HandCardList.Select(c => c.BattleCardView), 0f)));
+			return SequentialVfxPlayer.Create(drawn, JoinHandView(player));
+		}
+
+		// The opening hand joins the hand view, as a turn's draw does.
+		private static VfxBase JoinHandView(BattlePlayerBase player)
+		{
+			return InstantVfx.Create(() => player.BattleView.HandView.AddCardsToView(player.HandCardList.Select(c => c.BattleCardView), 0f));
 		}
 
 		// The swapped cards go back into the deck and as many new ones are drawn from the top.
@@ -91,8 +100,18 @@ namespace Wizard.Battle.Phase
 			player.CallRecordingMulligan(abandon, positions);
 		}
 
+		// The player's drags on the opening hand, until the submit.
+		protected void UpdateOperation()
+		{
+			if (_operateControl != null && !_battleMgr.IsMulliganSubmitted)
+			{
+				_battleMgr.VfxMgr.RegisterImmediateVfx(_operateControl.Update(_battleMgr.m_BattleCamera.m_Camera));
+			}
+		}
+
 		public virtual VfxWith<IPhase> Update(float dt)
 		{
+			UpdateOperation();
 			if (!_isSetup || _isStarted || !_battleMgr.VfxMgr.IsEnd)
 			{
 				return new VfxWith<IPhase>(NullVfx.GetInstance(), null);

@@ -23,6 +23,7 @@ namespace Wizard.Battle.Phase
 		// The battle starts from EndMulligan, when the opponent's side is known, not from the local submit.
 		public override VfxWith<IPhase> Update(float dt)
 		{
+			UpdateOperation();
 			return new VfxWith<IPhase>(NullVfx.GetInstance(), null);
 		}
 
