@@ -41,7 +41,8 @@ namespace Wizard.Battle.Phase
 				seq.Register(JoinHandView(_battleMgr.BattlePlayer));
 				seq.Register(JoinHandView(_battleMgr.BattleEnemy));
 				info.Show(MulliganInfoControl.ViewType.Player);
-				_operateControl = new MulliganOperateControl(mulliganMgr.PlayerMlgCtrl);
+				var tutorial = _battleMgr as Wizard.Battle.Tutorial.TutorialBattleMgrBase;
+				_operateControl = (tutorial != null) ? new TutorialMulliganOperateControl(mulliganMgr.PlayerMlgCtrl, tutorial) : new MulliganOperateControl(mulliganMgr.PlayerMlgCtrl);
 			}
 			else
 			{
