@@ -32,7 +32,7 @@ namespace Game.Tests
 		static bool Reach(string path, float seconds = 30f) { return Home.Reach(path, seconds); }
 
 		/// <summary>The user as the servers' stand-in saved it.</summary>
-		GameServer.User Saved() { return GameServer.Store.Open(data).Users.Values.Single(); }
+		GameServer.User Saved() { return GameServer.Store.Open(data).Users.Values.Single(u => u.ViewerId == Wizard.PlayerStaticData.UserViewerID); }
 
 		/// <summary>The home page, its notice closed, the Arena menu's 2Pick entry open.</summary>
 		static void OpenArena()
@@ -48,8 +48,10 @@ namespace Game.Tests
 			Assert.True(Reach(Entry));
 		}
 
-		[Fact]
-		public void DraftPaidInRupiesToAFullDeckOpensMatching()
+		const string View = Camera + "/TwoPick", Matching = View + "/MatchingPanel";
+
+		/// <summary>The entry paid in rupies, the first class and fifteen picks: the matching panel shows.</summary>
+		void Draft()
 		{
 			OpenArena();
 			int rupy = Saved().Rupy;
@@ -58,7 +60,7 @@ namespace Game.Tests
 			Player.Game.Click(Dialog + "/button1");
 			Runtime.Run(5f);
 			Assert.Equal(rupy - 150, Saved().Rupy);
-			const string View = Camera + "/TwoPick", Pick = View + "/CardPickPanel/CardPickObj";
+			const string Pick = View + "/CardPickPanel/CardPickObj";
 			Runtime.Run(3f);
 			Player.Game.Click(View + "/ClassSelPanel/ClassSelObj/Btn0");
 			for (int i = 0; i < 15; i++) {
@@ -66,16 +68,80 @@ namespace Game.Tests
 				Player.Game.Click(Pick + "/SelectBtn" + i % 2);
 				Runtime.Run(1f);
 			}
-			Assert.True(Reach(View + "/MatchingPanel/BattleBtnObj"));
-			Assert.Equal(30, Saved().Arena.Cards.Count);
+			Assert.True(Reach(Matching + "/BattleBtnObj"));
 			Runtime.Run(2f);
-			Player.Game.Click(View + "/MatchingPanel/BattleBtnObj/Button0");
+		}
+
+		[Fact]
+		public void DraftPaidInRupiesToAFullDeckOpensMatching()
+		{
+			Draft();
+			Assert.Equal(30, Saved().Arena.Cards.Count);
+			Player.Game.Click(Matching + "/BattleBtnObj/Button0");
 			Assert.True(Reach(Camera + "/RankMatch"));
 			// the 2Pick matching (arena_two_pick_battle/do_matching) waits with the drafted deck for an opponent
 			GameServer.Side waiting = null;
 			Assert.True(Runtime.RunUntil(() => Player.Game.Server.Api.Lobby.Waiting.TryGetValue(Wizard.PlayerStaticData.UserViewerID, out waiting), 30f));
 			Assert.Equal("arena", waiting.Mode);
 			Assert.Equal(Saved().Arena.Cards, waiting.Cards);
+			Assert.Empty(Home.Exceptions);
+		}
+
+		[Fact]
+		public void ArenaBattleWonShowsTheResultThenTheNextBattle()
+		{
+			Draft();
+			Player.Game.Click(Matching + "/BattleBtnObj/Button0");
+			Assert.True(Reach(Camera + "/RankMatch"));
+			Assert.True(Runtime.RunUntil(() => Player.Game.Server.Api.Lobby.Waiting.ContainsKey(Wizard.PlayerStaticData.UserViewerID), 30f));
+			// the other user drafts too and asks for an arena match; both meet on the relay and the battle loads
+			var b = new Opponent();
+			b.Call("arena_two_pick/entry", ("consume_item_type", GameServer.Arena.PayRupy));
+			var run = Player.Game.Server.Db.Get(b.ViewerId).Arena;
+			b.Call("arena_two_pick/class_choose", ("class_id", run.Class1));
+			for (int i = 0; i < 15; i++) b.Call("arena_two_pick/card_choose", ("selected_id", 1));
+			b.Emit("InitBattle", 2);
+			Runtime.Run(1f);
+			Assert.Equal(3004, Convert.ToInt32(Opponent.Data(b.Call("arena_two_pick_battle/do_matching", ("deck_no", 0)))["matching_state"]));
+			b.Emit("Matched", 2, ("isOwner", 0));
+			Assert.True(Runtime.RunUntil(() => b.Got("Matched") != null && BattleMgrBase.GetIns() != null && BattleMgrBase.GetIns().m_SBattleLoad != null && BattleMgrBase.GetIns().m_SBattleLoad.isLoadEnd, 60f), string.Join("\n", Home.Exceptions));
+			b.Emit("Loaded", 2);
+			Assert.True(Runtime.RunUntil(() => b.Received.Count(m => m["uri"].GetString() == "Loaded") >= 2, 30f));
+			b.Emit("Alive", 2);
+			b.Call("arena_two_pick_battle/finish_load");
+			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns().GetState() != BattleMgrBase.STATE_TYPE.LOADING, 30f));
+			// the other retires: the user wins, the result is reported (arena_two_pick_battle/finish) and shows
+			b.Emit("Retire", 1);
+			Assert.True(Runtime.RunUntil(() => Saved().Arena.Win == 1, 60f), string.Join("\n", Home.Exceptions));
+			const string Buttons = Camera + "/Battle/BattleContainer/BattleUIContainer/BattleResultNew/ButtonGrid";
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Buttons + "/RetryBtnObj") != null && Home.Text(Buttons + "/RetryBtnObj/Label") != "", 60f));
+			// the next battle: back to the 2Pick view, its first orb a win, and its battle button matches again
+			Player.Game.Click(Buttons + "/RetryBtnObj/Button");
+			Assert.True(Reach(Matching + "/Orb0", 60f));
+			Runtime.Run(3f);
+			Assert.Equal("orb_win", Player.Game.Find(Matching + "/Orb0/Sprite0").GetComponent<UISprite>().spriteName);
+			Player.Game.Click(Matching + "/BattleBtnObj/Button0");
+			Assert.True(Runtime.RunUntil(() => Player.Game.Server.Api.Lobby.Waiting.ContainsKey(Wizard.PlayerStaticData.UserViewerID), 60f));
+			b.Close();
+			Assert.Empty(Home.Exceptions);
+		}
+
+		[Fact]
+		public void RetireEndsTheRunWithItsRewards()
+		{
+			Draft();
+			var before = Saved();
+			// retire, confirmed: the run ends with the rewards for no win (arena_two_pick/retire), shown in a dialog that leads home
+			Player.Game.Click(Matching + "/RetireBtnObj/Button0");
+			Runtime.Run(1f);
+			Player.Game.Click(Dialog + "/button1");
+			Assert.True(Runtime.RunUntil(() => Saved().Arena == null, 10f));
+			File.WriteAllText("/tmp/arena2-tree3.txt", Player.Game.Tree() + string.Join("\n", Home.Exceptions));
+			Assert.Equal(before.Stat("arena_finish") + 1, Saved().Stat("arena_finish"));
+			Assert.True(Reach(Dialog + "/button1"));
+			Runtime.Run(2f);
+			Player.Game.Click(Dialog + "/button1");
+			Assert.True(Reach(Home.Page + "/NameFrameRoot/NameFrame/UserNameLabel"));
 			Assert.Empty(Home.Exceptions);
 		}
 
