@@ -869,7 +869,7 @@ public abstract class BattleMgrBase
 		}
 	}
 
-	// Destroys the battle's scene objects and effects; the manager is no longer current afterwards.
+	// Destroys the battle's scene objects and effects; the manager no longer runs afterwards.
 	public virtual void DisposeBattleGameObj()
 	{
 		_isDisposed = true;
@@ -893,9 +893,10 @@ public abstract class BattleMgrBase
 		}
 		m_BackGround = null;
 		IsForecast = false;
-		if (s_instance == this)
-		{
-			s_instance = null;
-		}
+		// the manager stays the last one, as a destroyed scene object stays referenced (the 2Pick view reads its evolution
+		// counts for the run's finish report); its load object is gone with the view
+		m_SBattleLoad = null;
 	}
+
+	public bool IsDisposed { get { return _isDisposed; } }
 }

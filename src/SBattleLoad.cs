@@ -21,7 +21,7 @@ public class SBattleLoad : MonoBehaviour
 
 	private IEnumerator Load()
 	{
-		while (BattleMgrBase.GetIns() == null)
+		while (BattleMgrBase.GetIns() == null || BattleMgrBase.GetIns().IsDisposed)
 		{
 			yield return null;
 		}

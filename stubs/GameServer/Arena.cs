@@ -103,13 +103,13 @@ namespace GameServer
 			NextCandidates(t, r);
 		}
 
-		/// <summary>Records one arena battle; the run is over after the battle limit or the loss limit.</summary>
+		/// <summary>Records one arena battle; the run is over after the battle limit (the 2Pick view plays five, whatever their results).</summary>
 		public static void Result(Tables t, ArenaRun r, bool win)
 		{
 			r.Battles++;
 			r.Results.Add(win ? 1 : 0);
 			if (win) r.Win++; else r.Lose++;
-			if (r.Battles >= t.C.arena.max_battles || r.Lose >= t.C.arena.max_lose) r.Finished = true;
+			if (r.Battles >= t.C.arena.max_battles) r.Finished = true;
 		}
 
 		/// <summary>Ends the run and gives the rewards for its win count.</summary>

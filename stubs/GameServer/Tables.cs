@@ -48,7 +48,7 @@ namespace GameServer
 	}
 	public class ArenaDef
 	{
-		public int crystal_cost = 150, rupy_cost = 150, ticket_id = 1, ticket_cost = 1, max_battles = 5, deck_size = 30, max_lose = 2;
+		public int crystal_cost = 150, rupy_cost = 150, ticket_id = 1, ticket_cost = 1, max_battles = 5, deck_size = 30;
 		public List<List<Reward>> rewards = new List<List<Reward>>();
 	}
 	public class LoginBonusDef { public int campaign_id = 1; public string name = ""; public List<Reward> rewards = new List<Reward>(); }

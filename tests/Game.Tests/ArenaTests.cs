@@ -1,5 +1,6 @@
 // The 2Pick arena from the home page: the entry paid in rupies, the class choice, the card picks to a full deck and the
-// matching view; a payment the user can't afford, and what one pick adds to the deck.
+// matching view; the run's last battle against a second user, its result and the run's rewards; the retire; a payment the
+// user can't afford, and what one pick adds to the deck.
 using System;
 using System.IO;
 using System.Linq;
@@ -88,40 +89,51 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ArenaBattleWonShowsTheResultThenTheNextBattle()
+		public void LastArenaBattleWonShowsItsResultThenTheRunsRewards()
 		{
 			Draft();
+			// four battles of the run already played, two won: this one is the last
+			lock (Player.Game.Server.Db.Sync) {
+				var r = Player.Game.Server.Db.Get(Wizard.PlayerStaticData.UserViewerID).Arena;
+				r.Results.AddRange(new[] { 1, 0, 0, 1 });
+				r.Battles = 4; r.Win = 2; r.Lose = 2;
+			}
 			Player.Game.Click(Matching + "/BattleBtnObj/Button0");
 			Assert.True(Reach(Camera + "/RankMatch"));
 			Assert.True(Runtime.RunUntil(() => Player.Game.Server.Api.Lobby.Waiting.ContainsKey(Wizard.PlayerStaticData.UserViewerID), 30f));
 			// the other user drafts too and asks for an arena match; both meet on the relay and the battle loads
 			var b = new Opponent();
 			b.Call("arena_two_pick/entry", ("consume_item_type", GameServer.Arena.PayRupy));
-			var run = Player.Game.Server.Db.Get(b.ViewerId).Arena;
-			b.Call("arena_two_pick/class_choose", ("class_id", run.Class1));
+			b.Call("arena_two_pick/class_choose", ("class_id", Player.Game.Server.Db.Get(b.ViewerId).Arena.Class1));
 			for (int i = 0; i < 15; i++) b.Call("arena_two_pick/card_choose", ("selected_id", 1));
 			b.Emit("InitBattle", 2);
 			Runtime.Run(1f);
 			Assert.Equal(3004, Convert.ToInt32(Opponent.Data(b.Call("arena_two_pick_battle/do_matching", ("deck_no", 0)))["matching_state"]));
 			b.Emit("Matched", 2, ("isOwner", 0));
-			Assert.True(Runtime.RunUntil(() => b.Got("Matched") != null && BattleMgrBase.GetIns() != null && BattleMgrBase.GetIns().m_SBattleLoad != null && BattleMgrBase.GetIns().m_SBattleLoad.isLoadEnd, 60f), string.Join("\n", Home.Exceptions));
+			Assert.True(Runtime.RunUntil(() => b.Got("Matched") != null && BattleMgrBase.GetIns() is NetworkBattleMgr && BattleMgrBase.GetIns().m_SBattleLoad != null && BattleMgrBase.GetIns().m_SBattleLoad.isLoadEnd, 60f));
 			b.Emit("Loaded", 2);
 			Assert.True(Runtime.RunUntil(() => b.Received.Count(m => m["uri"].GetString() == "Loaded") >= 2, 30f));
 			b.Emit("Alive", 2);
 			b.Call("arena_two_pick_battle/finish_load");
 			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns().GetState() != BattleMgrBase.STATE_TYPE.LOADING, 30f));
-			// the other retires: the user wins, the result is reported (arena_two_pick_battle/finish) and shows
+			// the other retires: the user wins, the result is reported (arena_two_pick_battle/finish) and the result screen shows
 			b.Emit("Retire", 1);
-			Assert.True(Runtime.RunUntil(() => Saved().Arena.Win == 1, 60f), string.Join("\n", Home.Exceptions));
+			Assert.True(Runtime.RunUntil(() => Saved().Arena.Win == 3, 60f));
 			const string Buttons = Camera + "/Battle/BattleContainer/BattleUIContainer/BattleResultNew/ButtonGrid";
 			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Buttons + "/RetryBtnObj") != null && Home.Text(Buttons + "/RetryBtnObj/Label") != "", 60f));
-			// the next battle: back to the 2Pick view, its first orb a win, and its battle button matches again
+			// back to the 2Pick view: the fifth orb a win, the run over; its button takes the rewards for three wins (arena_two_pick/finish)
 			Player.Game.Click(Buttons + "/RetryBtnObj/Button");
-			Assert.True(Reach(Matching + "/Orb0", 60f));
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Matching + "/BattleBtnObj/Label0") != null && Home.Text(Matching + "/BattleBtnObj/Label0") == "Results", 60f));
+			Assert.Equal("orb_win", Player.Game.Find(Matching + "/Orb4/Sprite0").GetComponent<UISprite>().spriteName);
+			int crystal = Saved().TotalCrystal;
 			Runtime.Run(3f);
-			Assert.Equal("orb_win", Player.Game.Find(Matching + "/Orb0/Sprite0").GetComponent<UISprite>().spriteName);
 			Player.Game.Click(Matching + "/BattleBtnObj/Button0");
-			Assert.True(Runtime.RunUntil(() => Player.Game.Server.Api.Lobby.Waiting.ContainsKey(Wizard.PlayerStaticData.UserViewerID), 60f));
+			Assert.True(Runtime.RunUntil(() => Saved().Arena == null, 30f));
+			Assert.Equal(crystal + 50, Saved().TotalCrystal);
+			Assert.True(Reach(Dialog + "/button1"));
+			Runtime.Run(2f);
+			Player.Game.Click(Dialog + "/button1");
+			Assert.True(Reach(Home.Page + "/NameFrameRoot/NameFrame/UserNameLabel"));
 			b.Close();
 			Assert.Empty(Home.Exceptions);
 		}
@@ -136,7 +148,6 @@ namespace Game.Tests
 			Runtime.Run(1f);
 			Player.Game.Click(Dialog + "/button1");
 			Assert.True(Runtime.RunUntil(() => Saved().Arena == null, 10f));
-			File.WriteAllText("/tmp/arena2-tree3.txt", Player.Game.Tree() + string.Join("\n", Home.Exceptions));
 			Assert.Equal(before.Stat("arena_finish") + 1, Saved().Stat("arena_finish"));
 			Assert.True(Reach(Dialog + "/button1"));
 			Runtime.Run(2f);
