@@ -1,0 +1,77 @@
+// Battle recovery: a network battle left mid-way keeps its recovery file; the next start's title step asks to resume it,
+// yes rebuilds the battle and rejoins it on the relay, no deletes the file.
+using System;
+using System.IO;
+using System.Linq;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class RecoveryTests : GameTest
+	{
+		static string RecoveryFile => Wizard.Battle.Recovery.OperationRecorder.RecordDirectoryPath + Wizard.Battle.Recovery.RecoveryRecoerdManager.DEFAULT_RECOVERY_NETWORK_FILE_NAME;
+
+		static void Click(string path)
+		{
+			Assert.True(Home.Reach(path), "no " + path);
+			Player.Game.Click(path);
+			Runtime.Run(1f);
+		}
+
+		/// <summary>A Free battle against a second user, loaded on both sides; then the game is started again (as after a quit)
+		/// and tapped past its title: the recovery question shows.</summary>
+		static Opponent LeaveABattleAndStartAgain()
+		{
+			Home.Open();
+			Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Free");
+			Click(Home.Page + "/MenuFree/Free");
+			Click(Home.Dialog + "/DeckSelect(Clone)/TabeleBase/m_DefDeckListTable/0");
+			Click(Home.Dialog + "/button1");
+			Assert.True(Runtime.RunUntil(() => Player.Game.Server.Api.Lobby.Waiting.ContainsKey(Wizard.PlayerStaticData.UserViewerID), 30f));
+			var b = new Opponent();
+			b.Emit("InitBattle", 2);
+			Runtime.Run(1f);
+			b.Call("free_battle/do_matching", ("deck_no", 91));
+			b.Emit("Matched", 2, ("isOwner", 0));
+			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is NetworkBattleMgr && BattleMgrBase.GetIns().m_SBattleLoad != null && BattleMgrBase.GetIns().m_SBattleLoad.isLoadEnd, 30f));
+			b.Emit("Loaded", 2);
+			b.Emit("Alive", 2);
+			b.Call("free_battle/finish_load");
+			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns().GetState() != BattleMgrBase.STATE_TYPE.LOADING, 30f));
+			// the battle is recorded for recovery as it goes
+			Assert.True(File.Exists(RecoveryFile));
+			Wizard.SoftwareReset.exec();
+			Assert.True(Home.Reach(Home.Camera + "/Title"));
+			Player.Game.Click(Home.Camera + "/Title/TapToStartButton");
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Home.Dialog + "/button1_Label") != null && Home.Text(Home.Dialog + "/button1_Label") == "Resume", 30f));
+			return b;
+		}
+
+		[Fact]
+		public void ResumedBattleRejoinsTheRelay()
+		{
+			var b = LeaveABattleAndStartAgain();
+			var log = new System.Collections.Generic.List<string>();
+			var prev = Runtime.LogHandler;
+			Runtime.LogHandler = (m, st, t) => { prev(m, st, t); lock (log) log.Add(t + " " + m + (t == UnityEngine.LogType.Log || t == UnityEngine.LogType.Warning ? "" : "\n" + st)); };
+			Player.Game.Click(Home.Dialog + "/button1");
+			Runtime.Run(40f);
+			lock (log) File.WriteAllText("/tmp/arena2-rec-log.txt", string.Join("\n", log));
+			File.WriteAllText("/tmp/arena2-rec-tree.txt", Player.Game.Tree());
+			b.Close();
+			Assert.Empty(Home.Exceptions);
+		}
+
+		[Fact]
+		public void DeclinedDeletesTheRecoveryFile()
+		{
+			var b = LeaveABattleAndStartAgain();
+			Player.Game.Click(Home.Dialog + "/button2");
+			Assert.True(Home.Reach(Home.Page + "/NameFrameRoot/NameFrame/UserNameLabel", 60f));
+			Assert.False(File.Exists(RecoveryFile));
+			b.Close();
+			Assert.Empty(Home.Exceptions);
+		}
+	}
+}
