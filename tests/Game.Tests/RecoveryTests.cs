@@ -54,13 +54,18 @@ namespace Game.Tests
 		public void ResumedBattleRejoinsTheRelay()
 		{
 			var b = LeaveABattleAndStartAgain();
-			var log = new System.Collections.Generic.List<string>();
-			var prev = Runtime.LogHandler;
-			Runtime.LogHandler = (m, st, t) => { prev(m, st, t); lock (log) log.Add(t + " " + m + (t == UnityEngine.LogType.Log || t == UnityEngine.LogType.Warning ? "" : "\n" + st)); };
+			int me = Wizard.PlayerStaticData.UserViewerID;
+			var match = Player.Game.Server.Api.Lobby.ByViewer[me];
+			// resumed: the battle is built again from the record, with the deck it was played with, and rejoins the relay
 			Player.Game.Click(Home.Dialog + "/button1");
-			Runtime.Run(40f);
-			lock (log) File.WriteAllText("/tmp/arena2-rec-log.txt", string.Join("\n", log));
-			File.WriteAllText("/tmp/arena2-rec-tree.txt", Player.Game.Tree());
+			Assert.True(Runtime.RunUntil(() => Player.Game.Server.Api.Lobby.Online(me) && BattleMgrBase.GetIns() is NetworkBattleMgr && !BattleMgrBase.GetIns().IsDisposed
+				&& BattleMgrBase.GetIns().GetState() != BattleMgrBase.STATE_TYPE.LOADING, 60f));
+			Assert.Equal(match.Of(me).Cards, GameMgr.GetIns().GetDataMgrIns().GetCurrentDeckData());
+			Assert.Equal(match.Id, Wizard.ToolboxGame.RealTimeNetworkBattle.GetBattleId());
+			// the other side's moves reach the resumed battle: its retire is the user's win, reported to the servers
+			b.Emit("Retire", 1);
+			var user = Player.Game.Server.Db.Get(me);
+			Assert.True(Runtime.RunUntil(() => user.Stat("battle_win") == 1, 60f));
 			b.Close();
 			Assert.Empty(Home.Exceptions);
 		}

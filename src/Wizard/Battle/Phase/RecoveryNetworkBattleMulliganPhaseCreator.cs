@@ -1,4 +1,6 @@
-// Phase factory of a recovered network battle that broke off before the mulligan ended: recording goes on into the same file and the mulligan is exchanged again.
+// Phase factory of a recovered network battle that broke off before the mulligan ended: the battle rejoins its match, the
+// recorded operations are replayed once the opening has set the cards out, then network play goes on; recording goes on into
+// the same file and the mulligan is exchanged again.
 using Wizard.Battle.Recovery;
 
 namespace Wizard.Battle.Phase
@@ -12,6 +14,10 @@ namespace Wizard.Battle.Phase
 		{
 			_recoveryManager = recoveryManager;
 			_recordManager = recordManager;
+			var networkBattleMgr = (NetworkBattleMgr)battleMgr;
+			BattleCoroutine.GetInstance().StartCoroutine(((NetworkBattleRecoveryManager)recoveryManager).Rejoin(networkBattleMgr));
+			battleMgr.OnStartOpening += isPlayerFirst => battleMgr.VfxMgr.RegisterSequentialVfx(recoveryManager.StartRecovery(battleMgr));
+			recoveryManager.OnEndDataRecovery += networkBattleMgr.TeardownRecovery;
 		}
 
 		// Once the recovery replay ends, the record follows the resumed battle again.
