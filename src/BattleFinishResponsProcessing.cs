@@ -1,4 +1,4 @@
-// Stands for the reading of a network battle's finish reply: class experience and level, the mode's own result fields (same names as the reply's keys), and the achieved missions and rewards.
+// Stands for the reading of a network battle's finish reply: class experience and level, the mode's own result fields (same names as the reply's keys), the achieved missions and rewards, and the result decision.
 using System.Reflection;
 using LitJson;
 
@@ -20,6 +20,8 @@ public class BattleFinishResponsProcessing
 		detail.class_chara_level = data.ToIntOrDefault("class_level", detail.class_chara_level);
 		FillFields(detail, data);
 		detail.AchievedInfo.Read(data);
+		// the server's decision on the result, which the real-time agent reads when the report is back (ReturnPost)
+		Wizard.ToolboxGame.RealTimeNetworkBattle?.SetResult_decision(data.ToIntOrDefault("result_decision", 0));
 	}
 
 	// Each public field whose name is a key of the reply takes its value; object fields are filled the same way.

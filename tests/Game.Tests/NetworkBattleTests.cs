@@ -1,4 +1,4 @@
-// Network battles: matching against the servers' stand-in, the relay, the arena, rooms and replays.
+// Network battles: matching against the servers' stand-in, the relay and replays (rooms: RoomTests).
 using System;
 using System.Collections.Generic;
 using System.IO;
@@ -128,86 +128,6 @@ namespace Game.Tests
 			Assert.True(Home.Reach(Home.Page + "/NameFrameRoot/NameFrame/UserNameLabel"));
 			Assert.Null(Wizard.ToolboxGame.RealTimeNetworkBattle);
 			Assert.Null(Player.Game.Find(Home.Camera + "/RankMatch"));
-			Assert.Empty(Home.Exceptions);
-		}
-
-		const string Room = Home.Camera + "/Room";
-
-		/// <summary>The owner creates a room from the home page's Free menu; its id shows in the room view.</summary>
-		static int CreateRoom()
-		{
-			Home.Open();
-			Player.Game.Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Free");
-			Runtime.Run(2f);
-			Player.Game.Click(Home.Page + "/MenuFree/Room");
-			Player.Game.Click(Home.Page + "/MenuFree/Info/CreateButton");
-			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Room + "/m_labelRoomID") != null && Home.Text(Room + "/m_labelRoomID") != "", 30f));
-			return int.Parse(Home.Text(Room + "/m_labelRoomID"));
-		}
-
-		[Fact]
-		public void RoomCreatedEnteredByIdAndKicked()
-		{
-			int roomId = CreateRoom();
-			Assert.Equal(Wizard.PlayerStaticData.UserViewerID, Player.Game.Server.Api.Lobby.Rooms[roomId].Owner);
-
-			// a guest enters by the id and says so on the relay: the owner's room shows the guest
-			var b = new Opponent();
-			Assert.Equal(0, Convert.ToInt32(Opponent.Data(b.Call("open_room_battle/enter_room", ("room_id", roomId)))["result_reason"]));
-			b.Emit("RoomEntry", 3, ("isFriend", 0));
-			string guest = Player.Game.Server.Db.Get(b.ViewerId).Name;
-			Assert.True(Runtime.RunUntil(() => Wizard.RoomMatch.RoomUI.Room.OppoCtrl.Target.ViewerId == b.ViewerId, 30f));
-			Assert.Equal(guest, Wizard.RoomMatch.RoomUI.Room.OppoCtrl.Target.Name);
-			Assert.Equal("Aoi", Convert.ToString(((System.Collections.Generic.Dictionary<string, object>)Opponent.Data(b.Call("open_room_battle/enter_room", ("room_id", roomId)))["oppo_info"])["userName"]));
-
-			// the owner kicks the guest: the stand-in drops the visitor and the guest is told on the relay
-			Wizard.RoomMatch.RoomUI.Room.OwnCtrl.KickRoom();
-			Assert.True(Runtime.RunUntil(() => b.Got("Kick") != null, 30f));
-			Assert.Equal(0, Player.Game.Server.Api.Lobby.Rooms[roomId].Visitor);
-			b.Close();
-			Assert.Empty(Home.Exceptions);
-		}
-	
-		[Fact]
-		public void RoomBattleStartsWhenBothAreReady()
-		{
-			int roomId = CreateRoom();
-			var b = new Opponent();
-			b.Call("open_room_battle/enter_room", ("room_id", roomId));
-			b.Emit("RoomEntry", 3, ("isFriend", 0));
-			Assert.True(Runtime.RunUntil(() => Wizard.RoomMatch.RoomUI.Room.OppoCtrl.Target.ViewerId == b.ViewerId, 30f));
-			// the owner picks a deck and is ready; the guest too: the relay starts the battle, the room's matching pairs them
-			Click(Room + "/m_btnDeckSelect");
-			Click(Home.Dialog + "/DeckSelect(Clone)/TabeleBase/m_DefDeckListTable/0");
-			Click(Home.Dialog + "/button1");
-			Click(Room + "/m_btnReady");
-			b.Call("open_room_battle/set_deck", ("deck_no", 91));
-			b.Emit("SetupComplete", 3);
-			Assert.True(Runtime.RunUntil(() => b.Got("BattleStart") != null && Player.Game.Server.Api.Lobby.ByViewer.ContainsKey(Wizard.PlayerStaticData.UserViewerID), 30f), string.Join("\n", Home.Exceptions));
-			b.Emit("InitBattle", 2);
-			Assert.Equal(2, Convert.ToInt32(Opponent.Data(b.Call("open_room_battle/do_matching", ("deck_no", 91)))["matching_state"]));
-			b.Emit("Matched", 2, ("isOwner", 0));
-			Assert.True(Runtime.RunUntil(() => b.Got("Matched") != null && GameMgr.GetIns().GetDataMgrIns().GetEnemyClassId() == 1, 30f), string.Join("\n", Home.Exceptions));
-			b.Close();
-			Assert.Empty(Home.Exceptions);
-		}
-
-		[Fact]
-		public void RoomEnteredByIdOnTheKeypad()
-		{
-			// the other user owns a room; this one types its id on the Free menu's room keypad and enters
-			Home.Open();
-			var b = new Opponent();
-			int roomId = Convert.ToInt32(Opponent.Data(b.Call("open_room_battle/create_room"))["room_id"]);
-			Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Free");
-			Click(Home.Page + "/MenuFree/Room");
-			Click(Home.Page + "/MenuFree/Info/JoinButton");
-			foreach (char d in roomId.ToString()) Player.Game.Click(Home.Dialog + "/RoomIdInput(Clone)/" + d);
-			Click(Home.Dialog + "/button1");
-			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Room + "/m_labelRoomID") != null && Home.Text(Room + "/m_labelRoomID") == roomId.ToString("00000"), 30f));
-			Assert.Equal(Wizard.PlayerStaticData.UserViewerID, Player.Game.Server.Api.Lobby.Rooms[roomId].Visitor);
-			Assert.Equal(Player.Game.Server.Db.Get(b.ViewerId).Name, Wizard.RoomMatch.RoomUI.Room.OppoCtrl.Target.Name);
-			b.Close();
 			Assert.Empty(Home.Exceptions);
 		}
 

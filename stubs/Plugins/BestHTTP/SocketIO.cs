@@ -223,14 +223,19 @@ namespace BestHTTP.SocketIO
 			closedByUser = true;
 			State = States.Closed;
 			Pump.Unregister(this);
-			if (cts != null) cts.Cancel();
+			CancellationTokenSource token = cts;
 			ClientWebSocket s = ws;
 			ws = null;
-			if (s != null) Task.Run(async () =>
+			Task sent;
+			lock (sendLock) sent = sendChain;
+			// what was emitted before the close goes out first
+			sent.ContinueWith(async _ =>
 			{
+				if (token != null) token.Cancel();
+				if (s == null) return;
 				try { await s.CloseAsync(WebSocketCloseStatus.NormalClosure, "", CancellationToken.None); } catch (Exception) { }
 				s.Dispose();
-			});
+			}).Unwrap();
 		}
 
 		void Connect()

@@ -1,0 +1,179 @@
+// Private rooms: created, entered by id, kicked, left and closed; the room battle to its result and back to the room; the 2Pick room's draft.
+using System;
+using System.Collections.Generic;
+using System.Linq;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class RoomTests : GameTest
+	{
+		static void Click(string path)
+		{
+			Assert.True(Home.Reach(path), "no " + path);
+			Player.Game.Click(path);
+			Runtime.Run(1f);
+		}
+
+		const string Room = Home.Camera + "/Room";
+
+		/// <summary>The owner creates a room from the home page's Free menu; its id shows in the room view.</summary>
+		static int CreateRoom()
+		{
+			Home.Open();
+			Player.Game.Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Free");
+			Runtime.Run(2f);
+			Player.Game.Click(Home.Page + "/MenuFree/Room");
+			Player.Game.Click(Home.Page + "/MenuFree/Info/CreateButton");
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Room + "/m_labelRoomID") != null && Home.Text(Room + "/m_labelRoomID") != "", 30f));
+			return int.Parse(Home.Text(Room + "/m_labelRoomID"));
+		}
+
+		[Fact]
+		public void RoomCreatedEnteredByIdAndKicked()
+		{
+			int roomId = CreateRoom();
+			Assert.Equal(Wizard.PlayerStaticData.UserViewerID, Player.Game.Server.Api.Lobby.Rooms[roomId].Owner);
+
+			// a guest enters by the id and says so on the relay: the owner's room shows the guest
+			var b = new Opponent();
+			Assert.Equal(0, Convert.ToInt32(Opponent.Data(b.Call("open_room_battle/enter_room", ("room_id", roomId)))["result_reason"]));
+			b.Emit("RoomEntry", 3, ("isFriend", 0));
+			string guest = Player.Game.Server.Db.Get(b.ViewerId).Name;
+			Assert.True(Runtime.RunUntil(() => Wizard.RoomMatch.RoomUI.Room.OppoCtrl.Target.ViewerId == b.ViewerId, 30f));
+			Assert.Equal(guest, Wizard.RoomMatch.RoomUI.Room.OppoCtrl.Target.Name);
+			Assert.Equal("Aoi", Convert.ToString(((System.Collections.Generic.Dictionary<string, object>)Opponent.Data(b.Call("open_room_battle/enter_room", ("room_id", roomId)))["oppo_info"])["userName"]));
+
+			// the owner kicks the guest: the stand-in drops the visitor and the guest is told on the relay
+			Wizard.RoomMatch.RoomUI.Room.OwnCtrl.KickRoom();
+			Assert.True(Runtime.RunUntil(() => b.Got("Kick") != null, 30f));
+			Assert.Equal(0, Player.Game.Server.Api.Lobby.Rooms[roomId].Visitor);
+			b.Close();
+			Assert.Empty(Home.Exceptions);
+		}
+	
+		/// <summary>A room with a guest, both decks picked and both ready: the relay starts the battle, the room's matching pairs
+		/// the two, the battle loads on both sides.</summary>
+		static Opponent StartRoomBattle()
+		{
+			int roomId = CreateRoom();
+			var b = new Opponent();
+			b.Call("account/update_name", ("name", "Ren"));
+			b.Call("open_room_battle/enter_room", ("room_id", roomId));
+			b.Emit("RoomEntry", 3, ("isFriend", 0));
+			Assert.True(Runtime.RunUntil(() => Home.Text(Room + "/m_enemyInfo/m_name") == "Ren", 30f));
+			Click(Room + "/m_btnDeckSelect");
+			Click(Home.Dialog + "/DeckSelect(Clone)/TabeleBase/m_DefDeckListTable/0");
+			Click(Home.Dialog + "/button1");
+			Click(Room + "/m_btnReady");
+			b.Call("open_room_battle/set_deck", ("deck_no", 91));
+			b.Emit("SetupComplete", 3);
+			Assert.True(Runtime.RunUntil(() => b.Got("BattleStart") != null && Player.Game.Server.Api.Lobby.ByViewer.ContainsKey(Wizard.PlayerStaticData.UserViewerID), 30f), string.Join("\n", Home.Exceptions));
+			b.Emit("InitBattle", 2);
+			Assert.Equal(2, Convert.ToInt32(Opponent.Data(b.Call("open_room_battle/do_matching", ("deck_no", 91)))["matching_state"]));
+			b.Emit("Matched", 2, ("isOwner", 0));
+			Assert.True(Runtime.RunUntil(() => b.Got("Matched") != null && GameMgr.GetIns().GetDataMgrIns().GetEnemyClassId() == 1, 30f), string.Join("\n", Home.Exceptions));
+			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is NetworkBattleMgr && BattleMgrBase.GetIns().m_SBattleLoad != null && BattleMgrBase.GetIns().m_SBattleLoad.isLoadEnd, 30f));
+			b.Emit("Loaded", 2);
+			Assert.True(Runtime.RunUntil(() => b.Received.Count(m => m["uri"].GetString() == "Loaded") >= 2, 30f));
+			b.Emit("Alive", 2);
+			b.Call("open_room_battle/finish_load");
+			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns().GetState() != BattleMgrBase.STATE_TYPE.LOADING, 30f), string.Join("\n", Home.Exceptions));
+			return b;
+		}
+
+		[Fact]
+		public void RoomBattleEndsBackInTheRoom()
+		{
+			var b = StartRoomBattle();
+			var mgr = (NetworkBattleMgr)BattleMgrBase.GetIns();
+			var room = Player.Game.Server.Api.Lobby.RoomOf(b.ViewerId);
+			// the guest retires: the owner wins and reports it (open_room_battle/finish); the result shows, then the room again
+			b.Emit("Retire", 1);
+			Assert.True(Runtime.RunUntil(() => mgr.GetbattleFinishStatus() == (int)TaskManager.BattleFinishStatus.Retire_Win, 30f), string.Join("\n", Home.Exceptions));
+			Assert.True(Runtime.RunUntil(() => room.Wins.ContainsKey(Wizard.PlayerStaticData.UserViewerID), 30f));
+			var result = Player.Game.Find(Home.Camera + "/Battle/BattleContainer/BattleUIContainer/BattleResultNew").GetComponent<BattleResultNewControl>();
+			Assert.True(Runtime.RunUntil(() => result.TitleWin.gameObject.activeInHierarchy, 30f));
+			Assert.True(Runtime.RunUntil(() => UIManager.GetInstance().IsCurrentScene(UIManager.ViewScene.Room) && Player.Game.Find(Room + "/m_labelRoomID") != null, 60f), string.Join("\n", Home.Exceptions));
+			Assert.True(Runtime.RunUntil(() => Home.Text(Room + "/m_enemyInfo/m_name") == "Ren", 30f));
+
+			// the owner leaves by the top bar's back button and confirms: the room is closed and the guest told
+			Click(Room + "/TopBar(Clone)/BackButton");
+			Click(Home.Dialog + "/button1");
+			Assert.True(Home.Reach(Home.Page + "/NameFrameRoot/NameFrame/UserNameLabel"));
+			Assert.False(Player.Game.Server.Api.Lobby.Rooms.ContainsKey(room.Id));
+			Assert.True(Runtime.RunUntil(() => b.Got("Release") != null, 30f), string.Join(",", b.Received.Select(m => m["uri"].GetString())));
+			b.Close();
+			Assert.Empty(Home.Exceptions);
+		}
+
+		/// <summary>Home → Free → Room → Join: the room id typed on the keypad and sent.</summary>
+		static void TypeRoomId(int roomId)
+		{
+			Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Free");
+			Click(Home.Page + "/MenuFree/Room");
+			Click(Home.Page + "/MenuFree/Info/JoinButton");
+			foreach (char d in roomId.ToString()) Player.Game.Click(Home.Dialog + "/RoomIdInput(Clone)/" + d);
+			Click(Home.Dialog + "/button1");
+		}
+
+		[Fact]
+		public void RoomEnteredByIdOnTheKeypadAndLeft()
+		{
+			// the other user owns a room; this one types its id on the Free menu's room keypad and enters
+			Home.Open();
+			var b = new Opponent();
+			b.Call("account/update_name", ("name", "Ren"));
+			int roomId = Convert.ToInt32(Opponent.Data(b.Call("open_room_battle/create_room"))["room_id"]);
+			b.Emit("InitRoom", 3);
+			TypeRoomId(roomId);
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Room + "/m_labelRoomID") != null && Home.Text(Room + "/m_labelRoomID") == roomId.ToString("00000"), 30f));
+			Assert.Equal(Wizard.PlayerStaticData.UserViewerID, Player.Game.Server.Api.Lobby.Rooms[roomId].Visitor);
+			Assert.True(Runtime.RunUntil(() => Home.Text(Room + "/m_enemyInfo/m_name") == "Ren", 30f));
+			Assert.True(Runtime.RunUntil(() => b.Got("RoomEntry") != null, 30f));
+
+			// the guest leaves by the top bar's back button: the room stays the owner's, without a visitor, and the owner is told
+			Click(Room + "/TopBar(Clone)/BackButton");
+			Click(Home.Dialog + "/button1");
+			Assert.True(Home.Reach(Home.Page + "/NameFrameRoot/NameFrame/UserNameLabel"));
+			Assert.Equal(0, Player.Game.Server.Api.Lobby.Rooms[roomId].Visitor);
+			Assert.True(Runtime.RunUntil(() => b.Got("Leave") != null, 30f));
+			Assert.Null(Wizard.RoomMatch.RoomUI.Room);
+			b.Close();
+			Assert.Empty(Home.Exceptions);
+		}
+
+		const string Error = "_Game/SystemLayer/DialogClose(Clone)";
+
+		[Fact]
+		public void RoomEntryRefusedForAnUnknownIdOrAFullRoom()
+		{
+			Home.Open();
+			var lobby = Player.Game.Server.Api.Lobby;
+			// no room has this id: the server's error shows and the user stays on the home page
+			int unknown = Enumerable.Range(10000, 90000).First(id => !lobby.Rooms.ContainsKey(id));
+			TypeRoomId(unknown);
+			Assert.True(Home.Reach(Error + "/DetailMsg"));
+			Assert.Null(Player.Game.Find(Room));
+			Assert.Null(lobby.RoomOf(Wizard.PlayerStaticData.UserViewerID));
+			Click(Error + "/button1");
+
+			// a room with an owner and a guest already: the same
+			var owner = new Opponent();
+			int roomId = Convert.ToInt32(Opponent.Data(owner.Call("open_room_battle/create_room"))["room_id"]);
+			var guest = new Opponent();
+			guest.Call("open_room_battle/enter_room", ("room_id", roomId));
+			Player.Game.Click(Home.Page + "/MenuFree/Info/JoinButton");
+			Runtime.Run(1f);
+			foreach (char d in roomId.ToString()) Player.Game.Click(Home.Dialog + "/RoomIdInput(Clone)/" + d);
+			Click(Home.Dialog + "/button1");
+			Assert.True(Home.Reach(Error + "/DetailMsg"));
+			Assert.Null(Player.Game.Find(Room));
+			Assert.Equal(guest.ViewerId, lobby.Rooms[roomId].Visitor);
+			owner.Close();
+			guest.Close();
+			Assert.Empty(Home.Exceptions);
+		}
+	}
+}
