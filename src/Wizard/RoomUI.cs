@@ -424,6 +424,11 @@ namespace Wizard
 
                     Room.OwnCtrl.Target.Win = 0;
                     Room.OppoCtrl.Target.Win = 0;
+
+                    if (Room.Rule == RoomConnectController.eRule.TwoPick)
+                    {
+                        SetDeckButton(eButtonMode.TwoPickDeckCreate);
+                    }
                 }
                 else
                 {
@@ -767,6 +772,11 @@ namespace Wizard
 
             private void OnBtnSelectDeck(GameObject g)
             {
+                if (Room.Rule == RoomConnectController.eRule.TwoPick)
+                {
+                    _twoPickUI.OnClickTwoPickDeckButton();
+                    return;
+                }
                 GameMgr.GetIns().GetSoundMgrIns().PlaySe(Se.TYPE.SYS_BTN_DECIDE);
 
                 _dialogCommon = UIManager.GetInstance().creatDeckWindow(this.gameObject, true, 0, false);
@@ -856,6 +866,9 @@ namespace Wizard
 
             /// <summary>The room's own panel (hidden while the 2Pick draft shows)</summary>
             [SerializeField] public UIPanel RoomBasePanel;
+
+            /// <summary>The 2Pick draft (class choice and card picks), which the deck button starts in a 2Pick room</summary>
+            [SerializeField] private RoomTwoPickUI _twoPickUI;
 
             /// <summary>The deck view's card list (the 2Pick draft fills it)</summary>
             public UICardList UiCardList

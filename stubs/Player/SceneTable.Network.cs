@@ -1,5 +1,5 @@
 // The scene table, part: network battles: the matching view (UI/RankMatch), the real-time agent (TurnBase/_TurnBaseManager),
-// the 2Pick view (UI/TwoPick), the room view (UI/Room) and the replay list dialog.
+// the 2Pick view (UI/TwoPick), the room view (UI/Room, its 2Pick draft: SceneTable.Room) and the replay list dialog.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -28,13 +28,15 @@ namespace Player
 				.Do(go => { Prefabs(go, "Wizard.ReplayDialog"); Point(go, "Wizard.ReplayDialog", "_wrapContent", go.transform.Find("_scrollView/_wrapContent").gameObject); }));
 			Template("Wizard.RoomMatch.RoomUI", "_CardDetailPrefab", O("CardDetail", "CardDetailUI").With(O("CardShadow").With(O("ShadowTexture", "UITexture"))));
 			Runtime.RegisterPrefab("Effect2D/scn_bg_mausoleum_1", O("scn_bg_mausoleum_1"));
-			Template("Wizard.RoomMatch.RoomUI", "_DeckViewPrefab", O("DeckView", "UICardList"));
+			Template("Wizard.RoomMatch.RoomUI", "_DeckViewPrefab", O("DeckView", "UICardList").With(O("_itemTemplate", "NguiObjs").With(Labels(3).Concat(new[] { O("Header", "UITexture") }).ToArray())
+				.Do(go => { Objs(go, null, null, Names("Label", 3), null); Textures(go, "Header"); })));
 			Runtime.RegisterPrefab("UI/Room", O("Room", "Wizard.RoomMatch.RoomUI").With(
 				O("m_btnReady", "UISprite", "UIButton", "UnityEngine.BoxCollider").With(O("Label", "UILabel")), O("_kickButton", "UIButton", "UnityEngine.BoxCollider").With(O("Label", "UILabel"))).Do(go => {
 				Prefabs(go, "Wizard.RoomMatch.RoomUI");
 				Plain(go, "Wizard.RoomMatch.RoomUI", "m_playerInfo");
 				Plain(go, "Wizard.RoomMatch.RoomUI", "m_enemyInfo");
 				SocialRoom(go);
+				RoomDraft(go);
 			}));
 		}
 

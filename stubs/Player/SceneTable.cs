@@ -94,6 +94,7 @@ namespace Player
 			RegisterMenus();
 			RegisterSocial();
 			RegisterArena();
+			RegisterRoom();
 
 			Runtime.RegisterScene("_Boot",
 				O("GameSystem", "Cute.GameSystem"), O("SystemSeed", "Cute.SystemSeed"), O("NetworkSeed", "Cute.NetworkSeed"),

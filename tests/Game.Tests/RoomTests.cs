@@ -175,5 +175,60 @@ namespace Game.Tests
 			guest.Close();
 			Assert.Empty(Home.Exceptions);
 		}
+
+		[Fact]
+		public void TwoPickRoomDraftsTheDeckThenStartsTheBattle()
+		{
+			// the other user owns a 2Pick room and invites this one, a friend; at the next start the home page shows the
+			// invitation, and accepting it enters the room
+			Home.Open();
+			int me = Wizard.PlayerStaticData.UserViewerID;
+			var b = new Opponent();
+			var server = Player.Game.Server;
+			b.Call("account/update_name", ("name", "Ren"));
+			lock (server.Db.Sync) { server.Db.Get(me).Friends.Add(b.ViewerId); server.Db.Get(b.ViewerId).Friends.Add(me); }
+			int roomId = Convert.ToInt32(Opponent.Data(b.Call("open_room_battle/create_room", ("room_type", 2)))["room_id"]);
+			b.Call("invite/invite_friend", ("friend_viewer_id", me), ("room_id", roomId), ("room_type", 2));
+			b.Emit("InitRoom", 3);
+			Wizard.SoftwareReset.exec();
+			Assert.True(Home.Reach(Home.Camera + "/Title"));
+			Player.Game.Click(Home.Camera + "/Title/TapToStartButton");
+			Click(Home.Page + "/InviteIcon");
+			Click(Home.Dialog + "/RoomInviteReceiveDialog(Clone)/ScrollViewObject/WrapContents/0/ButtonObject");
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Room + "/m_enemyInfo/m_name") != null && Home.Text(Room + "/m_enemyInfo/m_name") == "Ren", 30f));
+			Assert.Equal(Wizard.RoomMatch.RoomConnectController.eRule.TwoPick, Wizard.RoomMatch.RoomUI.Room.Rule);
+			Assert.Empty(Home.Exceptions);
+
+			// the deck button starts the draft: a class out of the three offered, then fifteen pairs of cards
+			Click(Room + "/m_btnDeckSelect");
+			const string Draft = Room + "/TwoPick";
+			Click(Draft + "/ClassSelect(Clone)/ClassObj0");
+			Runtime.Run(2f);
+			var draft = server.Api.Lobby.Rooms[roomId].Drafts[me];
+			Assert.Equal(0, draft.SelectedClass);
+			Click(Draft + "/ClassSelect(Clone)/ChoiceBaseObject/DecideButton");
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Draft + "/CardSelect(Clone)/SelectBtn0") != null, 30f), string.Join("\n", Home.Exceptions));
+			Assert.Equal(draft.Class1, draft.SelectedClass);
+			for (int i = 0; i < 15; i++) {
+				Assert.True(Home.Reach(Draft + "/CardSelect(Clone)/SelectBtn" + i % 2), "pick " + i + string.Join("\n", Home.Exceptions));
+				Click(Draft + "/CardSelect(Clone)/SelectBtn" + i % 2);
+				Assert.True(Runtime.RunUntil(() => draft.Cards.Count == 2 * (i + 1), 30f));
+			}
+			// the drafted deck is the room's deck: the user is ready, and the battle starts with it
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Draft + "/CardSelect(Clone)") == null, 30f), string.Join("\n", Home.Exceptions));
+			Assert.Equal(draft.Cards.OrderBy(c => c), GameMgr.GetIns().GetDataMgrIns().GetCurrentDeckData().OrderBy(c => c));
+			Click(Room + "/m_btnReady");
+			b.Call("open_room_battle/set_deck", ("deck_no", 91));
+			b.Emit("SetupComplete", 3);
+			Assert.True(Runtime.RunUntil(() => b.Got("BattleStart") != null && server.Api.Lobby.ByViewer.ContainsKey(me), 30f), string.Join("\n", Home.Exceptions));
+			b.Emit("InitBattle", 2);
+			b.Call("open_room_battle/do_matching", ("deck_no", 91));
+			b.Emit("Matched", 2, ("isOwner", 1));
+			Assert.True(Runtime.RunUntil(() => b.Got("Matched") != null && GameMgr.GetIns().GetDataMgrIns().GetEnemyClassId() == 1, 30f), string.Join("\n", Home.Exceptions));
+			Assert.Equal(draft.SelectedClass, server.Api.Lobby.ByViewer[me].Of(me).ClassId);
+			Assert.Equal(draft.SelectedClass, GameMgr.GetIns().GetDataMgrIns().GetClassId());
+			b.Close();
+			Assert.Empty(Home.Exceptions);
+		}
 	}
 }

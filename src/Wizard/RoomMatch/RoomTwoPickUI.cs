@@ -215,8 +215,7 @@ namespace Wizard.RoomMatch
         /// <summary>
         /// 2Pickでデッキを作成するボタンに設定.
         /// </summary>
-        [SerializeField]
-        protected void OnClickTwoPickDeckButton()
+        public void OnClickTwoPickDeckButton()
         {
             GameMgr.GetIns().GetSoundMgrIns().PlaySe(Se.TYPE.SYS_BTN_DECIDE);
 
@@ -247,6 +246,12 @@ namespace Wizard.RoomMatch
         /// </summary>
         public void DeckSelectComplete()
         {
+            // the drafted class and cards are the deck this player takes into the room battle
+            DataMgr dataMgr = GameMgr.GetIns().GetDataMgrIns();
+            dataMgr.SetSelectDefDeck(false);
+            dataMgr.SetClassId(SelectClassId);
+            dataMgr.SetSkinId(SelectSkinId);
+            dataMgr.SetCurrentDeckData(Data.RoomTwoPickInfo.deckData.cardIds);
             // Re-applies the room UI's own deck data, then switches the deck button to view mode
             // before the draft views are torn down.
             _roomUIClass.SetDeckData(_roomUIClass.GetDeckData());
