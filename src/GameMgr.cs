@@ -164,7 +164,15 @@ public class GameMgr
 			return;
 		}
 
-		if(m_isNetworkBattle)
+		if(IsReplayBattle)
+		{
+			m_BattleMgrIns = new NetworkReplayBattleMgr(new Wizard.BattleMgr.NetworkBattleMgrContentsCreator(null));
+		}
+		else if(IsWatchBattle)
+		{
+			m_BattleMgrIns = new NetworkWatchBattleMgr(new Wizard.BattleMgr.NetworkBattleMgrContentsCreator(null));
+		}
+		else if(m_isNetworkBattle)
 		{
 			m_BattleMgrIns = new NetworkBattleMgr(new Wizard.BattleMgr.NetworkBattleMgrContentsCreator(Wizard.Battle.Recovery.RecoveryRecoerdManager.DEFAULT_RECOVERY_NETWORK_FILE_NAME));
 		}

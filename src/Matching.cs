@@ -271,18 +271,19 @@ public class Matching {
 
         GameMgr.GetIns().GetDataMgrIns().Load();
 
-        // 相手のデータをDataMgrに登録
-        int classId = Wizard.ToolboxGame.RealTimeNetworkBattle.GetOpponentClassId();
-        int selectClassId = SelectClassId;
-        int sleeveId = Wizard.ToolboxGame.RealTimeNetworkBattle.GetOpponentSleeveId();
-        List<CardDataModel> deckCardModel = Wizard.ToolboxGame.RealTimeNetworkBattle.GetOpponentDeck();
+        // 相手のデータをDataMgrに登録 (a watched or replayed battle: both sides from the user info its watch data gave)
+        NetworkUserInfoData watch = GameMgr.GetIns().IsWatchBattle ? GameMgr.GetIns().GetNetworkUserInfoData() : null;
+        int classId = watch != null ? Convert.ToInt32(watch.OppoInfo["charaId"]) : Wizard.ToolboxGame.RealTimeNetworkBattle.GetOpponentClassId();
+        int selectClassId = watch != null ? Convert.ToInt32(watch.SelfInfo["charaId"]) : SelectClassId;
+        int sleeveId = watch != null ? Convert.ToInt32(watch.OppoInfo["sleeveId"]) : Wizard.ToolboxGame.RealTimeNetworkBattle.GetOpponentSleeveId();
+        List<CardDataModel> deckCardModel = watch != null ? watch.OppoDeck : Wizard.ToolboxGame.RealTimeNetworkBattle.GetOpponentDeck();
         GameMgr.GetIns().GetDataMgrIns().SetEnemyClassId(classId);
         GameMgr.GetIns().GetDataMgrIns().SetEnemySkinId(classId);
         GameMgr.GetIns().GetDataMgrIns().SetCurrentEnemyDeckData(deckCardModel.Select(x => x.CardId).ToList());
         GameMgr.GetIns().GetDataMgrIns().SetEnemySleeveId(sleeveId);
 
         // 自プレで使用するデータをDataMgrに登録
-        List<CardDataModel> selfDeckCardModel = Wizard.ToolboxGame.RealTimeNetworkBattle.GetSelfDeck();
+        List<CardDataModel> selfDeckCardModel = watch != null ? watch.SelfDeck : Wizard.ToolboxGame.RealTimeNetworkBattle.GetSelfDeck();
         GameMgr.GetIns().GetDataMgrIns().SetClassId(selectClassId);
         GameMgr.GetIns().GetDataMgrIns().SetSkinId(GameMgr.GetIns().GetDataMgrIns().GetClassCharaPrm()[selectClassId].GetSkinId());
         GameMgr.GetIns().GetDataMgrIns().SetCurrentDeckData(selfDeckCardModel.Select(x => x.CardId).ToList());

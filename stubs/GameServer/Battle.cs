@@ -283,7 +283,7 @@ namespace GameServer
 			var op = m.Other(u.ViewerId);
 			u.Replays.Insert(0, new Replay {
 				BattleId = m.Id, BattleType = type, ClassId = me.ClassId, OppoId = oppo.ViewerId, OppoClassId = op.ClassId, Win = win ? 1 : 0,
-				Seed = m.Seed, FieldId = m.FieldId, FirstTurn = m.FirstViewer == u.ViewerId ? 0 : 1, Start = m.Start, Deck = me.Cards.ToList(), OppoDeck = op.Cards.ToList(),
+				Seed = m.Seed, FieldId = m.FieldId, FirstTurn = m.FirstViewer, Start = m.Start, Deck = me.Cards.ToList(), OppoDeck = op.Cards.ToList(),
 				Plays = m.Log.ToList(),
 			});
 			if (u.Replays.Count > 10) u.Replays.RemoveRange(10, u.Replays.Count - 10);
@@ -302,7 +302,7 @@ namespace GameServer
 			var owner = c.Db.Get(c.Int("viewer_id")) ?? c.Me;
 			var r = owner.Replays.FirstOrDefault(x => x.BattleId == c.Long("battle_id")) ?? throw new ApiError(Api.RC_USER_STATUS);
 			var o = c.Db.Get(r.OppoId) ?? new User();
-			var d = J.O("battleId", r.BattleId, "seed", r.Seed, "fieldId", r.FieldId, "firstTurn", r.FirstTurn, "playlist", J.L(r.Plays.Select(p => J.FromJson(p))));
+			var d = J.O("battleId", r.BattleId, "seed", r.Seed, "fieldId", r.FieldId, "firstTurn", r.FirstTurn, "playlist", J.L(r.Plays.Select((p, i) => { var e = (Dictionary<string, object>)J.FromJson(p); e["seq"] = i + 1; return e; })));
 			foreach (var (n, u, cls, deck) in new[] { ("1", owner, r.ClassId, r.Deck), ("2", o, r.OppoClassId, r.OppoDeck) }) {
 				d["vid" + n] = u.ViewerId; d["name" + n] = u.Name; d["charaId" + n] = cls; d["emblemId" + n] = u.Emblem; d["degreeId" + n] = u.Degree;
 				d["countryCode" + n] = u.Country; d["sleeveId" + n] = u.Sleeves.FirstOrDefault(); d["battlePoint" + n] = u.BattlePoint; d["masterPoint" + n] = u.MasterPoint;

@@ -22,8 +22,9 @@ namespace Player
 					Set(go, "RoomIDInput", "CurrentDialogBase", null);
 					Object.DestroyImmediate(go.transform.Find("CurrentDialogBase").gameObject);
 				}));
-			// the replay list: its scroll view (a panel) with the wrap content, the empty text, and a row per replay
-			Template("Wizard.ReplayDialog", "_replayDialogContent", O("ReplayDialogContent", "Wizard.ReplayDialogContent", "UIDragScrollView"));
+			// the replay list: its scroll view (a panel) with the wrap content, the empty text, and a row per replay with its play button
+			Template("Wizard.ReplayDialog", "_replayDialogContent", O("ReplayDialogContent", "Wizard.ReplayDialogContent", "UIDragScrollView").With(Button("ReplayButton"))
+				.Do(go => OnClick(go.transform.Find("ReplayButton").gameObject, go, "Wizard.ReplayDialogContent", "ReplayButtonClicked")));
 			Template("UIManager", "_replayDialog", O("ReplayDialog", "Wizard.ReplayDialog").With(O("_scrollView", "UIScrollView", "UIPanel").With(O("_wrapContent", "UIWrapContent")))
 				.Do(go => { Prefabs(go, "Wizard.ReplayDialog"); Point(go, "Wizard.ReplayDialog", "_wrapContent", go.transform.Find("_scrollView/_wrapContent").gameObject); }));
 			Template("Wizard.RoomMatch.RoomUI", "_CardDetailPrefab", O("CardDetail", "CardDetailUI").With(O("CardShadow").With(O("ShadowTexture", "UITexture"))));

@@ -78,7 +78,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>Both users matched in Free, the battle loaded on both sides and its opening started.</summary>
-		static Opponent StartFreeBattle()
+		internal static Opponent StartFreeBattle()
 		{
 			var dataMgr = StartFreeMatching();
 			// the second side joins the relay and asks
