@@ -273,9 +273,10 @@ public class Matching {
 
         // 相手のデータをDataMgrに登録 (a watched or replayed battle: both sides from the user info its watch data gave)
         NetworkUserInfoData watch = GameMgr.GetIns().IsWatchBattle ? GameMgr.GetIns().GetNetworkUserInfoData() : null;
-        int classId = watch != null ? Convert.ToInt32(watch.OppoInfo["charaId"]) : Wizard.ToolboxGame.RealTimeNetworkBattle.GetOpponentClassId();
+        if (watch != null) Wizard.ToolboxGame.RealTimeNetworkBattle.SetWatchInfo(watch.SelfInfo, watch.OppoInfo, watch.TurnState);
+        int classId = Wizard.ToolboxGame.RealTimeNetworkBattle.GetOpponentClassId();
         int selectClassId = watch != null ? Convert.ToInt32(watch.SelfInfo["charaId"]) : SelectClassId;
-        int sleeveId = watch != null ? Convert.ToInt32(watch.OppoInfo["sleeveId"]) : Wizard.ToolboxGame.RealTimeNetworkBattle.GetOpponentSleeveId();
+        int sleeveId = Wizard.ToolboxGame.RealTimeNetworkBattle.GetOpponentSleeveId();
         List<CardDataModel> deckCardModel = watch != null ? watch.OppoDeck : Wizard.ToolboxGame.RealTimeNetworkBattle.GetOpponentDeck();
         GameMgr.GetIns().GetDataMgrIns().SetEnemyClassId(classId);
         GameMgr.GetIns().GetDataMgrIns().SetEnemySkinId(classId);

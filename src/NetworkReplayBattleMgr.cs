@@ -146,7 +146,14 @@ public class NetworkReplayBattleMgr : NetworkWatchBattleMgr {
 	protected override void SetUpRetireEvent(){
 		BattlePlayer.PlayerBattleView.OnRetire += ()=>{
 			if (ToolboxGame.RealTimeNetworkBattle == null){ return; }
+			EndReplay();
+		};
+	}
 
+	/// <summary>
+	/// Leaves the replay (retired, or its result shown) for the replay list on MyPage.
+	/// </summary>
+	public void EndReplay(){
 			// Reset skip status. 
 			ResetSkipStatus();
 
@@ -170,7 +177,6 @@ public class NetworkReplayBattleMgr : NetworkWatchBattleMgr {
 				changeViewSceneParam.IsUpdateFooterMenuTexture = true;
 				UIManager.GetInstance().ChangeViewScene(UIManager.ViewScene.MyPage, changeViewSceneParam);
 			}));
-		};
 	}
 
 	public override void DisposeBattleGameObj ()

@@ -333,6 +333,12 @@ public class RealTimeNetworkBattleAgent : RealTimeNetworkAgent {
         connectionReporter.SetCategory( EmitCategory.battle );
         connectionReporter.StartReporter();
     }
+    // A watched or replayed battle's sides come from its watch data (no Matched message tells them); the class is its "charaId".
+    public void SetWatchInfo(Dictionary<string, object> self, Dictionary<string, object> oppo, int firstTurnState) {
+        selfInfo = self;
+        turnState = firstTurnState;
+        oppoInfo = new Dictionary<string, object>(oppo) { { "classId", oppo["charaId"] } };
+    }
     public int GetSelfClassId() {
         DataMgr dataMgr = GameMgr.GetIns().GetDataMgrIns();
         return dataMgr.GetClassId();

@@ -163,6 +163,12 @@ public class RoomMatchResultAnimationAgent : ResultAnimationAgent
 
     private void returnRoom()
     {
+        // a replay goes back to the replay list
+        if (BattleMgrBase.GetIns() is NetworkReplayBattleMgr)
+        {
+            ((NetworkReplayBattleMgr)BattleMgrBase.GetIns()).EndReplay();
+            return;
+        }
         GameMgr.GetIns().GetBattleCtrlIns().BattleEnd(UIManager.ViewScene.Room,null);
     }
 }

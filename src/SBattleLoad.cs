@@ -37,7 +37,8 @@ public class SBattleLoad : MonoBehaviour
 		int firstAttack = -1;
 		if (GameMgr.GetIns().m_isNetworkBattle)
 		{
-			while (ToolboxGame.RealTimeNetworkBattle == null || !ToolboxGame.RealTimeNetworkBattle.isOpen())
+			// a replay plays stored moves: it has no link to wait for
+			while (!GameMgr.GetIns().IsReplayBattle && (ToolboxGame.RealTimeNetworkBattle == null || !ToolboxGame.RealTimeNetworkBattle.isOpen()))
 			{
 				yield return null;
 			}
@@ -52,6 +53,11 @@ public class SBattleLoad : MonoBehaviour
 		if (GameMgr.GetIns().m_isNetworkBattle && !GameMgr.GetIns().IsWatchBattle)
 		{
 			ToolboxGame.RealTimeNetworkBattle.EmitMsgPack(RealTimeNetworkBattleAgent.NetworkDataURI.Loaded);
+		}
+		// A watched or replayed battle opens once its matching shows it (Prepared): its controller has then hooked the opening.
+		while (GameMgr.GetIns().IsWatchBattle && ToolboxGame.RealTimeNetworkBattle.CurrentMatchingStatus != RealTimeNetworkBattleAgent.MatchingStatus.Prepared)
+		{
+			yield return null;
 		}
 		battleMgr.OnLoadEnd(firstAttack);
 	}

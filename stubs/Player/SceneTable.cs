@@ -94,6 +94,7 @@ namespace Player
 			RegisterMenus();
 			RegisterSocial();
 			RegisterArena();
+			RegisterReplay();
 
 			Runtime.RegisterScene("_Boot",
 				O("GameSystem", "Cute.GameSystem"), O("SystemSeed", "Cute.SystemSeed"), O("NetworkSeed", "Cute.NetworkSeed"),

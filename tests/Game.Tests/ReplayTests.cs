@@ -38,7 +38,12 @@ namespace Game.Tests
 			Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Setting");
 			Click(Home.Page + "/MenuSetting/Replay");
 			Click(Home.Dialog + "/ReplayDialog(Clone)/_scrollView/ReplayDialogContent(Clone)/ReplayButton");
-			Runtime.Run(30f);
+			for (int i = 0; i < 6; i++) {
+				Runtime.Run(5f);
+				var m = BattleMgrBase.GetIns();
+				var rc = GameMgr.GetIns()._ReplayControl;
+				System.IO.File.AppendAllText("/tmp/watch/state.txt", (m == null ? "null" : m.GetType().Name + " " + m.GetState() + " end=" + m.IsBattleEnd) + " handler=" + (rc?._replayDataHandler?.GetCurrentSequenceNumber().ToString() ?? "none") + "\n");
+			}
 			System.IO.File.WriteAllText("/tmp/watch/tree1.txt", Player.Game.Tree());
 			b.Close();
 			System.IO.File.WriteAllText("/tmp/watch/exc.txt", string.Join("\n----\n", Home.Exceptions));

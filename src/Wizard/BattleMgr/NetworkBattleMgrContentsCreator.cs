@@ -59,6 +59,10 @@ namespace Wizard.BattleMgr
 		/// </summary>
 		public IPhaseCreator CreatePhaseCreator(BattleMgrBase battleMgr)
 		{
+			if (battleMgr is NetworkWatchBattleMgr)
+			{
+				return new NetworkWatchBattlePhaseCreator((NetworkWatchBattleMgr)battleMgr);
+			}
 			return new NetworkBattlePhaseCreator((NetworkBattleMgr)battleMgr);
 		}
     }

@@ -273,6 +273,10 @@ namespace Wizard.Replay
 			{
 				userInfo.Add("userName", string.IsNullOrEmpty(player.Name) ? string.Empty : player.Name);
 			}
+			if (!userInfo.ContainsKey("battlePoint"))
+			{
+				userInfo.Add("battlePoint", player.BattlePoint);
+			}
 
 			return userInfo;
 		}

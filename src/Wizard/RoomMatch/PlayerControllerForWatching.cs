@@ -815,6 +815,10 @@ namespace Wizard.RoomMatch
                         {
                             value.Add("userName", player.Name);
                         }
+                        if (!value.ContainsKey("battlePoint"))
+                        {
+                            value.Add("battlePoint", player.BattlePoint);
+                        }
 
                         return value;
                     });
