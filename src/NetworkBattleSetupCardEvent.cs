@@ -625,20 +625,20 @@ public class NetworkBattleReceiver
 
             switch (keyAndData.Key)
             {
-                case "idx": receiveData.idx = Convert.ToInt32(keyAndData.Value); break;
+                case "idx": receiveData.idx = ConvertToInt(keyAndData.Value); break;
                 case "isSelf":
                     // Only 1 means true. Any other number means false.
-                    receiveData.isSelf = (Convert.ToInt32(keyAndData.Value) == 1) ? true : false;
+                    receiveData.isSelf = (ConvertToInt(keyAndData.Value) == 1) ? true : false;
                     break;
                 case "type":
-                    receiveData.actionType = (NetworkBattleDataType)Convert.ToInt32(keyAndData.Value);
-                    receiveData.judgeEndType = Convert.ToInt32(keyAndData.Value);
+                    receiveData.actionType = (NetworkBattleDataType)ConvertToInt(keyAndData.Value);
+                    receiveData.judgeEndType = ConvertToInt(keyAndData.Value);
                     break;
                 case "firstCard":
                     ConvertRecive_FirstCard(keyAndData, isPlayer, handler);
                     break;
                 case "playIdx":
-                    receiveData.playCardIndex = Convert.ToInt32(keyAndData.Value);
+                    receiveData.playCardIndex = ConvertToInt(keyAndData.Value);
                     break;
                 case "uList":
                     receiveData.unapprovedList = MakeReceiveCardDataList(keyAndData.Value as List<object>, networkBattleMgr, handler);
@@ -661,11 +661,11 @@ public class NetworkBattleReceiver
 
                         var jsonKey = NetworkPram.targetIdx.ToString();
                         if (json.ContainsKey(jsonKey))
-                            combineDict.Add(jsonKey, Convert.ToInt32(json[jsonKey]));
+                            combineDict.Add(jsonKey, ConvertToInt(json[jsonKey]));
 
                         jsonKey = NetworkPram.isSelf.ToString();
                         if (json.ContainsKey(jsonKey))
-                            combineDict.Add(jsonKey, Convert.ToInt32(json[jsonKey]));
+                            combineDict.Add(jsonKey, ConvertToInt(json[jsonKey]));
                     }
                     if (isPlayer) { receiveData.playActions = combineDict; } else { receiveData.oppoActions = combineDict; }
                     break;
@@ -674,11 +674,11 @@ public class NetworkBattleReceiver
                     break;
                 case "chatStamp":
                     Dictionary<string, object> chatStampReceive = keyAndData.Value as Dictionary<string, object>;
-                    if (isPlayer) { receiveData.playChatStamp = Convert.ToInt32(chatStampReceive["stamp"]); } else { receiveData.oppoChatStamp = Convert.ToInt32(chatStampReceive["stamp"]); }
+                    if (isPlayer) { receiveData.playChatStamp = ConvertToInt(chatStampReceive["stamp"]); } else { receiveData.oppoChatStamp = ConvertToInt(chatStampReceive["stamp"]); }
                     break;
                 case "isWin":
                     // Any nonzero value counts as a win. Only 0 gives false.
-                    receiveData.isWin = receiveData.retireWin = (Convert.ToInt32(keyAndData.Value) == 0) ? false : true;
+                    receiveData.isWin = receiveData.retireWin = (ConvertToInt(keyAndData.Value) == 0) ? false : true;
                     break;
                 case "knownList":
                     receiveData.knownCardList = MakeReceiveCardDataList(keyAndData.Value as List<object>, networkBattleMgr, handler);

@@ -1,4 +1,4 @@
-// Replays: a battle's stored moves played back from the replay list.
+// Replays: after a network battle, its stored moves played back from the replay list (replay/detail, NetworkReplayBattleMgr).
 using System;
 using System.Linq;
 using UnityEngine;
@@ -18,35 +18,51 @@ namespace Game.Tests
 			Runtime.Run(1f);
 		}
 
-		[Fact]
-		public void ReplayPlaysToItsEnd()
+		/// <summary>A free battle whose other side decided its opening hand, touched a card five times and retired; then the home page
+		/// (started again) and the replay list's one row.</summary>
+		static GameServer.Replay PlayedBattleInTheList()
 		{
 			var b = NetworkBattleTests.StartFreeBattle();
 			var user = Player.Game.Server.Db.Get(Wizard.PlayerStaticData.UserViewerID);
-			var prev = Runtime.LogHandler;
-			Runtime.LogHandler = (m, st, t) => { prev(m, st, t); System.IO.File.AppendAllText("/tmp/watch/log2.txt", t + ": " + m + "\n"); };
+			b.Emit("Ready", 1, ("firstCard", new[] { 1, 2, 3 }));
+			for (int i = 0; i < 5; i++) b.Emit("Touch", 1, ("idx", 1), ("isSelf", 1));
 			b.Emit("Retire", 1);
 			Assert.True(Runtime.RunUntil(() => user.Replays.Count == 1, 60f), string.Join("\n", Home.Exceptions));
-			System.IO.File.WriteAllText("/tmp/watch/log.txt", string.Join("\n", user.Replays[0].Plays));
-			// started again: the home page
+			b.Close();
 			Wizard.SoftwareReset.exec();
 			Assert.True(Home.Reach(Home.Camera + "/Title"));
 			Player.Game.Click(Home.Camera + "/Title/TapToStartButton");
 			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Home.Page + "/NameFrameRoot/NameFrame/UserNameLabel") != null && !Player.Game.Tree().Contains("LoadingInScene(Clone)"), 60f));
-			Runtime.Run(3f);
-			System.IO.File.WriteAllText("/tmp/watch/tree2.txt", Player.Game.Tree());
 			Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Setting");
 			Click(Home.Page + "/MenuSetting/Replay");
+			return user.Replays[0];
+		}
+
+		[Fact]
+		public void ReplayPlaysToItsEnd()
+		{
+			var replay = PlayedBattleInTheList();
 			Click(Home.Dialog + "/ReplayDialog(Clone)/_scrollView/ReplayDialogContent(Clone)/ReplayButton");
-			for (int i = 0; i < 6; i++) {
-				Runtime.Run(5f);
-				var m = BattleMgrBase.GetIns();
-				var rc = GameMgr.GetIns()._ReplayControl;
-				System.IO.File.AppendAllText("/tmp/watch/state.txt", (m == null ? "null" : m.GetType().Name + " " + m.GetState() + " end=" + m.IsBattleEnd) + " handler=" + (rc?._replayDataHandler?.GetCurrentSequenceNumber().ToString() ?? "none") + "\n");
-			}
-			System.IO.File.WriteAllText("/tmp/watch/tree1.txt", Player.Game.Tree());
-			b.Close();
-			System.IO.File.WriteAllText("/tmp/watch/exc.txt", string.Join("\n----\n", Home.Exceptions));
+			// the replay battle opens with its controls and plays; paused, no move plays
+			Assert.True(Runtime.RunUntil(() => GameMgr.GetIns()._ReplayControl?._replayDataHandler != null, 60f), string.Join("\n", Home.Exceptions));
+			var mgr = (NetworkReplayBattleMgr)BattleMgrBase.GetIns();
+			var moves = GameMgr.GetIns()._ReplayControl._replayDataHandler;
+			Click("_Game/frontLayer/BtnStopReplay(Clone)");
+			int played = moves.GetCurrentSequenceNumber();
+			Assert.InRange(played, 1, 5);
+			Runtime.Run(5f);
+			Assert.Equal(played, moves.GetCurrentSequenceNumber());
+			// forward plays one move; skipping runs the game five times faster
+			Click("_Game/frontLayer/BtnReplayForward(Clone)");
+			Assert.Equal(played + 1, moves.GetCurrentSequenceNumber());
+			Click(B + "/BattleUIContainer/TurnEndBtn/BtnSkipReplay(Clone)");
+			Assert.Equal(5f, Time.timeScale);
+			// played on (pause again) to its last move; the other side's retirement ends the battle
+			Click("_Game/frontLayer/BtnStopReplay(Clone)");
+			Assert.True(Runtime.RunUntil(() => mgr.IsBattleEnd && moves.GetCurrentSequenceNumber() == replay.Plays.Count, 30f), string.Join("\n", Home.Exceptions));
+			// the result shown, the replay list opens again on the home page, at normal speed
+			Assert.True(Home.Reach(Home.Dialog + "/ReplayDialog(Clone)/_scrollView/ReplayDialogContent(Clone)", 60f), string.Join("\n", Home.Exceptions));
+			Assert.Equal(1f, Time.timeScale);
 			Assert.Empty(Home.Exceptions);
 		}
 	}
