@@ -18,8 +18,8 @@ namespace Game.Tests
 			Runtime.Run(1f);
 		}
 
-		/// <summary>A free battle whose other side decided its opening hand, touched a card five times and retired; then the home page
-		/// (started again) and the replay list's one row.</summary>
+		/// <summary>A free battle whose other side decided its opening hand, touched a card five times and retired; then, from the
+		/// result, the home page and the replay list's one row.</summary>
 		static GameServer.Replay PlayedBattleInTheList()
 		{
 			var b = NetworkBattleTests.StartFreeBattle();
@@ -29,9 +29,8 @@ namespace Game.Tests
 			b.Emit("Retire", 1);
 			Assert.True(Runtime.RunUntil(() => user.Replays.Count == 1, 60f), string.Join("\n", Home.Exceptions));
 			b.Close();
-			Wizard.SoftwareReset.exec();
-			Assert.True(Home.Reach(Home.Camera + "/Title"));
-			Player.Game.Click(Home.Camera + "/Title/TapToStartButton");
+			// the user won: from the result back home
+			Click(B + "/BattleUIContainer/BattleResultNew/ButtonGrid/HomeBtnObj/Button");
 			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Home.Page + "/NameFrameRoot/NameFrame/UserNameLabel") != null && !Player.Game.Tree().Contains("LoadingInScene(Clone)"), 60f));
 			Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Setting");
 			Click(Home.Page + "/MenuSetting/Replay");
