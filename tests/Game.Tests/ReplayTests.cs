@@ -64,5 +64,21 @@ namespace Game.Tests
 			Assert.Equal(1f, Time.timeScale);
 			Assert.Empty(Home.Exceptions);
 		}
+
+		[Fact]
+		public void ReplayLeftFromItsMenuGoesBackToTheList()
+		{
+			PlayedBattleInTheList();
+			Click(Home.Dialog + "/ReplayDialog(Clone)/_scrollView/ReplayDialogContent(Clone)/ReplayButton");
+			Assert.True(Runtime.RunUntil(() => GameMgr.GetIns()._ReplayControl?._replayDataHandler != null, 60f), string.Join("\n", Home.Exceptions));
+			Click("_Game/frontLayer/BtnStopReplay(Clone)");
+			Player.Game.Touch(B + "/BattleUIContainer/MenuBtn", true, TouchPhase.Began);
+			Player.Game.Touch(null, false, TouchPhase.Ended);
+			Click(Home.Dialog + "/button2");
+			Click(Home.Dialog + "/button1");
+			Assert.True(Home.Reach(Home.Dialog + "/ReplayDialog(Clone)/_scrollView/ReplayDialogContent(Clone)", 60f), string.Join("\n", Home.Exceptions));
+			Assert.Null(GameMgr.GetIns()._ReplayControl);
+			Assert.Empty(Home.Exceptions);
+		}
 	}
 }
