@@ -94,6 +94,7 @@ namespace Player
 			RegisterMenus();
 			RegisterSocial();
 			RegisterArena();
+			RegisterRoom();
 			RegisterReplay();
 
 			Runtime.RegisterScene("_Boot",
