@@ -41,6 +41,8 @@ namespace Game.Tests
 		public void ReplayPlaysToItsEnd()
 		{
 			var replay = PlayedBattleInTheList();
+			var user = Player.Game.Server.Db.Get(Wizard.PlayerStaticData.UserViewerID);
+			int battles = user.Stat("battle");
 			Click(Home.Dialog + "/ReplayDialog(Clone)/_scrollView/ReplayDialogContent(Clone)/ReplayButton");
 			// the replay battle opens with its controls and plays; paused, no move plays
 			Assert.True(Runtime.RunUntil(() => GameMgr.GetIns()._ReplayControl?._replayDataHandler != null, 60f), string.Join("\n", Home.Exceptions));
@@ -62,6 +64,8 @@ namespace Game.Tests
 			// the result shown, the replay list opens again on the home page, at normal speed
 			Assert.True(Home.Reach(Home.Dialog + "/ReplayDialog(Clone)/_scrollView/ReplayDialogContent(Clone)", 60f), string.Join("\n", Home.Exceptions));
 			Assert.Equal(1f, Time.timeScale);
+			// a replay reports no battle
+			Assert.Equal(battles, user.Stat("battle"));
 			Assert.Empty(Home.Exceptions);
 		}
 
