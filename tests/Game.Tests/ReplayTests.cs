@@ -1,6 +1,4 @@
 // Replays: after a network battle, its stored moves played back from the replay list (replay/detail, NetworkReplayBattleMgr).
-using System;
-using System.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
