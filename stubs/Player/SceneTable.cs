@@ -95,6 +95,7 @@ namespace Player
 			RegisterSocial();
 			RegisterArena();
 			RegisterRoom();
+			RegisterReplay();
 
 			Runtime.RegisterScene("_Boot",
 				O("GameSystem", "Cute.GameSystem"), O("SystemSeed", "Cute.SystemSeed"), O("NetworkSeed", "Cute.NetworkSeed"),
