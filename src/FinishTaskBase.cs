@@ -1,6 +1,6 @@
 /*
- * Shared base for battle-finish requests: it opts out of the timeout, HTTP-status and result-code
- * error popups, and hands the server's result decision to the network battle.
+ * Shared base for battle-finish requests; its only work is opting out of the timeout, HTTP-status
+ * and result-code error popups.
  */
 using UnityEngine;
 using Cute;
@@ -16,18 +16,5 @@ public class FinishTaskBase : Wizard.BaseTask
         SkipCuteTimeOutPopup();
         SkipCuteHttpStatusErrorPopup();
         SkipAllCuteResultCodeCheckErrorPopup();
-    }
-
-    /// <summary>
-    /// The server's decision on the reported result, for the network battle that waits on it (RealTimeNetworkBattleAgent.ReturnPost).
-    /// </summary>
-    protected override int Parse()
-    {
-        int ret = base.Parse();
-        if (ret == 1 && IsResponseDataExist(ResponseData) && Wizard.ToolboxGame.RealTimeNetworkBattle != null)
-        {
-            Wizard.ToolboxGame.RealTimeNetworkBattle.SetResult_decision(ResponseData["data"].ToIntOrDefault("result_decision", 0));
-        }
-        return ret;
     }
 }
