@@ -117,6 +117,56 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void LeaderAtZeroLifeEndsTheBattle()
+		{
+			var b = StartBattle("Free", "free_battle");
+			var mgr = Begin(b);
+			BattlePlayerBase me = mgr.BattlePlayer, enemy = mgr.BattleEnemy;
+			int ends = 0, life = me.Class.Life;
+			while (me.Class.Life > 0) {
+				Assert.True(mgr.TurnCount < 12, "the leader lives at " + me.Class.Life);
+				// the user ends the turn; the other side attacks the user's leader with each follower it had on the field, then
+				// plays the dearest follower its play points pay for (named as it goes public), each once, as the relay passes them
+				Player.Game.Click(Ui + "/TurnEndBtn");
+				Assert.True(Runtime.RunUntil(() => b.Received.Count(m => m["uri"].GetString() == "TurnEnd") > ends && !me.IsSelfTurn && mgr.VfxMgr.IsEnd, 30f));
+				ends++;
+				b.Emit("TurnStart", 1);
+				Assert.True(Runtime.RunUntil(() => enemy.IsSelfTurn && mgr.VfxMgr.IsEnd, 30f));
+				foreach (var unit in enemy.InPlayCards.ToList().TakeWhile(_ => me.Class.Life > 0)) {
+					life -= unit.Atk;
+					b.Emit("PlayActions", 1, ("playIdx", unit.Index), ("type", (int)NetworkBattleReceiver.NetworkBattleDataType.ATKDATA),
+						("oppoTargetList", new[] { new System.Collections.Generic.Dictionary<string, object> { { "targetIdx", me.Class.Index }, { "isSelf", 0 } } }));
+					Assert.True(Runtime.RunUntil(() => me.Class.Life <= life && mgr.VfxMgr.IsEnd, 30f), string.Join("\n", Home.Exceptions));
+				}
+				if (me.Class.Life <= 0) break;
+				var card = me.AllCards.Where(c => c.IsUnit && c.Cost <= enemy.Pp).OrderByDescending(c => c.Cost).ThenByDescending(c => c.Atk).First();
+				int idx = enemy.HandCardList[0].Index;
+				b.Emit("PlayHand", 1, ("playIdx", idx), ("knownList", new[] { new System.Collections.Generic.Dictionary<string, object> { { "idx", idx }, { "card_id", card.CardId }, { "to", 20 }, { "isSelf", 1 }, { "cost", card.Cost } } }));
+				Assert.True(Runtime.RunUntil(() => enemy.InPlayCards.Any(c => c.Index == idx) && mgr.VfxMgr.IsEnd, 30f), string.Join("\n", Home.Exceptions));
+				b.Emit("TurnEnd", 1);
+				Assert.True(Runtime.RunUntil(() => me.IsSelfTurn && mgr.VfxMgr.IsEnd, 30f), string.Join("\n", Home.Exceptions));
+			}
+			// the other side's battle sees the user's leader fall and says so: the relay sends its finish to both, the user's
+			// loss goes to free_battle/finish and the result goes home
+			Assert.Equal((int)TaskManager.BattleFinishStatus.Life_Lose, mgr.GetbattleFinishStatus());
+			b.Emit("BattleFinish", 1, ("battleFinish", new System.Collections.Generic.Dictionary<string, object> { { "result", (int)TaskManager.BattleFinishStatus.Life_Win } }));
+			Assert.True(Runtime.RunUntil(() => b.Got("BattleFinish") != null, 30f));
+			var user = Player.Game.Server.Db.Get(Wizard.PlayerStaticData.UserViewerID);
+			Assert.True(Runtime.RunUntil(() => user.Stat("battle") == 1, 30f), string.Join("\n", Home.Exceptions));
+			Assert.Equal(0, user.Stat("battle_win"));
+			Assert.Equal((int)TaskManager.BattleFinishStatus.Life_Lose, mgr.GetbattleFinishStatus());
+			// each attack hit once, and the finish came once (the user's battle sends none on the other side's turn)
+			Assert.Equal(life, me.Class.Life);
+			Assert.Single(b.Received, m => m["uri"].GetString() == "BattleFinish");
+			string home = Ui + "/BattleResultNew/ButtonGrid/HomeBtnObj/Button";
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(home) != null, 60f), Player.Game.Tree());
+			Player.Game.Click(home);
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Ui) == null && Player.Game.Find(Home.Page + "/NameFrameRoot/NameFrame/UserNameLabel") != null, 60f));
+			b.Close();
+			Assert.Empty(Home.Exceptions);
+		}
+
+		[Fact]
 		public void RankWinByRetireGivesRankPoints()
 		{
 			var b = StartBattle("Rank", "rank_battle");
