@@ -1,0 +1,75 @@
+// Story mode: home → Quest → Story → a class → its chapters on the area select → the chapter's scenario → its battle →
+// story/finish → the result → the scenario after the battle → the area select with the next chapter open (the last: the Ending).
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class StoryModeTests : GameTest
+	{
+		const string Camera = Home.Camera, Scenario = Camera + "/Scenario", Result = Camera + "/Battle/BattleContainer/BattleUIContainer/BattleResultNew";
+		static string Text(string path) { GameObject go = Player.Game.Find(path); return go == null ? null : go.GetComponent<UILabel>().text; }
+
+		/// <summary>Taps the scenario's background, then returns the next message once it typed out.</summary>
+		static string NextMessage()
+		{
+			Player.Game.Click(Scenario + "/m_objColliderBg");
+			Runtime.Run(0.5f);
+			Player.Game.Click(Scenario + "/m_objColliderBg");
+			return Text(Scenario + "/m_labelMessage");
+		}
+
+		/// <summary>Home → Quest → Story → the first class: its area select.</summary>
+		static void StorySelect()
+		{
+			Player.Game.Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Quest");
+			Runtime.Run(1f);
+			Player.Game.Click(Home.Page + "/MenuQuest/Story");
+			Assert.True(Home.Reach(Camera + "/ClassSelectionPage/Class1"));
+			Runtime.Run(2f);
+			Player.Game.Click(Camera + "/ClassSelectionPage/Class1");
+		}
+
+		static string Chapter(int index) { return Camera + "/AreaSelect/ChapterListScrollView/chapterlist_0" + index; }
+
+		[Fact]
+		public void StoryChapterGoesFromAreaSelectThroughItsBattleToTheNextChapter()
+		{
+			Home.Open();
+			StorySelect();
+			// story/info: the class's chapters, the first open; chapter 1 plays the class's default deck (story/start).
+			Assert.True(Home.Reach(Chapter(0), 30f));
+			Assert.Equal(Wizard.Data.Master.StoryWordDic["ST_chapter_01_01"], Text(Chapter(0) + "/NameLabel"));
+			Assert.Null(Player.Game.Find(Chapter(1)));
+			Runtime.Run(5f);
+			Player.Game.Click(Chapter(0) + "/Frame");
+			Home.Press(Wizard.Data.SystemText.Get("Dia_ChapterSelect_001_Button"));
+			var user = Player.Game.Server.Db.Get(Wizard.PlayerStaticData.UserViewerID);
+			var quest = user.Story.Single(q => q.StoryId == 1 && q.ChapterId == 1);
+			Assert.Equal(1, quest.Plays);
+			// Chapter 1 opens with the class's prologue, then the scenario before the battle, then the class's story tutorial battle.
+			Assert.True(Runtime.RunUntil(() => Text(Camera + "/Prologue/m_PrologueLabel") == Wizard.Data.SystemText.Get("Story_0021") && Player.Game.Find(Camera + "/Prologue/TapIcon") != null, 30f));
+			Player.Game.Click(Camera + "/Prologue/BgArea");
+			Assert.True(Runtime.RunUntil(() => Text(Scenario + "/m_labelMessage") == "Chapter 1 begins.", 30f));
+			Assert.Equal("A rival blocks the road.", NextMessage());
+			Runtime.Run(1f);
+			Player.Game.Click(Scenario + "/m_objColliderBg");
+			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is Wizard.Battle.Tutorial.StoryTutorialElfBattleMgr b && b.GetState() == BattleMgrBase.STATE_TYPE.MAIN, 60f), string.Join("\n", Home.Exceptions));
+			// Won (the debug menu's battle option): story/finish clears the chapter; the result's next button plays the scenario after the battle.
+			DebugMenu.main.OnClickOptionBattleWin();
+			Assert.True(Runtime.RunUntil(() => quest.Finish == 1, 60f), string.Join("\n", Home.Exceptions));
+			Assert.True(Home.Reach(Result + "/ButtonGrid/RetryBtnObj/Button", 30f), Player.Game.Tree() + string.Join("\n", Home.Exceptions));
+			Assert.Equal(Wizard.Data.SystemText.Get("Story_0004"), Text(Result + "/ButtonGrid/RetryBtnObj/Label"));
+			Player.Game.Click(Result + "/ButtonGrid/RetryBtnObj/Button");
+			Assert.True(Runtime.RunUntil(() => Text(Scenario + "/m_labelMessage") == "Chapter 1 is over.", 30f), string.Join("\n", Home.Exceptions));
+			Assert.Equal("The road goes on.", NextMessage());
+			Runtime.Run(1f);
+			Player.Game.Click(Scenario + "/m_objColliderBg");
+			Assert.True(Home.Reach(Chapter(1), 30f));
+			Assert.Empty(Home.Exceptions);
+		}
+	}
+}
