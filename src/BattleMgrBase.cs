@@ -226,7 +226,10 @@ public abstract class BattleMgrBase
 
 	private void FindSceneObjects()
 	{
-		m_BtlContainer = GameObject.Find("BattleContainer") ?? new GameObject("BattleContainer");
+		// The open battle view's container; a view being closed (a battle started again from its result) is not taken.
+		UIBase battleView = UIManager.GetInstance().GetUIBase(UIManager.ViewScene.Battle);
+		Transform viewContainer = battleView != null ? battleView.transform.FindChild("BattleContainer") : null;
+		m_BtlContainer = viewContainer != null ? viewContainer.gameObject : new GameObject("BattleContainer");
 		m_Battle3DContainer = FindOrCreateChild(m_BtlContainer, "Battle3DContainer");
 		m_BtlUIContainer = FindOrCreateChild(m_BtlContainer, "BattleUIContainer");
 		m_CutInContainer = FindOrCreateChild(m_BtlContainer, "CutInContainer");

@@ -71,5 +71,69 @@ namespace Game.Tests
 			Assert.True(Home.Reach(Chapter(1), 30f));
 			Assert.Empty(Home.Exceptions);
 		}
+
+		[Fact]
+		public void LastChapterWonGoesOnToTheEnding()
+		{
+			Home.Open();
+			var user = Player.Game.Server.Db.Get(Wizard.PlayerStaticData.UserViewerID);
+			foreach (int cleared in new[] { 1, 2 }) user.Story.Add(new GameServer.Quest { StoryId = 1, ChapterId = cleared, Finish = 1 });
+			StorySelect();
+			// The third and last chapter: its summary, the deck window (a default deck), story/start, the scenario, the battle.
+			Assert.True(Home.Reach(Chapter(2), 30f));
+			Runtime.Run(5f);
+			Player.Game.Click(Chapter(2) + "/Frame");
+			Assert.True(Home.Reach(Home.Dialog + "/DeckSelect(Clone)/TabeleBase/m_DefDeckListTable/0"), Player.Game.Tree());
+			Player.Game.Click(Home.Dialog + "/DeckSelect(Clone)/TabeleBase/m_DefDeckListTable/0");
+			Runtime.Run(1f);
+			Player.Game.Click(Home.Dialog + "/button1");
+			Home.Press(Wizard.Data.SystemText.Get("Dia_ChapterSelect_001_Button"));
+			Assert.True(Runtime.RunUntil(() => Text(Scenario + "/m_labelMessage") == "Chapter 3 begins.", 30f), Player.Game.Tree() + string.Join("\n", Home.Exceptions));
+			Player.Game.Click(Scenario + "/m_objSkipBtn");
+			Home.Press(Wizard.Data.SystemText.Get("Scenario_0004"));
+			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is SingleBattleMgr b && b.GetState() == BattleMgrBase.STATE_TYPE.MAIN, 60f), string.Join("\n", Home.Exceptions));
+			DebugMenu.main.OnClickOptionBattleWin();
+			var quest = user.Story.Single(q => q.StoryId == 1 && q.ChapterId == 3);
+			Assert.True(Runtime.RunUntil(() => quest.Finish == 1, 60f), string.Join("\n", Home.Exceptions));
+			Assert.True(Home.Reach(Result + "/ButtonGrid/RetryBtnObj/Button", 30f));
+			Player.Game.Click(Result + "/ButtonGrid/RetryBtnObj/Button");
+			// The scenario after the battle ends the story: the ending title types out, then the class selection shows again.
+			Assert.True(Runtime.RunUntil(() => Text(Scenario + "/m_labelMessage") == "Chapter 3 is over.", 30f), string.Join("\n", Home.Exceptions));
+			Player.Game.Click(Scenario + "/m_objColliderBg");
+			Assert.True(Runtime.RunUntil(() => Text(Scenario + "/m_labelMessage") == "The End.", 10f));
+			string ending = Scenario + "/m_objEndingRoot/EndingTitle(Clone)/MainPanel";
+			Assert.True(Runtime.RunUntil(() => { Player.Game.Click(Scenario + "/m_objColliderBg"); Runtime.Run(0.5f); return Player.Game.Find(ending).GetComponent<UIPanel>().alpha == 1f; }, 10f));
+			Assert.True(Home.Reach(Camera + "/ClassSelectionPage/Class1", 60f));
+			Assert.Empty(Home.Exceptions);
+		}
+
+		[Fact]
+		public void LostStoryBattleOffersTheRetry()
+		{
+			Home.Open();
+			StorySelect();
+			Assert.True(Home.Reach(Chapter(0), 30f));
+			Runtime.Run(5f);
+			Player.Game.Click(Chapter(0) + "/Frame");
+			Home.Press(Wizard.Data.SystemText.Get("Dia_ChapterSelect_001_Button"));
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Camera + "/Prologue/TapIcon") != null, 30f));
+			Player.Game.Click(Camera + "/Prologue/BgArea");
+			Assert.True(Home.Reach(Scenario + "/m_objSkipBtn", 30f));
+			Runtime.Run(1f);
+			Player.Game.Click(Scenario + "/m_objSkipBtn");
+			Home.Press(Wizard.Data.SystemText.Get("Scenario_0004"));
+			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is Wizard.Battle.Tutorial.StoryTutorialElfBattleMgr b && b.GetState() == BattleMgrBase.STATE_TYPE.MAIN, 60f), string.Join("\n", Home.Exceptions));
+			DebugMenu.main.OnClickOptionBattleLose();
+			// story/finish reports the loss; the result offers the retry, which starts the chapter again (story/start).
+			var quest = Player.Game.Server.Db.Get(Wizard.PlayerStaticData.UserViewerID).Story.Single(q => q.StoryId == 1 && q.ChapterId == 1);
+			Assert.True(Runtime.RunUntil(() => quest.Lose == 1, 60f), string.Join("\n", Home.Exceptions));
+			Assert.Equal(0, quest.Finish);
+			Assert.True(Home.Reach(Result + "/ButtonGrid/HomeBtnObj/Button", 30f));
+			Assert.Equal(Wizard.Data.SystemText.Get("Battle_0204"), Text(Result + "/ButtonGrid/HomeBtnObj/Label"));
+			Player.Game.Click(Result + "/ButtonGrid/HomeBtnObj/Button");
+			Assert.True(Runtime.RunUntil(() => quest.Plays == 2, 30f), string.Join("\n", Home.Exceptions));
+			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is Wizard.Battle.Tutorial.StoryTutorialElfBattleMgr b && b.GetState() == BattleMgrBase.STATE_TYPE.MAIN, 60f), string.Join("\n", Home.Exceptions));
+			Assert.Empty(Home.Exceptions);
+		}
 	}
 }
