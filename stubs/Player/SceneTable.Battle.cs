@@ -87,7 +87,7 @@ namespace Player
 			string[] buttons = { "MissionBtnObj", "HomeBtnObj", "RetryBtnObj", "ReportBtnObj" };
 			return O("BattleResultNew", "BattleResultNewControl").With(new[] {
 				O("ClassCharObj", "NguiObjs").With(O("Chara", "UITexture"), O("Shadow", "UITexture")).Do(go => Set(go, "NguiObjs", "textures", Parts<UITexture>(go, "Chara", "Shadow"))),
-				O("AchieveLogPanel", "NguiObjs").With(O("Label", "UILabel")).Do(go => Objs(go, null, null, new[] { "Label" }, null)),
+				O("AchieveLogPanel", "NguiObjs").With(O("Label0", "UILabel"), O("Label1", "UILabel")).Do(go => Objs(go, null, null, new[] { "Label0", "Label1" }, null)),
 				O("ResultInfo", "NguiObjs").With(O("Label", "UILabel"), O("Sprite", "UISprite")).Do(go => Objs(go, null, new[] { "Sprite" }, new[] { "Label" }, null)),
 				O("ButtonGrid", "UIGrid").With(buttons.Select(b => O(b, "NguiObjs").With(Button("Button"), O("Label", "UILabel")).Do(go => Objs(go, null, null, new[] { "Label" }, new[] { "Button" }))).ToArray())
 			}).Do(go => { foreach (string b in buttons) Point(go, "BattleResultNewControl", b, go.transform.Find("ButtonGrid/" + b).gameObject); });

@@ -61,7 +61,7 @@ namespace Game.Tests
 			// Won (the debug menu's battle option): story/finish clears the chapter; the result's next button plays the scenario after the battle.
 			DebugMenu.main.OnClickOptionBattleWin();
 			Assert.True(Runtime.RunUntil(() => quest.Finish == 1, 60f), string.Join("\n", Home.Exceptions));
-			Assert.True(Home.Reach(Result + "/ButtonGrid/RetryBtnObj/Button", 30f), Player.Game.Tree() + string.Join("\n", Home.Exceptions));
+			Assert.True(Home.Reach(Result + "/ButtonGrid/RetryBtnObj/Button", 30f), string.Join("\n", Home.Exceptions));
 			Assert.Equal(Wizard.Data.SystemText.Get("Story_0004"), Text(Result + "/ButtonGrid/RetryBtnObj/Label"));
 			Player.Game.Click(Result + "/ButtonGrid/RetryBtnObj/Button");
 			Assert.True(Runtime.RunUntil(() => Text(Scenario + "/m_labelMessage") == "Chapter 1 is over.", 30f), string.Join("\n", Home.Exceptions));
@@ -83,12 +83,12 @@ namespace Game.Tests
 			Assert.True(Home.Reach(Chapter(2), 30f));
 			Runtime.Run(5f);
 			Player.Game.Click(Chapter(2) + "/Frame");
-			Assert.True(Home.Reach(Home.Dialog + "/DeckSelect(Clone)/TabeleBase/m_DefDeckListTable/0"), Player.Game.Tree());
+			Assert.True(Home.Reach(Home.Dialog + "/DeckSelect(Clone)/TabeleBase/m_DefDeckListTable/0"));
 			Player.Game.Click(Home.Dialog + "/DeckSelect(Clone)/TabeleBase/m_DefDeckListTable/0");
 			Runtime.Run(1f);
 			Player.Game.Click(Home.Dialog + "/button1");
 			Home.Press(Wizard.Data.SystemText.Get("Dia_ChapterSelect_001_Button"));
-			Assert.True(Runtime.RunUntil(() => Text(Scenario + "/m_labelMessage") == "Chapter 3 begins.", 30f), Player.Game.Tree() + string.Join("\n", Home.Exceptions));
+			Assert.True(Runtime.RunUntil(() => Text(Scenario + "/m_labelMessage") == "Chapter 3 begins.", 30f), string.Join("\n", Home.Exceptions));
 			Player.Game.Click(Scenario + "/m_objSkipBtn");
 			Home.Press(Wizard.Data.SystemText.Get("Scenario_0004"));
 			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is SingleBattleMgr b && b.GetState() == BattleMgrBase.STATE_TYPE.MAIN, 60f), string.Join("\n", Home.Exceptions));

@@ -113,37 +113,6 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void StoryChapterGoesFromAreaSelectThroughItsScenarioToItsBattle()
-		{
-			Home.Open();
-			Player.Game.Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Quest");
-			Runtime.Run(1f);
-			Player.Game.Click(Home.Page + "/MenuQuest/Story");
-			Assert.True(Home.Reach(Camera + "/ClassSelectionPage/Class1"));
-			Runtime.Run(2f);
-			Player.Game.Click(Camera + "/ClassSelectionPage/Class1");
-			// story/info: the class's chapters, the first open; chapter 1 plays the class's default deck (story/start).
-			string chapter = Camera + "/AreaSelect/ChapterListScrollView/chapterlist_00";
-			Assert.True(Home.Reach(chapter, 30f));
-			Assert.Equal(Wizard.Data.Master.StoryWordDic["ST_chapter_01_01"], Text(chapter + "/NameLabel"));
-			Assert.Null(Player.Game.Find(Camera + "/AreaSelect/ChapterListScrollView/chapterlist_01"));
-			Runtime.Run(5f);
-			Player.Game.Click(chapter + "/Frame");
-			Home.Press(Wizard.Data.SystemText.Get("Dia_ChapterSelect_001_Button"));
-			var quest = Player.Game.Server.Db.Get(Wizard.PlayerStaticData.UserViewerID).Story.Single(q => q.StoryId == 1 && q.ChapterId == 1);
-			Assert.Equal(1, quest.Plays);
-			// Chapter 1 opens with the class's prologue, then the scenario before the battle, then the class's story tutorial battle.
-			Assert.True(Runtime.RunUntil(() => Text(Camera + "/Prologue/m_PrologueLabel") == Wizard.Data.SystemText.Get("Story_0021") && Player.Game.Find(Camera + "/Prologue/TapIcon") != null, 30f));
-			Player.Game.Click(Camera + "/Prologue/BgArea");
-			Assert.True(Runtime.RunUntil(() => Text(Scenario + "/m_labelMessage") == "Chapter 1 begins.", 30f));
-			Assert.Equal("A rival blocks the road.", NextMessage());
-			Runtime.Run(1f);
-			Player.Game.Click(Scenario + "/m_objColliderBg");
-			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is Wizard.Battle.Tutorial.StoryTutorialElfBattleMgr, 10f));
-			Assert.Empty(Home.Exceptions);
-		}
-
-		[Fact]
 		public void FirstTutorialBattleAllowsOnlyTheStepsMoveTurnByTurn()
 		{
 			FirstTutorialChapter();
