@@ -61,7 +61,9 @@ namespace Game.Tests
 			// Won (the debug menu's battle option): story/finish clears the chapter; the result's next button plays the scenario after the battle.
 			DebugMenu.main.OnClickOptionBattleWin();
 			Assert.True(Runtime.RunUntil(() => quest.Finish == 1, 60f), string.Join("\n", Home.Exceptions));
-			Assert.True(Home.Reach(Result + "/ButtonGrid/RetryBtnObj/Button", 30f), string.Join("\n", Home.Exceptions));
+			// The result lists what the clear achieved (a mission and an achievement), one line after the other.
+			Assert.True(Runtime.RunUntil(() => !string.IsNullOrEmpty(Text(Result + "/AchieveLogPanel/Label1")), 30f), string.Join("\n", Home.Exceptions));
+			Assert.True(Home.Reach(Result + "/ButtonGrid/RetryBtnObj/Button", 30f));
 			Assert.Equal(Wizard.Data.SystemText.Get("Story_0004"), Text(Result + "/ButtonGrid/RetryBtnObj/Label"));
 			Player.Game.Click(Result + "/ButtonGrid/RetryBtnObj/Button");
 			Assert.True(Runtime.RunUntil(() => Text(Scenario + "/m_labelMessage") == "Chapter 1 is over.", 30f), string.Join("\n", Home.Exceptions));
