@@ -20,6 +20,17 @@ public class BattleCamera : MonoBehaviour
 		BattleCameraRot = m_Camera.transform.localEulerAngles;
 	}
 
+	// Takes another battle camera's lenses and resting place (a battle view's, for a manager made before the view opened).
+	public void TakeLens(BattleCamera other)
+	{
+		other.m_Camera.transform.SetParent(transform, false);
+		other.m_CutInCamera.transform.SetParent(transform, false);
+		m_Camera = other.m_Camera;
+		m_CutInCamera = other.m_CutInCamera;
+		BattleCameraPos = other.BattleCameraPos;
+		BattleCameraRot = other.BattleCameraRot;
+	}
+
 	// Shakes the camera by amount for time seconds after delay; returns at once, the shake runs on.
 	public VfxBase ShakeCamera(Vector3 amount, float time, float delay = 0f)
 	{

@@ -277,7 +277,7 @@ public abstract class BattleMgrBase
 	public void SetupBattleView()
 	{
 		// A manager made before the battle view opened (the tutorial's, the story's, a recovered battle's) made its own
-		// containers: its camera and field move into the view's, and it takes the view's.
+		// containers: its camera (with the view camera's lens) and field move into the view's, and it takes the view's.
 		GameObject view = GameObject.Find("Battle/BattleContainer");
 		if (view != null && view != m_BtlContainer)
 		{
@@ -287,9 +287,13 @@ public abstract class BattleMgrBase
 				Transform old = view3D.FindChild(name);
 				if (old != null)
 				{
+					if (name == "Camera")
+					{
+						m_BattleCamera.TakeLens(old.GetComponent<BattleCamera>());
+					}
 					UnityEngine.Object.DestroyImmediate(old.gameObject);
 				}
-				m_Battle3DContainer.transform.FindChild(name).parent = view3D;
+				m_Battle3DContainer.transform.FindChild(name).SetParent(view3D, false);
 			}
 			UnityEngine.Object.DestroyImmediate(m_BtlContainer);
 			FindSceneObjects();
