@@ -852,6 +852,7 @@ public class BattleCardBase : IReadOnlyBattleCardInfo, IBattleCardUniqueID
 			{
 				m_pendingSelect = skills;
 				m_pendingSelectMethod = s => s.OnWhenEvolveStart;
+				seq.Register(ShowSelect(true));
 			}
 			else
 			{
@@ -866,7 +867,7 @@ public class BattleCardBase : IReadOnlyBattleCardInfo, IBattleCardUniqueID
 
 	BattlePlayerPair PlayerPair { get { return new BattlePlayerPair(SelfBattlePlayer, OpponentBattlePlayer); } }
 
-	// A user-select skill of the given timing that has something to select waits for SelectSkillTarget.
+	// A user-select skill of the given timing that has something to select waits for SelectSkillTarget (ShowSelect asks for it).
 	bool HasPendingSelect(SkillCollectionBase skills, Func<SkillBase, SkillBase.StartMethod> method)
 	{
 		if (skills == null || SelfBattlePlayer == null)
@@ -895,10 +896,12 @@ public class BattleCardBase : IReadOnlyBattleCardInfo, IBattleCardUniqueID
 	public VfxBase Play(SkillProcessor skillProcessor)
 	{
 		CallOnPlay();
+		VfxBase select = NullVfx.GetInstance();
 		if (HasPendingSelect(Skills, s => s.OnWhenPlayStart))
 		{
 			m_pendingSelect = Skills;
 			m_pendingSelectMethod = s => s.OnWhenPlayStart;
+			select = ShowSelect(false);
 		}
 		else
 		{
@@ -912,7 +915,19 @@ public class BattleCardBase : IReadOnlyBattleCardInfo, IBattleCardUniqueID
 				skillProcessor.Register(resident);
 			}
 		}
-		return Refresh();
+		return SequentialVfxPlayer.Create(Refresh(), select);
+	}
+
+	// The owner's view asks for the waiting skill's target: the player's shows the choice, the enemy's asks its AI.
+	VfxBase ShowSelect(bool isEvol)
+	{
+		if (BattleMgrBase.IsForecast || SelfBattlePlayer.IsVirtual)
+		{
+			return NullVfx.GetInstance();
+		}
+		var pair = PlayerPair;
+		SkillBase skill = m_pendingSelect.First(s => m_pendingSelectMethod(s) != null && s.IsUserSelectType && s.CheckCondition(pair, null, new SkillConditionCheckerOption(), false, true));
+		return SelfBattlePlayer.BattleView.StartShowSelect(IsOnField, this, skill, skill.GetSelectableCards(pair, new SkillConditionCheckerOption()).ToList(), isEvol);
 	}
 
 	// The target chosen for the waiting select skill; the skills of that timing run with it.

@@ -56,6 +56,8 @@ public class OperateMgr
 		{
 			OnSetCard(card);
 		}
+		// The player's play is told before the card's skills ask for targets (a tutorial's next step allows the choice); its effects follow the play's.
+		VfxBase told = isPlayer && OnPlayerSetCard != null ? OnPlayerSetCard.GetAllFuncVfxResults() : NullVfx.GetInstance();
 		seq.Register(card.Play(_battleMgr.SkillProcessor));
 		seq.Register(ProcessSkillsAndJudge(isPlayer));
 		seq.Register(InstantVfx.Create(() => owner.UpdateHandCardsPlayability(false)));
@@ -63,10 +65,7 @@ public class OperateMgr
 		{
 			OnSetCardSuccess(card);
 		}
-		if (isPlayer && OnPlayerSetCard != null)
-		{
-			seq.Register(OnPlayerSetCard.GetAllFuncVfxResults());
-		}
+		seq.Register(told);
 		return seq;
 	}
 

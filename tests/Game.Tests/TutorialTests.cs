@@ -15,12 +15,12 @@ namespace Game.Tests
 		readonly ITestOutputHelper output;
 		public TutorialTests(ITestOutputHelper output) { this.output = output; }
 
-		/// <summary>The Player's path of a card's object, under the battle container.</summary>
-		static string ObjectPath(BattleCardBase card)
-		{
-			Transform t = card.BattleCardView.Transform;
-			return B + t.parent.name + "/" + t.name;
-		}
+		/// <summary>The Player's path of an object: the names from its root.</summary>
+		static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
+
+		static string ObjectPath(BattleCardBase card) { return PathOf(card.BattleCardView.Transform); }
+
+		static string Proc(BattleMgrBase mgr) { var f = typeof(OldTouchControl).GetField("_touchProcessor", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance); return f.GetValue(mgr.TouchControl)?.GetType().Name ?? "none"; }
 
 		static void Drag(string from, string to)
 		{
@@ -46,9 +46,26 @@ namespace Game.Tests
 				}
 				else if (mgr.IsActionTypeExecutable(TutorialAction.ActionType.ATTACK)) {
 					var card = me.InPlayCards.First(c => c.AreCanAttackConditionsFulfilled);
-					var target = mgr.BattleEnemy.ClassAndInPlayCardList.First(c => c.AreCanBeAttackedConditionsFulfilled);
-					output.WriteLine("attack " + card.CardId + " " + target.CardId);
-					Drag(ObjectPath(card), target.IsClass ? leader : ObjectPath(target));
+					var target = mgr.BattleEnemy.ClassAndInPlayCardList.OrderBy(c => c.IsClass).First(c => c.AreCanBeAttackedConditionsFulfilled);
+					output.WriteLine("attack " + card.CardId + " " + target.CardId + " field " + string.Join(",", mgr.BattleEnemy.ClassAndInPlayCardList.Select(c => c.CardId + ":" + c.AreCanBeAttackedConditionsFulfilled)));
+					mgr.VfxMgr.RegisterSequentialVfx(mgr.OperateMgr.Attack(card, target, true));
+				}
+				else if (mgr.IsActionTypeExecutable(TutorialAction.ActionType.SELECT_ENEMY)) {
+					var target = mgr.BattleEnemy.ClassAndInPlayCardList.OrderBy(c => c.IsClass).First(c => c.AreCanBeSelectedConditionsFulfilled);
+					output.WriteLine("select " + target.CardId);
+					output.WriteLine("spellselect " + me.PlayerBattleView.isSpellSelect() + " list " + string.Join(",", me.PlayerBattleView.GetSelectCardList().Select(c => c.CardId)) + " st " + mgr.TouchControl.GetState() + " path " + ObjectPath(target));
+					Drag(ObjectPath(target), ObjectPath(target));
+				}
+				else if (mgr.IsActionTypeExecutable(TutorialAction.ActionType.EVOLVE_DRAG)) {
+					var card = me.InPlayCards.Last(c => me.CanEvolution(c, false));
+					output.WriteLine("evolve " + card.CardId);
+					Player.Game.Command("press " + PathOf(me.PlayerBattleView.EpIcon.transform));
+					{ var cam = mgr.m_BattleCamera.m_Camera; var ray = cam.ScreenPointToRay(UnityEngine.Input.mousePosition);
+					output.WriteLine("hits " + string.Join(",", Physics.RaycastAll(ray.origin, ray.direction, float.PositiveInfinity).OrderBy(h => h.distance).Select(h => h.collider.name + "/" + h.collider.tag + "/" + h.distance)) + " st " + mgr.TouchControl.GetState() + " evolve " + me.IsEvolve + " touchable " + me.PlayerBattleView.IsTouchable() + " mouse " + UnityEngine.Input.mousePosition + " ep " + me.PlayerBattleView.EpPanel.transform.position + " zoom " + me.PlayerBattleView.HandControl.GetHandState() + " proc " + Proc(mgr)); }
+					Player.Game.Command("drag " + ObjectPath(card));
+					output.WriteLine("after drag " + mgr.TouchControl.GetState() + " proc " + Proc(mgr) + " mouse " + UnityEngine.Input.mousePosition + " card " + mgr.m_BattleCamera.m_Camera.WorldToScreenPoint(card.BattleCardView.Collider.transform.position) + " canevolve " + mgr.CanEvolve(card));
+					Player.Game.Command("release");
+					output.WriteLine("after release proc " + Proc(mgr));
 				}
 				else if (mgr.IsActionTypeExecutable(TutorialAction.ActionType.WAIT) || mgr.IsActionTypeExecutable(TutorialAction.ActionType.POPUP)) continue;
 				else if (Enum.GetValues(typeof(TutorialAction.ActionType)).Cast<TutorialAction.ActionType>().Any(mgr.IsActionTypeExecutable)) {
@@ -76,9 +93,13 @@ namespace Game.Tests
 			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Scenario + "/m_objSkipBtn") != null, 30f));
 			Player.Game.Click(Scenario + "/m_objSkipBtn");
 			Home.Press(Wizard.Data.SystemText.Get("Scenario_0004"));
+			Wizard.PlayerPrefsWrapper.SetBool(Wizard.PlayerPrefsWrapper.CONFIRM_EVOLVE, false);
 			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is Tutorial2BattleMgr b && b.GetState() == BattleMgrBase.STATE_TYPE.MAIN, 60f));
 			PlaySteps((TutorialBattleMgrBase)BattleMgrBase.GetIns());
-			Runtime.Run(20f);
+			for (int i = 0; i < 30; i++) {
+				Runtime.Run(1f);
+				if (Player.Game.Find(Home.Dialog + "/button1") != null) { output.WriteLine("dialog " + Player.Game.Tree().Split('\n').FirstOrDefault(l => l.Contains("DetailMsg") || l.Contains("Text1"))); Player.Game.Click(Home.Dialog + "/button1"); }
+			}
 			output.WriteLine(string.Join("\n", Home.Exceptions));
 			output.WriteLine("step " + user.TutorialStep);
 			output.WriteLine(Player.Game.Tree());
