@@ -637,7 +637,7 @@ public abstract class BattleMgrBase
 
 	// Puts a scripted battle (tutorials, story) into a set state: who starts, leaders' life, play points, evolution points and waits, the turn count.
 	// The hand-size and turn-number pairs are kept by the scripts only; drawFirst=false keeps the first side from drawing on its first turn.
-	public void SetupInitialGameState(bool playerFirst, bool skipOpening, int playerLife, int playerPp, int enemyLife = 20, int enemyPp = 0, int playerEvolve = 0, int enemyEvolve = 0, int playerEvolveWait = 0, int enemyEvolveWait = 0, int playerHandMax = BattlePlayerBase.HAND_MAX, int enemyHandMax = BattlePlayerBase.HAND_MAX, int playerTurn = 0, int enemyTurn = 0, int turnCount = 0, bool drawFirst = true)
+	public void SetupInitialGameState(bool playerFirst, bool skipOpening, int playerLife, int playerPp, int enemyLife = 20, int enemyPp = 0, int playerEvolve = -1, int enemyEvolve = -1, int playerEvolveWait = -1, int enemyEvolveWait = -1, int playerHandMax = BattlePlayerBase.HAND_MAX, int enemyHandMax = BattlePlayerBase.HAND_MAX, int playerTurn = 0, int enemyTurn = 0, int turnCount = 0, bool drawFirst = true)
 	{
 		m_FirstFlg = playerFirst;
 		if (BattlePlayer.Class == null)
@@ -685,8 +685,15 @@ public abstract class BattleMgrBase
 			classCard.SetLife(life);
 		}
 		VfxMgr.RegisterImmediateVfx(player.SetPpTotal(pp, true));
-		player.EvolCount = evolve;
-		player.EvolveWaitTurnCount = evolveWait;
+		// A side given no evolution points or wait (-1) keeps the standard ones of its turn order.
+		if (evolve >= 0)
+		{
+			player.EvolCount = evolve;
+		}
+		if (evolveWait >= 0)
+		{
+			player.EvolveWaitTurnCount = evolveWait;
+		}
 		VfxMgr.RegisterImmediateVfx(player.UpdateEpVfx());
 	}
 

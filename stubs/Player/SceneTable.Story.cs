@@ -45,8 +45,8 @@ namespace Player
 			Runtime.RegisterPrefab("Prefab/UI/Tutorial/BtnSkipTutorial", O("BtnSkipTutorial", "UIButton", "UIAnchor", "UnityEngine.BoxCollider"));
 			// The map's chapter-icon effects (EffectData.json): blank, as all effect art here.
 			foreach (string effect in new[] { "cmn_map_mapicon_cleared", "cmn_map_mapicon_notcleared" }) Runtime.RegisterPrefab("Effect2D/" + effect, O(effect));
-			// The tutorial's effects (EffectTutorialData.json): blank, the "nice" one with its label and tweens.
-			foreach (string effect in new[] { "cmn_tutorial_tap_1", "cmn_tutorial_tap_2", "cmn_tutorial_drag_1", "cmn_tutorial_drag_2" }) Runtime.RegisterPrefab("Effect2D/" + effect, O(effect));
+			// The tutorial's effects (EffectTutorialData.json): blank, the finger and arrow ones looping (a particle system) until the step stops them, the "nice" one with its label and tweens.
+			foreach (string effect in new[] { "cmn_tutorial_tap_1", "cmn_tutorial_tap_2", "cmn_tutorial_drag_1", "cmn_tutorial_drag_2" }) Runtime.RegisterPrefab("Effect2D/" + effect, O(effect, "UnityEngine.ParticleSystem"));
 			Runtime.RegisterPrefab("Effect2D/cmn_tutorial_nice_1", O("cmn_tutorial_nice_1").With(O("Label", "UILabel", "TweenAlpha", "TweenScale")));
 			// The tutorial's popups (Prefab/UI/Tutorial/<popup type>): a picture and up to three lines.
 			foreach (string popup in new[] { "TutorialPopupTypeA", "TutorialPopupTypeB", "TutorialPopupTypeC", "TutorialPopupTypeD" })

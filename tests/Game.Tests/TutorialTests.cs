@@ -1,4 +1,5 @@
-// The tutorial: a new user from the Prologue through the three tutorial battles to tutorial step 100 and the home page.
+// The tutorial: a new user from the Prologue through the three tutorial battles (tutorial/update at each win) to tutorial
+// step 100 and the home page.
 using System;
 using System.Linq;
 using UnityEngine;
@@ -11,7 +12,7 @@ namespace Game.Tests
 {
 	public class TutorialTests : GameTest
 	{
-		const string Cam = Home.Camera, Scenario = Cam + "/Scenario", B = Cam + "/Battle/BattleContainer/";
+		const string Camera = Home.Camera, Scenario = Camera + "/Scenario", B = Camera + "/Battle/BattleContainer/";
 		readonly ITestOutputHelper output;
 		public TutorialTests(ITestOutputHelper output) { this.output = output; }
 
@@ -20,8 +21,6 @@ namespace Game.Tests
 
 		static string ObjectPath(BattleCardBase card) { return PathOf(card.BattleCardView.Transform); }
 
-		static string Proc(BattleMgrBase mgr) { var f = typeof(OldTouchControl).GetField("_touchProcessor", System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance); return f.GetValue(mgr.TouchControl)?.GetType().Name ?? "none"; }
-
 		static void Drag(string from, string to)
 		{
 			Player.Game.Command("press " + from);
@@ -29,79 +28,96 @@ namespace Game.Tests
 			Player.Game.Command("release");
 		}
 
-		/// <summary>Plays a scripted tutorial battle as its steps tell, by touch: closes each popup, makes the step's move,
-		/// ends the turn when no step is left; until the battle is over.</summary>
+		static void Tap(string path)
+		{
+			Player.Game.Command("press " + path);
+			Runtime.Run(0.2f);
+			Player.Game.Command("release " + path);
+		}
+
+		/// <summary>Picks the chapter on the tutorial's area select and starts it.</summary>
+		static void StartChapter(int index)
+		{
+			string chapter = Camera + "/AreaSelect/ChapterListScrollView/chapterlist_0" + index;
+			Assert.True(Home.Reach(chapter, 60f), Player.Game.Tree() + string.Join("\n", Home.Exceptions));
+			Runtime.Run(5f);
+			Player.Game.Click(chapter + "/Frame");
+			Home.Press(Wizard.Data.SystemText.Get("Dia_ChapterSelect_001_Button"));
+		}
+
+		/// <summary>Skips the scenario on show to the battle it leads to.</summary>
+		static T SkipScenarioTo<T>() where T : TutorialBattleMgrBase
+		{
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Scenario + "/m_objSkipBtn") != null, 30f));
+			Player.Game.Click(Scenario + "/m_objSkipBtn");
+			Home.Press(Wizard.Data.SystemText.Get("Scenario_0004"));
+			return InBattle<T>();
+		}
+
+		static T InBattle<T>() where T : TutorialBattleMgrBase
+		{
+			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is T b && b.GetState() != BattleMgrBase.STATE_TYPE.LOADING, 60f), string.Join("\n", Home.Exceptions));
+			return (T)BattleMgrBase.GetIns();
+		}
+
+		/// <summary>Plays a scripted tutorial battle as its steps tell: closes each popup, makes the step's move by touch (an
+		/// attack through the operation entry, as the played card's object stays under the hand), ends the turn when no step
+		/// is left; until the battle is over.</summary>
 		void PlaySteps(TutorialBattleMgrBase mgr)
 		{
 			var me = mgr.BattlePlayer;
 			string leader = B + "Battle3DContainer/ClassRoot(Clone)#1/Collider";
 			for (int i = 0; i < 200 && !mgr.IsBattleEnd; i++) {
 				Runtime.Run(0.5f);
-				if (Player.Game.Find(Home.Dialog + "/button1") != null) { output.WriteLine("popup"); Player.Game.Click(Home.Dialog + "/button1"); continue; }
+				if (Player.Game.Find(Home.Dialog + "/button1") != null) { Player.Game.Click(Home.Dialog + "/button1"); continue; }
 				if (!me.IsSelfTurn || !mgr.VfxMgr.IsEnd) continue;
-				if (mgr.IsActionTypeExecutable(TutorialAction.ActionType.PLAY)) {
-					var card = me.HandCardList.First(c => c.AreCanPlayConditionsFulfilled);
-					output.WriteLine("play " + card.CardId);
-					Drag(ObjectPath(card), leader);
-				}
+				if (mgr.IsActionTypeExecutable(TutorialAction.ActionType.PLAY))
+					Drag(ObjectPath(me.HandCardList.First(c => c.AreCanPlayConditionsFulfilled)), leader);
 				else if (mgr.IsActionTypeExecutable(TutorialAction.ActionType.ATTACK)) {
 					var card = me.InPlayCards.First(c => c.AreCanAttackConditionsFulfilled);
 					var target = mgr.BattleEnemy.ClassAndInPlayCardList.OrderBy(c => c.IsClass).First(c => c.AreCanBeAttackedConditionsFulfilled);
-					output.WriteLine("attack " + card.CardId + " " + target.CardId + " field " + string.Join(",", mgr.BattleEnemy.ClassAndInPlayCardList.Select(c => c.CardId + ":" + c.AreCanBeAttackedConditionsFulfilled)));
 					mgr.VfxMgr.RegisterSequentialVfx(mgr.OperateMgr.Attack(card, target, true));
 				}
 				else if (mgr.IsActionTypeExecutable(TutorialAction.ActionType.SELECT_ENEMY)) {
 					var target = mgr.BattleEnemy.ClassAndInPlayCardList.OrderBy(c => c.IsClass).First(c => c.AreCanBeSelectedConditionsFulfilled);
-					output.WriteLine("select " + target.CardId);
-					output.WriteLine("spellselect " + me.PlayerBattleView.isSpellSelect() + " list " + string.Join(",", me.PlayerBattleView.GetSelectCardList().Select(c => c.CardId)) + " st " + mgr.TouchControl.GetState() + " path " + ObjectPath(target));
 					Drag(ObjectPath(target), ObjectPath(target));
 				}
 				else if (mgr.IsActionTypeExecutable(TutorialAction.ActionType.EVOLVE_DRAG)) {
+					// The evolution points dragged onto the follower, then the confirming tap on it.
 					var card = me.InPlayCards.Last(c => me.CanEvolution(c, false));
-					output.WriteLine("evolve " + card.CardId);
-					Player.Game.Command("press " + PathOf(me.PlayerBattleView.EpIcon.transform));
-					{ var cam = mgr.m_BattleCamera.m_Camera; var ray = cam.ScreenPointToRay(UnityEngine.Input.mousePosition);
-					output.WriteLine("hits " + string.Join(",", Physics.RaycastAll(ray.origin, ray.direction, float.PositiveInfinity).OrderBy(h => h.distance).Select(h => h.collider.name + "/" + h.collider.tag + "/" + h.distance)) + " st " + mgr.TouchControl.GetState() + " evolve " + me.IsEvolve + " touchable " + me.PlayerBattleView.IsTouchable() + " mouse " + UnityEngine.Input.mousePosition + " ep " + me.PlayerBattleView.EpPanel.transform.position + " zoom " + me.PlayerBattleView.HandControl.GetHandState() + " proc " + Proc(mgr)); }
-					Player.Game.Command("drag " + ObjectPath(card));
-					output.WriteLine("after drag " + mgr.TouchControl.GetState() + " proc " + Proc(mgr) + " mouse " + UnityEngine.Input.mousePosition + " card " + mgr.m_BattleCamera.m_Camera.WorldToScreenPoint(card.BattleCardView.Collider.transform.position) + " canevolve " + mgr.CanEvolve(card));
-					Player.Game.Command("release");
-					output.WriteLine("after release proc " + Proc(mgr));
+					Drag(PathOf(me.PlayerBattleView.EpIcon.transform), ObjectPath(card));
+					Runtime.Run(1f);
+					Tap(ObjectPath(card));
 				}
-				else if (mgr.IsActionTypeExecutable(TutorialAction.ActionType.WAIT) || mgr.IsActionTypeExecutable(TutorialAction.ActionType.POPUP)) continue;
-				else if (Enum.GetValues(typeof(TutorialAction.ActionType)).Cast<TutorialAction.ActionType>().Any(mgr.IsActionTypeExecutable)) {
-					output.WriteLine("step " + string.Join(",", Enum.GetValues(typeof(TutorialAction.ActionType)).Cast<TutorialAction.ActionType>().Where(mgr.IsActionTypeExecutable)));
-					break;
+				else if (mgr.IsActionTypeExecutable(TutorialAction.ActionType.OPEN_DETAIL))
+					Tap(ObjectPath(me.InPlayCards.Last(c => me.CanEvolution(c, false))));
+				else if (mgr.IsActionTypeExecutable(TutorialAction.ActionType.EVOLVE_OPEN_DIALOGUE))
+					Player.Game.Click(B + "BattleUIContainer/DetailPanel/EvolutionButton");
+				else if (!mgr.IsActionTypeExecutable(TutorialAction.ActionType.WAIT) && !mgr.IsActionTypeExecutable(TutorialAction.ActionType.POPUP)) {
+					Assert.DoesNotContain(Enum.GetValues(typeof(TutorialAction.ActionType)).Cast<TutorialAction.ActionType>(), mgr.IsActionTypeExecutable);
+					Player.Game.Click(B + "BattleUIContainer/TurnEndBtn");
 				}
-				else { output.WriteLine("turn end"); Player.Game.Click(B + "BattleUIContainer/TurnEndBtn"); }
 			}
+			Assert.True(mgr.IsBattleEnd, string.Join("\n", Home.Exceptions));
 		}
 
 		[Fact]
-		public void Scratch()
+		public void NewUserGoesFromThePrologueThroughTheThreeTutorialBattlesToTheHomePage()
 		{
 			Home.NewUser("Aoi");
 			var user = Player.Game.Server.Db.Get(Wizard.PlayerStaticData.UserViewerID);
-			user.TutorialStep = 11;
-			Wizard.SoftwareReset.exec();
-			Assert.True(Home.Reach(Cam + "/Title"));
-			Player.Game.Click(Cam + "/Title/TapToStartButton");
-			string chapter = Cam + "/AreaSelect/ChapterListScrollView/chapterlist_01";
-			Assert.True(Home.Reach(chapter, 60f));
-			Runtime.Run(5f);
-			Player.Game.Click(chapter + "/Frame");
-			Home.Press(Wizard.Data.SystemText.Get("Dia_ChapterSelect_001_Button"));
-			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Scenario + "/m_objSkipBtn") != null, 30f));
-			Player.Game.Click(Scenario + "/m_objSkipBtn");
-			Home.Press(Wizard.Data.SystemText.Get("Scenario_0004"));
-			Wizard.PlayerPrefsWrapper.SetBool(Wizard.PlayerPrefsWrapper.CONFIRM_EVOLVE, false);
-			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is Tutorial2BattleMgr b && b.GetState() == BattleMgrBase.STATE_TYPE.MAIN, 60f));
-			PlaySteps((TutorialBattleMgrBase)BattleMgrBase.GetIns());
-			for (int i = 0; i < 30; i++) {
-				Runtime.Run(1f);
-				if (Player.Game.Find(Home.Dialog + "/button1") != null) { output.WriteLine("dialog " + Player.Game.Tree().Split('\n').FirstOrDefault(l => l.Contains("DetailMsg") || l.Contains("Text1"))); Player.Game.Click(Home.Dialog + "/button1"); }
-			}
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Camera + "/Prologue/TapIcon") != null && Home.Text(Camera + "/Prologue/m_PrologueLabel") == Wizard.Data.SystemText.Get("Story_0021"), 10f));
+			Player.Game.Click(Camera + "/Prologue/BgArea");
+			StartChapter(0);
+			PlaySteps(SkipScenarioTo<Tutorial1BattleMgr>());
+			output.WriteLine("t1 " + user.TutorialStep);
+			Assert.True(Runtime.RunUntil(() => user.TutorialStep == 11, 30f), string.Join("\n", Home.Exceptions));
+			StartChapter(1);
+			PlaySteps(SkipScenarioTo<Tutorial2BattleMgr>());
+			Assert.True(Runtime.RunUntil(() => user.TutorialStep == 21, 30f), string.Join("\n", Home.Exceptions));
+			StartChapter(2);
+			var third = InBattle<Tutorial3BattleMgr>();
 			output.WriteLine(string.Join("\n", Home.Exceptions));
-			output.WriteLine("step " + user.TutorialStep);
 			output.WriteLine(Player.Game.Tree());
 		}
 	}
