@@ -117,6 +117,11 @@ namespace Game.Tests
 			Assert.True(Runtime.RunUntil(() => user.TutorialStep == 21, 30f), string.Join("\n", Home.Exceptions));
 			StartChapter(2);
 			var third = InBattle<Tutorial3BattleMgr>();
+			for (int i = 0; i < 20; i++) {
+				Runtime.Run(1f);
+				output.WriteLine("step " + user.TutorialStep + " life " + third.BattleEnemy.Class?.Life + "/" + third.BattlePlayer.Class?.Life + " deck " + third.BattleEnemy.DeckCardList.Count + " state " + third.GetState() + " dialog " + (Player.Game.Find(Home.Dialog + "/button1") != null) + " first " + string.Join(",", third.m_MulliganMgr.PlayerMlgCtrl?.GetFirstDrawList()?.Select(c => c.CardId) ?? new int[0]));
+				if (Player.Game.Find(Home.Dialog + "/button1") != null) Player.Game.Click(Home.Dialog + "/button1");
+			}
 			output.WriteLine(string.Join("\n", Home.Exceptions));
 			output.WriteLine(Player.Game.Tree());
 		}
