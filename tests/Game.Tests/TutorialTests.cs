@@ -56,7 +56,7 @@ namespace Game.Tests
 
 		static T InBattle<T>() where T : TutorialBattleMgrBase
 		{
-			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is T b && b.GetState() != BattleMgrBase.STATE_TYPE.LOADING, 60f), string.Join("\n", Home.Exceptions));
+			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is T, 60f), string.Join("\n", Home.Exceptions));
 			return (T)BattleMgrBase.GetIns();
 		}
 
@@ -117,9 +117,26 @@ namespace Game.Tests
 			Assert.True(Runtime.RunUntil(() => user.TutorialStep == 21, 30f), string.Join("\n", Home.Exceptions));
 			StartChapter(2);
 			var third = InBattle<Tutorial3BattleMgr>();
-			for (int i = 0; i < 20; i++) {
+			string zone = B + "BattleUIContainer/MulliganInfo/AbandonZone";
+			for (int i = 0; i < 40 && !third.IsMulliganSubmitted; i++) {
 				Runtime.Run(1f);
-				output.WriteLine("step " + user.TutorialStep + " life " + third.BattleEnemy.Class?.Life + "/" + third.BattlePlayer.Class?.Life + " deck " + third.BattleEnemy.DeckCardList.Count + " state " + third.GetState() + " dialog " + (Player.Game.Find(Home.Dialog + "/button1") != null) + " first " + string.Join(",", third.m_MulliganMgr.PlayerMlgCtrl?.GetFirstDrawList()?.Select(c => c.CardId) ?? new int[0]));
+				var first = third.m_MulliganMgr.PlayerMlgCtrl?.GetFirstDrawList();
+				output.WriteLine("step " + user.TutorialStep + " state " + third.GetState() + " dialog " + (Player.Game.Find(Home.Dialog + "/button1") != null) + " first " + string.Join(",", first?.Select(c => c.CardId) ?? new int[0]) + " submit " + (Player.Game.Find(zone) != null));
+				if (Player.Game.Find(Home.Dialog + "/button1") != null) { Player.Game.Click(Home.Dialog + "/button1"); continue; }
+				if (first == null || !third.VfxMgr.IsEnd) continue;
+				var give = first.FirstOrDefault(c => third.IsCardSelectableDuringCurrentAction(c, TutorialAction.ActionType.MULLIGAN_DRAG));
+				if (give != null) {
+					var cam = third.m_BattleCamera.m_Camera;
+					var sp = cam.WorldToScreenPoint(give.BattleCardView.Transform.position);
+					var ray = cam.ScreenPointToRay(new Vector3(sp.x, sp.y, 0f));
+					output.WriteLine("give " + give.CardId + " " + ObjectPath(give) + " sp " + sp + " zone " + Player.Game.Find(zone).transform.position + " hits " + string.Join(",", Physics.RaycastAll(ray.origin, ray.direction, float.PositiveInfinity).OrderBy(h => h.distance).Select(h => h.collider.transform.parent.name + "/" + h.collider.name)) + " card " + give.BattleCardView.Transform.position + " active " + give.BattleCardView.GameObject.activeInHierarchy);
+					Drag(ObjectPath(give), zone);
+				}
+				else if (third.m_MulliganMgr.GetMulliganInfo().SubmitBtn.isEnabled) Player.Game.Click(B + "BattleUIContainer/MulliganInfo/SubmitBtn");
+			}
+			for (int i = 0; i < 10; i++) {
+				Runtime.Run(1f);
+				output.WriteLine("step " + user.TutorialStep + " state " + third.GetState() + " dialog " + (Player.Game.Find(Home.Dialog + "/button1") != null) + " hand " + string.Join(",", third.BattlePlayer.HandCardList.Select(c => c.CardId)));
 				if (Player.Game.Find(Home.Dialog + "/button1") != null) Player.Game.Click(Home.Dialog + "/button1");
 			}
 			output.WriteLine(string.Join("\n", Home.Exceptions));

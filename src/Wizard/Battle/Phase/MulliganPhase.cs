@@ -3,6 +3,8 @@
 using System.Collections.Generic;
 using System.Linq;
 using Wizard.Battle.Mulligan;
+using Wizard.Battle.Touch;
+using Wizard.Battle.Tutorial;
 using Wizard.Battle.View.Vfx;
 
 namespace Wizard.Battle.Phase
@@ -17,6 +19,7 @@ namespace Wizard.Battle.Phase
 		private readonly bool _drawFirstHand;
 		private readonly bool _keepHand;
 		private bool _hasMulliganScreen;
+		private MulliganTouchControl _touchControl;
 
 		// drawFirstHand=false keeps the hands as they are (scripted battles deal their own); keepHand=true submits at once (recovered battles).
 		public MulliganPhase(BattleMgrBase battleMgr, bool drawFirstHand = true, bool keepHand = false)
@@ -36,8 +39,18 @@ namespace Wizard.Battle.Phase
 			if (_hasMulliganScreen)
 			{
 				seq.Register(mulliganMgr.InitMulligan(info, _battleMgr.BattlePlayer.PlayerBattleView));
+				// A tutorial's steps begin with the mulligan (its first step waits for the screen to open).
+				var tutorial = _battleMgr as TutorialBattleMgrBase;
+				if (tutorial != null)
+				{
+					tutorial.SetupNextTurnActions();
+				}
 				seq.Register(mulliganMgr.MulliganStartDraw(_battleMgr.BattlePlayer, _battleMgr.BattleEnemy, _battleMgr.m_FirstFlg, _battleMgr.SkillProcessor));
+				seq.Register(InstantVfx.Create(() => _battleMgr.BattlePlayer.BattleView.HandView.AddCardsToView(_battleMgr.BattlePlayer.HandCardList.Select(c => c.BattleCardView), 0f)));
 				info.Show(MulliganInfoControl.ViewType.Player);
+				// The opening cards are dragged to the give-back zone and back by touch.
+				var operateControl = (tutorial != null) ? new TutorialMulliganOperateControl(mulliganMgr.PlayerMlgCtrl, tutorial) : new MulliganOperateControl(mulliganMgr.PlayerMlgCtrl);
+				_touchControl = new MulliganTouchControl(_battleMgr.BattlePlayer, _battleMgr.m_BattleCamera, _battleMgr.m_DetailMgr, operateControl);
 			}
 			else
 			{
@@ -93,9 +106,10 @@ namespace Wizard.Battle.Phase
 
 		public virtual VfxWith<IPhase> Update(float dt)
 		{
+			VfxBase touch = (_touchControl != null && _isSetup && !_battleMgr.IsMulliganSubmitted) ? _touchControl.Update(dt) : NullVfx.GetInstance();
 			if (!_isSetup || _isStarted || !_battleMgr.VfxMgr.IsEnd)
 			{
-				return new VfxWith<IPhase>(NullVfx.GetInstance(), null);
+				return new VfxWith<IPhase>(touch, null);
 			}
 			if (!_battleMgr.IsMulliganSubmitted && (_keepHand || !_hasMulliganScreen))
 			{
@@ -103,7 +117,7 @@ namespace Wizard.Battle.Phase
 			}
 			if (!_battleMgr.IsMulliganSubmitted)
 			{
-				return new VfxWith<IPhase>(NullVfx.GetInstance(), null);
+				return new VfxWith<IPhase>(touch, null);
 			}
 			_isStarted = true;
 			var seq = SequentialVfxPlayer.Create();

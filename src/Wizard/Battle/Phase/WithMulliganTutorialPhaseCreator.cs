@@ -9,6 +9,7 @@ namespace Wizard.Battle.Phase
 
 		public override IPhase CreateMulliganPhase()
 		{
+			_battleMgr.m_MulliganMgr = new Wizard.Battle.Mulligan.SingleMulliganMgr();
 			return new MulliganPhase(_battleMgr, true);
 		}
 	}

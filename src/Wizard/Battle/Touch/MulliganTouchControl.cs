@@ -24,8 +24,13 @@ namespace Wizard.Battle.Touch
         private BattlePlayerView m_PlayerBtlViewIns = null;
 
 
-        public MulliganTouchControl(BattlePlayer battlePlayer, BattleCamera battleCamera, DetailMgr detailMgr)
+        // Where given, a touched opening card is dragged through it: lifted far enough up it changes side.
+        private readonly Wizard.Battle.Mulligan.MulliganOperateControl _operateControl;
+        private bool _isDragging;
+
+        public MulliganTouchControl(BattlePlayer battlePlayer, BattleCamera battleCamera, DetailMgr detailMgr, Wizard.Battle.Mulligan.MulliganOperateControl operateControl = null)
         {
+            _operateControl = operateControl;
             _battlePlayer = battlePlayer;
             _camera = battleCamera.m_Camera;
             _detailMgr = detailMgr;
@@ -37,6 +42,13 @@ namespace Wizard.Battle.Touch
 
         public VfxBase Update(float dt)
         {
+            if (_isDragging)
+            {
+                if (!m_InputMgrIns.IsUp())
+                    return NullVfx.GetInstance();
+                _isDragging = false;
+                return _operateControl.EndDrag(OverDragDistance());
+            }
             if (_touchProcessor != null)
             {
                 VfxBase vfx;
@@ -91,7 +103,11 @@ namespace Wizard.Battle.Touch
                     var card = TouchCard(hits);
                     if (card != null)
                     {
-                        if (!card.IsOnDraw)
+                        if (_operateControl != null && _operateControl.StartDrag(card))
+                        {
+                            _isDragging = true;
+                        }
+                        else if (!card.IsOnDraw)
                         {
                             m_HitCardObj = card;
 

@@ -141,6 +141,8 @@ namespace Wizard.Battle.Tutorial
         protected override void InitializeDeck()
         {
             DataMgr dataMgr = GameMgr.GetIns().GetDataMgrIns();
+            // The opening hand is the deck's first cards (the mulligan lesson names them); draws turn random when the mulligan opens.
+            BattleMgrBase.isRandomDraw = false;
             List<int> deck = this.CreatePlayerDeck();
             dataMgr.SetCurrentDeckData(deck);
             dataMgr.SetPlayerCharaId(this.PlayerCharaID);
