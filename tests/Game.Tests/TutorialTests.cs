@@ -134,13 +134,37 @@ namespace Game.Tests
 				}
 				else if (third.m_MulliganMgr.GetMulliganInfo().SubmitBtn.isEnabled) Player.Game.Click(B + "BattleUIContainer/MulliganInfo/SubmitBtn");
 			}
-			for (int i = 0; i < 10; i++) {
-				Runtime.Run(1f);
-				output.WriteLine("step " + user.TutorialStep + " state " + third.GetState() + " dialog " + (Player.Game.Find(Home.Dialog + "/button1") != null) + " hand " + string.Join(",", third.BattlePlayer.HandCardList.Select(c => c.CardId)));
-				if (Player.Game.Find(Home.Dialog + "/button1") != null) Player.Game.Click(Home.Dialog + "/button1");
+			// After the mulligan the battle is free: every affordable card is played and every follower attacks (a guard first).
+			var me = third.BattlePlayer;
+			for (int i = 0; i < 300 && !third.IsBattleEnd; i++) {
+				Runtime.Run(0.5f);
+				if (Player.Game.Find(Home.Dialog + "/button1") != null) { Player.Game.Click(Home.Dialog + "/button1"); continue; }
+				if (!me.IsSelfTurn || !third.VfxMgr.IsEnd || third.BattlePlayer.PlayerBattleView.TurnEndButtonUI._isButtonForcedOff) continue;
+				var play = me.HandCardList.Where(c => c.IsUnit && c.Cost <= me.Pp && !me.IsInPlayFull).OrderByDescending(c => c.Cost).FirstOrDefault();
+				var attacker = me.InPlayCards.FirstOrDefault(c => c.AreCanAttackConditionsFulfilled);
+				if (play != null) third.VfxMgr.RegisterSequentialVfx(third.OperateMgr.SetCard(play, true));
+				else if (attacker != null) {
+					var enemy = third.BattleEnemy.ClassAndInPlayCardList;
+					third.VfxMgr.RegisterSequentialVfx(third.OperateMgr.Attack(attacker, enemy.FirstOrDefault(c => c.IsGuard) ?? third.BattleEnemy.Class, true));
+				}
+				else Player.Game.Click(B + "BattleUIContainer/TurnEndBtn");
 			}
-			output.WriteLine(string.Join("\n", Home.Exceptions));
-			output.WriteLine(Player.Game.Tree());
+			Assert.True(third.IsBattleEnd && third.BattleEnemy.Class.Life <= 0, string.Join("\n", Home.Exceptions));
+			// The win: tutorial/update to step 100, LoadTask, the closing scenario, then the home page.
+			Assert.True(Runtime.RunUntil(() => user.TutorialStep == 100 && Player.Game.Find(Home.Dialog + "/button1") != null, 30f));
+			Player.Game.Click(Home.Dialog + "/button1");
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Scenario + "/m_objSkipBtn") != null && Home.Text(Scenario + "/m_labelMessage") != "", 60f), string.Join("\n", Home.Exceptions));
+			Player.Game.Click(Scenario + "/m_objSkipBtn");
+			Home.Press(Wizard.Data.SystemText.Get("Scenario_0004"));
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Home.Page + "/NameFrameRoot/NameFrame/UserNameLabel") != null, 60f), string.Join("\n", Home.Exceptions) + Player.Game.Tree());
+			Assert.Equal(100, Wizard.Data.Load.data.user_tutorial.tutorial_step);
+			// A second start goes straight to the home page.
+			Wizard.SoftwareReset.exec();
+			Assert.True(Home.Reach(Camera + "/Title"));
+			Player.Game.Click(Camera + "/Title/TapToStartButton");
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Home.Page + "/NameFrameRoot/NameFrame/UserNameLabel") != null, 60f));
+			Assert.Null(Player.Game.Find(Camera + "/AreaSelect"));
+			Assert.Empty(Home.Exceptions);
 		}
 	}
 }
