@@ -142,52 +142,5 @@ namespace Game.Tests
 			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is Wizard.Battle.Tutorial.StoryTutorialElfBattleMgr, 10f));
 			Assert.Empty(Home.Exceptions);
 		}
-
-		[Fact]
-		public void FirstTutorialBattleAllowsOnlyTheStepsMoveTurnByTurn()
-		{
-			FirstTutorialChapter();
-			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Scenario + "/m_objSkipBtn") != null && Text(Scenario + "/m_labelMessage") != "", 30f));
-			Player.Game.Click(Scenario + "/m_objSkipBtn");
-			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Home.Dialog + "/DetailMsg") != null, 5f));
-			Home.Press(Wizard.Data.SystemText.Get("Scenario_0004"));
-			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is Wizard.Battle.Tutorial.Tutorial1BattleMgr b && b.GetState() == BattleMgrBase.STATE_TYPE.MAIN, 60f), string.Join("\n", Home.Exceptions));
-			var mgr = (Wizard.Battle.Tutorial.Tutorial1BattleMgr)BattleMgrBase.GetIns();
-			var me = mgr.BattlePlayer;
-			// The scripted deck is dealt in order: the first turn's popup, then the one card the step names.
-			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Home.Dialog + "/button1") != null, 30f));
-			var card = me.HandCardList.Single();
-			Assert.Equal(100011010, card.CardId);
-			// While the popup is the step, the card can't be played, nor any attack made; closing it allows the card's play.
-			Assert.True(mgr.IsActionTypeExecutable(Wizard.Battle.Tutorial.TutorialAction.ActionType.POPUP));
-			Assert.False(card.AreCanPlayConditionsFulfilled);
-			Assert.False(mgr.IsActionTypeExecutable(Wizard.Battle.Tutorial.TutorialAction.ActionType.ATTACK));
-			Player.Game.Click(Home.Dialog + "/button1");
-			Runtime.Run(1f);
-			Assert.True(mgr.IsActionTypeExecutable(Wizard.Battle.Tutorial.TutorialAction.ActionType.PLAY));
-			Assert.True(card.AreCanPlayConditionsFulfilled);
-			mgr.VfxMgr.RegisterSequentialVfx(mgr.OperateMgr.SetCard(card, true));
-			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Home.Dialog + "/button1") != null, 10f));
-			Assert.Contains(card, me.ClassAndInPlayCardList);
-			Player.Game.Click(Home.Dialog + "/button1");
-			// No step left: the turn ends, and the scripted enemy plays its first card.
-			Assert.True(Runtime.RunUntil(() => !mgr.IsActionTypeExecutable(Wizard.Battle.Tutorial.TutorialAction.ActionType.POPUP) && mgr.VfxMgr.IsEnd, 10f));
-			mgr.OperateMgr.PlayerTurnEnd(false);
-			Assert.True(Runtime.RunUntil(() => me.IsSelfTurn && Player.Game.Find(Home.Dialog + "/button1") != null, 30f));
-			var rival = mgr.BattleEnemy.InPlayCards.Single();
-			Assert.Equal(900111010, rival.CardId);
-			// The second turn: after its popup the step is the attack on that card; the drawn card can't be played meanwhile.
-			var drawn = me.HandCardList.Single();
-			Assert.Equal(100011020, drawn.CardId);
-			Player.Game.Click(Home.Dialog + "/button1");
-			Runtime.Run(1f);
-			Assert.True(mgr.IsActionTypeExecutable(Wizard.Battle.Tutorial.TutorialAction.ActionType.ATTACK));
-			Assert.False(drawn.AreCanPlayConditionsFulfilled);
-			Assert.True(card.AreCanAttackConditionsFulfilled && rival.AreCanBeAttackedConditionsFulfilled);
-			mgr.VfxMgr.RegisterSequentialVfx(mgr.OperateMgr.Attack(card, rival, true));
-			Assert.True(Runtime.RunUntil(() => mgr.IsActionTypeExecutable(Wizard.Battle.Tutorial.TutorialAction.ActionType.POPUP) || Player.Game.Find(Home.Dialog + "/button1") != null, 10f));
-			Assert.DoesNotContain(rival, mgr.BattleEnemy.InPlayCards);
-			Assert.Empty(Home.Exceptions);
-		}
 	}
 }

@@ -6,16 +6,12 @@ using UnityEngine;
 using UnityEngine.StandIn;
 using Wizard.Battle.Tutorial;
 using Xunit;
-using Xunit.Abstractions;
 
 namespace Game.Tests
 {
 	public class TutorialTests : GameTest
 	{
 		const string Camera = Home.Camera, Scenario = Camera + "/Scenario", B = Camera + "/Battle/BattleContainer/";
-		readonly ITestOutputHelper output;
-		public TutorialTests(ITestOutputHelper output) { this.output = output; }
-
 		/// <summary>The Player's path of an object: the names from its root.</summary>
 		static string PathOf(Transform t) { return t.parent == null ? t.name : PathOf(t.parent) + "/" + t.name; }
 
@@ -101,39 +97,43 @@ namespace Game.Tests
 			Assert.True(mgr.IsBattleEnd, string.Join("\n", Home.Exceptions));
 		}
 
+		/// <summary>A new user past the Prologue (typed out, then tapped), on the tutorial's area select.</summary>
+		static void PastThePrologue()
+		{
+			Home.NewUser("Aoi");
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Camera + "/Prologue/TapIcon") != null && Home.Text(Camera + "/Prologue/m_PrologueLabel") == Wizard.Data.SystemText.Get("Story_0021"), 10f));
+			Player.Game.Click(Camera + "/Prologue/BgArea");
+		}
+
 		[Fact]
 		public void NewUserGoesFromThePrologueThroughTheThreeTutorialBattlesToTheHomePage()
 		{
-			Home.NewUser("Aoi");
+			PastThePrologue();
 			var user = Player.Game.Server.Db.Get(Wizard.PlayerStaticData.UserViewerID);
-			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Camera + "/Prologue/TapIcon") != null && Home.Text(Camera + "/Prologue/m_PrologueLabel") == Wizard.Data.SystemText.Get("Story_0021"), 10f));
-			Player.Game.Click(Camera + "/Prologue/BgArea");
 			StartChapter(0);
 			PlaySteps(SkipScenarioTo<Tutorial1BattleMgr>());
-			output.WriteLine("t1 " + user.TutorialStep);
+			// Each win is reported (tutorial/update) and the tutorial's area select opens on the next chapter.
 			Assert.True(Runtime.RunUntil(() => user.TutorialStep == 11, 30f), string.Join("\n", Home.Exceptions));
 			StartChapter(1);
 			PlaySteps(SkipScenarioTo<Tutorial2BattleMgr>());
 			Assert.True(Runtime.RunUntil(() => user.TutorialStep == 21, 30f), string.Join("\n", Home.Exceptions));
 			StartChapter(2);
+			// Tutorial3 opens with the mulligan: after its popups the two cards it names are dragged up to be given back, then it is decided.
 			var third = InBattle<Tutorial3BattleMgr>();
 			string zone = B + "BattleUIContainer/MulliganInfo/AbandonZone";
+			var given = new System.Collections.Generic.List<BattleCardBase>();
 			for (int i = 0; i < 40 && !third.IsMulliganSubmitted; i++) {
 				Runtime.Run(1f);
 				var first = third.m_MulliganMgr.PlayerMlgCtrl?.GetFirstDrawList();
-				output.WriteLine("step " + user.TutorialStep + " state " + third.GetState() + " dialog " + (Player.Game.Find(Home.Dialog + "/button1") != null) + " first " + string.Join(",", first?.Select(c => c.CardId) ?? new int[0]) + " submit " + (Player.Game.Find(zone) != null));
 				if (Player.Game.Find(Home.Dialog + "/button1") != null) { Player.Game.Click(Home.Dialog + "/button1"); continue; }
 				if (first == null || !third.VfxMgr.IsEnd) continue;
 				var give = first.FirstOrDefault(c => third.IsCardSelectableDuringCurrentAction(c, TutorialAction.ActionType.MULLIGAN_DRAG));
-				if (give != null) {
-					var cam = third.m_BattleCamera.m_Camera;
-					var sp = cam.WorldToScreenPoint(give.BattleCardView.Transform.position);
-					var ray = cam.ScreenPointToRay(new Vector3(sp.x, sp.y, 0f));
-					output.WriteLine("give " + give.CardId + " " + ObjectPath(give) + " sp " + sp + " zone " + Player.Game.Find(zone).transform.position + " hits " + string.Join(",", Physics.RaycastAll(ray.origin, ray.direction, float.PositiveInfinity).OrderBy(h => h.distance).Select(h => h.collider.transform.parent.name + "/" + h.collider.name)) + " card " + give.BattleCardView.Transform.position + " active " + give.BattleCardView.GameObject.activeInHierarchy);
-					Drag(ObjectPath(give), zone);
-				}
+				if (give != null) { given.Add(give); Drag(ObjectPath(give), zone); }
 				else if (third.m_MulliganMgr.GetMulliganInfo().SubmitBtn.isEnabled) Player.Game.Click(B + "BattleUIContainer/MulliganInfo/SubmitBtn");
 			}
+			Assert.Equal(new[] { 100011050, 100111070 }, given.Select(c => c.CardId));
+			Assert.True(Runtime.RunUntil(() => third.GetState() == BattleMgrBase.STATE_TYPE.MAIN, 30f));
+			Assert.Empty(given.Intersect(third.BattlePlayer.HandCardList));
 			// After the mulligan the battle is free: every affordable card is played and every follower attacks (a guard first).
 			var me = third.BattlePlayer;
 			for (int i = 0; i < 300 && !third.IsBattleEnd; i++) {
@@ -164,6 +164,56 @@ namespace Game.Tests
 			Player.Game.Click(Camera + "/Title/TapToStartButton");
 			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Home.Page + "/NameFrameRoot/NameFrame/UserNameLabel") != null, 60f));
 			Assert.Null(Player.Game.Find(Camera + "/AreaSelect"));
+			Assert.Empty(Home.Exceptions);
+		}
+
+		[Fact]
+		public void FirstTutorialBattleAllowsOnlyTheStepsMoveTurnByTurn()
+		{
+			PastThePrologue();
+			StartChapter(0);
+			var mgr = SkipScenarioTo<Tutorial1BattleMgr>();
+			Assert.True(Runtime.RunUntil(() => mgr.GetState() == BattleMgrBase.STATE_TYPE.MAIN, 60f), string.Join("\n", Home.Exceptions));
+			var me = mgr.BattlePlayer;
+			// The scripted deck is dealt in order: the first turn's popup, then the one card the step names.
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Home.Dialog + "/button1") != null, 30f));
+			var card = me.HandCardList.Single();
+			Assert.Equal(100011010, card.CardId);
+			// While the popup is the step, the card can't be played, nor any attack made; closing it allows the card's play.
+			Assert.True(mgr.IsActionTypeExecutable(TutorialAction.ActionType.POPUP));
+			Assert.False(card.AreCanPlayConditionsFulfilled);
+			Assert.False(mgr.IsActionTypeExecutable(TutorialAction.ActionType.ATTACK));
+			Player.Game.Click(Home.Dialog + "/button1");
+			Runtime.Run(1f);
+			Assert.True(mgr.IsActionTypeExecutable(TutorialAction.ActionType.PLAY));
+			Assert.True(card.AreCanPlayConditionsFulfilled);
+			mgr.VfxMgr.RegisterSequentialVfx(mgr.OperateMgr.SetCard(card, true));
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Home.Dialog + "/button1") != null, 10f));
+			Assert.Contains(card, me.ClassAndInPlayCardList);
+			Player.Game.Click(Home.Dialog + "/button1");
+			// No step left: the turn ends, and the scripted enemy plays its first card.
+			Assert.True(Runtime.RunUntil(() => !mgr.IsActionTypeExecutable(TutorialAction.ActionType.POPUP) && mgr.VfxMgr.IsEnd, 10f));
+			mgr.OperateMgr.PlayerTurnEnd(false);
+			Assert.True(Runtime.RunUntil(() => me.IsSelfTurn && Player.Game.Find(Home.Dialog + "/button1") != null, 30f));
+			var rival = mgr.BattleEnemy.InPlayCards.Single();
+			Assert.Equal(900111010, rival.CardId);
+			// The second turn: after its popup the step is the attack on that card; the drawn card can't be played meanwhile.
+			var drawn = me.HandCardList.Single();
+			Assert.Equal(100011020, drawn.CardId);
+			Player.Game.Click(Home.Dialog + "/button1");
+			Runtime.Run(1f);
+			Assert.True(mgr.IsActionTypeExecutable(TutorialAction.ActionType.ATTACK));
+			Assert.False(drawn.AreCanPlayConditionsFulfilled);
+			// Touched outside the step: the drawn card dragged onto the board stays in the hand, its cost unpaid.
+			int pp = me.Pp;
+			Drag(ObjectPath(drawn), B + "Battle3DContainer/ClassRoot(Clone)#1/Collider");
+			Runtime.Run(1f);
+			Assert.Contains(drawn, me.HandCardList);
+			Assert.Equal(pp, me.Pp);
+			Assert.True(card.AreCanAttackConditionsFulfilled && rival.AreCanBeAttackedConditionsFulfilled);
+			mgr.VfxMgr.RegisterSequentialVfx(mgr.OperateMgr.Attack(card, rival, true));
+			Assert.True(Runtime.RunUntil(() => mgr.IsActionTypeExecutable(TutorialAction.ActionType.POPUP) || Player.Game.Find(Home.Dialog + "/button1") != null, 10f));
+			Assert.DoesNotContain(rival, mgr.BattleEnemy.InPlayCards);
 			Assert.Empty(Home.Exceptions);
 		}
 	}
