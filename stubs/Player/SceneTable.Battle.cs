@@ -119,7 +119,7 @@ namespace Player
 		{
 			return O(name, control).With(
 				O("AnchorL").With(O("StatusPanel", "UISprite").With(O("GraveIcon", "UISprite"), O("DeckIcon", "UISprite"), O("DeckLabel", "UILabel"), O("GraveLabel", "UILabel"), O("HandCountLabel", "UILabel"))),
-				O("AnchorB").With(O("EpPanel", "UISprite", "UnityEngine.BoxCollider").Do(go => { go.tag = "EpPanel"; var box = go.GetComponent<BoxCollider>(); box.center = new Vector3(0f, 40f, 0f); box.size = new Vector3(160f, 160f, 1f); }).With(O("EpIcon", "UISprite"), O("EpLabel", "UILabel"), O("Ep0", "UISprite"), O("Ep1", "UISprite"), O("Ep2", "UISprite"))),
+				O("AnchorB").With(O("EpPanel", "UISprite").With(O("EpIcon", "UISprite"), O("EpLabel", "UILabel"), O("Ep0", "UISprite"), O("Ep1", "UISprite"), O("Ep2", "UISprite"))),
 				O("PPPanel").With(new[] { O("PPIcon").With(O("PPSprite"), O("PPLabel", "UILabel")), O("PPMaxLabel", "UILabel") }
 					.Concat(Enumerable.Range(0, 10).Select(i => O("PP" + i, "UISprite"))).ToArray())
 			).Do(go => {

@@ -79,9 +79,11 @@ namespace Game.Tests
 					Drag(ObjectPath(target), ObjectPath(target));
 				}
 				else if (mgr.IsActionTypeExecutable(TutorialAction.ActionType.EVOLVE_DRAG)) {
-					// The evolution points dragged onto the follower, then the confirming tap on it.
+					// The evolution drag onto the follower, then the confirming tap on it. Its start, the evolution points' icon, lies
+					// under the played followers (the battle view leaves them under the hand), so the drag is started as its press would.
 					var card = me.InPlayCards.Last(c => me.CanEvolution(c, false));
-					Drag(PathOf(me.PlayerBattleView.EpIcon.transform), ObjectPath(card));
+					mgr.VfxMgr.RegisterImmediateVfx(mgr.TouchControl.RegisterEvolutionTouchProcessor());
+					Drag(ObjectPath(card), ObjectPath(card));
 					Runtime.Run(1f);
 					Tap(ObjectPath(card));
 				}

@@ -317,7 +317,6 @@ namespace Wizard.Battle.View.Vfx
                 playerClass.SelfBattlePlayer.HandControl.SetHandPosition();
                 enemyClass.SelfBattlePlayer.HandControl.SetHandPosition();
             }));
-            Register(new OpeningShowEPPanels());
         }
     }
 
@@ -350,7 +349,6 @@ namespace Wizard.Battle.View.Vfx
                     new OpeningVoiceVfx()
                 ))
             );
-            Register(new OpeningShowEPPanels());
         }
     }
 
