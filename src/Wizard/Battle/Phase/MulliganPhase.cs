@@ -1,9 +1,8 @@
-// Mulligan of a battle without a network opponent: both sides draw the opening hand, the AI swaps its cards,
-// and the battle starts when the player submits (at once when there is no mulligan screen).
+// Mulligan of a battle without a network opponent: both sides draw the opening hand, the AI swaps its cards, the player's
+// drags mark cards to give back, and the battle starts when the player submits (at once when there is no mulligan screen).
 using System.Collections.Generic;
 using System.Linq;
 using Wizard.Battle.Mulligan;
-using Wizard.Battle.Touch;
 using Wizard.Battle.Tutorial;
 using Wizard.Battle.View.Vfx;
 
@@ -19,7 +18,7 @@ namespace Wizard.Battle.Phase
 		private readonly bool _drawFirstHand;
 		private readonly bool _keepHand;
 		private bool _hasMulliganScreen;
-		private MulliganTouchControl _touchControl;
+		private MulliganOperateControl _operateControl;
 
 		// drawFirstHand=false keeps the hands as they are (scripted battles deal their own); keepHand=true submits at once (recovered battles).
 		public MulliganPhase(BattleMgrBase battleMgr, bool drawFirstHand = true, bool keepHand = false)
@@ -46,11 +45,10 @@ namespace Wizard.Battle.Phase
 					tutorial.SetupNextTurnActions();
 				}
 				seq.Register(mulliganMgr.MulliganStartDraw(_battleMgr.BattlePlayer, _battleMgr.BattleEnemy, _battleMgr.m_FirstFlg, _battleMgr.SkillProcessor));
-				seq.Register(InstantVfx.Create(() => _battleMgr.BattlePlayer.BattleView.HandView.AddCardsToView(_battleMgr.BattlePlayer.HandCardList.Select(c => c.BattleCardView), 0f)));
+				seq.Register(JoinHandView(_battleMgr.BattlePlayer));
+				seq.Register(JoinHandView(_battleMgr.BattleEnemy));
 				info.Show(MulliganInfoControl.ViewType.Player);
-				// The opening cards are dragged to the give-back zone and back by touch.
-				var operateControl = (tutorial != null) ? new TutorialMulliganOperateControl(mulliganMgr.PlayerMlgCtrl, tutorial) : new MulliganOperateControl(mulliganMgr.PlayerMlgCtrl);
-				_touchControl = new MulliganTouchControl(_battleMgr.BattlePlayer, _battleMgr.m_BattleCamera, _battleMgr.m_DetailMgr, operateControl);
+				_operateControl = (tutorial != null) ? new TutorialMulliganOperateControl(mulliganMgr.PlayerMlgCtrl, tutorial) : new MulliganOperateControl(mulliganMgr.PlayerMlgCtrl);
 			}
 			else
 			{
@@ -73,9 +71,14 @@ namespace Wizard.Battle.Phase
 			{
 				return NullVfx.GetInstance();
 			}
-			// The opening hand joins the hand view, as a turn's draw does.
 			var drawn = player.DrawDeckToHand(count, _battleMgr.SkillProcessor).Vfx;
-			return SequentialVfxPlayer.Create(drawn, InstantVfx.Create(() => player.BattleView.HandView.AddCardsToView(player.HandCardList.Select(c => c.BattleCardView), 0f)));
+			return SequentialVfxPlayer.Create(drawn, JoinHandView(player));
+		}
+
+		// The opening hand joins the hand view, as a turn's draw does.
+		private static VfxBase JoinHandView(BattlePlayerBase player)
+		{
+			return InstantVfx.Create(() => player.BattleView.HandView.AddCardsToView(player.HandCardList.Select(c => c.BattleCardView), 0f));
 		}
 
 		// The swapped cards go back into the deck and as many new ones are drawn from the top.
@@ -104,12 +107,21 @@ namespace Wizard.Battle.Phase
 			player.CallRecordingMulligan(abandon, positions);
 		}
 
+		// The player's drags on the opening hand, until the submit.
+		protected void UpdateOperation()
+		{
+			if (_operateControl != null && !_battleMgr.IsMulliganSubmitted)
+			{
+				_battleMgr.VfxMgr.RegisterImmediateVfx(_operateControl.Update(_battleMgr.m_BattleCamera.m_Camera));
+			}
+		}
+
 		public virtual VfxWith<IPhase> Update(float dt)
 		{
-			VfxBase touch = (_touchControl != null && _isSetup && !_battleMgr.IsMulliganSubmitted) ? _touchControl.Update(dt) : NullVfx.GetInstance();
+			UpdateOperation();
 			if (!_isSetup || _isStarted || !_battleMgr.VfxMgr.IsEnd)
 			{
-				return new VfxWith<IPhase>(touch, null);
+				return new VfxWith<IPhase>(NullVfx.GetInstance(), null);
 			}
 			if (!_battleMgr.IsMulliganSubmitted && (_keepHand || !_hasMulliganScreen))
 			{
@@ -117,7 +129,7 @@ namespace Wizard.Battle.Phase
 			}
 			if (!_battleMgr.IsMulliganSubmitted)
 			{
-				return new VfxWith<IPhase>(touch, null);
+				return new VfxWith<IPhase>(NullVfx.GetInstance(), null);
 			}
 			_isStarted = true;
 			var seq = SequentialVfxPlayer.Create();
