@@ -56,9 +56,8 @@ namespace Game.Tests
 			return (T)BattleMgrBase.GetIns();
 		}
 
-		/// <summary>Plays a scripted tutorial battle as its steps tell: closes each popup, makes the step's move by touch (an
-		/// attack through the operation entry, as the played card's object stays under the hand), ends the turn when no step
-		/// is left; until the battle is over.</summary>
+		/// <summary>Plays a scripted tutorial battle as its steps tell: closes each popup, makes the step's move by touch, ends
+		/// the turn when no step is left; until the battle is over.</summary>
 		void PlaySteps(TutorialBattleMgrBase mgr)
 		{
 			var me = mgr.BattlePlayer;
@@ -72,15 +71,15 @@ namespace Game.Tests
 				else if (mgr.IsActionTypeExecutable(TutorialAction.ActionType.ATTACK)) {
 					var card = me.InPlayCards.First(c => c.AreCanAttackConditionsFulfilled);
 					var target = mgr.BattleEnemy.ClassAndInPlayCardList.OrderBy(c => c.IsClass).First(c => c.AreCanBeAttackedConditionsFulfilled);
-					mgr.VfxMgr.RegisterSequentialVfx(mgr.OperateMgr.Attack(card, target, true));
+					Drag(ObjectPath(card), target.IsClass ? leader : ObjectPath(target));
 				}
 				else if (mgr.IsActionTypeExecutable(TutorialAction.ActionType.SELECT_ENEMY)) {
 					var target = mgr.BattleEnemy.ClassAndInPlayCardList.OrderBy(c => c.IsClass).First(c => c.AreCanBeSelectedConditionsFulfilled);
 					Drag(ObjectPath(target), ObjectPath(target));
 				}
 				else if (mgr.IsActionTypeExecutable(TutorialAction.ActionType.EVOLVE_DRAG)) {
-					// The evolution drag onto the follower, then the confirming tap on it. Its start, the evolution points' icon, lies
-					// under the played followers (the battle view leaves them under the hand), so the drag is started as its press would.
+					// The evolution drag onto the follower, then the confirming tap on it. Its start, the evolution points' panel, is
+					// never shown and takes no touch in the battle view yet, so the drag is started as a press on it would.
 					var card = me.InPlayCards.Last(c => me.CanEvolution(c, false));
 					mgr.VfxMgr.RegisterImmediateVfx(mgr.TouchControl.RegisterEvolutionTouchProcessor());
 					Drag(ObjectPath(card), ObjectPath(card));
