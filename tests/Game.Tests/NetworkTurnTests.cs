@@ -1,0 +1,137 @@
+// Network battles played to their end: turns over the relay, a retire, the finish report and its result screen, Free and Rank.
+using System;
+using System.Linq;
+using UnityEngine;
+using UnityEngine.StandIn;
+using Xunit;
+
+namespace Game.Tests
+{
+	public class NetworkTurnTests : GameTest
+	{
+		const string Ui = Home.Camera + "/Battle/BattleContainer/BattleUIContainer";
+
+		/// <summary>Home → Free → Free (or Rank) → a default deck; the other side (the test's) matches, the user goes first
+		/// (or second), the battle loads on both sides and its opening starts.</summary>
+		static Opponent StartBattle(string menu, string api, bool userFirst = true)
+		{
+			Home.Open();
+			foreach (var path in new[] { "_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Free", Home.Page + "/MenuFree/" + menu,
+				Home.Dialog + "/DeckSelect(Clone)/TabeleBase/m_DefDeckListTable/0", Home.Dialog + "/button1" }) {
+				Assert.True(Home.Reach(path), "no " + path);
+				Player.Game.Click(path);
+				Runtime.Run(1f);
+			}
+			var lobby = Player.Game.Server.Api.Lobby;
+			Assert.True(Runtime.RunUntil(() => lobby.Waiting.ContainsKey(Wizard.PlayerStaticData.UserViewerID), 30f));
+			var b = new Opponent();
+			b.Emit("InitBattle", 2);
+			Runtime.Run(1f);
+			lock (Player.Game.Server.Db.Sync) {
+				Assert.Equal(3004, Convert.ToInt32(Opponent.Data(b.Call(api + "/do_matching", ("deck_no", 91)))["matching_state"]));
+				lobby.ByViewer[b.ViewerId].FirstViewer = userFirst ? Wizard.PlayerStaticData.UserViewerID : b.ViewerId;
+			}
+			b.Emit("Matched", 2, ("isOwner", 0));
+			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is NetworkBattleMgr && BattleMgrBase.GetIns().m_SBattleLoad != null && BattleMgrBase.GetIns().m_SBattleLoad.isLoadEnd, 30f));
+			b.Emit("Loaded", 2);
+			Assert.True(Runtime.RunUntil(() => b.Received.Count(m => m["uri"].GetString() == "Loaded") >= 2, 30f));
+			b.Emit("Alive", 2);
+			b.Call(api + "/finish_load");
+			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns().GetState() != BattleMgrBase.STATE_TYPE.LOADING, 30f));
+			return b;
+		}
+
+		/// <summary>Both mulligans are decided (the user's on its mulligan view; the other side's "Ready"): the user's battle
+		/// starts, with the user's turn (after the other side's first turn where it goes first).</summary>
+		static NetworkBattleMgr Begin(Opponent b)
+		{
+			var mgr = (NetworkBattleMgr)BattleMgrBase.GetIns();
+			// the opening plays (the relay's real clock: some seconds), then the mulligan view deals the three cards
+			Assert.True(Home.Reach(Ui + "/MulliganInfo/SubmitBtn", 60f));
+			Assert.True(Runtime.RunUntil(() => mgr.VfxMgr.IsEnd, 30f));
+			// the other side decides first: the relay holds its redraw until the user's is in, so the user's mulligan stays open
+			b.Emit("Ready", 1, ("firstCard", mgr.BattleEnemy.HandCardList.Select(c => (object)c.Index).ToList()));
+			Runtime.Run(2f);
+			Assert.False(mgr.IsMulliganSubmitted || mgr.BattlePlayer.IsSelfTurn || b.Got("Ready") != null);
+			Player.Game.Click(Ui + "/MulliganInfo/SubmitBtn");
+			Assert.True(Runtime.RunUntil(() => b.Got("Ready") != null, 30f));
+			Assert.Equal(3, b.Got("Ready")["firstCard"].GetArrayLength());
+			if (!mgr.m_FirstFlg) { b.Emit("TurnStart", 1); b.Emit("TurnEnd", 1); }
+			Assert.True(Runtime.RunUntil(() => mgr.BattlePlayer.IsSelfTurn && b.Got("TurnStart") != null, 30f), string.Join("\n", Home.Exceptions));
+			return mgr;
+		}
+
+		[Fact]
+		public void EachSidePlaysATurnOverTheRelay()
+		{
+			var b = StartBattle("Free", "free_battle");
+			var mgr = Begin(b);
+			Assert.Equal(1, mgr.TurnCount);
+			// the user ends the turn: the other side gets it, numbered after the turn's start
+			Player.Game.Click(Ui + "/TurnEndBtn");
+			Assert.True(Runtime.RunUntil(() => b.Got("TurnEnd") != null && !mgr.BattlePlayer.IsSelfTurn, 30f));
+			Assert.True(b.Got("TurnEnd")["playSeq"].GetInt32() > b.Got("TurnStart")["playSeq"].GetInt32());
+			// the other side plays its turn, a one-cost follower from its hand (the card named as it goes public): the user's
+			// battle puts it on the other side's field, once, and answers with one echo; then the user's second turn starts
+			b.Emit("TurnStart", 1);
+			int id = mgr.BattlePlayer.AllCards.First(c => c.IsUnit && c.Cost == 1).CardId, idx = mgr.BattleEnemy.HandCardList[0].Index;
+			b.Emit("PlayHand", 1, ("playIdx", idx), ("knownList", new[] { new System.Collections.Generic.Dictionary<string, object> { { "idx", idx }, { "card_id", id }, { "to", 20 }, { "isSelf", 1 }, { "cost", 1 } } }));
+			Assert.True(Runtime.RunUntil(() => mgr.BattleEnemy.InPlayCards.Any(c => c.Index == idx && c.CardId == id) && b.Got("Echo") != null, 30f), string.Join("\n", Home.Exceptions));
+			Runtime.Run(2f);
+			Assert.Single(b.Received, m => m["uri"].GetString() == "Echo");
+			Assert.Equal(idx, b.Got("Echo")["playIdx"].GetInt32());
+			b.Emit("TurnEnd", 1);
+			Assert.True(Runtime.RunUntil(() => mgr.BattlePlayer.IsSelfTurn && mgr.TurnCount == 2, 30f), mgr.TurnCount + string.Join("\n", Home.Exceptions));
+			Assert.True(Runtime.RunUntil(() => b.Received.Count(m => m["uri"].GetString() == "TurnStart") == 2, 30f));
+			b.Close();
+			Assert.Empty(Home.Exceptions);
+		}
+
+		[Fact]
+		public void RetireIsReportedAndTheResultGoesHome()
+		{
+			var b = StartBattle("Free", "free_battle", userFirst: false);
+			var mgr = Begin(b);
+			// the user retires from the battle menu: the relay tells both sides, the user's loss goes to free_battle/finish
+			Player.Game.Touch(Ui + "/MenuBtn", true, TouchPhase.Began);
+			Player.Game.Touch(null, false, TouchPhase.Ended);
+			Runtime.Run(1f);
+			Player.Game.Click(Home.Dialog + "/button2");
+			Runtime.Run(1f);
+			Player.Game.Click(Home.Dialog + "/button1");
+			Assert.True(Runtime.RunUntil(() => b.Got("Retire") != null, 30f));
+			Assert.Equal(1, b.Got("Retire")["isWin"].GetInt32());
+			var user = Player.Game.Server.Db.Get(Wizard.PlayerStaticData.UserViewerID);
+			Assert.True(Runtime.RunUntil(() => user.Stat("battle") == 1, 30f));
+			Assert.Equal(0, user.Stat("battle_win"));
+			Assert.Equal((int)TaskManager.BattleFinishStatus.Retire_Lose, mgr.GetbattleFinishStatus());
+			// the result screen's home button goes back to the home page
+			string home = Ui + "/BattleResultNew/ButtonGrid/HomeBtnObj/Button";
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(home) != null, 60f), Player.Game.Tree());
+			// the result sent the battle's trace log (the other side's turn start in it)
+			Assert.Contains(user.ClientLogs, l => l.Contains("ReceiveTurnStart"));
+			Player.Game.Click(home);
+			Assert.True(Home.Reach(Home.Page + "/NameFrameRoot/NameFrame/UserNameLabel", 60f));
+			b.Close();
+			Assert.Empty(Home.Exceptions);
+		}
+
+		[Fact]
+		public void RankWinByRetireGivesRankPoints()
+		{
+			var b = StartBattle("Rank", "rank_battle");
+			var mgr = Begin(b);
+			int before = Wizard.PlayerStaticData.UserBattlePoint;
+			// the other side retires: the user wins, rank_battle/finish gives the points and the result shows them
+			b.Emit("Retire", 1);
+			var user = Player.Game.Server.Db.Get(Wizard.PlayerStaticData.UserViewerID);
+			Assert.True(Runtime.RunUntil(() => user.RankWin == 1, 30f), string.Join("\n", Home.Exceptions));
+			Assert.Equal((int)TaskManager.BattleFinishStatus.Retire_Win, mgr.GetbattleFinishStatus());
+			Assert.True(Runtime.RunUntil(() => Wizard.Data.RankMatchFinish.data != null && Wizard.Data.RankMatchFinish.data.battle_point > 0, 30f));
+			Assert.Equal(user.BattlePoint - before, Wizard.Data.RankMatchFinish.data.battle_point);
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Ui + "/BattleResultNew/ButtonGrid/HomeBtnObj/Button") != null, 60f), Player.Game.Tree());
+			b.Close();
+			Assert.Empty(Home.Exceptions);
+		}
+	}
+}
