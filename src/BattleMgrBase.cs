@@ -241,11 +241,6 @@ public abstract class BattleMgrBase
 			cameraObj.AddComponent<UnityEngine.Camera>();
 		}
 		m_BattleCamera = cameraObj.GetComponent<BattleCamera>() ?? cameraObj.AddComponent<BattleCamera>();
-		if (m_BattleCamera.m_CutInCamera == null)
-		{
-			GameObject cutInCameraObj = FindOrCreateChild(m_CutInContainer, "Camera");
-			m_BattleCamera.m_CutInCamera = cutInCameraObj.GetComponent<UnityEngine.Camera>() ?? cutInCameraObj.AddComponent<UnityEngine.Camera>();
-		}
 		Transform menu = m_BtlUIContainer.transform.FindChild("MenuBtn");
 		MenuButtonObject = (menu != null) ? menu.gameObject : FindOrCreateChild(m_BtlUIContainer, "MenuBtn");
 		m_BattleStartControl = m_BtlUIContainer.GetComponentInChildren<BattleStartControl>();
