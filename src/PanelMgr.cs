@@ -57,21 +57,14 @@ public class PanelMgr : MonoBehaviour
 	/// <summary>Automatically stop a coroutine</summary>
 	Coroutine _autoStopCoroutine = null;
 
-	/// <summary>Battle management Ins</summary>
-	private BattleMgrBase m_BtlMgrIns;
+	/// <summary>Battle management Ins: the current battle's, read at each call (the battle view makes its manager after this panel wakes)</summary>
+	private BattleMgrBase m_BtlMgrIns { get { return BattleMgrBase.GetIns(); } }
 
 	/// <summary>Banner type currently being displayed</summary>
 	private BattleAlertType _currentAlertType = BattleAlertType.None;
 
 	/// <summary>Banner characters currently being displayed</summary>
 	private string _currentText = string.Empty;
-
-	void Awake()
-	{
-		// Every other method reads the alert dialogue through this cached manager, so Awake must
-		// run before any banner call.
-		m_BtlMgrIns = BattleMgrBase.GetIns();
-	}
 
 	/// <summary>
 	/// Show the banner for the given alert type.

@@ -54,7 +54,7 @@ namespace Player
 		/// <summary>The battle's scene objects that BattleMgrBase finds by name: the 3D side (card holders, the camera, both
 		/// sides' hand and field grids; the player's hand object stays in UI pixels, as BattlePlayerView sizes its touch box
 		/// right of and above its origin, and holds in that box the grid its cards lie on) and the UI side (menu and turn-end buttons, the graveyard and banish roots, the card
-		/// detail panel, the mulligan view whose decide button calls the button control's mulligan submit).</summary>
+		/// detail panel, the alert banner (its label and background sprite) with the PanelMgr that shows it, the mulligan view whose decide button calls the button control's mulligan submit).</summary>
 		static ObjectSpec BattleContainer()
 		{
 			return O("BattleContainer").With(
@@ -69,7 +69,8 @@ namespace Player
 				Place(O("FieldCard", "UIGrid"), -130f), Place(O("EHandDeck", "UIGrid", "UnityEngine.BoxCollider"), 470f), Place(O("EFieldCard", "UIGrid"), 130f),
 				O("BattleUIContainer", "BattleUIContainer").With(O("ButtonControl", "Wizard.BattleButtonControl"),
 					O("MenuBtn", "Wizard.WizardUIButton", "UISprite", "UnityEngine.BoxCollider"), O("TurnEndBtn", "UIButton", "TurnEndButtonUI", "UnityEngine.BoxCollider"),
-					O("PlayerSemetary"), O("PlayerBanish"), O("EnemySemetary"), O("EnemyBanish"), BattleResult(), DetailPanel(),
+					O("PlayerSemetary"), O("PlayerBanish"), O("EnemySemetary"), O("EnemyBanish"), BattleResult(), DetailPanel(), O("PanelMgr", "PanelMgr"),
+					O("AlertDialogue", "NguiObjs").With(O("Label", "UILabel"), O("Sprite", "UISprite")).Do(go => Objs(go, null, new[] { "Sprite" }, new[] { "Label" }, null)),
 					O("MulliganInfo", "Wizard.Battle.Mulligan.MulliganInfoControl").With(Button("SubmitBtn").With(O("Label", "UILabel")), O("AbandonZone", "UISprite"), O("AbandonZoneOpponent", "UIWidget"), O("EnemyReadyLabel", "UILabel")),
 					O("BattleStart", "BattleStartControl").With(UserPanel("UserPanelP"), UserPanel("UserPanelE")))
 					.Do(go => {

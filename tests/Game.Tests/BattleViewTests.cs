@@ -1,4 +1,5 @@
-// The battle's views in a practice battle: the hand zooms at a touch and a held hand card shows its detail; a tap on a follower
+// The battle's views in a practice battle: the hand zooms at a touch and a held hand card shows its detail, a card too dear
+// for the play points is refused with the alert banner; a tap on a follower
 // on the field shows its detail panel, and its evolve button evolves it.
 using System.Linq;
 using UnityEngine;
@@ -44,11 +45,18 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void TouchedHandZoomsAndAHeldCardShowsItsDetail()
+		public void TouchedHandZoomsAHeldCardShowsItsDetailAndACardTooDearIsRefusedWithAnAlert()
 		{
 			var mgr = StartPractice();
 			var me = mgr.BattlePlayer;
 			var panel = mgr.m_DetailMgr.m_DetailPanelControl;
+			WaitForPlayerTurn(mgr);
+			// The next turn draws a card the play points don't pay for.
+			var dear = me.DeckCardList.First(c => c.Cost > me.PpTotal + 1);
+			me.DeckCardList.Remove(dear);
+			me.DeckCardList.Insert(0, dear);   // the next turn's draw
+			mgr.OperateMgr.PlayerTurnEnd(false);
+			Runtime.Run(1f);
 			WaitForPlayerTurn(mgr);
 			// The first touch on the pulled-in hand zooms it; the card then held shows its detail panel.
 			var card = me.HandCardList.Last();
@@ -61,6 +69,19 @@ namespace Game.Tests
 			Assert.True(Runtime.RunUntil(() => panel.IsShow, 2f), "no detail of the held card");
 			Assert.Same(card, panel._card);
 			Player.Game.Command("release");
+			// That card, dragged up, shows the alert banner while held; let go, it stays in hand.
+			Runtime.Run(0.5f);
+			int pp = me.Pp;
+			Player.Game.Command("press " + ObjectPath(dear));
+			Player.Game.Command("drag " + Home.Camera + "/Battle/BattleContainer/Battle3DContainer/ClassRoot(Clone)#1/Collider");
+			Runtime.Run(0.2f);
+			Assert.True(mgr.m_AlertDialogue.activeSelf, "no alert");
+			Assert.Equal(Wizard.Data.SystemText.Get("Battle_0155"), mgr.m_AlertDialogueLabel.text);
+			Player.Game.Command("release");
+			Runtime.Run(0.5f);
+			Assert.Contains(dear, me.HandCardList);
+			Assert.Equal(pp, me.Pp);
+			Assert.False(mgr.m_AlertDialogue.activeSelf);
 			Assert.Empty(Home.Exceptions);
 		}
 
