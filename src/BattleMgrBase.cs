@@ -162,7 +162,7 @@ public abstract class BattleMgrBase
 
 	protected virtual bool IsStoryTutorial { get { return false; } }
 
-	public static bool isTutorial { get { return s_instance is Wizard.Battle.Tutorial.TutorialBattleMgrBase; } }
+	public static bool isTutorial { get { return s_instance is Wizard.Battle.Tutorial.TutorialBattleMgrBase && !s_instance.IsStoryTutorial; } }
 
 	public static BattleMgrBase GetIns()
 	{
@@ -226,7 +226,10 @@ public abstract class BattleMgrBase
 
 	private void FindSceneObjects()
 	{
-		m_BtlContainer = GameObject.Find("BattleContainer") ?? new GameObject("BattleContainer");
+		// The open battle view's container; a view being closed (a battle started again from its result) is not taken.
+		UIBase battleView = UIManager.GetInstance().GetUIBase(UIManager.ViewScene.Battle);
+		Transform viewContainer = battleView != null ? battleView.transform.FindChild("BattleContainer") : null;
+		m_BtlContainer = viewContainer != null ? viewContainer.gameObject : new GameObject("BattleContainer");
 		m_Battle3DContainer = FindOrCreateChild(m_BtlContainer, "Battle3DContainer");
 		m_BtlUIContainer = FindOrCreateChild(m_BtlContainer, "BattleUIContainer");
 		m_CutInContainer = FindOrCreateChild(m_BtlContainer, "CutInContainer");
@@ -277,7 +280,7 @@ public abstract class BattleMgrBase
 	public void SetupBattleView()
 	{
 		// A manager made before the battle view opened (the tutorial's, the story's, a recovered battle's) made its own
-		// containers: its camera and field move into the view's, and it takes the view's.
+		// containers: its camera (with the view camera's lens) and field move into the view's, and it takes the view's.
 		GameObject view = GameObject.Find("Battle/BattleContainer");
 		if (view != null && view != m_BtlContainer)
 		{
@@ -287,9 +290,13 @@ public abstract class BattleMgrBase
 				Transform old = view3D.FindChild(name);
 				if (old != null)
 				{
+					if (name == "Camera")
+					{
+						m_BattleCamera.TakeLens(old.GetComponent<BattleCamera>());
+					}
 					UnityEngine.Object.DestroyImmediate(old.gameObject);
 				}
-				m_Battle3DContainer.transform.FindChild(name).parent = view3D;
+				m_Battle3DContainer.transform.FindChild(name).SetParent(view3D, false);
 			}
 			UnityEngine.Object.DestroyImmediate(m_BtlContainer);
 			FindSceneObjects();
@@ -633,7 +640,7 @@ public abstract class BattleMgrBase
 
 	// Puts a scripted battle (tutorials, story) into a set state: who starts, leaders' life, play points, evolution points and waits, the turn count.
 	// The hand-size and turn-number pairs are kept by the scripts only; drawFirst=false keeps the first side from drawing on its first turn.
-	public void SetupInitialGameState(bool playerFirst, bool skipOpening, int playerLife, int playerPp, int enemyLife = 20, int enemyPp = 0, int playerEvolve = 0, int enemyEvolve = 0, int playerEvolveWait = 0, int enemyEvolveWait = 0, int playerHandMax = BattlePlayerBase.HAND_MAX, int enemyHandMax = BattlePlayerBase.HAND_MAX, int playerTurn = 0, int enemyTurn = 0, int turnCount = 0, bool drawFirst = true)
+	public void SetupInitialGameState(bool playerFirst, bool skipOpening, int playerLife, int playerPp, int enemyLife = 20, int enemyPp = 0, int playerEvolve = -1, int enemyEvolve = -1, int playerEvolveWait = -1, int enemyEvolveWait = -1, int playerHandMax = BattlePlayerBase.HAND_MAX, int enemyHandMax = BattlePlayerBase.HAND_MAX, int playerTurn = 0, int enemyTurn = 0, int turnCount = 0, bool drawFirst = true)
 	{
 		m_FirstFlg = playerFirst;
 		if (BattlePlayer.Class == null)
@@ -681,8 +688,15 @@ public abstract class BattleMgrBase
 			classCard.SetLife(life);
 		}
 		VfxMgr.RegisterImmediateVfx(player.SetPpTotal(pp, true));
-		player.EvolCount = evolve;
-		player.EvolveWaitTurnCount = evolveWait;
+		// A side given no evolution points or wait (-1) keeps the standard ones of its turn order.
+		if (evolve >= 0)
+		{
+			player.EvolCount = evolve;
+		}
+		if (evolveWait >= 0)
+		{
+			player.EvolveWaitTurnCount = evolveWait;
+		}
 		VfxMgr.RegisterImmediateVfx(player.UpdateEpVfx());
 	}
 

@@ -3,6 +3,7 @@
 using System.Collections.Generic;
 using System.Linq;
 using Wizard.Battle.Mulligan;
+using Wizard.Battle.Tutorial;
 using Wizard.Battle.View.Vfx;
 
 namespace Wizard.Battle.Phase
@@ -37,11 +38,16 @@ namespace Wizard.Battle.Phase
 			if (_hasMulliganScreen)
 			{
 				seq.Register(mulliganMgr.InitMulligan(info, _battleMgr.BattlePlayer.PlayerBattleView));
+				// A tutorial's steps begin with the mulligan (its first step waits for the screen to open).
+				var tutorial = _battleMgr as TutorialBattleMgrBase;
+				if (tutorial != null)
+				{
+					tutorial.SetupNextTurnActions();
+				}
 				seq.Register(mulliganMgr.MulliganStartDraw(_battleMgr.BattlePlayer, _battleMgr.BattleEnemy, _battleMgr.m_FirstFlg, _battleMgr.SkillProcessor));
 				seq.Register(JoinHandView(_battleMgr.BattlePlayer));
 				seq.Register(JoinHandView(_battleMgr.BattleEnemy));
 				info.Show(MulliganInfoControl.ViewType.Player);
-				var tutorial = _battleMgr as Wizard.Battle.Tutorial.TutorialBattleMgrBase;
 				_operateControl = (tutorial != null) ? new TutorialMulliganOperateControl(mulliganMgr.PlayerMlgCtrl, tutorial) : new MulliganOperateControl(mulliganMgr.PlayerMlgCtrl);
 			}
 			else
