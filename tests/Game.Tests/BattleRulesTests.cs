@@ -29,23 +29,16 @@ namespace Game.Tests
 			Assert.Null(Wizard.AIScriptParser.ConvertExprToPolish(""));
 		}
 
-		static void Click(string path)
-		{
-			Assert.True(Home.Reach(path), "no " + path);
-			Player.Game.Click(path);
-			Runtime.Run(1f);
-		}
-
 		/// <summary>A practice battle from the home page (Royal, first level) up to the player's first turn, with the test card rows in the master.</summary>
 		static BattleMgrBase StartPractice()
 		{
 			Home.Open();
-			Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Quest");
-			Click(Home.Page + "/MenuQuest/Practice");
-			Click(Home.Dialog + "/DeckSelect(Clone)/TabeleBase/m_DefDeckListTable/0");
-			Click(Home.Dialog + "/button1");
-			Click(Home.Camera + "/ClassSelectionPage/Class2");
-			Click(Home.Camera + "/ClassSelectionPage/m_LevelPanel/Level1");
+			Home.Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Quest");
+			Home.Click(Home.Page + "/MenuQuest/Practice");
+			Home.Click(Home.Dialog + "/DeckSelect(Clone)/TabeleBase/m_DefDeckListTable/0");
+			Home.Click(Home.Dialog + "/button1");
+			Home.Click(Home.Camera + "/ClassSelectionPage/Class2");
+			Home.Click(Home.Camera + "/ClassSelectionPage/m_LevelPanel/Level1");
 			var master = Wizard.Data.Master;
 			var rows = Cute.Utility.ConvertCSV(File.ReadAllText(Path.Combine(AppContext.BaseDirectory, "Data", "skill_cards.csv")), true);
 			master.CardList = master.CardList.Concat(rows.Cast<ArrayList>().Select(r => new Wizard.Card((string[])r.ToArray(typeof(string))))).ToList();

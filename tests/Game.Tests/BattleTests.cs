@@ -11,23 +11,16 @@ namespace Game.Tests
 	public class BattleTests : GameTest
 	{
 		const string Dialog = Home.Dialog;
-		static void Click(string path)
-		{
-			Assert.True(Home.Reach(path), "no " + path);
-			Player.Game.Click(path);
-			Runtime.Run(1f);
-		}
-
 		/// <summary>Home → Quest → Practice → the first default deck → Royal at the first level, up to the battle's main phase.</summary>
-		static BattleMgrBase StartPractice()
+		internal static BattleMgrBase StartPractice()
 		{
 			Home.Open();
-			Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Quest");
-			Click(Home.Page + "/MenuQuest/Practice");
-			Click(Dialog + "/DeckSelect(Clone)/TabeleBase/m_DefDeckListTable/0");
-			Click(Dialog + "/button1");
-			Click(Home.Camera + "/ClassSelectionPage/Class2");
-			Click(Home.Camera + "/ClassSelectionPage/m_LevelPanel/Level1");
+			Home.Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Quest");
+			Home.Click(Home.Page + "/MenuQuest/Practice");
+			Home.Click(Dialog + "/DeckSelect(Clone)/TabeleBase/m_DefDeckListTable/0");
+			Home.Click(Dialog + "/button1");
+			Home.Click(Home.Camera + "/ClassSelectionPage/Class2");
+			Home.Click(Home.Camera + "/ClassSelectionPage/m_LevelPanel/Level1");
 			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is SingleBattleMgr && BattleMgrBase.GetIns().GetState() == BattleMgrBase.STATE_TYPE.MAIN, 60f), string.Join("\n", Home.Exceptions));
 			return BattleMgrBase.GetIns();
 		}
@@ -210,8 +203,8 @@ namespace Game.Tests
 			WaitForPlayerTurn(mgr);
 			Player.Game.Touch(Home.Camera + "/Battle/BattleContainer/BattleUIContainer/MenuBtn", true, TouchPhase.Began);
 			Player.Game.Touch(null, false, TouchPhase.Ended);
-			Click(Dialog + "/button2");
-			Click(Dialog + "/button1");
+			Home.Click(Dialog + "/button2");
+			Home.Click(Dialog + "/button1");
 			var user = Player.Game.Server.Db.Get(Wizard.PlayerStaticData.UserViewerID);
 			Assert.True(Runtime.RunUntil(() => user.Stat("practice") == 1, 30f));
 			Assert.True(mgr.IsBattleEnd);

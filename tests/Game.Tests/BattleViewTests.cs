@@ -10,13 +10,6 @@ namespace Game.Tests
 {
 	public class BattleViewTests : GameTest
 	{
-		static void Click(string path)
-		{
-			Assert.True(Home.Reach(path), "no " + path);
-			Player.Game.Click(path);
-			Runtime.Run(1f);
-		}
-
 		static void WaitForPlayerTurn(BattleMgrBase mgr)
 		{
 			Assert.True(Runtime.RunUntil(() => mgr.IsBattleEnd || mgr.BattlePlayer.IsSelfTurn && mgr.VfxMgr.IsEnd, 60f));
@@ -30,24 +23,10 @@ namespace Game.Tests
 			return Home.Camera + "/Battle/BattleContainer/" + path;
 		}
 
-		/// <summary>Home → Quest → Practice → the first default deck → Royal at the first level, up to the battle's main phase.</summary>
-		static BattleMgrBase StartPractice()
-		{
-			Home.Open();
-			Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Quest");
-			Click(Home.Page + "/MenuQuest/Practice");
-			Click(Home.Dialog + "/DeckSelect(Clone)/TabeleBase/m_DefDeckListTable/0");
-			Click(Home.Dialog + "/button1");
-			Click(Home.Camera + "/ClassSelectionPage/Class2");
-			Click(Home.Camera + "/ClassSelectionPage/m_LevelPanel/Level1");
-			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is SingleBattleMgr && BattleMgrBase.GetIns().GetState() == BattleMgrBase.STATE_TYPE.MAIN, 60f), string.Join("\n", Home.Exceptions));
-			return BattleMgrBase.GetIns();
-		}
-
 		[Fact]
 		public void TouchedHandZoomsAHeldCardShowsItsDetailAndACardTooDearIsRefusedWithAnAlert()
 		{
-			var mgr = StartPractice();
+			var mgr = BattleTests.StartPractice();
 			var me = mgr.BattlePlayer;
 			var panel = mgr.m_DetailMgr.m_DetailPanelControl;
 			WaitForPlayerTurn(mgr);
@@ -98,7 +77,7 @@ namespace Game.Tests
 			Player.Game.Command("press " + ObjectPath(card));
 			Player.Game.Command("drag " + info + "/AbandonZone");
 			Player.Game.Command("release");
-			Click(info + "/SubmitBtn");
+			Home.Click(info + "/SubmitBtn");
 			Assert.True(Runtime.RunUntil(() => !me.HandCardList.Contains(card), 10f), "the card was not exchanged");
 			Assert.Contains(card, me.DeckCardList);
 			Assert.Equal(3, me.HandCardList.Count);
@@ -109,7 +88,7 @@ namespace Game.Tests
 		[Fact]
 		public void TappedFollowerShowsTheDetailPanelAndItsEvolveButtonEvolves()
 		{
-			var mgr = StartPractice();
+			var mgr = BattleTests.StartPractice();
 			var me = mgr.BattlePlayer;
 			var panel = mgr.m_DetailMgr.m_DetailPanelControl;
 			WaitForPlayerTurn(mgr);
@@ -132,8 +111,8 @@ namespace Game.Tests
 			Assert.True(follower.IsOnField && me.CanEvolution(follower, false));
 			Assert.True(panel.EvolveButton.gameObject.activeSelf && panel.EvolveButton.isEnabled);
 			// The evolve button asks for confirmation (the setting's default); the dialog's button evolves the follower.
-			Click(Home.Camera + "/Battle/BattleContainer/BattleUIContainer/DetailPanel/EvolutionButton");
-			Click(Home.Dialog + "/button1");
+			Home.Click(Home.Camera + "/Battle/BattleContainer/BattleUIContainer/DetailPanel/EvolutionButton");
+			Home.Click(Home.Dialog + "/button1");
 			Assert.True(Runtime.RunUntil(() => follower.IsEvolution && mgr.VfxMgr.IsEnd, 20f));
 			Assert.Equal(ep - follower.ConsumEp, me.EvolCount);
 			Assert.False(panel.IsShow);

@@ -36,6 +36,14 @@ namespace Game.Tests
 
 		public static bool Reach(string path, float seconds = 30f) { return Runtime.RunUntil(() => Player.Game.Find(path) != null, seconds); }
 
+		/// <summary>Clicks an object once it shows, then runs a second.</summary>
+		public static void Click(string path)
+		{
+			Assert.True(Reach(path), "no " + path);
+			Player.Game.Click(path);
+			Runtime.Run(1f);
+		}
+
 		public static string Text(string path) { return Player.Game.Find(path).GetComponent<UILabel>().text; }
 
 		/// <summary>Clicks the open dialog's first button once it shows the expected text on that button.</summary>

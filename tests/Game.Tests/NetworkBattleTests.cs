@@ -49,22 +49,15 @@ namespace Game.Tests
 
 	public class NetworkBattleTests : GameTest
 	{
-		static void Click(string path)
-		{
-			Assert.True(Home.Reach(path), "no " + path);
-			Player.Game.Click(path);
-			Runtime.Run(1f);
-		}
-
 		/// <summary>Home → Free → Free → the deck window's first default deck: the matching view opens and the user waits in
 		/// the stand-in's matching (it answers "retry").</summary>
-		static DataMgr StartFreeMatching()
+		internal static DataMgr StartFreeMatching()
 		{
 			Home.Open();
-			Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Free");
-			Click(Home.Page + "/MenuFree/Free");
-			Click(Home.Dialog + "/DeckSelect(Clone)/TabeleBase/m_DefDeckListTable/0");
-			Click(Home.Dialog + "/button1");
+			Home.Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Free");
+			Home.Click(Home.Page + "/MenuFree/Free");
+			Home.Click(Home.Dialog + "/DeckSelect(Clone)/TabeleBase/m_DefDeckListTable/0");
+			Home.Click(Home.Dialog + "/button1");
 			Assert.True(Home.Reach(Home.Camera + "/RankMatch"));
 			Assert.True(Runtime.RunUntil(() => Player.Game.Server.Api.Lobby.Waiting.ContainsKey(Wizard.PlayerStaticData.UserViewerID), 30f));
 			return GameMgr.GetIns().GetDataMgrIns();
@@ -136,8 +129,8 @@ namespace Game.Tests
 		{
 			// a new user has no replays yet: the list (replay/info) opens in a dialog and says so
 			Home.Open();
-			Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Setting");
-			Click(Home.Page + "/MenuSetting/Replay");
+			Home.Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Setting");
+			Home.Click(Home.Page + "/MenuSetting/Replay");
 			Assert.True(Home.Reach(Home.Dialog + "/ReplayDialog(Clone)/_noReplayLabel"));
 			Assert.Empty(Wizard.Data.ReplayInfo.Items);
 			Assert.Empty(Home.Exceptions);

@@ -12,23 +12,11 @@ namespace Game.Tests
 	{
 		static string RecoveryFile => Wizard.Battle.Recovery.OperationRecorder.RecordDirectoryPath + Wizard.Battle.Recovery.RecoveryRecoerdManager.DEFAULT_RECOVERY_NETWORK_FILE_NAME;
 
-		static void Click(string path)
-		{
-			Assert.True(Home.Reach(path), "no " + path);
-			Player.Game.Click(path);
-			Runtime.Run(1f);
-		}
-
 		/// <summary>A Free battle against a second user, loaded on both sides; then the game is started again (as after a quit)
 		/// and tapped past its title: the recovery question shows.</summary>
 		static Opponent LeaveABattleAndStartAgain()
 		{
-			Home.Open();
-			Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Free");
-			Click(Home.Page + "/MenuFree/Free");
-			Click(Home.Dialog + "/DeckSelect(Clone)/TabeleBase/m_DefDeckListTable/0");
-			Click(Home.Dialog + "/button1");
-			Assert.True(Runtime.RunUntil(() => Player.Game.Server.Api.Lobby.Waiting.ContainsKey(Wizard.PlayerStaticData.UserViewerID), 30f));
+			NetworkBattleTests.StartFreeMatching();
 			var b = new Opponent();
 			b.Emit("InitBattle", 2);
 			Runtime.Run(1f);

@@ -9,13 +9,6 @@ namespace Game.Tests
 	{
 		const string B = Home.Camera + "/Battle/BattleContainer";
 
-		static void Click(string path)
-		{
-			Assert.True(Home.Reach(path), "no " + path);
-			Player.Game.Click(path);
-			Runtime.Run(1f);
-		}
-
 		/// <summary>A free battle whose other side decided its opening hand, touched a card five times and retired; then, from the
 		/// result, the home page and the replay list's one row.</summary>
 		static GameServer.Replay PlayedBattleInTheList()
@@ -28,10 +21,10 @@ namespace Game.Tests
 			Assert.True(Runtime.RunUntil(() => user.Replays.Count == 1, 60f), string.Join("\n", Home.Exceptions));
 			b.Close();
 			// the user won: from the result back home
-			Click(B + "/BattleUIContainer/BattleResultNew/ButtonGrid/HomeBtnObj/Button");
+			Home.Click(B + "/BattleUIContainer/BattleResultNew/ButtonGrid/HomeBtnObj/Button");
 			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Home.Page + "/NameFrameRoot/NameFrame/UserNameLabel") != null && !Player.Game.Tree().Contains("LoadingInScene(Clone)"), 60f));
-			Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Setting");
-			Click(Home.Page + "/MenuSetting/Replay");
+			Home.Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Setting");
+			Home.Click(Home.Page + "/MenuSetting/Replay");
 			return user.Replays[0];
 		}
 
@@ -41,23 +34,23 @@ namespace Game.Tests
 			var replay = PlayedBattleInTheList();
 			var user = Player.Game.Server.Db.Get(Wizard.PlayerStaticData.UserViewerID);
 			int battles = user.Stat("battle");
-			Click(Home.Dialog + "/ReplayDialog(Clone)/_scrollView/ReplayDialogContent(Clone)/ReplayButton");
+			Home.Click(Home.Dialog + "/ReplayDialog(Clone)/_scrollView/ReplayDialogContent(Clone)/ReplayButton");
 			// the replay battle opens with its controls and plays; paused, no move plays
 			Assert.True(Runtime.RunUntil(() => GameMgr.GetIns()._ReplayControl?._replayDataHandler != null, 60f), string.Join("\n", Home.Exceptions));
 			var mgr = (NetworkReplayBattleMgr)BattleMgrBase.GetIns();
 			var moves = GameMgr.GetIns()._ReplayControl._replayDataHandler;
-			Click("_Game/frontLayer/BtnStopReplay(Clone)");
+			Home.Click("_Game/frontLayer/BtnStopReplay(Clone)");
 			int played = moves.GetCurrentSequenceNumber();
 			Assert.InRange(played, 1, 5);
 			Runtime.Run(5f);
 			Assert.Equal(played, moves.GetCurrentSequenceNumber());
 			// forward plays one move; skipping runs the game five times faster
-			Click("_Game/frontLayer/BtnReplayForward(Clone)");
+			Home.Click("_Game/frontLayer/BtnReplayForward(Clone)");
 			Assert.Equal(played + 1, moves.GetCurrentSequenceNumber());
-			Click(B + "/BattleUIContainer/TurnEndBtn/BtnSkipReplay(Clone)");
+			Home.Click(B + "/BattleUIContainer/TurnEndBtn/BtnSkipReplay(Clone)");
 			Assert.Equal(5f, Time.timeScale);
 			// played on (pause again) to its last move; the other side's retirement ends the battle
-			Click("_Game/frontLayer/BtnStopReplay(Clone)");
+			Home.Click("_Game/frontLayer/BtnStopReplay(Clone)");
 			Assert.True(Runtime.RunUntil(() => mgr.IsBattleEnd && moves.GetCurrentSequenceNumber() == replay.Plays.Count, 30f), string.Join("\n", Home.Exceptions));
 			// the result shown, the replay list opens again on the home page, at normal speed
 			Assert.True(Home.Reach(Home.Dialog + "/ReplayDialog(Clone)/_scrollView/ReplayDialogContent(Clone)", 60f), string.Join("\n", Home.Exceptions));
@@ -71,13 +64,13 @@ namespace Game.Tests
 		public void ReplayLeftFromItsMenuGoesBackToTheList()
 		{
 			PlayedBattleInTheList();
-			Click(Home.Dialog + "/ReplayDialog(Clone)/_scrollView/ReplayDialogContent(Clone)/ReplayButton");
+			Home.Click(Home.Dialog + "/ReplayDialog(Clone)/_scrollView/ReplayDialogContent(Clone)/ReplayButton");
 			Assert.True(Runtime.RunUntil(() => GameMgr.GetIns()._ReplayControl?._replayDataHandler != null, 60f), string.Join("\n", Home.Exceptions));
-			Click("_Game/frontLayer/BtnStopReplay(Clone)");
+			Home.Click("_Game/frontLayer/BtnStopReplay(Clone)");
 			Player.Game.Touch(B + "/BattleUIContainer/MenuBtn", true, TouchPhase.Began);
 			Player.Game.Touch(null, false, TouchPhase.Ended);
-			Click(Home.Dialog + "/button2");
-			Click(Home.Dialog + "/button1");
+			Home.Click(Home.Dialog + "/button2");
+			Home.Click(Home.Dialog + "/button1");
 			Assert.True(Home.Reach(Home.Dialog + "/ReplayDialog(Clone)/_scrollView/ReplayDialogContent(Clone)", 60f), string.Join("\n", Home.Exceptions));
 			Assert.Null(GameMgr.GetIns()._ReplayControl);
 			Assert.Empty(Home.Exceptions);

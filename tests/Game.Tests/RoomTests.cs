@@ -9,13 +9,6 @@ namespace Game.Tests
 {
 	public class RoomTests : GameTest
 	{
-		static void Click(string path)
-		{
-			Assert.True(Home.Reach(path), "no " + path);
-			Player.Game.Click(path);
-			Runtime.Run(1f);
-		}
-
 		const string Room = Home.Camera + "/Room";
 
 		/// <summary>The owner creates a room from the home page's Free menu; its id shows in the room view.</summary>
@@ -63,10 +56,10 @@ namespace Game.Tests
 			b.Call("open_room_battle/enter_room", ("room_id", roomId));
 			b.Emit("RoomEntry", 3, ("isFriend", 0));
 			Assert.True(Runtime.RunUntil(() => Home.Text(Room + "/m_enemyInfo/m_name") == "Ren", 30f));
-			Click(Room + "/m_btnDeckSelect");
-			Click(Home.Dialog + "/DeckSelect(Clone)/TabeleBase/m_DefDeckListTable/0");
-			Click(Home.Dialog + "/button1");
-			Click(Room + "/m_btnReady");
+			Home.Click(Room + "/m_btnDeckSelect");
+			Home.Click(Home.Dialog + "/DeckSelect(Clone)/TabeleBase/m_DefDeckListTable/0");
+			Home.Click(Home.Dialog + "/button1");
+			Home.Click(Room + "/m_btnReady");
 			b.Call("open_room_battle/set_deck", ("deck_no", 91));
 			b.Emit("SetupComplete", 3);
 			Assert.True(Runtime.RunUntil(() => b.Got("BattleStart") != null && Player.Game.Server.Api.Lobby.ByViewer.ContainsKey(Wizard.PlayerStaticData.UserViewerID), 30f), string.Join("\n", Home.Exceptions));
@@ -99,8 +92,8 @@ namespace Game.Tests
 			Assert.True(Runtime.RunUntil(() => Home.Text(Room + "/m_enemyInfo/m_name") == "Ren", 30f));
 
 			// the owner leaves by the top bar's back button and confirms: the room is closed and the guest told
-			Click(Room + "/TopBar(Clone)/BackButton");
-			Click(Home.Dialog + "/button1");
+			Home.Click(Room + "/TopBar(Clone)/BackButton");
+			Home.Click(Home.Dialog + "/button1");
 			Assert.True(Home.Reach(Home.Page + "/NameFrameRoot/NameFrame/UserNameLabel"));
 			Assert.False(Player.Game.Server.Api.Lobby.Rooms.ContainsKey(room.Id));
 			Assert.True(Runtime.RunUntil(() => b.Got("Release") != null, 30f), string.Join(",", b.Received.Select(m => m["uri"].GetString())));
@@ -111,11 +104,11 @@ namespace Game.Tests
 		/// <summary>Home → Free → Room → Join: the room id typed on the keypad and sent.</summary>
 		static void TypeRoomId(int roomId)
 		{
-			Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Free");
-			Click(Home.Page + "/MenuFree/Room");
-			Click(Home.Page + "/MenuFree/Info/JoinButton");
+			Home.Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Free");
+			Home.Click(Home.Page + "/MenuFree/Room");
+			Home.Click(Home.Page + "/MenuFree/Info/JoinButton");
 			foreach (char d in roomId.ToString()) Player.Game.Click(Home.Dialog + "/RoomIdInput(Clone)/" + d);
-			Click(Home.Dialog + "/button1");
+			Home.Click(Home.Dialog + "/button1");
 		}
 
 		[Fact]
@@ -134,8 +127,8 @@ namespace Game.Tests
 			Assert.True(Runtime.RunUntil(() => b.Got("RoomEntry") != null, 30f));
 
 			// the guest leaves by the top bar's back button: the room stays the owner's, without a visitor, and the owner is told
-			Click(Room + "/TopBar(Clone)/BackButton");
-			Click(Home.Dialog + "/button1");
+			Home.Click(Room + "/TopBar(Clone)/BackButton");
+			Home.Click(Home.Dialog + "/button1");
 			Assert.True(Home.Reach(Home.Page + "/NameFrameRoot/NameFrame/UserNameLabel"));
 			Assert.Equal(0, Player.Game.Server.Api.Lobby.Rooms[roomId].Visitor);
 			Assert.True(Runtime.RunUntil(() => b.Got("Leave") != null, 30f));
@@ -157,7 +150,7 @@ namespace Game.Tests
 			Assert.True(Home.Reach(Error + "/DetailMsg"));
 			Assert.Null(Player.Game.Find(Room));
 			Assert.Null(lobby.RoomOf(Wizard.PlayerStaticData.UserViewerID));
-			Click(Error + "/button1");
+			Home.Click(Error + "/button1");
 
 			// a room with an owner and a guest already: the same
 			var owner = new Opponent();
@@ -167,7 +160,7 @@ namespace Game.Tests
 			Player.Game.Click(Home.Page + "/MenuFree/Info/JoinButton");
 			Runtime.Run(1f);
 			foreach (char d in roomId.ToString()) Player.Game.Click(Home.Dialog + "/RoomIdInput(Clone)/" + d);
-			Click(Home.Dialog + "/button1");
+			Home.Click(Home.Dialog + "/button1");
 			Assert.True(Home.Reach(Error + "/DetailMsg"));
 			Assert.Null(Player.Game.Find(Room));
 			Assert.Equal(guest.ViewerId, lobby.Rooms[roomId].Visitor);
@@ -193,31 +186,31 @@ namespace Game.Tests
 			Wizard.SoftwareReset.exec();
 			Assert.True(Home.Reach(Home.Camera + "/Title"));
 			Player.Game.Click(Home.Camera + "/Title/TapToStartButton");
-			Click(Home.Page + "/InviteIcon");
-			Click(Home.Dialog + "/RoomInviteReceiveDialog(Clone)/ScrollViewObject/WrapContents/0/ButtonObject");
+			Home.Click(Home.Page + "/InviteIcon");
+			Home.Click(Home.Dialog + "/RoomInviteReceiveDialog(Clone)/ScrollViewObject/WrapContents/0/ButtonObject");
 			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Room + "/m_enemyInfo/m_name") != null && Home.Text(Room + "/m_enemyInfo/m_name") == "Ren", 30f));
 			Assert.Equal(Wizard.RoomMatch.RoomConnectController.eRule.TwoPick, Wizard.RoomMatch.RoomUI.Room.Rule);
 			Assert.Empty(Home.Exceptions);
 
 			// the deck button starts the draft: a class out of the three offered, then fifteen pairs of cards
-			Click(Room + "/m_btnDeckSelect");
+			Home.Click(Room + "/m_btnDeckSelect");
 			const string Draft = Room + "/TwoPick";
-			Click(Draft + "/ClassSelect(Clone)/ClassObj0");
+			Home.Click(Draft + "/ClassSelect(Clone)/ClassObj0");
 			Runtime.Run(2f);
 			var draft = server.Api.Lobby.Rooms[roomId].Drafts[me];
 			Assert.Equal(0, draft.SelectedClass);
-			Click(Draft + "/ClassSelect(Clone)/ChoiceBaseObject/DecideButton");
+			Home.Click(Draft + "/ClassSelect(Clone)/ChoiceBaseObject/DecideButton");
 			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Draft + "/CardSelect(Clone)/SelectBtn0") != null, 30f), string.Join("\n", Home.Exceptions));
 			Assert.Equal(draft.Class1, draft.SelectedClass);
 			for (int i = 0; i < 15; i++) {
 				Assert.True(Home.Reach(Draft + "/CardSelect(Clone)/SelectBtn" + i % 2), "pick " + i + string.Join("\n", Home.Exceptions));
-				Click(Draft + "/CardSelect(Clone)/SelectBtn" + i % 2);
+				Home.Click(Draft + "/CardSelect(Clone)/SelectBtn" + i % 2);
 				Assert.True(Runtime.RunUntil(() => draft.Cards.Count == 2 * (i + 1), 30f));
 			}
 			// the drafted deck is the room's deck: the user is ready, and the battle starts with it
 			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Draft + "/CardSelect(Clone)") == null, 30f), string.Join("\n", Home.Exceptions));
 			Assert.Equal(draft.Cards.OrderBy(c => c), GameMgr.GetIns().GetDataMgrIns().GetCurrentDeckData().OrderBy(c => c));
-			Click(Room + "/m_btnReady");
+			Home.Click(Room + "/m_btnReady");
 			b.Call("open_room_battle/set_deck", ("deck_no", 91));
 			b.Emit("SetupComplete", 3);
 			Assert.True(Runtime.RunUntil(() => b.Got("BattleStart") != null && server.Api.Lobby.ByViewer.ContainsKey(me), 30f), string.Join("\n", Home.Exceptions));

@@ -11,17 +11,6 @@ namespace Game.Tests
 	public class StoryModeTests : GameTest
 	{
 		const string Camera = Home.Camera, Scenario = Camera + "/Scenario", Result = Camera + "/Battle/BattleContainer/BattleUIContainer/BattleResultNew";
-		static string Text(string path) { GameObject go = Player.Game.Find(path); return go == null ? null : go.GetComponent<UILabel>().text; }
-
-		/// <summary>Taps the scenario's background, then returns the next message once it typed out.</summary>
-		static string NextMessage()
-		{
-			Player.Game.Click(Scenario + "/m_objColliderBg");
-			Runtime.Run(0.5f);
-			Player.Game.Click(Scenario + "/m_objColliderBg");
-			return Text(Scenario + "/m_labelMessage");
-		}
-
 		/// <summary>Home → Quest → Story → the first class: its area select.</summary>
 		static void StorySelect()
 		{
@@ -42,7 +31,7 @@ namespace Game.Tests
 			StorySelect();
 			// story/info: the class's chapters, the first open; chapter 1 plays the class's default deck (story/start).
 			Assert.True(Home.Reach(Chapter(0), 30f));
-			Assert.Equal(Wizard.Data.Master.StoryWordDic["ST_chapter_01_01"], Text(Chapter(0) + "/NameLabel"));
+			Assert.Equal(Wizard.Data.Master.StoryWordDic["ST_chapter_01_01"], StoryTests.Text(Chapter(0) + "/NameLabel"));
 			Assert.Null(Player.Game.Find(Chapter(1)));
 			Runtime.Run(5f);
 			Player.Game.Click(Chapter(0) + "/Frame");
@@ -51,10 +40,10 @@ namespace Game.Tests
 			var quest = user.Story.Single(q => q.StoryId == 1 && q.ChapterId == 1);
 			Assert.Equal(1, quest.Plays);
 			// Chapter 1 opens with the class's prologue, then the scenario before the battle, then the class's story tutorial battle.
-			Assert.True(Runtime.RunUntil(() => Text(Camera + "/Prologue/m_PrologueLabel") == Wizard.Data.SystemText.Get("Story_0021") && Player.Game.Find(Camera + "/Prologue/TapIcon") != null, 30f));
+			Assert.True(Runtime.RunUntil(() => StoryTests.Text(Camera + "/Prologue/m_PrologueLabel") == Wizard.Data.SystemText.Get("Story_0021") && Player.Game.Find(Camera + "/Prologue/TapIcon") != null, 30f));
 			Player.Game.Click(Camera + "/Prologue/BgArea");
-			Assert.True(Runtime.RunUntil(() => Text(Scenario + "/m_labelMessage") == "Chapter 1 begins.", 30f));
-			Assert.Equal("A rival blocks the road.", NextMessage());
+			Assert.True(Runtime.RunUntil(() => StoryTests.Text(Scenario + "/m_labelMessage") == "Chapter 1 begins.", 30f));
+			Assert.Equal("A rival blocks the road.", StoryTests.NextMessage());
 			Runtime.Run(1f);
 			Player.Game.Click(Scenario + "/m_objColliderBg");
 			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is Wizard.Battle.Tutorial.StoryTutorialElfBattleMgr b && b.GetState() == BattleMgrBase.STATE_TYPE.MAIN, 60f), string.Join("\n", Home.Exceptions));
@@ -62,12 +51,12 @@ namespace Game.Tests
 			DebugMenu.main.OnClickOptionBattleWin();
 			Assert.True(Runtime.RunUntil(() => quest.Finish == 1, 60f), string.Join("\n", Home.Exceptions));
 			// The result lists what the clear achieved (a mission and an achievement), one line after the other.
-			Assert.True(Runtime.RunUntil(() => !string.IsNullOrEmpty(Text(Result + "/AchieveLogPanel/Label1")), 30f), string.Join("\n", Home.Exceptions));
+			Assert.True(Runtime.RunUntil(() => !string.IsNullOrEmpty(StoryTests.Text(Result + "/AchieveLogPanel/Label1")), 30f), string.Join("\n", Home.Exceptions));
 			Assert.True(Home.Reach(Result + "/ButtonGrid/RetryBtnObj/Button", 30f));
-			Assert.Equal(Wizard.Data.SystemText.Get("Story_0004"), Text(Result + "/ButtonGrid/RetryBtnObj/Label"));
+			Assert.Equal(Wizard.Data.SystemText.Get("Story_0004"), StoryTests.Text(Result + "/ButtonGrid/RetryBtnObj/Label"));
 			Player.Game.Click(Result + "/ButtonGrid/RetryBtnObj/Button");
-			Assert.True(Runtime.RunUntil(() => Text(Scenario + "/m_labelMessage") == "Chapter 1 is over.", 30f), string.Join("\n", Home.Exceptions));
-			Assert.Equal("The road goes on.", NextMessage());
+			Assert.True(Runtime.RunUntil(() => StoryTests.Text(Scenario + "/m_labelMessage") == "Chapter 1 is over.", 30f), string.Join("\n", Home.Exceptions));
+			Assert.Equal("The road goes on.", StoryTests.NextMessage());
 			Runtime.Run(1f);
 			Player.Game.Click(Scenario + "/m_objColliderBg");
 			Assert.True(Home.Reach(Chapter(1), 30f));
@@ -90,7 +79,7 @@ namespace Game.Tests
 			Runtime.Run(1f);
 			Player.Game.Click(Home.Dialog + "/button1");
 			Home.Press(Wizard.Data.SystemText.Get("Dia_ChapterSelect_001_Button"));
-			Assert.True(Runtime.RunUntil(() => Text(Scenario + "/m_labelMessage") == "Chapter 3 begins.", 30f), string.Join("\n", Home.Exceptions));
+			Assert.True(Runtime.RunUntil(() => StoryTests.Text(Scenario + "/m_labelMessage") == "Chapter 3 begins.", 30f), string.Join("\n", Home.Exceptions));
 			Player.Game.Click(Scenario + "/m_objSkipBtn");
 			Home.Press(Wizard.Data.SystemText.Get("Scenario_0004"));
 			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is SingleBattleMgr b && b.GetState() == BattleMgrBase.STATE_TYPE.MAIN, 60f), string.Join("\n", Home.Exceptions));
@@ -100,9 +89,9 @@ namespace Game.Tests
 			Assert.True(Home.Reach(Result + "/ButtonGrid/RetryBtnObj/Button", 30f));
 			Player.Game.Click(Result + "/ButtonGrid/RetryBtnObj/Button");
 			// The scenario after the battle ends the story: the ending title types out, then the class selection shows again.
-			Assert.True(Runtime.RunUntil(() => Text(Scenario + "/m_labelMessage") == "Chapter 3 is over.", 30f), string.Join("\n", Home.Exceptions));
+			Assert.True(Runtime.RunUntil(() => StoryTests.Text(Scenario + "/m_labelMessage") == "Chapter 3 is over.", 30f), string.Join("\n", Home.Exceptions));
 			Player.Game.Click(Scenario + "/m_objColliderBg");
-			Assert.True(Runtime.RunUntil(() => Text(Scenario + "/m_labelMessage") == "The End.", 10f));
+			Assert.True(Runtime.RunUntil(() => StoryTests.Text(Scenario + "/m_labelMessage") == "The End.", 10f));
 			string ending = Scenario + "/m_objEndingRoot/EndingTitle(Clone)/MainPanel";
 			Assert.True(Runtime.RunUntil(() => { Player.Game.Click(Scenario + "/m_objColliderBg"); Runtime.Run(0.5f); return Player.Game.Find(ending).GetComponent<UIPanel>().alpha == 1f; }, 10f));
 			Assert.True(Home.Reach(Camera + "/ClassSelectionPage/Class1", 60f));
@@ -131,7 +120,7 @@ namespace Game.Tests
 			Assert.True(Runtime.RunUntil(() => quest.Lose == 1, 60f), string.Join("\n", Home.Exceptions));
 			Assert.Equal(0, quest.Finish);
 			Assert.True(Home.Reach(Result + "/ButtonGrid/HomeBtnObj/Button", 30f));
-			Assert.Equal(Wizard.Data.SystemText.Get("Battle_0204"), Text(Result + "/ButtonGrid/HomeBtnObj/Label"));
+			Assert.Equal(Wizard.Data.SystemText.Get("Battle_0204"), StoryTests.Text(Result + "/ButtonGrid/HomeBtnObj/Label"));
 			Player.Game.Click(Result + "/ButtonGrid/HomeBtnObj/Button");
 			Assert.True(Runtime.RunUntil(() => quest.Plays == 2, 30f), string.Join("\n", Home.Exceptions));
 			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is Wizard.Battle.Tutorial.StoryTutorialElfBattleMgr b && b.GetState() == BattleMgrBase.STATE_TYPE.MAIN, 60f), string.Join("\n", Home.Exceptions));

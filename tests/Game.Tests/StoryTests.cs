@@ -12,10 +12,10 @@ namespace Game.Tests
 	public class StoryTests : GameTest
 	{
 		const string Camera = Home.Camera, Scenario = Camera + "/Scenario";
-		static string Text(string path) { GameObject go = Player.Game.Find(path); return go == null ? null : go.GetComponent<UILabel>().text; }
+		internal static string Text(string path) { GameObject go = Player.Game.Find(path); return go == null ? null : go.GetComponent<UILabel>().text; }
 
 		/// <summary>Taps the scenario's background, then returns the next message once it typed out.</summary>
-		static string NextMessage()
+		internal static string NextMessage()
 		{
 			Player.Game.Click(Scenario + "/m_objColliderBg");
 			Runtime.Run(0.5f);
