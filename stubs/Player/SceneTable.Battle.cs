@@ -132,6 +132,11 @@ namespace Player
 				O("PPPanel").With(new[] { O("PPIcon").With(O("PPSprite"), O("PPLabel", "UILabel")), O("PPMaxLabel", "UILabel") }
 					.Concat(Enumerable.Range(0, 10).Select(i => O("PP" + i, "UISprite"))).ToArray())
 			).Do(go => {
+				if (control == "PlayerStatusPanelControl") {   // the player's evolution drag starts on its panel (OldTouchControl.CheckEpPanel)
+					var ep = go.transform.Find("AnchorB/EpPanel").gameObject;
+					ep.tag = "EpPanel";
+					var box = ep.AddComponent<BoxCollider>(); box.center = new Vector3(0f, 40f, 0f); box.size = new Vector3(160f, 160f, 1f);
+				}
 				Point(go, control, "StatusPanel", go.transform.Find("AnchorL/StatusPanel").gameObject);
 				foreach (var f in new[] { "EpPanel:AnchorB/EpPanel", "EpIcon:AnchorB/EpPanel/EpIcon", "EpLabel:AnchorB/EpPanel/EpLabel", "DeckIconSprite:AnchorL/StatusPanel/DeckIcon",
 					"GraveIconSprite:AnchorL/StatusPanel/GraveIcon", "DeckLabel:AnchorL/StatusPanel/DeckLabel", "GraveLabel:AnchorL/StatusPanel/GraveLabel",

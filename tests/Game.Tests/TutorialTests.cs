@@ -78,11 +78,9 @@ namespace Game.Tests
 					Drag(ObjectPath(target), ObjectPath(target));
 				}
 				else if (mgr.IsActionTypeExecutable(TutorialAction.ActionType.EVOLVE_DRAG)) {
-					// The evolution drag onto the follower, then the confirming tap on it. Its start, the evolution points' panel, is
-					// never shown and takes no touch in the battle view yet, so the drag is started as a press on it would.
+					// The evolution points' panel dragged onto the follower, then the confirming tap on it.
 					var card = me.InPlayCards.Last(c => me.CanEvolution(c, false));
-					mgr.VfxMgr.RegisterImmediateVfx(mgr.TouchControl.RegisterEvolutionTouchProcessor());
-					Drag(ObjectPath(card), ObjectPath(card));
+					Drag(B + "Battle3DContainer/EpPanel#0", ObjectPath(card));
 					Runtime.Run(1f);
 					Tap(ObjectPath(card));
 				}

@@ -317,6 +317,7 @@ namespace Wizard.Battle.View.Vfx
                 playerClass.SelfBattlePlayer.HandControl.SetHandPosition();
                 enemyClass.SelfBattlePlayer.HandControl.SetHandPosition();
             }));
+            Register(new OpeningShowEPPanels());
         }
     }
 
