@@ -750,7 +750,7 @@ public class NetworkBattleReceiver
 
         if (json.ContainsKey(MoveListParam.idx.ToString()))
         {
-            cardDataMode.Index = Convert.ToInt32(json[MoveListParam.idx.ToString()]);
+            cardDataMode.Index = ConvertToInt(json[MoveListParam.idx.ToString()]);
         }
         else
         {
@@ -758,24 +758,24 @@ public class NetworkBattleReceiver
         }
         if (json.ContainsKey(MoveListParam.card_id.ToString()))
         {
-            cardDataMode.CardId = Convert.ToInt32(json[MoveListParam.card_id.ToString()]);
+            cardDataMode.CardId = ConvertToInt(json[MoveListParam.card_id.ToString()]);
         }
 
         if (json.ContainsKey(MoveListParam.to.ToString()))
         {
-            cardDataMode.toState = (NetworkCardPlaceState)Convert.ToInt32(json[MoveListParam.to.ToString()]);
+            cardDataMode.toState = (NetworkCardPlaceState)ConvertToInt(json[MoveListParam.to.ToString()]);
         }
         if (json.ContainsKey(MoveListParam.isSelf.ToString()))
         {
-            cardDataMode.isSelf = (Convert.ToInt32(json[MoveListParam.isSelf.ToString()]) == 1) ? false : true;
+            cardDataMode.isSelf = (ConvertToInt(json[MoveListParam.isSelf.ToString()]) == 1) ? false : true;
         }
         if (json.ContainsKey(MoveListParam.skillIdx.ToString()))
         {
-            cardDataMode.skillIndex = Convert.ToInt32(json[MoveListParam.skillIdx.ToString()]);
+            cardDataMode.skillIndex = ConvertToInt(json[MoveListParam.skillIdx.ToString()]);
         }
         if (json.ContainsKey(MoveListParam.cost.ToString()))
         {
-            cardDataMode.playCardCost = Convert.ToInt32(json[MoveListParam.cost.ToString()]);
+            cardDataMode.playCardCost = ConvertToInt(json[MoveListParam.cost.ToString()]);
         }
         // fromState is derived from the local board at parse time, not from the message. With a
         // null manager it keeps its default.

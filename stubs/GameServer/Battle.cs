@@ -302,7 +302,7 @@ namespace GameServer
 			var owner = c.Db.Get(c.Int("viewer_id")) ?? c.Me;
 			var r = owner.Replays.FirstOrDefault(x => x.BattleId == c.Long("battle_id")) ?? throw new ApiError(Api.RC_USER_STATUS);
 			var o = c.Db.Get(r.OppoId) ?? new User();
-			var d = J.O("battleId", r.BattleId, "seed", r.Seed, "fieldId", r.FieldId, "firstTurn", r.FirstTurn, "playlist", J.L(r.Plays.Select((p, i) => ReplayMoves.Entry(p, i + 1))));
+			var d = J.O("battleId", r.BattleId, "seed", r.Seed, "fieldId", r.FieldId, "firstTurn", r.FirstTurn, "playlist", ReplayMoves.Playlist(r.Plays, owner.ViewerId, r.OppoId));
 			foreach (var (n, u, cls, deck) in new[] { ("1", owner, r.ClassId, r.Deck), ("2", o, r.OppoClassId, r.OppoDeck) }) {
 				d["vid" + n] = u.ViewerId; d["name" + n] = u.Name; d["charaId" + n] = cls; d["emblemId" + n] = u.Emblem; d["degreeId" + n] = u.Degree;
 				d["countryCode" + n] = u.Country; d["sleeveId" + n] = u.Sleeves.FirstOrDefault(); d["battlePoint" + n] = u.BattlePoint; d["masterPoint" + n] = u.MasterPoint;

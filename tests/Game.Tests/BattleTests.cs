@@ -179,7 +179,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>The Player's path of a card's object, under the battle container.</summary>
-		static string ObjectPath(BattleCardBase card)
+		internal static string ObjectPath(BattleCardBase card)
 		{
 			Transform t = card.BattleCardView.Transform;
 			string path = t.name;
@@ -195,7 +195,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>A finger pressed on one object, moved to another's place and lifted, through the Player's commands.</summary>
-		static void Drag(string from, string to)
+		internal static void Drag(string from, string to)
 		{
 			Assert.True(Home.Reach(from), "no " + from);
 			Player.Game.Command("press " + from);

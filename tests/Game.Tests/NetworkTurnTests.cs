@@ -13,7 +13,7 @@ namespace Game.Tests
 
 		/// <summary>Home → Free → Free (or Rank) → a default deck; the other side (the test's) matches, the user goes first
 		/// (or second), the battle loads on both sides and its opening starts.</summary>
-		static Opponent StartBattle(string menu, string api, bool userFirst = true)
+		internal static Opponent StartBattle(string menu, string api, bool userFirst = true)
 		{
 			Home.Open();
 			foreach (var path in new[] { "_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Free", Home.Page + "/MenuFree/" + menu,
@@ -43,7 +43,7 @@ namespace Game.Tests
 
 		/// <summary>Both mulligans are decided (the user's on its mulligan view; the other side's "Ready"): the user's battle
 		/// starts, with the user's turn (after the other side's first turn where it goes first).</summary>
-		static NetworkBattleMgr Begin(Opponent b)
+		internal static NetworkBattleMgr Begin(Opponent b)
 		{
 			var mgr = (NetworkBattleMgr)BattleMgrBase.GetIns();
 			// the opening plays (the relay's real clock: some seconds), then the mulligan view deals the three cards

@@ -1,4 +1,5 @@
 // Replays: after a network battle, its stored moves played back from the replay list (replay/detail, NetworkReplayBattleMgr).
+using System.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;
 using Xunit;
@@ -16,13 +17,25 @@ namespace Game.Tests
 			Runtime.Run(1f);
 		}
 
-		/// <summary>A free battle whose other side decided its opening hand, touched a card five times and retired; then, from the
-		/// result, the home page and the replay list's one row.</summary>
-		static GameServer.Replay PlayedBattleInTheList()
+		/// <summary>A free battle: both opening hands decided, the user plays a follower from its hand (over as many of its turns as
+		/// it takes to afford one), the other side touches a card five times and retires; then, from the result, the home page and
+		/// the replay list's one row.</summary>
+		static GameServer.Replay PlayedBattleInTheList(out BattleCardBase played)
 		{
-			var b = NetworkBattleTests.StartFreeBattle();
+			var b = NetworkTurnTests.StartBattle("Free", "free_battle");
+			var mgr = NetworkTurnTests.Begin(b);
 			var user = Player.Game.Server.Db.Get(Wizard.PlayerStaticData.UserViewerID);
-			b.Emit("Ready", 1, ("firstCard", new[] { 1, 2, 3 }));
+			var me = mgr.BattlePlayer;
+			Assert.True(Runtime.RunUntil(() => mgr.VfxMgr.IsEnd, 30f));
+			for (int turn = 1; (played = me.HandCardList.LastOrDefault(c => c.IsUnit && c.Cost <= me.Pp)) == null; turn++) {
+				Player.Game.Click(B + "/BattleUIContainer/TurnEndBtn");
+				Assert.True(Runtime.RunUntil(() => b.Received.Count(m => m["uri"].GetString() == "TurnEnd") == turn && !me.IsSelfTurn, 30f));
+				b.Emit("TurnStart", 1);
+				b.Emit("TurnEnd", 1);
+				Assert.True(Runtime.RunUntil(() => me.IsSelfTurn && mgr.TurnCount == turn + 1 && mgr.VfxMgr.IsEnd, 30f), string.Join("\n", Home.Exceptions));
+			}
+			BattleTests.Drag(BattleTests.ObjectPath(played), B + "/Battle3DContainer/ClassRoot(Clone)#1/Collider");
+			Assert.True(Runtime.RunUntil(() => b.Got("PlayHand") != null, 30f), string.Join("\n", Home.Exceptions));
 			for (int i = 0; i < 5; i++) b.Emit("Touch", 1, ("idx", 1), ("isSelf", 1));
 			b.Emit("Retire", 1);
 			Assert.True(Runtime.RunUntil(() => user.Replays.Count == 1, 60f), string.Join("\n", Home.Exceptions));
@@ -38,7 +51,7 @@ namespace Game.Tests
 		[Fact]
 		public void ReplayPlaysToItsEnd()
 		{
-			var replay = PlayedBattleInTheList();
+			var replay = PlayedBattleInTheList(out var card);
 			var user = Player.Game.Server.Db.Get(Wizard.PlayerStaticData.UserViewerID);
 			int battles = user.Stat("battle");
 			Click(Home.Dialog + "/ReplayDialog(Clone)/_scrollView/ReplayDialogContent(Clone)/ReplayButton");
@@ -46,6 +59,8 @@ namespace Game.Tests
 			Assert.True(Runtime.RunUntil(() => GameMgr.GetIns()._ReplayControl?._replayDataHandler != null, 60f), string.Join("\n", Home.Exceptions));
 			var mgr = (NetworkReplayBattleMgr)BattleMgrBase.GetIns();
 			var moves = GameMgr.GetIns()._ReplayControl._replayDataHandler;
+			// after the opening the moves play (the opening hands first)
+			Assert.True(Runtime.RunUntil(() => moves.GetCurrentSequenceNumber() > 0, 60f), string.Join("\n", Home.Exceptions));
 			Click("_Game/frontLayer/BtnStopReplay(Clone)");
 			int played = moves.GetCurrentSequenceNumber();
 			Assert.InRange(played, 1, 5);
@@ -56,8 +71,9 @@ namespace Game.Tests
 			Assert.Equal(played + 1, moves.GetCurrentSequenceNumber());
 			Click(B + "/BattleUIContainer/TurnEndBtn/BtnSkipReplay(Clone)");
 			Assert.Equal(5f, Time.timeScale);
-			// played on (pause again) to its last move; the other side's retirement ends the battle
+			// played on (pause again): the user's own follower comes onto the user's side; the other side's retirement ends the battle
 			Click("_Game/frontLayer/BtnStopReplay(Clone)");
+			Assert.True(Runtime.RunUntil(() => mgr.BattlePlayer.InPlayCards.Any(c => c.Index == card.Index && c.CardId == card.CardId), 30f), string.Join("\n", Home.Exceptions));
 			Assert.True(Runtime.RunUntil(() => mgr.IsBattleEnd && moves.GetCurrentSequenceNumber() == replay.Plays.Count, 30f), string.Join("\n", Home.Exceptions));
 			// the result shown, the replay list opens again on the home page, at normal speed
 			Assert.True(Home.Reach(Home.Dialog + "/ReplayDialog(Clone)/_scrollView/ReplayDialogContent(Clone)", 60f), string.Join("\n", Home.Exceptions));
@@ -70,7 +86,7 @@ namespace Game.Tests
 		[Fact]
 		public void ReplayLeftFromItsMenuGoesBackToTheList()
 		{
-			PlayedBattleInTheList();
+			PlayedBattleInTheList(out _);
 			Click(Home.Dialog + "/ReplayDialog(Clone)/_scrollView/ReplayDialogContent(Clone)/ReplayButton");
 			Assert.True(Runtime.RunUntil(() => GameMgr.GetIns()._ReplayControl?._replayDataHandler != null, 60f), string.Join("\n", Home.Exceptions));
 			Click("_Game/frontLayer/BtnStopReplay(Clone)");

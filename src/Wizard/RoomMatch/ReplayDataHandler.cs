@@ -94,9 +94,9 @@ namespace Wizard.RoomMatch
 		{
 			while ( true )
 			{
-				// While the agent reports that it cannot play received data, nothing is taken from
-				// the buffer.
-				if ( ToolboxGame.RealTimeNetworkBattle && !ToolboxGame.RealTimeNetworkBattle.IsPlayReceiveDataOk( null ) )
+				// While the agent reports that it cannot play received data, or the battle still plays
+				// its effects (the opening before the mulligan, the last move), nothing is taken from the buffer.
+				if ( ToolboxGame.RealTimeNetworkBattle && !ToolboxGame.RealTimeNetworkBattle.IsPlayReceiveDataOk( null ) || !_networkBattleMgr.VfxMgr.IsEnd )
 				{
 					yield return null;
 					continue;
