@@ -1,4 +1,5 @@
-// The battle's views in a practice battle: the hand zooms at a touch and a held hand card shows its detail; a tap on a follower
+// The battle's views in a practice battle: the hand zooms at a touch and a held hand card shows its detail, a card too dear
+// for the play points is refused with the alert banner; a tap on a follower
 // on the field shows its detail panel, and its evolve button evolves it.
 using System.Linq;
 using UnityEngine;
@@ -9,13 +10,6 @@ namespace Game.Tests
 {
 	public class BattleViewTests : GameTest
 	{
-		static void Click(string path)
-		{
-			Assert.True(Home.Reach(path), "no " + path);
-			Player.Game.Click(path);
-			Runtime.Run(1f);
-		}
-
 		static void WaitForPlayerTurn(BattleMgrBase mgr)
 		{
 			Assert.True(Runtime.RunUntil(() => mgr.IsBattleEnd || mgr.BattlePlayer.IsSelfTurn && mgr.VfxMgr.IsEnd, 60f));
@@ -29,26 +23,19 @@ namespace Game.Tests
 			return Home.Camera + "/Battle/BattleContainer/" + path;
 		}
 
-		/// <summary>Home → Quest → Practice → the first default deck → Royal at the first level, up to the battle's main phase.</summary>
-		static BattleMgrBase StartPractice()
-		{
-			Home.Open();
-			Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Quest");
-			Click(Home.Page + "/MenuQuest/Practice");
-			Click(Home.Dialog + "/DeckSelect(Clone)/TabeleBase/m_DefDeckListTable/0");
-			Click(Home.Dialog + "/button1");
-			Click(Home.Camera + "/ClassSelectionPage/Class2");
-			Click(Home.Camera + "/ClassSelectionPage/m_LevelPanel/Level1");
-			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is SingleBattleMgr && BattleMgrBase.GetIns().GetState() == BattleMgrBase.STATE_TYPE.MAIN, 60f), string.Join("\n", Home.Exceptions));
-			return BattleMgrBase.GetIns();
-		}
-
 		[Fact]
-		public void TouchedHandZoomsAndAHeldCardShowsItsDetail()
+		public void TouchedHandZoomsAHeldCardShowsItsDetailAndACardTooDearIsRefusedWithAnAlert()
 		{
-			var mgr = StartPractice();
+			var mgr = BattleTests.StartPractice();
 			var me = mgr.BattlePlayer;
 			var panel = mgr.m_DetailMgr.m_DetailPanelControl;
+			WaitForPlayerTurn(mgr);
+			// The next turn draws a card the play points don't pay for.
+			var dear = me.DeckCardList.First(c => c.Cost > me.PpTotal + 1);
+			me.DeckCardList.Remove(dear);
+			me.DeckCardList.Insert(0, dear);   // the next turn's draw
+			mgr.OperateMgr.PlayerTurnEnd(false);
+			Runtime.Run(1f);
 			WaitForPlayerTurn(mgr);
 			// The first touch on the pulled-in hand zooms it; the card then held shows its detail panel.
 			var card = me.HandCardList.Last();
@@ -61,6 +48,19 @@ namespace Game.Tests
 			Assert.True(Runtime.RunUntil(() => panel.IsShow, 2f), "no detail of the held card");
 			Assert.Same(card, panel._card);
 			Player.Game.Command("release");
+			// That card, dragged up, shows the alert banner while held; let go, it stays in hand.
+			Runtime.Run(0.5f);
+			int pp = me.Pp;
+			Player.Game.Command("press " + ObjectPath(dear));
+			Player.Game.Command("drag " + Home.Camera + "/Battle/BattleContainer/Battle3DContainer/ClassRoot(Clone)#1/Collider");
+			Runtime.Run(0.2f);
+			Assert.True(mgr.m_AlertDialogue.activeSelf, "no alert");
+			Assert.Equal(Wizard.Data.SystemText.Get("Battle_0155"), mgr.m_AlertDialogueLabel.text);
+			Player.Game.Command("release");
+			Runtime.Run(0.5f);
+			Assert.Contains(dear, me.HandCardList);
+			Assert.Equal(pp, me.Pp);
+			Assert.False(mgr.m_AlertDialogue.activeSelf);
 			Assert.Empty(Home.Exceptions);
 		}
 
@@ -77,7 +77,7 @@ namespace Game.Tests
 			Player.Game.Command("press " + ObjectPath(card));
 			Player.Game.Command("drag " + info + "/AbandonZone");
 			Player.Game.Command("release");
-			Click(info + "/SubmitBtn");
+			Home.Click(info + "/SubmitBtn");
 			Assert.True(Runtime.RunUntil(() => !me.HandCardList.Contains(card), 10f), "the card was not exchanged");
 			Assert.Contains(card, me.DeckCardList);
 			Assert.Equal(3, me.HandCardList.Count);
@@ -88,7 +88,7 @@ namespace Game.Tests
 		[Fact]
 		public void TappedFollowerShowsTheDetailPanelAndItsEvolveButtonEvolves()
 		{
-			var mgr = StartPractice();
+			var mgr = BattleTests.StartPractice();
 			var me = mgr.BattlePlayer;
 			var panel = mgr.m_DetailMgr.m_DetailPanelControl;
 			WaitForPlayerTurn(mgr);
@@ -111,8 +111,8 @@ namespace Game.Tests
 			Assert.True(follower.IsOnField && me.CanEvolution(follower, false));
 			Assert.True(panel.EvolveButton.gameObject.activeSelf && panel.EvolveButton.isEnabled);
 			// The evolve button asks for confirmation (the setting's default); the dialog's button evolves the follower.
-			Click(Home.Camera + "/Battle/BattleContainer/BattleUIContainer/DetailPanel/EvolutionButton");
-			Click(Home.Dialog + "/button1");
+			Home.Click(Home.Camera + "/Battle/BattleContainer/BattleUIContainer/DetailPanel/EvolutionButton");
+			Home.Click(Home.Dialog + "/button1");
 			Assert.True(Runtime.RunUntil(() => follower.IsEvolution && mgr.VfxMgr.IsEnd, 20f));
 			Assert.Equal(ep - follower.ConsumEp, me.EvolCount);
 			Assert.False(panel.IsShow);

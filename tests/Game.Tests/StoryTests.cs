@@ -12,10 +12,10 @@ namespace Game.Tests
 	public class StoryTests : GameTest
 	{
 		const string Camera = Home.Camera, Scenario = Camera + "/Scenario";
-		static string Text(string path) { GameObject go = Player.Game.Find(path); return go == null ? null : go.GetComponent<UILabel>().text; }
+		internal static string Text(string path) { GameObject go = Player.Game.Find(path); return go == null ? null : go.GetComponent<UILabel>().text; }
 
 		/// <summary>Taps the scenario's background, then returns the next message once it typed out.</summary>
-		static string NextMessage()
+		internal static string NextMessage()
 		{
 			Player.Game.Click(Scenario + "/m_objColliderBg");
 			Runtime.Run(0.5f);
@@ -110,84 +110,6 @@ namespace Game.Tests
 			Player.Game.Click(chapter + "/Frame");
 			Home.Press(Wizard.Data.SystemText.Get("Dia_ChapterSelect_001_Button"));
 			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is Wizard.Battle.Tutorial.Tutorial3BattleMgr, 10f));
-		}
-
-		[Fact]
-		public void StoryChapterGoesFromAreaSelectThroughItsScenarioToItsBattle()
-		{
-			Home.Open();
-			Player.Game.Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Quest");
-			Runtime.Run(1f);
-			Player.Game.Click(Home.Page + "/MenuQuest/Story");
-			Assert.True(Home.Reach(Camera + "/ClassSelectionPage/Class1"));
-			Runtime.Run(2f);
-			Player.Game.Click(Camera + "/ClassSelectionPage/Class1");
-			// story/info: the class's chapters, the first open; chapter 1 plays the class's default deck (story/start).
-			string chapter = Camera + "/AreaSelect/ChapterListScrollView/chapterlist_00";
-			Assert.True(Home.Reach(chapter, 30f));
-			Assert.Equal(Wizard.Data.Master.StoryWordDic["ST_chapter_01_01"], Text(chapter + "/NameLabel"));
-			Assert.Null(Player.Game.Find(Camera + "/AreaSelect/ChapterListScrollView/chapterlist_01"));
-			Runtime.Run(5f);
-			Player.Game.Click(chapter + "/Frame");
-			Home.Press(Wizard.Data.SystemText.Get("Dia_ChapterSelect_001_Button"));
-			var quest = Player.Game.Server.Db.Get(Wizard.PlayerStaticData.UserViewerID).Story.Single(q => q.StoryId == 1 && q.ChapterId == 1);
-			Assert.Equal(1, quest.Plays);
-			// Chapter 1 opens with the class's prologue, then the scenario before the battle, then the class's story tutorial battle.
-			Assert.True(Runtime.RunUntil(() => Text(Camera + "/Prologue/m_PrologueLabel") == Wizard.Data.SystemText.Get("Story_0021") && Player.Game.Find(Camera + "/Prologue/TapIcon") != null, 30f));
-			Player.Game.Click(Camera + "/Prologue/BgArea");
-			Assert.True(Runtime.RunUntil(() => Text(Scenario + "/m_labelMessage") == "Chapter 1 begins.", 30f));
-			Assert.Equal("A rival blocks the road.", NextMessage());
-			Runtime.Run(1f);
-			Player.Game.Click(Scenario + "/m_objColliderBg");
-			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is Wizard.Battle.Tutorial.StoryTutorialElfBattleMgr, 10f));
-			Assert.Empty(Home.Exceptions);
-		}
-
-		[Fact]
-		public void FirstTutorialBattleAllowsOnlyTheStepsMoveTurnByTurn()
-		{
-			FirstTutorialChapter();
-			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Scenario + "/m_objSkipBtn") != null && Text(Scenario + "/m_labelMessage") != "", 30f));
-			Player.Game.Click(Scenario + "/m_objSkipBtn");
-			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Home.Dialog + "/DetailMsg") != null, 5f));
-			Home.Press(Wizard.Data.SystemText.Get("Scenario_0004"));
-			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is Wizard.Battle.Tutorial.Tutorial1BattleMgr b && b.GetState() == BattleMgrBase.STATE_TYPE.MAIN, 60f), string.Join("\n", Home.Exceptions));
-			var mgr = (Wizard.Battle.Tutorial.Tutorial1BattleMgr)BattleMgrBase.GetIns();
-			var me = mgr.BattlePlayer;
-			// The scripted deck is dealt in order: the first turn's popup, then the one card the step names.
-			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Home.Dialog + "/button1") != null, 30f));
-			var card = me.HandCardList.Single();
-			Assert.Equal(100011010, card.CardId);
-			// While the popup is the step, the card can't be played, nor any attack made; closing it allows the card's play.
-			Assert.True(mgr.IsActionTypeExecutable(Wizard.Battle.Tutorial.TutorialAction.ActionType.POPUP));
-			Assert.False(card.AreCanPlayConditionsFulfilled);
-			Assert.False(mgr.IsActionTypeExecutable(Wizard.Battle.Tutorial.TutorialAction.ActionType.ATTACK));
-			Player.Game.Click(Home.Dialog + "/button1");
-			Runtime.Run(1f);
-			Assert.True(mgr.IsActionTypeExecutable(Wizard.Battle.Tutorial.TutorialAction.ActionType.PLAY));
-			Assert.True(card.AreCanPlayConditionsFulfilled);
-			mgr.VfxMgr.RegisterSequentialVfx(mgr.OperateMgr.SetCard(card, true));
-			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Home.Dialog + "/button1") != null, 10f));
-			Assert.Contains(card, me.ClassAndInPlayCardList);
-			Player.Game.Click(Home.Dialog + "/button1");
-			// No step left: the turn ends, and the scripted enemy plays its first card.
-			Assert.True(Runtime.RunUntil(() => !mgr.IsActionTypeExecutable(Wizard.Battle.Tutorial.TutorialAction.ActionType.POPUP) && mgr.VfxMgr.IsEnd, 10f));
-			mgr.OperateMgr.PlayerTurnEnd(false);
-			Assert.True(Runtime.RunUntil(() => me.IsSelfTurn && Player.Game.Find(Home.Dialog + "/button1") != null, 30f));
-			var rival = mgr.BattleEnemy.InPlayCards.Single();
-			Assert.Equal(900111010, rival.CardId);
-			// The second turn: after its popup the step is the attack on that card; the drawn card can't be played meanwhile.
-			var drawn = me.HandCardList.Single();
-			Assert.Equal(100011020, drawn.CardId);
-			Player.Game.Click(Home.Dialog + "/button1");
-			Runtime.Run(1f);
-			Assert.True(mgr.IsActionTypeExecutable(Wizard.Battle.Tutorial.TutorialAction.ActionType.ATTACK));
-			Assert.False(drawn.AreCanPlayConditionsFulfilled);
-			Assert.True(card.AreCanAttackConditionsFulfilled && rival.AreCanBeAttackedConditionsFulfilled);
-			mgr.VfxMgr.RegisterSequentialVfx(mgr.OperateMgr.Attack(card, rival, true));
-			Assert.True(Runtime.RunUntil(() => mgr.IsActionTypeExecutable(Wizard.Battle.Tutorial.TutorialAction.ActionType.POPUP) || Player.Game.Find(Home.Dialog + "/button1") != null, 10f));
-			Assert.DoesNotContain(rival, mgr.BattleEnemy.InPlayCards);
-			Assert.Empty(Home.Exceptions);
 		}
 	}
 }
