@@ -143,6 +143,7 @@ namespace Game.Tests
 			var mgr = StartPractice();
 			BattlePlayerBase me = mgr.BattlePlayer, enemy = mgr.BattleEnemy;
 			// The enemy's quick follower (put in play for the test) must attack the player's guard while the guard is in play.
+			// (The guard has life enough to outlast an enemy damage spell drawn at random.)
 			var guard = Play(mgr, 900000160);
 			var attacker = enemy.CreateNextIndexCard(900000170);
 			mgr.VfxMgr.RegisterSequentialVfx(Wizard.Battle.View.Vfx.SequentialVfxPlayer.Create(enemy.ReturnCardToHand(attacker), enemy.PlayCard(attacker),
