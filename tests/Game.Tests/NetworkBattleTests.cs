@@ -125,6 +125,21 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void MatchingTimedOutOffersARetry()
+		{
+			StartFreeMatching();
+			// the matching gives up after the stand-in's timeout period (60 s, counted in real time by the code)
+			var until = DateTime.Now.AddSeconds(90);
+			while (DateTime.Now < until && Player.Game.Find(Home.Dialog + "/button1_Label") == null) Runtime.Run(1f);
+			Assert.Equal("Retry", Home.Text(Home.Dialog + "/button1_Label"));
+			Player.Game.Click(Home.Dialog + "/button1");
+			// a retry opens the matching anew and the user waits in the stand-in's matching again
+			Assert.True(Home.Reach(Home.Camera + "/RankMatch"));
+			Assert.True(Runtime.RunUntil(() => Player.Game.Server.Api.Lobby.Waiting.ContainsKey(Wizard.PlayerStaticData.UserViewerID) && Wizard.ToolboxGame.RealTimeNetworkBattle != null, 30f));
+			Assert.Empty(Home.Exceptions);
+		}
+
+		[Fact]
 		public void ReplayListFromTheOtherMenu()
 		{
 			// a new user has no replays yet: the list (replay/info) opens in a dialog and says so
