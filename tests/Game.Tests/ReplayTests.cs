@@ -10,9 +10,9 @@ namespace Game.Tests
 	{
 		const string B = Home.Camera + "/Battle/BattleContainer";
 
-		/// <summary>A free battle: both opening hands decided, the user plays a follower from its hand (over as many of its turns as
-		/// it takes to afford one), the other side touches a card five times and retires; then, from the result, the home page and
-		/// the replay list's one row.</summary>
+		/// <summary>A free battle: both opening hands decided, the user plays the follower on top of its hand (over as many of
+		/// its turns as it takes to have one it affords there: a card under it can't be pressed), the other side touches a card
+		/// five times and retires; then, from the result, the home page and the replay list's one row.</summary>
 		static GameServer.Replay PlayedBattleInTheList(out BattleCardBase played)
 		{
 			var b = NetworkTurnTests.StartBattle("Free", "free_battle");
@@ -20,7 +20,7 @@ namespace Game.Tests
 			var user = Player.Game.Server.Db.Get(Wizard.PlayerStaticData.UserViewerID);
 			var me = mgr.BattlePlayer;
 			Assert.True(Runtime.RunUntil(() => mgr.VfxMgr.IsEnd, 30f));
-			for (int turn = 1; (played = me.HandCardList.LastOrDefault(c => c.IsUnit && c.Cost <= me.Pp)) == null; turn++) {
+			for (int turn = 1; !((played = me.HandCardList.Last()).IsUnit && played.Cost <= me.Pp); turn++) {
 				Player.Game.Click(B + "/BattleUIContainer/TurnEndBtn");
 				Assert.True(Runtime.RunUntil(() => b.Received.Count(m => m["uri"].GetString() == "TurnEnd") == turn && !me.IsSelfTurn, 30f));
 				b.Emit("TurnStart", 1);
