@@ -16,19 +16,7 @@ namespace Game.Tests
 		/// and tapped past its title: the recovery question shows.</summary>
 		static Opponent LeaveABattleAndStartAgain()
 		{
-			NetworkBattleTests.StartFreeMatching();
-			var b = new Opponent();
-			b.Emit("InitBattle", 2);
-			Runtime.Run(1f);
-			b.Call("free_battle/do_matching", ("deck_no", 91));
-			b.Emit("Matched", 2, ("isOwner", 0));
-			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is NetworkBattleMgr && BattleMgrBase.GetIns().m_SBattleLoad != null && BattleMgrBase.GetIns().m_SBattleLoad.isLoadEnd, 30f));
-			b.Emit("Loaded", 2);
-			Assert.True(Runtime.RunUntil(() => b.Received.Count(m => m["uri"].GetString() == "Loaded") >= 2, 30f));
-			b.Emit("Alive", 2);
-			b.Call("free_battle/finish_load");
-			Assert.True(Runtime.RunUntil(() => Wizard.ToolboxGame.RealTimeNetworkBattle.CurrentMatchingStatus == RealTimeNetworkBattleAgent.MatchingStatus.Prepared, 30f));
-			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns().GetState() != BattleMgrBase.STATE_TYPE.LOADING, 30f));
+			var b = NetworkBattleTests.StartFreeBattle();
 			// the battle is recorded for recovery as it goes
 			Assert.True(File.Exists(RecoveryFile));
 			Wizard.SoftwareReset.exec();
