@@ -61,14 +61,14 @@ namespace GameServer
 
 		static Dictionary<string, object> Mission(User u, MissionDef m) => J.O(
 			"id", m.id, "mission_id", m.id, "mission_status", Progress(u, m) >= m.require ? 1 : 0, "total_count", Math.Min(Progress(u, m), m.require),
-			"mission_title", m.title, "mission_name", m.name, "display_order", m.order, "require_number", m.require, "reward_name", "",
+			"mission_title", m.title, "mission_name", m.name, "display_order", m.order, "require_number", m.require, "reward_name", m.reward_name,
 			"reward_type", m.reward.type, "reward_id", m.reward.id, "reward_detail_id", m.reward.id, "reward_number", m.reward.number, "reward_detail", "",
 			"start_time", 0L, "achieved_message", m.name, "default_flag", false);
 
 		static Dictionary<string, object> Achievement(User u, AchievementDef a, AchievementLevel l) => J.O(
 			"achievement_type", a.type, "level", l.level, "total_count", Math.Min(u.Stat(a.stat), l.require), "require_number", l.require,
 			"status", Level(u, a.type) >= l.level ? 2 : u.Stat(a.stat) >= l.require ? 1 : 0,
-			"reward_type", l.reward.type, "reward_detail_id", l.reward.id, "reward_number", l.reward.number, "achieved_message", a.stat + " " + l.level);
+			"reward_type", l.reward.type, "reward_detail_id", l.reward.id, "reward_number", l.reward.number, "achieved_message", l.name);
 
 		public static Dictionary<string, object> Info(Ctx c)
 		{

@@ -25,8 +25,8 @@ namespace GameServer
 		public string x = "0", y = "0", bg = "";
 		public List<Reward> rewards = new List<Reward>();
 	}
-	public class MissionDef { public int id, order, require; public string title = "", name = "", stat = ""; public Reward reward = new Reward(); }
-	public class AchievementLevel { public int level, require; public Reward reward = new Reward(); }
+	public class MissionDef { public int id, order, require; public string title = "", name = "", stat = "", reward_name = ""; public Reward reward = new Reward(); }
+	public class AchievementLevel { public int level, require; public string name = ""; public Reward reward = new Reward(); }
 	public class AchievementDef { public int type; public string stat = ""; public List<AchievementLevel> levels = new List<AchievementLevel>(); }
 	public class RankDef { public int tier, necessary_point, accumulate_point, match_count, necessary_win, reset_lose; public string name = ""; }
 	public class ExpDef { public int level, necessary_exp, accumulate_exp; }

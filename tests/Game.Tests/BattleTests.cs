@@ -18,6 +18,9 @@ namespace Game.Tests
 			Home.Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Quest");
 			Home.Click(Home.Page + "/MenuQuest/Practice");
 			Home.Click(Dialog + "/DeckSelect(Clone)/TabeleBase/m_DefDeckListTable/0");
+			// The confirmation names the deck under its title.
+			Assert.NotEmpty(Home.Text(Dialog + "/titleLabel"));
+			Assert.NotEmpty(Home.Text(Dialog + "/DeckDecision(Clone)/m_text"));
 			Home.Click(Dialog + "/button1");
 			Home.Click(Home.Camera + "/ClassSelectionPage/Class2");
 			Home.Click(Home.Camera + "/ClassSelectionPage/m_LevelPanel/Level1");
@@ -204,6 +207,10 @@ namespace Game.Tests
 			Player.Game.Touch(Home.Camera + "/Battle/BattleContainer/BattleUIContainer/MenuBtn", true, TouchPhase.Began);
 			Player.Game.Touch(null, false, TouchPhase.Ended);
 			Home.Click(Dialog + "/button2");
+			// The confirmation tells what retiring does and labels its button.
+			Assert.NotEmpty(Home.Text(Dialog + "/titleLabel"));
+			Assert.NotEmpty(Home.Text(Dialog + "/DetailMsg"));
+			Assert.NotEmpty(Home.Text(Dialog + "/button1_Label"));
 			Home.Click(Dialog + "/button1");
 			var user = Player.Game.Server.Db.Get(Wizard.PlayerStaticData.UserViewerID);
 			Assert.True(Runtime.RunUntil(() => user.Stat("practice") == 1, 30f));

@@ -111,7 +111,10 @@ namespace Game.Tests
 			Assert.True(follower.IsOnField && me.CanEvolution(follower, false));
 			Assert.True(panel.EvolveButton.gameObject.activeSelf && panel.EvolveButton.isEnabled);
 			// The evolve button asks for confirmation (the setting's default); the dialog's button evolves the follower.
+			Assert.NotEmpty(Home.Text(Home.Camera + "/Battle/BattleContainer/BattleUIContainer/DetailPanel/EvolutionButton/Label"));
 			Home.Click(Home.Camera + "/Battle/BattleContainer/BattleUIContainer/DetailPanel/EvolutionButton");
+			Assert.NotEmpty(Home.Text(Home.Dialog + "/DetailMsg"));
+			Assert.NotEmpty(Home.Text(Home.Dialog + "/button1_Label"));
 			Home.Click(Home.Dialog + "/button1");
 			Assert.True(Runtime.RunUntil(() => follower.IsEvolution && mgr.VfxMgr.IsEnd, 20f));
 			Assert.Equal(ep - follower.ConsumEp, me.EvolCount);

@@ -124,7 +124,8 @@ namespace Game.Tests
 			for (int i = 0; i < 40 && !third.IsMulliganSubmitted; i++) {
 				Runtime.Run(1f);
 				var first = third.m_MulliganMgr.PlayerMlgCtrl?.GetFirstDrawList();
-				if (Player.Game.Find(Home.Dialog + "/button1") != null) { Player.Game.Click(Home.Dialog + "/button1"); continue; }
+				// Each popup of the mulligan lesson (the last one prompts its OK) shows its line.
+				if (Player.Game.Find(Home.Dialog + "/button1") != null) { Assert.NotEmpty(Home.Text(Home.Dialog + "/TutorialPopupTypeD(Clone)/Text1")); Player.Game.Click(Home.Dialog + "/button1"); continue; }
 				if (first == null || !third.VfxMgr.IsEnd) continue;
 				var give = first.FirstOrDefault(c => third.IsCardSelectableDuringCurrentAction(c, TutorialAction.ActionType.MULLIGAN_DRAG));
 				if (give != null) { given.Add(give); Drag(ObjectPath(give), zone); }
