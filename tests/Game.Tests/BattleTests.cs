@@ -11,15 +11,15 @@ namespace Game.Tests
 	public class BattleTests : GameTest
 	{
 		const string Dialog = Home.Dialog;
-		/// <summary>Home → Quest → Practice → the first default deck → Royal at the first level, up to the battle's main phase.</summary>
-		internal static BattleMgrBase StartPractice()
+		/// <summary>Home → Quest → Practice → the first default deck → the opponent's class (Royal unless given) at the first level, up to the battle's main phase.</summary>
+		internal static BattleMgrBase StartPractice(string opponent = "Class2")
 		{
 			Home.Open();
 			Home.Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Quest");
 			Home.Click(Home.Page + "/MenuQuest/Practice");
 			Home.Click(Dialog + "/DeckSelect(Clone)/TabeleBase/m_DefDeckListTable/0");
 			Home.Click(Dialog + "/button1");
-			Home.Click(Home.Camera + "/ClassSelectionPage/Class2");
+			Home.Click(Home.Camera + "/ClassSelectionPage/" + opponent);
 			Home.Click(Home.Camera + "/ClassSelectionPage/m_LevelPanel/Level1");
 			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is SingleBattleMgr && BattleMgrBase.GetIns().GetState() == BattleMgrBase.STATE_TYPE.MAIN, 60f), string.Join("\n", Home.Exceptions));
 			return BattleMgrBase.GetIns();
@@ -194,6 +194,34 @@ namespace Game.Tests
 			Player.Game.Command("press " + from);
 			Player.Game.Command("drag " + to);
 			Player.Game.Command("release");
+		}
+
+		[Fact]
+		public void FirstLevelAIEvolvesForItsScriptAndKeepsItsLastPoint()
+		{
+			// Witch at the first level: its deck's row gives Familiar Owl an evolve bonus (the attack evolving adds), the common
+			// style a penalty above it for spending the last evolution point. The owls are put in play for the test.
+			const int Owl = 100321050;
+			var mgr = StartPractice("Class3");
+			var enemy = mgr.BattleEnemy;
+			WaitForPlayerTurn(mgr);
+			enemy.EvolveWaitTurnCount = 0; // as the debug menu's enemy EP max
+			enemy.EvolCount = 2;
+			var owls = new System.Collections.Generic.List<BattleCardBase>();
+			for (int turn = 0; turn < 2; turn++) {
+				var owl = enemy.CreateNextIndexCard(Owl);
+				mgr.VfxMgr.RegisterSequentialVfx(Wizard.Battle.View.Vfx.SequentialVfxPlayer.Create(enemy.ReturnCardToHand(owl), enemy.PlayCard(owl),
+					owl.Play(mgr.SkillProcessor), mgr.SkillProcessor.Process(mgr.GetBattlePlayerPair(false))));
+				Assert.True(Runtime.RunUntil(() => mgr.VfxMgr.IsEnd, 20f));
+				owls.Add(owl);
+				EndTurn(mgr);
+			}
+			// The AI evolved an owl on its first turn (with two points) and none on its second (with the last one).
+			Assert.True(owls[0].IsEvolution);
+			Assert.False(owls[1].IsEvolution);
+			Assert.Equal(1, enemy.EvolCount);
+			Assert.Single(enemy.ClassAndInPlayCardList, c => c.IsEvolution);
+			Assert.Empty(Home.Exceptions);
 		}
 
 		[Fact]
