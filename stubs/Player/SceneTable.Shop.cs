@@ -30,7 +30,12 @@ namespace Player
 				Calls(Part(popup, "_buttonMax"), popup, "OnBtnMax");
 			}));
 			Template("GachaUI", "m_PrefabDialogResult", O("ResultBuyCardPack", "Wizard.GachaResultBuyCardPack").With(O("Indicator", "UIGrid").With(O("Base", "UIToggle")))
-				.Do(go => Point(go, "Wizard.GachaResultBuyCardPack", "m_IndicatorBase", go.transform.Find("Indicator/Base").gameObject)));
+				.Do(go => {
+					Component result = go.GetComponent(T("Wizard.GachaResultBuyCardPack"));
+					Point(go, "Wizard.GachaResultBuyCardPack", "m_IndicatorBase", go.transform.Find("Indicator/Base").gameObject);
+					Calls(Part(result, "m_buttonNext"), result, "OnNextButton");
+					Calls(Part(result, "m_buttonPrev"), result, "OnPrevButton");
+				}));
 			Runtime.RegisterPrefab("UI/CardSleevePurchasePage", O("CardSleevePurchasePage", "CardSleevePurchasePage").With(
 				O("SleeveScrollView", "UIScrollView", "UIPanel").With(O("WrapContent", "UIWrapContent").With(Enumerable.Range(0, 3).Select(i => SleevePlate("Plate" + i)).ToArray())),
 				SleevePlate("SleevePlateTemplate"))
