@@ -523,6 +523,7 @@ public class CardSleevePurchasePage : UIBase
 	void onSuccessPurchase()
 	{
 		MyPageUINew.GetInstance().UpdateCrystalCount();
+		MyPageUINew.GetInstance().UpdateRupyCount();
 
 		if(_purchaseProductName != null)
 		{
