@@ -183,7 +183,7 @@ namespace GameServer
 
 		public static Dictionary<string, object> Deck(Deck d, Tables t) => O(
 			"deck_no", d.No, "class_id", d.ClassId, "sleeve_id", d.SleeveId, "deck_name", d.Name, "card_id_array", L(d.Cards),
-			"is_complete_deck", d.Cards.Count == 40 ? 1 : 0, "is_available_deck", d.Cards.Count == 40 ? 1 : 0,
+			"is_complete_deck", d.Cards.Count == 40 ? 1 : 0, "is_available_deck", d.Cards.Any(id => t.C.maintenance.Contains(id)) ? 0 : 1,
 			"maintenance_card_ids", L(d.Cards.Where(id => t.C.maintenance.Contains(id)).Distinct()));
 
 		/// <summary>Every deck slot, an empty one with no class and no cards.</summary>

@@ -97,6 +97,7 @@ namespace Game.Tests
 			Click(Editor + "/m_saveButton", 3f);
 			Assert.Equal(new[] { b, b }, Decks.GetCustomDeck_UsingDeckId(1).GetCardIdList());
 			Assert.NotNull(Player.Game.Find(Rows + "/0/Incomplete"));
+			Assert.Equal(Wizard.Data.SystemText.Get("Card_0070"), Home.Text(Rows + "/0/Label2"));   // incomplete, not "Update Required"
 			Click(Rows + "/0", 2f);
 			Click(Home.Dialog + "/button1", 3f);   // edit: the saved count
 			Assert.Equal("2/40", Home.Text(Editor + "/m_cardCountLabel"));
