@@ -41,7 +41,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void PackBoughtWithRupiesIsOpenedAndItsCardsAdded()
+		public void PacksBoughtWithRupiesAreOpenedAndTheirCardsAddedAndPaged()
 		{
 			Open();
 			int rupy = Saved().Rupy, cards = Saved().Cards.Values.Sum();
@@ -56,9 +56,12 @@ namespace Game.Tests
 			Home.Press("Close");
 			Player.Game.Click(Camera + "/Gacha/m_ButtonPurchaseRupy");
 			Assert.True(Reach(Dialog + "/SelectBuyNum(Clone)/_buttonPurchase"));
+			Player.Game.Click(Dialog + "/SelectBuyNum(Clone)/_buttonMax");   // as many packs as the rupies pay for (at most 10)
+			int packs = int.Parse(Text(Dialog + "/SelectBuyNum(Clone)/_labelBuyNum"));
+			Assert.Equal(Math.Min(rupy / 100, 10), packs);
 			Player.Game.Click(Dialog + "/SelectBuyNum(Clone)/_buttonPurchase");
 			Assert.True(Reach(Dialog + "/PurchaseConfirm(Clone)"));
-			Assert.Equal((rupy - 100).ToString(), Text(Dialog + "/PurchaseConfirm(Clone)/m_LabelAfterItemCnt"));
+			Assert.Equal((rupy - 100 * packs).ToString(), Text(Dialog + "/PurchaseConfirm(Clone)/m_LabelAfterItemCnt"));
 			Player.Game.Click(Dialog + "/button1");
 			// The opening starts (its box and the drawn cards); skipping it shows the result list.
 			Assert.True(Reach("_Game/GachaObj(Clone)/m_GachaBox/md_gachabox_10001(Clone)"));
@@ -67,11 +70,21 @@ namespace Game.Tests
 			Assert.True(Reach(Dialog + "/ResultBuyCardPack(Clone)/cardObjPool", 30f));
 			Runtime.Run(5f);
 			var drawn = Wizard.Data.PackOpen.data.pack_list;
-			Assert.Equal(8, drawn.Count);
-			int shown = Player.Game.Find(Dialog + "/ResultBuyCardPack(Clone)").GetComponentsInChildren<NguiObjs>().Count(c => c.name.StartsWith("SELECT_DATA"));
-			Assert.Equal(drawn.Select(c => c.card_id).Distinct().Count(), shown);
-			Assert.Equal(rupy - 100, Saved().Rupy);
-			Assert.Equal(cards + 8, Saved().Cards.Values.Sum());
+			Assert.Equal(8 * packs, drawn.Count);
+			// The drawn cards (each once) fill more than a page (the rarities' grids): Next shows the second, Prev the first again.
+			const string Result = Dialog + "/ResultBuyCardPack(Clone)";
+			Func<string> shown = () => string.Join(",", Player.Game.Find(Result).GetComponentsInChildren<NguiObjs>().Where(c => c.transform.parent.name.StartsWith("grid")).Select(c => c.labels[0].text).OrderBy(n => n));
+			string first = shown();
+			Assert.Null(Player.Game.Find(Result + "/m_buttonPrev"));
+			Player.Game.Click(Result + "/m_buttonNext");
+			Runtime.Run(5f);
+			Assert.NotNull(Player.Game.Find(Result + "/m_buttonPrev"));
+			Assert.NotEqual(first, shown());
+			Player.Game.Click(Result + "/m_buttonPrev");
+			Runtime.Run(5f);
+			Assert.Equal(first, shown());
+			Assert.Equal(rupy - 100 * packs, Saved().Rupy);
+			Assert.Equal(cards + 8 * packs, Saved().Cards.Values.Sum());
 			Assert.Empty(Home.Exceptions);
 		}
 
@@ -159,6 +172,7 @@ namespace Game.Tests
 			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Plate("Class Sleeves I") + "/m_LabelPurchased") != null, 20f));
 			Assert.Null(Player.Game.Find(Plate("Class Sleeves I") + "/m_BtnBuy"));
 			Assert.Equal(rupy - 2000, Saved().Rupy);
+			Assert.Equal((rupy - 2000).ToString(), Text(Home.Page + "/TopBase/FreeCrystalNumberLabel"));   // the top bar's rupies
 			Assert.Equal(owned.Concat(new[] { 2, 3 }), Saved().Sleeves);
 			// Set on a deck: the deck dialog hides its sleeve button (the code's own choice), so the call SleeveSelection's
 			// decision makes is sent here.
