@@ -202,6 +202,8 @@ namespace Game.Tests
 			Assert.True(Home.Reach(Dialog + "/Support(Clone)/_table/Row0/Check"));
 			Assert.Equal("Send my user ID", Home.Text(Dialog + "/Support(Clone)/_table/Row0/Label"));
 			Player.Game.Click(Dialog + "/Support(Clone)/_table/Row0/Check");
+			Player.Game.Click(Dialog + "/Support(Clone)/_table/Row3/Check");
+			Player.Game.Click(Dialog + "/Support(Clone)/_table/Row3/Check");   // checked, then unchecked: no device
 			Home.Press("Open");
 			Assert.True(Runtime.RunUntil(() => opened.Contains("Application.OpenURL: https://support.example/contact?lang=en&userid=" + Cute.Certification.ViewerId), 10f));
 			Player.Game.Click(Menu + "/Help");

@@ -18,6 +18,9 @@ public class UIButtonColor : MonoBehaviour
 	protected bool mInitDone;
 	protected UIWidget mWidget;
 
+	// As NGUI's editor sets a new button's tweenTarget: its own object (the state colors and sprites go to its own widget).
+	public UIButtonColor() { tweenTarget = gameObject; }
+
 	public Color defaultColor
 	{
 		get { if (!mInitDone) OnInit(); return mDefaultColor; }
