@@ -77,6 +77,7 @@ namespace GameServer
 				// the viewer id only serves calls that carry no device id.
 				if (viewerId == 0) { int v; int.TryParse(c.Str("viewer_id"), out v); viewerId = v; }
 				c.U = string.IsNullOrEmpty(udid) ? Db.Get(viewerId) : Db.ByUdid(udid);
+				Ranking.Roll(Db);
 				Handler h;
 				if (!routes.TryGetValue(route, out h)) { Console.Error.WriteLine("GameServer: no endpoint " + route); h = _ => throw new ApiError(RC_USER_STATUS); }
 				try { data = h(c) ?? new Dictionary<string, object>(); }

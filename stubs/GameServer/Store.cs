@@ -96,6 +96,9 @@ namespace GameServer
 		public List<Played> PlayedWith = new List<Played>();
 		public List<int> Friends = new List<int>();
 		public List<int> MasterHistory = new List<int>();
+		/// <summary>The ranking lists' scores of each ended season (month id, list), and the totals the current season counts from.</summary>
+		public Dictionary<int, Dictionary<string, int>> Seasons = new Dictionary<int, Dictionary<string, int>>();
+		public Dictionary<string, int> SeasonBase = new Dictionary<string, int>();
 
 		public int Stat(string key) { int v; return Stats.TryGetValue(key, out v) ? v : 0; }
 		public void AddStat(string key, int n = 1) { Stats[key] = Stat(key) + n; }
@@ -129,6 +132,8 @@ namespace GameServer
 	{
 		public int NextViewerId = 100000001, NextId = 1;
 		public long NextBattleId = 1;
+		/// <summary>The ranking season (month id) the scores count in.</summary>
+		public int Season;
 		public Dictionary<int, User> Users = new Dictionary<int, User>();
 		public List<FriendApply> Applies = new List<FriendApply>();
 		public List<Invite> Invites = new List<Invite>();

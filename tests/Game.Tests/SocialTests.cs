@@ -135,6 +135,10 @@ namespace Game.Tests
 			As("b");
 			Home.Open("Ren");
 			AddBattlePoints(100);
+			lock (Player.Game.Server.Db.Sync) {   // Ren won 4 times with the first class last month: the season ends at the next request
+				Player.Game.Server.Db.Get(Wizard.PlayerStaticData.UserViewerID).Class(1).Win = 4;
+				Player.Game.Server.Db.Season = DateTime.Now.AddMonths(-1).Year * 100 + DateTime.Now.AddMonths(-1).Month;
+			}
 			Open("Ranking", "Ranking");
 			Assert.Equal("Aoi", Home.Text(List + "/1(Clone)/_label_playerName"));
 			Assert.Equal("300", Home.Text(List + "/1(Clone)/_label_winNum"));
@@ -149,6 +153,8 @@ namespace Game.Tests
 			string header = Ranking + "/_classRankingCompo/_obj_headerPos/Header(Clone)", term = Home.Text(header + "/_label_aggregateTerm");
 			Click(header + "/_obj_seasonBtn");
 			Assert.NotEqual(term, Home.Text(header + "/_label_aggregateTerm"));   // last month's list
+			Assert.Equal("Ren", Home.Text(Ranking + "/_classRankingCompo/_scrollView/1(Clone)/_label_playerName"));
+			Assert.Equal("4", Home.Text(Ranking + "/_classRankingCompo/_scrollView/1(Clone)/_label_winNum"));
 			Assert.Empty(Home.Exceptions);
 		}
 
