@@ -31,7 +31,7 @@ namespace GameServer
 				Api.Grant(c.U, lv.reward, "achievement");
 				return Info(c);
 			});
-			a.On("total_bp_reward/period_info", c => { var d = BpPeriod(c); d["is_notified"] = true; return d; });
+			a.On("total_bp_reward/period_info", c => { var d = BpPeriod(c); d["is_notified"] = (int)d["is_notified"] == 1; return d; });
 			a.On("total_bp_reward/reward_info", c => J.O("period", Period(c.T.C.total_bp), "total_bp", c.Me.Stat("total_bp"),
 				"rewards", J.L(c.T.C.total_bp.rewards.Select(r => J.O("id", r.id, "reward_type", r.reward.type, "reward_detail_id", r.reward.id, "reward_number", r.reward.number,
 					"required_point", r.required_point, "require_number", r.required_point, "status", BpStatus(c.U, r))))));
@@ -97,7 +97,14 @@ namespace GameServer
 
 		static Dictionary<string, object> Period(TotalBp p) => J.O("id", p.id, "announce_time", p.announce, "begin_time", p.begin, "end_time", p.end);
 
-		public static Dictionary<string, object> BpPeriod(Ctx c) => J.O("period", Period(c.T.C.total_bp), "is_notified", 1);
+		/// <summary>The battle-point period, and whether the user was told of it: a user who saw an earlier period is told of
+		/// a new one once (the first period a user sees counts as told).</summary>
+		public static Dictionary<string, object> BpPeriod(Ctx c)
+		{
+			int seen = c.Me.Stat("bp_period_seen");
+			c.U.Stats["bp_period_seen"] = c.T.C.total_bp.id;
+			return J.O("period", Period(c.T.C.total_bp), "is_notified", seen == 0 || seen == c.T.C.total_bp.id ? 1 : 0);
+		}
 
 		static int BpStatus(User u, BpReward r) => u.TotalBpReceived.Contains(r.id) ? 2 : u.Stat("total_bp") >= r.required_point ? 1 : 0;
 	}
