@@ -76,12 +76,14 @@ namespace Player
 			return null;
 		}
 
-		/// <summary>Clicks an object as NGUI does: the OnClick message to its components.</summary>
+		/// <summary>Clicks an object as NGUI does: the OnClick message to its components, none when its collider is disabled
+		/// (a disabled button: NGUI's touch doesn't hit it).</summary>
 		public static void Click(string path)
 		{
 			GameObject go = Find(path);
 			if (go == null) throw new ArgumentException("no active object " + path);
-			go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			Collider collider = go.GetComponent<Collider>();
+			if (collider == null || collider.enabled) go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 			Runtime.Step();
 		}
 
