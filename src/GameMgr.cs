@@ -42,7 +42,7 @@ public class GameMgr
 	public bool IsAdmin { get; set; }
 	// the running replay (ReplayDialogContent starts it, NetworkReplayBattleMgr disposes it)
 	public Wizard.Replay.ReplayController _ReplayControl;
-	public void DisposeReplayControl() { _ReplayControl = null; }
+	public void DisposeReplayControl() { _ReplayControl = null; IsReplayBattle = false; }
 	// the user info of a watched or replayed battle (both players' info dictionaries, decks, turn order)
 	private readonly NetworkUserInfoData _networkUserInfoData = new NetworkUserInfoData();
 	public NetworkUserInfoData GetNetworkUserInfoData() { return _networkUserInfoData; }

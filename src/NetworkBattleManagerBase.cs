@@ -371,5 +371,6 @@ public abstract class NetworkBattleManagerBase : BattleMgrBase
 		base.DisposeBattleGameObj();
 		ToolboxGame.DestroyNetworkAgent();
 		GameMgr.GetIns().m_isNetworkBattle = false;
+		GameMgr.GetIns().IsWatchBattle = false;
 	}
 }

@@ -163,6 +163,9 @@ public class NetworkReplayBattleMgr : NetworkWatchBattleMgr {
 			// Stop All Coroutine.
 			BattleCoroutine.GetInstance().StopAllCoroutines();
 
+			// Stop the replay's matching (it waits to connect once this agent is gone).
+			ToolboxGame.RealTimeNetworkBattle.returnMatching.DisConnect(null);
+
 			// Destroy Replay Real Time Network Battle.
 			ToolboxGame.RealTimeNetworkBattle.DestroyObj();
 

@@ -11,10 +11,11 @@ namespace Game.Tests
 	public class BattleTests : GameTest
 	{
 		const string Dialog = Home.Dialog;
-		/// <summary>Home → Quest → Practice → the first default deck → Royal at the first level, up to the battle's main phase.</summary>
-		internal static BattleMgrBase StartPractice()
+		/// <summary>Home → Quest → Practice → the first default deck → Royal at the first level, up to the battle's main phase
+		/// (open: a new user's home page first; else from the home page the game shows).</summary>
+		internal static BattleMgrBase StartPractice(bool open = true)
 		{
-			Home.Open();
+			if (open) Home.Open();
 			Home.Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Quest");
 			Home.Click(Home.Page + "/MenuQuest/Practice");
 			Home.Click(Dialog + "/DeckSelect(Clone)/TabeleBase/m_DefDeckListTable/0");

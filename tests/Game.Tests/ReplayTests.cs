@@ -73,6 +73,9 @@ namespace Game.Tests
 			Assert.Equal(1f, Time.timeScale);
 			// a replay reports no battle
 			Assert.Equal(battles, user.Stat("battle"));
+			// the game is as before the replay: the list closed, a practice battle deals its hands
+			Home.Click(Home.Dialog + "/button1");
+			Assert.NotEmpty(BattleTests.StartPractice(false).BattlePlayer.HandCardList);
 			Assert.Empty(Home.Exceptions);
 		}
 
@@ -89,6 +92,10 @@ namespace Game.Tests
 			Home.Click(Home.Dialog + "/button1");
 			Assert.True(Home.Reach(Home.Dialog + "/ReplayDialog(Clone)/_scrollView/ReplayDialogContent(Clone)", 60f), string.Join("\n", Home.Exceptions));
 			Assert.Null(GameMgr.GetIns()._ReplayControl);
+			// no matching goes on after it: the user stays off the relay
+			Runtime.Run(10f);
+			Assert.Null(Wizard.ToolboxGame.RealTimeNetworkBattle);
+			Assert.False(Player.Game.Server.Api.Lobby.Online(Wizard.PlayerStaticData.UserViewerID));
 			Assert.Empty(Home.Exceptions);
 		}
 	}
