@@ -639,7 +639,7 @@ public abstract class BattleMgrBase
 	}
 
 	// Puts a scripted battle (tutorials, story) into a set state: who starts, leaders' life, play points, evolution points and waits, the turn count.
-	// The hand-size and turn-number pairs are kept by the scripts only; drawFirst=false keeps the first side from drawing on its first turn.
+	// The hand-size and turn-number pairs and drawFirst are kept by the scripts only: each side draws at each turn start, the scripts' decks in their order.
 	public void SetupInitialGameState(bool playerFirst, bool skipOpening, int playerLife, int playerPp, int enemyLife = 20, int enemyPp = 0, int playerEvolve = -1, int enemyEvolve = -1, int playerEvolveWait = -1, int enemyEvolveWait = -1, int playerHandMax = BattlePlayerBase.HAND_MAX, int enemyHandMax = BattlePlayerBase.HAND_MAX, int playerTurn = 0, int enemyTurn = 0, int turnCount = 0, bool drawFirst = true)
 	{
 		m_FirstFlg = playerFirst;
@@ -657,27 +657,10 @@ public abstract class BattleMgrBase
 		TurnCount = turnCount;
 		ApplyInitialState(BattlePlayer, playerLife, playerPp, playerEvolve, playerEvolveWait);
 		ApplyInitialState(BattleEnemy, enemyLife, enemyPp, enemyEvolve, enemyEvolveWait);
-		if (!drawFirst)
-		{
-			GetBattlePlayer(playerFirst).OnTurnStartBeforeDraw += SkipFirstDraw;
-		}
 		if (skipOpening)
 		{
 			VfxMgr.RegisterSequentialVfx(ChangePhase(PhaseCreator.CreateMainPhase()));
 		}
-	}
-
-	// Gives back the card drawn at the first turn start of a side that starts without drawing.
-	private VfxBase SkipFirstDraw(SkillProcessor skillProcessor)
-	{
-		BattlePlayerBase first = GetBattlePlayer(m_FirstFlg);
-		first.OnTurnStartBeforeDraw -= SkipFirstDraw;
-		first.OnAfterPlayerTurnStart += () =>
-		{
-			BattleCardBase drawn = first.HandCardList.LastOrDefault();
-			return (drawn != null) ? first.CardToDeck(drawn) : NullVfx.GetInstance();
-		};
-		return NullVfx.GetInstance();
 	}
 
 	private void ApplyInitialState(BattlePlayerBase player, int life, int pp, int evolve, int evolveWait)

@@ -66,7 +66,6 @@ public class Effect : EffectIdx
 	public void PlayBuff(GameObject obj)
 	{
 		_chaseObj = obj;
-		transform.position = obj.transform.position;
 		Begin();
 	}
 

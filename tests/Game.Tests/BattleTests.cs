@@ -171,6 +171,38 @@ namespace Game.Tests
 			Assert.Empty(Home.Exceptions);
 		}
 
+		[Fact]
+		public void TargetedSpellPlayedByTouchResolvesOnTheChosenEnemyFollower()
+		{
+			var mgr = StartPractice();
+			BattlePlayerBase me = mgr.BattlePlayer, enemy = mgr.BattleEnemy;
+			string b = Home.Camera + "/Battle/BattleContainer/";
+			WaitForPlayerTurn(mgr);
+			// An enemy follower on the field and, on top of the hand, a spell dealing 1 damage to an enemy follower (put on the deck's top and drawn, for the test).
+			var target = enemy.CreateNextIndexCard(100011020);
+			mgr.VfxMgr.RegisterSequentialVfx(Wizard.Battle.View.Vfx.SequentialVfxPlayer.Create(enemy.ReturnCardToHand(target), enemy.PlayCard(target),
+				target.Play(mgr.SkillProcessor), mgr.SkillProcessor.Process(mgr.GetBattlePlayerPair(false))));
+			var spell = me.CreateNextIndexCard(100114010);
+			me.DeckCardList.Insert(0, spell);
+			mgr.VfxMgr.RegisterSequentialVfx(me.TurnStartDraw(mgr.SkillProcessor));
+			Assert.True(Runtime.RunUntil(() => mgr.VfxMgr.IsEnd, 20f));
+			int pp = me.Pp, life = target.Life;
+			// Dragged onto the field, the spell waits for its target (the cards take touch again once the selection has shown);
+			// a press and release on the enemy card chooses it.
+			Drag(ObjectPath(spell), b + "Battle3DContainer/ClassRoot(Clone)#1/Collider");
+			Runtime.Run(2f);
+			Player.Game.Command("press " + ObjectPath(target));
+			Runtime.Run(0.2f);
+			Player.Game.Command("release " + ObjectPath(target));
+			Assert.True(Runtime.RunUntil(() => target.Life == life - 1 && mgr.VfxMgr.IsEnd, 20f), string.Join("\n", Home.Exceptions));
+			Assert.Equal(pp - spell.Cost, me.Pp);
+			Assert.Contains(spell, me.CemetaryList);
+			// The battle goes on: the turn-end button hands the turn to the AI.
+			Player.Game.Click(b + "BattleUIContainer/TurnEndBtn");
+			Assert.True(Runtime.RunUntil(() => !me.IsSelfTurn, 10f));
+			Assert.Empty(Home.Exceptions);
+		}
+
 		/// <summary>The Player's path of a card's object, under the battle container.</summary>
 		internal static string ObjectPath(BattleCardBase card)
 		{

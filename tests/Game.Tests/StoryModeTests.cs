@@ -98,8 +98,8 @@ namespace Game.Tests
 			Assert.Empty(Home.Exceptions);
 		}
 
-		[Fact]
-		public void LostStoryBattleOffersTheRetry()
+		/// <summary>Home → Story → the first class's chapter 1, its prologue and scenario skipped, up to its battle's main phase.</summary>
+		static Wizard.Battle.Tutorial.StoryTutorialElfBattleMgr ChapterOneBattle()
 		{
 			Home.Open();
 			StorySelect();
@@ -114,6 +114,28 @@ namespace Game.Tests
 			Player.Game.Click(Scenario + "/m_objSkipBtn");
 			Home.Press(Wizard.Data.SystemText.Get("Scenario_0004"));
 			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is Wizard.Battle.Tutorial.StoryTutorialElfBattleMgr b && b.GetState() == BattleMgrBase.STATE_TYPE.MAIN, 60f), string.Join("\n", Home.Exceptions));
+			return (Wizard.Battle.Tutorial.StoryTutorialElfBattleMgr)BattleMgrBase.GetIns();
+		}
+
+		[Fact]
+		public void ChapterOneBattleTakesItsFirstScriptedPlayByTouch()
+		{
+			var mgr = ChapterOneBattle();
+			var me = mgr.BattlePlayer;
+			// The first turn's popup, then the step's card: the deck's first card, drawn at the turn's start and kept in the hand.
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Home.Dialog + "/button1") != null, 30f), string.Join("\n", Home.Exceptions));
+			Player.Game.Click(Home.Dialog + "/button1");
+			Assert.True(Runtime.RunUntil(() => mgr.IsActionTypeExecutable(Wizard.Battle.Tutorial.TutorialAction.ActionType.PLAY) && mgr.VfxMgr.IsEnd, 10f), string.Join("\n", Home.Exceptions));
+			var card = me.HandCardList.Single(c => c.CardId == 100111060);
+			BattleTests.Drag(BattleTests.ObjectPath(card), Camera + "/Battle/BattleContainer/Battle3DContainer/ClassRoot(Clone)#1/Collider");
+			Assert.True(Runtime.RunUntil(() => me.ClassAndInPlayCardList.Contains(card) && mgr.IsActionTypeExecutable(Wizard.Battle.Tutorial.TutorialAction.ActionType.WAIT), 20f), string.Join("\n", Home.Exceptions));
+			Assert.Empty(Home.Exceptions);
+		}
+
+		[Fact]
+		public void LostStoryBattleOffersTheRetry()
+		{
+			ChapterOneBattle();
 			DebugMenu.main.OnClickOptionBattleLose();
 			// story/finish reports the loss; the result offers the retry, which starts the chapter again (story/start).
 			var quest = Player.Game.Server.Db.Get(Wizard.PlayerStaticData.UserViewerID).Story.Single(q => q.StoryId == 1 && q.ChapterId == 1);
