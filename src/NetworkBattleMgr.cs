@@ -1230,16 +1230,11 @@ public class NetworkBattleMgr : BattleMgrBase
             info.TurnState,
             info.OpponentInfo);
 
-        // ターンが経過したときにターン終了の報告するコールバック。
-        BattlePlayer.OnTurnEndFinish += ControlTurnStartOpponent;
-        BattleEnemy.OnTurnEndFinish += ControlTurnStart;
+        // A replayed turn end hands the turn over through the battle's own turn-end handlers (SetupBattlePlayersEvent), as in play.
     }
 
     public void TeardownRecovery()
     {
-        BattlePlayer.OnTurnEndFinish -= ControlTurnStartOpponent;
-        BattleEnemy.OnTurnEndFinish -= ControlTurnStart;
-
         SetupNetworkEvent(isRecovery: true);
         SetUpNetworkOperateEvent();
         SetupNetworkBattlePlayersEvent();

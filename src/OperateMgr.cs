@@ -160,7 +160,7 @@ public class OperateMgr
 		{
 			return;
 		}
-		if (isPlayer && OnTurnEnd != null)
+		if (OnTurnEnd != null)
 		{
 			OnTurnEnd();
 		}

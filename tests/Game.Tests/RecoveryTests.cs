@@ -14,11 +14,12 @@ namespace Game.Tests
 
 		/// <summary>A Free battle against a second user, loaded on both sides; then the game is started again (as after a quit)
 		/// and tapped past its title: the recovery question shows.</summary>
-		static Opponent LeaveABattleAndStartAgain()
+		static Opponent LeaveABattleAndStartAgain(Action<Opponent> play = null)
 		{
 			var b = NetworkBattleTests.StartFreeBattle();
 			// the battle is recorded for recovery as it goes
 			Assert.True(File.Exists(RecoveryFile));
+			if (play != null) play(b);
 			Wizard.SoftwareReset.exec();
 			Assert.True(Home.Reach(Home.Camera + "/Title"));
 			Player.Game.Click(Home.Camera + "/Title/TapToStartButton");
@@ -42,6 +43,25 @@ namespace Game.Tests
 			b.Emit("Retire", 1);
 			var user = Player.Game.Server.Db.Get(me);
 			Assert.True(Runtime.RunUntil(() => user.Stat("battle_win") == 1, 60f));
+			b.Close();
+			Assert.Empty(Home.Exceptions);
+		}
+
+		[Fact]
+		public void ResumedBattleHoldsTheCardPlayedBeforeTheQuit()
+		{
+			BattleCardBase played = null;
+			var b = LeaveABattleAndStartAgain(o => {
+				played = ReplayTests.PlayAFollower(o);
+				Player.Game.Click(Home.Camera + "/Battle/BattleContainer/BattleUIContainer/TurnEndBtn");
+				Assert.True(Runtime.RunUntil(() => o.Got("TurnEnd") != null && !BattleMgrBase.GetIns().BattlePlayer.IsSelfTurn, 30f));
+			});
+			// resumed: the recorded moves are played again, the follower stands on the user's field, and the record goes on
+			var left = BattleMgrBase.GetIns();
+			Player.Game.Click(Home.Dialog + "/button1");
+			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is NetworkBattleMgr && BattleMgrBase.GetIns() != left && BattleMgrBase.GetIns().GetState() == BattleMgrBase.STATE_TYPE.MAIN
+				&& BattleMgrBase.GetIns().BattlePlayer.InPlayCards.Any(c => c.Index == played.Index && c.CardId == played.CardId), 60f), string.Join("\n", Home.Exceptions));
+			Assert.Contains("\"play\"", File.ReadAllText(RecoveryFile));
 			b.Close();
 			Assert.Empty(Home.Exceptions);
 		}

@@ -10,25 +10,13 @@ namespace Game.Tests
 	{
 		const string B = Home.Camera + "/Battle/BattleContainer";
 
-		/// <summary>A free battle: both opening hands decided, the user plays the follower on top of its hand (over as many of
-		/// its turns as it takes to have one it affords there: a card under it can't be pressed), the other side touches a card
-		/// five times and retires; then, from the result, the home page and the replay list's one row.</summary>
+		/// <summary>A free battle: the user plays a follower (PlayAFollower), the other side touches a card five times and
+		/// retires; then, from the result, the home page and the replay list's one row.</summary>
 		static GameServer.Replay PlayedBattleInTheList(out BattleCardBase played)
 		{
 			var b = NetworkTurnTests.StartBattle("Free", "free_battle");
-			var mgr = NetworkTurnTests.Begin(b);
 			var user = Player.Game.Server.Db.Get(Wizard.PlayerStaticData.UserViewerID);
-			var me = mgr.BattlePlayer;
-			Assert.True(Runtime.RunUntil(() => mgr.VfxMgr.IsEnd, 30f));
-			for (int turn = 1; !((played = me.HandCardList.Last()).IsUnit && played.Cost <= me.Pp); turn++) {
-				Player.Game.Click(B + "/BattleUIContainer/TurnEndBtn");
-				Assert.True(Runtime.RunUntil(() => b.Received.Count(m => m["uri"].GetString() == "TurnEnd") == turn && !me.IsSelfTurn, 30f));
-				b.Emit("TurnStart", 1);
-				b.Emit("TurnEnd", 1);
-				Assert.True(Runtime.RunUntil(() => me.IsSelfTurn && mgr.TurnCount == turn + 1 && mgr.VfxMgr.IsEnd, 30f), string.Join("\n", Home.Exceptions));
-			}
-			BattleTests.Drag(BattleTests.ObjectPath(played), B + "/Battle3DContainer/ClassRoot(Clone)#1/Collider");
-			Assert.True(Runtime.RunUntil(() => b.Got("PlayHand") != null, 30f), string.Join("\n", Home.Exceptions));
+			played = PlayAFollower(b);
 			for (int i = 0; i < 5; i++) b.Emit("Touch", 1, ("idx", 1), ("isSelf", 1));
 			b.Emit("Retire", 1);
 			Assert.True(Runtime.RunUntil(() => user.Replays.Count == 1, 60f), string.Join("\n", Home.Exceptions));
@@ -39,6 +27,26 @@ namespace Game.Tests
 			Home.Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Setting");
 			Home.Click(Home.Page + "/MenuSetting/Replay");
 			return user.Replays[0];
+		}
+
+		/// <summary>Both opening hands decided, the user plays the follower on top of its hand (over as many of its turns as it
+		/// takes to have one it affords there: a card under it can't be pressed); the other side has got the play.</summary>
+		internal static BattleCardBase PlayAFollower(Opponent b)
+		{
+			var mgr = NetworkTurnTests.Begin(b);
+			var me = mgr.BattlePlayer;
+			BattleCardBase played;
+			Assert.True(Runtime.RunUntil(() => mgr.VfxMgr.IsEnd, 30f));
+			for (int turn = 1; !((played = me.HandCardList.Last()).IsUnit && played.Cost <= me.Pp); turn++) {
+				Player.Game.Click(B + "/BattleUIContainer/TurnEndBtn");
+				Assert.True(Runtime.RunUntil(() => b.Received.Count(m => m["uri"].GetString() == "TurnEnd") == turn && !me.IsSelfTurn, 30f));
+				b.Emit("TurnStart", 1);
+				b.Emit("TurnEnd", 1);
+				Assert.True(Runtime.RunUntil(() => me.IsSelfTurn && mgr.TurnCount == turn + 1 && mgr.VfxMgr.IsEnd, 30f), string.Join("\n", Home.Exceptions));
+			}
+			BattleTests.Drag(BattleTests.ObjectPath(played), B + "/Battle3DContainer/ClassRoot(Clone)#1/Collider");
+			Assert.True(Runtime.RunUntil(() => b.Got("PlayHand") != null, 30f), string.Join("\n", Home.Exceptions));
+			return played;
 		}
 
 		[Fact]

@@ -1,6 +1,6 @@
 // Phase factory of a recovered network battle that broke off before the mulligan ended: the battle rejoins its match, the
-// recorded operations are replayed once the opening has set the cards out, then network play goes on; recording goes on into
-// the same file and the mulligan is exchanged again.
+// recovery (nothing recorded yet to replay) ends with the opening, then network play goes on; recording goes on into the same
+// file and the mulligan is exchanged again.
 using Wizard.Battle.Recovery;
 
 namespace Wizard.Battle.Phase
@@ -16,7 +16,10 @@ namespace Wizard.Battle.Phase
 			_recordManager = recordManager;
 			var networkBattleMgr = (NetworkBattleMgr)battleMgr;
 			BattleCoroutine.GetInstance().StartCoroutine(((NetworkBattleRecoveryManager)recoveryManager).Rejoin(networkBattleMgr));
-			battleMgr.OnStartOpening += isPlayerFirst => battleMgr.VfxMgr.RegisterSequentialVfx(recoveryManager.StartRecovery(battleMgr));
+			if (!recoveryManager.HasMulliganInfo)
+			{
+				battleMgr.OnStartOpening += isPlayerFirst => battleMgr.VfxMgr.RegisterSequentialVfx(recoveryManager.StartRecovery(battleMgr));
+			}
 			recoveryManager.OnEndDataRecovery += networkBattleMgr.TeardownRecovery;
 		}
 

@@ -55,11 +55,12 @@ namespace Wizard.Battle.Recovery
 
 		public void RecordStartTurnIsPlayer(bool isPlayer) { Set(RecoveryOperationInfo.KEY_FIRST_IS_PLAYER, isPlayer); }
 
-		public void RecordPlayerMulliganReplaceCards(IList<BattleCardBase> abandonCards, IList<int> afterIndexList) { RecordMulligan("player", abandonCards); }
+		public void RecordPlayerMulliganReplaceCards(IList<BattleCardBase> abandonCards, IList<int> afterIndexList) { RecordMulligan("player", abandonCards, afterIndexList); }
 
-		public void RecordEnemyMulliganReplaceCards(IList<BattleCardBase> abandonCards, IList<int> afterIndexList) { RecordMulligan("enemy", abandonCards); }
+		public void RecordEnemyMulliganReplaceCards(IList<BattleCardBase> abandonCards, IList<int> afterIndexList) { RecordMulligan("enemy", abandonCards, afterIndexList); }
 
-		private void RecordMulligan(string side, IList<BattleCardBase> abandonCards)
+		// The cards given back and the hand the side kept after the swap (its cards' indices), so the swap replays as it was.
+		private void RecordMulligan(string side, IList<BattleCardBase> abandonCards, IList<int> afterIndexList)
 		{
 			var list = new JsonData();
 			list.SetJsonType(JsonType.Array);
@@ -67,7 +68,14 @@ namespace Wizard.Battle.Recovery
 			{
 				list.Add(card.Index);
 			}
+			var after = new JsonData();
+			after.SetJsonType(JsonType.Array);
+			foreach (int index in afterIndexList ?? new List<int>())
+			{
+				after.Add(index);
+			}
 			_root[side + RecoveryOperationInfo.KEY_MULLIGAN_SUFFIX] = list;
+			_root[side + RecoveryOperationInfo.KEY_MULLIGAN_AFTER_SUFFIX] = after;
 			Save();
 		}
 

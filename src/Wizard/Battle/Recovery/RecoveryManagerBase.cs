@@ -33,7 +33,10 @@ namespace Wizard.Battle.Recovery
 
 		public long RecordTime { get { return _record.Keys.Contains(RecoveryOperationInfo.KEY_RECORD_TIME) ? _record[RecoveryOperationInfo.KEY_RECORD_TIME].ToLong() : DateTime.Now.Ticks; } }
 
-		// Replays every recorded operation with the live operation manager, with the effects fast-forwarded by the recovery effect manager.
+		// Replays the recorded mulligans on the opening hands, then every recorded operation with the live operation manager, with
+		// the effects fast-forwarded by the recovery effect manager. The operations queue after what is queued when the mulligans
+		// apply (the battle's start), each after the effects of the one before (a turn end's turn change among them), so each
+		// meets the battle as it was when it was recorded.
 		public VfxBase StartRecovery(BattleMgrBase battleMgr)
 		{
 			failedRecoveryFlag = false;
@@ -41,20 +44,61 @@ namespace Wizard.Battle.Recovery
 			{
 				OnStartRecovery();
 			}
-			var seq = SequentialVfxPlayer.Create();
-			foreach (RecoveryOperationInfo op in RecoveryOperationInfo.ReadOperations(_record))
+			List<RecoveryOperationInfo> operations = RecoveryOperationInfo.ReadOperations(_record);
+			return InstantVfx.Create(() =>
 			{
-				RecoveryOperationInfo current = op;
-				seq.Register(InstantVfx.Create(() => Replay(battleMgr, current)));
+				ReplayMulligan(battleMgr.BattlePlayer, "player");
+				ReplayMulligan(battleMgr.BattleEnemy, "enemy");
+				battleMgr.VfxMgr.RegisterSequentialVfx(InstantVfx.Create(() => ReplayFrom(battleMgr, operations, 0)));
+			});
+		}
+
+		// A side's recorded mulligan: each card given back (in the recorded order) takes the place of the next deck card of the
+		// hand it ended with, as the mulligan swapped them, and goes to the bottom of the deck.
+		private void ReplayMulligan(BattlePlayerBase player, string side)
+		{
+			List<int> abandon = IndexList(side + RecoveryOperationInfo.KEY_MULLIGAN_SUFFIX);
+			List<int> after = IndexList(side + RecoveryOperationInfo.KEY_MULLIGAN_AFTER_SUFFIX);
+			List<BattleCardBase> stock = player.DeckCardList.Where(c => after.Contains(c.Index)).ToList();
+			for (int i = 0; i < abandon.Count && i < stock.Count; i++)
+			{
+				BattleCardBase given = player.HandCardList.FirstOrDefault(c => c.Index == abandon[i]);
+				if (given == null)
+				{
+					continue;
+				}
+				player.DeckCardList.Remove(stock[i]);
+				player.HandCardList[player.HandCardList.IndexOf(given)] = stock[i];
+				player.DeckCardList.Add(given);
+				player.BattleView.HandView.Replacement(given.BattleCardView, stock[i].BattleCardView, 0f);
 			}
-			seq.Register(InstantVfx.Create(() =>
+		}
+
+		private List<int> IndexList(string key)
+		{
+			var list = new List<int>();
+			if (_record.Keys.Contains(key))
+			{
+				for (int i = 0; i < _record[key].Count; i++)
+				{
+					list.Add(_record[key][i].ToInt());
+				}
+			}
+			return list;
+		}
+
+		private void ReplayFrom(BattleMgrBase battleMgr, List<RecoveryOperationInfo> operations, int next)
+		{
+			if (next >= operations.Count)
 			{
 				if (OnEndDataRecovery != null)
 				{
 					OnEndDataRecovery();
 				}
-			}));
-			return seq;
+				return;
+			}
+			Replay(battleMgr, operations[next]);
+			battleMgr.VfxMgr.RegisterSequentialVfx(InstantVfx.Create(() => ReplayFrom(battleMgr, operations, next + 1)));
 		}
 
 		private void Replay(BattleMgrBase battleMgr, RecoveryOperationInfo op)

@@ -12,6 +12,7 @@ namespace Wizard.Battle.Recovery
 		public const string KEY_BACKGROUND = "background_id";
 		public const string KEY_FIRST_IS_PLAYER = "first_is_player";
 		public const string KEY_MULLIGAN_SUFFIX = "_mulligan";
+		public const string KEY_MULLIGAN_AFTER_SUFFIX = "_mulligan_after";
 		public const string KEY_RECORD_TIME = "record_time";
 		public const string OP_PLAY = "play";
 		public const string OP_ATTACK = "attack";
