@@ -134,6 +134,7 @@ namespace Wizard.Battle.Recovery
 			if (card != null)
 			{
 				op["card"] = card.Index;
+				op["card_id"] = card.CardId;
 				op["is_player"] = card.IsPlayer;
 			}
 			if (target != null)

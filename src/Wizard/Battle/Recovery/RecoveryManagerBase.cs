@@ -59,19 +59,27 @@ namespace Wizard.Battle.Recovery
 		{
 			List<int> abandon = IndexList(side + RecoveryOperationInfo.KEY_MULLIGAN_SUFFIX);
 			List<int> after = IndexList(side + RecoveryOperationInfo.KEY_MULLIGAN_AFTER_SUFFIX);
+			if (!_record.Keys.Contains(side + RecoveryOperationInfo.KEY_MULLIGAN_SUFFIX))
+			{
+				return;
+			}
 			List<BattleCardBase> stock = player.DeckCardList.Where(c => after.Contains(c.Index)).ToList();
+			var given = new List<BattleCardBase>();
 			for (int i = 0; i < abandon.Count && i < stock.Count; i++)
 			{
-				BattleCardBase given = player.HandCardList.FirstOrDefault(c => c.Index == abandon[i]);
-				if (given == null)
+				BattleCardBase card = player.HandCardList.FirstOrDefault(c => c.Index == abandon[i]);
+				if (card == null)
 				{
 					continue;
 				}
 				player.DeckCardList.Remove(stock[i]);
-				player.HandCardList[player.HandCardList.IndexOf(given)] = stock[i];
-				player.DeckCardList.Add(given);
-				player.BattleView.HandView.Replacement(given.BattleCardView, stock[i].BattleCardView, 0f);
+				player.HandCardList[player.HandCardList.IndexOf(card)] = stock[i];
+				player.DeckCardList.Add(card);
+				player.BattleView.HandView.Replacement(card.BattleCardView, stock[i].BattleCardView, 0f);
+				given.Add(card);
 			}
+			// recorded again, as the mulligan records itself, so the record goes on with it
+			player.CallRecordingMulligan(given, after);
 		}
 
 		private List<int> IndexList(string key)
@@ -108,6 +116,16 @@ namespace Wizard.Battle.Recovery
 			{
 				failedRecoveryFlag = true;
 				return;
+			}
+			// The opponent's deck holds stand-in cards (its cards are not sent); the card it played goes public with the card id the
+			// record holds, at the same index, as the received play named it.
+			BattlePlayerBase enemy = battleMgr.BattleEnemy;
+			if (card != null && !op.IsPlayer && op.CardId > 0 && card.CardId != op.CardId && enemy.HandCardList.Contains(card))
+			{
+				VfxWith<BattleCardBase> created = battleMgr.DynamicCreateCard(op.CardId, false, RealTimeNetworkBattleAgent.NetworkCardPlaceState.None, card.Index, true);
+				enemy.ReplaceInHand(card, created.Value);
+				battleMgr.VfxMgr.RegisterSequentialVfx(created.Vfx);
+				card = created.Value;
 			}
 			switch (op.Type)
 			{

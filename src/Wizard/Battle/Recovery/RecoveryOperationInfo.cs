@@ -23,6 +23,7 @@ namespace Wizard.Battle.Recovery
 		public string Type { get; private set; }
 		public bool IsPlayer { get; private set; }
 		public int CardIndex { get; private set; }
+		public int CardId { get; private set; }
 		public int TargetIndex { get; private set; }
 		public bool TargetIsPlayer { get; private set; }
 		public List<int> Targets { get; private set; }
@@ -32,6 +33,7 @@ namespace Wizard.Battle.Recovery
 			Type = (string)op["type"];
 			IsPlayer = op.Keys.Contains("is_player") && (bool)op["is_player"];
 			CardIndex = op.ToIntOrDefault("card", -1);
+			CardId = op.ToIntOrDefault("card_id", 0);
 			TargetIndex = op.ToIntOrDefault("target", -1);
 			TargetIsPlayer = op.Keys.Contains("target_is_player") && (bool)op["target_is_player"];
 			Targets = new List<int>();
