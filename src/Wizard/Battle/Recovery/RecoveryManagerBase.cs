@@ -57,12 +57,13 @@ namespace Wizard.Battle.Recovery
 		// hand it ended with, as the mulligan swapped them, and goes to the bottom of the deck.
 		private void ReplayMulligan(BattlePlayerBase player, string side)
 		{
-			List<int> abandon = IndexList(side + RecoveryOperationInfo.KEY_MULLIGAN_SUFFIX);
-			List<int> after = IndexList(side + RecoveryOperationInfo.KEY_MULLIGAN_AFTER_SUFFIX);
+			// a side whose mulligan ended after the record's last write has none to replay (nor to record again)
 			if (!_record.Keys.Contains(side + RecoveryOperationInfo.KEY_MULLIGAN_SUFFIX))
 			{
 				return;
 			}
+			List<int> abandon = IndexList(side + RecoveryOperationInfo.KEY_MULLIGAN_SUFFIX);
+			List<int> after = IndexList(side + RecoveryOperationInfo.KEY_MULLIGAN_AFTER_SUFFIX);
 			List<BattleCardBase> stock = player.DeckCardList.Where(c => after.Contains(c.Index)).ToList();
 			var given = new List<BattleCardBase>();
 			for (int i = 0; i < abandon.Count && i < stock.Count; i++)
