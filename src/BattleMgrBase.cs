@@ -596,9 +596,15 @@ public abstract class BattleMgrBase
 			deck.Add(player.CreateCard(deckIds[i], i + 1));
 		}
 		player.SetupBattle(classCard, deck, isFirst);
+	}
+
+	// The decks are shuffled in seat order (the first side's deck first), so both clients of a network battle give an index the same card.
+	private void ShuffleDecks(bool playerFirst)
+	{
 		if (isRandomDraw)
 		{
-			player.ShuffleDeck(m_stableRandom);
+			GetBattlePlayer(playerFirst).ShuffleDeck(m_stableRandom);
+			GetBattlePlayer(!playerFirst).ShuffleDeck(m_stableRandom);
 		}
 	}
 
@@ -625,6 +631,7 @@ public abstract class BattleMgrBase
 		_state = STATE_TYPE.OPENING;
 		SetupPlayerCards(BattlePlayer, m_FirstFlg);
 		SetupPlayerCards(BattleEnemy, !m_FirstFlg);
+		ShuffleDecks(m_FirstFlg);
 		FirstRecoverySetting();
 		SetupEvent();
 		SetBattleMenuBtnVisibility();
@@ -647,6 +654,7 @@ public abstract class BattleMgrBase
 		{
 			SetupPlayerCards(BattlePlayer, playerFirst);
 			SetupPlayerCards(BattleEnemy, !playerFirst);
+			ShuffleDecks(playerFirst);
 			FirstRecoverySetting();
 			SetupEvent();
 			if (OnStartOpening != null)

@@ -41,6 +41,19 @@ namespace Game.Tests
 			return b;
 		}
 
+		/// <summary>The other side's own deck order as its client deals it: the battle's seed shuffles both decks in seat order
+		/// (the first side's deck first); its indices run from 1 to its 40 cards.</summary>
+		internal static System.Collections.Generic.List<int> OwnDeal(NetworkBattleMgr mgr)
+		{
+			var random = new System.Random(Wizard.ToolboxGame.RealTimeNetworkBattle.GetRandomSeed());
+			var user = Enumerable.Range(1, GameMgr.GetIns().GetDataMgrIns().GetCurrentDeckData().Count).ToList();
+			var other = Enumerable.Range(1, 40).ToList();
+			foreach (var deck in mgr.m_FirstFlg ? new[] { user, other } : new[] { other, user }) {
+				for (int i = deck.Count - 1; i > 0; i--) { int j = random.Next(i + 1); (deck[i], deck[j]) = (deck[j], deck[i]); }
+			}
+			return other;
+		}
+
 		/// <summary>Both mulligans are decided (the user's on its mulligan view; the other side's "Ready"): the user's battle
 		/// starts, with the user's turn (after the other side's first turn where it goes first).</summary>
 		internal static NetworkBattleMgr Begin(Opponent b)
@@ -50,7 +63,7 @@ namespace Game.Tests
 			Assert.True(Home.Reach(Ui + "/MulliganInfo/SubmitBtn", 60f));
 			Assert.True(Runtime.RunUntil(() => mgr.VfxMgr.IsEnd, 30f));
 			// the other side decides first: the relay holds its redraw until the user's is in, so the user's mulligan stays open
-			b.Emit("Ready", 1, ("firstCard", mgr.BattleEnemy.HandCardList.Select(c => (object)c.Index).ToList()));
+			b.Emit("Ready", 1, ("firstCard", OwnDeal(mgr).Take(3).Cast<object>().ToList()));
 			Runtime.Run(2f);
 			Assert.False(mgr.IsMulliganSubmitted || mgr.BattlePlayer.IsSelfTurn || b.Got("Ready") != null);
 			Player.Game.Click(Ui + "/MulliganInfo/SubmitBtn");
@@ -64,21 +77,25 @@ namespace Game.Tests
 		[Fact]
 		public void EachSidePlaysATurnOverTheRelay()
 		{
-			var b = StartBattle("Free", "free_battle");
+			// the other side goes first: its deck is dealt first on both sides
+			var b = StartBattle("Free", "free_battle", userFirst: false);
 			var mgr = Begin(b);
 			Assert.Equal(1, mgr.TurnCount);
 			// the user ends the turn: the other side gets it, numbered after the turn's start
 			Player.Game.Click(Ui + "/TurnEndBtn");
 			Assert.True(Runtime.RunUntil(() => b.Got("TurnEnd") != null && !mgr.BattlePlayer.IsSelfTurn, 30f));
 			Assert.True(b.Got("TurnEnd")["playSeq"].GetInt32() > b.Got("TurnStart")["playSeq"].GetInt32());
-			// the other side plays its turn, a one-cost follower from its hand (the card named as it goes public): the user's
-			// battle puts it on the other side's field, once, and answers with one echo; then the user's second turn starts
+			// the other side plays its turn, a one-cost follower it drew this turn from its own deal (the card named as it goes
+			// public): the user's battle puts it on the other side's field, once, and answers with one echo; then the user's
+			// second turn starts
 			b.Emit("TurnStart", 1);
-			int id = mgr.BattlePlayer.AllCards.First(c => c.IsUnit && c.Cost == 1).CardId, idx = mgr.BattleEnemy.HandCardList[0].Index;
+			Assert.True(Runtime.RunUntil(() => mgr.BattleEnemy.IsSelfTurn && mgr.VfxMgr.IsEnd, 30f));
+			int id = mgr.BattlePlayer.AllCards.First(c => c.IsUnit && c.Cost == 1).CardId, idx = OwnDeal(mgr)[mgr.BattleEnemy.HandCardList.Count - 1];
 			b.Emit("PlayHand", 1, ("playIdx", idx), ("knownList", new[] { new System.Collections.Generic.Dictionary<string, object> { { "idx", idx }, { "card_id", id }, { "to", 20 }, { "isSelf", 1 }, { "cost", 1 } } }));
 			Assert.True(Runtime.RunUntil(() => mgr.BattleEnemy.InPlayCards.Any(c => c.Index == idx && c.CardId == id) && b.Got("Echo") != null, 30f), string.Join("\n", Home.Exceptions));
 			Runtime.Run(2f);
 			Assert.Single(b.Received, m => m["uri"].GetString() == "Echo");
+			Assert.NotNull(Player.Game.Find(Home.Camera + "/Battle/BattleContainer/EFieldCard/BattleCard_E" + idx));
 			Assert.Equal(idx, b.Got("Echo")["playIdx"].GetInt32());
 			b.Emit("TurnEnd", 1);
 			Assert.True(Runtime.RunUntil(() => mgr.BattlePlayer.IsSelfTurn && mgr.TurnCount == 2, 30f), mgr.TurnCount + string.Join("\n", Home.Exceptions));
@@ -108,8 +125,8 @@ namespace Game.Tests
 			// the result screen's home button goes back to the home page
 			string home = Ui + "/BattleResultNew/ButtonGrid/HomeBtnObj/Button";
 			Assert.True(Runtime.RunUntil(() => Player.Game.Find(home) != null, 60f), Player.Game.Tree());
-			// the result sent the battle's trace log (the other side's turn start in it)
-			Assert.Contains(user.ClientLogs, l => l.Contains("ReceiveTurnStart"));
+			// the result sent the battle's trace log (the other side's turn start in it), which reaches the servers after the result shows
+			Assert.True(Runtime.RunUntil(() => { lock (Player.Game.Server.Db.Sync) return user.ClientLogs.Any(l => l.Contains("ReceiveTurnStart")); }, 30f));
 			Player.Game.Click(home);
 			Assert.True(Home.Reach(Home.Page + "/NameFrameRoot/NameFrame/UserNameLabel", 60f));
 			b.Close();
