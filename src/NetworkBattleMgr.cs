@@ -88,6 +88,15 @@ public class NetworkBattleMgr : BattleMgrBase
 
     public OpponentTurnEndSender opponentTurnEndSender { get; private set; }
 
+    // 自分のターン終了が送信されないまま時間が過ぎたら負け (SendIntervalTrigger stops it when the turn end is sent)
+    public NotTurnEndToLoseChecker notTurnEndToLoseChecker { get; private set; }
+
+    // Read by SendIntervalTrigger on a sent FirstCard; this battle's mulligan sends Ready, so nothing starts it here.
+    public NotMulliganEndToJudgeChecker notMulliganEndToJudgeChecker { get; private set; }
+
+    // Set once the opening hand was sent as FirstCard within the mulligan time (SendIntervalTrigger).
+    public bool IsSendFirstCard { get; set; }
+
     public override bool IsStopOperate
     {
         get { return isStopOperateFlag; }
@@ -171,6 +180,10 @@ public class NetworkBattleMgr : BattleMgrBase
         disconnectToLoseChecker.OnDisconnectLose += () => DisconnectLose();
 
         opponentTurnEndSender = new OpponentTurnEndSender(this, NetworkSender);
+
+        notTurnEndToLoseChecker = new NotTurnEndToLoseChecker();
+        notTurnEndToLoseChecker.OnNotTurnEndLose += () => DisconnectLose();
+        notMulliganEndToJudgeChecker = new NotMulliganEndToJudgeChecker();
     }
 
     protected override void FirstRecoverySetting()
@@ -234,6 +247,7 @@ public class NetworkBattleMgr : BattleMgrBase
         BattlePlayer.OnPlayerActive += delegate()
         {
             turnEndTimeController.StartCountDown();
+            notTurnEndToLoseChecker.StartChecker();
         };
 
         //ネットゲーム時のターン開始
@@ -1180,6 +1194,7 @@ public class NetworkBattleMgr : BattleMgrBase
         disconnectToDispChecker.StopChecker();
         disconnectToLoseChecker.StopChecker();
         opponentTurnEndSender.StopChecker();
+        notTurnEndToLoseChecker.StopChecker();
     }
 
     public bool IsEchoWait()

@@ -190,11 +190,17 @@ public class NetworkBattleSender
 		}).ToList();
 	}
 
-	private static void Emit(NetworkDataURI uri, Dictionary<string, object> info, bool isGetableAck = true)
+	// Each sent message moves the own timers and trace log (SendIntervalTrigger), as each received one does the opponent's.
+	private void Emit(NetworkDataURI uri, Dictionary<string, object> info, bool isGetableAck = true)
 	{
 		if (ToolboxGame.RealTimeNetworkBattle != null)
 		{
 			ToolboxGame.RealTimeNetworkBattle.EmitMsgPack(uri, info, null, isGetableAck);
+			var networkBattleMgr = _battleMgr as NetworkBattleMgr;
+			if (networkBattleMgr != null)
+			{
+				SendIntervalTrigger.SendDataCheck(networkBattleMgr, uri);
+			}
 		}
 	}
 }

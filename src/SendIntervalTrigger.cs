@@ -4,7 +4,7 @@ public class SendIntervalTrigger
     {
     }
 
-	public static void SendDataCheck(NetworkBattleManagerBase networkBattleManager, RealTimeNetworkBattleAgent.NetworkDataURI sendUri)
+	public static void SendDataCheck(NetworkBattleMgr networkBattleManager, RealTimeNetworkBattleAgent.NetworkDataURI sendUri)
     {
 		switch(sendUri)
 		{

@@ -81,10 +81,13 @@ namespace Game.Tests
 			var b = StartBattle("Free", "free_battle", userFirst: false);
 			var mgr = Begin(b);
 			Assert.Equal(1, mgr.TurnCount);
+			Assert.True(Runtime.RunUntil(() => mgr.notTurnEndToLoseChecker.IsChecking, 30f));
 			// the user ends the turn: the other side gets it, numbered after the turn's start
 			Player.Game.Click(Ui + "/TurnEndBtn");
 			Assert.True(Runtime.RunUntil(() => b.Got("TurnEnd") != null && !mgr.BattlePlayer.IsSelfTurn, 30f));
 			Assert.True(b.Got("TurnEnd")["playSeq"].GetInt32() > b.Got("TurnStart")["playSeq"].GetInt32());
+			// the turn end sent stops the count to the loss for a turn not ended, which ran through the user's turn
+			Assert.False(mgr.notTurnEndToLoseChecker.IsChecking);
 			// the other side plays its turn, a one-cost follower it drew this turn from its own deal (the card named as it goes
 			// public): the user's battle puts it on the other side's field, once, and answers with one echo; then the user's
 			// second turn starts
