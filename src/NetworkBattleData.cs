@@ -85,6 +85,9 @@ public class NetworkBattleData
 			if (inHand)
 			{
 				opponent.ReplaceInHand(original, created.Value);
+				// the stand-in's view leaves the hand for the named card's
+				opponent.BattleView.HandView.Replacement(original.BattleCardView, created.Value.BattleCardView, 0f);
+				UnityEngine.Object.Destroy(original.BattleCardView.GameObject);
 			}
 			else
 			{

@@ -56,7 +56,11 @@ public class OperateReceive
 			seq.Register(OnEndMulliganCall());
 			break;
 		case NetworkDataURI.TurnStart:
-			seq.Register(actorIsPlayer ? _battleMgr.ControlTurnStart() : _battleMgr.ControlTurnStartOpponent());
+			// The opponent's turn already started here, when the turn before it ended (OnTurnEndFinish) or the battle started.
+			if (actorIsPlayer)
+			{
+				seq.Register(_battleMgr.ControlTurnStart());
+			}
 			break;
 		case NetworkDataURI.TurnEndActions:
 			networkBattleData.isReceiveTurnEndAction = true;

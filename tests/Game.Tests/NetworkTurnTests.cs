@@ -99,6 +99,7 @@ namespace Game.Tests
 			Runtime.Run(2f);
 			Assert.Single(b.Received, m => m["uri"].GetString() == "Echo");
 			Assert.NotNull(Player.Game.Find(Home.Camera + "/Battle/BattleContainer/EFieldCard/BattleCard_E" + idx));
+			Assert.Null(Player.Game.Find(Home.Camera + "/Battle/BattleContainer/EHandDeck/BattleCard_E" + idx));
 			Assert.Equal(idx, b.Got("Echo")["playIdx"].GetInt32());
 			b.Emit("TurnEnd", 1);
 			Assert.True(Runtime.RunUntil(() => mgr.BattlePlayer.IsSelfTurn && mgr.TurnCount == 2, 30f), mgr.TurnCount + string.Join("\n", Home.Exceptions));
