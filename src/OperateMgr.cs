@@ -50,6 +50,11 @@ public class OperateMgr
 		{
 			OnBeforeSetCard(card);
 		}
+		// A card whose play waits for a chosen target is told first, so a network battle sends its play with the target.
+		if (card.Skills.CheckWhenPlaySelectTargetSkillCondition && OnSelectedCard != null)
+		{
+			OnSelectedCard(card);
+		}
 		var seq = SequentialVfxPlayer.Create();
 		seq.Register(owner.PlayCard(card));
 		if (OnSetCard != null)
