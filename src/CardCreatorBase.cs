@@ -6,7 +6,7 @@ using Wizard.Battle.Card;
 
 public abstract class CardCreatorBase
 {
-	// A card of the battle with its object under the owner's card holder. The inner options carry nothing for a card yet.
+	// A card of the battle with its object under the owner's card holder, its labels showing its values. The inner options carry nothing for a card yet.
 	public static BattleCardBase CreateCard(int cardId, int index, bool isPlayer, BattlePlayerBase self, BattlePlayerBase opponent, IInnerOptionsBuilder innerOptionsBuilder)
 	{
 		var battleMgr = BattleMgrBase.GetIns();
@@ -15,7 +15,9 @@ public abstract class CardCreatorBase
 		var buildInfo = new BattleCardBase.BuildInfo(cardId, index, isPlayer, self, opponent,
 			battleMgr != null ? battleMgr.BattleResourceMgr : null, cardObject,
 			battleMgr != null ? battleMgr.m_BattleCamera : null, battleMgr != null ? battleMgr.m_BackGround : null);
-		return IsFieldCard(cardId) ? new FieldBattleCard(buildInfo) : new BattleCardBase(buildInfo);
+		BattleCardBase card = IsFieldCard(cardId) ? new FieldBattleCard(buildInfo) : new BattleCardBase(buildInfo);
+		card.BattleCardView.UpdateParameterView(card.Atk, card.Life, card.Cost, card.GetName(), card.IsOnField);
+		return card;
 	}
 
 	// A card without an object of its own, for simulations and forecasts.

@@ -76,6 +76,8 @@ namespace Game.Tests
 			var mgr = StartPractice();
 			var me = mgr.BattlePlayer;
 			WaitForPlayerTurn(mgr);
+			// A hand card's object shows its cost on its cost label from the start.
+			Assert.All(me.HandCardList, c => Assert.Equal(c.Cost.ToString(), c.BattleCardView.CardTemplate.NormalCostLabelTemp.text));
 			// Play points: as many as the player's turns (at most 10), full at the turn's start; each turn draws one card.
 			int pp = me.PpTotal, hand = me.HandCardList.Count;
 			Assert.True(pp >= 1 && me.Pp == pp);
