@@ -133,6 +133,9 @@ namespace Game.Tests
 			Assert.Equal(new[] { 100011050, 100111070 }, given.Select(c => c.CardId));
 			Assert.True(Runtime.RunUntil(() => third.GetState() == BattleMgrBase.STATE_TYPE.MAIN, 30f));
 			Assert.Empty(given.Intersect(third.BattlePlayer.HandCardList));
+			// On screen the new cards' objects lie in the hand and the given-back ones are out of it.
+			Assert.All(third.m_MulliganMgr.PlayerMlgCtrl.GetFirstDrawList(), c => Assert.Equal("Grid", c.BattleCardView.Transform.parent.name));
+			Assert.All(given, c => Assert.NotEqual("Grid", c.BattleCardView.Transform.parent.name));
 			// After the mulligan the battle is free: every affordable card is played and every follower attacks (a guard first).
 			var me = third.BattlePlayer;
 			for (int i = 0; i < 300 && !third.IsBattleEnd; i++) {

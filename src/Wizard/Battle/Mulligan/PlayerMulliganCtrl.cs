@@ -1,6 +1,7 @@
 // Stands for the local player's side of the mulligan: the opening draw, the cards marked to give back, and the swap with cards from the deck.
 using System.Collections.Generic;
 using System.Linq;
+using UnityEngine;
 using Wizard.Battle.View;
 using Wizard.Battle.View.Vfx;
 
@@ -95,7 +96,8 @@ namespace Wizard.Battle.Mulligan
 			return _CardSwapAndMoveToStaticPositionVfx(newList, oldList, true);
 		}
 
-		// After the swap the first-draw list holds the new hand cards and the hand's marks are refreshed.
+		// After the swap the first-draw list holds the new hand cards; on screen each given-back card's object goes back to the
+		// deck's holder and the new card takes its place in the hand, and the hand's marks are refreshed.
 		protected VfxBase _CardSwapAndMoveToStaticPositionVfx(IDictionary<int, BattleCardBase> newList, IList<BattleCardBase> oldList, bool isPlayer)
 		{
 			foreach (BattleCardBase old in oldList)
@@ -103,7 +105,21 @@ namespace Wizard.Battle.Mulligan
 				_firstDrawList.Remove(old);
 			}
 			_firstDrawList.AddRange(newList.Values);
-			return InstantVfx.Create(() => _player.UpdateHandCardsPlayability(!isPlayer));
+			List<BattleCardBase> olds = oldList.ToList(), news = newList.Values.ToList();
+			return InstantVfx.Create(() =>
+			{
+				BattleMgrBase battleMgr = BattleMgrBase.GetIns();
+				GameObject holder = _player.IsPlayer ? battleMgr.m_CardHolder : battleMgr.m_ECardHolder;
+				for (int i = 0; i < olds.Count; i++)
+				{
+					_player.BattleView.HandView.Replacement(olds[i].BattleCardView, news[i].BattleCardView, SwapTime);
+					olds[i].BattleCardView.Transform.parent = holder.transform;
+					olds[i].BattleCardView.Transform.localPosition = Vector3.zero;
+				}
+				_player.UpdateHandCardsPlayability(!isPlayer);
+			});
 		}
+
+		private const float SwapTime = 0.3f;
 	}
 }
