@@ -1,5 +1,6 @@
 // The engine rules the game's code relies on: message order, coroutine waits, Destroy at the end of the frame,
-// scene changes keeping DontDestroyOnLoad roots, serialized-field fill, and Raycast picking the nearest collider.
+// scene changes keeping DontDestroyOnLoad roots, serialized-field fill, Instantiate re-pointing references inside nested
+// serialized values, and Raycast picking the nearest collider.
 using System.Collections;
 using System.Collections.Generic;
 using UnityEngine;
@@ -20,6 +21,12 @@ namespace Game.Tests
 		void Update() { if (!Log.Contains("Update")) Log.Add("Update"); }
 		void OnDisable() { Log.Add("OnDisable"); }
 		void OnDestroy() { Log.Add("OnDestroy"); }
+	}
+
+	public class Labelled : MonoBehaviour
+	{
+		[System.Serializable] public struct Pair { public UILabel Label; public string Id; }
+		public Pair[] Pairs;
 	}
 
 	public class EngineRulesTests
@@ -69,6 +76,16 @@ namespace Game.Tests
 			Assert.NotNull(GameObject.Find("Keep"));
 			Assert.NotNull(GameObject.Find("Other"));
 			Assert.Null(GameObject.Find("Drop"));
+		}
+
+		[Fact]
+		public void InstantiateRepointsReferencesInsideNestedSerializedValues()
+		{
+			GameObject template = new GameObject("Template"), child = new GameObject("Child");
+			child.transform.parent = template.transform;
+			template.AddComponent<Labelled>().Pairs = new[] { new Labelled.Pair { Label = child.AddComponent<UILabel>(), Id = "A" } };
+			Labelled copy = Object.Instantiate(template).GetComponent<Labelled>();
+			Assert.Same(copy.transform.Find("Child").GetComponent<UILabel>(), copy.Pairs[0].Label);
 		}
 
 		[Fact]

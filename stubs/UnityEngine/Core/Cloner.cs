@@ -89,7 +89,7 @@ namespace UnityEngine
 
 		static bool IsSerializableClass(Type t)
 		{
-			return t.IsClass && t.IsSerializable && !typeof(Object).IsAssignableFrom(t) && t.Assembly != typeof(object).Assembly
+			return (t.IsClass || t.IsValueType && !t.IsEnum && t.Assembly != typeof(Object).Assembly) && t.IsSerializable && !typeof(Object).IsAssignableFrom(t) && t.Assembly != typeof(object).Assembly
 				&& !(t.Namespace ?? "").StartsWith("System");
 		}
 
@@ -104,7 +104,7 @@ namespace UnityEngine
 			Object o = v as Object;
 			if (o != null) { Object r; return map.TryGetValue(o, out r) ? r : o; }
 			Type t = v.GetType();
-			if (t.IsValueType || v is string) return v;
+			if (v is string || t.IsValueType && !IsSerializableClass(t)) return v;
 			if (depth >= MaxDepth) return Skip;
 			if (t.IsArray) {
 				Array a = (Array)v, copy = Array.CreateInstance(t.GetElementType(), a.Length);
