@@ -50,6 +50,9 @@ namespace Player
 				Point(menu, M, "InitButton", menu.transform.Find("FriendButton").gameObject);
 				Point(menu, M, "PopLabel", menu.transform.Find("PopSprite/PopLabel").gameObject);
 				Set(menu, M, "ButtonObject", FriendCategories.Select(b => menu.transform.Find(b).gameObject).ToArray());
+				string[] ids = { "OtherFriend_0002", "OtherFriend_0003", "OtherFriend_0004", "OtherFriend_0006", "OtherFriend_0001", "OtherFriend_0001", "Dia_Friend_009_Button", "Dia_Friend_005_Button" };
+				Set(go, F, "StaticTextLabel", FriendCategories.Select(b => "CategoryMenu/" + b + "/Label").Concat(new[] { "PlayerSearchObject/PlayerSearchButton/PlayerSearchButtonLabel", "AllSendApplyRemoveButton/AllSendApplyRemoveLabel", "AllGetApplyRemoveButton/AllGetApplyRemoveLabel" })
+					.Select((p, i) => new Wizard.UIFriend.Friend.LabelInfo { Label = go.transform.Find(p).GetComponent<UILabel>(), TextId = ids[i] }).ToArray());   // the fixed labels and their texts
 				string[] calls = { "FriendButtonCallBack", "ApplyButtonCallBack", "ApplyReceivedButtonCallBack", "BattleButtonCallBack", "SearchButtonCallBack" };
 				for (int i = 0; i < calls.Length; i++) OnClick(menu.transform.Find(FriendCategories[i]).gameObject, menu, M, calls[i]);
 				foreach (string p in new[] { "ScrollObject/ScrollContentsObject", "ScrollObject/ScrollAreaObject", "ScrollObject/ScrollContentsObject/ScrollViewObject", "ScrollObject/ScrollBarObject",

@@ -57,6 +57,7 @@ namespace Game.Tests
 			As("b");
 			Home.Open("Ren");
 			Open("Friend", "Friend");
+			Assert.Equal("Sent Requests", Home.Text(Menu + "/ApplyButton/Label"));
 			Click(Menu + "/SearchButton");
 			Player.Game.Type(Friend + "/PlayerSearchObject/UIInputObject", "999999999");
 			Click(Friend + "/PlayerSearchObject/PlayerSearchButton");
