@@ -11,10 +11,11 @@ namespace Game.Tests
 	public class HomeTests : GameTest
 	{
 		const string Dialog = Home.Dialog, Page = Home.Page, Mail = Home.Camera + "/Mail", Menu = Page + "/MenuSetting", Error = "_Game/SystemLayer/DialogClose(Clone)";
-		/// <summary>The home page with the notice it opens for a new user closed, the footer's other menu open and one of its buttons clicked.</summary>
+		/// <summary>The home page with the notice it opens for a new user (the information page, shown by the web view) closed, the footer's other menu open and one of its buttons clicked.</summary>
 		static void OpenMenu(string button)
 		{
 			Home.Open();
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find("_Game/WebViewManager/Page") != null && Home.Text("_Game/WebViewManager/Page").StartsWith("Welcome"), 10f));
 			Home.Press("Close");
 			Player.Game.Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Setting");
 			Assert.True(Home.Reach(Menu + "/" + button));
