@@ -42,7 +42,7 @@ namespace Player
 		}
 
 		/// <summary>A field of a plain serialized class (one the engine's fill leaves null when its constructor is not public):
-		/// a new one, under a child named after the field, with a child carrying each of its GameObject and component fields.</summary>
+		/// a new one, under a child named after the field (its m_parent), with a child carrying each of its other GameObject and component fields.</summary>
 		static void Plain(GameObject go, string type, string field)
 		{
 			Component c = go.GetComponent(T(type));
@@ -52,6 +52,7 @@ namespace Player
 			holder.transform.SetParent(go.transform, false);
 			foreach (var pf in f.FieldType.GetFields(System.Reflection.BindingFlags.Instance | System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.NonPublic)) {
 				if (pf.FieldType != typeof(GameObject) && !typeof(Component).IsAssignableFrom(pf.FieldType)) continue;
+				if (pf.Name == "m_parent") { pf.SetValue(o, holder); continue; }   // the object holding the parts, which the view shows and hides
 				var child = new GameObject(pf.Name);
 				child.transform.SetParent(holder.transform, false);
 				pf.SetValue(o, pf.FieldType == typeof(GameObject) ? (object)child : child.AddComponent(pf.FieldType));

@@ -38,9 +38,10 @@ namespace Game.Tests
 			Assert.Equal(guest, Wizard.RoomMatch.RoomUI.Room.OppoCtrl.Target.Name);
 			Assert.Equal("Aoi", Convert.ToString(((System.Collections.Generic.Dictionary<string, object>)Opponent.Data(b.Call("open_room_battle/enter_room", ("room_id", roomId)))["oppo_info"])["userName"]));
 
-			// the owner kicks the guest: the stand-in drops the visitor and the guest is told on the relay
+			// the owner kicks the guest: the stand-in drops the visitor, the owner's view hides the guest, and the guest is told on the relay
 			Wizard.RoomMatch.RoomUI.Room.OwnCtrl.KickRoom();
 			Assert.True(Runtime.RunUntil(() => b.Got("Kick") != null, 30f));
+			Assert.Null(Player.Game.Find(Room + "/m_enemyInfo/m_name"));
 			Assert.Equal(0, Player.Game.Server.Api.Lobby.Rooms[roomId].Visitor);
 			b.Close();
 			Assert.Empty(Home.Exceptions);
@@ -55,7 +56,7 @@ namespace Game.Tests
 			b.Call("account/update_name", ("name", "Ren"));
 			b.Call("open_room_battle/enter_room", ("room_id", roomId));
 			b.Emit("RoomEntry", 3, ("isFriend", 0));
-			Assert.True(Runtime.RunUntil(() => Home.Text(Room + "/m_enemyInfo/m_name") == "Ren", 30f));
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Room + "/m_enemyInfo/m_name") != null && Home.Text(Room + "/m_enemyInfo/m_name") == "Ren", 30f));
 			Home.Click(Room + "/m_btnDeckSelect");
 			Home.Click(Home.Dialog + "/DeckSelect(Clone)/TabeleBase/m_DefDeckListTable/0");
 			Home.Click(Home.Dialog + "/button1");
@@ -89,7 +90,7 @@ namespace Game.Tests
 			var result = Player.Game.Find(Home.Camera + "/Battle/BattleContainer/BattleUIContainer/BattleResultNew").GetComponent<BattleResultNewControl>();
 			Assert.True(Runtime.RunUntil(() => result.TitleWin.gameObject.activeInHierarchy, 30f));
 			Assert.True(Runtime.RunUntil(() => UIManager.GetInstance().IsCurrentScene(UIManager.ViewScene.Room) && Player.Game.Find(Room + "/m_labelRoomID") != null, 60f), string.Join("\n", Home.Exceptions));
-			Assert.True(Runtime.RunUntil(() => Home.Text(Room + "/m_enemyInfo/m_name") == "Ren", 30f));
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Room + "/m_enemyInfo/m_name") != null && Home.Text(Room + "/m_enemyInfo/m_name") == "Ren", 30f));
 
 			// the owner leaves by the top bar's back button and confirms: the room is closed and the guest told
 			Home.Click(Room + "/TopBar(Clone)/BackButton");
