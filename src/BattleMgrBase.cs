@@ -640,7 +640,7 @@ public abstract class BattleMgrBase
 
 	// Puts a scripted battle (tutorials, story) into a set state: who starts, leaders' life, play points, evolution points and waits, the turn count.
 	// The hand-size and turn-number pairs and drawFirst are kept by the scripts only: each side draws at each turn start, the scripts' decks in their order.
-	public void SetupInitialGameState(bool playerFirst, bool skipOpening, int playerLife, int playerPp, int enemyLife = 20, int enemyPp = 0, int playerEvolve = -1, int enemyEvolve = -1, int playerEvolveWait = -1, int enemyEvolveWait = -1, int playerHandMax = BattlePlayerBase.HAND_MAX, int enemyHandMax = BattlePlayerBase.HAND_MAX, int playerTurn = 0, int enemyTurn = 0, int turnCount = 0, bool drawFirst = true)
+	public void SetupInitialGameState(bool playerFirst, bool skipOpening, int playerLife, int enemyLife, int playerMaxLife = 20, int enemyMaxLife = 20, int playerEvolve = -1, int enemyEvolve = -1, int playerEvolveWait = -1, int enemyEvolveWait = -1, int playerPp = 0, int enemyPp = 0, int playerTurn = 0, int enemyTurn = 0, int turnCount = 0, bool drawFirst = true)
 	{
 		m_FirstFlg = playerFirst;
 		if (BattlePlayer.Class == null)
@@ -655,20 +655,20 @@ public abstract class BattleMgrBase
 			}
 		}
 		TurnCount = turnCount;
-		ApplyInitialState(BattlePlayer, playerLife, playerPp, playerEvolve, playerEvolveWait);
-		ApplyInitialState(BattleEnemy, enemyLife, enemyPp, enemyEvolve, enemyEvolveWait);
+		ApplyInitialState(BattlePlayer, playerLife, playerMaxLife, playerPp, playerEvolve, playerEvolveWait);
+		ApplyInitialState(BattleEnemy, enemyLife, enemyMaxLife, enemyPp, enemyEvolve, enemyEvolveWait);
 		if (skipOpening)
 		{
 			VfxMgr.RegisterSequentialVfx(ChangePhase(PhaseCreator.CreateMainPhase()));
 		}
 	}
 
-	private void ApplyInitialState(BattlePlayerBase player, int life, int pp, int evolve, int evolveWait)
+	private void ApplyInitialState(BattlePlayerBase player, int life, int maxLife, int pp, int evolve, int evolveWait)
 	{
 		ClassBattleCardBase classCard = player.Class as ClassBattleCardBase;
 		if (classCard != null)
 		{
-			classCard.SetLife(life);
+			classCard.SetLife(life, maxLife);
 		}
 		VfxMgr.RegisterImmediateVfx(player.SetPpTotal(pp, true));
 		// A side given no evolution points or wait (-1) keeps the standard ones of its turn order.

@@ -28,11 +28,11 @@ public class ClassBattleCardBase : BattleCardBase
 		Skills.Complete();
 	}
 
-	// Sets the current leader life (start of battle, recovery): above the max the max is raised, below it the rest counts as damage.
-	public void SetLife(int life)
+	// Sets the leader's max life and current life (start of battle): below the max the rest counts as damage.
+	public void SetLife(int life, int maxLife)
 	{
 		PlayerData.ClearParameterModifier();
-		PlayerData.SetBaseLife(System.Math.Max(life, ((ClassBuildInfo)m_buildInfo).life));
+		PlayerData.SetBaseLife(System.Math.Max(life, maxLife));
 		if (life < MaxLife)
 		{
 			PlayerData.DamageLife(MaxLife - life);
