@@ -47,15 +47,15 @@ namespace Wizard.Battle.Recovery
 			List<RecoveryOperationInfo> operations = RecoveryOperationInfo.ReadOperations(_record);
 			return InstantVfx.Create(() =>
 			{
-				ReplayMulligan(battleMgr.BattlePlayer, "player");
-				ReplayMulligan(battleMgr.BattleEnemy, "enemy");
+				ReplayMulligan(battleMgr.BattlePlayer, "player", battleMgr.m_CardHolder);
+				ReplayMulligan(battleMgr.BattleEnemy, "enemy", battleMgr.m_ECardHolder);
 				battleMgr.VfxMgr.RegisterSequentialVfx(InstantVfx.Create(() => ReplayFrom(battleMgr, operations, 0)));
 			});
 		}
 
 		// A side's recorded mulligan: each card given back (in the recorded order) takes the place of the next deck card of the
-		// hand it ended with, as the mulligan swapped them, and goes to the bottom of the deck.
-		private void ReplayMulligan(BattlePlayerBase player, string side)
+		// hand it ended with, as the mulligan swapped them, and goes to the bottom of the deck (its object to the deck's holder).
+		private void ReplayMulligan(BattlePlayerBase player, string side, UnityEngine.GameObject holder)
 		{
 			// a side whose mulligan ended after the record's last write has none to replay (nor to record again)
 			if (!_record.Keys.Contains(side + RecoveryOperationInfo.KEY_MULLIGAN_SUFFIX))
@@ -77,6 +77,8 @@ namespace Wizard.Battle.Recovery
 				player.HandCardList[player.HandCardList.IndexOf(card)] = stock[i];
 				player.DeckCardList.Add(card);
 				player.BattleView.HandView.Replacement(card.BattleCardView, stock[i].BattleCardView, 0f);
+				card.BattleCardView.Transform.parent = holder.transform;
+				card.BattleCardView.Transform.localPosition = UnityEngine.Vector3.zero;
 				given.Add(card);
 			}
 			// recorded again, as the mulligan records itself, so the record goes on with it
@@ -125,6 +127,8 @@ namespace Wizard.Battle.Recovery
 			{
 				VfxWith<BattleCardBase> created = battleMgr.DynamicCreateCard(op.CardId, false, RealTimeNetworkBattleAgent.NetworkCardPlaceState.None, card.Index, true);
 				enemy.ReplaceInHand(card, created.Value);
+				enemy.BattleView.HandView.Replacement(card.BattleCardView, created.Value.BattleCardView, 0f);
+				UnityEngine.Object.Destroy(card.BattleCardView.GameObject);
 				battleMgr.VfxMgr.RegisterSequentialVfx(created.Vfx);
 				card = created.Value;
 			}
