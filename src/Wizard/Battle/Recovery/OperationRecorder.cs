@@ -87,6 +87,15 @@ namespace Wizard.Battle.Recovery
 
 		public void RecordTurnEnd() { AddOperation(RecoveryOperationInfo.OP_TURN_END, null, null); }
 
+		// A chosen target belongs to the operation recorded last (the play or evolution that waited for it).
+		public void RecordSelectTarget(BattleCardBase target, bool isPlayer)
+		{
+			JsonData op = _operations[_operations.Count - 1];
+			op["target"] = target.Index;
+			op["target_is_player"] = target.IsPlayer;
+			Save();
+		}
+
 		public void RecordSkillTargets(IEnumerable<BattleCardBase> targetCards)
 		{
 			var op = NewOperation(RecoveryOperationInfo.OP_SKILL_TARGET);

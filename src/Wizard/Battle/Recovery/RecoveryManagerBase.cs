@@ -135,7 +135,21 @@ namespace Wizard.Battle.Recovery
 			switch (op.Type)
 			{
 			case RecoveryOperationInfo.OP_PLAY:
+				// a play left waiting for its target never went out: the card stays in hand, to be played again
+				if (op.TargetIndex < 0 && card.Skills.CheckWhenPlaySelectTargetSkillCondition)
+				{
+					break;
+				}
 				battleMgr.VfxMgr.RegisterSequentialVfx(battleMgr.OperateMgr.SetCard(card, op.IsPlayer));
+				// the recorded target is chosen again, as a received play's is (the user's choice ends as its touch ends it)
+				if (op.TargetIndex >= 0)
+				{
+					if (op.IsPlayer)
+					{
+						battleMgr.BattlePlayer.PlayerBattleView.StopShowSelect(card, true, false);
+					}
+					battleMgr.VfxMgr.RegisterSequentialVfx(battleMgr.OperateMgr.BattleCardSelect(card, FindCard(battleMgr, op.TargetIsPlayer, op.TargetIndex), op.IsPlayer));
+				}
 				break;
 			case RecoveryOperationInfo.OP_ATTACK:
 				battleMgr.VfxMgr.RegisterSequentialVfx(battleMgr.OperateMgr.Attack(card, FindCard(battleMgr, op.TargetIsPlayer, op.TargetIndex), op.IsPlayer));

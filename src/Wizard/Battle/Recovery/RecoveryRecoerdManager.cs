@@ -146,6 +146,7 @@ namespace Wizard.Battle.Recovery
 			battleMgr.BattlePlayer.OnMulliganEnd += _recorder.RecordPlayerMulliganReplaceCards;
 			battleMgr.BattleEnemy.OnMulliganEnd += _recorder.RecordEnemyMulliganReplaceCards;
 			battleMgr.OperateMgr.OnSetCardSuccess += _recorder.RecordPlay;
+			battleMgr.OperateMgr.OnBattleCardSelect += _recorder.RecordSelectTarget;
 			battleMgr.OperateMgr.OnAttack += _recorder.RecordAttack;
 			battleMgr.OperateMgr.OnEvolveSuccess += _recorder.RecordEvolve;
 			battleMgr.OperateMgr.OnTurnEnd += _recorder.RecordTurnEnd;
