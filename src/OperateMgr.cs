@@ -103,16 +103,15 @@ public class OperateMgr
 		}
 		var seq = SequentialVfxPlayer.Create();
 		seq.Register(owner.RecordEvolution(card, false));
+		// As a play's, the player's evolve is told before the card's evolve skills ask for targets; its effects follow the evolve's.
+		VfxBase told = isPlayer && OnPlayerEvolve != null ? OnPlayerEvolve.GetAllFuncVfxResults() : NullVfx.GetInstance();
 		seq.Register(card.Evolution(false, _battleMgr.SkillProcessor));
 		seq.Register(ProcessSkillsAndJudge(isPlayer));
 		if (OnEvolveSuccess != null)
 		{
 			OnEvolveSuccess(card);
 		}
-		if (isPlayer && OnPlayerEvolve != null)
-		{
-			seq.Register(OnPlayerEvolve.GetAllFuncVfxResults());
-		}
+		seq.Register(told);
 		return seq;
 	}
 
