@@ -62,6 +62,10 @@ namespace Game.Tests
 			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is NetworkBattleMgr && BattleMgrBase.GetIns() != left && BattleMgrBase.GetIns().GetState() == BattleMgrBase.STATE_TYPE.MAIN
 				&& BattleMgrBase.GetIns().BattlePlayer.InPlayCards.Any(c => c.Index == played.Index && c.CardId == played.CardId), 60f), string.Join("\n", Home.Exceptions));
 			Assert.Contains("\"play\"", File.ReadAllText(RecoveryFile));
+			// every hand card, a replayed draw's too, is in its place in the hand (B/HandDeck/Grid), to be pressed
+			var me = BattleMgrBase.GetIns().BattlePlayer;
+			Assert.True(Runtime.RunUntil(() => me.HandCardList.All(c => c.BattleCardView.Transform.parent.name == "Grid"
+				&& Enumerable.Range(0, me.HandCardList.Count).Any(i => (c.BattleCardView.Transform.localPosition - me.HandControl.GetHandCardPos(i)).magnitude < 0.01f)), 10f));
 			b.Close();
 			Assert.Empty(Home.Exceptions);
 		}

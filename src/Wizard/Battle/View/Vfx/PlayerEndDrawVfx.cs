@@ -19,6 +19,7 @@ namespace Wizard.Battle.View.Vfx
 					parallel.Register(InstantVfx.Create(() =>
 					{
 						GameMgr.GetIns().GetSoundMgrIns().PlaySe(Se.TYPE.SET_CARD_TO_HAND);
+						iTween.Stop(drawCard.BattleCardView.GameObject);
 						player.BattleView.HandView.AddCardToView(drawCard.BattleCardView, InHandTime);
 						player.HandControl.AttachCardView(drawCard.BattleCardView);
 						drawCard.SetOnDraw(false);
