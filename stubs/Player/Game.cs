@@ -82,9 +82,15 @@ namespace Player
 		{
 			GameObject go = Find(path);
 			if (go == null) throw new ArgumentException("no active object " + path);
-			Collider collider = go.GetComponent<Collider>();
-			if (collider == null || collider.enabled) go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
+			if (Touchable(go)) go.SendMessage("OnClick", SendMessageOptions.DontRequireReceiver);
 			Runtime.Step();
+		}
+
+		/// <summary>Whether NGUI's touch hits the object: not when its collider is disabled (a disabled button).</summary>
+		static bool Touchable(GameObject go)
+		{
+			Collider collider = go.GetComponent<Collider>();
+			return collider == null || collider.enabled;
 		}
 
 		/// <summary>Fills an input and submits it.</summary>
@@ -102,7 +108,7 @@ namespace Player
 
 		/// <summary>The finger (and the mouse's left button) at an object's place on the screen, as the engine's Input gives it:
 		/// pressed, moved while held, or lifted (at its last place when no object is named), NGUI's OnPress going to the pressed
-		/// object; then one frame runs.</summary>
+		/// object as a click goes (not to a disabled collider); then one frame runs.</summary>
 		public static void Touch(string path, bool down, TouchPhase phase)
 		{
 			GameObject go = null;
@@ -114,8 +120,8 @@ namespace Player
 			InputState.MouseButtons[0] = down;
 			InputState.Touches.Clear();
 			InputState.Touches.Add(new UnityEngine.Touch { fingerId = 0, position = InputState.MousePosition, phase = phase });
-			// NGUI's camera tells the pressed widget, and the same one when the finger lifts.
-			if (phase == TouchPhase.Began) pressed = go;
+			// NGUI's camera tells the pressed widget (none on a disabled collider), and the same one when the finger lifts.
+			if (phase == TouchPhase.Began) pressed = go != null && Touchable(go) ? go : null;
 			if (phase != TouchPhase.Moved && pressed != null) pressed.SendMessage("OnPress", down, SendMessageOptions.DontRequireReceiver);
 			Runtime.Step();
 			if (!down) { InputState.Touches.Clear(); pressed = null; }
