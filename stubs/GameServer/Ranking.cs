@@ -46,7 +46,7 @@ namespace GameServer
 
 		const string ClassWin = "class_win_";
 
-		/// <summary>A user's running total of a monthly list's score: rank wins, a class's wins (class_win_ID), master points, best 2Pick run.</summary>
+		/// <summary>A user's running total of a monthly list's score: rank wins, a class's wins (class_win_ID), master points; and the season's best 2Pick run.</summary>
 		static int Total(User u, string key)
 		{
 			switch (key) {
@@ -62,7 +62,7 @@ namespace GameServer
 		static int Base(User u, string key) { int v; return u.SeasonBase.TryGetValue(key, out v) ? v : 0; }
 
 		/// <summary>At the first request of a new month the season before it ends: each user's scores in it are kept, and the
-		/// new season counts from the totals as they stand.</summary>
+		/// new season counts from the totals as they stand (the best 2Pick run from none: a season's best, not a growth).</summary>
 		public static void Roll(Store db)
 		{
 			int now = (int)Period(0)["id"];
@@ -70,6 +70,7 @@ namespace GameServer
 			if (db.Season != 0)
 				foreach (User u in db.Users.Values) {
 					u.Seasons[db.Season] = Keys(u).ToDictionary(k => k, k => Total(u, k) - Base(u, k));
+					u.Stats.Remove("arena_best");
 					u.SeasonBase = Keys(u).ToDictionary(k => k, k => Total(u, k));
 				}
 			db.Season = now;
