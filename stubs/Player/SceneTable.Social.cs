@@ -30,7 +30,8 @@ namespace Player
 		}
 
 		/// <summary>The friend view: the category menu (friends, sent and received requests, played together, search), the
-		/// wrapped list of rows (FriendData, each pointing back at the view), the search input and the dialog's player card.</summary>
+		/// wrapped list of rows (FriendData, each pointing back at the view) with the requests' cancel-all and reject-all buttons
+		/// (the search hides the list and them), the search input and the dialog's player card.</summary>
 		static ObjectSpec Friend()
 		{
 			const string F = "Wizard.UIFriend.Friend", M = "Wizard.UIFriend.FriendCategoryMenu";
@@ -39,11 +40,11 @@ namespace Player
 				O("ScrollObject").With(O("ScrollAreaObject"), O("ScrollContentsObject", "UISprite").With(
 					O("ScrollViewObject", "UIPanel", "UIScrollView").With(O("WrapContents", "UIWrapContent").With(Enumerable.Range(0, 5).Select(i => FriendRow("Row" + i)).ToArray()),
 						O("WrapScrollbarSize", "WrapContentsScrollBarSize", "UIWidget"))),
-					O("ScrollBarObject", "UIScrollBarWrapContent").With(O("Bar", "UISprite"))),
+					O("ScrollBarObject", "UIScrollBarWrapContent").With(O("Bar", "UISprite")),
+					O("AllSendApplyRemoveButton", "UIButton", "TweenColor", "UnityEngine.BoxCollider").With(O("AllSendApplyRemoveLabel", "UILabel")),
+					O("AllGetApplyRemoveButton", "UIButton", "TweenColor", "UnityEngine.BoxCollider").With(O("AllGetApplyRemoveLabel", "UILabel"))),
 				O("PlayerSearchObject").With(O("UIInputObject", "UIInput", "UnityEngine.BoxCollider"), Button("PlayerSearchButton").With(O("PlayerSearchButtonLabel", "UILabel"))),
-				O("NoneObject", "UISprite").With(O("NoneLabel", "UILabel")),
-				O("AllSendApplyRemoveButton", "UIButton", "TweenColor", "UnityEngine.BoxCollider").With(O("AllSendApplyRemoveLabel", "UILabel")),
-				O("AllGetApplyRemoveButton", "UIButton", "TweenColor", "UnityEngine.BoxCollider").With(O("AllGetApplyRemoveLabel", "UILabel"))
+				O("NoneObject", "UISprite").With(O("NoneLabel", "UILabel"))
 			).Do(go => {
 				GameObject menu = go.transform.Find("CategoryMenu").gameObject;
 				Point(menu, M, "FriendScript", go);
@@ -51,12 +52,12 @@ namespace Player
 				Point(menu, M, "PopLabel", menu.transform.Find("PopSprite/PopLabel").gameObject);
 				Set(menu, M, "ButtonObject", FriendCategories.Select(b => menu.transform.Find(b).gameObject).ToArray());
 				string[] ids = { "OtherFriend_0002", "OtherFriend_0003", "OtherFriend_0004", "OtherFriend_0006", "OtherFriend_0001", "OtherFriend_0001", "Dia_Friend_009_Button", "Dia_Friend_005_Button" };
-				Set(go, F, "StaticTextLabel", FriendCategories.Select(b => "CategoryMenu/" + b + "/Label").Concat(new[] { "PlayerSearchObject/PlayerSearchButton/PlayerSearchButtonLabel", "AllSendApplyRemoveButton/AllSendApplyRemoveLabel", "AllGetApplyRemoveButton/AllGetApplyRemoveLabel" })
+				Set(go, F, "StaticTextLabel", FriendCategories.Select(b => "CategoryMenu/" + b + "/Label").Concat(new[] { "PlayerSearchObject/PlayerSearchButton/PlayerSearchButtonLabel", "ScrollObject/AllSendApplyRemoveButton/AllSendApplyRemoveLabel", "ScrollObject/AllGetApplyRemoveButton/AllGetApplyRemoveLabel" })
 					.Select((p, i) => new Wizard.UIFriend.Friend.LabelInfo { Label = go.transform.Find(p).GetComponent<UILabel>(), TextId = ids[i] }).ToArray());   // the fixed labels and their texts
 				string[] calls = { "FriendButtonCallBack", "ApplyButtonCallBack", "ApplyReceivedButtonCallBack", "BattleButtonCallBack", "SearchButtonCallBack" };
 				for (int i = 0; i < calls.Length; i++) OnClick(menu.transform.Find(FriendCategories[i]).gameObject, menu, M, calls[i]);
 				foreach (string p in new[] { "ScrollObject/ScrollContentsObject", "ScrollObject/ScrollAreaObject", "ScrollObject/ScrollContentsObject/ScrollViewObject", "ScrollObject/ScrollBarObject",
-					"NoneObject/NoneLabel", "AllSendApplyRemoveButton/AllSendApplyRemoveLabel", "AllGetApplyRemoveButton/AllGetApplyRemoveLabel", "PlayerSearchObject/UIInputObject", "PlayerSearchObject/PlayerSearchButton",
+					"NoneObject/NoneLabel", "ScrollObject/AllSendApplyRemoveButton", "ScrollObject/AllGetApplyRemoveButton", "ScrollObject/AllSendApplyRemoveButton/AllSendApplyRemoveLabel", "ScrollObject/AllGetApplyRemoveButton/AllGetApplyRemoveLabel", "PlayerSearchObject/UIInputObject", "PlayerSearchObject/PlayerSearchButton",
 					"PlayerSearchObject/PlayerSearchButton/PlayerSearchButtonLabel", "ScrollObject/ScrollContentsObject/ScrollViewObject/WrapContents", "ScrollObject/ScrollContentsObject/ScrollViewObject/WrapScrollbarSize" })
 					Point(go, F, p.Substring(p.LastIndexOf('/') + 1), go.transform.Find(p).gameObject);
 				Point(go, F, "FriendInfoObject", Resources.Load<GameObject>("Template/Friend/FriendInfoObject"));
@@ -67,8 +68,8 @@ namespace Player
 				var input = go.transform.Find("PlayerSearchObject/UIInputObject").GetComponent<UIInput>();
 				input.onChange.Add(new EventDelegate(go.GetComponent(T(F)) as MonoBehaviour, "PlayerSearchInputOnChange"));
 				OnClick(go.transform.Find("PlayerSearchObject/PlayerSearchButton").gameObject, go, F, "SearchButtonClickCallback");
-				OnClick(go.transform.Find("AllSendApplyRemoveButton").gameObject, go, F, "FriendApplyAllRemoveButtonCallBack");
-				OnClick(go.transform.Find("AllGetApplyRemoveButton").gameObject, go, F, "FriendGetApplyAllRemoveButtonCallBack");
+				OnClick(go.transform.Find("ScrollObject/AllSendApplyRemoveButton").gameObject, go, F, "FriendApplyAllRemoveButtonCallBack");
+				OnClick(go.transform.Find("ScrollObject/AllGetApplyRemoveButton").gameObject, go, F, "FriendGetApplyAllRemoveButtonCallBack");
 			});
 		}
 

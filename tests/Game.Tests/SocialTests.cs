@@ -70,6 +70,8 @@ namespace Game.Tests
 			Click(Dialog + "/button1");
 			Click(Menu + "/ApplyButton");
 			Assert.Equal("Aoi", Row(0));
+			Click(Menu + "/SearchButton");
+			Assert.DoesNotContain("AllSendApplyRemoveButton", Player.Game.Tree());   // the sent requests' Cancel All stays with its list
 
 			As("a");
 			Login("Aoi");
