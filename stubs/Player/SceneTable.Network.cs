@@ -32,13 +32,19 @@ namespace Player
 			Template("Wizard.RoomMatch.RoomUI", "_DeckViewPrefab", O("DeckView", "UICardList").With(O("_itemTemplate", "NguiObjs").With(Labels(3).Concat(new[] { O("Header", "UITexture") }).ToArray())
 				.Do(go => { Objs(go, null, null, Names("Label", 3), null); Textures(go, "Header"); })));
 			Runtime.RegisterPrefab("UI/Room", O("Room", "Wizard.RoomMatch.RoomUI").With(
-				O("m_btnReady", "UISprite", "UIButton", "UnityEngine.BoxCollider").With(O("Label", "UILabel")), O("_kickButton", "UIButton", "UnityEngine.BoxCollider").With(O("Label", "UILabel"))).Do(go => {
+				O("m_btnReady", "UISprite", "UIButton", "UnityEngine.BoxCollider").With(Caption("Label", "RoomBattle_0022")), O("_kickButton", "UIButton", "UnityEngine.BoxCollider").With(Caption("Label", "RoomBattle_0043"))).Do(go => {
 				Prefabs(go, "Wizard.RoomMatch.RoomUI");
 				Plain(go, "Wizard.RoomMatch.RoomUI", "m_playerInfo");
 				Plain(go, "Wizard.RoomMatch.RoomUI", "m_enemyInfo");
 				SocialRoom(go);
 				RoomDraft(go);
 			}));
+		}
+
+		/// <summary>A label holding fixed text, as a prefab does: the system text of the id, set at its start (StaticTextForUILabel).</summary>
+		static ObjectSpec Caption(string name, string textId)
+		{
+			return O(name, "UILabel", "StaticTextForUILabel").Do(go => Set(go, "StaticTextForUILabel", "m_textID", textId));
 		}
 
 		/// <summary>A field of a plain serialized class (one the engine's fill leaves null when its constructor is not public):

@@ -18,8 +18,8 @@ namespace Player
 			Runtime.RegisterPrefab("UI/Friend", Friend());
 			RegisterProfile();
 			RegisterRanking();
-			Runtime.RegisterPrefab("Template/MyPageUINew/InviteReceiveDialogPrefab", InviteList("RoomInviteReceiveDialog", "RoomInviteReceiveDialog", "RoomInviteFriendColum"));
-			Runtime.RegisterPrefab("Template/RoomInviteFriend/_FriendDialogPrefab", InviteList("RoomInviteDialog", "Wizard.RoomMatch.RoomInviteDialog", "RoomInviteFriendColum").Then(go =>
+			Runtime.RegisterPrefab("Template/MyPageUINew/InviteReceiveDialogPrefab", InviteList("RoomInviteReceiveDialog", "RoomInviteReceiveDialog", "RoomInviteFriendColum", "RoomBattle_0003"));
+			Runtime.RegisterPrefab("Template/RoomInviteFriend/_FriendDialogPrefab", InviteList("RoomInviteDialog", "Wizard.RoomMatch.RoomInviteDialog", "RoomInviteFriendColum", "RoomBattle_0058").Then(go =>
 				Point(go, "Wizard.RoomMatch.RoomInviteDialog", "_inviteCheckDialogPrefab", Resources.Load<GameObject>("Template/Friend/FriendInfoObject"))));
 		}
 
@@ -191,12 +191,12 @@ namespace Player
 			OnClick(invite.transform.Find("_InviteCancelButtonRootObject").gameObject, invite, I, "OnClickInviteCancel");
 		}
 
-		/// <summary>A list of players in a dialog (the room invitation lists): the wrapped rows, each with its button and
+		/// <summary>A list of players in a dialog (the room invitation lists): the wrapped rows, each with its button (its fixed label) and
 		/// underline, in a clipped scroll view, with the scroll bar and area the list hides when all rows fit.</summary>
-		static ObjectSpec InviteList(string name, string type, string row)
+		static ObjectSpec InviteList(string name, string type, string row, string buttonTextId)
 		{
 			return O(name, type).With(O("ScrollViewObject", "UIPanel", "UIScrollView").With(
-					O("WrapContents", "UIWrapContent").With(Enumerable.Range(0, 5).Select(i => O("Row" + i, row).With(Button("ButtonObject").With(O("ButtonLabel", "UILabel")))
+					O("WrapContents", "UIWrapContent").With(Enumerable.Range(0, 5).Select(i => O("Row" + i, row).With(Button("ButtonObject").With(Caption("ButtonLabel", buttonTextId)))
 						.Do(go => Point(go, row, "ButtonLabel", go.transform.Find("ButtonObject/ButtonLabel").gameObject))).ToArray()),
 					O("WrapScrollbarSize", "WrapContentsScrollBarSize", "UIWidget")),
 				O("ScrollBarObject", "UIScrollBarWrapContent").With(O("Bar", "UISprite")), O("ScrollAreaObject")).Do(go => {

@@ -208,6 +208,7 @@ namespace Game.Tests
 			int roomId = int.Parse(Home.Text(Room + "/m_labelRoomID"));
 			Click(Invite + "/_InviteButtonObject");
 			Assert.Equal("Ren", Home.Text(Dialog + "/RoomInviteDialog(Clone)/ScrollViewObject/WrapContents/0/FriendName"));
+			Assert.Equal("Invite", Home.Text(Dialog + "/RoomInviteDialog(Clone)/ScrollViewObject/WrapContents/0/ButtonObject/ButtonLabel"));
 			Click(Dialog + "/RoomInviteDialog(Clone)/ScrollViewObject/WrapContents/0/ButtonObject");
 			PressTop();   // invite Ren
 			PressTop();   // invitation sent
