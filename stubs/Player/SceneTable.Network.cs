@@ -34,6 +34,7 @@ namespace Player
 			Runtime.RegisterPrefab("UI/Room", O("Room", "Wizard.RoomMatch.RoomUI").With(
 				O("m_btnReady", "UISprite", "UIButton", "UnityEngine.BoxCollider").With(Caption("Label", "RoomBattle_0022")), O("_kickButton", "UIButton", "UnityEngine.BoxCollider").With(Caption("Label", "RoomBattle_0043"))).Do(go => {
 				Prefabs(go, "Wizard.RoomMatch.RoomUI");
+				OnClick(go.transform.Find("_kickButton").gameObject, go, "Wizard.RoomMatch.RoomUI", "KickButtonCallBack");
 				Plain(go, "Wizard.RoomMatch.RoomUI", "m_playerInfo");
 				Plain(go, "Wizard.RoomMatch.RoomUI", "m_enemyInfo");
 				SocialRoom(go);

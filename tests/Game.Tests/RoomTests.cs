@@ -38,8 +38,9 @@ namespace Game.Tests
 			Assert.Equal(guest, Wizard.RoomMatch.RoomUI.Room.OppoCtrl.Target.Name);
 			Assert.Equal("Aoi", Convert.ToString(((System.Collections.Generic.Dictionary<string, object>)Opponent.Data(b.Call("open_room_battle/enter_room", ("room_id", roomId)))["oppo_info"])["userName"]));
 
-			// the owner kicks the guest: the stand-in drops the visitor, the owner's view hides the guest, and the guest is told on the relay
-			Wizard.RoomMatch.RoomUI.Room.OwnCtrl.KickRoom();
+			// the owner kicks the guest (its button, confirmed): the stand-in drops the visitor, the owner's view hides the guest, and the guest is told on the relay
+			Home.Click(Room + "/_kickButton");
+			Home.Click(Home.Dialog + "/button1");
 			Assert.True(Runtime.RunUntil(() => b.Got("Kick") != null, 30f));
 			Assert.Null(Player.Game.Find(Room + "/m_enemyInfo/m_name"));
 			Assert.Equal(0, Player.Game.Server.Api.Lobby.Rooms[roomId].Visitor);
