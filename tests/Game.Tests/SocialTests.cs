@@ -70,6 +70,8 @@ namespace Game.Tests
 			Click(Dialog + "/button1");
 			Click(Menu + "/ApplyButton");
 			Assert.Equal("Aoi", Row(0));
+			Click(Menu + "/SearchButton");
+			Assert.DoesNotContain("AllSendApplyRemoveButton", Player.Game.Tree());   // the sent requests' Cancel All stays with its list
 
 			As("a");
 			Login("Aoi");
@@ -206,6 +208,7 @@ namespace Game.Tests
 			int roomId = int.Parse(Home.Text(Room + "/m_labelRoomID"));
 			Click(Invite + "/_InviteButtonObject");
 			Assert.Equal("Ren", Home.Text(Dialog + "/RoomInviteDialog(Clone)/ScrollViewObject/WrapContents/0/FriendName"));
+			Assert.Equal("Invite", Home.Text(Dialog + "/RoomInviteDialog(Clone)/ScrollViewObject/WrapContents/0/ButtonObject/ButtonLabel"));
 			Click(Dialog + "/RoomInviteDialog(Clone)/ScrollViewObject/WrapContents/0/ButtonObject");
 			PressTop();   // invite Ren
 			PressTop();   // invitation sent
