@@ -258,12 +258,13 @@ public abstract class SkillBase
 		return infos.ToList();
 	}
 
-	// Cards the user (or AI) may pick: not dead, selectable, and not an opponent's card that skills cannot focus.
+	// Cards the user (or AI) may pick: not dead, not an opponent's card that skills cannot focus, and for the user's own
+	// choice selectable (a tutorial step names the card the user picks; its scripted enemy names its own).
 	public IEnumerable<BattleCardBase> GetSelectableCards(BattlePlayerReadOnlyInfoPair playerInfoPair, SkillConditionCheckerOption option)
 	{
 		bool ownerIsPlayer = SkillPrm.ownerCard.IsPlayer;
 		return ToBattleCards(GetCandidateInfos(playerInfoPair, option).Where(c => !(c.CantBeFocusedSkill && c.IsPlayer != ownerIsPlayer)))
-			.Where(c => !c.IsDead && c.AreCanBeSelectedConditionsFulfilled)
+			.Where(c => !c.IsDead && (!ownerIsPlayer || c.AreCanBeSelectedConditionsFulfilled))
 			.ToList();
 	}
 
