@@ -178,6 +178,8 @@ namespace Game.Tests
 			var mgr = SkipScenarioTo<Tutorial1BattleMgr>();
 			Assert.True(Runtime.RunUntil(() => mgr.GetState() == BattleMgrBase.STATE_TYPE.MAIN, 60f), string.Join("\n", Home.Exceptions));
 			var me = mgr.BattlePlayer;
+			// The player goes first: its evolution points show the first side's two pips.
+			Assert.Null(Player.Game.Find(B + "Battle3DContainer/EpPanel#0/Ep2"));
 			// The scripted deck is dealt in order: the first turn's popup, then the one card the step names.
 			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Home.Dialog + "/button1") != null, 30f));
 			var card = me.HandCardList.Single();

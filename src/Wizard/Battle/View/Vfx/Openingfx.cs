@@ -263,8 +263,8 @@ namespace Wizard.Battle.View.Vfx
                     var player = btlMgrIns.BattlePlayer;
                     var enemy = btlMgrIns.BattleEnemy;
 
-                    player.StatusPanelControl.ShowPpEp(player.IsSelfTurn);
-                    enemy.StatusPanelControl.ShowPpEp(enemy.IsSelfTurn);
+                    player.StatusPanelControl.ShowPpEp(player.IsFirst);
+                    enemy.StatusPanelControl.ShowPpEp(enemy.IsFirst);
                 }));
             }
         }
