@@ -32,9 +32,14 @@ namespace Player
 			Template("Wizard.RoomMatch.RoomUI", "_DeckViewPrefab", O("DeckView", "UICardList").With(O("_itemTemplate", "NguiObjs").With(Labels(3).Concat(new[] { O("Header", "UITexture") }).ToArray())
 				.Do(go => { Objs(go, null, null, Names("Label", 3), null); Textures(go, "Header"); })));
 			Runtime.RegisterPrefab("UI/Room", O("Room", "Wizard.RoomMatch.RoomUI").With(
-				O("m_btnReady", "UISprite", "UIButton", "UnityEngine.BoxCollider").With(Caption("Label", "RoomBattle_0022")), O("_kickButton", "UIButton", "UnityEngine.BoxCollider").With(Caption("Label", "RoomBattle_0043"))).Do(go => {
+				O("m_btnReady", "UISprite", "UIButton", "UnityEngine.BoxCollider").With(Caption("Label", "RoomBattle_0022")), O("m_btnCancelReady", "UISprite", "UnityEngine.BoxCollider").With(Caption("Label", "Common_0005")),
+				O("_kickButton", "UIButton", "UnityEngine.BoxCollider").With(Caption("Label", "RoomBattle_0043")), O("_FrinedAddButton", "UIButton", "UnityEngine.BoxCollider").With(Caption("Label", "OtherFriend_0005")),
+				O("FriendTaskClass", "Wizard.UIFriend.FriendTask")).Do(go => {
 				Prefabs(go, "Wizard.RoomMatch.RoomUI");
 				OnClick(go.transform.Find("_kickButton").gameObject, go, "Wizard.RoomMatch.RoomUI", "KickButtonCallBack");
+				OnClick(go.transform.Find("_FrinedAddButton").gameObject, go, "Wizard.RoomMatch.RoomUI", "FriendApplyButtonCallBack");
+				// the friend request's dialog shows the player's card (the friend view's)
+				Point(go.transform.Find("FriendTaskClass").gameObject, "Wizard.UIFriend.FriendTask", "_dialogSetObject", Resources.Load<GameObject>("Template/Friend/FriendInfoObject"));
 				Plain(go, "Wizard.RoomMatch.RoomUI", "m_playerInfo");
 				Plain(go, "Wizard.RoomMatch.RoomUI", "m_enemyInfo");
 				SocialRoom(go);

@@ -1,4 +1,4 @@
-// Private rooms: created, entered by id, kicked, left and closed; the room battle to its result and back to the room; the 2Pick room's draft.
+// Private rooms: created, entered by id (a friend request sent from it), kicked, left and closed; the room battle to its result and back to the room; the 2Pick room's draft.
 using System;
 using System.Collections.Generic;
 using System.Linq;
@@ -127,6 +127,12 @@ namespace Game.Tests
 			Assert.Equal(Wizard.PlayerStaticData.UserViewerID, Player.Game.Server.Api.Lobby.Rooms[roomId].Visitor);
 			Assert.True(Runtime.RunUntil(() => Home.Text(Room + "/m_enemyInfo/m_name") == "Ren", 30f));
 			Assert.True(Runtime.RunUntil(() => b.Got("RoomEntry") != null, 30f));
+
+			// the guest's friend request button (they are not friends) and its Send: the stand-in holds the request to the owner
+			Home.Click(Room + "/_FrinedAddButton");
+			Home.Click(Home.Dialog + "/button1");
+			Assert.True(Runtime.RunUntil(() => Player.Game.Server.Db.Applies.Any(a => a.From == Wizard.PlayerStaticData.UserViewerID && a.To == b.ViewerId), 30f));
+			Home.Click(Home.Dialog + "/button1");
 
 			// the guest leaves by the top bar's back button: the room stays the owner's, without a visitor, and the owner is told
 			Home.Click(Room + "/TopBar(Clone)/BackButton");
