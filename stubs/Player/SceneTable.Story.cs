@@ -12,11 +12,12 @@ namespace Player
 			// A new user's first view (tutorial step 1): the typewriter runs on the prologue label; BgArea is tapped on.
 			Runtime.RegisterPrefab("UI/Prologue", O("Prologue", "Wizard.Prologue").With(O("BgArea", "UIButton", "UnityEngine.BoxCollider"),
 				O("m_PrologueLabel", "UILabel", "TypewriterEffect")).Do(go => Point(go, "Wizard.Prologue", "m_PrologueTypeWriter", go.transform.Find("m_PrologueLabel").gameObject)));
-			// The map: a chapter row (frame, unselected and cleared-mask sprites, name and clear labels, tap-effect locator) is copied per open chapter.
+			// The map: a chapter row (its button and collider on the row itself: a tap selects it, or opens the selected one; frame,
+			// unselected and cleared-mask sprites, name and clear labels, tap-effect locator) is copied per open chapter.
 			Runtime.RegisterPrefab("UI/AreaSelect", O("AreaSelect", "AreaSelectUI").With(O("ChapterListScrollView", "UIScrollView", "UIPanel"),
-				O("ChapterListObj", "NguiObjs", "UIDragScrollView").With(O("Frame", "UISprite", "UIButton", "UnityEngine.BoxCollider"), O("Unselect", "UISprite"),
+				O("ChapterListObj", "NguiObjs", "UIDragScrollView", "UIButton", "UnityEngine.BoxCollider").With(O("Frame", "UISprite"), O("Unselect", "UISprite"),
 					O("ClearedMask", "UISprite"), O("NameLabel", "UILabel"), O("ClearLabel", "UILabel"), O("TapEffectLocator"))
-					.Do(go => Objs(go, new[] { "TapEffectLocator" }, new[] { "Frame", "Unselect", "ClearedMask" }, new[] { "NameLabel", "ClearLabel" }, new[] { "Frame" })),
+					.Do(go => Objs(go, new[] { "TapEffectLocator" }, new[] { "Frame", "Unselect", "ClearedMask" }, new[] { "NameLabel", "ClearLabel" }, new[] { "" })),
 				O("BGDragCollision", "UIEventListener"), ClearPresentInfo()));
 
 			// The scenario player: a tappable background, the message label with its typewriter, one name tag, the log's item

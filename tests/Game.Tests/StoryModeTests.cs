@@ -34,7 +34,7 @@ namespace Game.Tests
 			Assert.Equal(Wizard.Data.Master.StoryWordDic["ST_chapter_01_01"], StoryTests.Text(Chapter(0) + "/NameLabel"));
 			Assert.Null(Player.Game.Find(Chapter(1)));
 			Runtime.Run(5f);
-			Player.Game.Click(Chapter(0) + "/Frame");
+			Player.Game.Click(Chapter(0));
 			Home.Press(Wizard.Data.SystemText.Get("Dia_ChapterSelect_001_Button"));
 			var user = Player.Game.Server.Db.Get(Wizard.PlayerStaticData.UserViewerID);
 			var quest = user.Story.Single(q => q.StoryId == 1 && q.ChapterId == 1);
@@ -60,6 +60,12 @@ namespace Game.Tests
 			Runtime.Run(1f);
 			Player.Game.Click(Scenario + "/m_objColliderBg");
 			Assert.True(Home.Reach(Chapter(1), 30f));
+			// The cleared chapter opens again: a tap on its row selects it, a second one starts it (story/start).
+			Runtime.Run(10f);
+			Player.Game.Click(Chapter(0));
+			Player.Game.Click(Chapter(0));
+			Home.Press(Wizard.Data.SystemText.Get("Dia_ChapterSelect_001_Button"));
+			Assert.Equal(2, quest.Plays);
 			Assert.Empty(Home.Exceptions);
 		}
 
@@ -73,7 +79,7 @@ namespace Game.Tests
 			// The third and last chapter: its summary, the deck window (a default deck), story/start, the scenario, the battle.
 			Assert.True(Home.Reach(Chapter(2), 30f));
 			Runtime.Run(5f);
-			Player.Game.Click(Chapter(2) + "/Frame");
+			Player.Game.Click(Chapter(2));
 			Assert.True(Home.Reach(Home.Dialog + "/DeckSelect(Clone)/TabeleBase/m_DefDeckListTable/0"));
 			Player.Game.Click(Home.Dialog + "/DeckSelect(Clone)/TabeleBase/m_DefDeckListTable/0");
 			Runtime.Run(1f);
@@ -105,7 +111,7 @@ namespace Game.Tests
 			StorySelect();
 			Assert.True(Home.Reach(Chapter(0), 30f));
 			Runtime.Run(5f);
-			Player.Game.Click(Chapter(0) + "/Frame");
+			Player.Game.Click(Chapter(0));
 			Home.Press(Wizard.Data.SystemText.Get("Dia_ChapterSelect_001_Button"));
 			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Camera + "/Prologue/TapIcon") != null, 30f));
 			Player.Game.Click(Camera + "/Prologue/BgArea");

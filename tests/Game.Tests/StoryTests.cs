@@ -32,7 +32,7 @@ namespace Game.Tests
 			string chapter = Camera + "/AreaSelect/ChapterListScrollView/chapterlist_00";
 			Assert.True(Home.Reach(chapter, 30f));
 			Runtime.Run(3f);
-			Player.Game.Click(chapter + "/Frame");
+			Player.Game.Click(chapter);
 			Home.Press(Wizard.Data.SystemText.Get("Dia_ChapterSelect_001_Button"));
 		}
 
@@ -47,7 +47,7 @@ namespace Game.Tests
 			Assert.True(Home.Reach(chapter, 30f));
 			Assert.Equal(Wizard.Data.Master.TutorialDic["TT_chaptertitle_01"], Text(chapter + "/NameLabel"));
 			Runtime.Run(3f);
-			Player.Game.Click(chapter + "/Frame");
+			Player.Game.Click(chapter);
 			Home.Press(Wizard.Data.SystemText.Get("Dia_ChapterSelect_001_Button"));
 			// The script (scenario_0_0_1) opens with a full-screen movie as long as its clip (3 s), then pages on tap: the first
 			// message types out, a tap shows the next with its voice cue.
@@ -93,7 +93,7 @@ namespace Game.Tests
 			Assert.True(Home.Reach(chapter, 60f));
 			Assert.Null(Player.Game.Find(Camera + "/AreaSelect/ChapterListScrollView/chapterlist_02"));
 			Runtime.Run(5f);
-			Player.Game.Click(chapter + "/Frame");
+			Player.Game.Click(chapter);
 			Home.Press(Wizard.Data.SystemText.Get("Dia_ChapterSelect_001_Button"));
 			Assert.True(Runtime.RunUntil(() => Text(Scenario + "/m_labelMessage") == "Well done. Another rival is waiting.", 30f));
 			Player.Game.Click(Scenario + "/m_objSkipBtn");
@@ -107,7 +107,7 @@ namespace Game.Tests
 			chapter = Camera + "/AreaSelect/ChapterListScrollView/chapterlist_02";
 			Assert.True(Home.Reach(chapter, 60f));
 			Runtime.Run(5f);
-			Player.Game.Click(chapter + "/Frame");
+			Player.Game.Click(chapter);
 			Home.Press(Wizard.Data.SystemText.Get("Dia_ChapterSelect_001_Button"));
 			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is Wizard.Battle.Tutorial.Tutorial3BattleMgr, 10f));
 		}

@@ -37,7 +37,7 @@ namespace Game.Tests
 			string chapter = Camera + "/AreaSelect/ChapterListScrollView/chapterlist_0" + index;
 			Assert.True(Home.Reach(chapter, 60f), Player.Game.Tree() + string.Join("\n", Home.Exceptions));
 			Runtime.Run(5f);
-			Player.Game.Click(chapter + "/Frame");
+			Player.Game.Click(chapter);
 			Home.Press(Wizard.Data.SystemText.Get("Dia_ChapterSelect_001_Button"));
 		}
 
