@@ -95,7 +95,9 @@ namespace Game.Tests
 			Assert.True(Runtime.RunUntil(() => mgr.BattleEnemy.IsSelfTurn && mgr.VfxMgr.IsEnd, 30f));
 			int id = mgr.BattlePlayer.AllCards.First(c => c.IsUnit && c.Cost == 1).CardId, idx = OwnDeal(mgr)[mgr.BattleEnemy.HandCardList.Count - 1];
 			b.Emit("PlayHand", 1, ("playIdx", idx), ("knownList", new[] { new System.Collections.Generic.Dictionary<string, object> { { "idx", idx }, { "card_id", id }, { "to", 20 }, { "isSelf", 1 }, { "cost", 1 } } }));
-			Assert.True(Runtime.RunUntil(() => mgr.BattleEnemy.InPlayCards.Any(c => c.Index == idx && c.CardId == id) && b.Got("Echo") != null, 30f), string.Join("\n", Home.Exceptions));
+			Assert.True(Runtime.RunUntil(() => mgr.BattleEnemy.InPlayCards.Any(c => c.Index == idx && c.CardId == id) && b.Got("Echo") != null, 30f),
+				$"idx {idx} hand {string.Join(",", mgr.BattleEnemy.HandCardList.Select(c => c.Index + ":" + c.CardId))} pp {mgr.BattleEnemy.Pp} turn {mgr.BattleEnemy.IsSelfTurn} vfx {mgr.VfxMgr.IsEnd} " +
+				$"echo {mgr.IsEchoWait()} play {Wizard.ToolboxGame.RealTimeNetworkBattle.IsPlayReceiveDataOk()} got {string.Join(",", b.Received.Select(m => m["uri"].GetString()))}\n" + string.Join("\n", Home.Exceptions));
 			Runtime.Run(2f);
 			Assert.Single(b.Received, m => m["uri"].GetString() == "Echo");
 			Assert.NotNull(Player.Game.Find(Home.Camera + "/Battle/BattleContainer/EFieldCard/BattleCard_E" + idx));
