@@ -230,6 +230,8 @@ public class NetworkBattleMgr : BattleMgrBase
 
         if (!(_contentsCreator.RecoveryManager is NullRecoveryManager))
         {
+            // dealt, the random starts again from the seed, as the first run's does here (WaitNetworkBattleLoading)
+            m_stableRandom = new System.Random(_contentsCreator.RandomSeed);
             StartRecoveryRecording();
             return;
         }

@@ -62,6 +62,8 @@ namespace Game.Tests
 			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is NetworkBattleMgr && BattleMgrBase.GetIns() != left && BattleMgrBase.GetIns().GetState() == BattleMgrBase.STATE_TYPE.MAIN
 				&& BattleMgrBase.GetIns().BattlePlayer.InPlayCards.Any(c => c.Index == played.Index && c.CardId == played.CardId), 60f), string.Join("\n", Home.Exceptions));
 			Assert.Contains("\"play\"", File.ReadAllText(RecoveryFile));
+			// the shared random goes on where the battle left it (started again from the seed once dealt, as the first run's)
+			Assert.Equal(left.StableRandom(1000000), BattleMgrBase.GetIns().StableRandom(1000000));
 			// every hand card, a replayed draw's too, is in its place in the hand (B/HandDeck/Grid), to be pressed
 			var me = BattleMgrBase.GetIns().BattlePlayer;
 			Assert.True(Runtime.RunUntil(() => me.HandCardList.All(c => c.BattleCardView.Transform.parent.name == "Grid"
