@@ -141,21 +141,14 @@ namespace Wizard.Battle.Recovery
 					break;
 				}
 				battleMgr.VfxMgr.RegisterSequentialVfx(battleMgr.OperateMgr.SetCard(card, op.IsPlayer));
-				// the recorded target is chosen again, as a received play's is (the user's choice ends as its touch ends it)
-				if (op.TargetIndex >= 0)
-				{
-					if (op.IsPlayer)
-					{
-						battleMgr.BattlePlayer.PlayerBattleView.StopShowSelect(card, true, false);
-					}
-					battleMgr.VfxMgr.RegisterSequentialVfx(battleMgr.OperateMgr.BattleCardSelect(card, FindCard(battleMgr, op.TargetIsPlayer, op.TargetIndex), op.IsPlayer));
-				}
+				SelectRecordedTarget(battleMgr, card, op);
 				break;
 			case RecoveryOperationInfo.OP_ATTACK:
 				battleMgr.VfxMgr.RegisterSequentialVfx(battleMgr.OperateMgr.Attack(card, FindCard(battleMgr, op.TargetIsPlayer, op.TargetIndex), op.IsPlayer));
 				break;
 			case RecoveryOperationInfo.OP_EVOLVE:
 				battleMgr.VfxMgr.RegisterSequentialVfx(battleMgr.OperateMgr.Evolution(card, op.IsPlayer, false));
+				SelectRecordedTarget(battleMgr, card, op);
 				break;
 			case RecoveryOperationInfo.OP_TURN_END:
 				battleMgr.OperateMgr.TurnEndOperation(battleMgr.BattlePlayer.IsSelfTurn);
@@ -171,6 +164,20 @@ namespace Wizard.Battle.Recovery
 				}
 				break;
 			}
+		}
+
+		// The target recorded with a play or evolution is chosen again, as a received one's is (the user's choice ends as its touch ends it).
+		private static void SelectRecordedTarget(BattleMgrBase battleMgr, BattleCardBase card, RecoveryOperationInfo op)
+		{
+			if (op.TargetIndex < 0)
+			{
+				return;
+			}
+			if (op.IsPlayer)
+			{
+				battleMgr.BattlePlayer.PlayerBattleView.StopShowSelect(card, true, false);
+			}
+			battleMgr.VfxMgr.RegisterSequentialVfx(battleMgr.OperateMgr.BattleCardSelect(card, FindCard(battleMgr, op.TargetIsPlayer, op.TargetIndex), op.IsPlayer));
 		}
 
 		private static BattleCardBase FindCard(BattleMgrBase battleMgr, bool isPlayer, int index)
