@@ -181,7 +181,8 @@ namespace Game.Tests
 			Player.Game.Click(Home.Camera + "/Title/TapToStartButton");
 			Assert.True(Runtime.RunUntil(() => user.ClientLogs.Any(l => l.Contains("ConductError")), 30f));
 			Assert.StartsWith("ID:" + user.ViewerId, user.ClientLogs.Last());
-			Assert.False(UnityEngine.PlayerPrefs.HasKey("TraceLog"));
+			// forgotten as the answer comes back, which may be some frames after the server took it
+			Assert.True(Runtime.RunUntil(() => !UnityEngine.PlayerPrefs.HasKey("TraceLog"), 30f));
 		}
 	}
 }
