@@ -863,6 +863,8 @@ public class BattleCardBase : IReadOnlyBattleCardInfo, IBattleCardUniqueID
 	}
 
 	SkillCollectionBase m_pendingSelect;
+	// A play or evolve of this card waits for its skill's target to be chosen (SelectSkillTarget).
+	public bool IsSelectPending { get { return m_pendingSelect != null; } }
 	Func<SkillBase, SkillBase.StartMethod> m_pendingSelectMethod;
 
 	BattlePlayerPair PlayerPair { get { return new BattlePlayerPair(SelfBattlePlayer, OpponentBattlePlayer); } }

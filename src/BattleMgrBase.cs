@@ -454,6 +454,8 @@ public abstract class BattleMgrBase
 	{
 		SetupBattlePlayersEvent();
 		SetUpOperateEvent(OperateMgr);
+		SetupActionProcessorEvent(BattlePlayer.ActionProcessor, true);
+		SetupActionProcessorEvent(BattleEnemy.ActionProcessor, false);
 		SetupInstantEndTurnConditions();
 		BattleEnemy.OnPlayerActive += () =>
 		{

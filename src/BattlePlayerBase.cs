@@ -60,6 +60,8 @@ public abstract class BattlePlayerBase : IBattlePlayerReadOnlyInfo
 	public bool IsExtraTurn { get; set; }
 	public int Turn { get; private set; }
 	public int TurnPlayCardCount { get; set; }
+	// Runs this side's evolutions (OperateMgr.Evolution); the battle manager joins its events (SetupActionProcessorEvent).
+	public ActionProcessor ActionProcessor { get; } = new ActionProcessor();
 	// Extra damage added to this side's damage skills (Skill_add_damage).
 	public int AddDamage;
 

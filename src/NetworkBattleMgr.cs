@@ -703,7 +703,8 @@ public class NetworkBattleMgr : BattleMgrBase
 
         processor.OnAfterEvolution += delegate()
         {
-            if (isPlayer)
+            // a replayed evolution (recovery, before SetUpNetworkOperateEvent joins OnBeforeEvolve) has no card to send
+            if (isPlayer && playCard != null)
             {
                 if (selectCardFlag)
                 {

@@ -110,7 +110,16 @@ public class OperateMgr
 		seq.Register(owner.RecordEvolution(card, false));
 		// As a play's, the player's evolve is told before the card's evolve skills ask for targets; its effects follow the evolve's.
 		VfxBase told = isPlayer && OnPlayerEvolve != null ? OnPlayerEvolve.GetAllFuncVfxResults() : NullVfx.GetInstance();
-		seq.Register(card.Evolution(false, _battleMgr.SkillProcessor));
+		seq.Register(owner.ActionProcessor.ProcessEvolution(() =>
+		{
+			VfxBase evolution = card.Evolution(false, _battleMgr.SkillProcessor);
+			// An evolve waiting for a chosen target is told first, as a play's, so a network battle sends it with the target.
+			if (card.IsSelectPending && OnSelectedCard != null)
+			{
+				OnSelectedCard(card);
+			}
+			return evolution;
+		}));
 		seq.Register(ProcessSkillsAndJudge(isPlayer));
 		if (OnEvolveSuccess != null)
 		{
