@@ -842,7 +842,18 @@ public class BattleCardBase : IReadOnlyBattleCardInfo, IBattleCardUniqueID
 		}
 		if (!BattleMgrBase.IsForecast && !SelfBattlePlayer.IsVirtual)
 		{
-			seq.Register(new EvolveVfx(this, isSkill, m_buildInfo.resourceMgr));
+			var recoveryVfxMgr = BattleMgrBase.GetIns().VfxMgr as RecoveryVfxMgr;
+			if (recoveryVfxMgr != null && recoveryVfxMgr.IsRecovering)
+			{
+				// A replayed evolution only shows the card evolved: its effect waits for loads the recovery holds back until the replay's end.
+				seq.Register(new EvolveUnitMaskCardInPlayVfx(BattleCardView, false));
+				seq.Register(new RefreshAttackVfx(BattleCardView, Atk, MaxAtk, true));
+				seq.Register(new RefreshHealthVfx(BattleCardView, Life, MaxLife, BaseMaxLife, false, null));
+			}
+			else
+			{
+				seq.Register(new EvolveVfx(this, isSkill, m_buildInfo.resourceMgr));
+			}
 		}
 		seq.Register(OnEvolve.GetAllFuncVfxResults(skillProcessor));
 		if (skillProcessor != null)

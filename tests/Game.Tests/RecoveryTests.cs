@@ -53,6 +53,17 @@ namespace Game.Tests
 			BattleCardBase played = null;
 			var b = LeaveABattleAndStartAgain(o => {
 				played = ReplayTests.PlayAFollower(o);
+				// the turns go by until the user may evolve; the follower evolves
+				var mgr = BattleMgrBase.GetIns();
+				for (int turn = mgr.TurnCount; !mgr.BattlePlayer.IsEvolve; turn++) {
+					Player.Game.Click(Home.Camera + "/Battle/BattleContainer/BattleUIContainer/TurnEndBtn");
+					Assert.True(Runtime.RunUntil(() => !mgr.BattlePlayer.IsSelfTurn, 30f));
+					o.Emit("TurnStart", 1);
+					o.Emit("TurnEnd", 1);
+					Assert.True(Runtime.RunUntil(() => mgr.BattlePlayer.IsSelfTurn && mgr.TurnCount == turn + 1 && mgr.VfxMgr.IsEnd, 30f), string.Join("\n", Home.Exceptions));
+				}
+				mgr.VfxMgr.RegisterSequentialVfx(mgr.OperateMgr.Evolution(played, true, false));
+				Assert.True(Runtime.RunUntil(() => played.IsEvolution && mgr.VfxMgr.IsEnd, 30f));
 				Player.Game.Click(Home.Camera + "/Battle/BattleContainer/BattleUIContainer/TurnEndBtn");
 				Assert.True(Runtime.RunUntil(() => o.Got("TurnEnd") != null && !BattleMgrBase.GetIns().BattlePlayer.IsSelfTurn, 30f));
 			});
@@ -64,8 +75,14 @@ namespace Game.Tests
 			Assert.Contains("\"play\"", File.ReadAllText(RecoveryFile));
 			// the shared random goes on where the battle left it (started again from the seed once dealt, as the first run's)
 			Assert.Equal(left.StableRandom(1000000), BattleMgrBase.GetIns().StableRandom(1000000));
-			// every hand card, a replayed draw's too, is in its place in the hand (B/HandDeck/Grid), to be pressed
+			// the evolution is replayed and so is the turn end after it: the other's turn ends into the user's
 			var me = BattleMgrBase.GetIns().BattlePlayer;
+			Assert.True(Runtime.RunUntil(() => me.InPlayCards.Single(c => c.Index == played.Index).IsEvolution && !me.IsSelfTurn && BattleMgrBase.GetIns().VfxMgr.IsEnd, 30f));
+			Assert.Contains("\"evolve\"", File.ReadAllText(RecoveryFile));
+			b.Emit("TurnStart", 1);
+			b.Emit("TurnEnd", 1);
+			Assert.True(Runtime.RunUntil(() => me.IsSelfTurn, 30f), string.Join("\n", Home.Exceptions));
+			// every hand card, a replayed draw's too, is in its place in the hand (B/HandDeck/Grid), to be pressed
 			Assert.True(Runtime.RunUntil(() => me.HandCardList.All(c => c.BattleCardView.Transform.parent.name == "Grid"
 				&& Enumerable.Range(0, me.HandCardList.Count).Any(i => (c.BattleCardView.Transform.localPosition - me.HandControl.GetHandCardPos(i)).magnitude < 0.01f)), 10f));
 			b.Close();

@@ -8,6 +8,9 @@ namespace Wizard.Battle.View.Vfx
 
 		private bool _isRecovering;
 
+		// true while the record is replayed (the recovery resource manager loads nothing then)
+		public bool IsRecovering { get { return _isRecovering; } }
+
 		public void StartDataRecovery()
 		{
 			_isRecovering = true;
