@@ -19,6 +19,8 @@ namespace Game.Tests
 			Runtime.DataFolder = data;
 			Wizard.Data.Load.data = null;
 			Global.IS_LOAD_ALLDONE = false;
+			// as a new process starts: a tutorial test left mid-battle (its battle never disposed) keeps its ordered draws
+			BattleMgrBase.isRandomDraw = true;
 		}
 
 		public virtual void Dispose()
