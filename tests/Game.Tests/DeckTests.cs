@@ -195,7 +195,7 @@ namespace Game.Tests
 			Assert.True(Home.Exceptions.Count == 0, string.Join("\n", Home.Exceptions));
 		}
 
-		/// <summary>The deck's limits in the editor (40 cards, 3 copies), an incomplete deck saved, crafting without enough
+		/// <summary>The deck's limits in the editor (40 cards, 3 copies, the owned ones), an incomplete deck saved, crafting without enough
 		/// red ether, and an unknown deck code.</summary>
 		[Fact]
 		public void DeckAndCraftingRules()
@@ -211,6 +211,7 @@ namespace Game.Tests
 			Assert.Equal(-1, editor.InsertToDeck(page));   // the deck is full
 			CardObject full = editor.DeckList.Cards.First(c => c.cardNum == 3);
 			editor.RemoveFromDeck(editor.DeckList.FindWithID(page.ids) ?? editor.DeckList.Cards.First(c => c.ids != full.ids));
+			Assert.Equal(-1, editor.InsertToDeck(new CardObject(page.CardObj, page.ids, editor.CountCardNumInDeck(page.ids, false))));   // every owned copy in the deck
 			Assert.Equal(-1, editor.InsertToDeck(editor.PagingList.FindWithID(full.ids) ?? full));   // three copies already
 			Click(Editor + "/m_saveButton", 3f);
 			Assert.False(Decks.GetCustomDeck_UsingDeckId(1).GetDeckIsComplete());   // 39 cards

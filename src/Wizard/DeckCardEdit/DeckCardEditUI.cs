@@ -267,12 +267,12 @@ namespace Wizard.DeckCardEdit
 			return count;
 		}
 
-		// Adds one copy of a page card to the deck; returns its deck index, or -1 when the deck or the card is at its limit.
+		// Adds one copy of a page card to the deck; returns its deck index, or -1 when the deck or the card is at its limit (3 copies, or the owned ones).
 		public int InsertToDeck(CardObject pageCard)
 		{
 			int total = 0;
 			DeckList.Cards.ForEach(c => total += c.cardNum);
-			if (total >= DECK_MAX || CountCardNumInDeck(pageCard.ids, false) >= SAME_CARD_MAX)
+			if (total >= DECK_MAX || CountCardNumInDeck(pageCard.ids, false) >= System.Math.Min(SAME_CARD_MAX, pageCard.cardNum))
 			{
 				return -1;
 			}
