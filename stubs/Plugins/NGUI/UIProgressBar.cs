@@ -1,5 +1,5 @@
 // Stand-in for NGUI's UIProgressBar, UISlider and UIScrollBar: a 0..1 value that runs onChange
-// when it changes and shows itself as the foreground widget's fill or width.
+// at its start and when it changes and shows itself as the foreground widget's fill or width.
 using System.Collections.Generic;
 using UnityEngine;
 
@@ -38,7 +38,17 @@ public class UIProgressBar : MonoBehaviour
 		}
 	}
 
-	protected virtual void Start() { ForceUpdate(); }
+	// As NGUI's, the start runs onChange once, so labels that show the value fill in.
+	protected virtual void Start()
+	{
+		if (current == null && EventDelegate.IsValid(onChange))
+		{
+			current = this;
+			try { EventDelegate.Execute(onChange); }
+			finally { current = null; }
+		}
+		ForceUpdate();
+	}
 
 	// A filled sprite takes the value as its fill amount; any other foreground widget is sized to that share.
 	public virtual void ForceUpdate()
