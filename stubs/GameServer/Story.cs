@@ -59,14 +59,13 @@ namespace GameServer
 			u.Stats.Remove("story_playing");
 			var q = Progress(u, ch.story_id, ch.chapter_id);
 			bool clear = c.Int("is_finish") == 1;
-			var rewards = new List<object>();
 			if (clear) {
 				q.Win++;
 				u.AddStat("story_win");
 				if (q.Finish == 0) {
 					q.Finish = 1;
 					u.AddStat("story_clear");
-					foreach (var r in ch.rewards) { Api.Grant(u, r, "story"); rewards.Add(J.Reward(r)); }
+					foreach (var r in ch.rewards) Api.Grant(u, r, "story");
 				}
 			}
 			else q.Lose++;
@@ -75,7 +74,6 @@ namespace GameServer
 			int classId = deckNo >= 90 ? deckNo - 90 : u.Decks.TryGetValue(deckNo, out deck) ? deck.ClassId : ch.story_id;
 			int gain = c.T.ClassIds.Contains(classId) ? Battle.GiveExp(c, classId, clear ? ch.exp : ch.exp / 4) : 0;
 			var achieved = Missions.Achieved(c);
-			((List<object>)achieved["rewards"]).AddRange(rewards);
 			var cs = u.Class(classId);
 			return J.O("get_class_experience", gain, "class_experience", cs.Exp, "class_level", cs.Level,
 				"user_story_list", J.L(u.Story.Select(x => J.O("story_id", x.StoryId, "chapter_id", x.ChapterId, "is_finish", x.Finish))),
