@@ -585,6 +585,7 @@ public abstract class BattlePlayerBase : IBattlePlayerReadOnlyInfo
 			BattleView.HandView.RemoveCardFromView(card.BattleCardView, 0.3f);
 			seq.Register(BattleView.PlayQueueView.AddCardToViewVfx(card.BattleCardView, false));
 			seq.Register(card.Pick());
+			if (card.IsSpell) seq.Register(new Wizard.Battle.View.Vfx.CemetaryChangeVfx(this));
 		}
 		if (OnAddPlayCardAfterEvent != null)
 		{
