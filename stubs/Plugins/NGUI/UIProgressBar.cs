@@ -29,25 +29,25 @@ public class UIProgressBar : MonoBehaviour
 			if (mValue == v) return;
 			mValue = v;
 			ForceUpdate();
-			if (current == null && NGUITools.GetActive(this) && EventDelegate.IsValid(onChange))
-			{
-				current = this;
-				try { EventDelegate.Execute(onChange); }
-				finally { current = null; }
-			}
+			RunOnChange();
 		}
 	}
 
 	// As NGUI's, the start runs onChange once, so labels that show the value fill in.
 	protected virtual void Start()
 	{
-		if (current == null && EventDelegate.IsValid(onChange))
+		RunOnChange();
+		ForceUpdate();
+	}
+
+	void RunOnChange()
+	{
+		if (current == null && NGUITools.GetActive(this) && EventDelegate.IsValid(onChange))
 		{
 			current = this;
 			try { EventDelegate.Execute(onChange); }
 			finally { current = null; }
 		}
-		ForceUpdate();
 	}
 
 	// A filled sprite takes the value as its fill amount; any other foreground widget is sized to that share.
