@@ -46,6 +46,7 @@ namespace Player
 				O("PlayerSearchObject").With(O("UIInputObject", "UIInput", "UnityEngine.BoxCollider"), Button("PlayerSearchButton").With(O("PlayerSearchButtonLabel", "UILabel"))),
 				O("NoneObject", "UISprite").With(O("NoneLabel", "UILabel"))
 			).Do(go => {
+				Under(go, "ScrollObject", "CategoryTitleLabel", "CategoryNumber");   // the list's heading goes with it
 				GameObject menu = go.transform.Find("CategoryMenu").gameObject;
 				Point(menu, M, "FriendScript", go);
 				Point(menu, M, "InitButton", menu.transform.Find("FriendButton").gameObject);

@@ -72,6 +72,7 @@ namespace Game.Tests
 			Assert.Equal("Aoi", Row(0));
 			Click(Menu + "/SearchButton");
 			Assert.DoesNotContain("AllSendApplyRemoveButton", Player.Game.Tree());   // the sent requests' Cancel All stays with its list
+			Assert.DoesNotContain("CategoryTitleLabel", Player.Game.Tree());   // and so does its title
 
 			As("a");
 			Login("Aoi");
