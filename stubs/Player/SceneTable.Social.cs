@@ -142,6 +142,9 @@ namespace Player
 			).Do(go => {
 				foreach (string f in new[] { "_partsTab", "_partsClassPageItem", "_partsWinNumItem", "m_partsSelectList" })
 					Point(go, P, f, Resources.Load<GameObject>("Template/Profile/" + f));
+				GameObject main = go.transform.Find("_mainPage").gameObject;   // the points' labels sit under the root the rank shows
+				Under(main, "_obj_battlePointRoot", "_label_headline_BP", "_label_BP", "_label_headline_nextBP", "_label_nextBP", "_sprite_BPGauge");
+				Under(main, "_obj_masterPointRoot", "_label_headline_MP", "_label_MP");
 			}));
 		}
 

@@ -99,6 +99,7 @@ namespace Game.Tests
 			Home.Open("Aoi");
 			Open("Profile", "Profile");
 			Assert.Equal("Aoi", Home.Text(Page + "/_label_userName"));
+			Assert.DoesNotContain("_label_headline_MP", Player.Game.Tree());   // a new user's rank shows battle points, not master points
 			Click(Page + "/_obj_userNameChangeBtn");
 			Player.Game.Type(Dialog + "/DialogInput(Clone)/Input", "Kai");
 			Click(Dialog + "/button1");
