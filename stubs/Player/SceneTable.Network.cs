@@ -33,8 +33,8 @@ namespace Player
 				.Do(go => { Objs(go, null, null, Names("Label", 3), null); Textures(go, "Header"); })));
 			Runtime.RegisterPrefab("UI/Room", O("Room", "Wizard.RoomMatch.RoomUI").With(
 				O("m_btnReady", "UISprite", "UIButton", "UnityEngine.BoxCollider").With(Caption("Label", "RoomBattle_0022")), O("m_btnCancelReady", "UISprite", "UnityEngine.BoxCollider").With(Caption("Label", "Common_0005")),
-				O("_kickButton", "UIButton", "UnityEngine.BoxCollider").With(Caption("Label", "RoomBattle_0043")), O("_FrinedAddButton", "UIButton", "UnityEngine.BoxCollider").With(Caption("Label", "OtherFriend_0005")),
-				O("FriendTaskClass", "Wizard.UIFriend.FriendTask")).Do(go => {
+				O("_kickButton", "UIButton", "UnityEngine.BoxCollider").With(Caption("Label", "RoomBattle_0043")), Hidden(O("_FrinedAddButton", "UIButton", "UnityEngine.BoxCollider").With(Caption("Label", "OtherFriend_0005"))),
+				Hidden(O("_FriendMark")), O("FriendTaskClass", "Wizard.UIFriend.FriendTask")).Do(go => {
 				Prefabs(go, "Wizard.RoomMatch.RoomUI");
 				OnClick(go.transform.Find("_kickButton").gameObject, go, "Wizard.RoomMatch.RoomUI", "KickButtonCallBack");
 				OnClick(go.transform.Find("_FrinedAddButton").gameObject, go, "Wizard.RoomMatch.RoomUI", "FriendApplyButtonCallBack");

@@ -28,6 +28,7 @@ namespace Game.Tests
 		{
 			int roomId = CreateRoom();
 			Assert.Equal(Wizard.PlayerStaticData.UserViewerID, Player.Game.Server.Api.Lobby.Rooms[roomId].Owner);
+			Assert.Null(Player.Game.Find(Room + "/_FrinedAddButton"));   // no guest yet to ask
 
 			// a guest enters by the id and says so on the relay: the owner's room shows the guest
 			var b = new Opponent();
