@@ -131,13 +131,13 @@ public class RoomInviteReceiveDialog : MonoBehaviour
             List<string> allLoadList = new List<string>();
             for (int i = 0; i < _playerList.Count; i++)
             {
-                string emblemFileName = Cute.Toolbox.ResourcesManager.GetAssetTypePath(_playerList[i].EmblemId.ToString(), Cute.ResourcesManager.AssetLoadPathType.Emblem_S, false);
-                string degreeFileName = Cute.Toolbox.ResourcesManager.GetAssetTypePath(_playerList[i].DegreeId.ToString(), Cute.ResourcesManager.AssetLoadPathType.Degree_S, false);
-                string rankFileName = Cute.Toolbox.ResourcesManager.GetAssetTypePath(_playerList[i].Rank.ToString("00"), Cute.ResourcesManager.AssetLoadPathType.RankIcon_S, false);
+                string emblemFileName = Cute.Toolbox.ResourcesManager.GetAssetTypePath(_playerList[i].EmblemId.ToString(), Cute.ResourcesManager.AssetLoadPathType.Emblem_64_64, false);
+                string degreeFileName = Cute.Toolbox.ResourcesManager.GetAssetTypePath(_playerList[i].DegreeId.ToString(), Cute.ResourcesManager.AssetLoadPathType.Degree_256_64, false);
+                string rankFileName = Cute.Toolbox.ResourcesManager.GetAssetTypePath(_playerList[i].Rank.ToString("00"), Cute.ResourcesManager.AssetLoadPathType.RankIcon_64_64, false);
                 string countryFileName = null;
                 if (!string.IsNullOrEmpty(_playerList[i].Country))
                 {
-                    countryFileName = Cute.Toolbox.ResourcesManager.GetAssetTypePath(_playerList[i].Country, Cute.ResourcesManager.AssetLoadPathType.Country_S, false);
+                    countryFileName = Cute.Toolbox.ResourcesManager.GetAssetTypePath(_playerList[i].Country, Cute.ResourcesManager.AssetLoadPathType.Country_32_16, false);
                 }
                 else
                 {

@@ -210,6 +210,7 @@ namespace Game.Tests
 			int roomId = int.Parse(Home.Text(Room + "/m_labelRoomID"));
 			Click(Invite + "/_InviteButtonObject");
 			Assert.Equal("Ren", Home.Text(Dialog + "/RoomInviteDialog(Clone)/ScrollViewObject/WrapContents/0/FriendName"));
+			Assert.NotNull(Player.Game.Find(Dialog + "/RoomInviteDialog(Clone)/ScrollViewObject/WrapContents/0/EmblemTex").GetComponent<UITexture>().mainTexture);
 			Assert.Equal("Invite", Home.Text(Dialog + "/RoomInviteDialog(Clone)/ScrollViewObject/WrapContents/0/ButtonObject/ButtonLabel"));
 			Click(Dialog + "/RoomInviteDialog(Clone)/ScrollViewObject/WrapContents/0/ButtonObject");
 			PressTop();   // invite Ren
@@ -224,6 +225,7 @@ namespace Game.Tests
 			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Home.Page + "/InviteIcon") != null, 10f));
 			Click(Home.Page + "/InviteIcon");
 			Assert.Equal("Aoi", Home.Text(List + "/0/FriendName"));
+			Assert.NotNull(Player.Game.Find(List + "/0/EmblemTex").GetComponent<UITexture>().mainTexture);
 			Assert.Null(Player.Game.Find(List + "/1/FriendName"));
 			Assert.Empty(Home.Exceptions);
 			Click(List + "/0/ButtonObject");

@@ -197,13 +197,13 @@ namespace Wizard.RoomMatch
 			for (int lin_cnt = 0; lin_cnt < _FrinedList.Count; lin_cnt++)
 			{
 				// 各リストのロードリスト作成
-				string emblem_file_name = Cute.Toolbox.ResourcesManager.GetAssetTypePath(_FrinedList[lin_cnt].EmblemId.ToString(), Cute.ResourcesManager.AssetLoadPathType.Emblem_S, false);
-				string degree_file_name = Cute.Toolbox.ResourcesManager.GetAssetTypePath(_FrinedList[lin_cnt].DegreeId.ToString(), Cute.ResourcesManager.AssetLoadPathType.Degree_S, false);
-				string rank_file_name = Cute.Toolbox.ResourcesManager.GetAssetTypePath(_FrinedList[lin_cnt].Rank.ToString("00"), Cute.ResourcesManager.AssetLoadPathType.RankIcon_S, false);
+				string emblem_file_name = Cute.Toolbox.ResourcesManager.GetAssetTypePath(_FrinedList[lin_cnt].EmblemId.ToString(), Cute.ResourcesManager.AssetLoadPathType.Emblem_64_64, false);
+				string degree_file_name = Cute.Toolbox.ResourcesManager.GetAssetTypePath(_FrinedList[lin_cnt].DegreeId.ToString(), Cute.ResourcesManager.AssetLoadPathType.Degree_256_64, false);
+				string rank_file_name = Cute.Toolbox.ResourcesManager.GetAssetTypePath(_FrinedList[lin_cnt].Rank.ToString("00"), Cute.ResourcesManager.AssetLoadPathType.RankIcon_64_64, false);
 				string country_file_name = null;
 				if( !string.IsNullOrEmpty( _FrinedList[lin_cnt].Country ) )
 				{
-					country_file_name = Cute.Toolbox.ResourcesManager.GetAssetTypePath(_FrinedList[lin_cnt].Country, Cute.ResourcesManager.AssetLoadPathType.Country_S, false);
+					country_file_name = Cute.Toolbox.ResourcesManager.GetAssetTypePath(_FrinedList[lin_cnt].Country, Cute.ResourcesManager.AssetLoadPathType.Country_32_16, false);
 				}
 				else
 				{
