@@ -7,6 +7,6 @@ public static class StatusPanelControlExtension
 	public static VfxBase PlayIncreaseUsableEpAnimation(this IStatusPanelControl panel, int oldUsableEp, int addedEp, int maxEp)
 	{
 		int shown = UnityEngine.Mathf.Min(addedEp, UnityEngine.Mathf.Max(0, maxEp - oldUsableEp));
-		return shown > 0 ? (VfxBase)Wizard.Battle.View.Vfx.WaitVfx.Create(0.1f * shown) : NullVfx.GetInstance();
+		return shown > 0 ? (VfxBase)WaitVfx.Create(0.1f * shown) : NullVfx.GetInstance();
 	}
 }

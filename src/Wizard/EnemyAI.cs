@@ -341,7 +341,7 @@ namespace Wizard
 			isSelectingTarget = true;
 			BattleMgrBase btlMgr = BattleMgrBase.GetIns();
 			var seqVfx = Wizard.Battle.View.Vfx.SequentialVfxPlayer.Create(
-				Wizard.Battle.View.Vfx.WaitVfx.Create(0.2f),
+				WaitVfx.Create(0.2f),
 				Wizard.Battle.View.Vfx.InstantVfx.Create(() =>
 				{
 					isSelectingTarget = false;
