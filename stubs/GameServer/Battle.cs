@@ -260,11 +260,13 @@ namespace GameServer
 			return d;
 		}
 
-		/// <summary>A battle left without a finish report (the client went away) counts as lost, once.</summary>
+		/// <summary>A battle left without a finish report (the client went away) counts as lost, once: the user is home again
+		/// (it was not resumed), so the battle is over for it and it leaves the match.</summary>
 		public static void Abandoned(Ctx c)
 		{
 			var u = c.U;
-			if (u.UnfinishedBattle == 0 || c.Api.Lobby.ByViewer.ContainsKey(u.ViewerId)) return;
+			if (u.UnfinishedBattle == 0) return;
+			Leave(c, u.ViewerId);
 			int type = u.Stat("unfinished_type");
 			u.UnfinishedBattle = 0;
 			u.Stats.Remove("unfinished_type");

@@ -96,6 +96,10 @@ namespace Game.Tests
 			Player.Game.Click(Home.Dialog + "/button2");
 			Assert.True(Home.Reach(Home.Page + "/NameFrameRoot/NameFrame/UserNameLabel", 60f));
 			Assert.False(File.Exists(RecoveryFile));
+			// the abandoned battle counts as lost, once, on this home page, and nothing is left unfinished for the next one to ask
+			var user = Player.Game.Server.Db.Get(Wizard.PlayerStaticData.UserViewerID);
+			Assert.True(Runtime.RunUntil(() => user.Stat("battle") == 1 && user.UnfinishedBattle == 0 && user.Stat("unfinished_type") == 0, 30f));
+			Assert.False(Player.Game.Server.Api.Lobby.ByViewer.ContainsKey(user.ViewerId));
 			b.Close();
 			Assert.Empty(Home.Exceptions);
 		}
