@@ -468,10 +468,15 @@ public abstract class BattleMgrBase
 		SetupOpponentClassEvent();
 	}
 
+	// A turn end hands the turn over where no network tells the turns (practice, story, tutorial); a network battle's turns
+	// start from the received messages, and a resumed one's replayed turn ends hand over through NetworkBattleMgr.SetupRecovery.
 	public virtual void SetupBattlePlayersEvent()
 	{
-		BattlePlayer.OnTurnEndFinish += ControlTurnStartOpponent;
-		BattleEnemy.OnTurnEndFinish += ControlTurnStart;
+		if (!(this is NetworkBattleMgr) && !(this is NetworkBattleManagerBase))
+		{
+			BattlePlayer.OnTurnEndFinish += ControlTurnStartOpponent;
+			BattleEnemy.OnTurnEndFinish += ControlTurnStart;
+		}
 	}
 
 	public virtual void SetupCardEvent(BattleCardBase card)

@@ -246,6 +246,9 @@ public class NetworkBattleMgr : BattleMgrBase
             NetworkSender.SendTurnStart();
         };
 
+        // the opponent's turn ends on its received TurnEnd, and the user's turn starts (the opponent's starts on its TurnStart)
+        BattleEnemy.OnTurnEndFinish += ControlTurnStart;
+
         BattlePlayer.OnPlayerActive += delegate()
         {
             turnEndTimeController.StartCountDown();
@@ -1248,11 +1251,16 @@ public class NetworkBattleMgr : BattleMgrBase
             info.TurnState,
             info.OpponentInfo);
 
-        // A replayed turn end hands the turn over through the battle's own turn-end handlers (SetupBattlePlayersEvent), as in play.
+        // ターンが経過したときにターン終了の報告するコールバック。
+        BattlePlayer.OnTurnEndFinish += ControlTurnStartOpponent;
+        BattleEnemy.OnTurnEndFinish += ControlTurnStart;
     }
 
     public void TeardownRecovery()
     {
+        BattlePlayer.OnTurnEndFinish -= ControlTurnStartOpponent;
+        BattleEnemy.OnTurnEndFinish -= ControlTurnStart;
+
         SetupNetworkEvent(isRecovery: true);
         SetUpNetworkOperateEvent();
         SetupNetworkBattlePlayersEvent();

@@ -56,10 +56,11 @@ public class OperateReceive
 			seq.Register(OnEndMulliganCall());
 			break;
 		case NetworkDataURI.TurnStart:
-			// The opponent's turn already started here, when the turn before it ended (OnTurnEndFinish) or the battle started.
-			if (actorIsPlayer)
+			// The opponent's turn starts from its message, unless this side started it already: the battle's start, or a resumed
+			// battle's replayed turn end (the message came after the quit).
+			if (actorIsPlayer || !_battleMgr.BattleEnemy.IsSelfTurn)
 			{
-				seq.Register(_battleMgr.ControlTurnStart());
+				seq.Register(actorIsPlayer ? _battleMgr.ControlTurnStart() : _battleMgr.ControlTurnStartOpponent());
 			}
 			break;
 		case NetworkDataURI.TurnEndActions:

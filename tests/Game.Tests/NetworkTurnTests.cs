@@ -80,7 +80,10 @@ namespace Game.Tests
 			// the other side goes first: its deck is dealt first on both sides
 			var b = StartBattle("Free", "free_battle", userFirst: false);
 			var mgr = Begin(b);
+			BattlePlayerBase me = mgr.BattlePlayer, enemy = mgr.BattleEnemy;
 			Assert.Equal(1, mgr.TurnCount);
+			// each side's first turn started once, one play point each (the other side's at the battle's start, not again on its TurnStart)
+			Assert.Equal((1, 1, 1, 1), (me.Turn, me.PpTotal, enemy.Turn, enemy.PpTotal));
 			Assert.True(Runtime.RunUntil(() => mgr.notTurnEndToLoseChecker.IsChecking, 30f));
 			// the user ends the turn: the other side gets it, numbered after the turn's start
 			Player.Game.Click(Ui + "/TurnEndBtn");
@@ -91,8 +94,13 @@ namespace Game.Tests
 			// the other side plays its turn, a one-cost follower it drew this turn from its own deal (the card named as it goes
 			// public): the user's battle puts it on the other side's field, once, and answers with one echo; then the user's
 			// second turn starts
+			// the other side's turn starts from its TurnStart, once: one draw, one play point
+			int hand = enemy.HandCardList.Count;
+			Runtime.Run(2f);
+			Assert.False(enemy.IsSelfTurn);
 			b.Emit("TurnStart", 1);
 			Assert.True(Runtime.RunUntil(() => mgr.BattleEnemy.IsSelfTurn && mgr.VfxMgr.IsEnd, 30f));
+			Assert.Equal((2, 2, hand + 1), (enemy.Turn, enemy.PpTotal, enemy.HandCardList.Count));
 			int id = mgr.BattlePlayer.AllCards.First(c => c.IsUnit && c.Cost == 1).CardId, idx = OwnDeal(mgr)[mgr.BattleEnemy.HandCardList.Count - 1];
 			b.Emit("PlayHand", 1, ("playIdx", idx), ("knownList", new[] { new System.Collections.Generic.Dictionary<string, object> { { "idx", idx }, { "card_id", id }, { "to", 20 }, { "isSelf", 1 }, { "cost", 1 } } }));
 			Assert.True(Runtime.RunUntil(() => mgr.BattleEnemy.InPlayCards.Any(c => c.Index == idx && c.CardId == id) && b.Got("Echo") != null, 30f),
@@ -103,8 +111,11 @@ namespace Game.Tests
 			Assert.NotNull(Player.Game.Find(Home.Camera + "/Battle/BattleContainer/EFieldCard/BattleCard_E" + idx));
 			Assert.Null(Player.Game.Find(Home.Camera + "/Battle/BattleContainer/EHandDeck/BattleCard_E" + idx));
 			Assert.Equal(idx, b.Got("Echo")["playIdx"].GetInt32());
+			hand = me.HandCardList.Count;
 			b.Emit("TurnEnd", 1);
-			Assert.True(Runtime.RunUntil(() => mgr.BattlePlayer.IsSelfTurn && mgr.TurnCount == 2, 30f), mgr.TurnCount + string.Join("\n", Home.Exceptions));
+			Assert.True(Runtime.RunUntil(() => mgr.BattlePlayer.IsSelfTurn && mgr.TurnCount == 2 && mgr.VfxMgr.IsEnd, 30f), mgr.TurnCount + string.Join("\n", Home.Exceptions));
+			// its turn end starts the user's, once
+			Assert.Equal((2, 2, hand + 1), (me.Turn, me.PpTotal, me.HandCardList.Count));
 			Assert.True(Runtime.RunUntil(() => b.Received.Count(m => m["uri"].GetString() == "TurnStart") == 2, 30f));
 			b.Close();
 			Assert.Empty(Home.Exceptions);

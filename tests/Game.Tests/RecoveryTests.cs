@@ -79,9 +79,15 @@ namespace Game.Tests
 			var me = BattleMgrBase.GetIns().BattlePlayer;
 			Assert.True(Runtime.RunUntil(() => me.InPlayCards.Single(c => c.Index == played.Index).IsEvolution && !me.IsSelfTurn && BattleMgrBase.GetIns().VfxMgr.IsEnd, 30f));
 			Assert.Contains("\"evolve\"", File.ReadAllText(RecoveryFile));
+			// the replayed turn end started the other's turn: its TurnStart, sent after the quit, does not start it again, and its
+			// turn end starts the user's once (one draw, one play point)
+			var enemy = BattleMgrBase.GetIns().BattleEnemy;
+			Assert.True(enemy.IsSelfTurn);
+			var before = (me.Turn + 1, me.PpTotal + 1, me.HandCardList.Count + 1, enemy.Turn, enemy.PpTotal, enemy.HandCardList.Count);
 			b.Emit("TurnStart", 1);
 			b.Emit("TurnEnd", 1);
-			Assert.True(Runtime.RunUntil(() => me.IsSelfTurn, 30f), string.Join("\n", Home.Exceptions));
+			Assert.True(Runtime.RunUntil(() => me.IsSelfTurn && BattleMgrBase.GetIns().VfxMgr.IsEnd, 30f), string.Join("\n", Home.Exceptions));
+			Assert.Equal(before, (me.Turn, me.PpTotal, me.HandCardList.Count, enemy.Turn, enemy.PpTotal, enemy.HandCardList.Count));
 			// every hand card, a replayed draw's too, is in its place in the hand (B/HandDeck/Grid), to be pressed
 			Assert.True(Runtime.RunUntil(() => me.HandCardList.All(c => c.BattleCardView.Transform.parent.name == "Grid"
 				&& Enumerable.Range(0, me.HandCardList.Count).Any(i => (c.BattleCardView.Transform.localPosition - me.HandControl.GetHandCardPos(i)).magnitude < 0.01f)), 10f));

@@ -10,13 +10,22 @@ namespace Game.Tests
 	{
 		const string B = Home.Camera + "/Battle/BattleContainer";
 
-		/// <summary>A free battle: the user plays a follower (PlayAFollower), the other side touches a card five times and
-		/// retires; then, from the result, the home page and the replay list's one row.</summary>
+		/// <summary>A free battle: the user plays a follower (PlayAFollower), a turn each goes by, the other side touches a card
+		/// five times and retires; then, from the result, the home page and the replay list's one row.</summary>
 		static GameServer.Replay PlayedBattleInTheList(out BattleCardBase played)
 		{
 			var b = NetworkTurnTests.StartBattle("Free", "free_battle");
 			var user = Player.Game.Server.Db.Get(Wizard.PlayerStaticData.UserViewerID);
 			played = PlayAFollower(b);
+			// a turn each goes by (the replay hands the turns over)
+			var mgr = BattleMgrBase.GetIns();
+			int ends = b.Received.Count(m => m["uri"].GetString() == "TurnEnd");
+			Assert.True(Runtime.RunUntil(() => mgr.VfxMgr.IsEnd, 30f));
+			Player.Game.Click(B + "/BattleUIContainer/TurnEndBtn");
+			Assert.True(Runtime.RunUntil(() => b.Received.Count(m => m["uri"].GetString() == "TurnEnd") > ends && !mgr.BattlePlayer.IsSelfTurn, 30f));
+			b.Emit("TurnStart", 1);
+			b.Emit("TurnEnd", 1);
+			Assert.True(Runtime.RunUntil(() => mgr.BattlePlayer.IsSelfTurn && mgr.VfxMgr.IsEnd, 30f), string.Join("\n", Home.Exceptions));
 			for (int i = 0; i < 5; i++) b.Emit("Touch", 1, ("idx", 1), ("isSelf", 1));
 			b.Emit("Retire", 1);
 			Assert.True(Runtime.RunUntil(() => user.Replays.Count == 1, 60f), string.Join("\n", Home.Exceptions));
@@ -76,6 +85,11 @@ namespace Game.Tests
 			Home.Click("_Game/frontLayer/BtnStopReplay(Clone)");
 			Assert.True(Runtime.RunUntil(() => mgr.BattlePlayer.InPlayCards.Any(c => c.Index == card.Index && c.CardId == card.CardId), 30f), string.Join("\n", Home.Exceptions));
 			Assert.True(Runtime.RunUntil(() => mgr.IsBattleEnd && moves.GetCurrentSequenceNumber() == replay.Plays.Count, 30f), string.Join("\n", Home.Exceptions));
+			// each side's turns started once, on its TurnStart moves: one play point each
+			int Starts(int vid) => replay.Plays.Select(p => System.Text.Json.JsonDocument.Parse(p).RootElement)
+				.Count(m => m.GetProperty("uri").GetString() == "TurnStart" && m.GetProperty("vid").GetInt32() == vid);
+			Assert.Equal((Starts(Wizard.PlayerStaticData.UserViewerID), Starts(replay.OppoId)), (mgr.BattlePlayer.Turn, mgr.BattleEnemy.Turn));
+			Assert.Equal((mgr.BattlePlayer.Turn, mgr.BattleEnemy.Turn), (mgr.BattlePlayer.PpTotal, mgr.BattleEnemy.PpTotal));
 			// the result shown, the replay list opens again on the home page, at normal speed
 			Assert.True(Home.Reach(Home.Dialog + "/ReplayDialog(Clone)/_scrollView/ReplayDialogContent(Clone)", 60f), string.Join("\n", Home.Exceptions));
 			Assert.Equal(1f, Time.timeScale);
