@@ -11,13 +11,13 @@ namespace Game.Tests
 	{
 		const string Ui = Home.Camera + "/Battle/BattleContainer/BattleUIContainer";
 
-		/// <summary>Home → Free → Free (or Rank) → a default deck; the other side (the test's) matches, the user goes first
-		/// (or second), the battle loads on both sides and its opening starts.</summary>
-		internal static Opponent StartBattle(string menu, string api, bool userFirst = true)
+		/// <summary>Home → Free → Free (or Rank) → a default deck (the first class's, or the given row's); the other side (the
+		/// test's) matches, the user goes first (or second), the battle loads on both sides and its opening starts.</summary>
+		internal static Opponent StartBattle(string menu, string api, bool userFirst = true, int deck = 0)
 		{
 			Home.Open();
 			foreach (var path in new[] { "_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Free", Home.Page + "/MenuFree/" + menu,
-				Home.Dialog + "/DeckSelect(Clone)/TabeleBase/m_DefDeckListTable/0", Home.Dialog + "/button1" }) {
+				Home.Dialog + "/DeckSelect(Clone)/TabeleBase/m_DefDeckListTable/" + deck, Home.Dialog + "/button1" }) {
 				Assert.True(Home.Reach(path), "no " + path);
 				Player.Game.Click(path);
 				Runtime.Run(1f);
@@ -77,10 +77,14 @@ namespace Game.Tests
 		[Fact]
 		public void EachSidePlaysATurnOverTheRelay()
 		{
-			// the other side goes first: its deck is dealt first on both sides
-			var b = StartBattle("Free", "free_battle", userFirst: false);
+			// the other side goes first: its deck is dealt first on both sides; the user plays the fourth class's default deck
+			var b = StartBattle("Free", "free_battle", userFirst: false, deck: 3);
 			var mgr = Begin(b);
 			Assert.Equal(1, mgr.TurnCount);
+			// the user's second turn draws a follower whose evolve deals 2 damage to an enemy follower it names
+			var me = mgr.BattlePlayer;
+			var fighter = me.AllCards.First(c => c.CardId == 100421010 && !c.IsOnField);
+			if (!me.HandCardList.Contains(fighter)) { me.DeckCardList.Remove(fighter); me.DeckCardList.Insert(0, fighter); }
 			Assert.True(Runtime.RunUntil(() => mgr.notTurnEndToLoseChecker.IsChecking, 30f));
 			// the user ends the turn: the other side gets it, numbered after the turn's start
 			Player.Game.Click(Ui + "/TurnEndBtn");
@@ -106,6 +110,36 @@ namespace Game.Tests
 			b.Emit("TurnEnd", 1);
 			Assert.True(Runtime.RunUntil(() => mgr.BattlePlayer.IsSelfTurn && mgr.TurnCount == 2, 30f), mgr.TurnCount + string.Join("\n", Home.Exceptions));
 			Assert.True(Runtime.RunUntil(() => b.Received.Count(m => m["uri"].GetString() == "TurnStart") == 2, 30f));
+			// the user plays that follower and, allowed to evolve at once (as the debug menu's EP max), evolves it from its detail
+			// panel; once the evolve's effect has played, its choice takes the tap on the other side's follower: the evolve goes
+			// out with that target and its damage lands
+			Assert.True(Runtime.RunUntil(() => mgr.VfxMgr.IsEnd && me.PlayerBattleView.IsTouchable() && me.HandCardList.Contains(fighter), 30f));
+			me.EvolveWaitTurnCount = 0;
+			Player.Game.Command("press " + Home.Camera + "/Battle/BattleContainer/HandDeck/Grid/BattleCard_P" + fighter.Index);
+			Player.Game.Command("drag " + Home.Camera + "/Battle/BattleContainer/Battle3DContainer/ClassRoot(Clone)#1/Collider");
+			Player.Game.Command("release");
+			Assert.True(Runtime.RunUntil(() => fighter.IsOnField && mgr.VfxMgr.IsEnd && me.PlayerBattleView.IsTouchable(), 30f));
+			string fighterPath = Home.Camera + "/Battle/BattleContainer/FieldCard/BattleCard_P" + fighter.Index;
+			Player.Game.Command("press " + fighterPath);
+			Runtime.Run(0.2f);
+			Player.Game.Command("release " + fighterPath);
+			var panel = mgr.m_DetailMgr.m_DetailPanelControl;
+			Assert.True(Runtime.RunUntil(() => panel.IsShow, 5f), "no detail of the follower");
+			Home.Click(Ui + "/DetailPanel/EvolutionButton");
+			Home.Click(Home.Dialog + "/button1");
+			Assert.True(Runtime.RunUntil(() => fighter.IsEvolution && mgr.VfxMgr.IsEnd && me.PlayerBattleView.IsTouchable(), 30f));
+			Assert.True(me.PlayerBattleView.isSpellSelect());
+			var target = mgr.BattleEnemy.InPlayCards.Single(c => c.Index == idx);
+			int life = target.Life;
+			Player.Game.Command("press " + Home.Camera + "/Battle/BattleContainer/EFieldCard/BattleCard_E" + idx);
+			Player.Game.Command("release");
+			Assert.True(Runtime.RunUntil(() => b.Got("PlayActions") != null && mgr.VfxMgr.IsEnd, 30f), "no evolve sent");
+			var evolve = b.Got("PlayActions");
+			Assert.Equal((int)NetworkBattleReceiver.NetworkBattleDataType.EVOLDATASEL, evolve["type"].GetInt32());
+			Assert.Equal(fighter.Index, evolve["playIdx"].GetInt32());
+			Assert.Equal(idx, evolve["oppoTargetList"][0].GetProperty("targetIdx").GetInt32());
+			Assert.Equal(life - 2, target.Life);
+			Assert.False(me.PlayerBattleView.isSpellSelect());
 			b.Close();
 			Assert.Empty(Home.Exceptions);
 		}
