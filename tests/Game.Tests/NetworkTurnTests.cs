@@ -115,9 +115,7 @@ namespace Game.Tests
 			// out with that target and its damage lands
 			Assert.True(Runtime.RunUntil(() => mgr.VfxMgr.IsEnd && me.PlayerBattleView.IsTouchable() && me.HandCardList.Contains(fighter), 30f));
 			me.EvolveWaitTurnCount = 0;
-			Player.Game.Command("press " + Home.Camera + "/Battle/BattleContainer/HandDeck/Grid/BattleCard_P" + fighter.Index);
-			Player.Game.Command("drag " + Home.Camera + "/Battle/BattleContainer/Battle3DContainer/ClassRoot(Clone)#1/Collider");
-			Player.Game.Command("release");
+			mgr.VfxMgr.RegisterSequentialVfx(mgr.OperateMgr.SetCard(fighter, true));
 			Assert.True(Runtime.RunUntil(() => fighter.IsOnField && mgr.VfxMgr.IsEnd && me.PlayerBattleView.IsTouchable(), 30f));
 			string fighterPath = Home.Camera + "/Battle/BattleContainer/FieldCard/BattleCard_P" + fighter.Index;
 			Player.Game.Command("press " + fighterPath);
