@@ -275,7 +275,7 @@ public abstract class SkillBase
 		return ApplySelectFilter.Filtering(candidates, OptionValue).ToList();
 	}
 
-	// Network battle: the cards that stand in for the unknown targets of the next run.
+	// Network battle: the cards that stand in for the unknown targets of the next run (none given: the targets stay, e.g. a token summoned from the hand).
 	public void SetReplaceCards(IEnumerable<BattleCardBase> cards)
 	{
 		m_replaceCards = cards == null ? null : cards.ToList();
@@ -323,7 +323,7 @@ public abstract class SkillBase
 		{
 			m_replaceCards = null;
 			OnUnknownReplaceCard();
-			if (m_replaceCards != null)
+			if (m_replaceCards != null && m_replaceCards.Count > 0)
 			{
 				targets = m_replaceCards;
 			}

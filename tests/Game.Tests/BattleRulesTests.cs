@@ -124,10 +124,15 @@ namespace Game.Tests
 			Play(mgr, 900000190);
 			Assert.Equal(deck - 1, me.DeckCardList.Count);
 			Assert.Single(me.ClassAndInPlayCardList, c => c.IsUnit);
+			// A token drawn and put in play from the hand (Trainee Totem) leaves the hand's view for the field grid, and stays there
+			// when the hand is laid out again (the next play).
+			Play(mgr, 100713010);
+			var token = me.ClassAndInPlayCardList.Single(c => c.CardId == 900711020);
 			var spell = me.CreateNextIndexCard(900000010);
 			mgr.VfxMgr.RegisterSequentialVfx(me.ReturnCardToHand(spell));
 			Play(mgr, 900000200);
 			Assert.True(spell.IsCantPlay);
+			Assert.StartsWith(Home.Camera + "/Battle/BattleContainer/FieldCard/", BattleTests.ObjectPath(token));
 			Play(mgr, 900000210);
 			Assert.Equal(new[] { 900000170, 900000170 }, me.DeckCardList.Select(c => c.CardId));
 			// A special win ends the battle as the card's side's win.

@@ -93,19 +93,26 @@ namespace Game.Tests
 			// second turn starts
 			b.Emit("TurnStart", 1);
 			Assert.True(Runtime.RunUntil(() => mgr.BattleEnemy.IsSelfTurn && mgr.VfxMgr.IsEnd, 30f));
+			// first Trainee Totem from its opening hand: the token it draws into its hand goes from there onto its field
+			int totem = OwnDeal(mgr)[0];
+			b.Emit("PlayHand", 1, ("playIdx", totem), ("knownList", new[] { new System.Collections.Generic.Dictionary<string, object> { { "idx", totem }, { "card_id", 100713010 }, { "to", 20 }, { "isSelf", 1 }, { "cost", 1 } } }));
+			Assert.True(Runtime.RunUntil(() => mgr.BattleEnemy.InPlayCards.Any(c => c.CardId == 900711020) && b.Got("Echo") != null && mgr.VfxMgr.IsEnd, 30f), string.Join("\n", Home.Exceptions));
+			var token = mgr.BattleEnemy.InPlayCards.Single(c => c.CardId == 900711020);
 			int id = mgr.BattlePlayer.AllCards.First(c => c.IsUnit && c.Cost == 1).CardId, idx = OwnDeal(mgr)[mgr.BattleEnemy.HandCardList.Count - 1];
 			b.Emit("PlayHand", 1, ("playIdx", idx), ("knownList", new[] { new System.Collections.Generic.Dictionary<string, object> { { "idx", idx }, { "card_id", id }, { "to", 20 }, { "isSelf", 1 }, { "cost", 1 } } }));
-			Assert.True(Runtime.RunUntil(() => mgr.BattleEnemy.InPlayCards.Any(c => c.Index == idx && c.CardId == id) && b.Got("Echo") != null, 30f),
+			Assert.True(Runtime.RunUntil(() => mgr.BattleEnemy.InPlayCards.Any(c => c.Index == idx && c.CardId == id) && b.Got("Echo")["playIdx"].GetInt32() == idx, 30f),
 				$"idx {idx} hand {string.Join(",", mgr.BattleEnemy.HandCardList.Select(c => c.Index + ":" + c.CardId))} pp {mgr.BattleEnemy.Pp} turn {mgr.BattleEnemy.IsSelfTurn} vfx {mgr.VfxMgr.IsEnd} " +
 				$"echo {mgr.IsEchoWait()} play {Wizard.ToolboxGame.RealTimeNetworkBattle.IsPlayReceiveDataOk()} got {string.Join(",", b.Received.Select(m => m["uri"].GetString()))}\n" + string.Join("\n", Home.Exceptions));
 			Runtime.Run(2f);
-			Assert.Single(b.Received, m => m["uri"].GetString() == "Echo");
+			Assert.Equal(2, b.Received.Count(m => m["uri"].GetString() == "Echo"));
 			Assert.NotNull(Player.Game.Find(Home.Camera + "/Battle/BattleContainer/EFieldCard/BattleCard_E" + idx));
 			Assert.Null(Player.Game.Find(Home.Camera + "/Battle/BattleContainer/EHandDeck/BattleCard_E" + idx));
 			Assert.Equal(idx, b.Got("Echo")["playIdx"].GetInt32());
 			b.Emit("TurnEnd", 1);
 			Assert.True(Runtime.RunUntil(() => mgr.BattlePlayer.IsSelfTurn && mgr.TurnCount == 2, 30f), mgr.TurnCount + string.Join("\n", Home.Exceptions));
 			Assert.True(Runtime.RunUntil(() => b.Received.Count(m => m["uri"].GetString() == "TurnStart") == 2, 30f));
+			// the token stays on the other side's field when its hand is laid out again (the follower's play)
+			Assert.StartsWith(Home.Camera + "/Battle/BattleContainer/EFieldCard/", BattleTests.ObjectPath(token));
 			b.Close();
 			Assert.Empty(Home.Exceptions);
 		}

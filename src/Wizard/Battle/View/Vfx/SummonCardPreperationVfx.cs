@@ -57,6 +57,7 @@ namespace Wizard.Battle.View.Vfx
         private void AttachInPlayView(BattleCardBase card) {
             var cardView = card.BattleCardView;
             cardView.Transform.localScale = Vector3.one;
+            card.SelfBattlePlayer.BattleView.HandView.RemoveCardFromView(cardView, 0.1f);
             card.SelfBattlePlayer.BattleView.InPlayView.AttachCardView(cardView);
 
             cardView.Transform.rotation = Quaternion.identity;
