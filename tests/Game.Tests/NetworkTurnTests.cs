@@ -104,13 +104,18 @@ namespace Game.Tests
 			b.Emit("TurnStart", 1);
 			Assert.True(Runtime.RunUntil(() => mgr.BattleEnemy.IsSelfTurn && mgr.VfxMgr.IsEnd, 30f));
 			Assert.Equal((2, 2, hand + 1), (enemy.Turn, enemy.PpTotal, enemy.HandCardList.Count));
+			// first Trainee Totem from its opening hand: the token it draws into its hand goes from there onto its field
+			int totem = OwnDeal(mgr)[0];
+			b.Emit("PlayHand", 1, ("playIdx", totem), ("knownList", new[] { new System.Collections.Generic.Dictionary<string, object> { { "idx", totem }, { "card_id", 100713010 }, { "to", 20 }, { "isSelf", 1 }, { "cost", 1 } } }));
+			Assert.True(Runtime.RunUntil(() => mgr.BattleEnemy.InPlayCards.Any(c => c.CardId == 900711020) && b.Got("Echo") != null && mgr.VfxMgr.IsEnd, 30f), string.Join("\n", Home.Exceptions));
+			var token = mgr.BattleEnemy.InPlayCards.Single(c => c.CardId == 900711020);
 			int id = mgr.BattlePlayer.AllCards.First(c => c.IsUnit && c.Cost == 1).CardId, idx = OwnDeal(mgr)[mgr.BattleEnemy.HandCardList.Count - 1];
 			b.Emit("PlayHand", 1, ("playIdx", idx), ("knownList", new[] { new System.Collections.Generic.Dictionary<string, object> { { "idx", idx }, { "card_id", id }, { "to", 20 }, { "isSelf", 1 }, { "cost", 1 } } }));
-			Assert.True(Runtime.RunUntil(() => mgr.BattleEnemy.InPlayCards.Any(c => c.Index == idx && c.CardId == id) && b.Got("Echo") != null, 30f),
+			Assert.True(Runtime.RunUntil(() => mgr.BattleEnemy.InPlayCards.Any(c => c.Index == idx && c.CardId == id) && b.Got("Echo")["playIdx"].GetInt32() == idx, 30f),
 				$"idx {idx} hand {string.Join(",", mgr.BattleEnemy.HandCardList.Select(c => c.Index + ":" + c.CardId))} pp {mgr.BattleEnemy.Pp} turn {mgr.BattleEnemy.IsSelfTurn} vfx {mgr.VfxMgr.IsEnd} " +
 				$"echo {mgr.IsEchoWait()} play {Wizard.ToolboxGame.RealTimeNetworkBattle.IsPlayReceiveDataOk()} got {string.Join(",", b.Received.Select(m => m["uri"].GetString()))}\n" + string.Join("\n", Home.Exceptions));
 			Runtime.Run(2f);
-			Assert.Single(b.Received, m => m["uri"].GetString() == "Echo");
+			Assert.Equal(2, b.Received.Count(m => m["uri"].GetString() == "Echo"));
 			Assert.NotNull(Player.Game.Find(Home.Camera + "/Battle/BattleContainer/EFieldCard/BattleCard_E" + idx));
 			Assert.Null(Player.Game.Find(Home.Camera + "/Battle/BattleContainer/EHandDeck/BattleCard_E" + idx));
 			Assert.Equal(idx, b.Got("Echo")["playIdx"].GetInt32());
@@ -120,6 +125,8 @@ namespace Game.Tests
 			// its turn end starts the user's, once
 			Assert.Equal((2, 2, hand + 1), (me.Turn, me.PpTotal, me.HandCardList.Count));
 			Assert.True(Runtime.RunUntil(() => b.Received.Count(m => m["uri"].GetString() == "TurnStart") == 2, 30f));
+			// the token stays on the other side's field when its hand is laid out again (the follower's play)
+			Assert.StartsWith(Home.Camera + "/Battle/BattleContainer/EFieldCard/", BattleTests.ObjectPath(token));
 			// the user plays that follower and, allowed to evolve at once (as the debug menu's EP max), evolves it from its detail
 			// panel; once the evolve's effect has played, its choice takes the tap on the other side's follower: the evolve goes
 			// out with that target and its damage lands
