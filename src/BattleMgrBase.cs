@@ -468,15 +468,10 @@ public abstract class BattleMgrBase
 		SetupOpponentClassEvent();
 	}
 
-	// A turn end hands the turn over where no network tells the turns (practice, story, tutorial); a network battle's turns
-	// start from the received messages, and a resumed one's replayed turn ends hand over through NetworkBattleMgr.SetupRecovery.
+	// Each kind of battle joins its own handover of the turn: the single and tutorial battles on a turn end, a network
+	// battle from the received messages (a resumed one's replayed turn ends through NetworkBattleMgr.SetupRecovery).
 	public virtual void SetupBattlePlayersEvent()
 	{
-		if (!(this is NetworkBattleMgr) && !(this is NetworkBattleManagerBase))
-		{
-			BattlePlayer.OnTurnEndFinish += ControlTurnStartOpponent;
-			BattleEnemy.OnTurnEndFinish += ControlTurnStart;
-		}
 	}
 
 	public virtual void SetupCardEvent(BattleCardBase card)

@@ -24,4 +24,12 @@ public class SingleBattleMgr : BattleMgrBase
 		BattlePlayer.OnShortageDeck += () => SequentialVfxPlayer.Create(new PlayerDeckOutVfx(BattlePlayer, this), DeadClass(true));
 		BattleEnemy.OnShortageDeck += () => SequentialVfxPlayer.Create(new EnemyDeckOutVfx(BattleEnemy, this), DeadClass(false));
 	}
+
+	// No network tells the turns: a turn end hands the turn over to the other side.
+	public override void SetupBattlePlayersEvent()
+	{
+		base.SetupBattlePlayersEvent();
+		BattlePlayer.OnTurnEndFinish += ControlTurnStartOpponent;
+		BattleEnemy.OnTurnEndFinish += ControlTurnStart;
+	}
 }

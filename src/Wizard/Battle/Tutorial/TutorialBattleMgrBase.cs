@@ -284,6 +284,8 @@ namespace Wizard.Battle.Tutorial
                 continuation.Register(this.DeadClass(false, BattleMgrBase.FINISH_TYPE.NORMAL));
                 return continuation;
             };
+            this.BattlePlayer.OnTurnEndFinish += this.ControlTurnStartOpponent;
+			this.BattleEnemy.OnTurnEndFinish += this.ControlTurnStart;
 		}
 
         public override void SetupBattlePlayersEvent()
