@@ -735,6 +735,8 @@ public abstract class BattleMgrBase
 		seq.Register(BattlePlayer.TurnStart(SkillProcessor));
 		seq.Register(new LazyVfx(() => SkillProcessor.Process(GetBattlePlayerPair(true))));
 		seq.Register(new LazyVfx(() => IsBattleEnd ? NullVfx.GetInstance() : JudgeBattleResult()));
+		// The turn-end button, hidden by a turn ended during a target choice or an evolve, shows for the turn (as a recovered turn start shows it).
+		seq.Register(InstantVfx.Create(() => BattlePlayer.PlayerBattleView.TurnEndButtonUI.ShowBtn(BattlePlayer.PlayerBattleView.CanPlayerEndTurnImmediately)));
 		return seq;
 	}
 

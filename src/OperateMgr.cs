@@ -177,6 +177,13 @@ public class OperateMgr
 		{
 			OnTurnEnd();
 		}
+		// A target choice still open when the player's turn ends closes with the turn (no target; a hand card shows in the hand again).
+		var view = _battleMgr.BattlePlayer.PlayerBattleView;
+		if (isPlayer && view.isSpellSelect())
+		{
+			view.StopShowSelect(_touchControl._ownerSelectCard, false, true);
+			view.CancelSkillTargetSelect();
+		}
 		_battleMgr.VfxMgr.RegisterSequentialVfx(isPlayer ? _battleMgr.PlayerTurnEnd() : _battleMgr.EnemyTurnEnd());
 	}
 

@@ -192,6 +192,18 @@ namespace Game.Tests
 			me.DeckCardList.Insert(0, spell);
 			mgr.VfxMgr.RegisterSequentialVfx(me.TurnStartDraw(mgr.SkillProcessor));
 			Assert.True(Runtime.RunUntil(() => mgr.VfxMgr.IsEnd, 20f));
+			// A first copy's choice left open when the turn is ended for the player (as the turn timer ends it) closes with the
+			// turn: the next turn the turn-end button is back and touch goes to the second copy (the next draw) as below.
+			var spent = spell;
+			spell = me.CreateNextIndexCard(100114010);
+			me.DeckCardList.Insert(0, spell);
+			Drag(ObjectPath(spent), b + "Battle3DContainer/ClassRoot(Clone)#1/Collider");
+			Assert.True(Runtime.RunUntil(() => me.PlayerBattleView.isSpellSelect() && mgr.VfxMgr.IsEnd, 20f));
+			mgr.OperateMgr.PlayerTurnEnd(true);
+			Assert.False(me.PlayerBattleView.isSpellSelect());
+			WaitForPlayerTurn(mgr);
+			Assert.Contains(spell, me.HandCardList);
+			Assert.True(Player.Game.Find(b + "BattleUIContainer/TurnEndBtn").GetComponent<UIButton>().isEnabled);
 			int pp = me.Pp, life = target.Life;
 			// Dragged onto the field, the spell waits for its target (the cards take touch again once the selection has shown);
 			// a press and release on the enemy card chooses it.
