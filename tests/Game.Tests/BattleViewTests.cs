@@ -94,9 +94,20 @@ namespace Game.Tests
 			WaitForPlayerTurn(mgr);
 			// Followers are played until the side may evolve; a tap on one on the field opens its panel with the evolve button.
 			for (int i = 0; i < 10 && !mgr.IsBattleEnd && !(me.IsEvolve && me.ClassAndInPlayCardList.Any(c => me.CanEvolution(c, false))); i++) {
-				foreach (var unit in me.HandCardList.Where(c => c.IsUnit).OrderBy(c => c.Cost).ToList())
-					if (unit.Cost <= me.Pp && !me.IsInPlayFull) mgr.VfxMgr.RegisterSequentialVfx(mgr.OperateMgr.SetCard(unit, true));
-				Assert.True(Runtime.RunUntil(() => mgr.VfxMgr.IsEnd, 20f));
+				foreach (var unit in me.HandCardList.Where(c => c.IsUnit).OrderBy(c => c.Cost).ToList()) {
+					if (unit.Cost > me.Pp || me.IsInPlayFull) continue;
+					mgr.VfxMgr.RegisterSequentialVfx(mgr.OperateMgr.SetCard(unit, true));
+					Assert.True(Runtime.RunUntil(() => mgr.VfxMgr.IsEnd, 20f));
+					// A fanfare that asks for a target (e.g. 100121020's, when the enemy has a follower) gets it as a user gives it:
+					// a press and release on one of the selectable cards.
+					if (me.PlayerBattleView.isSpellSelect()) {
+						var target = me.PlayerBattleView.GetSelectCardList().First(c => c.AreCanBeSelectedConditionsFulfilled);
+						Player.Game.Command("press " + ObjectPath(target));
+						Runtime.Run(0.2f);
+						Player.Game.Command("release " + ObjectPath(target));
+						Assert.True(Runtime.RunUntil(() => !me.PlayerBattleView.isSpellSelect() && mgr.VfxMgr.IsEnd, 20f), "the target was not taken");
+					}
+				}
 				if (me.IsEvolve && me.ClassAndInPlayCardList.Any(c => me.CanEvolution(c, false))) break;
 				mgr.OperateMgr.PlayerTurnEnd(false);
 				Runtime.Run(1f);
