@@ -135,6 +135,8 @@ namespace Player
 				if (control == "PlayerStatusPanelControl") {   // the player's evolution drag starts on its panel (OldTouchControl.CheckEpPanel)
 					var ep = go.transform.Find("AnchorB/EpPanel").gameObject;
 					ep.tag = "EpPanel";
+					// The panel is laid out in UI pixels (its icons' places, ShowPpEp), so is its box: at the status panel's scale (a board unit a unit) the box spanned the board.
+					ep.transform.localScale = Vector3.one / 360f;
 					var box = ep.AddComponent<BoxCollider>(); box.center = new Vector3(0f, 40f, 0f); box.size = new Vector3(160f, 160f, 1f);
 				}
 				Point(go, control, "StatusPanel", go.transform.Find("AnchorL/StatusPanel").gameObject);
