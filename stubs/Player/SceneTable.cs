@@ -112,7 +112,12 @@ namespace Player
 			Runtime.RegisterScene("_Debug", O("_Debug", "Cute.DebugManager", "Cute.MemoryCalculation").With(
 				O("UIRootDebug"), O("DebugPage", "Cute.DebugPage"), O("DebugMenu", "DebugMenu")));
 			Runtime.RegisterScene("_Game",
-				O("_Game", "Cute.GameSystem", "UIManager", "UIBase_CardManager").Do(go => Prefabs(go, "UIManager")).With(O("UIRoot", "UIRoot").With(O("CameraUI", "UnityEngine.Camera", "UICamera", "AspectCamera")), O("m_myPageUICameraObj", "UnityEngine.Camera"), O("frontLayer", "UnityEngine.Camera", "UICamera").Do(go => { Camera c = go.GetComponent<Camera>(); c.orthographic = true; c.orthographicSize = 1f; c.nearClipPlane = -10f; c.farClipPlane = 10f; c.depth = 1f; }), O("WebViewManager", "Cute.WebViewManager"), O("VideoHosting", "VideoHostingUtil", "VideoHostingManager"), O("TaskManager", "TaskManager")));
+				O("_Game", "Cute.GameSystem", "UIManager", "UIBase_CardManager").Do(go => Prefabs(go, "UIManager")).With(O("UIRoot", "UIRoot").With(O("CameraUI", "UnityEngine.Camera", "UICamera", "AspectCamera")), O("m_myPageUICameraObj", "UnityEngine.Camera"), O("frontLayer", "UnityEngine.Camera", "UICamera").Do(go => { Camera c = go.GetComponent<Camera>(); c.orthographic = true; c.orthographicSize = 1f; c.nearClipPlane = -10f; c.farClipPlane = 10f; c.depth = 1f; }), O("WebViewManager", "Cute.WebViewManager").Do(go => {
+					// As the prefab has it: the screen's own box (its RequireComponent) is the one OpenWeb enables and DestroyWebView disables; off until a web view opens.
+					GameObject screen = go.transform.Find("m_WebViewScreen").gameObject;
+					Point(screen, "Wizard.WebViewScreen", "curBoxCollider", screen);
+					screen.GetComponent<BoxCollider>().enabled = false;
+				}), O("VideoHosting", "VideoHostingUtil", "VideoHostingManager"), O("TaskManager", "TaskManager")));
 			Runtime.RegisterScene("GameMgr", O("GameMgr", "Wizard.SetUp").With(O("_ShaderLevelMgr", "ShaderLevelMgr")));
 			Runtime.RegisterScene("_Splash", O("SplashController", "Cute.SplashController"));
 			Runtime.RegisterScene("GameTitle", O("GameTitleController", "Cute.GameTitleController"));
