@@ -554,6 +554,23 @@ public class NetworkBattleMgr : BattleMgrBase
                 initSelectData();
             }
         };
+
+        // the player's play or evolve still waiting for its target when the turn ends goes out without one, before the turn end
+        operateMgr.OnTurnEnd += delegate()
+        {
+            if (selectCardFlag && playCard != null && playCard.IsPlayer)
+            {
+                if (selectEvolCardFlag)
+                {
+                    NetworkSender.SendEvolData(playCard, null);
+                }
+                else
+                {
+                    NetworkSender.SendPlayCard(playCard, null);
+                }
+                initSelectData();
+            }
+        };
     }
 
     private void initSelectData()

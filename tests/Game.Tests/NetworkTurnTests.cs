@@ -155,6 +155,22 @@ namespace Game.Tests
 			Assert.Equal(idx, evolve["oppoTargetList"][0].GetProperty("targetIdx").GetInt32());
 			Assert.Equal(life - 2, target.Life);
 			Assert.False(me.PlayerBattleView.isSpellSelect());
+			// the user's third turn draws a spell dealing damage to an enemy follower: played, it waits for its target, and the turn
+			// is ended for the user (as the turn timer ends it): the play goes out without a target, before the turn end
+			var spell = me.AllCards.First(c => c.CardId == 100424060 && (me.HandCardList.Contains(c) || me.DeckCardList.Contains(c)));
+			if (!me.HandCardList.Contains(spell)) { me.DeckCardList.Remove(spell); me.DeckCardList.Insert(0, spell); }
+			Player.Game.Click(Ui + "/TurnEndBtn");
+			Assert.True(Runtime.RunUntil(() => b.Received.Count(m => m["uri"].GetString() == "TurnEnd") == 2 && !me.IsSelfTurn, 30f));
+			b.Emit("TurnStart", 1);
+			b.Emit("TurnEnd", 1);
+			Assert.True(Runtime.RunUntil(() => me.IsSelfTurn && mgr.TurnCount == 3 && mgr.VfxMgr.IsEnd && me.PlayerBattleView.IsTouchable(), 30f));
+			mgr.VfxMgr.RegisterSequentialVfx(mgr.OperateMgr.SetCard(spell, true));
+			Assert.True(Runtime.RunUntil(() => me.PlayerBattleView.isSpellSelect() && mgr.VfxMgr.IsEnd, 30f));
+			mgr.OperateMgr.PlayerTurnEnd(true);
+			Assert.True(Runtime.RunUntil(() => b.Received.Count(m => m["uri"].GetString() == "TurnEnd") == 3, 30f), string.Join(",", b.Received.Select(m => m["uri"].GetString())));
+			int played = b.Received.FindLastIndex(m => m["uri"].GetString().StartsWith("PlayHand") && m["playIdx"].GetInt32() == spell.Index);
+			Assert.InRange(played, 0, b.Received.FindLastIndex(m => m["uri"].GetString().StartsWith("TurnEnd")) - 1);
+			Assert.False(b.Received[played].ContainsKey("oppoTargetList"));
 			b.Close();
 			Assert.Empty(Home.Exceptions);
 		}
