@@ -102,9 +102,7 @@ namespace Game.Tests
 					// a press and release on one of the selectable cards.
 					if (me.PlayerBattleView.isSpellSelect()) {
 						var target = me.PlayerBattleView.GetSelectCardList().First(c => c.AreCanBeSelectedConditionsFulfilled);
-						Player.Game.Command("press " + ObjectPath(target));
-						Runtime.Run(0.2f);
-						Player.Game.Command("release " + ObjectPath(target));
+						TutorialTests.Tap(ObjectPath(target));
 						Assert.True(Runtime.RunUntil(() => !me.PlayerBattleView.isSpellSelect() && mgr.VfxMgr.IsEnd, 20f), "the target was not taken");
 					}
 				}

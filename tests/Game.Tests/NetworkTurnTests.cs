@@ -135,9 +135,7 @@ namespace Game.Tests
 			mgr.VfxMgr.RegisterSequentialVfx(mgr.OperateMgr.SetCard(fighter, true));
 			Assert.True(Runtime.RunUntil(() => fighter.IsOnField && mgr.VfxMgr.IsEnd && me.PlayerBattleView.IsTouchable(), 30f));
 			string fighterPath = Home.Camera + "/Battle/BattleContainer/FieldCard/BattleCard_P" + fighter.Index;
-			Player.Game.Command("press " + fighterPath);
-			Runtime.Run(0.2f);
-			Player.Game.Command("release " + fighterPath);
+			TutorialTests.Tap(fighterPath);
 			var panel = mgr.m_DetailMgr.m_DetailPanelControl;
 			Assert.True(Runtime.RunUntil(() => panel.IsShow, 5f), "no detail of the follower");
 			Home.Click(Ui + "/DetailPanel/EvolutionButton");

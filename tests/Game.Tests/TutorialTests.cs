@@ -24,7 +24,7 @@ namespace Game.Tests
 			Player.Game.Command("release");
 		}
 
-		static void Tap(string path)
+		internal static void Tap(string path)
 		{
 			Player.Game.Command("press " + path);
 			Runtime.Run(0.2f);
