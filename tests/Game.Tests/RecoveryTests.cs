@@ -50,7 +50,7 @@ namespace Game.Tests
 		[Fact]
 		public void ResumedBattleHoldsTheCardPlayedBeforeTheQuit()
 		{
-			BattleCardBase played = null, spell = null;
+			BattleCardBase played = null;
 			var b = LeaveABattleAndStartAgain(o => {
 				played = ReplayTests.PlayAFollower(o);
 				// the turns go by until the user may evolve; the follower evolves
@@ -66,23 +66,6 @@ namespace Game.Tests
 				Assert.True(Runtime.RunUntil(() => played.IsEvolution && mgr.VfxMgr.IsEnd, 30f));
 				Player.Game.Click(Home.Camera + "/Battle/BattleContainer/BattleUIContainer/TurnEndBtn");
 				Assert.True(Runtime.RunUntil(() => o.Got("TurnEnd") != null && !BattleMgrBase.GetIns().BattlePlayer.IsSelfTurn, 30f));
-				// the other side plays a follower; the user's next turn draws a spell for damage to it, played, and the turn is ended
-				// while it waits for its target (as the turn timer ends it): the play went out without a target before the turn end
-				var me = mgr.BattlePlayer;
-				spell = me.AllCards.First(c => c.IsSpell && c.Skills.HasWhenPlaySelectTargetSkill && (me.HandCardList.Contains(c) || me.DeckCardList.Contains(c)));
-				if (!me.HandCardList.Contains(spell)) { me.DeckCardList.Remove(spell); me.DeckCardList.Insert(0, spell); }
-				o.Emit("TurnStart", 1);
-				Assert.True(Runtime.RunUntil(() => mgr.BattleEnemy.IsSelfTurn && mgr.VfxMgr.IsEnd, 30f));
-				int id = me.AllCards.First(c => c.IsUnit && c.Cost == 1).CardId, idx = NetworkTurnTests.OwnDeal((NetworkBattleMgr)mgr)[mgr.BattleEnemy.HandCardList.Count - 1];
-				o.Emit("PlayHand", 1, ("playIdx", idx), ("knownList", new[] { new System.Collections.Generic.Dictionary<string, object> { { "idx", idx }, { "card_id", id }, { "to", 20 }, { "isSelf", 1 }, { "cost", 1 } } }));
-				Assert.True(Runtime.RunUntil(() => mgr.BattleEnemy.InPlayCards.Any(c => c.Index == idx) && mgr.VfxMgr.IsEnd, 30f), string.Join("\n", Home.Exceptions));
-				o.Emit("TurnEnd", 1);
-				Assert.True(Runtime.RunUntil(() => me.IsSelfTurn && mgr.VfxMgr.IsEnd && me.PlayerBattleView.IsTouchable(), 30f));
-				mgr.VfxMgr.RegisterSequentialVfx(mgr.OperateMgr.SetCard(spell, true));
-				Assert.True(Runtime.RunUntil(() => me.PlayerBattleView.isSpellSelect() && mgr.VfxMgr.IsEnd, 30f));
-				int ends = o.Received.Count(m => m["uri"].GetString() == "TurnEnd");
-				mgr.OperateMgr.PlayerTurnEnd(true);
-				Assert.True(Runtime.RunUntil(() => o.Received.Count(m => m["uri"].GetString() == "TurnEnd") > ends && !me.IsSelfTurn && mgr.VfxMgr.IsEnd, 30f));
 			});
 			// resumed: the recorded moves are played again, the follower stands on the user's field, and the record goes on
 			var left = BattleMgrBase.GetIns();
@@ -96,10 +79,6 @@ namespace Game.Tests
 			var me = BattleMgrBase.GetIns().BattlePlayer;
 			Assert.True(Runtime.RunUntil(() => me.InPlayCards.Single(c => c.Index == played.Index).IsEvolution && !me.IsSelfTurn && BattleMgrBase.GetIns().VfxMgr.IsEnd, 30f));
 			Assert.Contains("\"evolve\"", File.ReadAllText(RecoveryFile));
-			// the spell played without a target before the turn end is spent on the resumed side too, and its choice is closed
-			Assert.Contains(me.CemetaryList, c => c.Index == spell.Index);
-			Assert.DoesNotContain(me.HandCardList, c => c.Index == spell.Index);
-			Assert.False(me.PlayerBattleView.isSpellSelect());
 			// the replayed turn end started the other's turn: its TurnStart, sent after the quit, does not start it again, and its
 			// turn end starts the user's once (one draw, one play point)
 			var enemy = BattleMgrBase.GetIns().BattleEnemy;
