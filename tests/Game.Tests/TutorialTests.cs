@@ -78,7 +78,12 @@ namespace Game.Tests
 					Drag(ObjectPath(target), ObjectPath(target));
 				}
 				else if (mgr.IsActionTypeExecutable(TutorialAction.ActionType.EVOLVE_DRAG)) {
-					// The evolution points' panel dragged onto the follower, then the confirming tap on it.
+					// As a user may: a tap on the card in hand first (refused; the hand zooms), then on an empty spot of the board,
+					// which puts the hand back; then the evolution points' panel dragged onto the follower, and the confirming tap on it.
+					Tap(ObjectPath(me.HandCardList.First()));
+					Assert.Equal(HandControl.HandState.ZOOM, me.HandControl.GetHandState());
+					Player.Game.Command("hold 100 360 0.1");
+					Assert.Equal(HandControl.HandState.NORMAL, me.HandControl.GetHandState());
 					var card = me.InPlayCards.Last(c => me.CanEvolution(c, false));
 					Drag(B + "Battle3DContainer/EpPanel#0", ObjectPath(card));
 					Runtime.Run(1f);
