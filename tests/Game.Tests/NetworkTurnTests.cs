@@ -56,16 +56,23 @@ namespace Game.Tests
 
 		/// <summary>Both mulligans are decided (the user's on its mulligan view; the other side's "Ready"): the user's battle
 		/// starts, with the user's turn (after the other side's first turn where it goes first).</summary>
-		internal static NetworkBattleMgr Begin(Opponent b)
+		internal static NetworkBattleMgr Begin(Opponent b, bool swap = false)
 		{
 			var mgr = (NetworkBattleMgr)BattleMgrBase.GetIns();
 			// the opening plays (the relay's real clock: some seconds), then the mulligan view deals the three cards
 			Assert.True(Home.Reach(Ui + "/MulliganInfo/SubmitBtn", 60f));
 			Assert.True(Runtime.RunUntil(() => mgr.VfxMgr.IsEnd, 30f));
 			// the other side decides first: the relay holds its redraw until the user's is in, so the user's mulligan stays open
-			b.Emit("Ready", 1, ("firstCard", OwnDeal(mgr).Take(3).Cast<object>().ToList()));
+			// (with swap each side gives back its third card: the other side's fourth dealt takes its place)
+			var deal = OwnDeal(mgr);
+			b.Emit("Ready", 1, ("firstCard", deal.Take(2).Append(deal[swap ? 3 : 2]).Cast<object>().ToList()));
 			Runtime.Run(2f);
 			Assert.False(mgr.IsMulliganSubmitted || mgr.BattlePlayer.IsSelfTurn || b.Got("Ready") != null);
+			if (swap) {
+				Player.Game.Command("press " + BattleTests.ObjectPath(mgr.BattlePlayer.HandCardList[2]));
+				Player.Game.Command("drag " + Ui + "/MulliganInfo/AbandonZone");
+				Player.Game.Command("release");
+			}
 			Player.Game.Click(Ui + "/MulliganInfo/SubmitBtn");
 			Assert.True(Runtime.RunUntil(() => b.Got("Ready") != null, 30f));
 			Assert.Equal(3, b.Got("Ready")["firstCard"].GetArrayLength());

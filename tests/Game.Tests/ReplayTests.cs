@@ -10,13 +10,14 @@ namespace Game.Tests
 	{
 		const string B = Home.Camera + "/Battle/BattleContainer";
 
-		/// <summary>A free battle: the user plays a follower (PlayAFollower), a turn each goes by, the other side touches a card
-		/// five times and retires; then, from the result, the home page and the replay list's one row.</summary>
-		static GameServer.Replay PlayedBattleInTheList(out BattleCardBase played)
+		/// <summary>A free battle: each side swaps a card in the mulligan, the user plays a follower (PlayAFollower), a turn each
+		/// goes by, the other side touches a card five times and retires (hands: both sides' hands then); then, from the result,
+		/// the home page and the replay list's one row.</summary>
+		static GameServer.Replay PlayedBattleInTheList(out BattleCardBase played, out (string, string) hands)
 		{
 			var b = NetworkTurnTests.StartBattle("Free", "free_battle");
 			var user = Player.Game.Server.Db.Get(Wizard.PlayerStaticData.UserViewerID);
-			played = PlayAFollower(b);
+			played = PlayAFollower(b, swap: true);
 			// a turn each goes by (the replay hands the turns over)
 			var mgr = BattleMgrBase.GetIns();
 			int ends = b.Received.Count(m => m["uri"].GetString() == "TurnEnd");
@@ -26,6 +27,7 @@ namespace Game.Tests
 			b.Emit("TurnStart", 1);
 			b.Emit("TurnEnd", 1);
 			Assert.True(Runtime.RunUntil(() => mgr.BattlePlayer.IsSelfTurn && mgr.VfxMgr.IsEnd, 30f), string.Join("\n", Home.Exceptions));
+			hands = (Hand(mgr.BattlePlayer), Hand(mgr.BattleEnemy));
 			for (int i = 0; i < 5; i++) b.Emit("Touch", 1, ("idx", 1), ("isSelf", 1));
 			b.Emit("Retire", 1);
 			Assert.True(Runtime.RunUntil(() => user.Replays.Count == 1, 60f), string.Join("\n", Home.Exceptions));
@@ -40,9 +42,9 @@ namespace Game.Tests
 
 		/// <summary>Both opening hands decided, the user plays the follower on top of its hand (over as many of its turns as it
 		/// takes to have one it affords there: a card under it can't be pressed); the other side has got the play.</summary>
-		internal static BattleCardBase PlayAFollower(Opponent b)
+		internal static BattleCardBase PlayAFollower(Opponent b, bool swap = false)
 		{
-			var mgr = NetworkTurnTests.Begin(b);
+			var mgr = NetworkTurnTests.Begin(b, swap);
 			var me = mgr.BattlePlayer;
 			BattleCardBase played;
 			Assert.True(Runtime.RunUntil(() => mgr.VfxMgr.IsEnd, 30f));
@@ -58,10 +60,23 @@ namespace Game.Tests
 			return played;
 		}
 
+		static string Hand(BattlePlayerBase side) => string.Join(",", side.HandCardList.Select(c => c.Index));
+
+		/// <summary>Each side's hand holds these cards, and its hand view shows them and no more, each in its place (on the hand
+		/// object's Grid child, or on the hand object where it has none).</summary>
+		static void HandsShow(BattleMgrBase mgr, (string, string) hands)
+		{
+			Assert.Equal(hands, (Hand(mgr.BattlePlayer), Hand(mgr.BattleEnemy)));
+			bool Shown(BattlePlayerBase side) => side.HandCardList.Select((c, i) => (t: c.BattleCardView.Transform, i)).All(v =>
+				(v.t.parent == side.HandControl.transform || v.t.parent.parent == side.HandControl.transform) && v.t.parent.childCount == side.HandCardList.Count
+				&& (v.t.localPosition - side.HandControl.GetHandCardPos(v.i)).magnitude < 0.01f);
+			Assert.True(Runtime.RunUntil(() => Shown(mgr.BattlePlayer) && Shown(mgr.BattleEnemy), 10f), "the hand views show other cards than the hands");
+		}
+
 		[Fact]
 		public void ReplayPlaysToItsEnd()
 		{
-			var replay = PlayedBattleInTheList(out var card);
+			var replay = PlayedBattleInTheList(out var card, out var hands);
 			var user = Player.Game.Server.Db.Get(Wizard.PlayerStaticData.UserViewerID);
 			int battles = user.Stat("battle");
 			Home.Click(Home.Dialog + "/ReplayDialog(Clone)/_scrollView/ReplayDialogContent(Clone)/ReplayButton");
@@ -69,25 +84,37 @@ namespace Game.Tests
 			Assert.True(Runtime.RunUntil(() => GameMgr.GetIns()._ReplayControl?._replayDataHandler != null, 60f), string.Join("\n", Home.Exceptions));
 			var mgr = (NetworkReplayBattleMgr)BattleMgrBase.GetIns();
 			var moves = GameMgr.GetIns()._ReplayControl._replayDataHandler;
-			// after the opening the moves play (the opening hands first)
-			Assert.True(Runtime.RunUntil(() => moves.GetCurrentSequenceNumber() > 0, 60f), string.Join("\n", Home.Exceptions));
+			var recorded = replay.Plays.Select(p => System.Text.Json.JsonDocument.Parse(p).RootElement).ToList();
+			// paused in its opening (the hands as dealt, the mulligan screen up), no move plays
 			Home.Click("_Game/frontLayer/BtnStopReplay(Clone)");
-			int played = moves.GetCurrentSequenceNumber();
-			Assert.InRange(played, 1, 5);
+			var dealt = (Hand(mgr.BattlePlayer), Hand(mgr.BattleEnemy));
+			HandsShow(mgr, dealt);
+			Assert.NotNull(Player.Game.Find(B + "/BattleUIContainer/MulliganInfo"));
 			Runtime.Run(5f);
-			Assert.Equal(played, moves.GetCurrentSequenceNumber());
-			// forward plays one move; skipping runs the game five times faster
+			Assert.Equal(0, moves.GetCurrentSequenceNumber());
+			// forward plays one move: each side's mulligan; then both opening hands show as the battle's sides sent them (a card
+			// of each swapped, the new one in its place) and the mulligan screen has closed
 			Home.Click("_Game/frontLayer/BtnReplayForward(Clone)");
-			Assert.Equal(played + 1, moves.GetCurrentSequenceNumber());
+			Assert.True(Runtime.RunUntil(() => moves.GetCurrentSequenceNumber() == 1, 30f));
+			Home.Click("_Game/frontLayer/BtnReplayForward(Clone)");
+			Assert.True(Runtime.RunUntil(() => moves.GetCurrentSequenceNumber() == 2 && mgr.VfxMgr.IsEnd, 30f));
+			string Sent(int vid) => string.Join(",", recorded.First(m => m.GetProperty("uri").GetString() == "Ready" && m.GetProperty("vid").GetInt32() == vid)
+				.GetProperty("firstCard").EnumerateArray().Select(e => e.GetInt32()));
+			var sent = (Sent(Wizard.PlayerStaticData.UserViewerID), Sent(replay.OppoId));
+			Assert.True(sent.Item1 != dealt.Item1 && sent.Item2 != dealt.Item2);
+			HandsShow(mgr, sent);
+			Assert.Null(Player.Game.Find(B + "/BattleUIContainer/MulliganInfo"));
+			// skipping runs the game five times faster
 			Home.Click(B + "/BattleUIContainer/TurnEndBtn/BtnSkipReplay(Clone)");
 			Assert.Equal(5f, Time.timeScale);
 			// played on (pause again): the user's own follower comes onto the user's side; the other side's retirement ends the battle
 			Home.Click("_Game/frontLayer/BtnStopReplay(Clone)");
 			Assert.True(Runtime.RunUntil(() => mgr.BattlePlayer.InPlayCards.Any(c => c.Index == card.Index && c.CardId == card.CardId), 30f), string.Join("\n", Home.Exceptions));
 			Assert.True(Runtime.RunUntil(() => mgr.IsBattleEnd && moves.GetCurrentSequenceNumber() == replay.Plays.Count, 30f), string.Join("\n", Home.Exceptions));
+			// the hands are the battle's after its last turn end
+			HandsShow(mgr, hands);
 			// each side's turns started once, on its TurnStart moves: one play point each
-			int Starts(int vid) => replay.Plays.Select(p => System.Text.Json.JsonDocument.Parse(p).RootElement)
-				.Count(m => m.GetProperty("uri").GetString() == "TurnStart" && m.GetProperty("vid").GetInt32() == vid);
+			int Starts(int vid) => recorded.Count(m => m.GetProperty("uri").GetString() == "TurnStart" && m.GetProperty("vid").GetInt32() == vid);
 			Assert.Equal((Starts(Wizard.PlayerStaticData.UserViewerID), Starts(replay.OppoId)), (mgr.BattlePlayer.Turn, mgr.BattleEnemy.Turn));
 			Assert.Equal((mgr.BattlePlayer.Turn, mgr.BattleEnemy.Turn), (mgr.BattlePlayer.PpTotal, mgr.BattleEnemy.PpTotal));
 			// the result shown, the replay list opens again on the home page, at normal speed
@@ -104,7 +131,7 @@ namespace Game.Tests
 		[Fact]
 		public void ReplayLeftFromItsMenuGoesBackToTheList()
 		{
-			PlayedBattleInTheList(out _);
+			PlayedBattleInTheList(out _, out _);
 			Home.Click(Home.Dialog + "/ReplayDialog(Clone)/_scrollView/ReplayDialogContent(Clone)/ReplayButton");
 			Assert.True(Runtime.RunUntil(() => GameMgr.GetIns()._ReplayControl?._replayDataHandler != null, 60f), string.Join("\n", Home.Exceptions));
 			Home.Click("_Game/frontLayer/BtnStopReplay(Clone)");

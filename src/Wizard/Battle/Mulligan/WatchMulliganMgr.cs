@@ -19,6 +19,7 @@ namespace Wizard.Battle.Mulligan
     /// </summary>
     public override VfxBase InitMulligan(MulliganInfoControl mulliganInfo, BattlePlayerView view)
     {
+      m_MulliganInfo = mulliganInfo;
       this.PlayerMlgCtrl = new WatchPlayerMulliganCtrl(BattleMgrBase.GetIns().BattlePlayer, mulliganInfo, view);
       this.m_OpponentMlgCtrl = new WatchOpponentMulliganCtrl(BattleMgrBase.GetIns().BattleEnemy, mulliganInfo, true);
 

@@ -76,7 +76,7 @@ namespace Wizard.Battle.Phase
 		}
 
 		// The opening hand joins the hand view, as a turn's draw does.
-		private static VfxBase JoinHandView(BattlePlayerBase player)
+		internal static VfxBase JoinHandView(BattlePlayerBase player)
 		{
 			return InstantVfx.Create(() => player.BattleView.HandView.AddCardsToView(player.HandCardList.Select(c => c.BattleCardView), 0f));
 		}

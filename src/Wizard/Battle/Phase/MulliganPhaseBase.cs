@@ -29,6 +29,8 @@ namespace Wizard.Battle.Phase
 			MulliganInfoControl info = (_battleMgr.m_BtlUIContainer != null) ? _battleMgr.m_BtlUIContainer.GetComponentInChildren<MulliganInfoControl>() : null;
 			seq.Register(_mulliganMgr.InitMulligan(info, _battleMgr.BattlePlayer.PlayerBattleView));
 			seq.Register(_mulliganMgr.MulliganStartDraw(_battleMgr.BattlePlayer, _battleMgr.BattleEnemy, _battleMgr.m_FirstFlg, _battleMgr.SkillProcessor));
+			seq.Register(MulliganPhase.JoinHandView(_battleMgr.BattlePlayer));
+			seq.Register(MulliganPhase.JoinHandView(_battleMgr.BattleEnemy));
 			if (info != null)
 			{
 				ShowMulliganInfo();
