@@ -104,6 +104,7 @@ namespace Game.Tests
 			Assert.True(sent.Item1 != dealt.Item1 && sent.Item2 != dealt.Item2);
 			HandsShow(mgr, sent);
 			Assert.Null(Player.Game.Find(B + "/BattleUIContainer/MulliganInfo"));
+			Assert.False(mgr.notMulliganEndToJudgeChecker.IsChecking);   // else it ends the replay 95 s after its opening
 			// skipping runs the game five times faster
 			Home.Click(B + "/BattleUIContainer/TurnEndBtn/BtnSkipReplay(Clone)");
 			Assert.Equal(5f, Time.timeScale);

@@ -48,6 +48,7 @@ namespace Wizard.Battle.Phase
       SequentialVfxPlayer sequence = SequentialVfxPlayer.Create();
 
       _networkBattleMgr.ClearRegisterCardList();
+      _networkBattleMgr.notMulliganEndToJudgeChecker.StopChecker();
 
       sequence.Register(_watchMulliganMgr.CompleteMulligan(_networkBattleMgr));
       return sequence;
