@@ -55,8 +55,9 @@ namespace Game.Tests
 		}
 
 		/// <summary>Both mulligans are decided (the user's on its mulligan view; the other side's "Ready"): the user's battle
-		/// starts, with the user's turn (after the other side's first turn where it goes first).</summary>
-		internal static NetworkBattleMgr Begin(Opponent b)
+		/// starts, with the user's turn (after the other side's first turn where it goes first). A wanted card not dealt is put on top
+		/// of the deck and the last opening card given back for it: the mulligan is recorded, so a resumed battle deals it too.</summary>
+		internal static NetworkBattleMgr Begin(Opponent b, Func<BattleCardBase, bool> wanted = null)
 		{
 			var mgr = (NetworkBattleMgr)BattleMgrBase.GetIns();
 			// the opening plays (the relay's real clock: some seconds), then the mulligan view deals the three cards
@@ -66,8 +67,15 @@ namespace Game.Tests
 			b.Emit("Ready", 1, ("firstCard", OwnDeal(mgr).Take(3).Cast<object>().ToList()));
 			Runtime.Run(2f);
 			Assert.False(mgr.IsMulliganSubmitted || mgr.BattlePlayer.IsSelfTurn || b.Got("Ready") != null);
+			var me = mgr.BattlePlayer;
+			if (wanted != null && !me.HandCardList.Any(wanted)) {
+				var card = me.DeckCardList.First(wanted);
+				me.DeckCardList.Remove(card);
+				me.DeckCardList.Insert(0, card);
+				BattleTests.Drag(BattleTests.ObjectPath(me.HandCardList.Last()), Ui + "/MulliganInfo/AbandonZone");
+			}
 			Player.Game.Click(Ui + "/MulliganInfo/SubmitBtn");
-			Assert.True(Runtime.RunUntil(() => b.Got("Ready") != null, 30f));
+			Assert.True(Runtime.RunUntil(() => b.Got("Ready") != null && (wanted == null || me.HandCardList.Any(wanted)), 30f));
 			Assert.Equal(3, b.Got("Ready")["firstCard"].GetArrayLength());
 			if (!mgr.m_FirstFlg) { b.Emit("TurnStart", 1); b.Emit("TurnEnd", 1); }
 			Assert.True(Runtime.RunUntil(() => mgr.BattlePlayer.IsSelfTurn && b.Got("TurnStart") != null, 30f), string.Join("\n", Home.Exceptions));

@@ -50,9 +50,12 @@ namespace Game.Tests
 		[Fact]
 		public void ResumedBattleHoldsTheCardPlayedBeforeTheQuit()
 		{
-			BattleCardBase played = null;
+			BattleCardBase played = null, spell = null;
+			int spent = 0;
+			// a spell for damage to a follower is dealt to the user (through the mulligan, so the resumed battle deals it too)
+			Func<BattleCardBase, bool> targeted = c => c.IsSpell && c.Skills.HasWhenPlaySelectTargetSkill;
 			var b = LeaveABattleAndStartAgain(o => {
-				played = ReplayTests.PlayAFollower(o);
+				played = ReplayTests.PlayAFollower(o, targeted);
 				// the turns go by until the user may evolve; the follower evolves
 				var mgr = BattleMgrBase.GetIns();
 				for (int turn = mgr.TurnCount; !mgr.BattlePlayer.IsEvolve; turn++) {
@@ -66,6 +69,26 @@ namespace Game.Tests
 				Assert.True(Runtime.RunUntil(() => played.IsEvolution && mgr.VfxMgr.IsEnd, 30f));
 				Player.Game.Click(Home.Camera + "/Battle/BattleContainer/BattleUIContainer/TurnEndBtn");
 				Assert.True(Runtime.RunUntil(() => o.Got("TurnEnd") != null && !BattleMgrBase.GetIns().BattlePlayer.IsSelfTurn, 30f));
+				// the other side plays a follower, and the user's spell, whose turn it let end during the choice (no target sent);
+				// the user's next turn plays the spell, and the turn is ended while it waits for its target (as the turn timer ends
+				// it): the play went out without a target before the turn end
+				var me = mgr.BattlePlayer;
+				spell = me.HandCardList.First(targeted);
+				o.Emit("TurnStart", 1);
+				Assert.True(Runtime.RunUntil(() => mgr.BattleEnemy.IsSelfTurn && mgr.VfxMgr.IsEnd, 30f));
+				var deal = NetworkTurnTests.OwnDeal((NetworkBattleMgr)mgr);
+				int id = me.AllCards.First(c => c.IsUnit && c.Cost == 1).CardId, idx = deal[mgr.BattleEnemy.HandCardList.Count - 1];
+				spent = deal[mgr.BattleEnemy.HandCardList.Count - 2];
+				o.Emit("PlayHand", 1, ("playIdx", idx), ("knownList", new[] { new System.Collections.Generic.Dictionary<string, object> { { "idx", idx }, { "card_id", id }, { "to", 20 }, { "isSelf", 1 }, { "cost", 1 } } }));
+				o.Emit("PlayHand", 1, ("playIdx", spent), ("knownList", new[] { new System.Collections.Generic.Dictionary<string, object> { { "idx", spent }, { "card_id", spell.CardId }, { "to", 30 }, { "isSelf", 1 }, { "cost", spell.Cost } } }));
+				Assert.True(Runtime.RunUntil(() => mgr.BattleEnemy.InPlayCards.Any(c => c.Index == idx) && mgr.BattleEnemy.CemetaryList.Any(c => c.Index == spent) && mgr.VfxMgr.IsEnd, 30f), string.Join("\n", Home.Exceptions));
+				o.Emit("TurnEnd", 1);
+				Assert.True(Runtime.RunUntil(() => me.IsSelfTurn && mgr.VfxMgr.IsEnd && me.PlayerBattleView.IsTouchable(), 30f));
+				mgr.VfxMgr.RegisterSequentialVfx(mgr.OperateMgr.SetCard(spell, true));
+				Assert.True(Runtime.RunUntil(() => me.PlayerBattleView.isSpellSelect() && mgr.VfxMgr.IsEnd, 30f));
+				int ends = o.Received.Count(m => m["uri"].GetString() == "TurnEnd");
+				mgr.OperateMgr.PlayerTurnEnd(true);
+				Assert.True(Runtime.RunUntil(() => o.Received.Count(m => m["uri"].GetString() == "TurnEnd") > ends && !me.IsSelfTurn && mgr.VfxMgr.IsEnd, 30f));
 			});
 			// resumed: the recorded moves are played again, the follower stands on the user's field, and the record goes on
 			var left = BattleMgrBase.GetIns();
@@ -79,6 +102,12 @@ namespace Game.Tests
 			var me = BattleMgrBase.GetIns().BattlePlayer;
 			Assert.True(Runtime.RunUntil(() => me.InPlayCards.Single(c => c.Index == played.Index).IsEvolution && !me.IsSelfTurn && BattleMgrBase.GetIns().VfxMgr.IsEnd, 30f));
 			Assert.Contains("\"evolve\"", File.ReadAllText(RecoveryFile));
+			// the spell played without a target before the turn end is spent on the resumed side too, and its choice is closed
+			Assert.Contains(me.CemetaryList, c => c.Index == spell.Index);
+			Assert.DoesNotContain(me.HandCardList, c => c.Index == spell.Index);
+			Assert.False(me.PlayerBattleView.isSpellSelect());
+			// and so is the other side's
+			Assert.Contains(BattleMgrBase.GetIns().BattleEnemy.CemetaryList, c => c.Index == spent);
 			// the replayed turn end started the other's turn: its TurnStart, sent after the quit, does not start it again, and its
 			// turn end starts the user's once (one draw, one play point)
 			var enemy = BattleMgrBase.GetIns().BattleEnemy;

@@ -40,9 +40,9 @@ namespace Game.Tests
 
 		/// <summary>Both opening hands decided, the user plays the follower on top of its hand (over as many of its turns as it
 		/// takes to have one it affords there: a card under it can't be pressed); the other side has got the play.</summary>
-		internal static BattleCardBase PlayAFollower(Opponent b)
+		internal static BattleCardBase PlayAFollower(Opponent b, System.Func<BattleCardBase, bool> wanted = null)
 		{
-			var mgr = NetworkTurnTests.Begin(b);
+			var mgr = NetworkTurnTests.Begin(b, wanted);
 			var me = mgr.BattlePlayer;
 			BattleCardBase played;
 			Assert.True(Runtime.RunUntil(() => mgr.VfxMgr.IsEnd, 30f));

@@ -108,11 +108,11 @@ namespace Wizard.Battle.Recovery
 				}
 				return;
 			}
-			Replay(battleMgr, operations[next]);
+			Replay(battleMgr, operations[next], next == operations.Count - 1);
 			battleMgr.VfxMgr.RegisterSequentialVfx(InstantVfx.Create(() => ReplayFrom(battleMgr, operations, next + 1)));
 		}
 
-		private void Replay(BattleMgrBase battleMgr, RecoveryOperationInfo op)
+		private void Replay(BattleMgrBase battleMgr, RecoveryOperationInfo op, bool isLast)
 		{
 			BattleCardBase card = FindCard(battleMgr, op.IsPlayer, op.CardIndex);
 			if (card == null && op.Type != RecoveryOperationInfo.OP_TURN_END && op.Type != RecoveryOperationInfo.OP_SKILL_TARGET)
@@ -135,8 +135,9 @@ namespace Wizard.Battle.Recovery
 			switch (op.Type)
 			{
 			case RecoveryOperationInfo.OP_PLAY:
-				// a play left waiting for its target never went out: the card stays in hand, to be played again
-				if (op.TargetIndex < 0 && card.Skills.CheckWhenPlaySelectTargetSkillCondition)
+				// the user's play still waiting for its target at the quit (the record's last operation) never went out: the card stays
+				// in hand, to be played again; one whose turn ended went out without a target, and the recorded turn end closes its choice
+				if (op.TargetIndex < 0 && op.IsPlayer && isLast && card.Skills.CheckWhenPlaySelectTargetSkillCondition)
 				{
 					break;
 				}
