@@ -42,9 +42,9 @@ namespace Game.Tests
 
 		/// <summary>Both opening hands decided, the user plays the follower on top of its hand (over as many of its turns as it
 		/// takes to have one it affords there: a card under it can't be pressed); the other side has got the play.</summary>
-		internal static BattleCardBase PlayAFollower(Opponent b, bool swap = false)
+		internal static BattleCardBase PlayAFollower(Opponent b, bool swap = false, System.Func<BattleCardBase, bool> wanted = null)
 		{
-			var mgr = NetworkTurnTests.Begin(b, swap);
+			var mgr = NetworkTurnTests.Begin(b, swap, wanted);
 			var me = mgr.BattlePlayer;
 			BattleCardBase played;
 			Assert.True(Runtime.RunUntil(() => mgr.VfxMgr.IsEnd, 30f));
