@@ -867,6 +867,8 @@ public class BattleCardBase : IReadOnlyBattleCardInfo, IBattleCardUniqueID
 			}
 			else
 			{
+				// no choice opens: a play's choice the turn's end closed without a target waits no more
+				m_pendingSelect = null;
 				RegisterSkills(skills, s => s.OnWhenEvolveStart, null, skillProcessor);
 			}
 		}

@@ -181,6 +181,48 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AnEvolveAfterItsFanfaresChoiceTimedOutIsSent()
+		{
+			// the user goes second with the third class's default deck: its 100321030 deals 1 damage to an enemy follower it names
+			var b = StartBattle("Free", "free_battle", userFirst: false, deck: 2);
+			var mgr = Begin(b);
+			BattlePlayerBase me = mgr.BattlePlayer, enemy = mgr.BattleEnemy;
+			string B = Home.Camera + "/Battle/BattleContainer";
+			var fighter = me.AllCards.First(c => c.CardId == 100321030 && me.DeckCardList.Contains(c));
+			Player.Game.Click(Ui + "/TurnEndBtn");
+			Assert.True(Runtime.RunUntil(() => b.Got("TurnEnd") != null && !me.IsSelfTurn && mgr.VfxMgr.IsEnd, 30f));
+			me.DeckCardList.Remove(fighter); me.DeckCardList.Insert(0, fighter);
+			// the other side plays a follower
+			b.Emit("TurnStart", 1);
+			Assert.True(Runtime.RunUntil(() => enemy.IsSelfTurn && mgr.VfxMgr.IsEnd, 30f));
+			int idx = enemy.HandCardList[0].Index;
+			b.Emit("PlayHand", 1, ("playIdx", idx), ("knownList", new[] { new System.Collections.Generic.Dictionary<string, object> { { "idx", idx }, { "card_id", 100011010 }, { "to", 20 }, { "isSelf", 1 }, { "cost", 1 } } }));
+			Assert.True(Runtime.RunUntil(() => enemy.InPlayCards.Any(c => c.Index == idx) && mgr.VfxMgr.IsEnd, 30f));
+			b.Emit("TurnEnd", 1);
+			// the user's second turn plays the drawn 100321030 (dragged, the hand's last card) and the turn runs out during its choice
+			Assert.True(Runtime.RunUntil(() => me.IsSelfTurn && mgr.VfxMgr.IsEnd && me.PlayerBattleView.IsTouchable() && me.HandCardList.Contains(fighter), 30f));
+			BattleTests.Drag(BattleTests.ObjectPath(fighter), B + "/Battle3DContainer/ClassRoot(Clone)#1/Collider");
+			Assert.True(Runtime.RunUntil(() => me.PlayerBattleView.isSpellSelect() && mgr.VfxMgr.IsEnd, 30f));
+			mgr.OperateMgr.PlayerTurnEnd(true);
+			Assert.True(Runtime.RunUntil(() => b.Received.Count(m => m["uri"].GetString() == "TurnEnd") == 2 && !me.IsSelfTurn && mgr.VfxMgr.IsEnd, 30f));
+			b.Emit("TurnStart", 1);
+			b.Emit("TurnEnd", 1);
+			// the user's third turn, allowed to evolve: the follower's evolve (no choice of its own) goes out at once, not held as
+			// if the closed choice still waited (a next play would have dropped it)
+			Assert.True(Runtime.RunUntil(() => me.IsSelfTurn && mgr.VfxMgr.IsEnd && me.PlayerBattleView.IsTouchable(), 30f));
+			me.EvolveWaitTurnCount = 0;
+			TutorialTests.Tap(B + "/FieldCard/BattleCard_P" + fighter.Index);
+			Assert.True(Runtime.RunUntil(() => mgr.m_DetailMgr.m_DetailPanelControl.IsShow, 5f), "no detail of the follower");
+			Home.Click(Ui + "/DetailPanel/EvolutionButton");
+			Home.Click(Home.Dialog + "/button1");
+			Assert.True(Runtime.RunUntil(() => fighter.IsEvolution && b.Got("PlayActions") != null, 15f), "no evolve sent");
+			Assert.Equal(fighter.Index, b.Got("PlayActions")["playIdx"].GetInt32());
+			Assert.Equal((int)NetworkBattleReceiver.NetworkBattleDataType.EVOLDATA, b.Got("PlayActions")["type"].GetInt32());
+			b.Close();
+			Assert.Empty(Home.Exceptions);
+		}
+
+		[Fact]
 		public void RetireIsReportedAndTheResultGoesHome()
 		{
 			var b = StartBattle("Free", "free_battle", userFirst: false);
