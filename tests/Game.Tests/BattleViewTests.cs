@@ -1,6 +1,6 @@
 // The battle's views in a practice battle: the hand zooms at a touch and a held hand card shows its detail, a card too dear
 // for the play points is refused with the alert banner; a tap on a follower
-// on the field shows its detail panel, and its evolve button evolves it.
+// on the field shows its detail panel, and its evolve button evolves it into its field layout with its numbers in the field icons.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -127,6 +127,12 @@ namespace Game.Tests
 			Home.Click(Home.Dialog + "/button1");
 			Assert.True(Runtime.RunUntil(() => follower.IsEvolution && mgr.VfxMgr.IsEnd, 20f));
 			Assert.Equal(ep - follower.ConsumEp, me.EvolCount);
+			// On the field the evolved follower shows its numbers in its field icons, beside its evolved mesh, and no hand face.
+			string cardObj = ObjectPath(follower) + "/CardObj";
+			Assert.Null(Player.Game.Find(cardObj + "/NormalHand"));
+			Assert.NotNull(Player.Game.Find(cardObj + "/EvolField"));
+			Assert.Equal(follower.Atk.ToString(), Home.Text(cardObj + "/AtkIcon/AtkLabel"));
+			Assert.Equal(follower.Life.ToString(), Home.Text(cardObj + "/LifeIcon/LifeLabel"));
 			Assert.False(panel.IsShow);
 			Assert.Empty(Home.Exceptions);
 		}

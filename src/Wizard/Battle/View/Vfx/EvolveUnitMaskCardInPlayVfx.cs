@@ -1,4 +1,4 @@
-// Shows a unit on the field in its evolved in-play frame; with the effect, the evolved frame effect lights up too.
+// Shows a unit on the field in its evolved in-play frame and field layout; with the effect, the evolved frame effect lights up too.
 namespace Wizard.Battle.View.Vfx
 {
 	public class EvolveUnitMaskCardInPlayVfx : VfxBase
@@ -33,6 +33,12 @@ namespace Wizard.Battle.View.Vfx
 				{
 					template.FrameEffectEvolve.SetActive(true);
 				}
+				// The field layout, as ChangeInPlayViewVfx sets it: the hand face and its labels off, the field's attack and life icons on.
+				template.CardNormalTemp.SetActive(false);
+				template.NormalAtkLabelTemp.gameObject.SetActive(false);
+				template.NormalLifeLabelTemp.gameObject.SetActive(false);
+				template.AtkLabelTemp.transform.parent.gameObject.SetActive(true);
+				template.LifeLabelTemp.transform.parent.gameObject.SetActive(true);
 			}
 			IsEnd = true;
 		}
