@@ -54,7 +54,7 @@ namespace Player
 		/// <summary>The battle's scene objects that BattleMgrBase finds by name: the 3D side (card holders, the camera, the
 		/// board's box behind every card and panel, which a tap on an empty spot hits; both
 		/// sides' hand and field grids; the player's hand object stays in UI pixels, as BattlePlayerView sizes its touch box
-		/// right of and above its origin, and holds in that box the grid its cards lie on, right of the evolution panel) and the UI side (menu and turn-end buttons, the graveyard and banish roots, the card
+		/// right of and above its origin, and holds in that box, above its middle, the grid its cards lie on, at 0.8 of a board unit: a full hand pulled in lies in the box, right of the evolution panel, and zoomed within the screen) and the UI side (menu and turn-end buttons, the graveyard and banish roots, the card
 		/// detail panel, the alert banner (its label and background sprite) with the PanelMgr that shows it, the mulligan view whose decide button calls the button control's mulligan submit).</summary>
 		static ObjectSpec BattleContainer()
 		{
@@ -63,9 +63,9 @@ namespace Player
 					O("Camera", "UnityEngine.Camera", "BattleCamera").With(O("m_Camera", "UnityEngine.Camera").Do(go => { go.transform.localPosition = new Vector3(0f, 0f, -1000f); go.GetComponent<Camera>().depth = 2f; })), O("ArrowHead"),
 					O("Board", "UnityEngine.BoxCollider").Do(go => { go.transform.localPosition = new Vector3(0f, 0f, 300f); go.GetComponent<BoxCollider>().size = new Vector3(3000f, 1800f, 1f); })),
 				O("HandDeck", "UIGrid", "UnityEngine.BoxCollider").With(O("Grid")).Do(go => {
-					go.transform.localPosition = new Vector3(-180f, -530f, 0f);
-					go.transform.Find("Grid").localPosition = new Vector3(500f, 60f, 0f);
-					go.transform.Find("Grid").localScale = Vector3.one * 360f;
+					go.transform.localPosition = new Vector3(-260f, -530f, 0f);
+					go.transform.Find("Grid").localPosition = new Vector3(500f, 90f, 0f);
+					go.transform.Find("Grid").localScale = Vector3.one * 288f;
 					go.GetComponent<UIGrid>().enabled = false;   // HandControl lays the cards out, not the grid
 				}),
 				Place(O("FieldCard", "UIGrid"), -130f), Place(O("EHandDeck", "UIGrid", "UnityEngine.BoxCollider"), 470f), Place(O("EFieldCard", "UIGrid"), 130f),

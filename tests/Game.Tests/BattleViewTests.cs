@@ -61,6 +61,19 @@ namespace Game.Tests
 			Assert.Contains(dear, me.HandCardList);
 			Assert.Equal(pp, me.Pp);
 			Assert.False(mgr.m_AlertDialogue.activeSelf);
+			// A full hand, its last card a follower the play points pay for: zoomed, that card lies on the screen, is held and played.
+			var last = me.DeckCardList.First(c => c.IsUnit && c.Cost <= me.Pp && c.SkillDisc == "");
+			me.DeckCardList.Remove(last);
+			me.DeckCardList.Insert(BattlePlayerBase.HAND_MAX - me.HandCardList.Count - 1, last);
+			while (me.HandCardList.Count < BattlePlayerBase.HAND_MAX) mgr.VfxMgr.RegisterSequentialVfx(me.TurnStartDraw(mgr.SkillProcessor));
+			Assert.True(Runtime.RunUntil(() => mgr.VfxMgr.IsEnd, 10f));
+			Assert.Same(last, me.HandCardList.Last());
+			Assert.Equal(HandControl.HandState.ZOOM, me.HandControl.GetHandState());
+			Player.Game.Command("press " + ObjectPath(last));
+			Assert.True(Runtime.RunUntil(() => panel.IsShow && panel._card == last, 2f), "the last card was not taken");
+			Player.Game.Command("drag " + Home.Camera + "/Battle/BattleContainer/Battle3DContainer/ClassRoot(Clone)#1/Collider");
+			Player.Game.Command("release");
+			Assert.True(Runtime.RunUntil(() => last.IsOnField && mgr.VfxMgr.IsEnd, 10f), "the last card was not played");
 			Assert.Empty(Home.Exceptions);
 		}
 
