@@ -110,7 +110,7 @@ namespace GameServer
 					ResponseNode.RESPONSE_DATA_MATCH_COUNT, r.match_count, ResponseNode.RESPONSE_DATA_NECESSARY_WIN, r.necessary_win, ResponseNode.RESPONSE_DATA_RESET_LOSE, r.reset_lose))),
 				ResponseNode.RESPONSE_DATA_CLASS_EXP, J.L(c.T.C.class_exp.Select(e => J.O(ResponseNode.RESPONSE_DATA_LEVEL, e.level, ResponseNode.RESPONSE_DATA_NECESSARY_EXP, e.necessary_exp, ResponseNode.RESPONSE_DATA_ACCUMULATE_EXP, e.accumulate_exp))),
 				ResponseNode.RESPONSE_DATA_LOADING_EXCLUSION_CARD_LIST, new List<object>(),
-				ResponseNode.RESPONSE_DATA_IS_RETURN_BATTLE, u.UnfinishedBattle != 0,
+				ResponseNode.RESPONSE_DATA_IS_RETURN_BATTLE, u.UnfinishedBattle != 0 && c.Api.Lobby.ByViewer.TryGetValue(u.ViewerId, out var m) && m.Other(u.ViewerId)?.Result < 0,
 				"user_config", J.O("is_skip_gacha_effect", u.SkipGacha));
 			if (bonus != null) d["login_bonus"] = J.O("normal", bonus);
 			return d;

@@ -13,8 +13,8 @@ namespace Game.Tests
 		static string RecoveryFile => Wizard.Battle.Recovery.OperationRecorder.RecordDirectoryPath + Wizard.Battle.Recovery.RecoveryRecoerdManager.DEFAULT_RECOVERY_NETWORK_FILE_NAME;
 
 		/// <summary>A Free battle against a second user, loaded on both sides; then the game is started again (as after a quit)
-		/// and tapped past its title: the recovery question shows.</summary>
-		static Opponent LeaveABattleAndStartAgain(Action<Opponent> play = null)
+		/// and tapped past its title: the recovery question shows (or the dialog whose first button is the one named).</summary>
+		static Opponent LeaveABattleAndStartAgain(Action<Opponent> play = null, string button = "Resume")
 		{
 			var b = NetworkBattleTests.StartFreeBattle();
 			// the battle is recorded for recovery as it goes
@@ -23,7 +23,7 @@ namespace Game.Tests
 			Wizard.SoftwareReset.exec();
 			Assert.True(Home.Reach(Home.Camera + "/Title"));
 			Player.Game.Click(Home.Camera + "/Title/TapToStartButton");
-			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Home.Dialog + "/button1_Label") != null && Home.Text(Home.Dialog + "/button1_Label") == "Resume", 30f));
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Home.Dialog + "/button1_Label") != null && Home.Text(Home.Dialog + "/button1_Label") == button, 30f));
 			return b;
 		}
 
@@ -124,13 +124,18 @@ namespace Game.Tests
 			Assert.Empty(Home.Exceptions);
 		}
 
-		[Fact]
-		public void DeclinedDeletesTheRecoveryFile()
+		[Theory]
+		[InlineData(false)]
+		[InlineData(true)]
+		public void DeclinedDeletesTheRecoveryFile(bool decided)
 		{
-			var b = LeaveABattleAndStartAgain();
-			Player.Game.Click(Home.Dialog + "/button2");
+			// decided: the other side won by the user's disconnection and reported it; the title step asks nothing and deletes the
+			// record, and the home page's notice tells the loss
+			var b = LeaveABattleAndStartAgain(decided ? o => o.Call("free_battle/finish", ("result_type", (int)TaskManager.BattleFinishStatus.Disconnecte_Win)) : null, decided ? "OK" : "Resume");
+			if (!decided) Player.Game.Click(Home.Dialog + "/button2");
 			Assert.True(Home.Reach(Home.Page + "/NameFrameRoot/NameFrame/UserNameLabel", 60f));
 			Assert.False(File.Exists(RecoveryFile));
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Home.Dialog + "/titleLabel") != null && Home.Text(Home.Dialog + "/titleLabel") == "Battle Result", 30f));
 			// the abandoned battle counts as lost, once, on this home page, and nothing is left unfinished for the next one to ask
 			var user = Player.Game.Server.Db.Get(Wizard.PlayerStaticData.UserViewerID);
 			Assert.True(Runtime.RunUntil(() => user.Stat("battle") == 1 && user.UnfinishedBattle == 0 && user.Stat("unfinished_type") == 0, 30f));
