@@ -12,10 +12,11 @@ namespace Game.Tests
 	{
 		const string Dialog = Home.Dialog;
 		/// <summary>Home → Quest → Practice → the first default deck → the opponent's class (Royal unless given) at the first level, up to the battle's main phase
-		/// (open: a new user's home page first; else from the home page the game shows).</summary>
+		/// (open: a new user's home page first, its notice closed as a user must: clicked past, the battle's scene change drops
+		/// the dialog without its close message and the notice's web view box stays on the touches; else from the home page the game shows).</summary>
 		internal static BattleMgrBase StartPractice(string opponent = "Class2", bool open = true)
 		{
-			if (open) Home.Open();
+			if (open) { Home.Open(); Home.Press("Close"); }
 			Home.Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Quest");
 			Home.Click(Home.Page + "/MenuQuest/Practice");
 			Home.Click(Dialog + "/DeckSelect(Clone)/TabeleBase/m_DefDeckListTable/0");

@@ -1,6 +1,7 @@
 // The battle's views in a practice battle: the hand zooms at a touch and a held hand card shows its detail, a card too dear
 // for the play points is refused with the alert banner; a tap on a follower
-// on the field shows its detail panel, and its evolve button evolves it into its field layout with its numbers in the field icons.
+// on the field shows its detail panel, and its evolve button evolves it into its field layout with its numbers in the field icons;
+// the evolution points' panel dragged onto a follower evolves it too.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -98,14 +99,11 @@ namespace Game.Tests
 			Assert.Empty(Home.Exceptions);
 		}
 
-		[Fact]
-		public void TappedFollowerShowsTheDetailPanelAndItsEvolveButtonEvolves()
+		/// <summary>Followers played (a fanfare's target given by touch) until the side may evolve one; that follower.</summary>
+		static BattleCardBase Evolvable(BattleMgrBase mgr)
 		{
-			var mgr = BattleTests.StartPractice();
 			var me = mgr.BattlePlayer;
-			var panel = mgr.m_DetailMgr.m_DetailPanelControl;
 			WaitForPlayerTurn(mgr);
-			// Followers are played until the side may evolve; a tap on one on the field opens its panel with the evolve button.
 			for (int i = 0; i < 10 && !mgr.IsBattleEnd && !(me.IsEvolve && me.ClassAndInPlayCardList.Any(c => me.CanEvolution(c, false))); i++) {
 				foreach (var unit in me.HandCardList.Where(c => c.IsUnit).OrderBy(c => c.Cost).ToList()) {
 					if (unit.Cost > me.Pp || me.IsInPlayFull) continue;
@@ -124,7 +122,17 @@ namespace Game.Tests
 				Runtime.Run(1f);
 				WaitForPlayerTurn(mgr);
 			}
-			var follower = me.ClassAndInPlayCardList.First(c => me.CanEvolution(c, false));
+			return me.ClassAndInPlayCardList.First(c => me.CanEvolution(c, false));
+		}
+
+		[Fact]
+		public void TappedFollowerShowsTheDetailPanelAndItsEvolveButtonEvolves()
+		{
+			var mgr = BattleTests.StartPractice();
+			var me = mgr.BattlePlayer;
+			var panel = mgr.m_DetailMgr.m_DetailPanelControl;
+			// A tap on a follower on the field, once the side may evolve, opens its panel with the evolve button.
+			var follower = Evolvable(mgr);
 			int ep = me.EvolCount;
 			Player.Game.Command("press " + ObjectPath(follower));
 			Runtime.Run(0.2f);
@@ -147,6 +155,22 @@ namespace Game.Tests
 			Assert.Equal(follower.Atk.ToString(), Home.Text(cardObj + "/AtkIcon/AtkLabel"));
 			Assert.Equal(follower.Life.ToString(), Home.Text(cardObj + "/LifeIcon/LifeLabel"));
 			Assert.False(panel.IsShow);
+			Assert.Empty(Home.Exceptions);
+		}
+
+		[Fact]
+		public void EvolutionPanelDraggedOntoAFollowerEvolvesIt()
+		{
+			// The home page's notice closed (StartPractice), the panel dragged onto the follower and the follower tapped to confirm.
+			var mgr = BattleTests.StartPractice();
+			var follower = Evolvable(mgr);
+			Player.Game.Command("press " + Home.Camera + "/Battle/BattleContainer/Battle3DContainer/EpPanel#0");
+			Player.Game.Command("drag " + ObjectPath(follower));
+			Player.Game.Command("release");
+			Runtime.Run(1f);
+			TutorialTests.Tap(ObjectPath(follower));
+			Assert.True(Runtime.RunUntil(() => follower.IsEvolution && mgr.VfxMgr.IsEnd, 20f), "the panel's drag did not evolve the follower");
+			Assert.NotNull(Player.Game.Find(ObjectPath(follower) + "/CardObj/EvolField"));
 			Assert.Empty(Home.Exceptions);
 		}
 	}
