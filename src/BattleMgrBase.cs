@@ -339,8 +339,9 @@ public abstract class BattleMgrBase
 		{
 			return 9;
 		}
+		// not by the shared random: a resumed battle takes the recorded field and then deals as the first run did
 		int[] fields = { 1, 2, 3, 4, 5, 7, 8 };
-		return fields[StableRandom(fields.Length)];
+		return fields[UnityEngine.Random.Range(0, fields.Length)];
 	}
 
 	public void ChangeCameraFieldOfView(float aspectRatio)
@@ -527,15 +528,11 @@ public abstract class BattleMgrBase
 		// A network opponent plays its own turns; single battles create the AI in their override.
 	}
 
-	// A battle resumed from a recovery file replays the recorded operations before play goes on; otherwise recording starts.
+	// Recording starts; a battle resumed from a recovery file records again from its start (its phase creator replays the
+	// recorded operations once the mulligan is submitted, and they are recorded as they replay).
 	protected virtual void FirstRecoverySetting()
 	{
-		if (_contentsCreator.RecoveryManager is NullRecoveryManager)
-		{
-			StartRecoveryRecording();
-			return;
-		}
-		VfxMgr.RegisterSequentialVfx(_contentsCreator.RecoveryManager.StartRecovery(this));
+		StartRecoveryRecording();
 	}
 
 	public void StartRecoveryRecording()

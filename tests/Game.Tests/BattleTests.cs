@@ -35,7 +35,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>The hand's followers that the play points afford, after as many of the player's turns as it takes (the dealt hand is random).</summary>
-		static System.Collections.Generic.List<BattleCardBase> Affordable(BattleMgrBase mgr)
+		internal static System.Collections.Generic.List<BattleCardBase> Affordable(BattleMgrBase mgr)
 		{
 			var me = mgr.BattlePlayer;
 			for (int i = 0; i < 6 && !me.HandCardList.Any(c => c.IsUnit && c.Cost <= me.Pp); i++) {

@@ -1,4 +1,4 @@
-// Battle recovery: a network battle left mid-way keeps its recovery file; the next start's title step asks to resume it,
+// Battle recovery: a network (or practice) battle left mid-way keeps its recovery file; the next start's title step asks to resume it,
 // yes rebuilds the battle and rejoins it on the relay, no deletes the file.
 using System;
 using System.IO;
@@ -20,11 +20,17 @@ namespace Game.Tests
 			// the battle is recorded for recovery as it goes
 			Assert.True(File.Exists(RecoveryFile));
 			if (play != null) play(b);
+			StartAgain();
+			return b;
+		}
+
+		/// <summary>The game started again (as after a quit) and tapped past its title: the recovery question shows.</summary>
+		static void StartAgain()
+		{
 			Wizard.SoftwareReset.exec();
 			Assert.True(Home.Reach(Home.Camera + "/Title"));
 			Player.Game.Click(Home.Camera + "/Title/TapToStartButton");
 			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Home.Dialog + "/button1_Label") != null && Home.Text(Home.Dialog + "/button1_Label") == "Resume", 30f));
-			return b;
 		}
 
 		[Fact]
@@ -121,6 +127,37 @@ namespace Game.Tests
 			Assert.True(Runtime.RunUntil(() => me.HandCardList.All(c => c.BattleCardView.Transform.parent.name == "Grid"
 				&& Enumerable.Range(0, me.HandCardList.Count).Any(i => (c.BattleCardView.Transform.localPosition - me.HandControl.GetHandCardPos(i)).magnitude < 0.01f)), 10f));
 			b.Close();
+			Assert.Empty(Home.Exceptions);
+		}
+
+		[Fact]
+		public void ResumedPracticeBattleGoesOn()
+		{
+			// a practice battle quit after a follower's play (its fanfare's choice, if any, closed by the turn end) and the AI's turn:
+			// the next start asks to resume it (the single-play file)
+			var left = BattleTests.StartPractice();
+			var unit = BattleTests.Affordable(left).First();
+			left.VfxMgr.RegisterSequentialVfx(left.OperateMgr.SetCard(unit, true));
+			Assert.True(Runtime.RunUntil(() => left.VfxMgr.IsEnd && left.BattlePlayer.InPlayCards.Contains(unit), 20f));
+			int turn = left.BattlePlayer.Turn;
+			left.OperateMgr.PlayerTurnEnd(false);
+			Assert.True(Runtime.RunUntil(() => left.BattlePlayer.Turn == turn + 1 && left.VfxMgr.IsEnd, 60f));
+			Func<BattlePlayerBase, string> seen = p => string.Join(",", p.Turn, p.Pp, p.PpTotal, p.Class.Life, string.Join(" ", p.HandCardList.Select(c => c.Index)), string.Join(" ", p.InPlayCards.Select(c => c.Index)));
+			var was = (seen(left.BattlePlayer), seen(left.BattleEnemy));
+			StartAgain();
+			// resumed: hands, fields, play points and turn as left
+			Player.Game.Click(Home.Dialog + "/button1");
+			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is SingleBattleMgr && BattleMgrBase.GetIns() != left && BattleMgrBase.GetIns().GetState() == BattleMgrBase.STATE_TYPE.MAIN
+				&& BattleMgrBase.GetIns().VfxMgr.IsEnd && BattleMgrBase.GetIns().BattlePlayer.Turn == turn + 1, 60f), string.Join("\n", Home.Exceptions));
+			var mgr = BattleMgrBase.GetIns();
+			var me = mgr.BattlePlayer;
+			Assert.Equal(was, (seen(me), seen(mgr.BattleEnemy)));
+			// and it goes on: the turn end passes to the AI, which plays its turn and ends it; the user's next turn has a play point more
+			int pp = me.PpTotal, enemyTurn = mgr.BattleEnemy.Turn;
+			Player.Game.Click(Home.Camera + "/Battle/BattleContainer/BattleUIContainer/TurnEndBtn");
+			Assert.True(Runtime.RunUntil(() => !me.IsSelfTurn, 10f));
+			Assert.True(Runtime.RunUntil(() => me.IsSelfTurn && mgr.VfxMgr.IsEnd, 60f));
+			Assert.Equal((Math.Min(pp + 1, 10), enemyTurn + 1), (me.PpTotal, mgr.BattleEnemy.Turn));
 			Assert.Empty(Home.Exceptions);
 		}
 

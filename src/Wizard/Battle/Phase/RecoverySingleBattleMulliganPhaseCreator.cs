@@ -1,4 +1,7 @@
-// Phase factory of a recovered battle against the computer that broke off before the mulligan ended: the battle is set up again from the record and the mulligan is played normally.
+// Phase factory of a recovered battle against the computer: the battle is set up again from the record and the mulligan is
+// played normally (the AI's swap again as it was, from the same deal); once it is submitted the recorded operations replay
+// after the battle's start, each after the effects of the one before (an AI turn a replayed turn start began waits for them,
+// and plays on if its turn is the one left).
 using Wizard.Battle.Recovery;
 
 namespace Wizard.Battle.Phase
@@ -10,6 +13,7 @@ namespace Wizard.Battle.Phase
 		public RecoverySingleBattleMulliganPhaseCreator(BattleMgrBase battleMgr, IRecoveryManager recoveryManager) : base(battleMgr)
 		{
 			_recoveryManager = recoveryManager;
+			battleMgr.OnSubmitMulligan += () => recoveryManager.StartRecovery(battleMgr);
 		}
 	}
 }

@@ -12,29 +12,7 @@ namespace Wizard.Battle.Recovery
 		public NetworkBattleRecoveryManager(string recoveryFilePath) : base(recoveryFilePath)
 		{
 			GameMgr.GetIns().m_isNetworkBattle = true;
-			DataMgr dataMgr = GameMgr.GetIns().GetDataMgrIns();
-			dataMgr.Load();
-			dataMgr.SetClassId(_record.ToIntOrDefault("player_class", 0));
-			dataMgr.SetSkinId(_record.ToIntOrDefault("player_skin", 0));
-			dataMgr.SetCurrentDeckData(Deck("player_deck"));
-			dataMgr.SetEnemyClassId(_record.ToIntOrDefault("enemy_class", 0));
-			dataMgr.SetEnemySkinId(_record.ToIntOrDefault("enemy_skin", 0));
-			dataMgr.SetCurrentEnemyDeckData(Deck("enemy_deck"));
-			dataMgr.LoadEnemyClassData();
-		}
-
-		// A recorded deck: each entry is the side mark and the card id ("p100011010").
-		private List<int> Deck(string key)
-		{
-			var deck = new List<int>();
-			if (_record.ContainsKey(key))
-			{
-				foreach (JsonData entry in _record[key])
-				{
-					deck.Add(int.Parse(entry.ToString().Substring(1)));
-				}
-			}
-			return deck;
+			RestoreSetup().LoadEnemyClassData();
 		}
 
 		// The network agent made again at once (the battle view that opens next reads the opponent from it), the battle's network

@@ -25,6 +25,34 @@ namespace Wizard.Battle.Recovery
 			_record = File.Exists(recoveryFilePath) ? RecoveryOperationInfo.ReadRecoveryFile(recoveryFilePath) : new JsonData();
 		}
 
+		// The battle's set-up as recorded (classes, skins, decks) goes back into the data manager.
+		protected DataMgr RestoreSetup()
+		{
+			DataMgr dataMgr = GameMgr.GetIns().GetDataMgrIns();
+			dataMgr.Load();
+			dataMgr.SetClassId(_record.ToIntOrDefault("player_class", 0));
+			dataMgr.SetSkinId(_record.ToIntOrDefault("player_skin", 0));
+			dataMgr.SetCurrentDeckData(Deck("player_deck"));
+			dataMgr.SetEnemyClassId(_record.ToIntOrDefault("enemy_class", 0));
+			dataMgr.SetEnemySkinId(_record.ToIntOrDefault("enemy_skin", 0));
+			dataMgr.SetCurrentEnemyDeckData(Deck("enemy_deck"));
+			return dataMgr;
+		}
+
+		// A recorded deck: each entry is the side mark and the card id ("p100011010").
+		private List<int> Deck(string key)
+		{
+			var deck = new List<int>();
+			if (_record.ContainsKey(key))
+			{
+				foreach (JsonData entry in _record[key])
+				{
+					deck.Add(int.Parse(entry.ToString().Substring(1)));
+				}
+			}
+			return deck;
+		}
+
 		public int RandomSeed { get { return _record.ToIntOrDefault(RecoveryOperationInfo.KEY_RANDOM_SEED, 0); } }
 
 		public int BackGroundId { get { return _record.ToIntOrDefault(RecoveryOperationInfo.KEY_BACKGROUND, -1); } }
