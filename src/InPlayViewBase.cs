@@ -52,12 +52,13 @@ public abstract class InPlayViewBase
 		}
 	}
 
-	// Parents the card under the field root without moving it into a slot yet.
+	// Parents the card under the field root without moving it into a slot yet; it takes the field's scale there.
 	public void AttachCardView(BattleCardView cardView)
 	{
 		if (inPlayCardControl.Root != null && cardView.GameObject != null)
 		{
 			cardView.Transform.parent = inPlayCardControl.Root.transform;
+			cardView.Transform.localScale = Vector3.one;
 		}
 	}
 

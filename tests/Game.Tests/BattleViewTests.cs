@@ -1,7 +1,8 @@
 // The battle's views in a practice battle: the hand zooms at a touch and a held hand card shows its detail, a card too dear
 // for the play points is refused with the alert banner; a tap on a follower
 // on the field shows its detail panel, and its evolve button evolves it into its field layout with its numbers in the field icons;
-// the evolution points' panel dragged onto a follower evolves it too.
+// the evolution points' panel dragged onto a follower evolves it too; a token put from the hand onto the field stands at a
+// played follower's scale and a tap on it shows its detail.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;
@@ -163,6 +164,30 @@ namespace Game.Tests
 		{
 			// The home page's notice closed (StartPractice), the panel dragged onto the follower and the follower tapped to confirm.
 			var mgr = BattleTests.StartPractice();
+			var me = mgr.BattlePlayer;
+			var panel = mgr.m_DetailMgr.m_DetailPanelControl;
+			// First, on the second turn (2 play points), a follower (100011020) and a spell (100314030) are played from the hand: the
+			// spell draws a token (Clay Golem) and puts it from the hand onto the field, where it stands at the follower's scale and
+			// a tap at its place shows its detail.
+			BattleCardBase Play(int id)
+			{
+				var card = me.CreateNextIndexCard(id);
+				mgr.VfxMgr.RegisterSequentialVfx(me.ReturnCardToHand(card));
+				mgr.VfxMgr.RegisterSequentialVfx(mgr.OperateMgr.SetCard(card, true));
+				Assert.True(Runtime.RunUntil(() => mgr.VfxMgr.IsEnd, 20f));
+				return card;
+			}
+			WaitForPlayerTurn(mgr);
+			mgr.OperateMgr.PlayerTurnEnd(false);
+			Runtime.Run(1f);
+			WaitForPlayerTurn(mgr);
+			var played = Play(100011020).BattleCardView.Transform;
+			Play(100314030);
+			var token = me.ClassAndInPlayCardList.Single(c => c.CardId == 900311020);
+			Assert.Same(played.parent, token.BattleCardView.Transform.parent);
+			Assert.Equal(played.localScale, token.BattleCardView.Transform.localScale);
+			TutorialTests.Tap(ObjectPath(token));
+			Assert.True(Runtime.RunUntil(() => panel.IsShow && panel._card == token, 5f), "no detail of the token");
 			var follower = Evolvable(mgr);
 			Player.Game.Command("press " + Home.Camera + "/Battle/BattleContainer/Battle3DContainer/EpPanel#0");
 			Player.Game.Command("drag " + ObjectPath(follower));
