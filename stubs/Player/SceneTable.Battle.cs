@@ -86,15 +86,21 @@ namespace Player
 
 		/// <summary>The card detail panel (the object BattleMgrBase takes for its DetailMgr): the normal and evolved pages
 		/// (sprite, collider, light frame, the description labels' colliders), the evolve button and the evolve-target mark
-		/// with their labels, the buff panel with its title (its colliders tagged as the touch controls test them); the other parts are the fill's children of their fields' names.</summary>
+		/// with their labels, the buff panel with its title (its colliders tagged as the touch controls test them); the other parts are the fill's children of their fields' names.
+		/// All lie in MainPanel, which the control shows at its place (the screen's top left, above the player's field) and moves off the screen to hide.</summary>
 		static ObjectSpec DetailPanel()
 		{
-			return O("DetailPanel", "DetailPanelControl").With(
+			return O("DetailPanel", "DetailPanelControl").With(O("MainPanel", "UIPanel"),
 				O("NorPanel", "UISprite", "UnityEngine.BoxCollider").With(O("LightFrame")), O("EvoPanel", "UISprite", "UnityEngine.BoxCollider").With(O("LightFrame")),
 				O("NorDiscLabel", "UILabel", "UnityEngine.BoxCollider"), O("EvoDiscLabel", "UILabel", "UnityEngine.BoxCollider"),
 				Button("EvolutionButton").With(O("Label", "UILabel")), O("EvoTargetPanel").With(O("Label", "UILabel")),
 				O("BuffPanel", "UISprite", "UnityEngine.BoxCollider").With(O("TitleLabel", "UILabel")))
-				.Do(go => { foreach (var c in go.GetComponentsInChildren<BoxCollider>(true)) c.gameObject.tag = "DetailPanel"; });
+				.Do(go => {
+					Transform main = go.transform.Find("MainPanel");
+					foreach (Transform t in go.transform) if (t != main) t.SetParent(main, false);
+					main.localPosition = new Vector3(-650f, 250f, 0f);
+					foreach (var c in go.GetComponentsInChildren<BoxCollider>(true)) c.gameObject.tag = "DetailPanel";
+				});
 		}
 
 		/// <summary>A hand or field grid: laid out in the battle's world units (the UI root's pixels times 360), at its height on the board.</summary>

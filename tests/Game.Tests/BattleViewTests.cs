@@ -1,6 +1,6 @@
 // The battle's views in a practice battle: the hand zooms at a touch and a held hand card shows its detail, a card too dear
 // for the play points is refused with the alert banner; a tap on a follower
-// on the field shows its detail panel, and its evolve button evolves it into its field layout with its numbers in the field icons;
+// on the field shows its detail panel (while one is up, the middle follower's too, and its drag attacks), and its evolve button evolves it into its field layout with its numbers in the field icons;
 // the evolution points' panel dragged onto a follower evolves it too.
 using System.Linq;
 using UnityEngine;
@@ -131,6 +131,34 @@ namespace Game.Tests
 			var mgr = BattleTests.StartPractice();
 			var me = mgr.BattlePlayer;
 			var panel = mgr.m_DetailMgr.m_DetailPanelControl;
+			// Three followers played on the third turn: copies of a 1-cost one that may attack at once (drawn from the deck's top, for the test).
+			WaitForPlayerTurn(mgr);
+			while (me.PpTotal < 3) {
+				mgr.OperateMgr.PlayerTurnEnd(false);
+				Runtime.Run(1f);
+				WaitForPlayerTurn(mgr);
+			}
+			for (int i = 0; i < 3; i++) {
+				var unit = me.CreateNextIndexCard(100611050);
+				me.DeckCardList.Insert(0, unit);
+				mgr.VfxMgr.RegisterSequentialVfx(me.TurnStartDraw(mgr.SkillProcessor));
+				mgr.VfxMgr.RegisterSequentialVfx(mgr.OperateMgr.SetCard(unit, true));
+				Assert.True(Runtime.RunUntil(() => mgr.VfxMgr.IsEnd, 20f));
+			}
+			var followers = me.ClassAndInPlayCardList.Where(c => !c.IsClass).ToList();
+			Assert.Equal(3, followers.Count);
+			// With the first one's panel up, a tap on the one in the middle slot shows its panel, and its drag onto the enemy
+			// leader (or a follower of theirs in the way) attacks.
+			TutorialTests.Tap(ObjectPath(followers[0]));
+			Assert.True(Runtime.RunUntil(() => panel.IsShow && panel._card == followers[0], 5f), "no detail of the first follower");
+			Runtime.Run(0.5f);   // the panel shown (its show takes a frame and a 0.1 s slide)
+			TutorialTests.Tap(ObjectPath(followers[1]));
+			Assert.True(Runtime.RunUntil(() => panel.IsShow && panel._card == followers[1], 5f), "the middle follower's tap was not taken");
+			var enemy = mgr.BattleEnemy;
+			var target = enemy.ClassAndInPlayCardList.FirstOrDefault(c => !c.IsClass && c.IsGuard) ?? enemy.Class;
+			int life = target.Life;
+			BattleTests.Drag(ObjectPath(followers[1]), target.IsClass ? Home.Camera + "/Battle/BattleContainer/Battle3DContainer/ClassRoot(Clone)#1/Collider" : ObjectPath(target));
+			Assert.True(Runtime.RunUntil(() => target.Life < life || !enemy.ClassAndInPlayCardList.Contains(target), 20f), "the middle follower's drag did not attack");
 			// A tap on a follower on the field, once the side may evolve, opens its panel with the evolve button.
 			var follower = Evolvable(mgr);
 			int ep = me.EvolCount;
@@ -141,8 +169,8 @@ namespace Game.Tests
 			Assert.True(follower.IsOnField && me.CanEvolution(follower, false));
 			Assert.True(panel.EvolveButton.gameObject.activeSelf && panel.EvolveButton.isEnabled);
 			// The evolve button asks for confirmation (the setting's default); the dialog's button evolves the follower.
-			Assert.NotEmpty(Home.Text(Home.Camera + "/Battle/BattleContainer/BattleUIContainer/DetailPanel/EvolutionButton/Label"));
-			Home.Click(Home.Camera + "/Battle/BattleContainer/BattleUIContainer/DetailPanel/EvolutionButton");
+			Assert.NotEmpty(Home.Text(Home.Camera + "/Battle/BattleContainer/BattleUIContainer/DetailPanel/MainPanel/EvolutionButton/Label"));
+			Home.Click(Home.Camera + "/Battle/BattleContainer/BattleUIContainer/DetailPanel/MainPanel/EvolutionButton");
 			Assert.NotEmpty(Home.Text(Home.Dialog + "/DetailMsg"));
 			Assert.NotEmpty(Home.Text(Home.Dialog + "/button1_Label"));
 			Home.Click(Home.Dialog + "/button1");

@@ -151,7 +151,7 @@ namespace Game.Tests
 			TutorialTests.Tap(fighterPath);
 			var panel = mgr.m_DetailMgr.m_DetailPanelControl;
 			Assert.True(Runtime.RunUntil(() => panel.IsShow, 5f), "no detail of the follower");
-			Home.Click(Ui + "/DetailPanel/EvolutionButton");
+			Home.Click(Ui + "/DetailPanel/MainPanel/EvolutionButton");
 			Home.Click(Home.Dialog + "/button1");
 			Assert.True(Runtime.RunUntil(() => fighter.IsEvolution && mgr.VfxMgr.IsEnd && me.PlayerBattleView.IsTouchable(), 30f));
 			Assert.True(me.PlayerBattleView.isSpellSelect());
@@ -219,7 +219,7 @@ namespace Game.Tests
 			me.EvolveWaitTurnCount = 0;
 			TutorialTests.Tap(B + "/FieldCard/BattleCard_P" + fighter.Index);
 			Assert.True(Runtime.RunUntil(() => mgr.m_DetailMgr.m_DetailPanelControl.IsShow, 5f), "no detail of the follower");
-			Home.Click(Ui + "/DetailPanel/EvolutionButton");
+			Home.Click(Ui + "/DetailPanel/MainPanel/EvolutionButton");
 			Home.Click(Home.Dialog + "/button1");
 			Assert.True(Runtime.RunUntil(() => fighter.IsEvolution && b.Got("PlayActions") != null, 15f), "no evolve sent");
 			Assert.Equal(fighter.Index, b.Got("PlayActions")["playIdx"].GetInt32());

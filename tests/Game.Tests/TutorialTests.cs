@@ -92,7 +92,7 @@ namespace Game.Tests
 				else if (mgr.IsActionTypeExecutable(TutorialAction.ActionType.OPEN_DETAIL))
 					Tap(ObjectPath(me.InPlayCards.Last(c => me.CanEvolution(c, false))));
 				else if (mgr.IsActionTypeExecutable(TutorialAction.ActionType.EVOLVE_OPEN_DIALOGUE))
-					Player.Game.Click(B + "BattleUIContainer/DetailPanel/EvolutionButton");
+					Player.Game.Click(B + "BattleUIContainer/DetailPanel/MainPanel/EvolutionButton");
 				else if (!mgr.IsActionTypeExecutable(TutorialAction.ActionType.WAIT) && !mgr.IsActionTypeExecutable(TutorialAction.ActionType.POPUP)) {
 					Assert.DoesNotContain(Enum.GetValues(typeof(TutorialAction.ActionType)).Cast<TutorialAction.ActionType>(), mgr.IsActionTypeExecutable);
 					Player.Game.Click(B + "BattleUIContainer/TurnEndBtn");
