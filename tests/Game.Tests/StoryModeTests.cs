@@ -124,7 +124,7 @@ namespace Game.Tests
 		}
 
 		[Fact]
-		public void ChapterOneBattleTakesItsFirstScriptedPlayByTouch()
+		public void ChapterOneBattleTakesItsScriptedPlaysByTouchAndItsWinGoesOnToTheScenario()
 		{
 			var mgr = ChapterOneBattle();
 			var me = mgr.BattlePlayer;
@@ -135,6 +135,13 @@ namespace Game.Tests
 			var card = me.HandCardList.Single(c => c.CardId == 100111060);
 			BattleTests.Drag(BattleTests.ObjectPath(card), Camera + "/Battle/BattleContainer/Battle3DContainer/ClassRoot(Clone)#1/Collider");
 			Assert.True(Runtime.RunUntil(() => me.ClassAndInPlayCardList.Contains(card) && mgr.IsActionTypeExecutable(Wizard.Battle.Tutorial.TutorialAction.ActionType.WAIT), 20f), string.Join("\n", Home.Exceptions));
+			// The rest of the script, to the win; the first clear's rewards, then the tip after the win, whose OK goes on to the scenario after the battle.
+			TutorialTests.PlaySteps(mgr);
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Home.Dialog + "/button1") != null && StoryTests.Text(Home.Dialog + "/titleLabel") == Wizard.Data.SystemText.Get("Story_0029"), 60f), string.Join("\n", Home.Exceptions));
+			Player.Game.Click(Home.Dialog + "/button1");
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Home.Dialog + "/button1") != null && StoryTests.Text(Home.Dialog + "/titleLabel") == "Tip 7", 10f), string.Join("\n", Home.Exceptions));
+			Player.Game.Click(Home.Dialog + "/button1");
+			Assert.True(Runtime.RunUntil(() => StoryTests.Text(Scenario + "/m_labelMessage") == "Chapter 1 is over.", 30f), string.Join("\n", Home.Exceptions));
 			Assert.Empty(Home.Exceptions);
 		}
 

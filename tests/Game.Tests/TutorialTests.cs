@@ -58,7 +58,7 @@ namespace Game.Tests
 
 		/// <summary>Plays a scripted tutorial battle as its steps tell: closes each popup, makes the step's move by touch, ends
 		/// the turn when no step is left; until the battle is over.</summary>
-		void PlaySteps(TutorialBattleMgrBase mgr)
+		internal static void PlaySteps(TutorialBattleMgrBase mgr)
 		{
 			var me = mgr.BattlePlayer;
 			string leader = B + "Battle3DContainer/ClassRoot(Clone)#1/Collider";
@@ -90,7 +90,7 @@ namespace Game.Tests
 					Tap(ObjectPath(card));
 				}
 				else if (mgr.IsActionTypeExecutable(TutorialAction.ActionType.OPEN_DETAIL))
-					Tap(ObjectPath(me.InPlayCards.Last(c => me.CanEvolution(c, false))));
+					Tap(ObjectPath(me.InPlayCards.Last(c => mgr.IsCardSelectableDuringCurrentAction(c, TutorialAction.ActionType.OPEN_DETAIL))));
 				else if (mgr.IsActionTypeExecutable(TutorialAction.ActionType.EVOLVE_OPEN_DIALOGUE))
 					Player.Game.Click(B + "BattleUIContainer/DetailPanel/EvolutionButton");
 				else if (!mgr.IsActionTypeExecutable(TutorialAction.ActionType.WAIT) && !mgr.IsActionTypeExecutable(TutorialAction.ActionType.POPUP)) {
