@@ -171,6 +171,7 @@ namespace GameServer
 					var other = m.Other(conn.ViewerId);
 					if (cat == CatBattle || cat == 0) Numbered(m, other.ViewerId, clean);
 					else Send(other.ViewerId, clean);
+					if (uri == "TurnEndOppo") Numbered(m, conn.ViewerId, new Dictionary<string, object> { { "uri", "AllowTurnEndOppo" } });
 					foreach (var w in Watchers(m)) Send(w, new Dictionary<string, object>(clean) { ["uri"] = uri, ["isPlayer"] = conn.ViewerId == m.A?.ViewerId ? 1 : 0 });
 					break;
 			}

@@ -308,6 +308,35 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void OpponentsTurnLeftUnansweredIsADisconnectionWin()
+		{
+			var b = StartBattle("Free", "free_battle", userFirst: false);
+			var mgr = Begin(b);
+			// the user ends its turn; the other side starts its own and then sends nothing
+			Player.Game.Click(Ui + "/TurnEndBtn");
+			Assert.True(Runtime.RunUntil(() => b.Got("TurnEnd") != null && !mgr.BattlePlayer.IsSelfTurn, 30f));
+			b.Emit("TurnStart", 1);
+			Assert.True(Runtime.RunUntil(() => mgr.BattleEnemy.IsSelfTurn && mgr.opponentTurnEndSender.IsChecking, 30f));
+			// 95 s into that turn (its start moved back as if they had passed) the user's side ends it for the other: the relay
+			// passes the TurnEndOppo on and allows it, which starts the count to the win
+			mgr.opponentTurnEndSender.SetStartTickToStartChecker(DateTime.Now.AddSeconds(-95).Ticks);
+			Assert.True(Runtime.RunUntil(() => b.Got("TurnEndOppo") != null, 30f));
+			var flags = System.Reflection.BindingFlags.NonPublic | System.Reflection.BindingFlags.Instance;
+			object agentCoroutine = typeof(RealTimeNetworkBattleAgent).GetField("battleAgentCoroutine", flags).GetValue(Wizard.ToolboxGame.RealTimeNetworkBattle);
+			var count = (RealTimeNetworkBattleAgentCoroutine.NetworkCoroutine)typeof(RealTimeNetworkBattleAgentCoroutine).GetField("allowTurnEndToVictory", flags).GetValue(agentCoroutine);
+			Assert.True(Runtime.RunUntil(() => count.isStart(), 30f), "no count to the win");
+			// 90 s later still no turn end from the other side: the user wins by its disconnection, reported and shown so
+			typeof(RealTimeNetworkBattleAgentCoroutine.NetworkCoroutine).GetField("startTick", flags).SetValue(count, DateTime.Now.AddSeconds(-90).Ticks);
+			Assert.True(Runtime.RunUntil(() => mgr.GetbattleFinishStatus() == (int)TaskManager.BattleFinishStatus.Disconnecte_Win, 30f), mgr.GetbattleFinishStatus() + string.Join("\n", Home.Exceptions));
+			var user = Player.Game.Server.Db.Get(Wizard.PlayerStaticData.UserViewerID);
+			Assert.True(Runtime.RunUntil(() => user.Stat("battle_win") == 1, 30f), string.Join("\n", Home.Exceptions));
+			string says = Ui + "/BattleResultNew/ResultInfo/Label";
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(says) != null && Home.Text(says) == "Your opponent disconnected.", 60f), Player.Game.Tree());
+			b.Close();
+			Assert.Empty(Home.Exceptions);
+		}
+
+		[Fact]
 		public void RankWinByRetireGivesRankPoints()
 		{
 			var b = StartBattle("Rank", "rank_battle");
