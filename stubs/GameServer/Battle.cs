@@ -49,6 +49,8 @@ namespace GameServer
 		public Action<Match> Ready;
 		/// <summary>Set by the relay: whether a user has a live relay connection.</summary>
 		public Func<int, bool> Online = _ => true;
+		/// <summary>Set by the relay: called when a user reports its win by the other's disconnection, to tell the other it lost.</summary>
+		public Action<Match, int> DisconnectionWin;
 
 		public Room RoomOf(int vid) => Rooms.Values.FirstOrDefault(r => r.Owner == vid || r.Visitor == vid);
 	}
@@ -217,6 +219,7 @@ namespace GameServer
 			c.Api.Lobby.ByViewer.TryGetValue(u.ViewerId, out m);
 			var side = m?.Of(u.ViewerId);
 			if (side != null) { side.Result = resultType; classId = side.ClassId; }
+			if (side != null && resultType == (int)TaskManager.BattleFinishStatus.Disconnecte_Win && m.Other(u.ViewerId)?.Result < 0) c.Api.Lobby.DisconnectionWin?.Invoke(m, u.ViewerId);
 			var d = J.O("result_decision", 1);
 			u.UnfinishedBattle = 0;
 			u.Stats.Remove("unfinished_type");

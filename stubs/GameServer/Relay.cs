@@ -6,7 +6,8 @@
 // every battle message to the opponent, numbered per receiver ("playSeq"), resending what a
 // receiver reports missing (PingStat "currentSeq") as "Resume". A mulligan's "Ready" is held until
 // the other player's is in; a retire or a battle's finish goes to both players (a retire with
-// "isWin" for each).
+// "isWin" for each), and a player's reported win by the other's disconnection reaches the other
+// as a retire it lost.
 using System;
 using System.Collections.Concurrent;
 using System.Collections.Generic;
@@ -55,6 +56,7 @@ namespace GameServer
 			lobby = s.Api.Lobby;
 			lobby.Ready = m => { if (matchedAsked.Contains(m.Id)) Announce(m); };
 			lobby.Online = vid => byViewer.ContainsKey(vid);
+			lobby.DisconnectionWin = (m, vid) => Numbered(m, m.Other(vid).ViewerId, new Dictionary<string, object> { { "uri", "Retire" }, { "isWin", 0 } });
 		}
 
 		object Sync => server.Db.Sync;
@@ -171,6 +173,7 @@ namespace GameServer
 					var other = m.Other(conn.ViewerId);
 					if (cat == CatBattle || cat == 0) Numbered(m, other.ViewerId, clean);
 					else Send(other.ViewerId, clean);
+					if (uri == "TurnEndOppo") Numbered(m, conn.ViewerId, new Dictionary<string, object> { { "uri", "AllowTurnEndOppo" } });
 					foreach (var w in Watchers(m)) Send(w, new Dictionary<string, object>(clean) { ["uri"] = uri, ["isPlayer"] = conn.ViewerId == m.A?.ViewerId ? 1 : 0 });
 					break;
 			}

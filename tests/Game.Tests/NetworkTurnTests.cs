@@ -308,6 +308,23 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void UserAwayInItsTurnLosesOnceTheOtherWinsByItsDisconnection()
+		{
+			var b = StartBattle("Free", "free_battle");
+			var mgr = Begin(b);
+			// the user's turn is left alone (no frame runs) until the other side has won by the user's disconnection and reported
+			// it; back, the user's battle ends as a loss, reported once
+			b.Call("free_battle/finish", ("result_type", (int)TaskManager.BattleFinishStatus.Disconnecte_Win));
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Ui + "/BattleResultNew/ButtonGrid/HomeBtnObj/Button") != null, 60f), Player.Game.Tree());
+			Assert.Equal((int)TaskManager.BattleFinishStatus.Retire_Lose, mgr.GetbattleFinishStatus());
+			var user = Player.Game.Server.Db.Get(Wizard.PlayerStaticData.UserViewerID);
+			Assert.Equal((1, 0, 0), (user.Stat("battle"), user.Stat("battle_win"), user.UnfinishedBattle));
+			Assert.Equal(1, Player.Game.Server.Db.Get(b.ViewerId).Stat("battle_win"));
+			b.Close();
+			Assert.Empty(Home.Exceptions);
+		}
+
+		[Fact]
 		public void RankWinByRetireGivesRankPoints()
 		{
 			var b = StartBattle("Rank", "rank_battle");
