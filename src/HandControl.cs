@@ -143,6 +143,7 @@ public class HandControl : MonoBehaviour
 	private void SetCardViews(List<BattleCardView> cardViews)
 	{
 		_cardViews.Clear();
+		_moves.Clear(); // a card gone from the layout (played, held) is moved no more
 		if (cardViews != null)
 		{
 			_cardViews.AddRange(cardViews);

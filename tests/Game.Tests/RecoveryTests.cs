@@ -134,8 +134,8 @@ namespace Game.Tests
 		[Fact]
 		public void ResumedPracticeBattleGoesOn()
 		{
-			// a practice battle quit after a follower's play (its fanfare's choice, if any, closed by the turn end) and the AI's turn:
-			// the next start asks to resume it (the single-play file)
+			// a practice battle quit after a follower's play (its fanfare's choice, if any, closed by the turn end), the AI's turn and
+			// another follower's play: the next start asks to resume it (the single-play file)
 			var left = BattleTests.StartPractice();
 			var unit = BattleTests.Affordable(left).First();
 			left.VfxMgr.RegisterSequentialVfx(left.OperateMgr.SetCard(unit, true));
@@ -143,16 +143,28 @@ namespace Game.Tests
 			int turn = left.BattlePlayer.Turn;
 			left.OperateMgr.PlayerTurnEnd(false);
 			Assert.True(Runtime.RunUntil(() => left.BattlePlayer.Turn == turn + 1 && left.VfxMgr.IsEnd, 60f));
+			var second = BattleTests.Affordable(left).First(c => !c.Skills.HasWhenPlaySelectTargetSkill);
+			left.VfxMgr.RegisterSequentialVfx(left.OperateMgr.SetCard(second, true));
+			Assert.True(Runtime.RunUntil(() => left.VfxMgr.IsEnd && left.BattlePlayer.InPlayCards.Contains(second), 20f));
+			turn = left.BattlePlayer.Turn;
 			Func<BattlePlayerBase, string> seen = p => string.Join(",", p.Turn, p.Pp, p.PpTotal, p.Class.Life, string.Join(" ", p.HandCardList.Select(c => c.Index)), string.Join(" ", p.InPlayCards.Select(c => c.Index)));
 			var was = (seen(left.BattlePlayer), seen(left.BattleEnemy));
 			StartAgain();
 			// resumed: hands, fields, play points and turn as left
 			Player.Game.Click(Home.Dialog + "/button1");
 			Assert.True(Runtime.RunUntil(() => BattleMgrBase.GetIns() is SingleBattleMgr && BattleMgrBase.GetIns() != left && BattleMgrBase.GetIns().GetState() == BattleMgrBase.STATE_TYPE.MAIN
-				&& BattleMgrBase.GetIns().VfxMgr.IsEnd && BattleMgrBase.GetIns().BattlePlayer.Turn == turn + 1, 60f), string.Join("\n", Home.Exceptions));
+				&& BattleMgrBase.GetIns().VfxMgr.IsEnd && BattleMgrBase.GetIns().BattlePlayer.Turn == turn, 60f), string.Join("\n", Home.Exceptions));
 			var mgr = BattleMgrBase.GetIns();
 			var me = mgr.BattlePlayer;
 			Assert.Equal(was, (seen(me), seen(mgr.BattleEnemy)));
+			// a tap on each follower played before the quit shows its detail panel (no replayed play leaves it shrunk away or at the hand's
+			// scale and fan)
+			var panel = mgr.m_DetailMgr.m_DetailPanelControl;
+			foreach (var follower in me.InPlayCards.ToList()) {
+				TutorialTests.Tap(BattleTests.ObjectPath(follower));
+				Assert.True(Runtime.RunUntil(() => panel.IsShow && panel._card == follower, 5f), "no detail of " + follower.BaseParameter.CardName);
+				Runtime.Run(0.5f);
+			}
 			// and it goes on: the turn end passes to the AI, which plays its turn and ends it; the user's next turn has a play point more
 			int pp = me.PpTotal, enemyTurn = mgr.BattleEnemy.Turn;
 			Player.Game.Click(Home.Camera + "/Battle/BattleContainer/BattleUIContainer/TurnEndBtn");

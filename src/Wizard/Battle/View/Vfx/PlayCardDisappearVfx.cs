@@ -22,6 +22,7 @@ namespace Wizard.Battle.View.Vfx
 			{
 				if (cardView.GameObject != null)
 				{
+					iTween.Stop(cardView.GameObject); // the shrink ends with its wait (a resumed battle's replay runs the wait at once)
 					cardView.GameObject.SetActive(false);
 					cardView.Transform.localScale = Vector3.one;
 				}
