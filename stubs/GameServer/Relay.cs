@@ -48,6 +48,8 @@ namespace GameServer
 		readonly HashSet<long> matchedAsked = new HashSet<long>();
 		readonly Dictionary<(long, int), Dictionary<string, object>> mulligans = new Dictionary<(long, int), Dictionary<string, object>>();
 		readonly Dictionary<int, Match> current = new Dictionary<int, Match>();
+		/// <summary>Whose turn runs in each battle (the viewer whose TurnStart came last and no turn end after it), so a TurnEndOppo is allowed only in it.</summary>
+		readonly Dictionary<long, int> turnOf = new Dictionary<long, int>();
 		readonly MsgPack.BoxingPacker packer = new MsgPack.BoxingPacker();
 
 		public Relay(Server s)
@@ -166,11 +168,14 @@ namespace GameServer
 					break;
 				default:
 					if (m == null || !m.Full) break;
+					var other = m.Other(conn.ViewerId);
+					if (uri == "TurnStart") turnOf[m.Id] = conn.ViewerId;
+					else if ((uri == "TurnEnd" || uri == "TurnEndActions") && turnOf.GetValueOrDefault(m.Id) == conn.ViewerId) turnOf[m.Id] = 0;
+					else if (uri == "TurnEndOppo" && turnOf.GetValueOrDefault(m.Id) != other.ViewerId) break;   // the other's turn is over already: neither passed on nor allowed
 					var clean = Clean(msg);
 					clean["vid"] = conn.ViewerId;
 					m.Log.Add(JsonSerializer.Serialize(clean, JsonOut));
 					clean.Remove("vid");
-					var other = m.Other(conn.ViewerId);
 					if (cat == CatBattle || cat == 0) Numbered(m, other.ViewerId, clean);
 					else Send(other.ViewerId, clean);
 					if (uri == "TurnEndOppo") Numbered(m, conn.ViewerId, new Dictionary<string, object> { { "uri", "AllowTurnEndOppo" } });
