@@ -231,7 +231,7 @@ namespace Game.Tests
 			return Home.Camera + "/Battle/BattleContainer/" + path;
 		}
 
-		static void EndTurn(BattleMgrBase mgr)
+		internal static void EndTurn(BattleMgrBase mgr)
 		{
 			mgr.OperateMgr.PlayerTurnEnd(false);
 			Runtime.Run(1f);

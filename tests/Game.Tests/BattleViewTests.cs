@@ -100,6 +100,17 @@ namespace Game.Tests
 			Assert.Empty(Home.Exceptions);
 		}
 
+		/// <summary>A card of the given id put into the player's hand and played from there (for the test); the card.</summary>
+		static BattleCardBase Play(BattleMgrBase mgr, int id)
+		{
+			var me = mgr.BattlePlayer;
+			var card = me.CreateNextIndexCard(id);
+			mgr.VfxMgr.RegisterSequentialVfx(me.ReturnCardToHand(card));
+			mgr.VfxMgr.RegisterSequentialVfx(mgr.OperateMgr.SetCard(card, true));
+			Assert.True(Runtime.RunUntil(() => mgr.VfxMgr.IsEnd, 20f));
+			return card;
+		}
+
 		/// <summary>Followers played (a fanfare's target given by touch) until the side may evolve one; that follower.</summary>
 		static BattleCardBase Evolvable(BattleMgrBase mgr)
 		{
@@ -132,20 +143,10 @@ namespace Game.Tests
 			var mgr = BattleTests.StartPractice();
 			var me = mgr.BattlePlayer;
 			var panel = mgr.m_DetailMgr.m_DetailPanelControl;
-			// Three followers played on the third turn: copies of a 1-cost one that may attack at once (drawn from the deck's top, for the test).
+			// Three followers played on the third turn: copies of a 1-cost one that may attack at once (put into the hand, for the test).
 			WaitForPlayerTurn(mgr);
-			while (me.PpTotal < 3) {
-				mgr.OperateMgr.PlayerTurnEnd(false);
-				Runtime.Run(1f);
-				WaitForPlayerTurn(mgr);
-			}
-			for (int i = 0; i < 3; i++) {
-				var unit = me.CreateNextIndexCard(100611050);
-				me.DeckCardList.Insert(0, unit);
-				mgr.VfxMgr.RegisterSequentialVfx(me.TurnStartDraw(mgr.SkillProcessor));
-				mgr.VfxMgr.RegisterSequentialVfx(mgr.OperateMgr.SetCard(unit, true));
-				Assert.True(Runtime.RunUntil(() => mgr.VfxMgr.IsEnd, 20f));
-			}
+			while (me.PpTotal < 3) BattleTests.EndTurn(mgr);
+			for (int i = 0; i < 3; i++) Play(mgr, 100611050);
 			var followers = me.ClassAndInPlayCardList.Where(c => !c.IsClass).ToList();
 			Assert.Equal(3, followers.Count);
 			// With the first one's panel up, a tap on the one in the middle slot shows its panel, and its drag onto the enemy
@@ -197,20 +198,10 @@ namespace Game.Tests
 			// First, on the second turn (2 play points), a follower (100011020) and a spell (100314030) are played from the hand: the
 			// spell draws a token (Clay Golem) and puts it from the hand onto the field, where it stands at the follower's scale and
 			// a tap at its place shows its detail.
-			BattleCardBase Play(int id)
-			{
-				var card = me.CreateNextIndexCard(id);
-				mgr.VfxMgr.RegisterSequentialVfx(me.ReturnCardToHand(card));
-				mgr.VfxMgr.RegisterSequentialVfx(mgr.OperateMgr.SetCard(card, true));
-				Assert.True(Runtime.RunUntil(() => mgr.VfxMgr.IsEnd, 20f));
-				return card;
-			}
 			WaitForPlayerTurn(mgr);
-			mgr.OperateMgr.PlayerTurnEnd(false);
-			Runtime.Run(1f);
-			WaitForPlayerTurn(mgr);
-			var played = Play(100011020).BattleCardView.Transform;
-			Play(100314030);
+			BattleTests.EndTurn(mgr);
+			var played = Play(mgr, 100011020).BattleCardView.Transform;
+			Play(mgr, 100314030);
 			var token = me.ClassAndInPlayCardList.Single(c => c.CardId == 900311020);
 			Assert.Same(played.parent, token.BattleCardView.Transform.parent);
 			Assert.Equal(played.localScale, token.BattleCardView.Transform.localScale);
