@@ -124,6 +124,7 @@ public class ClearPresentObj
 		case Wizard.Item.Id.CrystalFree:
 		case Wizard.Item.Id.Sleeve:
 		case Wizard.Item.Id.Emblem:
+		case Wizard.Item.Id.Degree:
 		case Wizard.Item.Id.Rupy:
 			clearPresentSpriteName = AreaSelInfo.GetPresentItemSpriteName((int)itemID);	// スプライト名取得
 			clearPresentTexture    = null;
@@ -357,6 +358,9 @@ public class AreaSelInfo : MonoBehaviour
 		QuestMaster.QuestReward rewardData = null;
 		for (int cntList = 0; cntList < stageDataList.Count; cntList++)
 		{
+			if (null == stageDataList[cntList].Reward){
+				continue;
+			}
 			for (int cntPresent = 0; cntPresent < stageDataList[cntList].Reward.Length; cntPresent++)
 			{
 				rewardData = stageDataList[cntList].Reward[cntPresent];
@@ -496,7 +500,10 @@ public class AreaSelInfo : MonoBehaviour
 		// カードオブジェクト一括削除
 		for (int cnt = 0; cnt < CardObjList.Count; cnt++)
 		{
-			Destroy(CardObjList[cnt].CardObj.gameObject);
+			if (null != CardObjList[cnt].CardObj)
+			{
+				Destroy(CardObjList[cnt].CardObj.gameObject);
+			}
 		}
 		CardObjList.Clear();
 		
