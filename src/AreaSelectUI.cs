@@ -1248,7 +1248,7 @@ public class AreaSelectUI : UIBase
 		if (iscalcscroll)
 		{
 			float y = 400.0f - (SelectChapterIndex * CHAPTERLISTICON_OFFSET_Y);
-			Vector3 scrollViewLocalPosition = ChapterListScrollView.transform.position;
+			Vector3 scrollViewLocalPosition = ChapterListScrollView.transform.localPosition;
 			scrollViewLocalPosition.y = y;
 			ChapterListScrollView.transform.localPosition = scrollViewLocalPosition;
 			
