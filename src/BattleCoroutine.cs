@@ -10,6 +10,10 @@ public class BattleCoroutine
 	private static BattleCoroutine m_instance = null;
 	static GameObject m_battleCoroutineObject;
 
+	private class BattleCoroutineBehaviour : MonoBehaviour
+	{
+	}
+
 	static public BattleCoroutine GetInstance()
 	{
 		if( m_instance == null )
@@ -22,7 +26,7 @@ public class BattleCoroutine
 		if( m_battleCoroutineObject == null )
 		{
 			m_battleCoroutineObject = new GameObject( "BattleCoroutineObject" );
-			m_battleCoroutineObject.AddComponent<MonoBehaviour>();
+			m_battleCoroutineObject.AddComponent<BattleCoroutineBehaviour>();
 		}
 
 		return m_instance;
