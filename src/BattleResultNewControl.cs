@@ -1111,6 +1111,7 @@ public class BattleResultNewControl : MonoBehaviour
     void SetRankExpBonus(int num)
     {
         RankExp = RankExpInit + RankExpAdd + num;
+        int rankLvBefore = RankLv;
         this.RankLv = GetRankLv(RankExp);
         RankExpNow = GetRankExpNow(RankExp);
         RankExpNext = Mathf.Max(0, RankExpList[RankLv - 1] - RankExpNow);
@@ -1131,7 +1132,7 @@ public class BattleResultNewControl : MonoBehaviour
         RankGaugeBar.fillAmount = Mathf.Min((float)RankExpNow / (float)RankExpList[RankLv - 1], 1.0f);
         RankGaugeEfc.transform.localPosition = RankGaugeBar.transform.localPosition + Vector3.right * (float)RankGaugeBar.width * RankGaugeBar.fillAmount;
 
-        if (RankLv > RankLvPrev)
+        if (RankLv > RankLvPrev && RankLv > rankLvBefore)
         {
             GameMgr.GetIns().GetSoundMgrIns().PlaySe(Se.TYPE.SYS_RESULT_LEVELUP);
             GameMgr.GetIns().GetEffectMgrIns().Start(EffectMgr.EffectType.CMN_RESULT_GAUGE_2, RankGaugeBar.transform.position + Vector3.right * 0.66f, null);
