@@ -148,6 +148,7 @@ public class Bgm
 
         if (BgmType == BGM_TYPE.NONE)
         {
+            m_PlayBgmCueName = null;
             return;
         }
 
