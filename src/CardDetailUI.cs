@@ -584,7 +584,7 @@ public class CardDetailUI : UIBase
             }
             catch
             {
-                atrbMat = null;
+                atrbUnitMat = null;
             }
             mats[0] = goldMat;
             mats[1] = atrbMat;
@@ -1442,7 +1442,7 @@ public class CardDetailUI : UIBase
                         "easetype", iTween.EaseType.easeOutQuad));
                 var own = GameMgr.GetIns().GetDataMgrIns().GetUserOwnCardData()[CardData.CardId];
                 LabelsValue[5].text = own.ToString();
-                CardNum.SetActive(own > 0);
+                CardNum.SetActive(own > 0 && DisplayOwnedNumber);
                 SetMeshVariables();
                 UpdateExplainText(own, isEvolCard);
 
