@@ -73,7 +73,7 @@ public class CardRotation : MonoBehaviour
                     //inertial rotation
                     float InTime = Mathf.Abs(Speed) / Decceleration;
 
-                    float AngleFloat = InTime * Mathf.Abs( Speed ) + InTime * InTime * Decceleration / 2;
+                    float AngleFloat = InTime * Mathf.Abs( Speed ) - InTime * InTime * Decceleration / 2;
 
                     if ( Speed<0 )
                     {
@@ -193,7 +193,7 @@ public class CardRotation : MonoBehaviour
             IntTime = Mathf.Clamp(IntTime, 0, IntTotalTime);
 
             Vector3 angle = this.transform.localEulerAngles;
-            float angleY = Mathf.Lerp(IntValueStart, IntValueEnd, InOutCubic(IntTime / IntTotalTime));
+            float angleY = Mathf.Lerp(IntValueStart, IntValueEnd, IntTotalTime > 0 ? InOutCubic(IntTime / IntTotalTime) : 1);
             angle.y = angleY;
             this.transform.localEulerAngles = angle;
         }
@@ -244,8 +244,8 @@ public class CardRotation : MonoBehaviour
             MouseStart = touchPosition;
             AngleStart = this.transform.localEulerAngles.y;
             AngleLast = AngleStart;
-            MouseX = AngleStart;
-            MouseX2 = AngleStart;
+            MouseX = touchPosition.x;
+            MouseX2 = touchPosition.x;
             Speed = 0;
         }
     }
