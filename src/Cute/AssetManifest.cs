@@ -20,7 +20,7 @@ namespace Cute
 		public AssetManifest( string name, string data, string version, string category, string etc )
 		{
 			this.extension = Path.GetExtension( name );
-			this.name = name.Substring( 0, name.IndexOf(this.extension ) );
+			this.name = name.Substring( 0, name.Length - this.extension.Length );
 			this.filename = name;
 			this.dataHash = data;
 			this.version = version;
