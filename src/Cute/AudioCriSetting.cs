@@ -333,6 +333,7 @@ namespace Cute
 					
 					    // URL間違いなどによるエラー
 					    if (!string.IsNullOrEmpty(loader.error) || timeout) {
+					        Debug.Log(string.Format("AudioCriSetting.Awake - auth file load failed: {0}, timeout={1}", loader.error, timeout));
 					    } else {
 							// データを取得して、auth.file にコピーする
 					        File.WriteAllBytes(Application.persistentDataPath + criAuthFileName, loader.bytes);
