@@ -256,7 +256,9 @@ namespace Cute {
 				// Joins the persistent data path, "/", the sub folder and the file, e.g. "b/" and
 				// "bgm01.acb" give ".../b/bgm01.acb".
 				acbFile = string.Format ( "{0}{1}{2}{3}",Application.persistentDataPath,"/",subFolderPath, acbFile );
-				awbname =  string.Format ( "{0}{1}{2}{3}",Application.persistentDataPath,"/",subFolderPath, awbname );
+				if ( !string.IsNullOrEmpty( awbname ) ) {
+					awbname =  string.Format ( "{0}{1}{2}{3}",Application.persistentDataPath,"/",subFolderPath, awbname );
+				}
 			// A name that is already registered returns true without loading again, so the new
 			// paths are ignored for that name.
 			if ( CriAtom.GetCueSheet( _name ) != null ) {
@@ -335,6 +337,7 @@ namespace Cute {
 		public float GetSampleTime() {
 			long samples = 0;
 			int rate = 0;
+			_playback = _bgmPlayback;
 			
 			if ( _playback.GetNumPlayedSamples ( out samples, out rate ) ) {
 				_sampleTime = (float)samples / (float)rate;
@@ -456,6 +459,7 @@ namespace Cute {
 				_bgm[bgmId].cueSheet = cueSheet;
 				_bgm[bgmId].cueName = cueName;
 				_bgm[bgmId].player.ResetFaderParameters();
+				_bgm[bgmId].player.SetFadeOutTime( BGM_FADEOUT_TIME );
 				_bgm[bgmId].player.SetStartTime( startTime );
 				// Seconds become milliseconds, e.g. a fade-in of 1.5 gives 1500.
 				_bgm[bgmId].player.SetFadeInTime ( (int)(FadeInfime * 1000f) );
@@ -492,6 +496,7 @@ namespace Cute {
 				StopBgm( bgmId );
 				_bgm[bgmId].cueSheet = cueSheet;
 				_bgm[bgmId].player.ResetFaderParameters();
+				_bgm[bgmId].player.SetFadeOutTime( BGM_FADEOUT_TIME );
 				_bgm[bgmId].player.SetStartTime( startTime );
 				_bgm[bgmId].player.SetFadeInTime ( (int)(FadeInfime * 1000f) );
 				_bgm[bgmId].player.SetFadeInStartOffset ( (int)(OffsetTime * 1000f) );
@@ -499,7 +504,7 @@ namespace Cute {
 				
 				_bgmPlayback = _bgm[bgmId].Play(cueId);
 				_cueId = cueId;
-				_bgmCue = string.Empty;
+				_bgmCue = cueSheet;
 			}
 			else {
 				Debug.LogWarning( "Tired to Play non added CueSheet :" + cueSheet );
@@ -516,6 +521,7 @@ namespace Cute {
 		public void StopBgm( int bgmId = 0 ) {
 			// _bgmName is cleared so the same cue can be played again by name.
 			this._bgmName = string.Empty;
+			this._bgmCue = string.Empty;
 			_bgm[bgmId].Stop();
 		}
 		
@@ -599,6 +605,7 @@ namespace Cute {
 				player.ResetFaderParameters();
 				player.SetFadeOutTime ( 0 );
 				se.Play ( seData._cueName );
+				_playingSe[index] = seData;
 				return index;
 			}
 			else {
@@ -692,7 +699,7 @@ namespace Cute {
 		 * @param index 再生中のSEのインデックス
 		 * @note 
 		 */
-		public void StopSe ( int index ,float fadeout = 500) {
+		public void StopSe ( int index ,float fadeout = SE_FADE_TIME) {
 			// An out-of-range index, such as -1 from a failed play call, is ignored.
 			if ( index < 0 || index >= _seSourceCount ) {
 				return;
@@ -709,7 +716,7 @@ namespace Cute {
 		/// Stops every slot whose cue name matches, so all running copies of one effect stop
 		/// together.
 		/// </summary>
-		public void StopSe ( string cuename ,float fadeout = 500) {
+		public void StopSe ( string cuename ,float fadeout = SE_FADE_TIME) {
 			for(int i=0;i<_se.Length;i++){
 				if(_se[i].cueName.CompareTo(cuename)==0){
 					ResumeSe(i);
@@ -720,7 +727,7 @@ namespace Cute {
 			}
 		}
 
-		public void StopSeAll(float fadeout = 500) {
+		public void StopSeAll(float fadeout = SE_FADE_TIME) {
 			for ( int i = 0; i < _seSourceCount; ++i ) {
 				StopSe(i,fadeout);
 			}
