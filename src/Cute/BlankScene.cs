@@ -1,6 +1,6 @@
 /*
  * Runs one scene change. It stays alive through the load, waits for Toolbox.SceneManager, unloads
- * all assets and unused resources, and loads the next scene asynchronously. It then hands the
+ * all assets (unless asked to keep them) and unused resources, and loads the next scene asynchronously. It then hands the
  * requested state to the new scene's state machine and destroys itself. Each yield return
  * StartCoroutine waits for the inner coroutine to finish, so the steps run strictly in order.
  */
@@ -48,7 +48,9 @@ namespace Cute
 		/// <returns>The resource.</returns>
 		private IEnumerator ClearResource(bool keep_assets) {
 			// unload assets.
-			Toolbox.AssetManager.UnloadAssetAll();
+			if (!keep_assets) {
+				Toolbox.AssetManager.UnloadAssetAll();
+			}
 			
 			// unload unused assets.
 			yield return Resources.UnloadUnusedAssets();
