@@ -205,9 +205,9 @@ namespace Cute
 
 		public void SetVisible(bool enable)
 		{
-			this.DebugMenu.SetVisible(false);
+			this.DebugMenu.SetVisible(enable);
 			this.DebugPage.SetVisible(false);
-			this._isEnable = false;
+			this._isEnable = enable;
 		}
 
 		[Conditional("USE_DBGSYS")]
