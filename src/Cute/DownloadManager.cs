@@ -28,12 +28,17 @@ namespace Cute {
 
 		void OnDestroy()
 		{
+			running = false;
 		}
 
 		void Update () {
-			if(temporaryAssetHandle !=null){
-				StartCoroutine(temporaryAssetHandle.DownloadAfterProcess());
+			AssetHandle finishedHandle;
+			lock (syncObj) {
+				finishedHandle = temporaryAssetHandle;
 				temporaryAssetHandle = null;
+			}
+			if(finishedHandle !=null){
+				StartCoroutine(finishedHandle.DownloadAfterProcess());
 			}
 		}
 
@@ -42,9 +47,13 @@ namespace Cute {
 		
 		private UnityEngine.Object syncObj = new UnityEngine.Object();
 		
+		private volatile bool running = true;
+		
+		private Thread downloadThread = null;
+		
 		private void downloadThreadWork()
 		{
-			while ( true ) {
+			while ( running ) {
 				Thread.Sleep(0);
 				if ( taskList.Count > 0 ) {
 					AsyncDownloadTask task;
@@ -55,6 +64,12 @@ namespace Cute {
 						task.Download();
 						task.isEnd = true;
 						
+						while ( running ) {
+							lock (syncObj) {
+								if ( temporaryAssetHandle == null ) break;
+							}
+							Thread.Sleep(1);
+						}
 						lock (syncObj) {
 							temporaryAssetHandle = task.assetHandle;
 							taskList.Remove ( task );
@@ -69,6 +84,11 @@ namespace Cute {
 			lock ( syncObj ) {
 				AsyncDownloadTask task = new AsyncDownloadTask ( handle );
 				this.taskList.Add ( task );
+				if ( downloadThread == null ) {
+					downloadThread = new Thread ( downloadThreadWork );
+					downloadThread.IsBackground = true;
+					downloadThread.Start ();
+				}
 			}
 		}
 		
