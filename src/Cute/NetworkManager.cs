@@ -210,6 +210,10 @@ namespace Cute
 					throw ex;
 					
 				}
+				finally
+				{
+					www.Dispose();
+				}
 				
 			}
 			
