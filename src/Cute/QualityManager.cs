@@ -270,7 +270,7 @@ namespace Cute
 		
             if(_deviceResolution.x > 1280 || _deviceResolution.y > 1280)
             {
-                float fLimitScale = 1280.0f / _deviceResolution.x;
+                float fLimitScale = 1280.0f / Mathf.Max(_deviceResolution.x, _deviceResolution.y);
                 _gameResolution = new Vector2(_deviceResolution.x * fLimitScale, _deviceResolution.y * fLimitScale);
 
                 Screen.SetResolution((int)_gameResolution.x, (int)_gameResolution.y, DeviceManager.isFullScreen);
@@ -365,6 +365,7 @@ namespace Cute
 			{
 				if( Toolbox.SavedataManager.GetInt("SOUNDQUALIY",0) == 0 )
 				{
+					_soundQualityLevel = SoundQualityLevel.Level_1;
 					SetSoundQualityLevel(SoundQualityLevel.Level_1);
 				}
 			}
@@ -400,6 +401,7 @@ namespace Cute
 		public void SetGameQualityLevel( GPUQualityLevel level)
 		{
 			_gpuQualityLevel = level;
+			_gameQualityLevel = (GameQualityLevel)level;
 		}
 		
 		
