@@ -141,10 +141,12 @@ namespace Cute
 		/// <param name="strNext">str next.</param>
 		public void ChangeState(string strNext) {
 			// 次の状態へ
-			BeforeState = ActiveState;
-			// Two calls before the next Update lose the first target. For example, Active A, then
-			// ChangeState(B), then ChangeState(C) leaves Before=B and Active=C, so B gets Exit and
-			// A never does.
+			if (this.currentState != (System.Action)this.StateChange) {
+				BeforeState = ActiveState;
+			}
+			// Two calls before the next Update keep the first previous state. For example, Active A,
+			// then ChangeState(B), then ChangeState(C) leaves Before=A and Active=C, so A gets Exit
+			// and B is never entered.
 			ActiveState = strNext;	
 			
 			// ステートの切り替え
