@@ -116,10 +116,15 @@ namespace Cute
 			INetworkUI ui = Toolbox.NetworkManager.NetworkUI;
 			ui.StartLoading();
 			StartTimeCount();  // タイムアウト判定開始
+			int requestNo = requestCount_;
+			if (onetimeCallback == null) { onetimeCallback = delegate(bool loggedIn) {}; }
 			
 			FB.LogInWithReadPermissions(
 				new List<string>(){ "public_profile", "user_friends" },
 				delegate(ILoginResult result) {					
+					if (requestNo != requestCount_) {
+						return;
+					}
 					// The flag, the loading UI and the timer are all reset before the result is
 					// checked, so every result leaves the component ready for a new request.
 					this.IsRunning = false;
@@ -263,6 +268,7 @@ namespace Cute
 
 		public void StartTimeCount() {
 			isCountTime = true;
+			requestCount_++;
 		}
 
 		public void StopTimeCount() {
@@ -272,6 +278,7 @@ namespace Cute
 		}
 
 		private bool isCountTime = false;
+		private int requestCount_ = 0;
 		private float timer = 0.0f;
 		private	void checkTimeOut() {
 			timer += Time.deltaTime;
