@@ -1216,13 +1216,13 @@ public class DataMgr
     public float	ToNGUIPosX(float posx)
     {
         posx *= m_NguiScreenWidthRatio;
-        return posx - Screen.width;
+        return posx;
     }
 
     public float	ToNGUIPosY(float posy)
     {
         posy *= m_NguiScreenHeightRatio;
-        return posy - Screen.height;
+        return posy;
     }
 
     //　NGUI-GNドキュメント　スクリーン別々に分かれているのでそれをここで変換
