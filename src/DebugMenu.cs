@@ -153,6 +153,7 @@ public class DebugMenu : MonoBehaviour
         IsEnable = enable;
         SetMenuVisible(root_menu_, IsEnable ? true : false);
 
+        SetMenuVisible(server_menu_, false);
         SetMenuVisible(scene_menu_, false);
         SetMenuVisible(tool_menu_, false);
 
@@ -241,9 +242,9 @@ public class DebugMenu : MonoBehaviour
 
         list[3].childs[0].childs.Add(new ButtonData() { label = "チュートリアル初期化", name = "TutorialInit" });
         list[3].childs[0].childs.Add(new ButtonData() { label = "チュートリアル突破", name = "TutorialFinish" });
-        list[3].childs[0].childs.Add(new ButtonData() { label = "サンプルA", name = "SampleA" });
-        list[3].childs[0].childs.Add(new ButtonData() { label = "サンプルB", name = "SampleB" });
-        list[3].childs[0].childs.Add(new ButtonData() { label = "サンプルC", name = "SampleC" });
+        list[3].childs[0].childs.Add(new ButtonData() { label = "サンプルA", name = "CommandSampleA" });
+        list[3].childs[0].childs.Add(new ButtonData() { label = "サンプルB", name = "CommandSampleB" });
+        list[3].childs[0].childs.Add(new ButtonData() { label = "サンプルC", name = "CommandSampleC" });
         option_menu_[ 1] = CreateDebugMenu(this.gameObject, this.gameObject, "OnClickOptionDebug", list[3].childs[0].childs, true);
 
         list[3].childs[1].childs.Add(new ButtonData() { label = "バトルデバッグ", name = "Normal" });
@@ -260,10 +261,10 @@ public class DebugMenu : MonoBehaviour
       
         option_menu_[ 2] = CreateDebugMenu(this.gameObject, this.gameObject, "OnClickOptionBattle", list[3].childs[1].childs, true);
 
-        list[3].childs[2].childs.Add(new ButtonData() { label = "× 2", name = "High" });
-        list[3].childs[2].childs.Add(new ButtonData() { label = "× 1", name = "Normal" });
-        list[3].childs[2].childs.Add(new ButtonData() { label = "スロー", name = "Slow" });
-        option_menu_[ 3] = CreateDebugMenu(this.gameObject, this.gameObject, "OnClickOptionSpeed", list[3].childs[2].childs, true);
+        list[3].childs[2].childs.Add(new ButtonData() { label = "× 2", name = "Speed" });
+        list[3].childs[2].childs.Add(new ButtonData() { label = "× 1", name = "SpeedNormal" });
+        list[3].childs[2].childs.Add(new ButtonData() { label = "スロー", name = "SpeedSlow" });
+        option_menu_[ 3] = CreateDebugMenu(this.gameObject, this.gameObject, "OnClickRoot", list[3].childs[2].childs, true);
 
         list[3].childs[3].childs.Add(new ButtonData() { label = "全アセットバンドルクリア", name = "ClearBandleAll" });
         list[3].childs[3].childs.Add(new ButtonData() { label = "全サウンドクリア", name = "ClearSoundAll" });
@@ -375,9 +376,9 @@ public class DebugMenu : MonoBehaviour
         list[3].childs[14].childs.Add(new ButtonData() { label = "カメラY + 10", name = "CamYPlus10" });
         list[3].childs[14].childs.Add(new ButtonData() { label = "カメラY - 10", name = "CamYMinus10" });
         list[3].childs[14].childs.Add(new ButtonData() { label = "カメラW + 10", name = "CamWPlus10" });
-        list[3].childs[14].childs.Add(new ButtonData() { label = "カメラW - 10", name = "CamWMinus0" });
+        list[3].childs[14].childs.Add(new ButtonData() { label = "カメラW - 10", name = "CamWMinus10" });
         list[3].childs[14].childs.Add(new ButtonData() { label = "カメラH + 10", name = "CamHPlus10" });
-        list[3].childs[14].childs.Add(new ButtonData() { label = "カメラH - 10", name = "CamHMinus0" });
+        list[3].childs[14].childs.Add(new ButtonData() { label = "カメラH - 10", name = "CamHMinus10" });
         option_menu_[15] = CreateDebugMenu(this.gameObject, this.gameObject, "OnClickOptionVideoHosting", list[3].childs[14].childs, true);
 
         list[3].childs[15].childs.Add(new ButtonData() { label = "0", name = "ResourceVersionInput0" });
@@ -428,7 +429,7 @@ public class DebugMenu : MonoBehaviour
         var index = 0;
         for (var i=0; i < buttonDataList.Count; i++)
 		{
-            if ((i % (NUM_COL_BUTTON + 1)) == NUM_COL_BUTTON)
+            if (i > 0 && (i % NUM_COL_BUTTON) == 0)
             {
                 x += 1;
                 y = 0;
@@ -1101,6 +1102,11 @@ public class DebugMenu : MonoBehaviour
             return;
         }
 
+        if (BattleMgrBase.GetIns().BattlePlayer.DeckCardList.Count <= 1)
+        {
+            return;
+        }
+
         BattleMgrBase.GetIns().BattlePlayer.DeckCardList.RemoveAt(1);
         BattleMgrBase.GetIns().BattlePlayer.StatusPanelControl.SetDeck(BattleMgrBase.GetIns().BattlePlayer.DeckCardList.Count - 1);
     }
@@ -1163,6 +1169,11 @@ public class DebugMenu : MonoBehaviour
             return;
         }
 
+        if (battle.BattleEnemy.HandCardList.Count == 0)
+        {
+            return;
+        }
+
         battle.isDebugEnemySummon = true;
         BattleCardBase card = battle.BattleEnemy.HandCardList[0];
         VfxBase vfx = battle.BattleEnemy.BattleView.PlayQueueView.AddCardToViewVfx(card.BattleCardView, true);
@@ -1204,8 +1215,9 @@ public class DebugMenu : MonoBehaviour
             return;
         }
 
-        BattleMgrBase.GetIns().BattleEnemy
-            .AddPpTotal(10, true);
+        BattleMgrBase.GetIns().VfxMgr.RegisterImmediateVfx(
+            BattleMgrBase.GetIns().BattleEnemy
+            .AddPpTotal(10, true));
     }
 
     public void OnClickOptionBattleEnemyCardEnemyPpMin()
@@ -1215,8 +1227,9 @@ public class DebugMenu : MonoBehaviour
             return;
         }
 
-        BattleMgrBase.GetIns().BattleEnemy
-            .AddPpTotal(-10, true);
+        BattleMgrBase.GetIns().VfxMgr.RegisterImmediateVfx(
+            BattleMgrBase.GetIns().BattleEnemy
+            .AddPpTotal(-10, true));
     }
 
     public void OnClickOptionBattleEnemyCardEnemyEpMax()
@@ -1235,6 +1248,11 @@ public class DebugMenu : MonoBehaviour
     public void OnClickOptionBattleEnemyDeckDel()
     {
         if ( BattleMgrBase.GetIns() == null )
+        {
+            return;
+        }
+
+        if (BattleMgrBase.GetIns().BattleEnemy.DeckCardList.Count <= 1)
         {
             return;
         }
@@ -1389,7 +1407,7 @@ public class DebugMenu : MonoBehaviour
     public void OnClickOptionSwitchNone()
     {
         Cute.QualityManager.SetAssetQualityLevel(Cute.QualityManager.AssetQualityLevel.None);
-        Cute.QualityManager.SetAssetQualityLevel(Cute.QualityManager.AssetQualityLevel.None);
+        Cute.QualityManager.SetSoundQualityLevel(Cute.QualityManager.SoundQualityLevel.None);
     }
 
     public void OnClickOptionSwitchCompress()
@@ -1689,7 +1707,10 @@ public class DebugMenu : MonoBehaviour
     private void DisposeObjs()
     {
         GameMgr.GetIns().GetGameObjMgrIns().GetUIContainer().SetActive(false);
-        m_BattleMgr.DisposeBattleGameObj();
+        if (m_BattleMgr != null)
+        {
+            m_BattleMgr.DisposeBattleGameObj();
+        }
         GameMgr.GetIns().DestroyBattleManagements();
         m_BattleMgr = null;
         Resources.UnloadUnusedAssets();
