@@ -436,8 +436,8 @@ public class DeckDisplaySettings : MonoBehaviour
             }
         }
         // Hides buttons past the list's range. With 9 buttons and 7 list entries, this loop starts
-        // at 9 and hides nothing: indices 0 to 7 were handled above, and 8 is the all button.
-        for (int i = Data.Master.ClassCharacterList.Count + 2; i < ClassButtons.Length; i++)
+        // at 8 and hides only the all button, which is re-enabled below: indices 0 to 7 were handled above.
+        for (int i = Data.Master.ClassCharacterList.Count + 1; i < ClassButtons.Length; i++)
         {
             ClassButtons[i].gameObject.SetActive(false);
         }
