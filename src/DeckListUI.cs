@@ -523,7 +523,7 @@ public class DeckListUI : UIBase
 
 						if(DeckClanID != 0)
 						{
-							int clanId = (int)GameMgr.GetIns().GetDataMgrIns().GetAllClassPrm(dd.GetDeckSkinID()).GetClassCharaClanType();
+							int clanId = (int)GameMgr.GetIns().GetDataMgrIns().GetAllClassPrm(dd.GetDeckClassID()).GetClassCharaClanType();
 							if(clanId != DeckClanID)
 							{
 								DeckButton.isEnabled = false;
