@@ -386,17 +386,20 @@ public class DetailPanelControl : UIBase
 				MainPanel.alpha = 0f;
 				TweenAlpha.Begin(MainPanel.gameObject, 0.1f, 1);
 				iTween.MoveFrom(MainPanel.gameObject, iTween.Hash("x", PositionToBeShown.x, "y", PositionToBeShown.y - 5f, "z", PositionToBeShown.z, "islocal", true, "time", 0.1f, "easetype", iTween.EaseType.easeOutCubic));
+			}
+		}
 
-				if (card.m_buffInfoList.Count <= 0 || isEvolutionSelect)
-				{
-					BuffPanel.gameObject.SetActive(false);
-				}
-				else
-				{
-					BuffPanel.gameObject.SetActive(true);
-					AddBuffInfo(card.m_buffInfoList);
-					_buffPanelColider.size = new Vector3(BuffPanel.GetComponent<UISprite>().localSize.x, BuffPanel.GetComponent<UISprite>().localSize.y, LabelColliderSizeZ);
-				}
+		if (IsShow)
+		{
+			if (card.m_buffInfoList.Count <= 0 || isEvolutionSelect)
+			{
+				BuffPanel.gameObject.SetActive(false);
+			}
+			else
+			{
+				BuffPanel.gameObject.SetActive(true);
+				AddBuffInfo(card.m_buffInfoList);
+				_buffPanelColider.size = new Vector3(BuffPanel.GetComponent<UISprite>().localSize.x, BuffPanel.GetComponent<UISprite>().localSize.y, LabelColliderSizeZ);
 			}
 		}
 
@@ -407,11 +410,11 @@ public class DetailPanelControl : UIBase
 
 		UIEventListener.Get(NorDiscLabel.gameObject).onClick = null;
 		UIEventListener.Get(EvoDiscLabel.gameObject).onClick = null;
-		if (NorDiscLabel.text != " ")
+		if (card.SkillDisc != " ")
 		{
 			UIEventListener.Get(NorDiscLabel.gameObject).onClick = battleButtonControl.OnPressKeyBtn;
 		}
-		if (EvoDiscLabel.text != " ")
+		if (card.EvoSkillDisc != " ")
 		{
 			UIEventListener.Get(EvoDiscLabel.gameObject).onClick = battleButtonControl.OnPressKeyBtn;
 		}
@@ -571,6 +574,7 @@ public class DetailPanelControl : UIBase
 
 		yield return null;
 		
+		RemoveCardEvent(_card);
 		_card = null;
 	}
 
