@@ -243,6 +243,8 @@ public class DialogBase : MonoBehaviour
 
 	private int _buttonNum = 0;
 
+	private bool _contactButtonShifted = false;
+
 	public DialogBase()
 	{
         cardDetailDialog = null;
@@ -903,7 +905,11 @@ public class DialogBase : MonoBehaviour
 		contactButton_Label.text = Wizard.Data.SystemText.Get("OtherTop_0007");
 		
 		UIRect.AnchorPoint scroll_bottomAnchor = scrollView.GetComponent<UIPanel>().bottomAnchor;
-		scroll_bottomAnchor.absolute += (int)contactButton.GetComponent<BoxCollider>().size.y;
+		if (isVisible != _contactButtonShifted) {
+			int shift = (int)contactButton.GetComponent<BoxCollider>().size.y;
+			scroll_bottomAnchor.absolute += isVisible ? shift : -shift;
+			_contactButtonShifted = isVisible;
+		}
 	}
 	
 	public void AddVScrollBar(UIScrollView view)
@@ -1015,7 +1021,9 @@ public class DialogBase : MonoBehaviour
 	//ダイアログ初期生成の時点ではアクティブになっているので非アクティブにしたいときに使用する
 	public void SetScrollViewActive(bool b)
 	{
-		scrollView.verticalScrollBar.gameObject.SetActive(b);
+		if (scrollView.verticalScrollBar != null) {
+			scrollView.verticalScrollBar.gameObject.SetActive(b);
+		}
 		scrollView.enabled = b;
 		
 		if (b)
