@@ -83,18 +83,18 @@ public class DialogSupport : MonoBehaviour {
             url += USERID + Wizard.PlayerStaticData.UserViewerID;
         }
         if(IsChecked(Info.AppVersion)){
-            url += APPVERSION + Cute.Toolbox.DeviceManager.GetAppVersionName();
+            url += APPVERSION + System.Uri.EscapeDataString(Cute.Toolbox.DeviceManager.GetAppVersionName());
         }
         if(IsChecked(Info.OsVersion)){
-            url += OSVERSION + Cute.Toolbox.DeviceManager.GetOsVersion();
+            url += OSVERSION + System.Uri.EscapeDataString(Cute.Toolbox.DeviceManager.GetOsVersion());
         }
         if(IsChecked(Info.Device)){
-            url += DEVICE + Cute.Toolbox.DeviceManager.GetDeviceName();
+            url += DEVICE + System.Uri.EscapeDataString(Cute.Toolbox.DeviceManager.GetDeviceName());
         }
 
         // An empty but non-null ErrorCode still appends the bare key with no value.
         if (ErrorCode != null) {
-            url += ERRORCODE + ErrorCode;
+            url += ERRORCODE + System.Uri.EscapeDataString(ErrorCode);
         }
         
         return url;
