@@ -357,6 +357,9 @@ public class EffectMgr {
                     } else {
                         m_LatestEffectObjList.Add(moge);
                     }
+                } else {
+                    m_EffectDetailList.RemoveAt(i);
+                    i--;
                 }
                 #endregion
             }
