@@ -136,8 +136,8 @@ public class EnemyStatusPanelControl : MonoBehaviour, IStatusPanelControl {
 			EpList[0].transform.localPosition = new Vector3(15.1f,-59.2f,0f);
 			EpList[1].transform.localPosition = new Vector3(-3.6f,-59.2f,0f);
 			EpList[2].transform.localPosition = new Vector3(-22.2f,-59.2f,0f);
-			EpPanel.transform.localScale = new Vector3(-EpPanel.transform.localScale.x, EpPanel.transform.localScale.y, EpPanel.transform.localScale.z);
-			EpIcon.transform.localScale = new Vector3(-EpIcon.transform.localScale.x, EpIcon.transform.localScale.y, EpIcon.transform.localScale.z);
+			EpPanel.transform.localScale = new Vector3(-Mathf.Abs(EpPanel.transform.localScale.x), EpPanel.transform.localScale.y, EpPanel.transform.localScale.z);
+			EpIcon.transform.localScale = new Vector3(-Mathf.Abs(EpIcon.transform.localScale.x), EpIcon.transform.localScale.y, EpIcon.transform.localScale.z);
 		}
 		
 		// Resets both panels to the off-screen start, so the slide always begins 300 units above
