@@ -55,10 +55,11 @@ public class GachaCardMoveBase : MonoBehaviour
   //カードをガチャの引数で選択
   public void setCardIndex(int card)
   {
-    nowSelGachaIndex = card;
-
     stopMove();
     offCards();
+
+    nowSelGachaIndex = card;
+    nowCardIndex = 0;
 
     nextMove = true;
     nextMoveTimer = 1f;
@@ -160,8 +161,9 @@ public class GachaCardMoveBase : MonoBehaviour
   public void stopMove()
   {
     stop = true;
-    iTween.Stop(Cards[nowCardIndex].CardObj);
-    Cards[nowCardIndex].CardObj.transform.localScale = new Vector3(0f, 0f, 1f);
+    int cardIndex = cardIndexList[nowSelGachaIndex, nowCardIndex] - 1;
+    iTween.Stop(Cards[cardIndex].CardObj);
+    Cards[cardIndex].CardObj.transform.localScale = new Vector3(0f, 0f, 1f);
   }
 
   //カード全部消す
