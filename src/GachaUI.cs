@@ -588,6 +588,7 @@ public class GachaUI : UIBase
 	{
 		Wizard.ToolboxGame.UIManager.closeInSceneLoading(true);
 		UIManager.GetInstance().CreatFadeOpen(null);
+		GameMgr.GetIns().GetInputMgrIns().isBackKeyEnable = true;
 	}
 
 	/// <summary>
