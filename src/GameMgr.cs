@@ -116,7 +116,7 @@ public class GameMgr
 	public int GetFieldOfView()
 	{
 		// アスペクト比が1.4以上であれば、ワイド端末(1.77、1.6など)のFOV値で、1.33~1.39の端末は通常のFOV値を返す
-		return (ScreenAspect > 0.7f)? Global.WideFieldOfView : Global.NormalFieldOfView;	
+		return (ScreenAspect < 0.7f)? Global.WideFieldOfView : Global.NormalFieldOfView;	
 	}
 
 	// A window's new aspect ratio (width / height) for the field of view choice above.
