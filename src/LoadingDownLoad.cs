@@ -548,6 +548,11 @@ public class LoadingDownLoad : LoadingBase
     /// </summary>
     private void CursorButtonClickFromCardDetail( bool isRight )
     {
+        if (isAnimatingNow)
+        {
+            return;
+        }
+        isAnimatingNow = true;
         StartCoroutine( ChangeCardAnm( isRight ) );
     }
 
