@@ -145,6 +145,10 @@ public class LoadingInScene : MonoBehaviour
 
                 int maskWidth = 16;
                 int maskHeight = 32;
+                if (cardMask != null)
+                {
+                    Destroy(cardMask);
+                }
                 cardMask = new Texture2D(maskWidth, maskHeight);
                 Color[] cols = new Color[maskWidth * maskHeight];
                 float[] col_width = Enumerable.Repeat(6.0f, maskWidth).ToArray();
@@ -171,12 +175,17 @@ public class LoadingInScene : MonoBehaviour
                 cardMask.Apply();
 
                 var resMgr = Cute.Toolbox.ResourcesManager;
+                var oldPathList = resourcePathList;
                 resourcePathList = new List<string>()
                 {
                     resMgr.GetAssetTypePath(baseCardID.ToString(), pathType, false),
                     resMgr.GetAssetTypePath("class_base_common", Cute.ResourcesManager.AssetLoadPathType.ClassCharaMaterialMain, false),
                 };
                 yield return StartCoroutine(resMgr.LoadAssetGroupAsync(resourcePathList, null, true));
+                if (oldPathList != null)
+                {
+                    resMgr.RemoveAssetGroup(oldPathList);
+                }
 
                 Texture main = resMgr.LoadObject<Texture>(resMgr.GetAssetTypePath(baseCardID.ToString() + "0", pathType, true), true, false);
 
@@ -244,7 +253,7 @@ public class LoadingInScene : MonoBehaviour
                     }
                 }
 
-                if (notText)
+                if (notText && LoadingLabel)
                 {
                     LoadingLabel.text = string.Empty;
                 }
