@@ -24,9 +24,9 @@ namespace MELVEFEN.Main
                     return _instance;
                 }
                 System.Type type = typeof(T);
-                _instance = FindObjectOfType(typeof(T)) as T;
+                T found = FindObjectOfType(typeof(T)) as T;
                 
-                if (_instance == null)
+                if (found == null)
                 {
                     // Once quitting has started, no object is created, so reading Instance during
                     // shutdown returns null.
@@ -34,13 +34,13 @@ namespace MELVEFEN.Main
                     {
                         string key = type.ToString();
                         GameObject obj = new GameObject(key, type);
-                        _instance = obj.GetComponent<T>();
-                        _instance.OnInitialize();
+                        T created = obj.GetComponent<T>();
+                        Initialize(created);
                     }
 				}
 				else
 				{
-					Initialize(_instance);
+					Initialize(found);
 	            }
                 return _instance;
             }
