@@ -609,8 +609,8 @@ namespace MELVEFEN.Main.Utility
 				{
 					Touch touch = Input.touches[i];
 					if(touch.fingerId != _targetId) continue;
-					// On this path, only the Ended phase counts as a release.
-					if(touch.phase != TouchPhase.Ended) continue;
+					// On this path, only the Ended or Canceled phase counts as a release.
+					if(touch.phase != TouchPhase.Ended && touch.phase != TouchPhase.Canceled) continue;
 
 					return true;
 				}
