@@ -202,7 +202,7 @@ namespace MELVEFEN.Main.Utility
 			bool result = false;
 			for(int i=0;i<_inputCount;i++){
 				bool b = _inputList[i].GetSlideStart(collision,camera,FlInput.SlideTypes.Both);
-				if(!b)result = true;
+				if(b)result = true;
 			}
 			return result;
 		}
