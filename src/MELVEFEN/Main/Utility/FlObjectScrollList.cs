@@ -289,6 +289,7 @@ namespace MELVEFEN.Main.Utility
 			} 
 			
 			_checkButtonList.SetRootMotionPath( _rootObject, motionPath );
+			_checkButtonList.ActionOnCheck -= OnCheckedCheckButtonList;
 			_checkButtonList.ActionOnCheck += OnCheckedCheckButtonList;
 		}
 		
@@ -480,7 +481,7 @@ namespace MELVEFEN.Main.Utility
 
 				if ( _itemCount > 0 ) _currentFixIndex = Mathf.Abs( _currentIndex % _itemCount );
 
-				if ( _currentIndex < 0 ) _currentFixIndex = _itemCount - _currentFixIndex;
+				if ( _currentIndex < 0 && _currentFixIndex != 0 ) _currentFixIndex = _itemCount - _currentFixIndex;
 			}
 		}
 
@@ -548,6 +549,8 @@ namespace MELVEFEN.Main.Utility
 				
 				return int.MinValue;
 			}
+
+			if ( _itemCount <= 0 ) return int.MinValue;
 
 			for ( int itemInfoIndex = _currentMinIndex; (itemInfoIndex < _currentMaxIndex + 1 ); itemInfoIndex += 1 )
 			{
