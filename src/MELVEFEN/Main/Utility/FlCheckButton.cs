@@ -237,11 +237,11 @@ namespace MELVEFEN.Main.Utility
 
 		public override void Release()
 		{
-			base.Release();
 			if (!this._exist)
 			{
 				return;
 			}
+			base.Release();
 			this._labelList = null;
 		}
 

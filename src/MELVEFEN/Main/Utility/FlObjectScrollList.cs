@@ -116,9 +116,9 @@ namespace MELVEFEN.Main.Utility
 
 		public override void Release()
 		{
-			base.Release();
-
 			if ( !_exist ) return ;
+
+			base.Release();
 
 			if ( _scrollBar != null )
 			{

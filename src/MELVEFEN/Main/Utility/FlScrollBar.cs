@@ -316,12 +316,12 @@ namespace MELVEFEN.Main.Utility
         /// </summary>
         override public void Release()
         {
-            base.Release();
-
             if (this._exist == false)
             {
                 return;
             }
+
+            base.Release();
 
             // 解放
             if (this._moveButton != null)

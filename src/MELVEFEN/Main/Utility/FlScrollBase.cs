@@ -368,11 +368,11 @@ namespace MELVEFEN.Main.Utility
 		/// </summary>
 		public override void Release()
 		{
-			// 親クラスの処理
-			base.Release();
-
 			// 存在チェック
 			if (_exist != true) return;
+
+			// 親クラスの処理
+			base.Release();
 
 			// クリア
 			_blendValue = null;

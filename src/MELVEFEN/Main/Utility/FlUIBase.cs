@@ -199,6 +199,9 @@ namespace MELVEFEN.Main.Utility
 				// Unregistering is skipped when no manager instance is available.
 				FlMonoSingleton<FlInputManager>.Instance.UIBaseManager.RemoveObject(this);
 			}
+
+			// 解放済みとする
+			_exist = false;
 		}
 
 		//---------------------------------------------------------------------
