@@ -323,12 +323,12 @@ public class Matching {
             // アサートダイアログを表示して二度とタスクを実行しない。
             case BattleFinishLoadResultCode.RC_BATTLE_LOAD_ILLEGAL:
                 ErrorDialogWithReturn(Wizard.Data.SystemText.Get("Error_3101"), Wizard.Data.SystemText.Get("ErrorHeader_3101"));
-                break;
+                return;
 
             //  マッチング済みのものと合致しなかったので再度マッチングから始めてください、と表示する アサートダイアログ
             case BattleFinishLoadResultCode.RC_BATTLE_LOAD_CONFLICT:
                 ErrorDialogWithReturn(Wizard.Data.SystemText.Get("Error_3102"), Wizard.Data.SystemText.Get("ErrorHeader_3102"));
-                break;
+                return;
         }
 
 
