@@ -367,7 +367,7 @@ public class Matching_Room : Matching
 	{
 		while (true)
 		{
-			if (NetworkUtility.GetTimeSpanSecond(emitSelfAliveTimer) > OFFLINE_TIME)
+			if (NetworkUtility.GetTimeSpanSecond(emitSelfAliveTimer) > DISCONNECT_TIME)
 			{
 				IsSelfOpponentDisconnect = true;
 			}
