@@ -281,6 +281,10 @@ public class MyPageCardMoveNew : MonoBehaviour
 				SpecularObj.layer = 18;
 			}
 
+			if(Instantiated == null)
+			{
+				continue;
+			}
 			Instantiated.transform.localPosition = new Vector3(0,0,0);
 			Instantiated.transform.localScale = new Vector3(510f,510f,200f);
 			Instantiated.transform.LookAt(CameraCard.transform);
@@ -534,7 +538,7 @@ public class MyPageCardMoveNew : MonoBehaviour
 		yield return null;
 
 		if(isRightRotate){
-			CardDetailTweenObj.transform.rotation = Quaternion.Euler(new Vector3(CardDetailTweenObj.transform.rotation.x, -CARD_ROTATION_ANIM_ANGLE_Y, CardDetailTweenObj.transform.rotation.z));
+			CardDetailTweenObj.transform.rotation = Quaternion.Euler(new Vector3(CardDetailTweenObj.transform.eulerAngles.x, -CARD_ROTATION_ANIM_ANGLE_Y, CardDetailTweenObj.transform.eulerAngles.z));
 			iTween.RotateTo(CardDetailTweenObj.gameObject, iTween.Hash(
 					"y"         ,  0f,
 					"time"      ,  CARD_ROTATION_ANIM_TIME,
@@ -542,7 +546,7 @@ public class MyPageCardMoveNew : MonoBehaviour
 			));
 		}
 		else{
-			CardDetailTweenObj.transform.rotation = Quaternion.Euler(new Vector3(CardDetailTweenObj.transform.rotation.x, +CARD_ROTATION_ANIM_ANGLE_Y, CardDetailTweenObj.transform.rotation.z));
+			CardDetailTweenObj.transform.rotation = Quaternion.Euler(new Vector3(CardDetailTweenObj.transform.eulerAngles.x, +CARD_ROTATION_ANIM_ANGLE_Y, CardDetailTweenObj.transform.eulerAngles.z));
 			iTween.RotateTo(CardDetailTweenObj.gameObject, iTween.Hash(
 					"y"         ,  0f,
 					"time"      ,  CARD_ROTATION_ANIM_TIME,
