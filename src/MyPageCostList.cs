@@ -108,7 +108,7 @@ public class MyPageCostList : UIBase
 		for (int k = 1; k < CostObjs.Length; k++)
 		{
 			Vector3 localPosition = CostObjs[k].labels[1].transform.localPosition;
-			if (costs[k] == 1)
+			if (costs[k] == 0)
 			{
 				CostObjs[k].sprites[0].transform.localScale = new Vector3(1f, 0f, 1f);
 				CostObjs[k].labels[1].transform.localPosition = new Vector3(localPosition.x, 25f, localPosition.z);
