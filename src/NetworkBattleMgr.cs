@@ -936,7 +936,7 @@ public class NetworkBattleMgr : BattleMgrBase
             return TaskManager.BattleFinishStatus.ShortageDeck_Lose;
         }
 
-        if (BattleEnemy.DeckCardList.Count == 0)
+        if (BattleEnemy.Class.IsDead && BattleEnemy.DeckCardList.Count == 0)
         {
             return TaskManager.BattleFinishStatus.ShortageDeck_Win;
         }
@@ -970,6 +970,7 @@ public class NetworkBattleMgr : BattleMgrBase
 
             case TaskManager.BattleFinishStatus.NotFinish:
             case TaskManager.BattleFinishStatus.Life_Lose:
+            case TaskManager.BattleFinishStatus.Life_Win:
 
                 if (BattlePlayer.IsSelfTurn)
                 {
