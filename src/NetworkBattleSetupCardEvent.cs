@@ -197,7 +197,7 @@ public class NetworkBattleSetupCardEvent
                         };
                         skill.OnSkillEnd += (skillBase, cards) =>
                         {
-                            int num = 0;
+                            int num = networkBattleData.unapprovedReadManager.GetReadNum();
                             var unapprovedList = networkBattleData.GetReceiveData().unapprovedList;
                             foreach (var receiveCard in cards)
                             {
@@ -219,7 +219,7 @@ public class NetworkBattleSetupCardEvent
                         skill.OnSkillEnd += (skillBase, cards) =>
                         {
                             var unapprovedList = networkBattleData.GetReceiveData().unapprovedList;
-                            int num = 0;
+                            int num = networkBattleData.unapprovedReadManager.GetReadNum();
                             foreach (var receiveCard in cards)
                             {
                                 var state = NetworkBattleTool.GetCardPlaceState(receiveCard.SelfBattlePlayer, receiveCard.Index);
