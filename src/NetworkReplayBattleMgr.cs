@@ -204,11 +204,11 @@ public class NetworkReplayBattleMgr : NetworkWatchBattleMgr {
 
     public override void ReceiveRetire(bool isWin)
     {
-        // When the reported winner matches the recording, the battle ends through
-        // FinishBattleSend. Example: recorded win, isWin true, status still NotFinish gives
+        // When the reported winner differs from the recording, the battle ends through
+        // FinishBattleSend. Example: recorded win, isWin false, status still NotFinish gives
         // Disconnecte_Win, which removes the opponent's class if it still has life and then ends
         // as a win. Otherwise this plays the normal retire effects.
-        if (isWin == Wizard.Data.ReplayBattleInfo.is_win)
+        if (isWin != Wizard.Data.ReplayBattleInfo.is_win)
         {
             FinishBattleSend("Replay Retire Diff", Wizard.Data.ReplayBattleInfo.is_win);
             return;
