@@ -73,14 +73,14 @@ public class ObbChecker : MonoBehaviour
 		string mainPath;
 
 		do {
-			GUI.Label(new Rect(10, 110, Screen.width - 10, 20), "ProceedDownload_01");  
+			Debug.Log("ProceedDownload_01");  
 			yield return new WaitForSeconds(0.5f);
 
 			mainPath = GooglePlayDownloader.GetMainOBBPath(expPath);
-			GUI.Label(new Rect(10, 135, Screen.width - 10, 20), "ProceedDownload_02");  
+			Debug.Log("ProceedDownload_02");  
 		} while (mainPath == null);
 
-		GUI.Label(new Rect(10, 160, Screen.width - 10, 20), "ProceedDownload_03");  
+		Debug.Log("ProceedDownload_03");  
 
 		if (!downloadStarted)
 		{
@@ -89,16 +89,17 @@ public class ObbChecker : MonoBehaviour
 			// Build the full path to the obb file
 			string uri = "file://" + mainPath;
 			
-			GUI.Label(new Rect(10, 185, Screen.width - 10, 20), "ProceedDownload_04");  
+			Debug.Log("ProceedDownload_04");  
 			WWW www = WWW.LoadFromCacheOrDownload(uri, 0);
-			GUI.Label(new Rect(10, 210, Screen.width - 10, 20), "ProceedDownload_05");  
+			Debug.Log("ProceedDownload_05");  
 
 			do {
+				yield return null;
 			} while (!www.isDone);
 
-			GUI.Label(new Rect(10, 225, Screen.width - 10, 20), "ProceedDownload_06");  
+			Debug.Log("ProceedDownload_06");  
 
-			GUI.Label(new Rect(10, 250, Screen.width - 10, 20), "ProceedDownload_07");  
+			Debug.Log("ProceedDownload_07");  
 			Finish();
 		}
 
