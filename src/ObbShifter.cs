@@ -262,6 +262,7 @@ public class ObbShifter : MonoBehaviour {
 						StartCoroutine(_CreateErrorWindow());
 					}
 					isError = true;
+					www.Dispose();
 					yield break;
 				}
 				// The hash is stored only after a successful write, so a failed copy is redone
@@ -330,6 +331,7 @@ public class ObbShifter : MonoBehaviour {
 				// Start casts each returned row to an ArrayList of strings.
 				ary = Utility.ConvertCSV( csvtext, false );
 			}
+			www.Dispose();
 			
 		} // if( www != null )
 		return ary;
