@@ -211,6 +211,11 @@ public class PanelMgr : MonoBehaviour
 		{
 			AutoStopAlertDialogue();
 		}
+		else if (_autoStopCoroutine != null)
+		{
+			StopCoroutine(_autoStopCoroutine);
+			_autoStopCoroutine = null;
+		}
 	}
 
 	/// <summary>
