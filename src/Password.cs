@@ -19,6 +19,8 @@ public class  Password : UIBase {
 	private Action	Onclick;
 
 	private bool m_isPlaySe;
+
+	private TouchScreenKeyboard m_keyboard;
 	#endregion variables
 
 	#region methods
@@ -53,7 +55,11 @@ public class  Password : UIBase {
 	}
 	
 	public void Update() {
-		
+		if (m_keyboard != null && m_keyboard.done) {
+			if (!m_keyboard.wasCanceled && !string.IsNullOrEmpty (m_keyboard.text))
+				EntryText.text				=m_keyboard.text;
+			m_keyboard							= null;
+		}
 	}
 
 	public void DisplayIssue() {
@@ -95,8 +101,7 @@ public class  Password : UIBase {
 	// キーボードの表示を開く
 	public void OpenKeyboard() {
 		TouchScreenKeyboard keyboard			= TouchScreenKeyboard.Open ("",TouchScreenKeyboardType.Default);
-		if (!keyboard.wasCanceled && !string.IsNullOrEmpty (keyboard.text))
-			EntryText.text				=keyboard.text;
+		m_keyboard								= keyboard;
 	}
 	
 	public void ClickButton() {
