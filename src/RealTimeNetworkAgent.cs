@@ -192,7 +192,7 @@ public class RealTimeNetworkAgent : MonoBehaviour {
 		return this.Manager.State;
 	}
 
-	private void LogCallbackHandler (string condition, string stackTrace, LogType type)
+	protected void LogCallbackHandler (string condition, string stackTrace, LogType type)
 	{
 		// Only exceptions and failed asserts go to the trace log.
 		if (type == LogType.Exception || type == LogType.Assert)
@@ -374,6 +374,7 @@ public class RealTimeNetworkAgent : MonoBehaviour {
 	}
 
 	void OnDestroy() {
+		Application.logMessageReceived -= LogCallbackHandler;
 		ManagerClose();
 	}
 

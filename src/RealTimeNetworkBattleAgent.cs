@@ -286,6 +286,7 @@ public class RealTimeNetworkBattleAgent : RealTimeNetworkAgent {
     }
 
     private void OnDestroy(){
+        Application.logMessageReceived -= LogCallbackHandler;
         closeDisConnectWindow();
         if ( Manager != null ) {
             Manager.Close();
