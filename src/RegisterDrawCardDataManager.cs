@@ -72,6 +72,8 @@ public class RegisterDrawCardDataManager
 		addDraw[ REGISTER_DRAW_OPPONENT ]	= 0;
 		setDraw[ REGISTER_DRAW_PLAYER ]		= 0;
 		setDraw[ REGISTER_DRAW_OPPONENT ]	= 0;
+		isSetDraw[ REGISTER_DRAW_PLAYER ]	= false;
+		isSetDraw[ REGISTER_DRAW_OPPONENT ]	= false;
 	}
 
 }
