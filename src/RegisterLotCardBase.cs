@@ -91,6 +91,7 @@ public class RegisterLotCardBase : RegisterActionBase
 			{
 				SkillTribeFilter tribeFilter = filter as SkillTribeFilter;
 				this.Tribe = (int)tribeFilter.m_type;
+				analyzed=true;
 			}
 		}
 		if(skill.ApplySelectFilter is SkillCostNoDuplicationRandomSelectFilter)
