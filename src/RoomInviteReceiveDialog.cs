@@ -324,7 +324,10 @@ public class RoomInviteReceiveDialog : MonoBehaviour
     {
         ReturnTopFromError(Data.MyPage.data.ReceiveInviteCount);
 
-        _dialog.Close();
+        if (_dialog != null)
+        {
+            _dialog.Close();
+        }
         Wizard.ErrorDialog.Dialog.Create(inErrorNo);
     }
 
