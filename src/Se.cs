@@ -272,6 +272,11 @@ public class Se
 
     private void AddSeCueSheetPlay(TYPE SeType)
     {
+        AddSeCueSheetPlay(SeType, false);
+    }
+
+    private void AddSeCueSheetPlay(TYPE SeType, bool loop)
+    {
         int type = (int)SeType;
         string cueSheet = "preinstall";
         if (type >= (int)TYPE.SE_BATTLE_MIN && type <= (int)TYPE.SE_BATTLE_MAX)
@@ -294,7 +299,7 @@ public class Se
         {
             cueSheet = "se_st_map";
         }
-        Toolbox.AudioManager.PlaySeFromName(cueSheet, m_AudioData[SeType], false, 0f, 0);
+        Toolbox.AudioManager.PlaySeFromName(cueSheet, m_AudioData[SeType], loop, 0f, 0);
     }
 
     /// <summary>
@@ -352,7 +357,7 @@ public class Se
     {
         try
         {
-            AddSeCueSheetPlay(SeType);
+            AddSeCueSheetPlay(SeType, true);
         }
         catch
         {
