@@ -9,6 +9,7 @@ public class SelectiveToneMarker : MonoBehaviour {
 	private UIWidget	m_MarkingObject	= null;	// ポストエフェクト用にマーキングするオブジェクト
 	[SerializeField]
 	private int			MarkingRef		= 1;	// ステンシルの値
+	private Material	m_CopiedMaterial	= null;
 
 	// Use this for initialization
 	void Start () 
@@ -23,6 +24,14 @@ public class SelectiveToneMarker : MonoBehaviour {
 		if(material.name == "SelectiveToneEffectMarker") {
 			Material setMaterial = new Material(material);
 			m_MarkingObject.material = setMaterial;
+			m_CopiedMaterial = setMaterial;
+		}
+	}
+
+	void OnDestroy ()
+	{
+		if(null != m_CopiedMaterial) {
+			Destroy(m_CopiedMaterial);
 		}
 	}
 }
