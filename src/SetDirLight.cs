@@ -57,7 +57,7 @@ public class SetDirLight : MonoBehaviour {
 				vecRot.y += vecRotSpeed.y;
 				break;
 			case 1:
-				if( sShaderLevelManager.bStartScene )
+				if( null != sShaderLevelManager && sShaderLevelManager.bStartScene )
 				{
 					// Once iCount has counted down to zero, the speeds and end limit are
 					// overwritten on every step; until then the inspector values apply.
@@ -88,7 +88,7 @@ public class SetDirLight : MonoBehaviour {
 						}
 					}else
 					{
-						vecRot.x -= vecRotSpeed.y;
+						vecRot.x -= vecRotSpeed.x;
 						
 						if( vecRot.x <= vecLimitRotS.x )
 						{
