@@ -80,7 +80,12 @@ public class SetMaterialShaderManager : MonoBehaviour
 			}
 
             // This chid
-            sMeshRenderer = TransformUtility.FindWithName(gameObject, "geo").GetComponent<MeshRenderer>();
+            sMeshRenderer = null;
+            var mChild = TransformUtility.FindWithName(gameObject, mSSetMaterial.strFindObject);
+            if( mChild != null )
+            {
+                sMeshRenderer = mChild.GetComponent<MeshRenderer>();
+            }
             if( sMeshRenderer != null )
             {
                 if (sEShaderLevel == ShaderLevelMgr.EShaderLevel.Low)
