@@ -242,7 +242,10 @@ public class SimpleCardDetail : MonoBehaviour
             return resMgr.GetAssetTypePath(path, type, isFetch);
         };
 
-        resMgr.RemoveAsset(getPath(prevLoadingId, false));
+        if (CardMaster.GetInstance().GetCardParameterFromId(prevLoadingId) != null)
+        {
+            resMgr.RemoveAsset(getPath(prevLoadingId, false));
+        }
         StartCoroutine(resMgr.LoadAssetAsync(getPath(_loadingId, false), () =>
         {
             _isLoading = false;
