@@ -48,7 +48,7 @@ public class SkillCostNoDuplicationRandomSelectFilter : ISkillSelectFilter
         {
             if (cardList.Count > 0)
             {
-                var randomIndex = BattleMgrBase.isRandomDraw ? battleMgr.StableRandom(cardList.Count) : i;
+                var randomIndex = BattleMgrBase.isRandomDraw ? battleMgr.StableRandom(cardList.Count) : 0;
                 var card = cardList[randomIndex];
                 cardList = cardList.Where(c => c._card.BaseParameter.Cost != card.BaseParameter.Cost).ToList();
                 yield return card;
