@@ -50,7 +50,7 @@ public class SkillIdNoDuplicationRandomSelectFilter : ISkillSelectFilter
         {
             if (cardList.Count > 0)
             {
-                var randomIndex = BattleMgrBase.isRandomDraw ? battleMgr.StableRandom(cardList.Count) : i;
+                var randomIndex = BattleMgrBase.isRandomDraw ? battleMgr.StableRandom(cardList.Count) : 0;
                 var card = cardList[randomIndex];
                 cardList = cardList.Where(c => c._card.BaseParameter.BaseCardId != card.BaseParameter.BaseCardId).ToList();
                 yield return card;
