@@ -24,7 +24,7 @@ public class SkillTargetHealingCardFilter : ISkillTargetFilter
 
         foreach (var info in battlePlayerInfos)
         {
-            targetCards = option.HealingCards.Where(c => c.IsPlayer == info.IsPlayer);
+            targetCards = targetCards.Concat(option.HealingCards.Where(c => c.IsPlayer == info.IsPlayer));
         }
 
         return targetCards;
