@@ -77,9 +77,9 @@ public class Skill_damage : SkillBase
             {
                 var pre = (SkillPreprocessNecromance) option.PreprocessList.FirstOrDefault(p => p is SkillPreprocessNecromance);
                 var cardCemetery = card.originCard.SelfBattlePlayer.CemetaryList.Count;
-                // A necromance skill is skipped when its NecromanceCount is less than the
-                // graveyard size, for example a count of 4 with 6 cards in the graveyard.
-                if (pre.NecromanceCount < cardCemetery)
+                // A necromance skill is skipped when its NecromanceCount is more than the
+                // graveyard size, for example a count of 6 with 4 cards in the graveyard.
+                if (pre.NecromanceCount > cardCemetery)
                 {
                     continue;
                 }
