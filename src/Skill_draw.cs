@@ -63,7 +63,7 @@ public class Skill_draw : SkillBaseDraw
         );
         
         drawEffectVfx.Register(drawVfx.Vfx);
-        drawEffectVfx.Register(new DeckChangeVfx(this.SkillPrm.selfBattlePlayer));
+        drawEffectVfx.Register(new DeckChangeVfx(player));
         drawEffectVfx.Register(CreateSkillEffect(SkillPrm.resourceMgr, targetCards));
         // The hand animations built above run after the skill effect and before any shortage
         // notice.
