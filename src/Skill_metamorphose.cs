@@ -126,7 +126,7 @@ public class Skill_metamorphose : SkillBaseSummon
 
 				itr.Register(
 					InstantVfx.Create(() => {
-						this.SkillPrm.selfBattlePlayer.BattleView.HandView.Replacement(
+						originalCard.SelfBattlePlayer.BattleView.HandView.Replacement(
 							originalCard.BattleCardView,
 							metamorphosedCard.BattleCardView,
 							rearrangeTime);
