@@ -55,8 +55,11 @@ public class Skill_remove_by_destroy : SkillBase
             };
             card.OnRemoveFromInPlayAfterOneTime += () =>
             {
-                card.SkillBanishToDestroyCount -= 1;
-                card.SelfBattlePlayer.SetupCardRemoveEvent(card);
+                if (_target.Contains(buffContainer))
+                {
+                    card.SkillBanishToDestroyCount -= 1;
+                    card.SelfBattlePlayer.SetupCardRemoveEvent(card);
+                }
                 // Dropping the container here keeps Stop from decrementing this card's count a
                 // second time.
                 _target.Remove(buffContainer);
