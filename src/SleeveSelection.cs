@@ -57,7 +57,11 @@ public class SleeveSelection : UIBase
                         }
 
                         if (!isPass)
+                        {
+                            objs[i].CardObj.gameObject.SetActive(false);
+                            Destroy(objs[i].CardObj.gameObject);
                             continue;
+                        }
                         
                         var texCard = Instantiate(Objs.textures[1]);
                         texCard.gameObject.SetActive(true);
