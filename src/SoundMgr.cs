@@ -290,7 +290,7 @@ public class SoundMgr
 	public string LoadSe( string cueSheet, System.Action onLoaded = null )
 	{
 		List<string> targetFiles = Load( LoadType.Se, cueSheet, onLoaded );
-		return targetFiles[ 0 ];
+		return targetFiles != null ? targetFiles[ 0 ] : null;
 	}
 
 	/// <summary>
@@ -377,7 +377,7 @@ public class SoundMgr
 	public string LoadVoice( string cueSheet, System.Action onLoaded = null )
 	{
 		List<string> targetFiles = Load( LoadType.Voice, cueSheet, onLoaded );
-		return targetFiles[ 0 ];
+		return targetFiles != null ? targetFiles[ 0 ] : null;
 	}
 
 	public void UnloadVoice( string cueSheet )
