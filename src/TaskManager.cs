@@ -830,7 +830,9 @@ public class TaskManager : MonoBehaviour {
                 task,
                 (NetworkTask.ResultCode code) =>
                 {
-                    PlayerPrefs.DeleteKey(key);
+                    string current = PlayerPrefs.GetString(key, string.Empty);
+                    string rest = current.StartsWith(log, StringComparison.Ordinal) ? current.Substring(log.Length) : current;
+                    if (rest.Length > 0) PlayerPrefs.SetString(key, rest); else PlayerPrefs.DeleteKey(key);
                     onSended.Call();
                 },
                 (NetworkTask.ResultCode code) =>
