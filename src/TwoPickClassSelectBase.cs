@@ -110,6 +110,11 @@ public abstract class TwoPickClassSelectBase : MonoBehaviour {
 
         _bOnDestory = true;
         UIManager.GetInstance().closeInSceneLoading(true);
+        if (!string.IsNullOrEmpty(_emotionVoiceStr))
+        {
+            GameMgr.GetIns().GetSoundMgrIns().UnloadVoice(_emotionVoiceStr);
+            _emotionVoiceStr = null;
+        }
     }
 
     //-----------------------------------------------
@@ -226,6 +231,10 @@ public abstract class TwoPickClassSelectBase : MonoBehaviour {
 
 			ClassCharacterMasterData classMaster = GameMgr.GetIns().GetDataMgrIns().GetCharaPrmByClassId(inClassId, true);
 			int skinId = classMaster.skin_id;
+			if (!string.IsNullOrEmpty(_emotionVoiceStr))
+			{
+				GameMgr.GetIns().GetSoundMgrIns().UnloadVoice(_emotionVoiceStr);
+			}
 			_emotionVoiceStr = GameMgr.GetIns().GetDataMgrIns().GetEmotionDataBySkinId(skinId)[ClassCharaPrm.EmotionType.LEADER_SELECT].voice_id;
 			GameMgr.GetIns().GetSoundMgrIns().LoadVoice(_emotionVoiceStr, ()=> {
 				List<string> list = Toolbox.ResourcesManager.CardListAssetPathList;
@@ -319,6 +328,7 @@ public abstract class TwoPickClassSelectBase : MonoBehaviour {
             _viewData.ClassObjs[i].gameObject.GetComponent<UIButton>().isEnabled = true;
         }
 		GameMgr.GetIns().GetSoundMgrIns().UnloadVoice(_emotionVoiceStr);
+		_emotionVoiceStr = null;
     }
 
     public void OnClickDecide()
