@@ -53,6 +53,10 @@ public class TwoPickIn : MonoBehaviour {
         {
             // 通信出来てないから終了待ち
             yield return null;
+            if (!isActiveAndEnabled)
+            {
+                yield break;
+            }
         }
 
         var text = Data.SystemText;
@@ -154,9 +158,9 @@ public class TwoPickIn : MonoBehaviour {
             {
                 if (list[i][j].item.id == Item.Id.Ticket)
                 {
-                    if ( LoadFileList.Contains(list[i][j].item.thumbnail) == false )
+                    string path = ResourcesManager.GetAssetTypePath(list[i][j].item.thumbnail, Cute.ResourcesManager.AssetLoadPathType.Item);
+                    if ( LoadFileList.Contains(path) == false )
                     {
-                        string path = ResourcesManager.GetAssetTypePath(list[i][j].item.thumbnail, Cute.ResourcesManager.AssetLoadPathType.Item);
                         LocalLoadFileList.Add(path);
                         LoadFileList.Add(path);
                     }
