@@ -519,7 +519,7 @@ public class TwoPickUI : UIBase
 				UIManager.GetInstance().ChangeViewScene(UIManager.ViewScene.RankMatch, null);
 			}
 		}
-		else if( battleCount == maxBattle )
+		else if( battleCount >= maxBattle || isRetire )
 		{
 			GameMgr.GetIns().GetSoundMgrIns().PlaySe( Se.TYPE.SYS_BTN_DECIDE );
 
