@@ -392,10 +392,10 @@ public class UIManager : MonoBehaviour, Cute.IManager
 			UIAssetPath = new List<string>();
 			Asset_Atlas = new List<UIAtlas>();
 		}else{
+	        Cute.Toolbox.ResourcesManager.RemoveAssetGroup(UIAssetPath);
 			UIAssetPath.Clear();
 			Asset_Atlas.Clear();
 			assetObjList.Clear();
-	        Cute.Toolbox.ResourcesManager.RemoveAssetGroup(UIAssetPath);
 		}
 		
 		if( Wizard.Data.Load.data.user_tutorial.tutorial_step != 100 ){
@@ -1121,6 +1121,8 @@ public class UIManager : MonoBehaviour, Cute.IManager
             if (dialog) { // Reloginするタイミングによっては、ダイアログが出たあとにreloginからボタン画像が壊れた旨で程よくダイアログが出たり？
                 dialog.CloseWithoutSelect();
                 dialogObjList.Remove(dialog);
+            } else {
+                dialogObjList.RemoveAt(dialogObjList.Count - 1);
             }
             return true;
 		}
@@ -2662,7 +2664,7 @@ public class UIManager : MonoBehaviour, Cute.IManager
         charaExps.ClassLv = classLv;
         charaExps.ExpInCurrentLv = classCharaPrm.GetClassCharaExp() - (classCharaExp.accumulate_exp - classCharaExp.necessary_exp);
         charaExps.MaxExpInCurrentLv = classCharaExp.necessary_exp;
-        charaExps.ExpRatioInCurrentLv = ((classCharaExp.necessary_exp >= 0) ? ((float)charaExps.ExpInCurrentLv/(float)charaExps.MaxExpInCurrentLv) : 1);
+        charaExps.ExpRatioInCurrentLv = ((classCharaExp.necessary_exp > 0) ? ((float)charaExps.ExpInCurrentLv/(float)charaExps.MaxExpInCurrentLv) : 1);
         charaExps.ExpRequiredInLvUp = Mathf.Max(0, charaExps.MaxExpInCurrentLv - charaExps.ExpInCurrentLv);
         return charaExps;
     }
@@ -2930,11 +2932,11 @@ public class UIManager : MonoBehaviour, Cute.IManager
 			GameObject g,
 			Vector2 d
 		) => {
-			if ( d.x >= FLICK_THRESHOLD )
+			if ( d.x >= threshold )
 			{
 				if ( left != null ) left();
 			}
-			else if ( d.x <= -FLICK_THRESHOLD )
+			else if ( d.x <= -threshold )
 			{
 				if ( right != null ) right();
 			}
