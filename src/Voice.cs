@@ -213,7 +213,7 @@ public class Voice
         AudioManager audioManager = Toolbox.AudioManager;
         string name = cuename;
 
-        if (m_VoiceAudioSourceA.status == CriAtomSource.Status.Playing)
+        if (audioManager.IsPlayVoice(VoiceA))
         {
             audioManager.StopVoice(VoiceA, fadeout);
             audioManager.PlayVoice(VoiceB, name);
@@ -272,7 +272,7 @@ public class Voice
     /// </summary>
     public void StopVoice(float fadeout)
     {
-        if (m_VoiceAudioSourceA.status == CriAtomSource.Status.Playing)
+        if (Toolbox.AudioManager.IsPlayVoice(VoiceA))
         {
             Toolbox.AudioManager.StopVoice(VoiceA, fadeout);
         }
