@@ -73,6 +73,7 @@ public class WatchTouchControl : NetworkTouchControl
       yield return null;
     }
 
+    PlayRandomIdleEmote();
   }
 
   public void StartIdleEmote()
