@@ -71,7 +71,7 @@ public class AIExecuteLineData {
       var finalValue = executeLineDic[key];
 
       if(finalValue == null){
-        finalValue = value;
+        executeLineDic[key] = value;
 
         return true;
       }else{
