@@ -20,9 +20,10 @@ public class AIExecuteLineQuery {
   }
 
   public int GetExecuteDamage(int enemyMaxPp, bool isVengeance) {
-    var data = curProspectedDamageList.FirstOrDefault(data2 => data2.MaxPp == enemyMaxPp);
-
-    return (isVengeance ? data.VengeanceDamage : data.Damage);
+    return curProspectedDamageList
+      .Where(data2 => data2.MaxPp == enemyMaxPp)
+      .Select(data => (isVengeance ? data.VengeanceDamage : data.Damage))
+      .FirstOrDefault();
   }
 }
 
