@@ -57,6 +57,7 @@ public abstract class SkillReactiveConditionProcessor
         {
             m_pastPlayerPair = past;
         }
+        beforeConditionPair.Clear();
 
         foreach (var card in TargetCards)
         {
