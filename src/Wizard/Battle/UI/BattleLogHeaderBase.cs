@@ -63,6 +63,8 @@ namespace Wizard.Battle.UI
             _logEntryTemplate = ((GameObject)GameObject.Instantiate(Resources.Load("Prefab/UI/Log/LogEntryTemplate"))).GetComponent<NguiObjs>();
             _card = card;
             _battlePlayer = battlePlayer;
+            _battleMgr = battleMgr;
+            _operateMgr = operateMgr;
 
             var charaTypeData = card.IsPlayer ? _frameTextureFileNames[0] : _frameTextureFileNames[1];
             // カード名等設定
