@@ -202,13 +202,13 @@ namespace Wizard.Battle.View
                 NormalAtkVoice = atkVoices[0];
                 NormalDestroyVoice = destroyVoices[0];
                 NormalSkillVoice = skillVoices[0];
-                // Whether evolved forms are read is decided by the play voice's part count alone,
-                // and that one count applies to the attack, destroy and skill strings.
+                // Whether evolved forms are read is decided by the play voice's part count; each of
+                // the attack, destroy and skill strings then uses its second part only if it has one.
                 if (playVoices.Length >= 2)
                 {
-                    EvolveAtkVoice = atkVoices[1];
-                    EvolveDestroyVoice = destroyVoices[1];
-                    EvolveSkillVoice = skillVoices[1];
+                    EvolveAtkVoice = atkVoices.Length >= 2 ? atkVoices[1] : string.Empty;
+                    EvolveDestroyVoice = destroyVoices.Length >= 2 ? destroyVoices[1] : string.Empty;
+                    EvolveSkillVoice = skillVoices.Length >= 2 ? skillVoices[1] : string.Empty;
                 }
                 else
                 {
