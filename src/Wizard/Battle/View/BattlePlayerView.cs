@@ -999,7 +999,8 @@ namespace Wizard.Battle.View
 				if(card.Attackable)
 				{
 					if(card.IsCantAttackClass
-					   && BattleMgr.BattleEnemy.InPlayCards.Count() == 0)
+					   && BattleMgr.BattleEnemy.InPlayCards.Count() == 0
+					   && BattleMgrBase.GetIns().BattlePlayer.InPlayCards.All(c => !c.Attackable || c.IsCantAttackClass))
 					{
 						SetTouchable(true);
 						return_obj.SendMessage("TurnEndConfirm");
