@@ -80,6 +80,10 @@ namespace Wizard.Battle.View.Vfx
                 Register<InstantVfx>(new InstantVfx(() =>
                 {
                     GameObject goDummyObjCountIcon = fieldView.ChantCountIcon;
+                    if (goDummyObjCountIcon == null)
+                    {
+                        return;
+                    }
 
                     goDummyObjCountIcon.GetComponent<UILabel>().text = count.ToString();
                 }));
