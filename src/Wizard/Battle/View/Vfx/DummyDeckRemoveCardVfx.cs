@@ -16,7 +16,7 @@ namespace Wizard.Battle.View.Vfx
 
         public override void Play()
         {
-            if (BattleMgrBase.GetIns().GetCardParameterListInfo(m_isPlayer).HolderCards.Select(s => s.activeSelf == true).Count() > 0) 
+            if (BattleMgrBase.GetIns().GetCardParameterListInfo(m_isPlayer).HolderCards.Where(s => s.activeSelf == true).Count() > 0) 
             {
                 var inactiveCount = BattleMgrBase.GetIns().GetCardParameterListInfo(m_isPlayer).HolderCards.Where(s => s.activeSelf == false).Count();
                 for (int i = 0; i < m_num; i++)
