@@ -37,7 +37,10 @@ namespace Wizard.Battle.View.Vfx
             }));
 
             // インターバル開始
-            Cute.Toolbox.DebugManager.DebugPage.m_EvolutionTimeType = Cute.DebugPage.CalcChangeTimeType.START;
+            this.Register(InstantVfx.Create(() =>
+            {
+                Cute.Toolbox.DebugManager.DebugPage.m_EvolutionTimeType = Cute.DebugPage.CalcChangeTimeType.START;
+            }));
 
             //-- 次の段階 進化orスキル進化
 
