@@ -37,7 +37,7 @@ namespace Wizard.Battle.View.Vfx
             for (int i = 0; i < m_TargetCards.Count; i++)
             {
                 var cardView = m_TargetCards.ElementAt(i).BattleCardView;
-                var pos = PosList.ElementAt(i);
+                var pos = PosList != null ? PosList.ElementAt(i) : new Vector3(0f, 0f, CORDINATE_Z);
 
                 vfxParallel.Register(MoveHandCard(cardView, pos));
             }
