@@ -18,6 +18,7 @@ namespace Wizard.Battle.View.Vfx
                 if (effectGameObject == null)
                 {
                     Cute.Toolbox.DebugManager.LogError("Not found spell charge effect file.");
+                    return;
                 }
 
                 new PlayEffectVfx(() => effectGameObject, targetCardView.Transform).Play();
