@@ -205,6 +205,10 @@ namespace Wizard
 			if(m_TipsData[m_PageNo][(int)Csv.PrefabName] != string.Empty)
 			{
 				var prefabPath = Cute.Toolbox.ResourcesManager.GetAssetTypePath(prefabName, m_AssetType, true);
+				if(m_TipsPrefab != null)
+				{
+					Destroy(m_TipsPrefab);
+				}
 
 				m_TipsPrefab = Cute.Toolbox.ResourcesManager.LoadObject<GameObject>(prefabPath);
 				m_TipsPrefab = Instantiate(m_TipsPrefab) as GameObject;
