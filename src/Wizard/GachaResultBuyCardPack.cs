@@ -222,7 +222,7 @@ namespace Wizard
       this.SetCenterLoading(false);
 
       int addPage = this.currentPage + 1;
-      if (m_Page_LoadedCard_Dictionary.Count < m_CardPackListPerPage.Count && m_Page_LoadedCard_Dictionary.Count == this.currentPage)
+      if (!this.IsLoading && m_Page_LoadedCard_Dictionary.Count < m_CardPackListPerPage.Count && m_Page_LoadedCard_Dictionary.Count == this.currentPage)
       {
         this.StartCoroutine(this.LoadCardList(addPage, () => { m_isInitLoadFinish = true; }));// 裏でページ単位でローディング
       }
