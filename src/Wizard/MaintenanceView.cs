@@ -37,6 +37,7 @@ namespace Wizard{
 		/// restore them.
 		/// </summary>
 		private System.Collections.Generic.List<UIButton> m_MypageBtnObjList = new System.Collections.Generic.List<UIButton>();
+		private readonly int m_OwnerThreadId = System.Threading.Thread.CurrentThread.ManagedThreadId;
 
 		//メンテナンスパネルの初期化
 		public MaintenanceView(UIBase uiBase = null,UIButton giftBtn = null ,UIButton missionBtn = null , int classID = 0){
@@ -58,7 +59,9 @@ namespace Wizard{
 		}
 
 		~MaintenanceView(){
-			ClearMaintenanceView();
+			if( System.Threading.Thread.CurrentThread.ManagedThreadId == m_OwnerThreadId ){
+				ClearMaintenanceView();
+			}
 		}
 
 		/// <summary>
