@@ -72,6 +72,10 @@ namespace Wizard
             if (_selectQuery_masterDegreeData == null)
             {
                 var dbProxy = _GetOpenedDBProxy();
+                if (dbProxy == null)
+                {
+                    return null;
+                }
                 // Takes degree_id as its single parameter; the full-table read below returns the
                 // same three columns with degree_id placed first.
                 _selectQuery_masterDegreeData = dbProxy.PreparedQuery("SELECT `is_special`,`name`,`path` FROM `degree_data` WHERE `degree_id`=?;");
