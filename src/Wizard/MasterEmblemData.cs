@@ -158,6 +158,7 @@ namespace Wizard
 		{
 			using (var query = _db.GetSelectAllQuery_EmblemData())
 			{
+				if (query == null) return;
 				while (query.Step())
 				{
 					var emblem_id = query.GetInt(0);

@@ -72,6 +72,10 @@ namespace Wizard
             if (_selectQuery_masterEmblemData == null)
             {
                 var dbProxy = _GetOpenedDBProxy();
+                if (dbProxy == null)
+                {
+                    return null;
+                }
                 _selectQuery_masterEmblemData = dbProxy.PreparedQuery("SELECT `is_special`,`name`,`path` FROM `emblem_data` WHERE `emblem_id`=?;");
             }
             return _selectQuery_masterEmblemData;
@@ -80,6 +84,10 @@ namespace Wizard
         public Query GetSelectAllQuery_EmblemData()
         {
             var dbProxy = _GetOpenedDBProxy();
+            if (dbProxy == null)
+            {
+                return null;
+            }
             return dbProxy.Query("SELECT `emblem_id`,`is_special`,`name`,`path` FROM `emblem_data`;");
         }
     }
