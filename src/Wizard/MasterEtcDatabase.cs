@@ -105,7 +105,7 @@ namespace Wizard
             if (_selectQuery_masterCountryData == null)
             {
                 var dbProxy = _GetOpenedDBProxy();
-                _selectQuery_masterCountryData = dbProxy.PreparedQuery("SELECT  FROM `country_data` WHERE `country_id`=?;");
+                _selectQuery_masterCountryData = dbProxy.PreparedQuery("SELECT `country_id` FROM `country_data` WHERE `country_id`=?;");
             }
             return _selectQuery_masterCountryData;
         }
