@@ -141,6 +141,7 @@ namespace Wizard
 
         void _ForcePreloadAllEntries() {
             using (Query q = _db.GetSelectAllQuery_RankData()) {
+                if (q == null) return;
                 while (q.Step()) {
                     int _rank_id = q.GetInt(0);
                     int _tier_id = q.GetInt(1);

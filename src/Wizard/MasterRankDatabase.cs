@@ -66,7 +66,7 @@ namespace Wizard
         public override Query Query(string sql)
         {
             var dbProxy = _GetOpenedDBProxy();
-            return dbProxy.Query(sql);
+            return dbProxy?.Query(sql);
         }
 
         public PreparedQuery GetSelectQuery_RankData()
@@ -76,7 +76,7 @@ namespace Wizard
                 var dbProxy = _GetOpenedDBProxy();
                 // Binds rank_id and returns eleven columns starting at tier_id. The full-table
                 // read adds rank_id in front, so its column positions are shifted by one.
-                _selectQuery_masterRankData = dbProxy.PreparedQuery("SELECT `tier_id`,`rank_name`,`next_bp`,`accumulate_bp`,`base_add_bp`,`base_drop_bp`,`streak_bonus_pt`,`win_bonus`,`lose_bonus`,`max_win_bonus`,`max_lose_bonus` FROM `rank_data` WHERE `rank_id`=?;");
+                _selectQuery_masterRankData = dbProxy?.PreparedQuery("SELECT `tier_id`,`rank_name`,`next_bp`,`accumulate_bp`,`base_add_bp`,`base_drop_bp`,`streak_bonus_pt`,`win_bonus`,`lose_bonus`,`max_win_bonus`,`max_lose_bonus` FROM `rank_data` WHERE `rank_id`=?;");
             }
             return _selectQuery_masterRankData;
         }
@@ -84,7 +84,7 @@ namespace Wizard
         public Query GetSelectAllQuery_RankData()
         {
             var dbProxy = _GetOpenedDBProxy();
-            return dbProxy.Query("SELECT `rank_id`,`tier_id`,`rank_name`,`next_bp`,`accumulate_bp`,`base_add_bp`,`base_drop_bp`,`streak_bonus_pt`,`win_bonus`,`lose_bonus`,`max_win_bonus`,`max_lose_bonus` FROM `rank_data`;");
+            return dbProxy?.Query("SELECT `rank_id`,`tier_id`,`rank_name`,`next_bp`,`accumulate_bp`,`base_add_bp`,`base_drop_bp`,`streak_bonus_pt`,`win_bonus`,`lose_bonus`,`max_win_bonus`,`max_lose_bonus` FROM `rank_data`;");
         }
     }
 }
