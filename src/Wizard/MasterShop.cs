@@ -138,6 +138,7 @@ namespace Wizard
 
         void _ForcePreloadAllEntries() {
             using (Query q = _db.GetSelectAllQuery_Shop()) {
+                if (q == null) return;
                 while (q.Step()) {
                     int _id = q.GetInt(0);
                     string _store_product_id = q.GetText(1);

@@ -65,6 +65,10 @@ namespace Wizard
         public override Query Query(string sql)
         {
             var dbProxy = _GetOpenedDBProxy();
+            if (dbProxy == null)
+            {
+                return null;
+            }
             return dbProxy.Query(sql);
         }
 
@@ -73,6 +77,10 @@ namespace Wizard
             if (_selectQuery_masterShop == null)
             {
                 var dbProxy = _GetOpenedDBProxy();
+                if (dbProxy == null)
+                {
+                    return null;
+                }
                 // Keyed by id; the full-table read returns the same eight columns with id inserted
                 // first.
                 _selectQuery_masterShop = dbProxy.PreparedQuery("SELECT `store_product_id`,`name`,`text`,`price`,`charge_jewel_num`,`free_jewel_num`,`start_time`,`end_time` FROM `shop` WHERE `id`=?;");
@@ -83,6 +91,10 @@ namespace Wizard
         public Query GetSelectAllQuery_Shop()
         {
             var dbProxy = _GetOpenedDBProxy();
+            if (dbProxy == null)
+            {
+                return null;
+            }
             return dbProxy.Query("SELECT `id`,`store_product_id`,`name`,`text`,`price`,`charge_jewel_num`,`free_jewel_num`,`start_time`,`end_time` FROM `shop`;");
         }
     }
