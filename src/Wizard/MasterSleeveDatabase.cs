@@ -74,6 +74,7 @@ namespace Wizard
             if (_selectQuery_masterSleeveMaster == null)
             {
                 var dbProxy = _GetOpenedDBProxy();
+                if (dbProxy == null) return null;
                 _selectQuery_masterSleeveMaster = dbProxy.PreparedQuery("SELECT `sleeve_name`,`path`,`sleeve_price`,`series_id` FROM `sleeve_master` WHERE `sleeve_id`=?;");
             }
             return _selectQuery_masterSleeveMaster;
