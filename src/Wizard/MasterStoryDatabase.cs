@@ -72,6 +72,7 @@ namespace Wizard
             if (_selectQuery_masterStoryMaster == null)
             {
                 var dbProxy = _GetOpenedDBProxy();
+                if (dbProxy == null) return null;
                 // Takes two positional parameters, quest_id first and chapter_id second, so values
                 // must be bound in that order to select one chapter.
                 _selectQuery_masterStoryMaster = dbProxy.PreparedQuery("SELECT `quest_name`,`chapter_name`,`next_chapter_id`,`x_coordinate`,`y_coordinate`,`enemy_class_chara_id`,`bg_file_name`,`landmark`,`battle3dfield_id` FROM `story_master` WHERE `quest_id`=? AND `chapter_id`=?;");
@@ -82,6 +83,7 @@ namespace Wizard
         public Query GetSelectAllQuery_StoryMaster()
         {
             var dbProxy = _GetOpenedDBProxy();
+            if (dbProxy == null) return null;
             // Each row begins with both key columns, quest_id then chapter_id, followed by the
             // nine lookup columns in the same order.
             return dbProxy.Query("SELECT `quest_id`,`chapter_id`,`quest_name`,`chapter_name`,`next_chapter_id`,`x_coordinate`,`y_coordinate`,`enemy_class_chara_id`,`bg_file_name`,`landmark`,`battle3dfield_id` FROM `story_master`;");

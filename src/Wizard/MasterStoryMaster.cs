@@ -133,6 +133,7 @@ namespace Wizard {
 
 		private void _ForcePreloadAllEntries() {
 			using (Sqlite3Plugin.Query query = _db.GetSelectAllQuery_StoryMaster()) {
+				if (query == null) return;
 				while (query.Step()) {
 					int quest_id = query.GetInt(0);
 					int chapter_id = query.GetInt(1);
