@@ -69,7 +69,7 @@ namespace Wizard
                 // Any nonzero value in is_master_rank means true.
                 load.user_rank.is_master_rank = userRankData["is_master_rank"].ToInt() != 0 ? true : false;
 
-                JsonData userPromoMatchData = ResponseData["data"]["user_promotion_match"];
+                JsonData userPromoMatchData = ResponseData["data"].Keys.Contains("user_promotion_match") ? ResponseData["data"]["user_promotion_match"] : null;
                 // The promotion-match block is optional, so its fields are updated only when the
                 // reply includes it.
                 if (userPromoMatchData != null)
