@@ -14,6 +14,7 @@ namespace Wizard {
 		[SerializeField] UILabel	NewLabel;
 		// ---------------------------------------------------------------------------------
 		void Start () {
+			if (!string.IsNullOrEmpty(emblemPath)) return;
 			MainPanel.alpha	= 0.0f;
 			CreateNewEmblem(Wizard.Data.Master.EmblemList[2]);
 		}
