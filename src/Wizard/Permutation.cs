@@ -20,8 +20,10 @@ namespace Wizard {
 			// An empty input yields one empty array.
 			if (!numbers.Any()) yield return seq.ToArray();
 
+			int index = 0;
 			foreach (T n in numbers){
-				var nums = numbers.Where(x => !x.Equals(n));
+				int skip = index++;
+				var nums = numbers.Where((x, j) => j != skip);
 				var sequence = seq.Concat(new[] { n });
 				var perms = _GetPermutations(sequence, nums);
 				
