@@ -186,7 +186,7 @@ namespace Wizard
 
 			for (int i = 0; i < m_pageList.Count; ++i)
 			{
-				if (m_pageList[i].IsUnloaded() == false)
+				while (m_pageList[i].IsUnloaded() == false)
 				{
 					yield return null;
 				}
