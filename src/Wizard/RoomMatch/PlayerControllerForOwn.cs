@@ -321,6 +321,9 @@ namespace Wizard.RoomMatch
 					case PlayerController.eNOTIFY.KICK_APPLY:
 						m_room.networkAgent.EmitMsgPack("Kick", RealTimeNetworkAgent.EmitCategory.room, null, callback, true);
 						break;
+					case PlayerController.eNOTIFY.GO_BATTLE:
+						callback.Call();
+						break;
 					}
 				}
 				else
