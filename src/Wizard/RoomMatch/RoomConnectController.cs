@@ -291,6 +291,7 @@ namespace Wizard.RoomMatch
 				yield break;
 			}
 			this.OwnCtrl.OnErrorDialogOk = null;
+			BattleCoroutine.GetInstance().StopCoroutine(this.timeOutCoroutine);
 		}
 
 		/// <summary>相手の存在確認がタイムアウトした場合の処理.</summary>
