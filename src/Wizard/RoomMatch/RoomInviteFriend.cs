@@ -399,7 +399,7 @@ namespace Wizard.RoomMatch
 						_enemyWidgetDefaultColorArray[i].r * GLAY_SCALE,
 						_enemyWidgetDefaultColorArray[i].g * GLAY_SCALE,
 						_enemyWidgetDefaultColorArray[i].b * GLAY_SCALE,
-						255);
+						_enemyWidgetDefaultColorArray[i].a);
 				}
 
 			}
