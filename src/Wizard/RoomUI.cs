@@ -456,7 +456,7 @@ namespace Wizard
                         Room.OwnCtrl.IsEnableEmit = true;
                         m_enemyInfo.UpdateState(Data.SystemText.Get("RoomBattle_0023"));
                         //表示再構成
-                        yield return UIManager.GetInstance().StartCoroutine(m_enemyInfo.AttachWithDownload(Room.OppoCtrl.Target,false));
+                        yield return UIManager.GetInstance().StartCoroutine(m_enemyInfo.AttachWithDownload(Room.OppoCtrl.Target,true));
                         UpdateFriendUI();
                     }
 
