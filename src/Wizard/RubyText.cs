@@ -371,6 +371,9 @@ namespace Wizard {
 					}
 
 					x = 0;
+					xOffset = 0;
+					xRubyAdvance = 0;
+					curRubyTotalAdvance = 0;
 					y += NGUIText.finalLineHeight;
 					mLeftBack = 0;
 					continue;
@@ -430,7 +433,7 @@ namespace Wizard {
 					{
 						// Can't start a new line
 						if (x == 0f) {
-							return;
+							break;
 						}
 
 						if(NGUIText.alignment != NGUIText.Alignment.Left){
@@ -443,6 +446,9 @@ namespace Wizard {
 
 						v0x -= x;
 						v1x -= x;
+						xOffset = 0;
+						xRubyAdvance = 0;
+						curRubyTotalAdvance = 0;
 						v0y -= NGUIText.finalLineHeight;
 						v1y -= NGUIText.finalLineHeight;
 						
@@ -578,7 +584,7 @@ namespace Wizard {
 					{
 						// Can't start a new line
 						if (x == 0f) {
-							return;
+							break;
 						}
 
 						if(NGUIText.alignment != NGUIText.Alignment.Left){
@@ -588,8 +594,11 @@ namespace Wizard {
 							}
 						}
 
-						topLeftX -= x;
-						botRightX -= x;
+						topLeftX -= x - xOffset;
+						botRightX -= x - xRubyAdvance;
+						xOffset = 0;
+						xRubyAdvance = 0;
+						curRubyTotalAdvance = 0;
 						basetopLeftY -= NGUIText.finalLineHeight;
 						botRightY -= NGUIText.finalLineHeight;
 						
@@ -765,10 +774,11 @@ namespace Wizard {
 							}
 						}
 
+						isSubscript = subscriptMode == (int)eSubscriptMode.SUBSCRIPT || subscriptMode == (int)eSubscriptMode.SUPERSCRIPT;
 						if (isSubscript && strike)
 						{
-							basetopLeftY = (-y + (float)uscoreGlyphInfo.v0.y) * 0.75f;
-							botRightY = (-y + (float)uscoreGlyphInfo.v1.y) * 0.75f;
+							basetopLeftY = -y + (float)uscoreGlyphInfo.v0.y * 0.75f;
+							botRightY = -y + (float)uscoreGlyphInfo.v1.y * 0.75f;
 						}
 						else
 						{
@@ -796,7 +806,7 @@ namespace Wizard {
 							verts.Add(new Vector3(x, basetopLeftY));
 						}
 						
-						if (NGUIText.gradient)
+						if (cols != null && NGUIText.gradient)
 						{
 							float waveY = pixel + uscoreGlyphInfo.v0.y / NGUIText.fontScale;
 							float top = pixel + uscoreGlyphInfo.v1.y / NGUIText.fontScale;
@@ -813,7 +823,7 @@ namespace Wizard {
 								cols.Add(s_c0);
 							}
 						}
-						else
+						else if (cols != null)
 						{
 							for (int j = (bold ? 16 : 4); j > 0; --j) cols.Add(uc);
 						}
