@@ -4,6 +4,7 @@ using MELVEFEN.Main.Utility;
 using System;
 using System.Collections;
 using System.Collections.Generic;
+using System.Globalization;
 using UnityEngine;
 
 namespace Wizard
@@ -215,18 +216,18 @@ namespace Wizard
 				switch(key)
 				{
 				case ScenarioFormat.COMMON_KEY.メッセージ_スピード:					m_msgSpeed = int.Parse(value); break;
-				case ScenarioFormat.COMMON_KEY.BGM_音量:							bgmVol = float.Parse(value); break;
-				case ScenarioFormat.COMMON_KEY.環境音_音量:							envVol = float.Parse(value); break;
-				case ScenarioFormat.COMMON_KEY.動画_音量:							movieVol = float.Parse(value); break;
-				case ScenarioFormat.COMMON_KEY.BGM_最初から再生_フェードイン時間:	m_bgmPlayTop_FadeInTime = float.Parse(value); break;
-				case ScenarioFormat.COMMON_KEY.BGM_途中から再生_フェードイン時間:	m_bgmPlayMiddle_FadeInTime = float.Parse(value); break;
-				case ScenarioFormat.COMMON_KEY.BGM_停止_フェードアウト時間:			m_bgmStop_FadeOutTime = float.Parse(value); break;
-				case ScenarioFormat.COMMON_KEY.BGM_クロスフェード_フェードアウト時間:	m_bgmCrossFade_FadeOutTime = float.Parse(value); break;
-				case ScenarioFormat.COMMON_KEY.BGM_クロスフェード_フェードイン時間:	m_bgmCrossFade_FadeInTime = float.Parse(value); break;
-				case ScenarioFormat.COMMON_KEY.環境音_再生_フェードイン時間:			m_envSoundPlay_FadeInTime = float.Parse(value); break;
-				case ScenarioFormat.COMMON_KEY.環境音_停止_フェードアウト時間:		m_envSoundStop_FadeOutTime = float.Parse(value); break;
-				case ScenarioFormat.COMMON_KEY.ボイス_停止_フェードアウト時間:		m_voiceStop_FadeOutTime = float.Parse(value); break;
-				case ScenarioFormat.COMMON_KEY.SE_停止_フェードアウト時間:			m_seStop_FadeOutTime = float.Parse(value); break;
+				case ScenarioFormat.COMMON_KEY.BGM_音量:							bgmVol = float.Parse(value, CultureInfo.InvariantCulture); break;
+				case ScenarioFormat.COMMON_KEY.環境音_音量:							envVol = float.Parse(value, CultureInfo.InvariantCulture); break;
+				case ScenarioFormat.COMMON_KEY.動画_音量:							movieVol = float.Parse(value, CultureInfo.InvariantCulture); break;
+				case ScenarioFormat.COMMON_KEY.BGM_最初から再生_フェードイン時間:	m_bgmPlayTop_FadeInTime = float.Parse(value, CultureInfo.InvariantCulture); break;
+				case ScenarioFormat.COMMON_KEY.BGM_途中から再生_フェードイン時間:	m_bgmPlayMiddle_FadeInTime = float.Parse(value, CultureInfo.InvariantCulture); break;
+				case ScenarioFormat.COMMON_KEY.BGM_停止_フェードアウト時間:			m_bgmStop_FadeOutTime = float.Parse(value, CultureInfo.InvariantCulture); break;
+				case ScenarioFormat.COMMON_KEY.BGM_クロスフェード_フェードアウト時間:	m_bgmCrossFade_FadeOutTime = float.Parse(value, CultureInfo.InvariantCulture); break;
+				case ScenarioFormat.COMMON_KEY.BGM_クロスフェード_フェードイン時間:	m_bgmCrossFade_FadeInTime = float.Parse(value, CultureInfo.InvariantCulture); break;
+				case ScenarioFormat.COMMON_KEY.環境音_再生_フェードイン時間:			m_envSoundPlay_FadeInTime = float.Parse(value, CultureInfo.InvariantCulture); break;
+				case ScenarioFormat.COMMON_KEY.環境音_停止_フェードアウト時間:		m_envSoundStop_FadeOutTime = float.Parse(value, CultureInfo.InvariantCulture); break;
+				case ScenarioFormat.COMMON_KEY.ボイス_停止_フェードアウト時間:		m_voiceStop_FadeOutTime = float.Parse(value, CultureInfo.InvariantCulture); break;
+				case ScenarioFormat.COMMON_KEY.SE_停止_フェードアウト時間:			m_seStop_FadeOutTime = float.Parse(value, CultureInfo.InvariantCulture); break;
 				default:															break;
 				}
 			}
