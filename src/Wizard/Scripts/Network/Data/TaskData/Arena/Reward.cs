@@ -90,7 +90,8 @@ namespace Wizard.Scripts.Network.Data.TaskData.Arena {
                         System.Collections.Generic.List<Sleeve> sleeveList = Wizard.Data.Master.SleeveList;
                         // The sleeve name comes from the first sleeve master entry whose sleeve_id
                         // equals reward_detail_id.
-                        this.item.name = sleeveList.Find(s => s.sleeve_id == sleeve_id).sleeve_name;
+                        Sleeve sleeve = sleeveList.Find(s => s.sleeve_id == sleeve_id);
+                        this.item.name = sleeve != null ? sleeve.sleeve_name : this.item.name;
                         this.item.detail_id = sleeve_id;
                         this.item.thumbnail = "thumbnail_card";
                         break;
