@@ -85,6 +85,10 @@ namespace Wizard
 			{
 				this.m_Timer = this.m_EmissionFrequency;
 			}
+			else
+			{
+				this.m_Timer = float.PositiveInfinity;
+			}
 		}
 	}
 }
