@@ -273,7 +273,7 @@ namespace Wizard.UI.LoginBonus
 
 			if ( _executeCoroutine != null )
 			{
-				StopCoroutine( _executeCoroutine );
+				StopAllCoroutines();
 				_executeCoroutine = null;
 			}
 
