@@ -861,7 +861,7 @@ namespace Wizard.UI.Profile
         }
         private bool IsDuringResetSelectList()
         {
-            return (m_emblemSelectList.IsDuringReset() && m_degreeSelectList.IsDuringReset() && m_countrySelectList.IsDuringReset());
+            return (m_emblemSelectList.IsDuringReset() || m_degreeSelectList.IsDuringReset() || m_countrySelectList.IsDuringReset());
         }
 
         //------------------------------------------------------
