@@ -613,7 +613,7 @@ namespace Wizard.UI.Profile
 			{
 				Page page = _pageList[ i ];
 
-				if( !page.IsUnloaded() )
+				while( !page.IsUnloaded() )
 				{
 					yield return null;
 				}
