@@ -313,6 +313,7 @@ namespace Wizard.UIFriend
             PlayerData item = new PlayerData();
             foreach (FriendApply apply in Data.ReceiveFriendApplyInfo.data.applyList)
             {
+                item.ViewerId = apply.viewerId;
                 item.ApplyId = (int) apply.id;
                 item.Name = apply.name;
                 item.EmblemId = apply.emblemId;
