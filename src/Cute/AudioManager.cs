@@ -949,7 +949,7 @@ namespace Cute {
 			_voice[voiceId].Play( cueName );
 		}
 		
-		public void StopVoice( int voiceId ,float fadetout = 500) {
+		public void StopVoice( int voiceId ,float fadetout = 0.5f) {
 			// The fade-out time is set before Stop so that stop uses it.
 			_voice[voiceId].player.SetFadeOutTime ( (int)(fadetout * 1000f ));
 			_voice[voiceId].Stop();
