@@ -239,7 +239,7 @@ public class Voice
                 // バトル以外では、再生中の声を止める（バトル中は音を被せる）
                 if (UIManager.GetInstance().GetCurrentScene() != UIManager.ViewScene.Battle)
                 {
-                    Toolbox.AudioManager.StopVoice(VoiceA, 500);
+                    Toolbox.AudioManager.StopVoice(VoiceA, 0.5f);
                 }
                 Toolbox.AudioManager.PlayVoice(VoiceB, cuename, m_VoiceAudioSourceB.cueSheet, cuename);
             }
@@ -250,7 +250,7 @@ public class Voice
                 // バトル以外では、再生中の声を止める（バトル中は音を被せる）
                 if (UIManager.GetInstance().GetCurrentScene() != UIManager.ViewScene.Battle)
                 {
-                    Toolbox.AudioManager.StopVoice(VoiceB, 500);
+                    Toolbox.AudioManager.StopVoice(VoiceB, 0.5f);
                 }
 
                 Toolbox.AudioManager.PlayVoice(VoiceA, cuename, m_VoiceAudioSourceA.cueSheet, cuename);
@@ -258,8 +258,8 @@ public class Voice
         }
         else
         {
-            Toolbox.AudioManager.StopVoice(VoiceA, 500);
-            Toolbox.AudioManager.StopVoice(VoiceB, 500);
+            Toolbox.AudioManager.StopVoice(VoiceA, 0.5f);
+            Toolbox.AudioManager.StopVoice(VoiceB, 0.5f);
 
             string cuename = "vo_" + quenameid;
 
