@@ -246,7 +246,7 @@ namespace Wizard
 
 				string strTimes = items[1];
 				int times = strTimes != "-" ? int.Parse(strTimes) : int.MaxValue;
-				m_swingBgDataList.Add(items[0], new SwingBgData(times, float.Parse(items[2]), float.Parse(items[3]), float.Parse(items[4])));
+				m_swingBgDataList.Add(items[0], new SwingBgData(times, float.Parse(items[2], CultureInfo.InvariantCulture), float.Parse(items[3], CultureInfo.InvariantCulture), float.Parse(items[4], CultureInfo.InvariantCulture)));
 			}
 		}
 		private void Setup(ArrayList csvData)
@@ -419,7 +419,7 @@ namespace Wizard
 			for(int j=0; j<num; ++j) {
 				string id = items[++i];
 				string fileName = items[++i];
-				float fadeoutTime = float.Parse(items[++i]);
+				float fadeoutTime = float.Parse(items[++i], CultureInfo.InvariantCulture);
 				string charaId = isCharaEffect ? items[++i] : null;
 				if(!prefabObjList.ContainsKey(fileName)) {
 					prefabObjList.Add(fileName, null);
@@ -563,8 +563,8 @@ namespace Wizard
 
 				switch(key)
 				{
-				case ScenarioFormat.BGM_VOLUME_KEY.音量:			volume = float.Parse(value); break;
-				case ScenarioFormat.BGM_VOLUME_KEY.実行遅延時間:	delayTime = float.Parse(value); break;
+				case ScenarioFormat.BGM_VOLUME_KEY.音量:			volume = float.Parse(value, CultureInfo.InvariantCulture); break;
+				case ScenarioFormat.BGM_VOLUME_KEY.実行遅延時間:	delayTime = float.Parse(value, CultureInfo.InvariantCulture); break;
 				default:											break;
 				}
 			}
@@ -588,9 +588,9 @@ namespace Wizard
 				switch(key)
 				{
 				case ScenarioFormat.BGM_PLAY_KEY.ID:				id = value; break;
-				case ScenarioFormat.BGM_PLAY_KEY.開始位置:			startPos = float.Parse(value); break;
-				case ScenarioFormat.BGM_PLAY_KEY.フェードイン時間:	fadeinTime = float.Parse(value); break;
-				case ScenarioFormat.BGM_PLAY_KEY.実行遅延時間:		delayTime = float.Parse(value); break;
+				case ScenarioFormat.BGM_PLAY_KEY.開始位置:			startPos = float.Parse(value, CultureInfo.InvariantCulture); break;
+				case ScenarioFormat.BGM_PLAY_KEY.フェードイン時間:	fadeinTime = float.Parse(value, CultureInfo.InvariantCulture); break;
+				case ScenarioFormat.BGM_PLAY_KEY.実行遅延時間:		delayTime = float.Parse(value, CultureInfo.InvariantCulture); break;
 				default:											break;
 				}
 			}
@@ -612,8 +612,8 @@ namespace Wizard
 
 				switch(key)
 				{
-				case ScenarioFormat.BGM_STOP_KEY.フェードアウト時間:	fadeoutTime = float.Parse(value); break;
-				case ScenarioFormat.BGM_STOP_KEY.実行遅延時間:		delayTime = float.Parse(value); break;
+				case ScenarioFormat.BGM_STOP_KEY.フェードアウト時間:	fadeoutTime = float.Parse(value, CultureInfo.InvariantCulture); break;
+				case ScenarioFormat.BGM_STOP_KEY.実行遅延時間:		delayTime = float.Parse(value, CultureInfo.InvariantCulture); break;
 				default:											break;
 				}
 			}
@@ -638,10 +638,10 @@ namespace Wizard
 				switch(key)
 				{
 				case ScenarioFormat.BGM_CROSSFADE_KEY.ID:						id = value; break;
-				case ScenarioFormat.BGM_CROSSFADE_KEY.開始位置:					startPos = float.Parse(value); break;
-				case ScenarioFormat.BGM_CROSSFADE_KEY.フェードアウト時間:		fadeoutTime = float.Parse(value); break;
-				case ScenarioFormat.BGM_CROSSFADE_KEY.フェードイン時間:			fadeinTime = float.Parse(value); break;
-				case ScenarioFormat.BGM_CROSSFADE_KEY.実行遅延時間:				delayTime = float.Parse(value); break;
+				case ScenarioFormat.BGM_CROSSFADE_KEY.開始位置:					startPos = float.Parse(value, CultureInfo.InvariantCulture); break;
+				case ScenarioFormat.BGM_CROSSFADE_KEY.フェードアウト時間:		fadeoutTime = float.Parse(value, CultureInfo.InvariantCulture); break;
+				case ScenarioFormat.BGM_CROSSFADE_KEY.フェードイン時間:			fadeinTime = float.Parse(value, CultureInfo.InvariantCulture); break;
+				case ScenarioFormat.BGM_CROSSFADE_KEY.実行遅延時間:				delayTime = float.Parse(value, CultureInfo.InvariantCulture); break;
 				default:														break;
 				}
 			}
@@ -662,8 +662,8 @@ namespace Wizard
 
 				switch(key)
 				{
-				case ScenarioFormat.ENVSOUND_VOLUME_KEY.音量:			volume = float.Parse(value); break;
-				case ScenarioFormat.ENVSOUND_VOLUME_KEY.実行遅延時間:	delayTime = float.Parse(value); break;
+				case ScenarioFormat.ENVSOUND_VOLUME_KEY.音量:			volume = float.Parse(value, CultureInfo.InvariantCulture); break;
+				case ScenarioFormat.ENVSOUND_VOLUME_KEY.実行遅延時間:	delayTime = float.Parse(value, CultureInfo.InvariantCulture); break;
 				default:												break;
 				}
 			}
@@ -687,9 +687,9 @@ namespace Wizard
 				switch(key)
 				{
 				case ScenarioFormat.ENVSOUND_PLAY_KEY.ID:				id = value; break;
-				case ScenarioFormat.ENVSOUND_PLAY_KEY.開始位置:			startPos = float.Parse(value); break;
-				case ScenarioFormat.ENVSOUND_PLAY_KEY.フェードイン時間:	fadeinTime = float.Parse(value); break;
-				case ScenarioFormat.ENVSOUND_PLAY_KEY.実行遅延時間:		delayTime = float.Parse(value); break;
+				case ScenarioFormat.ENVSOUND_PLAY_KEY.開始位置:			startPos = float.Parse(value, CultureInfo.InvariantCulture); break;
+				case ScenarioFormat.ENVSOUND_PLAY_KEY.フェードイン時間:	fadeinTime = float.Parse(value, CultureInfo.InvariantCulture); break;
+				case ScenarioFormat.ENVSOUND_PLAY_KEY.実行遅延時間:		delayTime = float.Parse(value, CultureInfo.InvariantCulture); break;
 				default:												break;
 				}
 			}
@@ -712,8 +712,8 @@ namespace Wizard
 				switch(key)
 				{
 				case ScenarioFormat.ENVSOUND_STOP_KEY.ID:					id = value; break;
-				case ScenarioFormat.ENVSOUND_STOP_KEY.フェードアウト時間:	fadeoutTime = float.Parse(value); break;
-				case ScenarioFormat.ENVSOUND_STOP_KEY.実行遅延時間:		delayTime = float.Parse(value); break;
+				case ScenarioFormat.ENVSOUND_STOP_KEY.フェードアウト時間:	fadeoutTime = float.Parse(value, CultureInfo.InvariantCulture); break;
+				case ScenarioFormat.ENVSOUND_STOP_KEY.実行遅延時間:		delayTime = float.Parse(value, CultureInfo.InvariantCulture); break;
 				default:													break;
 				}
 			}
@@ -735,7 +735,7 @@ namespace Wizard
 				switch(key)
 				{
 				case ScenarioFormat.VOICE_KEY.ID:			id = value; break;
-				case ScenarioFormat.VOICE_KEY.実行遅延時間:	delayTime = float.Parse(value); break;
+				case ScenarioFormat.VOICE_KEY.実行遅延時間:	delayTime = float.Parse(value, CultureInfo.InvariantCulture); break;
 				default:									break;
 				}
 			}
@@ -760,9 +760,9 @@ namespace Wizard
 				switch(key)
 				{
 				case ScenarioFormat.SE_PLAY_KEY.ID:				id = value; break;
-				case ScenarioFormat.SE_PLAY_KEY.開始位置:			startPos = float.Parse(value); break;
-				case ScenarioFormat.SE_PLAY_KEY.フェードイン時間:	fadeinTime = float.Parse(value); break;
-				case ScenarioFormat.SE_PLAY_KEY.実行遅延時間:		delayTime = float.Parse(value); break;
+				case ScenarioFormat.SE_PLAY_KEY.開始位置:			startPos = float.Parse(value, CultureInfo.InvariantCulture); break;
+				case ScenarioFormat.SE_PLAY_KEY.フェードイン時間:	fadeinTime = float.Parse(value, CultureInfo.InvariantCulture); break;
+				case ScenarioFormat.SE_PLAY_KEY.実行遅延時間:		delayTime = float.Parse(value, CultureInfo.InvariantCulture); break;
 				default:											break;
 				}
 			}
@@ -785,8 +785,8 @@ namespace Wizard
 				switch(key)
 				{
 				case ScenarioFormat.SE_STOP_KEY.ID:					id = value; break;
-				case ScenarioFormat.SE_STOP_KEY.フェードアウト時間:	fadeoutTime = float.Parse(value); break;
-				case ScenarioFormat.SE_STOP_KEY.実行遅延時間:		delayTime = float.Parse(value); break;
+				case ScenarioFormat.SE_STOP_KEY.フェードアウト時間:	fadeoutTime = float.Parse(value, CultureInfo.InvariantCulture); break;
+				case ScenarioFormat.SE_STOP_KEY.実行遅延時間:		delayTime = float.Parse(value, CultureInfo.InvariantCulture); break;
 				default:											break;
 				}
 			}
@@ -812,10 +812,10 @@ namespace Wizard
 				switch(key)
 				{
 				case ScenarioFormat.BG_KEY.ID:			id = value; break;
-				case ScenarioFormat.BG_KEY.R:			r = float.Parse(value); isSetColor = true; break;
-				case ScenarioFormat.BG_KEY.G:			g = float.Parse(value); isSetColor = true; break;
-				case ScenarioFormat.BG_KEY.B:			b = float.Parse(value); isSetColor = true; break;
-				case ScenarioFormat.BG_KEY.実行遅延時間:	delayTime = float.Parse(value); break;
+				case ScenarioFormat.BG_KEY.R:			r = float.Parse(value, CultureInfo.InvariantCulture); isSetColor = true; break;
+				case ScenarioFormat.BG_KEY.G:			g = float.Parse(value, CultureInfo.InvariantCulture); isSetColor = true; break;
+				case ScenarioFormat.BG_KEY.B:			b = float.Parse(value, CultureInfo.InvariantCulture); isSetColor = true; break;
+				case ScenarioFormat.BG_KEY.実行遅延時間:	delayTime = float.Parse(value, CultureInfo.InvariantCulture); break;
 				default:								break;
 				}
 			}
@@ -862,17 +862,17 @@ namespace Wizard
 				case ScenarioFormat.CHARA_KEY.ID:					id = value; break;
 				case ScenarioFormat.CHARA_KEY.スイッチ:				sw = (ScenarioFormat.CHARA_SWITCH)int.Parse(value); break;
 				case ScenarioFormat.CHARA_KEY.有効期間:				period = (ScenarioFormat.CHARA_VALID_PERIOD)int.Parse(value); break;
-				case ScenarioFormat.CHARA_KEY.有効期間_時間:			time = float.Parse(value); break;
-				case ScenarioFormat.CHARA_KEY.位置X:					posX = float.Parse(value); break;
-				case ScenarioFormat.CHARA_KEY.位置Y:					posY = float.Parse(value); break;
+				case ScenarioFormat.CHARA_KEY.有効期間_時間:			time = float.Parse(value, CultureInfo.InvariantCulture); break;
+				case ScenarioFormat.CHARA_KEY.位置X:					posX = float.Parse(value, CultureInfo.InvariantCulture); break;
+				case ScenarioFormat.CHARA_KEY.位置Y:					posY = float.Parse(value, CultureInfo.InvariantCulture); break;
 				case ScenarioFormat.CHARA_KEY.前後関係:				layer = (ScenarioFormat.CHARA_LAYER)int.Parse(value); break;
 				case ScenarioFormat.CHARA_KEY.向き:					dir = (ScenarioFormat.CHARA_DIR)int.Parse(value); break;
-				case ScenarioFormat.CHARA_KEY.スケール:				scale = float.Parse(value); break;
+				case ScenarioFormat.CHARA_KEY.スケール:				scale = float.Parse(value, CultureInfo.InvariantCulture); break;
 				case ScenarioFormat.CHARA_KEY.表情:					face = value; break;
 				case ScenarioFormat.CHARA_KEY.動き:					motion = value; break;
 				case ScenarioFormat.CHARA_KEY.ボイス終了後の表情:		faceOnEndVoice = value; break;
 				case ScenarioFormat.CHARA_KEY.ボイス終了後の動き:		motionOnEndVoice = value; break;
-				case ScenarioFormat.CHARA_KEY.実行遅延時間:			delayTime = float.Parse(value); break;
+				case ScenarioFormat.CHARA_KEY.実行遅延時間:			delayTime = float.Parse(value, CultureInfo.InvariantCulture); break;
 				default:											break;
 				}
 			}
@@ -949,16 +949,16 @@ namespace Wizard
 				case ScenarioFormat.PREFAB_KEY.スイッチ:				sw = (ScenarioFormat.PREFAB_SWITCH)int.Parse(value); break;
 				case ScenarioFormat.PREFAB_KEY.可視:					visibility = (ScenarioFormat.PREFAB_VISIBILITY)int.Parse(value); break;
 				case ScenarioFormat.PREFAB_KEY.有効期間:				period = (ScenarioFormat.PREFAB_VALID_PERIOD)int.Parse(value); break;
-				case ScenarioFormat.PREFAB_KEY.有効期間_時間:			time = float.Parse(value); break;
-				case ScenarioFormat.PREFAB_KEY.位置X:					posX = float.Parse(value); break;
-				case ScenarioFormat.PREFAB_KEY.位置Y:					posY = float.Parse(value); break;
+				case ScenarioFormat.PREFAB_KEY.有効期間_時間:			time = float.Parse(value, CultureInfo.InvariantCulture); break;
+				case ScenarioFormat.PREFAB_KEY.位置X:					posX = float.Parse(value, CultureInfo.InvariantCulture); break;
+				case ScenarioFormat.PREFAB_KEY.位置Y:					posY = float.Parse(value, CultureInfo.InvariantCulture); break;
 				case ScenarioFormat.PREFAB_KEY.向き:					dir = (ScenarioFormat.PREFAB_DIR)int.Parse(value); break;
-				case ScenarioFormat.PREFAB_KEY.スケール:				scale = float.Parse(value); break;
+				case ScenarioFormat.PREFAB_KEY.スケール:				scale = float.Parse(value, CultureInfo.InvariantCulture); break;
 				case ScenarioFormat.PREFAB_KEY.キャラ追従:				followCharaId = value; break;
-				case ScenarioFormat.PREFAB_KEY.キャラ追従位置オフセットX:	followOffsetPosX = float.Parse(value); break;
-				case ScenarioFormat.PREFAB_KEY.キャラ追従位置オフセットY:	followOffsetPosY = float.Parse(value); break;
+				case ScenarioFormat.PREFAB_KEY.キャラ追従位置オフセットX:	followOffsetPosX = float.Parse(value, CultureInfo.InvariantCulture); break;
+				case ScenarioFormat.PREFAB_KEY.キャラ追従位置オフセットY:	followOffsetPosY = float.Parse(value, CultureInfo.InvariantCulture); break;
 				case ScenarioFormat.PREFAB_KEY.前後関係:				layer = (ScenarioFormat.CHARA_LAYER)int.Parse(value); break;
-				case ScenarioFormat.PREFAB_KEY.実行遅延時間:			delayTime = float.Parse(value); break;
+				case ScenarioFormat.PREFAB_KEY.実行遅延時間:			delayTime = float.Parse(value, CultureInfo.InvariantCulture); break;
 				default:											break;
 				}
 			}
@@ -1042,7 +1042,7 @@ namespace Wizard
 				switch(key)
 				{
 				case ScenarioFormat.TRANS_CONDITION_KEY.条件:		condition = (ScenarioFormat.TRANS_CONDITION)int.Parse(value); break;
-				case ScenarioFormat.TRANS_CONDITION_KEY.条件_時間:	time = float.Parse(value); break;
+				case ScenarioFormat.TRANS_CONDITION_KEY.条件_時間:	time = float.Parse(value, CultureInfo.InvariantCulture); break;
 				default:											break;
 				}
 			}
@@ -1067,8 +1067,8 @@ namespace Wizard
 
 				switch(key)
 				{
-				case ScenarioFormat.FADEIN_BLACK_KEY.時間:			time = float.Parse(value); break;
-				case ScenarioFormat.FADEIN_BLACK_KEY.実行遅延時間:	delayTime = float.Parse(value); break;
+				case ScenarioFormat.FADEIN_BLACK_KEY.時間:			time = float.Parse(value, CultureInfo.InvariantCulture); break;
+				case ScenarioFormat.FADEIN_BLACK_KEY.実行遅延時間:	delayTime = float.Parse(value, CultureInfo.InvariantCulture); break;
 				default:										break;
 				}
 			}
@@ -1089,8 +1089,8 @@ namespace Wizard
 
 				switch(key)
 				{
-				case ScenarioFormat.FADEOUT_BLACK_KEY.時間:			time = float.Parse(value); break;
-				case ScenarioFormat.FADEOUT_BLACK_KEY.実行遅延時間:	delayTime = float.Parse(value); break;
+				case ScenarioFormat.FADEOUT_BLACK_KEY.時間:			time = float.Parse(value, CultureInfo.InvariantCulture); break;
+				case ScenarioFormat.FADEOUT_BLACK_KEY.実行遅延時間:	delayTime = float.Parse(value, CultureInfo.InvariantCulture); break;
 				default:										break;
 				}
 			}
@@ -1111,8 +1111,8 @@ namespace Wizard
 
 				switch(key)
 				{
-				case ScenarioFormat.FADEIN_WHITE_KEY.時間:		time = float.Parse(value); break;
-				case ScenarioFormat.FADEIN_WHITE_KEY.実行遅延時間:	delayTime = float.Parse(value); break;
+				case ScenarioFormat.FADEIN_WHITE_KEY.時間:		time = float.Parse(value, CultureInfo.InvariantCulture); break;
+				case ScenarioFormat.FADEIN_WHITE_KEY.実行遅延時間:	delayTime = float.Parse(value, CultureInfo.InvariantCulture); break;
 				default:										break;
 				}
 			}
@@ -1133,8 +1133,8 @@ namespace Wizard
 
 				switch(key)
 				{
-				case ScenarioFormat.FADEOUT_WHITE_KEY.時間:			time = float.Parse(value); break;
-				case ScenarioFormat.FADEOUT_WHITE_KEY.実行遅延時間:	delayTime = float.Parse(value); break;
+				case ScenarioFormat.FADEOUT_WHITE_KEY.時間:			time = float.Parse(value, CultureInfo.InvariantCulture); break;
+				case ScenarioFormat.FADEOUT_WHITE_KEY.実行遅延時間:	delayTime = float.Parse(value, CultureInfo.InvariantCulture); break;
 				default:											break;
 				}
 			}
@@ -1165,7 +1165,7 @@ namespace Wizard
 					vectorX = swingBgData.m_vectorX;
 					vectorY = swingBgData.m_vectorY;
 					break;
-				case ScenarioFormat.SWING_BG_KEY.実行遅延時間:	delayTime = float.Parse(value); break;
+				case ScenarioFormat.SWING_BG_KEY.実行遅延時間:	delayTime = float.Parse(value, CultureInfo.InvariantCulture); break;
 				default:										break;
 				}
 			}
@@ -1185,7 +1185,7 @@ namespace Wizard
 
 				switch(key)
 				{
-				case ScenarioFormat.ENDING_CHANGEUI_KEY.実行遅延時間:	delayTime = float.Parse(value); break;
+				case ScenarioFormat.ENDING_CHANGEUI_KEY.実行遅延時間:	delayTime = float.Parse(value, CultureInfo.InvariantCulture); break;
 				default:										break;
 				}
 			}
@@ -1205,7 +1205,7 @@ namespace Wizard
 
 				switch(key)
 				{
-				case ScenarioFormat.ENDING_PLAY_KEY.実行遅延時間:	delayTime = float.Parse(value); break;
+				case ScenarioFormat.ENDING_PLAY_KEY.実行遅延時間:	delayTime = float.Parse(value, CultureInfo.InvariantCulture); break;
 				default:										break;
 				}
 			}
@@ -1225,7 +1225,7 @@ namespace Wizard
 
 				switch(key)
 				{
-				case ScenarioFormat.MOVIE_CHANGEUI_KEY.実行遅延時間:	delayTime = float.Parse(value); break;
+				case ScenarioFormat.MOVIE_CHANGEUI_KEY.実行遅延時間:	delayTime = float.Parse(value, CultureInfo.InvariantCulture); break;
 				default:									break;
 				}
 			}
@@ -1246,8 +1246,8 @@ namespace Wizard
 
 				switch(key)
 				{
-				case ScenarioFormat.MOVIE_VOLUME_KEY.音量:			volume = float.Parse(value); break;
-				case ScenarioFormat.MOVIE_VOLUME_KEY.実行遅延時間:	delayTime = float.Parse(value); break;
+				case ScenarioFormat.MOVIE_VOLUME_KEY.音量:			volume = float.Parse(value, CultureInfo.InvariantCulture); break;
+				case ScenarioFormat.MOVIE_VOLUME_KEY.実行遅延時間:	delayTime = float.Parse(value, CultureInfo.InvariantCulture); break;
 				default:										break;
 				}
 			}
@@ -1269,7 +1269,7 @@ namespace Wizard
 				switch(key)
 				{
 				case ScenarioFormat.MOVIE_PLAY_KEY.ID:			id = value; break;
-				case ScenarioFormat.MOVIE_PLAY_KEY.実行遅延時間:	delayTime = float.Parse(value); break;
+				case ScenarioFormat.MOVIE_PLAY_KEY.実行遅延時間:	delayTime = float.Parse(value, CultureInfo.InvariantCulture); break;
 				default:										break;
 				}
 			}
@@ -1298,7 +1298,7 @@ namespace Wizard
 
 				switch(key)
 				{
-				case ScenarioFormat.MOVIE_DISPLAYEND_KEY.実行遅延時間:	delayTime = float.Parse(value); break;
+				case ScenarioFormat.MOVIE_DISPLAYEND_KEY.実行遅延時間:	delayTime = float.Parse(value, CultureInfo.InvariantCulture); break;
 				default:										break;
 				}
 			}
