@@ -184,5 +184,22 @@ namespace Game.Tests
 			// forgotten as the answer comes back, which may be some frames after the server took it
 			Assert.True(Runtime.RunUntil(() => !UnityEngine.PlayerPrefs.HasKey("TraceLog"), 30f));
 		}
+
+		[Fact]
+		public void TraceLogGatheredWhileSendingStaysForTheNextSend()
+		{
+			Home.Open();
+			var user = Player.Game.Server.Db.Get(Wizard.PlayerStaticData.UserViewerID);
+			TaskManager.GetInstance().AccumulateTraceLog("ConductError");
+			bool sent = false;
+			TaskManager.GetInstance().SendTraceLog(() => sent = true);
+			// a line gathered while the upload is on its way is not in it, so it stays for the next one
+			TaskManager.GetInstance().AccumulateTraceLog("LateError");
+			Assert.True(Runtime.RunUntil(() => sent, 30f));
+			Assert.Contains(user.ClientLogs, l => l.Contains("ConductError") && !l.Contains("LateError"));
+			string left = UnityEngine.PlayerPrefs.GetString("TraceLog", "");
+			Assert.Contains("LateError", left);
+			Assert.DoesNotContain("ConductError", left);
+		}
 	}
 }
