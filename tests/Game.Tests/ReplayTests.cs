@@ -130,6 +130,20 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void ReplayEndsWithTheBattlesResult()
+		{
+			var replay = PlayedBattleInTheList(out _, out _);
+			Assert.Equal(1, replay.Win);
+			Home.Click(Home.Dialog + "/ReplayDialog(Clone)/_scrollView/ReplayDialogContent(Clone)/ReplayButton");
+			Assert.True(Runtime.RunUntil(() => GameMgr.GetIns()._ReplayControl?._replayDataHandler != null, 60f), string.Join("\n", Home.Exceptions));
+			var mgr = BattleMgrBase.GetIns();
+			// the other side's retirement, played back, ends the replay as the user's win
+			Assert.True(Runtime.RunUntil(() => mgr.GetState() == BattleMgrBase.STATE_TYPE.RESULT, 120f), string.Join("\n", Home.Exceptions));
+			Assert.Equal(1, mgr.isQuestSuccessful);
+			Assert.Empty(Home.Exceptions);
+		}
+
+		[Fact]
 		public void ReplayLeftFromItsMenuGoesBackToTheList()
 		{
 			PlayedBattleInTheList(out _, out _);
