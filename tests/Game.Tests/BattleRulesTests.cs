@@ -29,6 +29,15 @@ namespace Game.Tests
 			Assert.Null(Wizard.AIScriptParser.ConvertExprToPolish(""));
 		}
 
+		[Fact]
+		public void AIAttackOrdersKeepEachAttackOfAFollowerThatAttacksTwice()
+		{
+			// the AI's attack orders: attacker 0 attacks twice, attacker 1 once
+			var orders = new Wizard.Permutation().Enumerate(new List<int> { 0, 0, 1 }).Select(o => string.Join(",", o)).ToList();
+			Assert.All(orders, o => Assert.Equal(3, o.Split(',').Length));
+			Assert.Equal(new[] { "0,0,1", "0,1,0", "1,0,0" }, orders.Distinct().OrderBy(o => o));
+		}
+
 		/// <summary>A practice battle from the home page (Royal, first level) up to the player's first turn, with the test card rows in the master.</summary>
 		static BattleMgrBase StartPractice()
 		{
