@@ -115,8 +115,7 @@ public class PlayerStatusPanelControl : MonoBehaviour, IStatusPanelControl
 	// コストと進化ステップを表示する
 	public void ShowPpEp(bool isFirstTurn)
 	{
-		// The first-turn layout shows only two pips and mirrors the panel and icon by negating
-		// their current x scale. A second call with true therefore flips them back.
+		// The first-turn layout shows only two pips and mirrors the panel and icon.
 		if (isFirstTurn) {
 			EpIcon.transform.localPosition = new Vector3(-10.7f, 58.0f, 0.0f);
 			EpPanel.spriteName = "battle_evo_base_02";
@@ -126,8 +125,8 @@ public class PlayerStatusPanelControl : MonoBehaviour, IStatusPanelControl
 			EpList[0].transform.localPosition = new Vector3(-2.0f, -0.8f, 0.0f);
 			EpList[1].transform.localPosition = new Vector3(-20.4f, -0.8f, 0.0f);
 			EpList[2].gameObject.SetActive(false);
-			EpPanel.transform.localScale = new Vector3(-EpPanel.transform.localScale.x, EpPanel.transform.localScale.y, EpPanel.transform.localScale.z);
-			EpIcon.transform.localScale = new Vector3(-EpIcon.transform.localScale.x, EpIcon.transform.localScale.y, EpIcon.transform.localScale.z);
+			EpPanel.transform.localScale = new Vector3(-Mathf.Abs(EpPanel.transform.localScale.x), EpPanel.transform.localScale.y, EpPanel.transform.localScale.z);
+			EpIcon.transform.localScale = new Vector3(-Mathf.Abs(EpIcon.transform.localScale.x), EpIcon.transform.localScale.y, EpIcon.transform.localScale.z);
 		} else {
 			EpIcon.transform.localPosition = new Vector3(9.6f, 58.0f, 0.0f);
 	   		EpPanel.spriteName = "battle_evo_base_01";
