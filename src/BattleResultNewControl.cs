@@ -1071,6 +1071,7 @@ public class BattleResultNewControl : MonoBehaviour
     public void SetRankExp(int num, bool isLvUpCheck)
     {
         RankExp = RankExpInit + num;
+        int rankLvBefore = RankLv;
         this.RankLv = GetRankLv(RankExp);
         RankExpNow = GetRankExpNow(RankExp);
         RankExpNext = Mathf.Max(0, RankExpList[RankLv - 1] - RankExpNow);
@@ -1098,7 +1099,7 @@ public class BattleResultNewControl : MonoBehaviour
         RankGaugeBar.fillAmount = Mathf.Min((float)RankExpNow / (float)RankExpList[RankLv - 1], 1.0f);
         RankGaugeEfc.transform.localPosition = RankGaugeBar.transform.localPosition + Vector3.right * (float)RankGaugeBar.width * RankGaugeBar.fillAmount;
 
-        if (RankLv > RankLvPrev)
+        if (RankLv > RankLvPrev && RankLv > rankLvBefore)
         {
             if (isLvUpCheck)
             {
