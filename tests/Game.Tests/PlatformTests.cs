@@ -133,6 +133,22 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void DebugMenusDeckMinusOneKeepsADeckOfOneCard()
+		{
+			var mgr = BattleTests.StartPractice();
+			var me = mgr.BattlePlayer;
+			Assert.True(Runtime.RunUntil(() => me.IsSelfTurn && mgr.VfxMgr.IsEnd, 60f));
+			me.DeckCardList.RemoveRange(1, me.DeckCardList.Count - 1);
+			// In the battle the menu's Option → Battle → Normal → Deck -1 takes the deck's second card, if it has one.
+			// (a long press first shuts the debug page that the tutorial tool's logged error opened on the way)
+			if (Toolbox.DebugManager.DebugPage.IsEnable) Player.Game.Command("hold 640 700 1");
+			Player.Game.Command("hold 640 700 1");
+			foreach (var button in new[] { "Option", "Battle", "Normal", "DeckDel" }) Home.Click(Menu + "/" + button);
+			Assert.Single(me.DeckCardList);
+			Assert.Empty(Home.Exceptions);
+		}
+
+		[Fact]
 		public void ScreenPartsFitTheCamerasAndTheWindowAndANormalStartKeepsTheDebugMenuShut()
 		{
 			Cute.BootApp.BootScene = null;
