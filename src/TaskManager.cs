@@ -394,8 +394,9 @@ public class TaskManager : MonoBehaviour {
 		
 		FinishTask task = new FinishTask();
 
-		int playerEvolutionCount = BattleMgrBase.GetIns().BattlePlayer._cumulativeEvolutionCount;
-		int enemyEvolutionCount = BattleMgrBase.GetIns().BattleEnemy._cumulativeEvolutionCount;
+		BattleMgrBase battleMgr = BattleMgrBase.GetIns();
+		int playerEvolutionCount = battleMgr != null ? battleMgr.BattlePlayer._cumulativeEvolutionCount : 0;
+		int enemyEvolutionCount = battleMgr != null ? battleMgr.BattleEnemy._cumulativeEvolutionCount : 0;
 		task.SetParameter(playerEvolutionCount, enemyEvolutionCount);
 		
 		
