@@ -157,6 +157,41 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void RunRetiredBeforeTheViewOpensEndsWithItsRewardsFromTheResultsButton()
+		{
+			Draft();
+			// two battles played, one won, and the run retired on the server (entry_info's is_retire) before the view opens again
+			lock (Player.Game.Server.Db.Sync) {
+				var r = Player.Game.Server.Db.Get(Wizard.PlayerStaticData.UserViewerID).Arena;
+				r.Results.AddRange(new[] { 1, 0 });
+				r.Battles = 2; r.Win = 1; r.Lose = 1; r.Retired = true;
+			}
+			Wizard.SoftwareReset.exec();
+			Assert.True(Reach(Camera + "/Title"));
+			Player.Game.Click(Camera + "/Title/TapToStartButton");
+			Assert.True(Reach(Home.Page + "/NameFrameRoot/NameFrame/UserNameLabel", 60f));
+			Home.Press("Close");
+			Player.Game.Click("_Game/m_myPageUICameraObj/Footer(Clone)/_footerMenuObj/Arena");
+			Runtime.Run(2f);
+			Player.Game.Click(Home.Page + "/MenuArena/TwoPick");
+			Assert.True(Reach(Home.Page + "/MenuArena/Base/ButtonResume"));
+			Runtime.Run(1f);
+			Player.Game.Click(Home.Page + "/MenuArena/Base/ButtonResume");
+			Assert.True(Reach(Dialog + "/button1"));
+			Player.Game.Click(Dialog + "/button1");
+			// the view shows the run's result: its Results button ends the run with the rewards for one win (arena_two_pick/finish)
+			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Matching + "/BattleBtnObj/Label0") != null && Home.Text(Matching + "/BattleBtnObj/Label0") == "Results", 60f));
+			Runtime.Run(3f);
+			Player.Game.Click(Matching + "/BattleBtnObj/Button0");
+			Assert.True(Runtime.RunUntil(() => Saved().Arena == null, 30f));
+			Assert.True(Reach(Dialog + "/button1"));
+			Runtime.Run(2f);
+			Player.Game.Click(Dialog + "/button1");
+			Assert.True(Reach(Home.Page + "/NameFrameRoot/NameFrame/UserNameLabel"));
+			Assert.Empty(Home.Exceptions);
+		}
+
+		[Fact]
 		public void EntryNotAffordableIsOffAndAPickAddsItsPair()
 		{
 			OpenArena();
