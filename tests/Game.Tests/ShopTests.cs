@@ -88,6 +88,41 @@ namespace Game.Tests
 			Assert.Empty(Home.Exceptions);
 		}
 
+		[Fact]
+		public void PackResultPagedForwardBackAndForwardAgainWhileTheNextPageLoadsShowsIt()
+		{
+			Open();
+			Shop("Pack");
+			Assert.True(Reach(Camera + "/Gacha/m_drumrollManager/_grid/0"));
+			Runtime.Run(1f);
+			Player.Game.Click(Camera + "/Gacha/m_ButtonPurchaseRupy");
+			Assert.True(Reach(Dialog + "/SelectBuyNum(Clone)/_buttonPurchase"));
+			Player.Game.Click(Dialog + "/SelectBuyNum(Clone)/_buttonMax");
+			Player.Game.Click(Dialog + "/SelectBuyNum(Clone)/_buttonPurchase");
+			Assert.True(Reach(Dialog + "/PurchaseConfirm(Clone)"));
+			Player.Game.Click(Dialog + "/button1");
+			Assert.True(Reach("_Game/GachaObj(Clone)/m_GachaBox/md_gachabox_10001(Clone)"));
+			Runtime.Run(5f);
+			Player.Game.Click(Camera + "/Gacha/m_CardPackMgr/SkipBtn");
+			Assert.True(Reach(Dialog + "/ResultBuyCardPack(Clone)/cardObjPool", 30f));
+			Runtime.Run(5f);
+			// Next starts the third page's load in the background; Prev and Next again, before it ends, show the second page once more.
+			const string Result = Dialog + "/ResultBuyCardPack(Clone)";
+			Func<string> shown = () => string.Join(",", Player.Game.Find(Result).GetComponentsInChildren<NguiObjs>().Where(c => c.transform.parent.name.StartsWith("grid")).Select(c => c.labels[0].text).OrderBy(n => n));
+			Player.Game.Click(Result + "/m_buttonNext");
+			string second = shown();
+			Player.Game.Click(Result + "/m_buttonPrev");
+			Player.Game.Click(Result + "/m_buttonNext");
+			Assert.Equal(second, shown());
+			Runtime.Run(5f);
+			// the third page then shows as loaded once
+			Player.Game.Click(Result + "/m_buttonNext");
+			Runtime.Run(5f);
+			Assert.NotEqual(second, shown());
+			Assert.NotEqual("", shown());
+			Assert.Empty(Home.Exceptions);
+		}
+
 		/// <summary>Whether an open dialog shows the text (the dialogs stack under one name).</summary>
 		static bool Shows(string text)
 		{
