@@ -228,6 +228,10 @@ namespace MELVEFEN.Main.Utility
             this._moveButton.SetContinuousInput(true);
 
             // ボタンアクションのコールバック登録
+            this._moveButton.ActionDownInStart -= this.OnDownInMoveButton;
+            this._moveButton.ActionDownInLoop -= this.OnDownLoopMoveButton;
+            this._moveButton.ActionDownLoop -= this.OnDownLoopMoveButton;
+            this._moveButton.ActionDownOutStart -= this.OnDownOutMoveButton;
             this._moveButton.ActionDownInStart += this.OnDownInMoveButton;
             this._moveButton.ActionDownInLoop += this.OnDownLoopMoveButton;
             this._moveButton.ActionDownLoop += this.OnDownLoopMoveButton;
