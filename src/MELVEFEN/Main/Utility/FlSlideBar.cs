@@ -175,6 +175,7 @@ namespace MELVEFEN.Main.Utility
             this._moveButton.SetEnableLoopMotionInDownLoop(false);
 
             // ボタンアクションのコールバック登録
+            this._moveButton.ActionDownLoop -= this.OnDownLoopSliderButton;
             this._moveButton.ActionDownLoop += this.OnDownLoopSliderButton;
 
             this._exist = true;
