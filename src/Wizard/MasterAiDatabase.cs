@@ -277,6 +277,7 @@ namespace Wizard
 			if (_selectQuery_masterAiCommon == null)
 			{
 				Sqlite3Plugin.DBProxy dbProxy = _GetOpenedDBProxy();
+				if (dbProxy == null) return null;
 				_selectQuery_masterAiCommon = dbProxy.PreparedQuery("SELECT `card_name`,`card_num`,`battleBonus`,`playBonus`,`priority`,`tag1_type`,`tag1_arg`,`tag1_cond`,`tag2_type`,`tag2_arg`,`tag2_cond`,`tag3_type`,`tag3_arg`,`tag3_cond`,`note` FROM `ai_common` WHERE `card_id`=?;");
 			}
 			return _selectQuery_masterAiCommon;
@@ -296,6 +297,7 @@ namespace Wizard
 			if (_selectQuery_masterAiDeckElfNexus == null)
 			{
 				Sqlite3Plugin.DBProxy dbProxy = _GetOpenedDBProxy();
+				if (dbProxy == null) return null;
 				_selectQuery_masterAiDeckElfNexus = dbProxy.PreparedQuery("SELECT `card_name`,`card_num`,`battleBonus`,`playBonus`,`priority`,`tag1_type`,`tag1_arg`,`tag1_cond`,`tag2_type`,`tag2_arg`,`tag2_cond`,`tag3_type`,`tag3_arg`,`tag3_cond`,`note` FROM `ai_deck_elf_Nexus` WHERE `card_id`=?;");
 			}
 			return _selectQuery_masterAiDeckElfNexus;
@@ -315,6 +317,7 @@ namespace Wizard
 			if (_selectQuery_masterAiDeckElfWeak == null)
 			{
 				Sqlite3Plugin.DBProxy dbProxy = _GetOpenedDBProxy();
+				if (dbProxy == null) return null;
 				_selectQuery_masterAiDeckElfWeak = dbProxy.PreparedQuery("SELECT `card_name`,`card_num`,`battleBonus`,`playBonus`,`priority`,`tag1_type`,`tag1_arg`,`tag1_cond`,`tag2_type`,`tag2_arg`,`tag2_cond`,`tag3_type`,`tag3_arg`,`tag3_cond`,`note` FROM `ai_deck_elf_Weak` WHERE `card_id`=?;");
 			}
 			return _selectQuery_masterAiDeckElfWeak;
@@ -334,6 +337,7 @@ namespace Wizard
 			if (_selectQuery_masterAiDeckWitchWeak == null)
 			{
 				Sqlite3Plugin.DBProxy dbProxy = _GetOpenedDBProxy();
+				if (dbProxy == null) return null;
 				_selectQuery_masterAiDeckWitchWeak = dbProxy.PreparedQuery("SELECT `card_name`,`card_num`,`battleBonus`,`playBonus`,`priority`,`tag1_type`,`tag1_arg`,`tag1_cond`,`tag2_type`,`tag2_arg`,`tag2_cond`,`tag3_type`,`tag3_arg`,`tag3_cond`,`note` FROM `ai_deck_witch_Weak` WHERE `card_id`=?;");
 			}
 			return _selectQuery_masterAiDeckWitchWeak;
@@ -353,6 +357,7 @@ namespace Wizard
 			if (_selectQuery_masterAiDeckRoyalWeak == null)
 			{
 				Sqlite3Plugin.DBProxy dbProxy = _GetOpenedDBProxy();
+				if (dbProxy == null) return null;
 				_selectQuery_masterAiDeckRoyalWeak = dbProxy.PreparedQuery("SELECT `card_name`,`card_num`,`battleBonus`,`playBonus`,`priority`,`tag1_type`,`tag1_arg`,`tag1_cond`,`tag2_type`,`tag2_arg`,`tag2_cond`,`tag3_type`,`tag3_arg`,`tag3_cond`,`note` FROM `ai_deck_royal_Weak` WHERE `card_id`=?;");
 			}
 			return _selectQuery_masterAiDeckRoyalWeak;
@@ -372,6 +377,7 @@ namespace Wizard
 			if (_selectQuery_masterAiDeckDragonWeak == null)
 			{
 				Sqlite3Plugin.DBProxy dbProxy = _GetOpenedDBProxy();
+				if (dbProxy == null) return null;
 				_selectQuery_masterAiDeckDragonWeak = dbProxy.PreparedQuery("SELECT `card_name`,`card_num`,`battleBonus`,`playBonus`,`priority`,`tag1_type`,`tag1_arg`,`tag1_cond`,`tag2_type`,`tag2_arg`,`tag2_cond`,`tag3_type`,`tag3_arg`,`tag3_cond`,`note` FROM `ai_deck_dragon_Weak` WHERE `card_id`=?;");
 			}
 			return _selectQuery_masterAiDeckDragonWeak;
@@ -391,6 +397,7 @@ namespace Wizard
 			if (_selectQuery_masterAiDeckNecromanceWeak == null)
 			{
 				Sqlite3Plugin.DBProxy dbProxy = _GetOpenedDBProxy();
+				if (dbProxy == null) return null;
 				_selectQuery_masterAiDeckNecromanceWeak = dbProxy.PreparedQuery("SELECT `card_name`,`card_num`,`battleBonus`,`playBonus`,`priority`,`tag1_type`,`tag1_arg`,`tag1_cond`,`tag2_type`,`tag2_arg`,`tag2_cond`,`tag3_type`,`tag3_arg`,`tag3_cond`,`note` FROM `ai_deck_necromance_Weak` WHERE `card_id`=?;");
 			}
 			return _selectQuery_masterAiDeckNecromanceWeak;
@@ -410,6 +417,7 @@ namespace Wizard
 			if (_selectQuery_masterAiDeckVampireWeak == null)
 			{
 				Sqlite3Plugin.DBProxy dbProxy = _GetOpenedDBProxy();
+				if (dbProxy == null) return null;
 				_selectQuery_masterAiDeckVampireWeak = dbProxy.PreparedQuery("SELECT `card_name`,`card_num`,`battleBonus`,`playBonus`,`priority`,`tag1_type`,`tag1_arg`,`tag1_cond`,`tag2_type`,`tag2_arg`,`tag2_cond`,`tag3_type`,`tag3_arg`,`tag3_cond`,`note` FROM `ai_deck_vampire_Weak` WHERE `card_id`=?;");
 			}
 			return _selectQuery_masterAiDeckVampireWeak;
@@ -429,6 +437,7 @@ namespace Wizard
 			if (_selectQuery_masterAiDeckCrericWeak == null)
 			{
 				Sqlite3Plugin.DBProxy dbProxy = _GetOpenedDBProxy();
+				if (dbProxy == null) return null;
 				_selectQuery_masterAiDeckCrericWeak = dbProxy.PreparedQuery("SELECT `card_name`,`card_num`,`battleBonus`,`playBonus`,`priority`,`tag1_type`,`tag1_arg`,`tag1_cond`,`tag2_type`,`tag2_arg`,`tag2_cond`,`tag3_type`,`tag3_arg`,`tag3_cond`,`note` FROM `ai_deck_creric_Weak` WHERE `card_id`=?;");
 			}
 			return _selectQuery_masterAiDeckCrericWeak;
@@ -448,6 +457,7 @@ namespace Wizard
 			if (_selectQuery_masterAiDeckElfMiddle == null)
 			{
 				Sqlite3Plugin.DBProxy dbProxy = _GetOpenedDBProxy();
+				if (dbProxy == null) return null;
 				_selectQuery_masterAiDeckElfMiddle = dbProxy.PreparedQuery("SELECT `card_name`,`card_num`,`battleBonus`,`playBonus`,`priority`,`tag1_type`,`tag1_arg`,`tag1_cond`,`tag2_type`,`tag2_arg`,`tag2_cond`,`tag3_type`,`tag3_arg`,`tag3_cond`,`note` FROM `ai_deck_elf_Middle` WHERE `card_id`=?;");
 			}
 			return _selectQuery_masterAiDeckElfMiddle;
@@ -467,6 +477,7 @@ namespace Wizard
 			if (_selectQuery_masterAiDeckWitchMiddle == null)
 			{
 				Sqlite3Plugin.DBProxy dbProxy = _GetOpenedDBProxy();
+				if (dbProxy == null) return null;
 				_selectQuery_masterAiDeckWitchMiddle = dbProxy.PreparedQuery("SELECT `card_name`,`card_num`,`battleBonus`,`playBonus`,`priority`,`tag1_type`,`tag1_arg`,`tag1_cond`,`tag2_type`,`tag2_arg`,`tag2_cond`,`tag3_type`,`tag3_arg`,`tag3_cond`,`note` FROM `ai_deck_witch_Middle` WHERE `card_id`=?;");
 			}
 			return _selectQuery_masterAiDeckWitchMiddle;
@@ -486,6 +497,7 @@ namespace Wizard
 			if (_selectQuery_masterAiDeckRoyalMiddle == null)
 			{
 				Sqlite3Plugin.DBProxy dbProxy = _GetOpenedDBProxy();
+				if (dbProxy == null) return null;
 				_selectQuery_masterAiDeckRoyalMiddle = dbProxy.PreparedQuery("SELECT `card_name`,`card_num`,`battleBonus`,`playBonus`,`priority`,`tag1_type`,`tag1_arg`,`tag1_cond`,`tag2_type`,`tag2_arg`,`tag2_cond`,`tag3_type`,`tag3_arg`,`tag3_cond`,`note` FROM `ai_deck_royal_Middle` WHERE `card_id`=?;");
 			}
 			return _selectQuery_masterAiDeckRoyalMiddle;
@@ -505,6 +517,7 @@ namespace Wizard
 			if (_selectQuery_masterAiDeckDragonMiddle == null)
 			{
 				Sqlite3Plugin.DBProxy dbProxy = _GetOpenedDBProxy();
+				if (dbProxy == null) return null;
 				_selectQuery_masterAiDeckDragonMiddle = dbProxy.PreparedQuery("SELECT `card_name`,`card_num`,`battleBonus`,`playBonus`,`priority`,`tag1_type`,`tag1_arg`,`tag1_cond`,`tag2_type`,`tag2_arg`,`tag2_cond`,`tag3_type`,`tag3_arg`,`tag3_cond`,`note` FROM `ai_deck_dragon_Middle` WHERE `card_id`=?;");
 			}
 			return _selectQuery_masterAiDeckDragonMiddle;
@@ -524,6 +537,7 @@ namespace Wizard
 			if (_selectQuery_masterAiDeckNecromanceMiddle == null)
 			{
 				Sqlite3Plugin.DBProxy dbProxy = _GetOpenedDBProxy();
+				if (dbProxy == null) return null;
 				_selectQuery_masterAiDeckNecromanceMiddle = dbProxy.PreparedQuery("SELECT `card_name`,`card_num`,`battleBonus`,`playBonus`,`priority`,`tag1_type`,`tag1_arg`,`tag1_cond`,`tag2_type`,`tag2_arg`,`tag2_cond`,`tag3_type`,`tag3_arg`,`tag3_cond`,`note` FROM `ai_deck_necromance_Middle` WHERE `card_id`=?;");
 			}
 			return _selectQuery_masterAiDeckNecromanceMiddle;
@@ -543,6 +557,7 @@ namespace Wizard
 			if (_selectQuery_masterAiDeckVampireMiddle == null)
 			{
 				Sqlite3Plugin.DBProxy dbProxy = _GetOpenedDBProxy();
+				if (dbProxy == null) return null;
 				_selectQuery_masterAiDeckVampireMiddle = dbProxy.PreparedQuery("SELECT `card_name`,`card_num`,`battleBonus`,`playBonus`,`priority`,`tag1_type`,`tag1_arg`,`tag1_cond`,`tag2_type`,`tag2_arg`,`tag2_cond`,`tag3_type`,`tag3_arg`,`tag3_cond`,`note` FROM `ai_deck_vampire_Middle` WHERE `card_id`=?;");
 			}
 			return _selectQuery_masterAiDeckVampireMiddle;
@@ -562,6 +577,7 @@ namespace Wizard
 			if (_selectQuery_masterAiDeckCrericMiddle == null)
 			{
 				Sqlite3Plugin.DBProxy dbProxy = _GetOpenedDBProxy();
+				if (dbProxy == null) return null;
 				_selectQuery_masterAiDeckCrericMiddle = dbProxy.PreparedQuery("SELECT `card_name`,`card_num`,`battleBonus`,`playBonus`,`priority`,`tag1_type`,`tag1_arg`,`tag1_cond`,`tag2_type`,`tag2_arg`,`tag2_cond`,`tag3_type`,`tag3_arg`,`tag3_cond`,`note` FROM `ai_deck_creric_Middle` WHERE `card_id`=?;");
 			}
 			return _selectQuery_masterAiDeckCrericMiddle;
@@ -581,6 +597,7 @@ namespace Wizard
 			if (_selectQuery_masterAiDeckElfStrong == null)
 			{
 				Sqlite3Plugin.DBProxy dbProxy = _GetOpenedDBProxy();
+				if (dbProxy == null) return null;
 				_selectQuery_masterAiDeckElfStrong = dbProxy.PreparedQuery("SELECT `card_name`,`card_num`,`battleBonus`,`playBonus`,`priority`,`tag1_type`,`tag1_arg`,`tag1_cond`,`tag2_type`,`tag2_arg`,`tag2_cond`,`tag3_type`,`tag3_arg`,`tag3_cond`,`note` FROM `ai_deck_elf_Strong` WHERE `card_id`=?;");
 			}
 			return _selectQuery_masterAiDeckElfStrong;
@@ -600,6 +617,7 @@ namespace Wizard
 			if (_selectQuery_masterAiDeckWitchStrong == null)
 			{
 				Sqlite3Plugin.DBProxy dbProxy = _GetOpenedDBProxy();
+				if (dbProxy == null) return null;
 				_selectQuery_masterAiDeckWitchStrong = dbProxy.PreparedQuery("SELECT `card_name`,`card_num`,`battleBonus`,`playBonus`,`priority`,`tag1_type`,`tag1_arg`,`tag1_cond`,`tag2_type`,`tag2_arg`,`tag2_cond`,`tag3_type`,`tag3_arg`,`tag3_cond`,`note` FROM `ai_deck_witch_Strong` WHERE `card_id`=?;");
 			}
 			return _selectQuery_masterAiDeckWitchStrong;
@@ -619,6 +637,7 @@ namespace Wizard
 			if (_selectQuery_masterAiDeckRoyalStrong == null)
 			{
 				Sqlite3Plugin.DBProxy dbProxy = _GetOpenedDBProxy();
+				if (dbProxy == null) return null;
 				_selectQuery_masterAiDeckRoyalStrong = dbProxy.PreparedQuery("SELECT `card_name`,`card_num`,`battleBonus`,`playBonus`,`priority`,`tag1_type`,`tag1_arg`,`tag1_cond`,`tag2_type`,`tag2_arg`,`tag2_cond`,`tag3_type`,`tag3_arg`,`tag3_cond`,`note` FROM `ai_deck_royal_Strong` WHERE `card_id`=?;");
 			}
 			return _selectQuery_masterAiDeckRoyalStrong;
@@ -638,6 +657,7 @@ namespace Wizard
 			if (_selectQuery_masterAiDeckDragonStrong == null)
 			{
 				Sqlite3Plugin.DBProxy dbProxy = _GetOpenedDBProxy();
+				if (dbProxy == null) return null;
 				_selectQuery_masterAiDeckDragonStrong = dbProxy.PreparedQuery("SELECT `card_name`,`card_num`,`battleBonus`,`playBonus`,`priority`,`tag1_type`,`tag1_arg`,`tag1_cond`,`tag2_type`,`tag2_arg`,`tag2_cond`,`tag3_type`,`tag3_arg`,`tag3_cond`,`note` FROM `ai_deck_dragon_Strong` WHERE `card_id`=?;");
 			}
 			return _selectQuery_masterAiDeckDragonStrong;
@@ -657,6 +677,7 @@ namespace Wizard
 			if (_selectQuery_masterAiDeckNecromanceStrong == null)
 			{
 				Sqlite3Plugin.DBProxy dbProxy = _GetOpenedDBProxy();
+				if (dbProxy == null) return null;
 				_selectQuery_masterAiDeckNecromanceStrong = dbProxy.PreparedQuery("SELECT `card_name`,`card_num`,`battleBonus`,`playBonus`,`priority`,`tag1_type`,`tag1_arg`,`tag1_cond`,`tag2_type`,`tag2_arg`,`tag2_cond`,`tag3_type`,`tag3_arg`,`tag3_cond`,`note` FROM `ai_deck_necromance_Strong` WHERE `card_id`=?;");
 			}
 			return _selectQuery_masterAiDeckNecromanceStrong;
@@ -676,6 +697,7 @@ namespace Wizard
 			if (_selectQuery_masterAiDeckVampireStrong == null)
 			{
 				Sqlite3Plugin.DBProxy dbProxy = _GetOpenedDBProxy();
+				if (dbProxy == null) return null;
 				_selectQuery_masterAiDeckVampireStrong = dbProxy.PreparedQuery("SELECT `card_name`,`card_num`,`battleBonus`,`playBonus`,`priority`,`tag1_type`,`tag1_arg`,`tag1_cond`,`tag2_type`,`tag2_arg`,`tag2_cond`,`tag3_type`,`tag3_arg`,`tag3_cond`,`note` FROM `ai_deck_vampire_Strong` WHERE `card_id`=?;");
 			}
 			return _selectQuery_masterAiDeckVampireStrong;
@@ -695,6 +717,7 @@ namespace Wizard
 			if (_selectQuery_masterAiDeckCrericStrong == null)
 			{
 				Sqlite3Plugin.DBProxy dbProxy = _GetOpenedDBProxy();
+				if (dbProxy == null) return null;
 				_selectQuery_masterAiDeckCrericStrong = dbProxy.PreparedQuery("SELECT `card_name`,`card_num`,`battleBonus`,`playBonus`,`priority`,`tag1_type`,`tag1_arg`,`tag1_cond`,`tag2_type`,`tag2_arg`,`tag2_cond`,`tag3_type`,`tag3_arg`,`tag3_cond`,`note` FROM `ai_deck_creric_Strong` WHERE `card_id`=?;");
 			}
 			return _selectQuery_masterAiDeckCrericStrong;
@@ -714,6 +737,7 @@ namespace Wizard
 			if (_selectQuery_masterAiDeckRoyalMostStrong == null)
 			{
 				Sqlite3Plugin.DBProxy dbProxy = _GetOpenedDBProxy();
+				if (dbProxy == null) return null;
 				_selectQuery_masterAiDeckRoyalMostStrong = dbProxy.PreparedQuery("SELECT `card_name`,`card_num`,`battleBonus`,`playBonus`,`priority`,`tag1_type`,`tag1_arg`,`tag1_cond`,`tag2_type`,`tag2_arg`,`tag2_cond`,`tag3_type`,`tag3_arg`,`tag3_cond`,`note` FROM `ai_deck_royal_Most_Strong` WHERE `card_id`=?;");
 			}
 			return _selectQuery_masterAiDeckRoyalMostStrong;
@@ -733,6 +757,7 @@ namespace Wizard
 			if (_selectQuery_masterAiDeckWitchMostStrong == null)
 			{
 				Sqlite3Plugin.DBProxy dbProxy = _GetOpenedDBProxy();
+				if (dbProxy == null) return null;
 				_selectQuery_masterAiDeckWitchMostStrong = dbProxy.PreparedQuery("SELECT `card_name`,`card_num`,`battleBonus`,`playBonus`,`priority`,`tag1_type`,`tag1_arg`,`tag1_cond`,`tag2_type`,`tag2_arg`,`tag2_cond`,`tag3_type`,`tag3_arg`,`tag3_cond`,`note` FROM `ai_deck_witch_Most_Strong` WHERE `card_id`=?;");
 			}
 			return _selectQuery_masterAiDeckWitchMostStrong;
@@ -752,6 +777,7 @@ namespace Wizard
 			if (_selectQuery_masterAiDeckDragonMostStrong == null)
 			{
 				Sqlite3Plugin.DBProxy dbProxy = _GetOpenedDBProxy();
+				if (dbProxy == null) return null;
 				_selectQuery_masterAiDeckDragonMostStrong = dbProxy.PreparedQuery("SELECT `card_name`,`card_num`,`battleBonus`,`playBonus`,`priority`,`tag1_type`,`tag1_arg`,`tag1_cond`,`tag2_type`,`tag2_arg`,`tag2_cond`,`tag3_type`,`tag3_arg`,`tag3_cond`,`note` FROM `ai_deck_dragon_Most_Strong` WHERE `card_id`=?;");
 			}
 			return _selectQuery_masterAiDeckDragonMostStrong;
@@ -771,6 +797,7 @@ namespace Wizard
 			if (_selectQuery_masterAiDeckVampireMostStrong == null)
 			{
 				Sqlite3Plugin.DBProxy dbProxy = _GetOpenedDBProxy();
+				if (dbProxy == null) return null;
 				_selectQuery_masterAiDeckVampireMostStrong = dbProxy.PreparedQuery("SELECT `card_name`,`card_num`,`battleBonus`,`playBonus`,`priority`,`tag1_type`,`tag1_arg`,`tag1_cond`,`tag2_type`,`tag2_arg`,`tag2_cond`,`tag3_type`,`tag3_arg`,`tag3_cond`,`note` FROM `ai_deck_vampire_Most_Strong` WHERE `card_id`=?;");
 			}
 			return _selectQuery_masterAiDeckVampireMostStrong;
