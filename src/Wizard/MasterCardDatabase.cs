@@ -48,6 +48,7 @@ public class MasterCardDatabase : AbstractMasterDatabase {
   public PreparedQuery GetSelectQuery_CardMaster() {
     if (_selectQuery_masterCardMaster == null) {
       var proxy = _GetOpenedDBProxy();
+      if (proxy == null) return null;
 
       _selectQuery_masterCardMaster = proxy.PreparedQuery("SELECT `foil_card_id`,`card_name`,`is_foil`,`path`,`char_type`,`clan`,`tribe`,`tribe_name`,`skill`,`skill_timing`,`skill_condition`,`skill_target`,`skill_option`,`skill_preprocess`,`skill_disc`,`evo_skill_disc`,`resonance_effect`,`summon_effect_path`,`summon_se_path`,`summon_effect_type`,`summon_time`,`atk_effect_path`,`atk_se`,`atk_move_type`,`atk_effect_engin_type`,`atk_time`,`skill_effect_path`,`skill_se`,`skill_move_type`,`skill_effect_engin_type`,`skill_effect_time`,`skill_effect_target_type`,`evo_skill_effect_path`,`evo_skill_se`,`evo_skill_move_type`,`evo_skill_effect_engin_type`,`evo_skill_effect_time`,`summon_token_id`,`evo_summon_token_id`,`cost`,`atk`,`life`,`evo_atk`,`evo_life`,`rarity`,`get_red_ether`,`use_red_ether`,`evo_effect_path`,`evo_se_path`,`evo_effect_type`,`evo_time`,`description`,`evo_description`,`buff_text`,`card_frame_type`,`base_card_id` FROM `card_master` WHERE `card_id`=?;");
     }
