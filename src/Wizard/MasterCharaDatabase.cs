@@ -55,6 +55,7 @@ public class MasterCharaDatabase : AbstractMasterDatabase {
   public PreparedQuery GetSelectQuery_ClassCharaMaster() {
     if (_selectQuery_masterClassCharaMaster == null) {
       var proxy = _GetOpenedDBProxy();
+      if (proxy == null) return null;
 
       _selectQuery_masterClassCharaMaster = proxy.PreparedQuery("SELECT `class_chara_name`,`description`,`path`,`clan`,`clan_name`,`char_type`,`is_usable` FROM `class_chara_master` WHERE `class_chara_id`=?;");
     }
@@ -71,6 +72,7 @@ public class MasterCharaDatabase : AbstractMasterDatabase {
   public PreparedQuery GetSelectQuery_Emotemaster() {
     if (_selectQuery_masterEmotemaster == null) {
       var proxy = _GetOpenedDBProxy();
+      if (proxy == null) return null;
 
       _selectQuery_masterEmotemaster = proxy.PreparedQuery("SELECT `emote_name_greet`,`text_id_greet`,`vo_id_greet`,`emote_name_thank`,`text_id_thank`,`vo_id_thank`,`emote_name_apology`,`text_id_apology`,`vo_id_apology`,`emote_name_praise`,`text_id_praise`,`vo_id_praise`,`emote_name_surprise`,`text_id_surprise`,`vo_id_surprise`,`emote_name_confuse`,`text_id_confuse`,`vo_id_confuse`,`emote_name_worry`,`text_id_worry`,`vo_id_worry`,`emote_name_provocation`,`text_id_provocation`,`vo_id_provocation` FROM `emotemaster` WHERE `class_chara_id`=?;");
     }
