@@ -85,6 +85,7 @@ namespace Wizard
             if (_selectQuery_masterDefaultDeck == null)
             {
                 var dbProxy = _GetOpenedDBProxy();
+                if (dbProxy == null) return null;
                 // Binds one parameter, the quest id, and returns card_id_1 to card_id_40 in order;
                 // the key itself is not among the result columns.
                 _selectQuery_masterDefaultDeck = dbProxy.PreparedQuery("SELECT `card_id_1`,`card_id_2`,`card_id_3`,`card_id_4`,`card_id_5`,`card_id_6`,`card_id_7`,`card_id_8`,`card_id_9`,`card_id_10`,`card_id_11`,`card_id_12`,`card_id_13`,`card_id_14`,`card_id_15`,`card_id_16`,`card_id_17`,`card_id_18`,`card_id_19`,`card_id_20`,`card_id_21`,`card_id_22`,`card_id_23`,`card_id_24`,`card_id_25`,`card_id_26`,`card_id_27`,`card_id_28`,`card_id_29`,`card_id_30`,`card_id_31`,`card_id_32`,`card_id_33`,`card_id_34`,`card_id_35`,`card_id_36`,`card_id_37`,`card_id_38`,`card_id_39`,`card_id_40` FROM `default_deck` WHERE `quest_id`=?;");
