@@ -87,6 +87,7 @@ namespace Wizard
             if (_selectQuery_masterFirsttips == null)
             {
                 var dbProxy = _GetOpenedDBProxy();
+                if (dbProxy == null) return null;
                 // Keyed by text_id; the full-table read returns text_id second, after group,
                 // rather than first.
                 _selectQuery_masterFirsttips = dbProxy.PreparedQuery("SELECT `group`,`mask`,`prefab_name`,`image_name` FROM `firsttips` WHERE `text_id`=?;");
@@ -105,6 +106,7 @@ namespace Wizard
             if (_selectQuery_masterCountryData == null)
             {
                 var dbProxy = _GetOpenedDBProxy();
+                if (dbProxy == null) return null;
                 _selectQuery_masterCountryData = dbProxy.PreparedQuery("SELECT `country_id` FROM `country_data` WHERE `country_id`=?;");
             }
             return _selectQuery_masterCountryData;
