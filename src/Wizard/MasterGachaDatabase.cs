@@ -73,6 +73,7 @@ namespace Wizard
             if (_selectQuery_masterGachaData == null)
             {
                 var dbProxy = _GetOpenedDBProxy();
+                if (dbProxy == null) return null;
                 // The lookup key is parent_gacha_id, bound as the only parameter. Titles and
                 // details come back as three columns each, in the order jpn, eng, chs.
                 _selectQuery_masterGachaData = dbProxy.PreparedQuery("SELECT `gacha_title_jpn`,`gacha_title_eng`,`gacha_title_chs`,`gacha_detail_jpn`,`gacha_detail_eng`,`gacha_detail_chs` FROM `gacha_data` WHERE `parent_gacha_id`=?;");
