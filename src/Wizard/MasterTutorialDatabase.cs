@@ -72,6 +72,7 @@ namespace Wizard
             if (_selectQuery_masterTutorialMaster == null)
             {
                 var dbProxy = _GetOpenedDBProxy();
+                if (dbProxy == null) return null;
                 // Keyed by popup_id; tutorial_id comes back as the first result column, not as the
                 // key.
                 _selectQuery_masterTutorialMaster = dbProxy.PreparedQuery("SELECT `tutorial_id`,`popup_title`,`popup_type`,`effect_path`,`effect_position`,`text_1`,`text_2` FROM `tutorial_master` WHERE `popup_id`=?;");
