@@ -441,6 +441,7 @@ namespace Wizard
 			if ( _loadFromMemory == false ) {
 				_dictionary.Clear();
 				_preloaded = false;
+				_notFounds = null;
 			}
 		}
 
