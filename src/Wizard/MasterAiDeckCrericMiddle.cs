@@ -175,6 +175,7 @@ namespace Wizard
 			{
 				_dictionary.Clear();
 				_preloaded = false;
+				_notFounds = null;
 			}
 		}
 
