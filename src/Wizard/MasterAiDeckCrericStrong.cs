@@ -376,6 +376,7 @@ namespace Wizard
             {
                 _dictionary.Clear();
                 _preloaded = false;
+                _notFounds = null;
             }
         }
 
