@@ -165,6 +165,7 @@ namespace Wizard
 
 			this._dictionary.Clear();
 			this._preloaded = false;
+			this._notFounds = null;
 		}
 
 		private void _ForcePreloadAllEntries()
