@@ -191,6 +191,7 @@ namespace Wizard
             {
                 _dictionary.Clear();
                 _preloaded = false;
+                _notFounds = null;
             }
         }
 
