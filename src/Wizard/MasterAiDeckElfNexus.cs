@@ -152,6 +152,7 @@ namespace Wizard
             if (_loadFromMemory == false) {
                 _dictionary.Clear();
                 _preloaded = false;
+                _notFounds = null;
             }
         }
 
