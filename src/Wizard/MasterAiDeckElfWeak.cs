@@ -346,6 +346,7 @@ var y13 = query.IsNull(14); var x14 = query.GetText(14);
             {
                 this._dictionary.Clear();
                 this._preloaded = false;
+                this._notFounds = null;
             }
         }
 
