@@ -390,6 +390,7 @@ namespace Wizard
             {
                 _dictionary.Clear();
                 _preloaded = false;
+                _notFounds = null;
             }
         }
         
