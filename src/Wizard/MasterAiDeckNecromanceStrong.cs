@@ -162,6 +162,7 @@ namespace Wizard
       {
         _dictionary.Clear();
         _preloaded = false;
+        _notFounds = null;
       }
     }
 
