@@ -299,6 +299,7 @@ namespace Wizard
             {
                 this._dictionary.Clear();
                 this._preloaded = false;
+                this._notFounds = null;
             }
         }
 
