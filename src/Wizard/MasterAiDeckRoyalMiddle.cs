@@ -228,6 +228,7 @@ namespace Wizard
             {
                 _dictionary.Clear();
                 _preloaded = false;
+                _notFounds = null;
             }
         }
 
