@@ -159,6 +159,7 @@ public class MasterAiDeckRoyalWeak : AbstractMasterData {
         if(!_loadFromMemory) {
             _dictionary.Clear();
             _preloaded = false;
+            _notFounds = null;
         }
     }
 
