@@ -284,6 +284,7 @@ public class MasterAiDeckVampireMostStrong : AbstractMasterData
         if (!_loadFromMemory) {
             _dictionary.Clear(); 
             _preloaded = false;
+            _notFounds = null;
         }
     }
 
