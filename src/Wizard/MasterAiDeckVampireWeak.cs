@@ -82,6 +82,7 @@ namespace Wizard
 			{
 				_dictionary.Clear();
 				_preloaded = false;
+				_notFounds = null;
 			}
 		}
 
