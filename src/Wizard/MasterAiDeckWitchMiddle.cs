@@ -260,6 +260,7 @@ namespace Wizard
             if (_loadFromMemory) return;
             _dictionary.Clear();
             _preloaded = false;
+            _notFounds = null;
         }
 
 
