@@ -406,6 +406,7 @@ namespace Wizard
             {
                 _dictionary.Clear();
                 _preloaded = false;
+                _notFounds = null;
             }
         }
 
