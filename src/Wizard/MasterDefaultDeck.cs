@@ -341,6 +341,7 @@ namespace Wizard {
 			if (!_loadFromMemory) {
 				_dictionary.Clear();
 				_preloaded = false;
+				_notFounds = null;
 			}
 		}
 		void _ForcePreloadAllEntries() {
