@@ -81,6 +81,7 @@ namespace Wizard
 			{
 				_dictionary.Clear();
 				_preloaded = false;
+				_notFounds = null;
 			}
 		}
 
