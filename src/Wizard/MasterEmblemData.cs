@@ -20,7 +20,7 @@ namespace Wizard
 		private bool _preloaded;
 		/// <summary>
 		/// Keys whose single-row query found nothing. The set is created on the first miss and
-		/// Unload does not clear it.
+		/// Unload clears it.
 		/// </summary>
 		private HashSet<int> _notFounds;
 		private Dictionary<int, EmblemData> _dictionary;
@@ -151,6 +151,7 @@ namespace Wizard
 			{
 				_dictionary.Clear();
 				_preloaded = false;
+				_notFounds = null;
 			}
 		}
 
