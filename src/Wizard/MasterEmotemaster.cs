@@ -251,6 +251,7 @@ namespace Wizard {
             {
                 _dictionary.Clear();
                 _preloaded = false;
+                _notFounds = null;
             }
         }
 
