@@ -19,7 +19,7 @@ namespace Wizard
 		private bool _loadFromMemory;
 		private bool _preloaded;
 		/// <summary>
-		/// Keys the database had no row for. Unload leaves this set intact.
+		/// Keys the database had no row for. Unload clears this set.
 		/// </summary>
 		private HashSet<string> _notFounds;
 		private Dictionary<string, CountryData> _dictionary;
@@ -138,6 +138,7 @@ namespace Wizard
 			{
 				_dictionary.Clear();
 				_preloaded = false;
+				_notFounds = null;
 			}
 		}
 
@@ -325,6 +326,7 @@ namespace Wizard
 			{
 				_dictionary.Clear();
 				_preloaded = false;
+				_notFounds = null;
 			}
 		}
 
