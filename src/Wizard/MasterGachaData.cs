@@ -19,7 +19,7 @@ namespace Wizard
 		private bool _loadFromMemory;
 		private bool _preloaded;
 		/// <summary>
-		/// Draw ids with no matching row. The set stays populated across Unload.
+		/// Draw ids with no matching row. Unload clears the set.
 		/// </summary>
 		private HashSet<int> _notFounds;
 		private Dictionary<int, GachaData> _dictionary;
@@ -154,6 +154,7 @@ namespace Wizard
 			{
 				_dictionary.Clear();
 				_preloaded = false;
+				_notFounds = null;
 			}
 		}
 
