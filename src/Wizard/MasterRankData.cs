@@ -136,6 +136,7 @@ namespace Wizard
             } else {
                 _dictionary.Clear();
                 _preloaded = false;
+                _notFounds = null;
             }
         }
 
