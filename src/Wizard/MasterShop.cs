@@ -133,6 +133,7 @@ namespace Wizard
             } else {
                 _dictionary.Clear();
                 _preloaded = false;
+                _notFounds = null;
             }
         }
 
