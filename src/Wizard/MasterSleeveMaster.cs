@@ -129,6 +129,7 @@ namespace Wizard
             } else {
                 _dictionary.Clear();
                 _preloaded = false;
+                _notFounds = null;
             }
         }
 
