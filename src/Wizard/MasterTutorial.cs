@@ -157,6 +157,7 @@ namespace Wizard {
 			if (!_loadFromMemory) {
 				_dictionary.Clear();
 				_preloaded = false;
+				_notFounds = null;
 			}
 		}
 
