@@ -157,6 +157,7 @@ namespace Wizard
 			{
 				_dictionary.Clear();
 				_preloaded = false;
+				_notFounds = null;
 			}
 		}
 
