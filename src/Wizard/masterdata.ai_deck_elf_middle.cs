@@ -333,6 +333,7 @@ namespace Wizard
                 _dictionary.Clear();
 
                 _preloaded = false;
+                _notFounds = null;
             }
         }
 
