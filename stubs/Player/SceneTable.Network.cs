@@ -67,7 +67,7 @@ namespace Player
 				if (pf.Name == "m_parent") { pf.SetValue(o, holder); continue; }   // the object holding the parts, which the view shows and hides
 				var child = new GameObject(pf.Name);
 				child.transform.SetParent(holder.transform, false);
-				pf.SetValue(o, pf.FieldType == typeof(GameObject) ? (object)child : child.AddComponent(pf.FieldType));
+				pf.SetValue(o, pf.FieldType == typeof(GameObject) ? child : child.AddComponent(pf.FieldType));
 			}
 			f.SetValue(c, o);
 		}

@@ -69,7 +69,7 @@ namespace Player
 					object present = System.Activator.CreateInstance(slot);
 					foreach (var f in fields) {
 						GameObject child = go.transform.Find("ClearPresent0/" + f.Name).gameObject;
-						f.SetValue(present, f.FieldType == typeof(GameObject) ? (object)child : child.GetComponent(f.FieldType));
+						f.SetValue(present, f.FieldType == typeof(GameObject) ? child : child.GetComponent(f.FieldType));
 					}
 					System.Array presents = System.Array.CreateInstance(slot, 1);
 					presents.SetValue(present, 0);

@@ -51,7 +51,7 @@ namespace Player
 			var f = Field(c, field);
 			object old = f.GetValue(c);
 			GameObject oldObject = old is Component ? ((Component)old).gameObject : old as GameObject;
-			f.SetValue(c, f.FieldType == typeof(GameObject) ? (object)target : target.GetComponent(f.FieldType));
+			f.SetValue(c, f.FieldType == typeof(GameObject) ? target : target.GetComponent(f.FieldType));
 			if (oldObject != null && oldObject != go && oldObject.name == field) UnityEngine.Object.DestroyImmediate(oldObject);
 		}
 

@@ -73,7 +73,7 @@ namespace MsgPack
 					if (r.NextCode == MessagePackCode.UInt64)
 					{
 						ulong u = r.ReadUInt64();
-						return u <= long.MaxValue ? Small((long)u) : (object)u;
+						return u <= long.MaxValue ? Small((long)u) : u;
 					}
 					return Small(r.ReadInt64());
 				case MessagePackType.Float: return r.NextCode == MessagePackCode.Float32 ? (double)r.ReadSingle() : r.ReadDouble();

@@ -22,7 +22,7 @@ public static class NGUITools
 	// Instantiates the prefab as a child of parent at the parent's origin, unit scale, on the parent's layer.
 	public static GameObject AddChild(GameObject parent, GameObject prefab)
 	{
-		GameObject go = Object.Instantiate(prefab) as GameObject;
+		GameObject go = Object.Instantiate(prefab);
 		if (go != null && parent != null)
 		{
 			Transform t = go.transform;

@@ -177,7 +177,7 @@ namespace UnityEngine
 							comp.transform.AttachChild(child.transform);
 						}
 						Component part = ft == typeof(GameObject) || ft == typeof(Transform) ? null : child.GetComponent(ft) ?? child.AddComponent(ft);
-						f.SetValue(comp, ft == typeof(GameObject) ? (object)child : ft == typeof(Transform) ? child.transform : part);
+						f.SetValue(comp, ft == typeof(GameObject) ? child : ft == typeof(Transform) ? child.transform : part);
 						if (found == null) foreach (Component c in child.m_Components.ToArray()) Fill(c, depth + 1);
 					}
 				}

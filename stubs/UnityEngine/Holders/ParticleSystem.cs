@@ -49,7 +49,7 @@ namespace UnityEngine
 		public bool isPlaying { get { return m_Playing && !m_Paused && (loop || time < startDelay + duration + startLifetime); } }
 		public bool isPaused { get { return m_Playing && m_Paused; } }
 
-		IEnumerable<ParticleSystem> Systems(bool withChildren) { return withChildren && gameObject != null ? (IEnumerable<ParticleSystem>)GetComponentsInChildren<ParticleSystem>(true) : new[] { this }; }
+		IEnumerable<ParticleSystem> Systems(bool withChildren) { return withChildren && gameObject != null ? GetComponentsInChildren<ParticleSystem>(true) : new[] { this }; }
 
 		public void Play(bool withChildren = true)
 		{
