@@ -49,7 +49,7 @@ namespace Wizard
 
 		public CardMaster Get(int card_id)
 		{
-			var id = (int)card_id;
+			var id = card_id;
 
 			CardMaster record;
 			if ( _dictionary.TryGetValue(id, out record) == false )
@@ -614,7 +614,7 @@ namespace Wizard
 					var cm_base_card_idIsNull = query.IsNull(56);
 					var cm_base_card_id = query.GetText(56);
 				
-					var key = (int)card_id;
+					var key = card_id;
 					var value = new CardMaster(
 						card_id: card_id,
 						foil_card_id: cm_foil_card_id,

@@ -554,7 +554,7 @@ namespace Wizard
             {
                 continue;
             }
-            IDictionary textKeys = jLang[key] as IDictionary;
+            IDictionary textKeys = jLang[key];
             foreach (string textKey in textKeys.Keys)
             {
               dic.Add(isTrimKey ? textKey.Trim() : textKey, textKeys[textKey].ToString());

@@ -95,7 +95,7 @@ namespace Wizard {
 			AiCommon val = null;
 			if (_q.Step()) {
 				string _card_name = _q.GetText(0);
-				int _card_num = (int)_q.GetInt(1);
+				int _card_num = _q.GetInt(1);
 				bool battleBonusIsNull = _q.IsNull(2);
 				string _battleBonus = _q.GetText(2);
 				bool playBonusIsNull = _q.IsNull(3);
@@ -143,9 +143,9 @@ namespace Wizard {
 		private void _ForcePreloadAllEntries() {
 			using (var _q = _db.GetSelectAllQuery_AiCommon()) {
 				while (_q.Step()) {
-					int _card_id = (int)_q.GetInt(0);
+					int _card_id = _q.GetInt(0);
 					string _card_name = _q.GetText(1);
-					int _card_num = (int)_q.GetInt(2);
+					int _card_num = _q.GetInt(2);
 					bool battleBonusIsNull = _q.IsNull(3);
 					string _battleBonus = _q.GetText(3);
 					bool playBonusIsNull = _q.IsNull(4);

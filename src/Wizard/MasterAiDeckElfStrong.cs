@@ -49,7 +49,7 @@ namespace Wizard
 
         public AiDeckElfStrong Get(int card_id)
         {
-            var key = (int)card_id;
+            var key = card_id;
             AiDeckElfStrong data;
             if (!_dictionary.TryGetValue(key, out data)) {
                 if (_db == null) {
@@ -173,7 +173,7 @@ namespace Wizard
                     var _noteIsNull = q.IsNull(15);
                     var _note = q.GetText(15);
                     
-                    var key = (int)card_id;
+                    var key = card_id;
                     var data = new AiDeckElfStrong(card_id, _card_id, _card_num, _battleBonusIsNull, _battleBonus, _playBonusIsNull, _playBonus, _priorityIsNull, _priority, _tag1_typeIsNull, _tag1_type, _tag1_argIsNull, _tag1_arg, _tag1_condIsNull, _tag1_cond, _tag2_typeIsNull, _tag2_type, _tag2_argIsNull, _tag2_arg, _tag2_condIsNull, _tag2_cond, _tag3_typeIsNull, _tag3_type, _tag3_argIsNull, _tag3_arg, _tag3_condIsNull, _tag3_cond, _noteIsNull, _note);
 
 

@@ -33,7 +33,7 @@ namespace Wizard
         // 外部配列から各行を作成する場合
         public MasterAiDeckRoyalMiddle(ArrayList list) : base(list)
         {
-            _dictionary = new Dictionary<int, AiDeckRoyalMiddle>((int)list.Count);
+            _dictionary = new Dictionary<int, AiDeckRoyalMiddle>(list.Count);
             for(int i=0, l=list.Count; i<l; i++) {
 
 

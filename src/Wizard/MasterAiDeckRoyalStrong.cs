@@ -23,34 +23,34 @@ namespace Wizard
             public AiDeckRoyalStrong(string[] record)
             {
                 _card_id = int.Parse(record[0]);
-                _card_name = (string)record[1];
+                _card_name = record[1];
                 _card_num = int.Parse(record[2]);
                 battleBonusIsNull = record[3] == string.Empty;
-                _battleBonus = (string)record[3];
+                _battleBonus = record[3];
                 playBonusIsNull = record[4] == string.Empty;
-                _playBonus = (string)record[4];
+                _playBonus = record[4];
                 priorityIsNull = record[5] == string.Empty;
-                _priority = (string)record[5];
+                _priority = record[5];
                 tag1_typeIsNull = record[6] == string.Empty;
-                _tag1_type = (string)record[6];
+                _tag1_type = record[6];
                 tag1_argIsNull = record[7] == string.Empty;
-                _tag1_arg = (string)record[7];
+                _tag1_arg = record[7];
                 tag1_condIsNull = record[8] == string.Empty;
-                _tag1_cond = (string)record[8];
+                _tag1_cond = record[8];
                 tag2_typeIsNull = record[9] == string.Empty;
-                _tag2_type = (string)record[9];
+                _tag2_type = record[9];
                 tag2_argIsNull = record[10] == string.Empty;
-                _tag2_arg = (string)record[10];
+                _tag2_arg = record[10];
                 tag2_condIsNull = record[11] == string.Empty;
-                _tag2_cond = (string)record[11];
+                _tag2_cond = record[11];
                 tag3_typeIsNull = record[12] == string.Empty;
-                _tag3_type = (string)record[12];
+                _tag3_type = record[12];
                 tag3_argIsNull = record[13] == string.Empty;
-                _tag3_arg = (string)record[13];
+                _tag3_arg = record[13];
                 tag3_condIsNull = record[14] == string.Empty;
-                _tag3_cond = (string)record[14];
+                _tag3_cond = record[14];
                 noteIsNull = record[15] == string.Empty;
-                _note = (string)record[15];
+                _note = record[15];
             }
 
             /// <summary>
@@ -307,7 +307,7 @@ namespace Wizard
         /// </summary>
         public AiDeckRoyalStrong Get(int card_id)
         {
-            int _key_card_id = (int)card_id;
+            int _key_card_id = card_id;
 
             AiDeckRoyalStrong result;
             if (!_dictionary.TryGetValue(_key_card_id, out result))

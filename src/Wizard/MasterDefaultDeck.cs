@@ -256,7 +256,7 @@ namespace Wizard {
 		/// </summary>
 		/// <returns>Returns <c>DefaultDeck</c> if successful. Otherwise returns <c>null</c>.</returns>
 		public DefaultDeck Get(int quest_id) {
-			var key = (int)quest_id;
+			var key = quest_id;
 			DefaultDeck value;
 			if (!_dictionary.TryGetValue(key, out value)) {
 				if (_db == null) {
@@ -287,7 +287,7 @@ namespace Wizard {
 				UnityEngine.Debug.LogError("Fatal: failed to allocate prepared query for DefaultDeck");
 				return null;
 			}
-			if (!cmd.BindInt(1, (int)quest_id)) { return null; }
+			if (!cmd.BindInt(1, quest_id)) { return null; }
 			DefaultDeck ret = null;
 			if (cmd.Step()) {
 				var _card_id_1 = cmd.GetInt(0);
@@ -388,7 +388,7 @@ namespace Wizard {
 					var _card_id_38 = cmd.GetInt(38);
 					var _card_id_39 = cmd.GetInt(39);
 					var _card_id_40 = cmd.GetInt(40);
-					var key = (int)(_quest_id);
+					var key = _quest_id;
 					var value = new DefaultDeck(_quest_id, _card_id_1, _card_id_2, _card_id_3, _card_id_4, _card_id_5, _card_id_6, _card_id_7, _card_id_8, _card_id_9, _card_id_10, _card_id_11, _card_id_12, _card_id_13, _card_id_14, _card_id_15, _card_id_16, _card_id_17, _card_id_18, _card_id_19, _card_id_20, _card_id_21, _card_id_22, _card_id_23, _card_id_24, _card_id_25, _card_id_26, _card_id_27, _card_id_28, _card_id_29, _card_id_30, _card_id_31, _card_id_32, _card_id_33, _card_id_34, _card_id_35, _card_id_36, _card_id_37, _card_id_38, _card_id_39, _card_id_40);
 					if (!_dictionary.ContainsKey(key)) {
 						_dictionary.Add(key, value);

@@ -112,8 +112,8 @@ namespace Wizard {
 				string _battle3dfield_id = query.GetText(8);
 				ret = new StoryMaster(quest_id, chapter_id, _quest_name, _chapter_name, _next_chapter_id, _x_coordinate, _y_coordinate, _enemy_class_chara_id, _bg_file_name, _landmark, _battle3dfield_id);
 			} else {
-				Debug.Log("Item not found: " + (int)quest_id +
-					" " + (int)chapter_id
+				Debug.Log("Item not found: " + quest_id +
+					" " + chapter_id
 				);
 			}
 			query.Reset();

@@ -146,7 +146,7 @@ namespace Wizard {
 				string _text_2 = query.GetText(6);
 				ret = new TutorialMaster(popup_id, _tutorial_id, _popup_titleIsNull, _popup_title, _popup_typeIsNull, _popup_type, _effect_pathIsNull, _effect_path, _effect_positionIsNull, _effect_position, _text_1IsNull, _text_1, _text_2IsNull, _text_2);
 			} else {
-				Debug.Log("Item not found: " + (int)popup_id
+				Debug.Log("Item not found: " + popup_id
 				);
 			}
 			query.Reset();

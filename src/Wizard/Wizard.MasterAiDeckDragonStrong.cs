@@ -36,7 +36,7 @@ namespace Wizard
 			{
 				AiDeckDragonStrong record = new AiDeckDragonStrong((string[]) ((ArrayList) list[i]).ToArray(typeof(string)));
 					int key = record.card_id;
-					_dictionary.Add((int)key,record);
+					_dictionary.Add(key,record);
 			}
 			
 			_loadFromMemory = true;
