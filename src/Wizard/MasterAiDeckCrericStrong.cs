@@ -26,8 +26,8 @@ namespace Wizard
             for(int i = 0, max = list.Count; i < max; i++)
             {
                 AiDeckCrericStrong record = new AiDeckCrericStrong((string[])((ArrayList)list[i]).ToArray(typeof(string)));
-                int obj = (int)record.card_id;
-                _dictionary.Add(obj, record);
+                int key = (int)record.card_id;
+                _dictionary.Add(key, record);
             }
             _loadFromMemory = true;
             _preloaded = true;
@@ -332,35 +332,35 @@ namespace Wizard
             AiDeckCrericStrong result = null;
             if (preparedQuery.Step())
             {
-                string text = preparedQuery.GetText(0);
-                int @int = preparedQuery.GetInt(1);
-                bool flag = preparedQuery.IsNull(2);
-                string text2 = preparedQuery.GetText(2);
-                bool flag2 = preparedQuery.IsNull(3);
-                string text3 = preparedQuery.GetText(3);
-                bool flag3 = preparedQuery.IsNull(4);
-                string text4 = preparedQuery.GetText(4);
-                bool flag4 = preparedQuery.IsNull(5);
-                string text5 = preparedQuery.GetText(5);
-                bool flag5 = preparedQuery.IsNull(6);
-                string text6 = preparedQuery.GetText(6);
-                bool flag6 = preparedQuery.IsNull(7);
-                string text7 = preparedQuery.GetText(7);
-                bool flag7 = preparedQuery.IsNull(8);
-                string text8 = preparedQuery.GetText(8);
-                bool flag8 = preparedQuery.IsNull(9);
-                string text9 = preparedQuery.GetText(9);
-                bool flag9 = preparedQuery.IsNull(10);
-                string text10 = preparedQuery.GetText(10);
-                bool flag10 = preparedQuery.IsNull(11);
-                string text11 = preparedQuery.GetText(11);
-                bool flag11 = preparedQuery.IsNull(12);
-                string text12 = preparedQuery.GetText(12);
-                bool flag12 = preparedQuery.IsNull(13);
-                string text13 = preparedQuery.GetText(13);
-                bool flag13 = preparedQuery.IsNull(14);
-                string text14 = preparedQuery.GetText(14);
-                result = new AiDeckCrericStrong(card_id, text, @int, flag, text2, flag2, text3, flag3, text4, flag4, text5, flag5, text6, flag6, text7, flag7, text8, flag8, text9, flag9, text10, flag10, text11, flag11, text12, flag12, text13, flag13, text14);
+                string card_name = preparedQuery.GetText(0);
+                int card_num = preparedQuery.GetInt(1);
+                bool battleBonusIsNull = preparedQuery.IsNull(2);
+                string battleBonus = preparedQuery.GetText(2);
+                bool playBonusIsNull = preparedQuery.IsNull(3);
+                string playBonus = preparedQuery.GetText(3);
+                bool priorityIsNull = preparedQuery.IsNull(4);
+                string priority = preparedQuery.GetText(4);
+                bool tag1_typeIsNull = preparedQuery.IsNull(5);
+                string tag1_type = preparedQuery.GetText(5);
+                bool tag1_argIsNull = preparedQuery.IsNull(6);
+                string tag1_arg = preparedQuery.GetText(6);
+                bool tag1_condIsNull = preparedQuery.IsNull(7);
+                string tag1_cond = preparedQuery.GetText(7);
+                bool tag2_typeIsNull = preparedQuery.IsNull(8);
+                string tag2_type = preparedQuery.GetText(8);
+                bool tag2_argIsNull = preparedQuery.IsNull(9);
+                string tag2_arg = preparedQuery.GetText(9);
+                bool tag2_condIsNull = preparedQuery.IsNull(10);
+                string tag2_cond = preparedQuery.GetText(10);
+                bool tag3_typeIsNull = preparedQuery.IsNull(11);
+                string tag3_type = preparedQuery.GetText(11);
+                bool tag3_argIsNull = preparedQuery.IsNull(12);
+                string tag3_arg = preparedQuery.GetText(12);
+                bool tag3_condIsNull = preparedQuery.IsNull(13);
+                string tag3_cond = preparedQuery.GetText(13);
+                bool noteIsNull = preparedQuery.IsNull(14);
+                string note = preparedQuery.GetText(14);
+                result = new AiDeckCrericStrong(card_id, card_name, card_num, battleBonusIsNull, battleBonus, playBonusIsNull, playBonus, priorityIsNull, priority, tag1_typeIsNull, tag1_type, tag1_argIsNull, tag1_arg, tag1_condIsNull, tag1_cond, tag2_typeIsNull, tag2_type, tag2_argIsNull, tag2_arg, tag2_condIsNull, tag2_cond, tag3_typeIsNull, tag3_type, tag3_argIsNull, tag3_arg, tag3_condIsNull, tag3_cond, noteIsNull, note);
             }
             else
             {
@@ -382,41 +382,41 @@ namespace Wizard
 
         private void _ForcePreloadAllEntries()
         {
-            using (Sqlite3Plugin.Query aiDeckCrericStrong = _db.GetSelectAllQuery_AiDeckCrericStrong())
+            using (Sqlite3Plugin.Query query = _db.GetSelectAllQuery_AiDeckCrericStrong())
             {
-                while (aiDeckCrericStrong.Step())
+                while (query.Step())
                 {
-                    int @int = aiDeckCrericStrong.GetInt(0);
-                    string text = aiDeckCrericStrong.GetText(1);
-                    int int2 = aiDeckCrericStrong.GetInt(2);
-                    bool isNull = aiDeckCrericStrong.IsNull(3);
-                    string text2 = aiDeckCrericStrong.GetText(3);
-                    bool isNull2 = aiDeckCrericStrong.IsNull(4);
-                    string text3 = aiDeckCrericStrong.GetText(4);
-                    bool isNull3 = aiDeckCrericStrong.IsNull(5);
-                    string text4 = aiDeckCrericStrong.GetText(5);
-                    bool isNull4 = aiDeckCrericStrong.IsNull(6);
-                    string text5 = aiDeckCrericStrong.GetText(6);
-                    bool isNull5 = aiDeckCrericStrong.IsNull(7);
-                    string text6 = aiDeckCrericStrong.GetText(7);
-                    bool isNull6 = aiDeckCrericStrong.IsNull(8);
-                    string text7 = aiDeckCrericStrong.GetText(8);
-                    bool isNull7 = aiDeckCrericStrong.IsNull(9);
-                    string text8 = aiDeckCrericStrong.GetText(9);
-                    bool isNull8 = aiDeckCrericStrong.IsNull(10);
-                    string text9 = aiDeckCrericStrong.GetText(10);
-                    bool isNull9 = aiDeckCrericStrong.IsNull(11);
-                    string text10 = aiDeckCrericStrong.GetText(11);
-                    bool isNull10 = aiDeckCrericStrong.IsNull(12);
-                    string text11 = aiDeckCrericStrong.GetText(12);
-                    bool isNull11 = aiDeckCrericStrong.IsNull(13);
-                    string text12 = aiDeckCrericStrong.GetText(13);
-                    bool isNull12 = aiDeckCrericStrong.IsNull(14);
-                    string text13 = aiDeckCrericStrong.GetText(14);
-                    bool isNull13 = aiDeckCrericStrong.IsNull(15);
-                    string text14 = aiDeckCrericStrong.GetText(15);
-                    int num = @int;
-                    AiDeckCrericStrong value = new AiDeckCrericStrong(@int, text, int2, isNull, text2, isNull2, text3, isNull3, text4, isNull4, text5, isNull5, text6, isNull6, text7, isNull7, text8, isNull8, text9, isNull9, text10, isNull10, text11, isNull11, text12, isNull12, text13, isNull13, text14);
+                    int card_id = query.GetInt(0);
+                    string card_name = query.GetText(1);
+                    int card_num = query.GetInt(2);
+                    bool battleBonusIsNull = query.IsNull(3);
+                    string battleBonus = query.GetText(3);
+                    bool playBonusIsNull = query.IsNull(4);
+                    string playBonus = query.GetText(4);
+                    bool priorityIsNull = query.IsNull(5);
+                    string priority = query.GetText(5);
+                    bool tag1_typeIsNull = query.IsNull(6);
+                    string tag1_type = query.GetText(6);
+                    bool tag1_argIsNull = query.IsNull(7);
+                    string tag1_arg = query.GetText(7);
+                    bool tag1_condIsNull = query.IsNull(8);
+                    string tag1_cond = query.GetText(8);
+                    bool tag2_typeIsNull = query.IsNull(9);
+                    string tag2_type = query.GetText(9);
+                    bool tag2_argIsNull = query.IsNull(10);
+                    string tag2_arg = query.GetText(10);
+                    bool tag2_condIsNull = query.IsNull(11);
+                    string tag2_cond = query.GetText(11);
+                    bool tag3_typeIsNull = query.IsNull(12);
+                    string tag3_type = query.GetText(12);
+                    bool tag3_argIsNull = query.IsNull(13);
+                    string tag3_arg = query.GetText(13);
+                    bool tag3_condIsNull = query.IsNull(14);
+                    string tag3_cond = query.GetText(14);
+                    bool noteIsNull = query.IsNull(15);
+                    string note = query.GetText(15);
+                    int num = card_id;
+                    AiDeckCrericStrong value = new AiDeckCrericStrong(card_id, card_name, card_num, battleBonusIsNull, battleBonus, playBonusIsNull, playBonus, priorityIsNull, priority, tag1_typeIsNull, tag1_type, tag1_argIsNull, tag1_arg, tag1_condIsNull, tag1_cond, tag2_typeIsNull, tag2_type, tag2_argIsNull, tag2_arg, tag2_condIsNull, tag2_cond, tag3_typeIsNull, tag3_type, tag3_argIsNull, tag3_arg, tag3_condIsNull, tag3_cond, noteIsNull, note);
                     if (!_dictionary.ContainsKey(num))
                     {
                         _dictionary.Add(num, value);
