@@ -415,11 +415,10 @@ namespace Wizard
                     string tag3_cond = query.GetText(14);
                     bool noteIsNull = query.IsNull(15);
                     string note = query.GetText(15);
-                    int num = card_id;
                     AiDeckCrericStrong value = new AiDeckCrericStrong(card_id, card_name, card_num, battleBonusIsNull, battleBonus, playBonusIsNull, playBonus, priorityIsNull, priority, tag1_typeIsNull, tag1_type, tag1_argIsNull, tag1_arg, tag1_condIsNull, tag1_cond, tag2_typeIsNull, tag2_type, tag2_argIsNull, tag2_arg, tag2_condIsNull, tag2_cond, tag3_typeIsNull, tag3_type, tag3_argIsNull, tag3_arg, tag3_condIsNull, tag3_cond, noteIsNull, note);
-                    if (!_dictionary.ContainsKey(num))
+                    if (!_dictionary.ContainsKey(card_id))
                     {
-                        _dictionary.Add(num, value);
+                        _dictionary.Add(card_id, value);
                     }
                 }
             }
