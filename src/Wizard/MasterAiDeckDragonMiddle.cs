@@ -94,37 +94,37 @@ namespace Wizard
 			AiDeckDragonMiddle item = null;
 
 			if (query.Step ()) {
-				string p0 = query.GetText (0);
-				int p1 = query.GetInt (1);
-				bool p2IsNull = query.IsNull (2);
-				string p2 = query.GetText (2);
-				bool p3IsNull = query.IsNull (3);
-				string p3 = query.GetText (3);
-				bool p4IsNull = query.IsNull (4);
-				string p4 = query.GetText (4);
-				bool p5IsNull = query.IsNull (5);
-				string p5 = query.GetText (5);
-				bool p6IsNull = query.IsNull (6);
-				string p6 = query.GetText (6);
-				bool p7IsNull = query.IsNull (7);
-				string p7 = query.GetText (7);
-				bool p8IsNull = query.IsNull (8);
-				string p8 = query.GetText (8);
-				bool p9IsNull = query.IsNull (9);
-				string p9 = query.GetText (9);
-				bool p10IsNull = query.IsNull (10);
-				string p10 = query.GetText (10);
-				bool p11IsNull = query.IsNull (11);
-				string p11 = query.GetText (11);
-				bool p12IsNull = query.IsNull (12);
-				string p12 = query.GetText (12);
-				bool p13IsNull = query.IsNull (13);
-				string p13 = query.GetText (13);
-				bool p14IsNull = query.IsNull (14);
-				string p14 = query.GetText (14);
+				string _card_name = query.GetText (0);
+				int _card_num = query.GetInt (1);
+				bool _battleBonusIsNull = query.IsNull (2);
+				string _battleBonus = query.GetText (2);
+				bool _playBonusIsNull = query.IsNull (3);
+				string _playBonus = query.GetText (3);
+				bool _priorityIsNull = query.IsNull (4);
+				string _priority = query.GetText (4);
+				bool _tag1_typeIsNull = query.IsNull (5);
+				string _tag1_type = query.GetText (5);
+				bool _tag1_argIsNull = query.IsNull (6);
+				string _tag1_arg = query.GetText (6);
+				bool _tag1_condIsNull = query.IsNull (7);
+				string _tag1_cond = query.GetText (7);
+				bool _tag2_typeIsNull = query.IsNull (8);
+				string _tag2_type = query.GetText (8);
+				bool _tag2_argIsNull = query.IsNull (9);
+				string _tag2_arg = query.GetText (9);
+				bool _tag2_condIsNull = query.IsNull (10);
+				string _tag2_cond = query.GetText (10);
+				bool _tag3_typeIsNull = query.IsNull (11);
+				string _tag3_type = query.GetText (11);
+				bool _tag3_argIsNull = query.IsNull (12);
+				string _tag3_arg = query.GetText (12);
+				bool _tag3_condIsNull = query.IsNull (13);
+				string _tag3_cond = query.GetText (13);
+				bool _noteIsNull = query.IsNull (14);
+				string _note = query.GetText (14);
 
-				item = new AiDeckDragonMiddle (card_id, p0, p1
-					, p2IsNull, p2, p3IsNull, p3, p4IsNull, p4, p5IsNull, p5, p6IsNull, p6, p7IsNull, p7, p8IsNull, p8, p9IsNull, p9, p10IsNull, p10, p11IsNull, p11, p12IsNull, p12, p13IsNull, p13, p14IsNull, p14
+				item = new AiDeckDragonMiddle (card_id, _card_name, _card_num
+					, _battleBonusIsNull, _battleBonus, _playBonusIsNull, _playBonus, _priorityIsNull, _priority, _tag1_typeIsNull, _tag1_type, _tag1_argIsNull, _tag1_arg, _tag1_condIsNull, _tag1_cond, _tag2_typeIsNull, _tag2_type, _tag2_argIsNull, _tag2_arg, _tag2_condIsNull, _tag2_cond, _tag3_typeIsNull, _tag3_type, _tag3_argIsNull, _tag3_arg, _tag3_condIsNull, _tag3_cond, _noteIsNull, _note
 				);
 			} else {
 				Debug.Log (string.Format ("Item not found: {0}", card_id));
@@ -148,39 +148,39 @@ namespace Wizard
 			using (Sqlite3Plugin.Query query = _db.GetSelectAllQuery_AiDeckDragonMiddle ())
 			{
 				while (query.Step ()) {
-					int p0 = query.GetInt (0);
-					string p1 = query.GetText (1);
-					int p2 = query.GetInt (2);
-					bool p3IsNull = query.IsNull (3);
-					string p3 = query.GetText (3);
-					bool p4IsNull = query.IsNull (4);
-					string p4 = query.GetText (4);
-					bool p5IsNull = query.IsNull (5);
-					string p5 = query.GetText (5);
-					bool p6IsNull = query.IsNull (6);
-					string p6 = query.GetText (6);
-					bool p7IsNull = query.IsNull (7);
-					string p7 = query.GetText (7);
-					bool p8IsNull = query.IsNull (8);
-					string p8 = query.GetText (8);
-					bool p9IsNull = query.IsNull (9);
-					string p9 = query.GetText (9);
-					bool p10IsNull = query.IsNull (10);
-					string p10 = query.GetText (10);
-					bool p11IsNull = query.IsNull (11);
-					string p11 = query.GetText (11);
-					bool p12IsNull = query.IsNull (12);
-					string p12 = query.GetText (12);
-					bool p13IsNull = query.IsNull (13);
-					string p13 = query.GetText (13);
-					bool p14IsNull = query.IsNull (14);
-					string p14 = query.GetText (14);
-					bool p15IsNull = query.IsNull (15);
-					string p15 = query.GetText (15);
+					int _card_id = query.GetInt (0);
+					string _card_name = query.GetText (1);
+					int _card_num = query.GetInt (2);
+					bool _battleBonusIsNull = query.IsNull (3);
+					string _battleBonus = query.GetText (3);
+					bool _playBonusIsNull = query.IsNull (4);
+					string _playBonus = query.GetText (4);
+					bool _priorityIsNull = query.IsNull (5);
+					string _priority = query.GetText (5);
+					bool _tag1_typeIsNull = query.IsNull (6);
+					string _tag1_type = query.GetText (6);
+					bool _tag1_argIsNull = query.IsNull (7);
+					string _tag1_arg = query.GetText (7);
+					bool _tag1_condIsNull = query.IsNull (8);
+					string _tag1_cond = query.GetText (8);
+					bool _tag2_typeIsNull = query.IsNull (9);
+					string _tag2_type = query.GetText (9);
+					bool _tag2_argIsNull = query.IsNull (10);
+					string _tag2_arg = query.GetText (10);
+					bool _tag2_condIsNull = query.IsNull (11);
+					string _tag2_cond = query.GetText (11);
+					bool _tag3_typeIsNull = query.IsNull (12);
+					string _tag3_type = query.GetText (12);
+					bool _tag3_argIsNull = query.IsNull (13);
+					string _tag3_arg = query.GetText (13);
+					bool _tag3_condIsNull = query.IsNull (14);
+					string _tag3_cond = query.GetText (14);
+					bool _noteIsNull = query.IsNull (15);
+					string _note = query.GetText (15);
 
-					int key = p0;
-					AiDeckDragonMiddle record = new AiDeckDragonMiddle (p0, p1, p2
-						, p3IsNull, p3, p4IsNull, p4, p5IsNull, p5, p6IsNull, p6, p7IsNull, p7, p8IsNull, p8, p9IsNull, p9, p10IsNull, p10, p11IsNull, p11, p12IsNull, p12, p13IsNull, p13, p14IsNull, p14, p15IsNull, p15
+					int key = _card_id;
+					AiDeckDragonMiddle record = new AiDeckDragonMiddle (_card_id, _card_name, _card_num
+						, _battleBonusIsNull, _battleBonus, _playBonusIsNull, _playBonus, _priorityIsNull, _priority, _tag1_typeIsNull, _tag1_type, _tag1_argIsNull, _tag1_arg, _tag1_condIsNull, _tag1_cond, _tag2_typeIsNull, _tag2_type, _tag2_argIsNull, _tag2_arg, _tag2_condIsNull, _tag2_cond, _tag3_typeIsNull, _tag3_type, _tag3_argIsNull, _tag3_arg, _tag3_condIsNull, _tag3_cond, _noteIsNull, _note
 					);
 					if (_dictionary.ContainsKey (key) == false) {
 						_dictionary.Add (key, record);

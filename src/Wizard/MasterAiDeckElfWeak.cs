@@ -312,23 +312,23 @@ namespace Wizard
             AiDeckElfWeak value = null;
             if(query.Step())
             {
-                var x0 = query.GetText(0);
-var y0 = query.GetInt(1);
-var y1 = query.IsNull(2); var x2 = query.GetText(2);
-var y2 = query.IsNull(3); var x3 = query.GetText(3);
-var y3 = query.IsNull(4); var x4 = query.GetText(4);
-var y4 = query.IsNull(5); var x5 = query.GetText(5);
-var y5 = query.IsNull(6); var x6 = query.GetText(6);
-var y6 = query.IsNull(7); var x7 = query.GetText(7);
-var y7 = query.IsNull(8); var x8 = query.GetText(8);
-var y8 = query.IsNull(9); var x9 = query.GetText(9);
-var y9 = query.IsNull(10); var x10 = query.GetText(10);
-var y10 = query.IsNull(11); var x11 = query.GetText(11);
-var y11 = query.IsNull(12); var x12 = query.GetText(12);
-var y12 = query.IsNull(13); var x13 = query.GetText(13);
-var y13 = query.IsNull(14); var x14 = query.GetText(14);
+                var _card_name = query.GetText(0);
+var _card_num = query.GetInt(1);
+var _battleBonusIsNull = query.IsNull(2); var _battleBonus = query.GetText(2);
+var _playBonusIsNull = query.IsNull(3); var _playBonus = query.GetText(3);
+var _priorityIsNull = query.IsNull(4); var _priority = query.GetText(4);
+var _tag1_typeIsNull = query.IsNull(5); var _tag1_type = query.GetText(5);
+var _tag1_argIsNull = query.IsNull(6); var _tag1_arg = query.GetText(6);
+var _tag1_condIsNull = query.IsNull(7); var _tag1_cond = query.GetText(7);
+var _tag2_typeIsNull = query.IsNull(8); var _tag2_type = query.GetText(8);
+var _tag2_argIsNull = query.IsNull(9); var _tag2_arg = query.GetText(9);
+var _tag2_condIsNull = query.IsNull(10); var _tag2_cond = query.GetText(10);
+var _tag3_typeIsNull = query.IsNull(11); var _tag3_type = query.GetText(11);
+var _tag3_argIsNull = query.IsNull(12); var _tag3_arg = query.GetText(12);
+var _tag3_condIsNull = query.IsNull(13); var _tag3_cond = query.GetText(13);
+var _noteIsNull = query.IsNull(14); var _note = query.GetText(14);
 				
-                value = new AiDeckElfWeak(card_id, x0, y0, y1, x2, y2, x3, y3, x4, y4, x5, y5, x6, y6, x7, y7, x8, y8, x9, y9, x10, y10, x11, y11, x12, y12, x13, y13, x14);
+                value = new AiDeckElfWeak(card_id, _card_name, _card_num, _battleBonusIsNull, _battleBonus, _playBonusIsNull, _playBonus, _priorityIsNull, _priority, _tag1_typeIsNull, _tag1_type, _tag1_argIsNull, _tag1_arg, _tag1_condIsNull, _tag1_cond, _tag2_typeIsNull, _tag2_type, _tag2_argIsNull, _tag2_arg, _tag2_condIsNull, _tag2_cond, _tag3_typeIsNull, _tag3_type, _tag3_argIsNull, _tag3_arg, _tag3_condIsNull, _tag3_cond, _noteIsNull, _note);
             }
             else
             {
@@ -356,26 +356,26 @@ var y13 = query.IsNull(14); var x14 = query.GetText(14);
             {
                 while (query.Step())
                 {
-                    var y0 = query.GetInt(0);
-var x1 = query.GetText(1); 
-var y1 = query.GetInt(2);
-var y2 = query.IsNull(3); var x3 = query.GetText(3);
-var y3 = query.IsNull(4); var x4 = query.GetText(4);
-var y4 = query.IsNull(5); var x5 = query.GetText(5);
-var y5 = query.IsNull(6); var x6 = query.GetText(6);
-var y6 = query.IsNull(7); var x7 = query.GetText(7);
-var y7 = query.IsNull(8); var x8 = query.GetText(8);
-var y8 = query.IsNull(9); var x9 = query.GetText(9);
-var y9 = query.IsNull(10); var x10 = query.GetText(10);
-var y10 = query.IsNull(11); var x11 = query.GetText(11);
-var y11 = query.IsNull(12); var x12 = query.GetText(12);
-var y12 = query.IsNull(13); var x13 = query.GetText(13);
-var y13 = query.IsNull(14); var x14 = query.GetText(14);
-var y14 = query.IsNull(15); var x15 = query.GetText(15);
+                    var _card_id = query.GetInt(0);
+var _card_name = query.GetText(1); 
+var _card_num = query.GetInt(2);
+var _battleBonusIsNull = query.IsNull(3); var _battleBonus = query.GetText(3);
+var _playBonusIsNull = query.IsNull(4); var _playBonus = query.GetText(4);
+var _priorityIsNull = query.IsNull(5); var _priority = query.GetText(5);
+var _tag1_typeIsNull = query.IsNull(6); var _tag1_type = query.GetText(6);
+var _tag1_argIsNull = query.IsNull(7); var _tag1_arg = query.GetText(7);
+var _tag1_condIsNull = query.IsNull(8); var _tag1_cond = query.GetText(8);
+var _tag2_typeIsNull = query.IsNull(9); var _tag2_type = query.GetText(9);
+var _tag2_argIsNull = query.IsNull(10); var _tag2_arg = query.GetText(10);
+var _tag2_condIsNull = query.IsNull(11); var _tag2_cond = query.GetText(11);
+var _tag3_typeIsNull = query.IsNull(12); var _tag3_type = query.GetText(12);
+var _tag3_argIsNull = query.IsNull(13); var _tag3_arg = query.GetText(13);
+var _tag3_condIsNull = query.IsNull(14); var _tag3_cond = query.GetText(14);
+var _noteIsNull = query.IsNull(15); var _note = query.GetText(15);
 					
-                    var key = y0;
+                    var key = _card_id;
                     
-                    var value = new AiDeckElfWeak(y0, x1, y1, y2, x3, y3, x4, y4, x5, y5, x6, y6, x7, y7, x8, y8, x9, y9, x10, y10, x11, y11, x12, y12, x13, y13, x14, y14, x15);
+                    var value = new AiDeckElfWeak(_card_id, _card_name, _card_num, _battleBonusIsNull, _battleBonus, _playBonusIsNull, _playBonus, _priorityIsNull, _priority, _tag1_typeIsNull, _tag1_type, _tag1_argIsNull, _tag1_arg, _tag1_condIsNull, _tag1_cond, _tag2_typeIsNull, _tag2_type, _tag2_argIsNull, _tag2_arg, _tag2_condIsNull, _tag2_cond, _tag3_typeIsNull, _tag3_type, _tag3_argIsNull, _tag3_arg, _tag3_condIsNull, _tag3_cond, _noteIsNull, _note);
                     
                     if (this._dictionary.ContainsKey(key) == false)
                     {

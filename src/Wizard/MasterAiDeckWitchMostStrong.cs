@@ -103,23 +103,23 @@ namespace Wizard
 
 			AiDeckWitchMostStrong o = null;
 			if (s.Step()) {
-				string v1 = s.GetText(0);
-				int v2 = s.GetInt(1);
-				bool a3 = s.IsNull(2); string v3 = s.GetText(2);
-				bool a4 = s.IsNull(3); string v4 = s.GetText(3);
-				bool a5 = s.IsNull(4); string v5 = s.GetText(4);
-				bool a6 = s.IsNull(5); string v6 = s.GetText(5);
-				bool a7 = s.IsNull(6); string v7 = s.GetText(6);
-				bool a8 = s.IsNull(7); string v8 = s.GetText(7);
-				bool a9 = s.IsNull(8); string v9 = s.GetText(8);
-				bool a10 = s.IsNull(9); string v10 = s.GetText(9);
-				bool a11 = s.IsNull(10); string v11 = s.GetText(10);
-				bool a12 = s.IsNull(11); string v12 = s.GetText(11);
-				bool a13 = s.IsNull(12); string v13 = s.GetText(12);
-				bool a14 = s.IsNull(13); string v14 = s.GetText(13);
-				bool a15 = s.IsNull(14); string v15 = s.GetText(14);
+				string _card_name = s.GetText(0);
+				int _card_num = s.GetInt(1);
+				bool _battleBonusIsNull = s.IsNull(2); string _battleBonus = s.GetText(2);
+				bool _playBonusIsNull = s.IsNull(3); string _playBonus = s.GetText(3);
+				bool _priorityIsNull = s.IsNull(4); string _priority = s.GetText(4);
+				bool _tag1_typeIsNull = s.IsNull(5); string _tag1_type = s.GetText(5);
+				bool _tag1_argIsNull = s.IsNull(6); string _tag1_arg = s.GetText(6);
+				bool _tag1_condIsNull = s.IsNull(7); string _tag1_cond = s.GetText(7);
+				bool _tag2_typeIsNull = s.IsNull(8); string _tag2_type = s.GetText(8);
+				bool _tag2_argIsNull = s.IsNull(9); string _tag2_arg = s.GetText(9);
+				bool _tag2_condIsNull = s.IsNull(10); string _tag2_cond = s.GetText(10);
+				bool _tag3_typeIsNull = s.IsNull(11); string _tag3_type = s.GetText(11);
+				bool _tag3_argIsNull = s.IsNull(12); string _tag3_arg = s.GetText(12);
+				bool _tag3_condIsNull = s.IsNull(13); string _tag3_cond = s.GetText(13);
+				bool _noteIsNull = s.IsNull(14); string _note = s.GetText(14);
 
-				o = new AiDeckWitchMostStrong(card_id, v1, v2, a3, v3, a4, v4, a5, v5, a6, v6, a7, v7, a8, v8, a9, v9, a10, v10, a11, v11, a12, v12, a13, v13, a14, v14, a15, v15);
+				o = new AiDeckWitchMostStrong(card_id, _card_name, _card_num, _battleBonusIsNull, _battleBonus, _playBonusIsNull, _playBonus, _priorityIsNull, _priority, _tag1_typeIsNull, _tag1_type, _tag1_argIsNull, _tag1_arg, _tag1_condIsNull, _tag1_cond, _tag2_typeIsNull, _tag2_type, _tag2_argIsNull, _tag2_arg, _tag2_condIsNull, _tag2_cond, _tag3_typeIsNull, _tag3_type, _tag3_argIsNull, _tag3_arg, _tag3_condIsNull, _tag3_cond, _noteIsNull, _note);
 			} else {
 				Debug.Log(string.Format("Item not found: {0}", card_id));
 			}
@@ -141,25 +141,25 @@ namespace Wizard
 		{
 			using (var q = _db.GetSelectAllQuery_AiDeckWitchMostStrong()) {
 			    while(q.Step()) {
-				    int v1 = q.GetInt(0);
-					string v2 = q.GetText(1);
-					int v3 = q.GetInt(2);
-				bool a4 = q.IsNull(3); string v4 = q.GetText(3);
-				bool a5 = q.IsNull(4); string v5 = q.GetText(4);
-				bool a6 = q.IsNull(5); string v6 = q.GetText(5);
-				bool a7 = q.IsNull(6); string v7 = q.GetText(6);
-				bool a8 = q.IsNull(7); string v8 = q.GetText(7);
-				bool a9 = q.IsNull(8); string v9 = q.GetText(8);
-				bool a10 = q.IsNull(9); string v10 = q.GetText(9);
-				bool a11 = q.IsNull(10); string v11 = q.GetText(10);
-				bool a12 = q.IsNull(11); string v12 = q.GetText(11);
-				bool a13 = q.IsNull(12); string v13 = q.GetText(12);
-				bool a14 = q.IsNull(13); string v14 = q.GetText(13);
-				bool a15 = q.IsNull(14); string v15 = q.GetText(14);
-				bool a16 = q.IsNull(15); string v16 = q.GetText(15);
+				    int _card_id = q.GetInt(0);
+					string _card_name = q.GetText(1);
+					int _card_num = q.GetInt(2);
+				bool _battleBonusIsNull = q.IsNull(3); string _battleBonus = q.GetText(3);
+				bool _playBonusIsNull = q.IsNull(4); string _playBonus = q.GetText(4);
+				bool _priorityIsNull = q.IsNull(5); string _priority = q.GetText(5);
+				bool _tag1_typeIsNull = q.IsNull(6); string _tag1_type = q.GetText(6);
+				bool _tag1_argIsNull = q.IsNull(7); string _tag1_arg = q.GetText(7);
+				bool _tag1_condIsNull = q.IsNull(8); string _tag1_cond = q.GetText(8);
+				bool _tag2_typeIsNull = q.IsNull(9); string _tag2_type = q.GetText(9);
+				bool _tag2_argIsNull = q.IsNull(10); string _tag2_arg = q.GetText(10);
+				bool _tag2_condIsNull = q.IsNull(11); string _tag2_cond = q.GetText(11);
+				bool _tag3_typeIsNull = q.IsNull(12); string _tag3_type = q.GetText(12);
+				bool _tag3_argIsNull = q.IsNull(13); string _tag3_arg = q.GetText(13);
+				bool _tag3_condIsNull = q.IsNull(14); string _tag3_cond = q.GetText(14);
+				bool _noteIsNull = q.IsNull(15); string _note = q.GetText(15);
 
-					int k = v1;
-					AiDeckWitchMostStrong o = new AiDeckWitchMostStrong(v1, v2, v3, a4, v4, a5, v5, a6, v6, a7, v7, a8, v8, a9, v9, a10, v10, a11, v11, a12, v12, a13, v13, a14, v14, a15, v15, a16, v16);
+					int k = _card_id;
+					AiDeckWitchMostStrong o = new AiDeckWitchMostStrong(_card_id, _card_name, _card_num, _battleBonusIsNull, _battleBonus, _playBonusIsNull, _playBonus, _priorityIsNull, _priority, _tag1_typeIsNull, _tag1_type, _tag1_argIsNull, _tag1_arg, _tag1_condIsNull, _tag1_cond, _tag2_typeIsNull, _tag2_type, _tag2_argIsNull, _tag2_arg, _tag2_condIsNull, _tag2_cond, _tag3_typeIsNull, _tag3_type, _tag3_argIsNull, _tag3_arg, _tag3_condIsNull, _tag3_cond, _noteIsNull, _note);
 					if (!_dictionary.ContainsKey(k)) {
 						_dictionary.Add(k, o);
 					}
