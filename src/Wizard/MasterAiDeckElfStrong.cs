@@ -91,7 +91,7 @@ namespace Wizard
                         
             AiDeckElfStrong data = null;
             if(q.Step()){
-                var _card_id = q.GetText(0);
+                var _card_name = q.GetText(0);
                 var _card_num = q.GetInt(1);
                 var _battleBonusIsNull = q.IsNull(2);
                 var _battleBonus = q.GetText(2);
@@ -119,7 +119,7 @@ namespace Wizard
                 var _tag3_cond = q.GetText(13);
                 var _noteIsNull = q.IsNull(14);
                 var _note = q.GetText(14);
-                data = new AiDeckElfStrong(card_id, _card_id, _card_num, _battleBonusIsNull, _battleBonus, _playBonusIsNull, _playBonus, _priorityIsNull, _priority, _tag1_typeIsNull, _tag1_type, _tag1_argIsNull, _tag1_arg, _tag1_condIsNull, _tag1_cond, _tag2_typeIsNull, _tag2_type, _tag2_argIsNull, _tag2_arg, _tag2_condIsNull, _tag2_cond, _tag3_typeIsNull, _tag3_type, _tag3_argIsNull, _tag3_arg, _tag3_condIsNull, _tag3_cond, _noteIsNull, _note);
+                data = new AiDeckElfStrong(card_id, _card_name, _card_num, _battleBonusIsNull, _battleBonus, _playBonusIsNull, _playBonus, _priorityIsNull, _priority, _tag1_typeIsNull, _tag1_type, _tag1_argIsNull, _tag1_arg, _tag1_condIsNull, _tag1_cond, _tag2_typeIsNull, _tag2_type, _tag2_argIsNull, _tag2_arg, _tag2_condIsNull, _tag2_cond, _tag3_typeIsNull, _tag3_type, _tag3_argIsNull, _tag3_arg, _tag3_condIsNull, _tag3_cond, _noteIsNull, _note);
             }
             else {
                 UnityEngine.Debug.Log("Item not found: " + card_id);
@@ -144,7 +144,7 @@ namespace Wizard
             {
                 while (q.Step()){
                     var card_id = q.GetInt(0);
-                    var _card_id = q.GetText(1);
+                    var _card_name = q.GetText(1);
                     var _card_num = q.GetInt(2);
                     var _battleBonusIsNull = q.IsNull(3);
                     var _battleBonus = q.GetText(3);
@@ -174,7 +174,7 @@ namespace Wizard
                     var _note = q.GetText(15);
                     
                     var key = card_id;
-                    var data = new AiDeckElfStrong(card_id, _card_id, _card_num, _battleBonusIsNull, _battleBonus, _playBonusIsNull, _playBonus, _priorityIsNull, _priority, _tag1_typeIsNull, _tag1_type, _tag1_argIsNull, _tag1_arg, _tag1_condIsNull, _tag1_cond, _tag2_typeIsNull, _tag2_type, _tag2_argIsNull, _tag2_arg, _tag2_condIsNull, _tag2_cond, _tag3_typeIsNull, _tag3_type, _tag3_argIsNull, _tag3_arg, _tag3_condIsNull, _tag3_cond, _noteIsNull, _note);
+                    var data = new AiDeckElfStrong(card_id, _card_name, _card_num, _battleBonusIsNull, _battleBonus, _playBonusIsNull, _playBonus, _priorityIsNull, _priority, _tag1_typeIsNull, _tag1_type, _tag1_argIsNull, _tag1_arg, _tag1_condIsNull, _tag1_cond, _tag2_typeIsNull, _tag2_type, _tag2_argIsNull, _tag2_arg, _tag2_condIsNull, _tag2_cond, _tag3_typeIsNull, _tag3_type, _tag3_argIsNull, _tag3_arg, _tag3_condIsNull, _tag3_cond, _noteIsNull, _note);
 
 
                     if (!_dictionary.ContainsKey(key))

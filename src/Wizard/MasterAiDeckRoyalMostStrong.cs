@@ -88,7 +88,7 @@ namespace Wizard {
 			AiDeckRoyalMostStrong result = null;
 			if (q.Step()) {
                 {
-                	string _card_id = q.GetText(0);
+                	string _card_name = q.GetText(0);
 
                 	int _card_num = q.GetInt(1);
 
@@ -131,7 +131,7 @@ namespace Wizard {
 					bool _noteIsNull = q.IsNull(14);
 					string _note = q.GetText(14);
 
-                	result = new AiDeckRoyalMostStrong( card_id, _card_id, _card_num, _battleBonusIsNull, _battleBonus, _playBonusIsNull, _playBonus, _priorityIsNull, _priority, _tag1_typeIsNull, _tag1_type, _tag1_argIsNull, _tag1_arg, _tag1_condIsNull, _tag1_cond, _tag2_typeIsNull, _tag2_type, _tag2_argIsNull, _tag2_arg, _tag2_condIsNull, _tag2_cond, _tag3_typeIsNull, _tag3_type, _tag3_argIsNull, _tag3_arg, _tag3_condIsNull, _tag3_cond, _noteIsNull, _note);
+                	result = new AiDeckRoyalMostStrong( card_id, _card_name, _card_num, _battleBonusIsNull, _battleBonus, _playBonusIsNull, _playBonus, _priorityIsNull, _priority, _tag1_typeIsNull, _tag1_type, _tag1_argIsNull, _tag1_arg, _tag1_condIsNull, _tag1_cond, _tag2_typeIsNull, _tag2_type, _tag2_argIsNull, _tag2_arg, _tag2_condIsNull, _tag2_cond, _tag3_typeIsNull, _tag3_type, _tag3_argIsNull, _tag3_arg, _tag3_condIsNull, _tag3_cond, _noteIsNull, _note);
 				}
             } else {
                 Debug.Log(string.Format("Item not found: {0}", card_id));
@@ -152,7 +152,7 @@ namespace Wizard {
             using (Sqlite3Plugin.Query q = _db.GetSelectAllQuery_AiDeckRoyalMostStrong()) {
                 while (q.Step()) {
                 int k_card_id = q.GetInt(0);
-                string _card_id = q.GetText(1);
+                string _card_name = q.GetText(1);
 
                 int _card_num = q.GetInt(2);
 
@@ -196,7 +196,7 @@ namespace Wizard {
 					string _note = q.GetText(15);
 
                 int key = k_card_id;
-                var value = new AiDeckRoyalMostStrong(k_card_id, _card_id, _card_num,  _battleBonusIsNull, _battleBonus, _playBonusIsNull, _playBonus, _priorityIsNull, _priority, _tag1_typeIsNull, _tag1_type, _tag1_argIsNull, _tag1_arg, _tag1_condIsNull, _tag1_cond, _tag2_typeIsNull, _tag2_type, _tag2_argIsNull, _tag2_arg, _tag2_condIsNull, _tag2_cond, _tag3_typeIsNull, _tag3_type, _tag3_argIsNull, _tag3_arg, _tag3_condIsNull, _tag3_cond, _noteIsNull, _note);
+                var value = new AiDeckRoyalMostStrong(k_card_id, _card_name, _card_num,  _battleBonusIsNull, _battleBonus, _playBonusIsNull, _playBonus, _priorityIsNull, _priority, _tag1_typeIsNull, _tag1_type, _tag1_argIsNull, _tag1_arg, _tag1_condIsNull, _tag1_cond, _tag2_typeIsNull, _tag2_type, _tag2_argIsNull, _tag2_arg, _tag2_condIsNull, _tag2_cond, _tag3_typeIsNull, _tag3_type, _tag3_argIsNull, _tag3_arg, _tag3_condIsNull, _tag3_cond, _noteIsNull, _note);
                 if (!_dictionary.ContainsKey(key)) {
                     _dictionary.Add(key, value);
                 }
