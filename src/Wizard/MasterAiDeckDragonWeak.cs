@@ -115,62 +115,62 @@ namespace Wizard
             {
                 string query_card_name = query.GetText(0);
                 int query_card_num = query.GetInt(1);
-                bool nn_battleBonus = query.IsNull(2);
+                bool query_battleBonusIsNull = query.IsNull(2);
                 string query_battleBonus = query.GetText(2);
-                bool nn_playBonus = query.IsNull(3);
+                bool query_playBonusIsNull = query.IsNull(3);
                 string query_playBonus = query.GetText(3);
-                bool nn_priority = query.IsNull(4);
+                bool query_priorityIsNull = query.IsNull(4);
                 string query_priority = query.GetText(4);
-                bool nn_tag1_type = query.IsNull(5);
+                bool query_tag1_typeIsNull = query.IsNull(5);
                 string query_tag1_type = query.GetText(5);
-                bool nn_tag1_arg = query.IsNull(6);
+                bool query_tag1_argIsNull = query.IsNull(6);
                 string query_tag1_arg = query.GetText(6);
-                bool nn_tag1_cond = query.IsNull(7);
+                bool query_tag1_condIsNull = query.IsNull(7);
                 string query_tag1_cond = query.GetText(7);
-                bool nn_tag2_type = query.IsNull(8);
+                bool query_tag2_typeIsNull = query.IsNull(8);
                 string query_tag2_type = query.GetText(8);
-                bool nn_tag2_arg = query.IsNull(9);
+                bool query_tag2_argIsNull = query.IsNull(9);
                 string query_tag2_arg = query.GetText(9);
-                bool nn_tag2_cond = query.IsNull(10);
+                bool query_tag2_condIsNull = query.IsNull(10);
                 string query_tag2_cond = query.GetText(10);
-                bool nn_tag3_type = query.IsNull(11);
+                bool query_tag3_typeIsNull = query.IsNull(11);
                 string query_tag3_type = query.GetText(11);
-                bool nn_tag3_arg = query.IsNull(12);
+                bool query_tag3_argIsNull = query.IsNull(12);
                 string query_tag3_arg = query.GetText(12);
-                bool nn_tag3_cond = query.IsNull(13);
+                bool query_tag3_condIsNull = query.IsNull(13);
                 string query_tag3_cond = query.GetText(13);
-                bool nn_note = query.IsNull(14);
+                bool query_noteIsNull = query.IsNull(14);
                 string query_note = query.GetText(14);
 
                 value = new AiDeckDragonWeak(
                     card_id,
                     query_card_name,
                     query_card_num,
-                    nn_battleBonus,
+                    query_battleBonusIsNull,
                     query_battleBonus,
-                    nn_playBonus,
+                    query_playBonusIsNull,
                     query_playBonus,
-                    nn_priority,
+                    query_priorityIsNull,
                     query_priority,
-                    nn_tag1_type,
+                    query_tag1_typeIsNull,
                     query_tag1_type,
-                    nn_tag1_arg,
+                    query_tag1_argIsNull,
                     query_tag1_arg,
-                    nn_tag1_cond,
+                    query_tag1_condIsNull,
                     query_tag1_cond,
-                    nn_tag2_type,
+                    query_tag2_typeIsNull,
                     query_tag2_type,
-                    nn_tag2_arg,
+                    query_tag2_argIsNull,
                     query_tag2_arg,
-                    nn_tag2_cond,
+                    query_tag2_condIsNull,
                     query_tag2_cond,
-                    nn_tag3_type,
+                    query_tag3_typeIsNull,
                     query_tag3_type,
-                    nn_tag3_arg,
+                    query_tag3_argIsNull,
                     query_tag3_arg,
-                    nn_tag3_cond,
+                    query_tag3_condIsNull,
                     query_tag3_cond,
-                    nn_note,
+                    query_noteIsNull,
                     query_note
                 );
             }
@@ -205,34 +205,34 @@ namespace Wizard
                     int query_card_id = query.GetInt(0);
                     string query_card_name = query.GetText(1);
                     int query_card_num = query.GetInt(2);
-                    bool nn_battleBonus = query.IsNull(3);
+                    bool query_battleBonusIsNull = query.IsNull(3);
                     string query_battleBonus = query.GetText(3);
-                    bool nn_playBonus = query.IsNull(4);
+                    bool query_playBonusIsNull = query.IsNull(4);
                     string query_playBonus = query.GetText(4);
-                    bool nn_priority = query.IsNull(5);
+                    bool query_priorityIsNull = query.IsNull(5);
                     string query_priority = query.GetText(5);
-                    bool nn_tag1_type = query.IsNull(6);
+                    bool query_tag1_typeIsNull = query.IsNull(6);
                     string query_tag1_type = query.GetText(6);
-                    bool nn_tag1_arg = query.IsNull(7);
+                    bool query_tag1_argIsNull = query.IsNull(7);
                     string query_tag1_arg = query.GetText(7);
-                    bool nn_tag1_cond = query.IsNull(8);
+                    bool query_tag1_condIsNull = query.IsNull(8);
                     string query_tag1_cond = query.GetText(8);
-                    bool nn_tag2_type = query.IsNull(9);
+                    bool query_tag2_typeIsNull = query.IsNull(9);
                     string query_tag2_type = query.GetText(9);
-                    bool nn_tag2_arg = query.IsNull(10);
+                    bool query_tag2_argIsNull = query.IsNull(10);
                     string query_tag2_arg = query.GetText(10);
-                    bool nn_tag2_cond = query.IsNull(11);
+                    bool query_tag2_condIsNull = query.IsNull(11);
                     string query_tag2_cond = query.GetText(11);
-                    bool nn_tag3_type = query.IsNull(12);
+                    bool query_tag3_typeIsNull = query.IsNull(12);
                     string query_tag3_type = query.GetText(12);
-                    bool nn_tag3_arg = query.IsNull(13);
+                    bool query_tag3_argIsNull = query.IsNull(13);
                     string query_tag3_arg = query.GetText(13);
-                    bool nn_tag3_cond = query.IsNull(14);
+                    bool query_tag3_condIsNull = query.IsNull(14);
                     string query_tag3_cond = query.GetText(14);
-                    bool nn_note = query.IsNull(15);
+                    bool query_noteIsNull = query.IsNull(15);
                     string query_note = query.GetText(15);
                     int key = query_card_id;
-                    var entry = new AiDeckDragonWeak(query_card_id, query_card_name, query_card_num, nn_battleBonus, query_battleBonus, nn_playBonus, query_playBonus, nn_priority, query_priority, nn_tag1_type, query_tag1_type, nn_tag1_arg, query_tag1_arg, nn_tag1_cond, query_tag1_cond, nn_tag2_type, query_tag2_type, nn_tag2_arg, query_tag2_arg, nn_tag2_cond, query_tag2_cond, nn_tag3_type, query_tag3_type, nn_tag3_arg, query_tag3_arg, nn_tag3_cond, query_tag3_cond, nn_note, query_note);
+                    var entry = new AiDeckDragonWeak(query_card_id, query_card_name, query_card_num, query_battleBonusIsNull, query_battleBonus, query_playBonusIsNull, query_playBonus, query_priorityIsNull, query_priority, query_tag1_typeIsNull, query_tag1_type, query_tag1_argIsNull, query_tag1_arg, query_tag1_condIsNull, query_tag1_cond, query_tag2_typeIsNull, query_tag2_type, query_tag2_argIsNull, query_tag2_arg, query_tag2_condIsNull, query_tag2_cond, query_tag3_typeIsNull, query_tag3_type, query_tag3_argIsNull, query_tag3_arg, query_tag3_condIsNull, query_tag3_cond, query_noteIsNull, query_note);
 
                     if (!_dictionary.ContainsKey(key))
                     {

@@ -118,34 +118,34 @@ namespace Wizard
       {
         var _card_name = query.GetText(0);
         var _card_num = query.GetInt(1);
-        var IS_battleBonus = query.IsNull(2);
+        var _battleBonusIsNull = query.IsNull(2);
         var _battleBonus = query.GetText(2);
-        var IS_playBonus = query.IsNull(3);
+        var _playBonusIsNull = query.IsNull(3);
         var _playBonus = query.GetText(3);
-        var IS_priority = query.IsNull(4);
+        var _priorityIsNull = query.IsNull(4);
         var _priority = query.GetText(4);
-        var IS_tag1_type = query.IsNull(5);
+        var _tag1_typeIsNull = query.IsNull(5);
         var _tag1_type = query.GetText(5);
-        var IS_tag1_arg = query.IsNull(6);
+        var _tag1_argIsNull = query.IsNull(6);
         var _tag1_arg = query.GetText(6);
-        var IS_tag1_cond = query.IsNull(7);
+        var _tag1_condIsNull = query.IsNull(7);
         var _tag1_cond = query.GetText(7);
-        var IS_tag2_type = query.IsNull(8);
+        var _tag2_typeIsNull = query.IsNull(8);
         var _tag2_type = query.GetText(8);
-        var IS_tag2_arg = query.IsNull(9);
+        var _tag2_argIsNull = query.IsNull(9);
         var _tag2_arg = query.GetText(9);
-        var IS_tag2_cond = query.IsNull(10);
+        var _tag2_condIsNull = query.IsNull(10);
         var _tag2_cond = query.GetText(10);
-        var IS_tag3_type = query.IsNull(11);
+        var _tag3_typeIsNull = query.IsNull(11);
         var _tag3_type = query.GetText(11);
-        var IS_tag3_arg = query.IsNull(12);
+        var _tag3_argIsNull = query.IsNull(12);
         var _tag3_arg = query.GetText(12);
-        var IS_tag3_cond = query.IsNull(13);
+        var _tag3_condIsNull = query.IsNull(13);
         var _tag3_cond = query.GetText(13);
-        var IS_note = query.IsNull(14);
+        var _noteIsNull = query.IsNull(14);
         var _note = query.GetText(14);
 
-        _ret = new AiDeckNecromanceStrong(card_id, _card_name, _card_num, IS_battleBonus, _battleBonus, IS_playBonus, _playBonus, IS_priority, _priority, IS_tag1_type, _tag1_type, IS_tag1_arg, _tag1_arg, IS_tag1_cond, _tag1_cond, IS_tag2_type, _tag2_type, IS_tag2_arg, _tag2_arg, IS_tag2_cond, _tag2_cond, IS_tag3_type, _tag3_type, IS_tag3_arg, _tag3_arg, IS_tag3_cond, _tag3_cond, IS_note, _note);
+        _ret = new AiDeckNecromanceStrong(card_id, _card_name, _card_num, _battleBonusIsNull, _battleBonus, _playBonusIsNull, _playBonus, _priorityIsNull, _priority, _tag1_typeIsNull, _tag1_type, _tag1_argIsNull, _tag1_arg, _tag1_condIsNull, _tag1_cond, _tag2_typeIsNull, _tag2_type, _tag2_argIsNull, _tag2_arg, _tag2_condIsNull, _tag2_cond, _tag3_typeIsNull, _tag3_type, _tag3_argIsNull, _tag3_arg, _tag3_condIsNull, _tag3_cond, _noteIsNull, _note);
       }
       else
       {
@@ -175,35 +175,35 @@ namespace Wizard
           var card_id = query.GetInt(0);
           var card_name = query.GetText(1);
           var card_num = query.GetInt(2);
-          var IS_battleBonus = query.IsNull(3);
+          var _battleBonusIsNull = query.IsNull(3);
           var battleBonus = query.GetText(3);
-          var IS_playBonus = query.IsNull(4);
+          var _playBonusIsNull = query.IsNull(4);
           var playBonus = query.GetText(4);
-          var IS_priority = query.IsNull(5);
+          var _priorityIsNull = query.IsNull(5);
           var priority = query.GetText(5);
-          var IS_tag1_type = query.IsNull(6);
+          var _tag1_typeIsNull = query.IsNull(6);
           var tag1_type = query.GetText(6);
-          var IS_tag1_arg = query.IsNull(7);
+          var _tag1_argIsNull = query.IsNull(7);
           var tag1_arg = query.GetText(7);
-          var IS_tag1_cond = query.IsNull(8);
+          var _tag1_condIsNull = query.IsNull(8);
           var tag1_cond = query.GetText(8);
-          var IS_tag2_type = query.IsNull(9);
+          var _tag2_typeIsNull = query.IsNull(9);
           var tag2_type = query.GetText(9);
-          var IS_tag2_arg = query.IsNull(10);
+          var _tag2_argIsNull = query.IsNull(10);
           var tag2_arg = query.GetText(10);
-          var IS_tag2_cond = query.IsNull(11);
+          var _tag2_condIsNull = query.IsNull(11);
           var tag2_cond = query.GetText(11);
-          var IS_tag3_type = query.IsNull(12);
+          var _tag3_typeIsNull = query.IsNull(12);
           var tag3_type = query.GetText(12);
-          var IS_tag3_arg = query.IsNull(13);
+          var _tag3_argIsNull = query.IsNull(13);
           var tag3_arg = query.GetText(13);
-          var IS_tag3_cond = query.IsNull(14);
+          var _tag3_condIsNull = query.IsNull(14);
           var tag3_cond = query.GetText(14);
-          var IS_note = query.IsNull(15);
+          var _noteIsNull = query.IsNull(15);
           var note = query.GetText(15);
 
           var _key = card_id;
-          var _value = new AiDeckNecromanceStrong(card_id, card_name, card_num, IS_battleBonus, battleBonus, IS_playBonus, playBonus, IS_priority, priority, IS_tag1_type, tag1_type, IS_tag1_arg, tag1_arg, IS_tag1_cond, tag1_cond, IS_tag2_type, tag2_type, IS_tag2_arg, tag2_arg, IS_tag2_cond, tag2_cond, IS_tag3_type, tag3_type, IS_tag3_arg, tag3_arg, IS_tag3_cond, tag3_cond, IS_note, note);
+          var _value = new AiDeckNecromanceStrong(card_id, card_name, card_num, _battleBonusIsNull, battleBonus, _playBonusIsNull, playBonus, _priorityIsNull, priority, _tag1_typeIsNull, tag1_type, _tag1_argIsNull, tag1_arg, _tag1_condIsNull, tag1_cond, _tag2_typeIsNull, tag2_type, _tag2_argIsNull, tag2_arg, _tag2_condIsNull, tag2_cond, _tag3_typeIsNull, tag3_type, _tag3_argIsNull, tag3_arg, _tag3_condIsNull, tag3_cond, _noteIsNull, note);
 
           if (!_dictionary.ContainsKey(_key))
           {
