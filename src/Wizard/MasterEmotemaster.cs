@@ -135,104 +135,104 @@ namespace Wizard {
 
             if (query.Step())
             {
-                var is_null0 = query.IsNull(0);
-                var val0 = query.GetText(0);
-                var is_null1 = query.IsNull(1);
-                var val1 = query.GetText(1);
-                var is_null2 = query.IsNull(2);
-                var val2 = query.GetText(2);
-                var is_null3 = query.IsNull(3);
-                var val3 = query.GetText(3);
-                var is_null4 = query.IsNull(4);
-                var val4 = query.GetText(4);
-                var is_null5 = query.IsNull(5);
-                var val5 = query.GetText(5);
-                var is_null6 = query.IsNull(6);
-                var val6 = query.GetText(6);
-                var is_null7 = query.IsNull(7);
-                var val7 = query.GetText(7);
-                var is_null8 = query.IsNull(8);
-                var val8 = query.GetText(8);
-                var is_null9 = query.IsNull(9);
-                var val9 = query.GetText(9);
-                var is_null10 = query.IsNull(10);
-                var val10 = query.GetText(10);
-                var is_null11 = query.IsNull(11);
-                var val11 = query.GetText(11);
-                var is_null12 = query.IsNull(12);
-                var val12 = query.GetText(12);
-                var is_null13 = query.IsNull(13);
-                var val13 = query.GetText(13);
-                var is_null14 = query.IsNull(14);
-                var val14 = query.GetText(14);
-                var is_null15 = query.IsNull(15);
-                var val15 = query.GetText(15);
-                var is_null16 = query.IsNull(16);
-                var val16 = query.GetText(16);
-                var is_null17 = query.IsNull(17);
-                var val17 = query.GetText(17);
-                var is_null18 = query.IsNull(18);
-                var val18 = query.GetText(18);
-                var is_null19 = query.IsNull(19);
-                var val19 = query.GetText(19);
-                var is_null20 = query.IsNull(20);
-                var val20 = query.GetText(20);
-                var is_null21 = query.IsNull(21);
-                var val21 = query.GetText(21);
-                var is_null22 = query.IsNull(22);
-                var val22 = query.GetText(22);
-                var is_null23 = query.IsNull(23);
-                var val23 = query.GetText(23);
+                var _emote_name_greetIsNull = query.IsNull(0);
+                var _emote_name_greet = query.GetText(0);
+                var _text_id_greetIsNull = query.IsNull(1);
+                var _text_id_greet = query.GetText(1);
+                var _vo_id_greetIsNull = query.IsNull(2);
+                var _vo_id_greet = query.GetText(2);
+                var _emote_name_thankIsNull = query.IsNull(3);
+                var _emote_name_thank = query.GetText(3);
+                var _text_id_thankIsNull = query.IsNull(4);
+                var _text_id_thank = query.GetText(4);
+                var _vo_id_thankIsNull = query.IsNull(5);
+                var _vo_id_thank = query.GetText(5);
+                var _emote_name_apologyIsNull = query.IsNull(6);
+                var _emote_name_apology = query.GetText(6);
+                var _text_id_apologyIsNull = query.IsNull(7);
+                var _text_id_apology = query.GetText(7);
+                var _vo_id_apologyIsNull = query.IsNull(8);
+                var _vo_id_apology = query.GetText(8);
+                var _emote_name_praiseIsNull = query.IsNull(9);
+                var _emote_name_praise = query.GetText(9);
+                var _text_id_praiseIsNull = query.IsNull(10);
+                var _text_id_praise = query.GetText(10);
+                var _vo_id_praiseIsNull = query.IsNull(11);
+                var _vo_id_praise = query.GetText(11);
+                var _emote_name_surpriseIsNull = query.IsNull(12);
+                var _emote_name_surprise = query.GetText(12);
+                var _text_id_surpriseIsNull = query.IsNull(13);
+                var _text_id_surprise = query.GetText(13);
+                var _vo_id_surpriseIsNull = query.IsNull(14);
+                var _vo_id_surprise = query.GetText(14);
+                var _emote_name_confuseIsNull = query.IsNull(15);
+                var _emote_name_confuse = query.GetText(15);
+                var _text_id_confuseIsNull = query.IsNull(16);
+                var _text_id_confuse = query.GetText(16);
+                var _vo_id_confuseIsNull = query.IsNull(17);
+                var _vo_id_confuse = query.GetText(17);
+                var _emote_name_worryIsNull = query.IsNull(18);
+                var _emote_name_worry = query.GetText(18);
+                var _text_id_worryIsNull = query.IsNull(19);
+                var _text_id_worry = query.GetText(19);
+                var _vo_id_worryIsNull = query.IsNull(20);
+                var _vo_id_worry = query.GetText(20);
+                var _emote_name_provocationIsNull = query.IsNull(21);
+                var _emote_name_provocation = query.GetText(21);
+                var _text_id_provocationIsNull = query.IsNull(22);
+                var _text_id_provocation = query.GetText(22);
+                var _vo_id_provocationIsNull = query.IsNull(23);
+                var _vo_id_provocation = query.GetText(23);
                 record = new Emotemaster(
                     class_chara_id,
-                    is_null0,
-                    val0,
-                    is_null1,
-                    val1,
-                    is_null2,
-                    val2,
-                    is_null3,
-                    val3,
-                    is_null4,
-                    val4,
-                    is_null5,
-                    val5,
-                    is_null6,
-                    val6,
-                    is_null7,
-                    val7,
-                    is_null8,
-                    val8,
-                    is_null9,
-                    val9,
-                    is_null10,
-                    val10,
-                    is_null11,
-                    val11,
-                    is_null12,
-                    val12,
-                    is_null13,
-                    val13,
-                    is_null14,
-                    val14,
-                    is_null15,
-                    val15,
-                    is_null16,
-                    val16,
-                    is_null17,
-                    val17,
-                    is_null18,
-                    val18,
-                    is_null19,
-                    val19,
-                    is_null20,
-                    val20,
-                    is_null21,
-                    val21,
-                    is_null22,
-                    val22,
-                    is_null23,
-                    val23
+                    _emote_name_greetIsNull,
+                    _emote_name_greet,
+                    _text_id_greetIsNull,
+                    _text_id_greet,
+                    _vo_id_greetIsNull,
+                    _vo_id_greet,
+                    _emote_name_thankIsNull,
+                    _emote_name_thank,
+                    _text_id_thankIsNull,
+                    _text_id_thank,
+                    _vo_id_thankIsNull,
+                    _vo_id_thank,
+                    _emote_name_apologyIsNull,
+                    _emote_name_apology,
+                    _text_id_apologyIsNull,
+                    _text_id_apology,
+                    _vo_id_apologyIsNull,
+                    _vo_id_apology,
+                    _emote_name_praiseIsNull,
+                    _emote_name_praise,
+                    _text_id_praiseIsNull,
+                    _text_id_praise,
+                    _vo_id_praiseIsNull,
+                    _vo_id_praise,
+                    _emote_name_surpriseIsNull,
+                    _emote_name_surprise,
+                    _text_id_surpriseIsNull,
+                    _text_id_surprise,
+                    _vo_id_surpriseIsNull,
+                    _vo_id_surprise,
+                    _emote_name_confuseIsNull,
+                    _emote_name_confuse,
+                    _text_id_confuseIsNull,
+                    _text_id_confuse,
+                    _vo_id_confuseIsNull,
+                    _vo_id_confuse,
+                    _emote_name_worryIsNull,
+                    _emote_name_worry,
+                    _text_id_worryIsNull,
+                    _text_id_worry,
+                    _vo_id_worryIsNull,
+                    _vo_id_worry,
+                    _emote_name_provocationIsNull,
+                    _emote_name_provocation,
+                    _text_id_provocationIsNull,
+                    _text_id_provocation,
+                    _vo_id_provocationIsNull,
+                    _vo_id_provocation
                 );
             }
             else
@@ -261,107 +261,107 @@ namespace Wizard {
             {
                 while (query.Step())
                 {
-                    var val0 = query.GetInt(0);
-                    var val1_ucs2null = query.IsNull(1);
-                    var val1 = query.GetText(1);
-                    var val2_ucs2null = query.IsNull(2);
-                    var val2 = query.GetText(2);
-                    var val3_ucs2null = query.IsNull(3);
-                    var val3 = query.GetText(3);
-                    var val4_ucs2null = query.IsNull(4);
-                    var val4 = query.GetText(4);
-                    var val5_ucs2null = query.IsNull(5);
-                    var val5 = query.GetText(5);
-                    var val6_ucs2null = query.IsNull(6);
-                    var val6 = query.GetText(6);
-                    var val7_ucs2null = query.IsNull(7);
-                    var val7 = query.GetText(7);
-                    var val8_ucs2null = query.IsNull(8);
-                    var val8 = query.GetText(8);
-                    var val9_ucs2null = query.IsNull(9);
-                    var val9 = query.GetText(9);
-                    var val10_ucs2null = query.IsNull(10);
-                    var val10 = query.GetText(10);
-                    var val11_ucs2null = query.IsNull(11);
-                    var val11 = query.GetText(11);
-                    var val12_ucs2null = query.IsNull(12);
-                    var val12 = query.GetText(12);
-                    var val13_ucs2null = query.IsNull(13);
-                    var val13 = query.GetText(13);
-                    var val14_ucs2null = query.IsNull(14);
-                    var val14 = query.GetText(14);
-                    var val15_ucs2null = query.IsNull(15);
-                    var val15 = query.GetText(15);
-                    var val16_ucs2null = query.IsNull(16);
-                    var val16 = query.GetText(16);
-                    var val17_ucs2null = query.IsNull(17);
-                    var val17 = query.GetText(17);
-                    var val18_ucs2null = query.IsNull(18);
-                    var val18 = query.GetText(18);
-                    var val19_ucs2null = query.IsNull(19);
-                    var val19 = query.GetText(19);
-                    var val20_ucs2null = query.IsNull(20);
-                    var val20 = query.GetText(20);
-                    var val21_ucs2null = query.IsNull(21);
-                    var val21 = query.GetText(21);
-                    var val22_ucs2null = query.IsNull(22);
-                    var val22 = query.GetText(22);
-                    var val23_ucs2null = query.IsNull(23);
-                    var val23 = query.GetText(23);
-                    var val24_ucs2null = query.IsNull(24);
-                    var val24 = query.GetText(24);
+                    var _class_chara_id = query.GetInt(0);
+                    var _emote_name_greetIsNull = query.IsNull(1);
+                    var _emote_name_greet = query.GetText(1);
+                    var _text_id_greetIsNull = query.IsNull(2);
+                    var _text_id_greet = query.GetText(2);
+                    var _vo_id_greetIsNull = query.IsNull(3);
+                    var _vo_id_greet = query.GetText(3);
+                    var _emote_name_thankIsNull = query.IsNull(4);
+                    var _emote_name_thank = query.GetText(4);
+                    var _text_id_thankIsNull = query.IsNull(5);
+                    var _text_id_thank = query.GetText(5);
+                    var _vo_id_thankIsNull = query.IsNull(6);
+                    var _vo_id_thank = query.GetText(6);
+                    var _emote_name_apologyIsNull = query.IsNull(7);
+                    var _emote_name_apology = query.GetText(7);
+                    var _text_id_apologyIsNull = query.IsNull(8);
+                    var _text_id_apology = query.GetText(8);
+                    var _vo_id_apologyIsNull = query.IsNull(9);
+                    var _vo_id_apology = query.GetText(9);
+                    var _emote_name_praiseIsNull = query.IsNull(10);
+                    var _emote_name_praise = query.GetText(10);
+                    var _text_id_praiseIsNull = query.IsNull(11);
+                    var _text_id_praise = query.GetText(11);
+                    var _vo_id_praiseIsNull = query.IsNull(12);
+                    var _vo_id_praise = query.GetText(12);
+                    var _emote_name_surpriseIsNull = query.IsNull(13);
+                    var _emote_name_surprise = query.GetText(13);
+                    var _text_id_surpriseIsNull = query.IsNull(14);
+                    var _text_id_surprise = query.GetText(14);
+                    var _vo_id_surpriseIsNull = query.IsNull(15);
+                    var _vo_id_surprise = query.GetText(15);
+                    var _emote_name_confuseIsNull = query.IsNull(16);
+                    var _emote_name_confuse = query.GetText(16);
+                    var _text_id_confuseIsNull = query.IsNull(17);
+                    var _text_id_confuse = query.GetText(17);
+                    var _vo_id_confuseIsNull = query.IsNull(18);
+                    var _vo_id_confuse = query.GetText(18);
+                    var _emote_name_worryIsNull = query.IsNull(19);
+                    var _emote_name_worry = query.GetText(19);
+                    var _text_id_worryIsNull = query.IsNull(20);
+                    var _text_id_worry = query.GetText(20);
+                    var _vo_id_worryIsNull = query.IsNull(21);
+                    var _vo_id_worry = query.GetText(21);
+                    var _emote_name_provocationIsNull = query.IsNull(22);
+                    var _emote_name_provocation = query.GetText(22);
+                    var _text_id_provocationIsNull = query.IsNull(23);
+                    var _text_id_provocation = query.GetText(23);
+                    var _vo_id_provocationIsNull = query.IsNull(24);
+                    var _vo_id_provocation = query.GetText(24);
 
-                    var key = val0;
+                    var key = _class_chara_id;
                     var Record = new Emotemaster(
-                        val0,
-                        val1_ucs2null,
-                        val1,
-                        val2_ucs2null,
-                        val2,
-                        val3_ucs2null,
-                        val3,
-                        val4_ucs2null,
-                        val4,
-                        val5_ucs2null,
-                        val5,
-                        val6_ucs2null,
-                        val6,
-                        val7_ucs2null,
-                        val7,
-                        val8_ucs2null,
-                        val8,
-                        val9_ucs2null,
-                        val9,
-                        val10_ucs2null,
-                        val10,
-                        val11_ucs2null,
-                        val11,
-                        val12_ucs2null,
-                        val12,
-                        val13_ucs2null,
-                        val13,
-                        val14_ucs2null,
-                        val14,
-                        val15_ucs2null,
-                        val15,
-                        val16_ucs2null,
-                        val16,
-                        val17_ucs2null,
-                        val17,
-                        val18_ucs2null,
-                        val18,
-                        val19_ucs2null,
-                        val19,
-                        val20_ucs2null,
-                        val20,
-                        val21_ucs2null,
-                        val21,
-                        val22_ucs2null,
-                        val22,
-                        val23_ucs2null,
-                        val23,
-                        val24_ucs2null,
-                        val24
+                        _class_chara_id,
+                        _emote_name_greetIsNull,
+                        _emote_name_greet,
+                        _text_id_greetIsNull,
+                        _text_id_greet,
+                        _vo_id_greetIsNull,
+                        _vo_id_greet,
+                        _emote_name_thankIsNull,
+                        _emote_name_thank,
+                        _text_id_thankIsNull,
+                        _text_id_thank,
+                        _vo_id_thankIsNull,
+                        _vo_id_thank,
+                        _emote_name_apologyIsNull,
+                        _emote_name_apology,
+                        _text_id_apologyIsNull,
+                        _text_id_apology,
+                        _vo_id_apologyIsNull,
+                        _vo_id_apology,
+                        _emote_name_praiseIsNull,
+                        _emote_name_praise,
+                        _text_id_praiseIsNull,
+                        _text_id_praise,
+                        _vo_id_praiseIsNull,
+                        _vo_id_praise,
+                        _emote_name_surpriseIsNull,
+                        _emote_name_surprise,
+                        _text_id_surpriseIsNull,
+                        _text_id_surprise,
+                        _vo_id_surpriseIsNull,
+                        _vo_id_surprise,
+                        _emote_name_confuseIsNull,
+                        _emote_name_confuse,
+                        _text_id_confuseIsNull,
+                        _text_id_confuse,
+                        _vo_id_confuseIsNull,
+                        _vo_id_confuse,
+                        _emote_name_worryIsNull,
+                        _emote_name_worry,
+                        _text_id_worryIsNull,
+                        _text_id_worry,
+                        _vo_id_worryIsNull,
+                        _vo_id_worry,
+                        _emote_name_provocationIsNull,
+                        _emote_name_provocation,
+                        _text_id_provocationIsNull,
+                        _text_id_provocation,
+                        _vo_id_provocationIsNull,
+                        _vo_id_provocation
                     );
 
                     if (!_dictionary.ContainsKey(key))
