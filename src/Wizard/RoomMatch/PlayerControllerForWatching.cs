@@ -654,10 +654,10 @@ namespace Wizard.RoomMatch
                     for (int i = 0; i < datas.Count; ++i)
                     {
                         CardDataModel card = new CardDataModel();
-                        Dictionary<string, object> obj2 = datas[i] as Dictionary<string, object>;
-                        var own = isOwner(Convert.ToInt32(obj2["vid"]));
-                        var index = Convert.ToInt32(obj2["idx"]);
-                        var cardId = Convert.ToInt32(obj2["cardId"]);
+                        Dictionary<string, object> cardInfo = datas[i] as Dictionary<string, object>;
+                        var own = isOwner(Convert.ToInt32(cardInfo["vid"]));
+                        var index = Convert.ToInt32(cardInfo["idx"]);
+                        var cardId = Convert.ToInt32(cardInfo["cardId"]);
 
                         card.Index = index;
                         card.CardId = cardId;
@@ -718,15 +718,15 @@ namespace Wizard.RoomMatch
             object obj;
             if (received.TryGetValue("roomInfo", out obj))
             {
-                Dictionary<string, object> obj2 = obj as Dictionary<string, object>;
-                if (obj2 != null)
+                Dictionary<string, object> roomInfo = obj as Dictionary<string, object>;
+                if (roomInfo != null)
                 {
-                    foreach (string key in obj2.Keys)
+                    foreach (string key in roomInfo.Keys)
                     {
                         int viewerId = Convert.ToInt32(key);
                         if (Target.ViewerId == viewerId)
                         {
-                            state = Convert.ToInt32(obj2[key]);
+                            state = Convert.ToInt32(roomInfo[key]);
                         }
                     }
                 }
@@ -737,38 +737,38 @@ namespace Wizard.RoomMatch
                 object value;
                 if (received.TryGetValue("userInfo", out value))
                 {
-                    Dictionary<string, object> obj2 = value as Dictionary<string, object>;
-                    if (obj2 != null)
+                    Dictionary<string, object> userInfo = value as Dictionary<string, object>;
+                    if (userInfo != null)
                     {
                         info = new OpenRoomBattleWatchTask.UserInfo();
-                        info.viewerId = Convert.ToInt32(obj2["viewerId"]);
-                        info.countryCode = obj2["country_code"].ToString();
-                        info.userName = obj2["userName"].ToString();
-                        info.rank = Convert.ToInt32(obj2["rank"]);
-                        info.battlePoint = Convert.ToInt32(obj2["battlePoint"]);
-                        info.emblemId = Convert.ToInt32(obj2["emblemId"]);
-                        info.degreeId = Convert.ToInt32(obj2["degreeId"]);
+                        info.viewerId = Convert.ToInt32(userInfo["viewerId"]);
+                        info.countryCode = userInfo["country_code"].ToString();
+                        info.userName = userInfo["userName"].ToString();
+                        info.rank = Convert.ToInt32(userInfo["rank"]);
+                        info.battlePoint = Convert.ToInt32(userInfo["battlePoint"]);
+                        info.emblemId = Convert.ToInt32(userInfo["emblemId"]);
+                        info.degreeId = Convert.ToInt32(userInfo["degreeId"]);
                     }
                 }
             }
 
-            object obj3;
-            if (received.TryGetValue("battleNum", out obj3))
+            object battleNum;
+            if (received.TryGetValue("battleNum", out battleNum))
             {
-                m_room.TotalBattleNum = Convert.ToInt32(obj3);
+                m_room.TotalBattleNum = Convert.ToInt32(battleNum);
             }
 
-            object obj4;
-            if (Target.IsOwner && received.TryGetValue("firstTurn", out obj4))
+            object firstTurn;
+            if (Target.IsOwner && received.TryGetValue("firstTurn", out firstTurn))
             {
-                int pickedViewerId = Convert.ToInt32(obj4);
+                int pickedViewerId = Convert.ToInt32(firstTurn);
                 GameMgr.GetIns().GetNetworkUserInfoData().TurnState = DecideFirstUser(pickedViewerId);
             }
 
-            object obj5;
-            if (state >= STATE_READY && received.TryGetValue("uinfoList", out obj5))
+            object uinfoList;
+            if (state >= STATE_READY && received.TryGetValue("uinfoList", out uinfoList))
             {
-                var data = obj5 as List<object>;
+                var data = uinfoList as List<object>;
                 if (data != null)
                 {
                     var addFieldId = new Func<Player, Dictionary<string, object>>(player =>
@@ -778,21 +778,21 @@ namespace Wizard.RoomMatch
                         {
                             return null;
                         }
-                        object obj7;
-                        if (received.TryGetValue("fieldId", out obj7) && !(value.ContainsKey("fieldId")))
+                        object fieldId;
+                        if (received.TryGetValue("fieldId", out fieldId) && !(value.ContainsKey("fieldId")))
                         {
                             if (PlayerPrefsWrapper.GetBool(PlayerPrefsWrapper.SIMPLE_STAGE))
                             {
                                 // デバッグ機能中の簡易フィールドは強制上書き
-                                obj7 = SIMPLE_FIELD_ID;
+                                fieldId = SIMPLE_FIELD_ID;
                             }
-                            value.Add("fieldId", obj7);
+                            value.Add("fieldId", fieldId);
                         }
 
-                        object obj8;
-                        if (received.TryGetValue("seed", out obj8) && !(value.ContainsKey("seed")))
+                        object seed;
+                        if (received.TryGetValue("seed", out seed) && !(value.ContainsKey("seed")))
                         {
-                            value.Add("seed", obj8);
+                            value.Add("seed", seed);
                         }
 
                         if (!value.ContainsKey("rank"))
