@@ -149,44 +149,44 @@ public class MyPageCharaMenu : MonoBehaviour
 		UIEventListener.Get(this.scrollColliderObj).onDragEnd += delegate
 		{
 			this.dragInfoList.Add(new DragInfo(Time.time, GetLastTouchPos().x));
-			int num = this.dragInfoList.Count;
-			int num2 = num - 1;
+			int count = this.dragInfoList.Count;
+			int last = count - 1;
 			this.currentSpeed = 0f;
-			float num3 = Mathf.Abs(this.dragInfoList[num2].time - this.dragInfoList[0].time);
-			if (num3 <= float.Epsilon)
+			float duration = Mathf.Abs(this.dragInfoList[last].time - this.dragInfoList[0].time);
+			if (duration <= float.Epsilon)
 			{
 				return;
 			}
-			float num4 = Mathf.Abs(this.dragInfoList[num2].posX - this.dragInfoList[0].posX);
-			if (num4 <= float.Epsilon)
+			float distance = Mathf.Abs(this.dragInfoList[last].posX - this.dragInfoList[0].posX);
+			if (distance <= float.Epsilon)
 			{
 				return;
 			}
-			float num5 = num4 / num3;
-			if (num5 < this.DragSpeed)
+			float speed = distance / duration;
+			if (speed < this.DragSpeed)
 			{
 				return;
 			}
-			int num6 = 2;
-			if (num2 >= num6)
+			int span = 2;
+			if (last >= span)
 			{
-				num3 = Mathf.Abs(this.dragInfoList[num2].time - this.dragInfoList[num2 - num6].time);
-				if (num3 <= float.Epsilon)
+				duration = Mathf.Abs(this.dragInfoList[last].time - this.dragInfoList[last - span].time);
+				if (duration <= float.Epsilon)
 				{
 					return;
 				}
-				num4 = Mathf.Abs(this.dragInfoList[num2].posX - this.dragInfoList[num2 - num6].posX);
-				if (num4 <= float.Epsilon)
+				distance = Mathf.Abs(this.dragInfoList[last].posX - this.dragInfoList[last - span].posX);
+				if (distance <= float.Epsilon)
 				{
 					return;
 				}
-				num5 = num4 / num3;
-				if (num5 < this.DragSpeed2)
+				speed = distance / duration;
+				if (speed < this.DragSpeed2)
 				{
 					return;
 				}
 			}
-			this.currentSpeed = InitialSpeed * num5 * 0.1f;
+			this.currentSpeed = InitialSpeed * speed * 0.1f;
 			this.currentDeceleration = DecelerationBase;
 		};
 	}
@@ -236,35 +236,35 @@ public class MyPageCharaMenu : MonoBehaviour
 			this.ChangeStateSinkaButton(this.now_index);
 		}
 		Vector3 localPosition = this.scroll.gameObject.transform.localPosition;
-		float num = -4000f;
-		float num2 = num / 360f;
-		float num3 = localPosition.x / num2;
-		float num4 = localPosition.x - ScrollXSize / 2f;
-		while (num4 >= 0f)
+		float circleLength = -4000f;
+		float unitsPerDegree = circleLength / 360f;
+		float angle = localPosition.x / unitsPerDegree;
+		float position = localPosition.x - ScrollXSize / 2f;
+		while (position >= 0f)
 		{
-			num4 += num;
+			position += circleLength;
 		}
-		while (num4 < num)
+		while (position < circleLength)
 		{
-			num4 -= num;
+			position -= circleLength;
 		}
-		int num5 = (int)Mathf.Abs(num4 / ScrollXSize);
-		if (this.oldIndex != num5)
+		int cardIndex = (int)Mathf.Abs(position / ScrollXSize);
+		if (this.oldIndex != cardIndex)
 		{
 			if (!UIManager.GetInstance().isFading() && soundTime <= 0f)
 			{
 				GameMgr.GetIns().GetSoundMgrIns().PlaySe(Se.TYPE.SYS_CARD_SCROLL);
 				soundTime = 0.1f;
 			}
-			now_index = num5;
+			now_index = cardIndex;
 			oldIndex = now_index;
 			this.cardManager.mypageCardMove();
 			ChangeStateSinkaButton(now_index);
 		}
-		if (this.m_beforeCircleAngle != num3)
+		if (this.m_beforeCircleAngle != angle)
 		{
-			this.m_beforeCircleAngle = num3;
-			this.CardMainObj.transform.eulerAngles = new Vector3(0f, num3, 0f);
+			this.m_beforeCircleAngle = angle;
+			this.CardMainObj.transform.eulerAngles = new Vector3(0f, angle, 0f);
 			this.cardManager.SetCardTransform();
 		}
 		if (currentSpeed > 0f)
@@ -278,7 +278,7 @@ public class MyPageCharaMenu : MonoBehaviour
 			}
 			else
 			{
-				ScrollCenterOn(num5, 1f);
+				ScrollCenterOn(cardIndex, 1f);
 			}
 		}
 	}
@@ -345,10 +345,10 @@ public class MyPageCharaMenu : MonoBehaviour
 
 	private void ScrollCenterOn(int index, float springStrength)
 	{
-		float num = this.scrollCenterOnChild.springStrength;
+		float oldStrength = this.scrollCenterOnChild.springStrength;
 		this.scrollCenterOnChild.springStrength = springStrength;
 		this.scrollCenterOnChild.CenterOn(this.caharaTex[index].transform);
-		this.scrollCenterOnChild.springStrength = num;
+		this.scrollCenterOnChild.springStrength = oldStrength;
 	}
 
 	private struct DragInfo
