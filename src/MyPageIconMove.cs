@@ -122,19 +122,19 @@ public class MyPageIconMove : MonoBehaviour
             this.panels = new UIPanel[this.Icons.Length];
             for (int i = 0; i < this.Icons.Length; i++)
             {
-                GameObject gameObject = this.Icons[i];
-                this.panels[i] = gameObject.GetComponent<UIPanel>();
+                GameObject icon = this.Icons[i];
+                this.panels[i] = icon.GetComponent<UIPanel>();
             }
         }
         if (this.Move != MyPageIconMove.Movement.None)
         {
             for (int j = 0; j < this.Icons.Length; j++)
             {
-                GameObject gameObject2 = this.Icons[j];
-                Vector3 localPosition = gameObject2.transform.localPosition;
+                GameObject icon = this.Icons[j];
+                Vector3 localPosition = icon.transform.localPosition;
                 localPosition.x = -22100f;
-                gameObject2.transform.localPosition = localPosition;
-                iTween.Stop(gameObject2);
+                icon.transform.localPosition = localPosition;
+                iTween.Stop(icon);
             }
         }
         if (!isCutCardMotion && this.OtherBtns.Length > 0)
@@ -192,10 +192,10 @@ public class MyPageIconMove : MonoBehaviour
                 this.timer += Time.deltaTime;
                 for (int i = 0; i < this.Icons.Length; i++)
                 {
-                    GameObject gameObject = this.Icons[i];
-                    Vector3 localPosition = gameObject.transform.localPosition;
+                    GameObject icon = this.Icons[i];
+                    Vector3 localPosition = icon.transform.localPosition;
                     localPosition.x = -100f;
-                    gameObject.transform.localPosition = localPosition;
+                    icon.transform.localPosition = localPosition;
                 }
                 for (int j = 0; j < this.Icons.Length; j++)
                 {
@@ -209,8 +209,8 @@ public class MyPageIconMove : MonoBehaviour
             case MyPageIconMove.State.Move:
                 for (int k = 0; k < this.Icons.Length; k++)
                 {
-                    GameObject gameObject2 = this.Icons[k];
-                    iTween.MoveTo(gameObject2, iTween.Hash(new object[]
+                    GameObject icon = this.Icons[k];
+                    iTween.MoveTo(icon, iTween.Hash(new object[]
                     {
                         "x",
                         -155f,
@@ -244,27 +244,27 @@ public class MyPageIconMove : MonoBehaviour
 
     private void UpdateCard()
     {
-        float[] array = (this.Icons.Length != 2) ? MyPageIconMove.ANGLES_3 : MyPageIconMove.ANGLES_2;
+        float[] angles = (this.Icons.Length != 2) ? MyPageIconMove.ANGLES_3 : MyPageIconMove.ANGLES_2;
         switch (this.state)
         {
             case MyPageIconMove.State.Start:
                 this.ClickRotateTime = 0f;
                 {
-                    float[] array2 = (this.Icons.Length != 2) ? MyPageIconMove.CARD_POS_Y_3 : MyPageIconMove.CARD_POS_Y_2;
+                    float[] posY = (this.Icons.Length != 2) ? MyPageIconMove.CARD_POS_Y_3 : MyPageIconMove.CARD_POS_Y_2;
                     this.timer += Time.deltaTime;
                     for (int i = 0; i < this.Icons.Length; i++)
                     {
-                        GameObject gameObject = this.Icons[i];
-                        Vector3 localPosition = gameObject.transform.localPosition;
+                        GameObject icon = this.Icons[i];
+                        Vector3 localPosition = icon.transform.localPosition;
                         localPosition.x = -1000f;
-                        float num = 0f;
-                        if (this.Move == MyPageIconMove.Movement.Card && i < array2.Length)
+                        float y = 0f;
+                        if (this.Move == MyPageIconMove.Movement.Card && i < posY.Length)
                         {
-                            num = array2[i];
+                            y = posY[i];
                         }
-                        localPosition.y = num;
-                        gameObject.transform.localPosition = localPosition;
-                        gameObject.transform.localEulerAngles = new Vector3(0f, 0f, array[i]);
+                        localPosition.y = y;
+                        icon.transform.localPosition = localPosition;
+                        icon.transform.localEulerAngles = new Vector3(0f, 0f, angles[i]);
                     }
                     for (int j = 0; j < this.Icons.Length; j++)
                     {
@@ -278,19 +278,19 @@ public class MyPageIconMove : MonoBehaviour
                 }
             case MyPageIconMove.State.Move:
                 {
-                    float[] array3 = (this.Icons.Length != 2) ? MyPageIconMove.CARD_POS_X_3 : MyPageIconMove.CARD_POS_X_2;
+                    float[] posX = (this.Icons.Length != 2) ? MyPageIconMove.CARD_POS_X_3 : MyPageIconMove.CARD_POS_X_2;
                     for (int k = 0; k < this.Icons.Length; k++)
                     {
-                        float num2 = -155f;
-                        if (this.Move == MyPageIconMove.Movement.Card && k < array3.Length)
+                        float x = -155f;
+                        if (this.Move == MyPageIconMove.Movement.Card && k < posX.Length)
                         {
-                            num2 = array3[k];
+                            x = posX[k];
                         }
-                        GameObject gameObject2 = this.Icons[k];
-                        iTween.MoveTo(gameObject2, iTween.Hash(new object[]
+                        GameObject icon = this.Icons[k];
+                        iTween.MoveTo(icon, iTween.Hash(new object[]
                         {
                             "x",
-                            num2,
+                            x,
                             "time",
                             (!this.IsCutCardMotion) ? (0.2f + (float)k * 0.03f) : 0.0001f,
                             "delay",
@@ -323,7 +323,7 @@ public class MyPageIconMove : MonoBehaviour
                 {
                     for (int l = 0; l < this.Icons.Length; l++)
                     {
-                        float num3 = 0f;
+                        float clickAngle = 0f;
                         if ((float)l == this.ClickIndex && this.ClickRotateTime > 0f)
                         {
                             this.ClickRotateTime -= Time.deltaTime;
@@ -331,16 +331,16 @@ public class MyPageIconMove : MonoBehaviour
                             {
                                 this.ClickRotateTime = 0f;
                             }
-                            float num4 = (this.ClickRotateTimeTotal - this.ClickRotateTime) / this.ClickRotateTimeTotal;
-                            num4 -= 1f;
-                            num4 = -(num4 * num4 * num4 * num4 - 1f);
-                            num3 = 720f * num4;
+                            float progress = (this.ClickRotateTimeTotal - this.ClickRotateTime) / this.ClickRotateTimeTotal;
+                            progress -= 1f;
+                            progress = -(progress * progress * progress * progress - 1f);
+                            clickAngle = 720f * progress;
                         }
                         this.RandomTimer[l] = this.RandomTimer[l] + Time.deltaTime;
                         if (this.RandomTimer[l] >= 0f)
                         {
-                            GameObject gameObject3 = this.Icons[l];
-                            gameObject3.transform.localEulerAngles = new Vector3(0f, num3 + (float)this.RandomDir[l] * 5f * Mathf.Sin(this.RandomTimer[l] / 2f), array[l] + (float)this.RandomDir[l] * Mathf.Sin(this.RandomTimer[l]));
+                            GameObject icon = this.Icons[l];
+                            icon.transform.localEulerAngles = new Vector3(0f, clickAngle + (float)this.RandomDir[l] * 5f * Mathf.Sin(this.RandomTimer[l] / 2f), angles[l] + (float)this.RandomDir[l] * Mathf.Sin(this.RandomTimer[l]));
                         }
                     }
                     break;
@@ -356,13 +356,13 @@ public class MyPageIconMove : MonoBehaviour
         {
             if (this.panels[i].alpha < 1f && !isForceOpacity)
             {
-                float num = this.panels[i].alpha;
-                num += Time.deltaTime * 4f;
-                if (num >= 1f)
+                float alpha = this.panels[i].alpha;
+                alpha += Time.deltaTime * 4f;
+                if (alpha >= 1f)
                 {
-                    num = 1f;
+                    alpha = 1f;
                 }
-                this.panels[i].alpha = num;
+                this.panels[i].alpha = alpha;
             }
             else
             {
@@ -384,8 +384,8 @@ public class MyPageIconMove : MonoBehaviour
         this.state = MyPageIconMove.State.End;
         for (int i = 0; i < this.Icons.Length; i++)
         {
-            GameObject gameObject = this.Icons[i];
-            iTween.Stop(gameObject);
+            GameObject icon = this.Icons[i];
+            iTween.Stop(icon);
         }
         this.InitRandom();
     }
