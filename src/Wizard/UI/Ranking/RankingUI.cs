@@ -81,8 +81,8 @@ namespace Wizard.UI.Ranking
             this.CreateClassRanking();
             UIManager.ChangeViewSceneParam param1 = new UIManager.ChangeViewSceneParam();
             param1.MyPageMenuIndex = 6;
-            GameObject obj2 = UIManager.GetInstance().creatTopBar(base.gameObject, text.Get("OtherTop_0002"), UIManager.ViewScene.MyPage, true, param1);
-            obj2.layer = LayerMask.NameToLayer("MyPage");
+            GameObject topBar = UIManager.GetInstance().creatTopBar(base.gameObject, text.Get("OtherTop_0002"), UIManager.ViewScene.MyPage, true, param1);
+            topBar.layer = LayerMask.NameToLayer("MyPage");
             base.onFirstStart();
         }
 
@@ -182,20 +182,20 @@ namespace Wizard.UI.Ranking
             this._menuItems = new MenuItem[length];
             for (int i = 0; i < length; i++)
             {
-                Info.Base base2 = this._infoDic[(RANKING_TYPE) i];
-                string titleTextId_Main2 = base2.GetTitleTextId_Main2();
-                bool flag = titleTextId_Main2 != null;
-                GameObject obj2 = NGUITools.AddChild(this._menu._obj_grid, !flag ? this._partsMenuItem_2Labels : this._partsMenuItem_3Labels);
-                obj2.name = i.ToString() + "(Clone)";
-                MenuItem item = this._menuItems[i] = obj2.GetComponent<MenuItem>();
+                Info.Base info = this._infoDic[(RANKING_TYPE) i];
+                string titleTextId_Main2 = info.GetTitleTextId_Main2();
+                bool hasMain2 = titleTextId_Main2 != null;
+                GameObject menuItemObj = NGUITools.AddChild(this._menu._obj_grid, !hasMain2 ? this._partsMenuItem_2Labels : this._partsMenuItem_3Labels);
+                menuItemObj.name = i.ToString() + "(Clone)";
+                MenuItem item = this._menuItems[i] = menuItemObj.GetComponent<MenuItem>();
                 item._isSelected = i != ((int) s_rankingTypeOnStart);
-                item._label_titleMain1.text = text.Get(base2.GetTitleTextId_Main1());
-                if (flag)
+                item._label_titleMain1.text = text.Get(info.GetTitleTextId_Main1());
+                if (hasMain2)
                 {
                     item._label_titleMain2.text = text.Get(titleTextId_Main2);
                 }
                 int newIdx = i;
-                UIEventListener.Get(obj2).onClick += delegate (GameObject g) {
+                UIEventListener.Get(menuItemObj).onClick += delegate (GameObject g) {
                     soundMgr.PlaySe(Se.TYPE.SYS_BTN_DECIDE);
                     this.ChangeRanking((RANKING_TYPE) newIdx, 0, true, true, null);
                 };
@@ -218,13 +218,13 @@ namespace Wizard.UI.Ranking
             this._classBtnItems = new ClassBtnItem[7];
             for (int i = 0; i < this._classBtnItems.Length; i++)
             {
-                GameObject obj2 = NGUITools.AddChild(this._classRankingCompo._obj_classBtnList, this._partsClassBtn);
-                obj2.name = i.ToString() + "(Clone)";
-                this._classBtnItems[i] = obj2.GetComponent<ClassBtnItem>();
+                GameObject classBtn = NGUITools.AddChild(this._classRankingCompo._obj_classBtnList, this._partsClassBtn);
+                classBtn.name = i.ToString() + "(Clone)";
+                this._classBtnItems[i] = classBtn.GetComponent<ClassBtnItem>();
                 this._classBtnItems[i]._isSelected = i != 0;
-                obj2.GetComponent<UISprite>().spriteName = "ranking_tab_" + (i + 1).ToString("00");
+                classBtn.GetComponent<UISprite>().spriteName = "ranking_tab_" + (i + 1).ToString("00");
                 int newIdx = i;
-                UIEventListener.Get(obj2).onClick += delegate (GameObject g) {
+                UIEventListener.Get(classBtn).onClick += delegate (GameObject g) {
                     soundMgr.PlaySe(Se.TYPE.SYS_TOGGLE_ON);
                     this.ChangeRanking(this._dispRankingType, newIdx, true, true, null);
                 };
@@ -350,10 +350,10 @@ namespace Wizard.UI.Ranking
                             item.gameObject.SetActive(true);
                         }
                         bool isYou = PlayerStaticData.UserViewerID == user.viewerId;
-                        GameObject obj2 = item._obj_youMarkSprite;
-                        if (obj2.activeSelf != isYou)
+                        GameObject youMark = item._obj_youMarkSprite;
+                        if (youMark.activeSelf != isYou)
                         {
-                            obj2.SetActive(isYou);
+                            youMark.SetActive(isYou);
                         }
                         int rankingRank = user.rankingRank;
                         bool is3RankWithin = (1 <= rankingRank) && (rankingRank <= 3);
@@ -531,18 +531,18 @@ namespace Wizard.UI.Ranking
                 item._isSelected = isActive;
                 TweenPosition tweenPos = item._tweenPos;
                 Vector3 localPosition = item.transform.localPosition;
-                Vector3 vector2 = localPosition;
-                Vector3 vector3 = localPosition;
-                vector2.y = this._posY_classBtnOn;
-                vector3.y = this._posY_classBtnOff;
+                Vector3 posOn = localPosition;
+                Vector3 posOff = localPosition;
+                posOn.y = this._posY_classBtnOn;
+                posOff.y = this._posY_classBtnOff;
                 if (isForceSetPos)
                 {
-                    tweenPos.from = tweenPos.to = !isActive ? vector3 : vector2;
+                    tweenPos.from = tweenPos.to = !isActive ? posOff : posOn;
                 }
                 else
                 {
-                    tweenPos.from = !isActive ? vector2 : vector3;
-                    tweenPos.to = !isActive ? vector3 : vector2;
+                    tweenPos.from = !isActive ? posOn : posOff;
+                    tweenPos.to = !isActive ? posOff : posOn;
                 }
                 tweenPos.ResetToBeginning();
                 tweenPos.PlayForward();
@@ -552,13 +552,13 @@ namespace Wizard.UI.Ranking
                 float to = tweenAlpha_selectMarkSprite.to;
                 if (from > to)
                 {
-                    float num3 = from;
+                    float oldFrom = from;
                     from = to;
-                    to = num3;
+                    to = oldFrom;
                 }
-                bool flag = tweenAlpha_selectMarkSprite.direction == AnimationOrTween.Direction.Forward;
-                tweenAlpha_selectMarkSprite.from = !flag ? to : from;
-                tweenAlpha_selectMarkSprite.to = !flag ? from : to;
+                bool isForward = tweenAlpha_selectMarkSprite.direction == AnimationOrTween.Direction.Forward;
+                tweenAlpha_selectMarkSprite.from = !isForward ? to : from;
+                tweenAlpha_selectMarkSprite.to = !isForward ? from : to;
                 tweenAlpha_selectMarkSprite.ResetToBeginning();
                 tweenAlpha_selectMarkSprite.PlayForward();
             }
