@@ -38,13 +38,13 @@ public class MyPageBanner : MonoBehaviour
 		this.scObjs = new List<NguiObjs>();
 		this.scOriginal.gameObject.SetActive(false);
 		this.anaClones = new UISprite[this.bannerTextureOriginal.Length];
-		float num = 15f;
-		float num2 = (float)(this.bannerTextureOriginal.Length - 1) / 2f * num;
+		float spacing = 15f;
+		float halfWidth = (float)(this.bannerTextureOriginal.Length - 1) / 2f * spacing;
 		for (int i = 0; i < this.bannerTextureOriginal.Length; i++)
 		{
 			this.anaClones[i] = (UISprite)Object.Instantiate(this.anaOriginal);
 			this.anaClones[i].transform.parent = this.anaBase.transform;
-			this.anaClones[i].transform.localPosition = new Vector3((float)i * num - num2, 0f, 0f);
+			this.anaClones[i].transform.localPosition = new Vector3((float)i * spacing - halfWidth, 0f, 0f);
 			this.anaClones[i].transform.localScale = new Vector3(1f, 1f, 1f);
 			this.anaClones[i].spriteName = "icon_radio_scroll_circle_empty";
 			this.anaClones[i].name = string.Empty + i;
