@@ -33,13 +33,13 @@ public class ArenaField : BackGroundBase
 			this.m_FieldParticleSystemDictionary.Add("opening", this.m_FieldParticles.transform.FindChild("opening").GetComponent<ParticleSystem>());
 			// The keys are copied into a list so every registered field object can be gathered by
 			// index for the shader call.
-			List<string> list = new List<string>(this.m_FieldObjDictionary.Keys);
-			List<GameObject> list2 = new List<GameObject>();
+			List<string> objKeys = new List<string>(this.m_FieldObjDictionary.Keys);
+			List<GameObject> particleObjs = new List<GameObject>();
 			for (int i = 0; i < this.m_FieldObjDictionary.Count; i++)
 			{
-				list2.Add(this.m_FieldObjDictionary[list[i]]);
+				particleObjs.Add(this.m_FieldObjDictionary[objKeys[i]]);
 			}
-			GameMgr.GetIns().GetEffectMgrIns().SetUIParticleShader(list2, delegate
+			GameMgr.GetIns().GetEffectMgrIns().SetUIParticleShader(particleObjs, delegate
 			{
 				this.SetShaderGlobalColorBG = this.Field.transform.FindChild("SetMaterialColorBGManager").GetComponent<SetShaderGlobalColorBG>();
 				// IsLoadDone becomes true only inside the shader callback, so the load is not

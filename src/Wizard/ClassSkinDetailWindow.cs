@@ -203,18 +203,18 @@ namespace Wizard
 
         private void _AddSupplyList(UIGrid _parentGrid, List<Int32> typeList, List<Int32> detailIdList, List<Int32> numList)
         {
-            String str = null;
-            String str1 = null;
+            String head = null;
+            String body = null;
             // The type, detail id and count lists are read by the same index, so detailIdList and
             // numList need at least as many items as typeList.
             for (Int32 i = 0; i < typeList.Count; i++)
             {
-                GameObject gameObject = NGUITools.AddChild(_parentGrid.gameObject, this._SupplyTemplate);
-                gameObject.SetActive(true);
-                UILabel[] uILabelArray = gameObject.GetComponent<NguiObjs>().labels;
-                ShopCommonUtility.GetRewardNames(typeList[i], detailIdList[i], numList[i], out str, out str1);
-                uILabelArray[0].text = str;
-                uILabelArray[1].text = str1;
+                GameObject row = NGUITools.AddChild(_parentGrid.gameObject, this._SupplyTemplate);
+                row.SetActive(true);
+                UILabel[] labels = row.GetComponent<NguiObjs>().labels;
+                ShopCommonUtility.GetRewardNames(typeList[i], detailIdList[i], numList[i], out head, out body);
+                labels[0].text = head;
+                labels[1].text = body;
             }
             // The grid is repositioned once, after all rows have been added.
             _parentGrid.Reposition();
