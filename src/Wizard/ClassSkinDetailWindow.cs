@@ -179,7 +179,6 @@ namespace Wizard
             // inserted. Each break adds one line ornament, so text wrapped to three lines has two
             // breaks and gets two ornaments.
             this._labelDescription.Wrap(productInfo.description, out str);
-            String str1 = str;
             for (Int32 i = 0; i < str.Length; i++)
             {
                 if (str[i] == '\n')
@@ -187,7 +186,7 @@ namespace Wizard
                     NGUITools.AddChild(this._gridDescriptionLines.gameObject, this._lineTemplate);
                 }
             }
-            this._labelDescription.text = str1;
+            this._labelDescription.text = str;
             // Lays the added ornaments out in grid order.
             this._gridDescriptionLines.Reposition();
             this._scrollView.ResetPosition();

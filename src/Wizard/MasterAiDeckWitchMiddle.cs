@@ -216,7 +216,6 @@ namespace Wizard
             AiDeckWitchMiddle ret = null;
             if (q.Step())
             {
-                var _card_id = card_id;
                 var _card_name = q.GetText(0);
                 var _card_num = q.GetInt(1);
                 bool _battleBonusIsNull = q.IsNull(2);
@@ -245,7 +244,7 @@ namespace Wizard
                 var _tag3_cond = q.GetText(13);
                 bool _noteIsNull = q.IsNull(14);
                 var _note = q.GetText(14);
-                ret = new AiDeckWitchMiddle(_card_id, _card_name, _card_num, _battleBonusIsNull, _battleBonus, _playBonusIsNull, _playBonus, _priorityIsNull, _priority, _tag1_typeIsNull, _tag1_type, _tag1_argIsNull, _tag1_arg, _tag1_condIsNull, _tag1_cond, _tag2_typeIsNull, _tag2_type, _tag2_argIsNull, _tag2_arg, _tag2_condIsNull, _tag2_cond, _tag3_typeIsNull, _tag3_type, _tag3_argIsNull, _tag3_arg, _tag3_condIsNull, _tag3_cond, _noteIsNull, _note);
+                ret = new AiDeckWitchMiddle(card_id, _card_name, _card_num, _battleBonusIsNull, _battleBonus, _playBonusIsNull, _playBonus, _priorityIsNull, _priority, _tag1_typeIsNull, _tag1_type, _tag1_argIsNull, _tag1_arg, _tag1_condIsNull, _tag1_cond, _tag2_typeIsNull, _tag2_type, _tag2_argIsNull, _tag2_arg, _tag2_condIsNull, _tag2_cond, _tag3_typeIsNull, _tag3_type, _tag3_argIsNull, _tag3_arg, _tag3_condIsNull, _tag3_cond, _noteIsNull, _note);
             }
             else
             {
