@@ -71,7 +71,7 @@ public abstract class BackGroundBase : MonoBehaviour
 		var prefab = Cute.ResourcesManager.LoadObject<GameObject>(Cute.ResourcesManager.GetAssetTypePath(m_Str3DFieldPath, Cute.ResourcesManager.AssetLoadPathType.Background, true), true, false);
 		if (prefab != null)
 		{
-			var field = (GameObject)UnityEngine.Object.Instantiate(prefab);
+			var field = UnityEngine.Object.Instantiate(prefab);
 			field.name = m_Str3DFieldPath;
 		}
 	}

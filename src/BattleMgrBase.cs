@@ -412,7 +412,7 @@ public abstract class BattleMgrBase
 	public virtual VfxWith<BattleCardBase> DynamicCreateCard(int cardId, bool isPlayer, RealTimeNetworkBattleAgent.NetworkCardPlaceState placeStatus = RealTimeNetworkBattleAgent.NetworkCardPlaceState.None, int addIndex = -1, bool needAddBaseList = true)
 	{
 		BattlePlayerBase owner = GetBattlePlayer(isPlayer);
-		BattleCardBase card = CardCreatorBase.CreateCard(cardId, (addIndex < 0) ? NextFreeIndex(owner) : addIndex, isPlayer, owner, owner.Opponent, isPlayer ? (IInnerOptionsBuilder)NullInnerOptionsBuilder.GetInstance() : CreateEnemyInnerOptionsBuilder());
+		BattleCardBase card = CardCreatorBase.CreateCard(cardId, (addIndex < 0) ? NextFreeIndex(owner) : addIndex, isPlayer, owner, owner.Opponent, isPlayer ? NullInnerOptionsBuilder.GetInstance() : CreateEnemyInnerOptionsBuilder());
 		SetupCardEvent(card);
 		return new VfxWith<BattleCardBase>(card.BattleCardView != null ? (VfxBase)new LoadDrawCardsResourcesVfx(new List<BattleCardBase> { card }) : NullVfx.GetInstance(), card);
 	}
@@ -804,7 +804,7 @@ public abstract class BattleMgrBase
 		_isBattleEnd = true;
 		BattlePlayerBase loser = GetBattlePlayer(playerIsDamageTarget);
 		var seq = SequentialVfxPlayer.Create();
-		BattleCardView classView = (loser.Class != null) ? loser.Class.BattleCardView as BattleCardView : null;
+		BattleCardView classView = (loser.Class != null) ? loser.Class.BattleCardView : null;
 		if (classView != null)
 		{
 			DataMgr dataMgr = GameMgr.GetIns().GetDataMgrIns();

@@ -41,7 +41,7 @@ public class PrefabMgr
 	public GameObject CreateIns(string path)
 	{
 		GameObject prefab = Get(path);
-		return prefab == null ? null : (GameObject)Object.Instantiate(prefab);
+		return prefab == null ? null : Object.Instantiate(prefab);
 	}
 
 	/// <summary>
@@ -49,7 +49,7 @@ public class PrefabMgr
 	/// </summary>
 	public GameObject CloneObjectToParent(GameObject prefab, GameObject parent)
 	{
-		GameObject obj = (GameObject)Object.Instantiate(prefab);
+		GameObject obj = Object.Instantiate(prefab);
 		obj.transform.parent = parent.transform;
 		obj.transform.localPosition = prefab.transform.localPosition;
 		obj.transform.localRotation = prefab.transform.localRotation;

@@ -16,7 +16,7 @@ public class SkillTargetHandOtherSelfFilter : ISkillTargetFilter
 	public IEnumerable<IReadOnlyBattleCardInfo> Filtering(IEnumerable<IBattlePlayerReadOnlyInfo> battlePlayerInfos, SkillConditionCheckerOption option)
 	{
 		return battlePlayerInfos.SelectMany(p => p.SkillInfoHandCards)
-			.Where(c => !(c == (IReadOnlyBattleCardInfo)m_ownerCard
+			.Where(c => !(c == m_ownerCard
 				|| (c is IBattleCardUniqueID && ((IBattleCardUniqueID)c).Index == m_ownerCard.Index && c.IsPlayer == m_ownerCard.IsPlayer)));
 	}
 }

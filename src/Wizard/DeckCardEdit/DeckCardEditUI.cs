@@ -282,7 +282,7 @@ namespace Wizard.DeckCardEdit
 				entry.cardNum++;
 				return DeckList.Cards.IndexOf(entry);
 			}
-			UnityEngine.GameObject obj = (UnityEngine.GameObject)Instantiate(pageCard.CardObj);
+			UnityEngine.GameObject obj = Instantiate(pageCard.CardObj);
 			obj.transform.parent = m_deckRoot;
 			obj.transform.localScale = pageCard.CardObj.transform.localScale;
 			int index = DeckList.Cards.FindIndex(c => c.ids > pageCard.ids);

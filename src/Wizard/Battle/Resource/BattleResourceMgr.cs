@@ -80,7 +80,7 @@ namespace Wizard.Battle.Resource
 			return LoadGroup(group, () =>
 			{
 				var prefab = ResourcesManager.LoadObject<GameObject>(loadPath, true, true);
-				var go = prefab != null ? (GameObject)UnityEngine.Object.Instantiate(prefab) : new GameObject(objectPath);
+				var go = prefab != null ? UnityEngine.Object.Instantiate(prefab) : new GameObject(objectPath);
 				var effect = go.GetComponent<EffectBattle>() ?? go.AddComponent<EffectBattle>();
 				effect.engineType = engineType;
 				if (loadEndCallback != null)
@@ -127,7 +127,7 @@ namespace Wizard.Battle.Resource
 		public GameObject InstantiateSharedObject(string path)
 		{
 			var prefab = GetSharedObject(path);
-			return prefab != null ? (GameObject)UnityEngine.Object.Instantiate(prefab) : new GameObject(path);
+			return prefab != null ? UnityEngine.Object.Instantiate(prefab) : new GameObject(path);
 		}
 
 		// Card frame material by rarity: follower frames (F), spell frames (S) and spell-field frames (SF).

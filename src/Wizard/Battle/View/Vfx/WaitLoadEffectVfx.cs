@@ -33,7 +33,7 @@ namespace Wizard.Battle.View.Vfx
 			var prefab = ToolboxResourcesManager.LoadObject<GameObject>(_path, true, false);
 			if (prefab != null)
 			{
-				instance = (GameObject)UnityEngine.Object.Instantiate(prefab);
+				instance = UnityEngine.Object.Instantiate(prefab);
 				instance.SetActive(false);
 				OnInstanceCreated(instance);
 			}
