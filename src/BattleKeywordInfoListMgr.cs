@@ -47,7 +47,7 @@ public class BattleKeywordInfoListMgr : MonoBehaviour
             var maxLabelSize = Mathf.Max(currentInfo.labels[0].localSize.y, currentInfo.labels[1].localSize.y);
             keywordInfo.transform.localPosition = currentInfo.transform.localPosition - new Vector3(0, maxLabelSize + OFFSET_INFO_PLATE, 0);
         }
-        ((Object)keywordInfo.gameObject).name = SkillInfoList.Count.ToString();
+        keywordInfo.gameObject.name = SkillInfoList.Count.ToString();
         keywordInfo.gameObject.SetActive(true);
         SkillInfoList.Add(keywordInfo);
     }

@@ -227,7 +227,7 @@ public class RankMatchResultAnimationAgent : ResultAnimationAgent
 			
 			// ランクマッチ昇格情報
 			bool isEndPromo = false;
-			RankInfo matchInfo = Wizard.Data.Load.data.rank_info_list[(int)battleResultControl.RankLvPrev-1];
+			RankInfo matchInfo = Wizard.Data.Load.data.rank_info_list[battleResultControl.RankLvPrev-1];
 			if (Wizard.PlayerStaticData.UserPromotionWinCount >= matchInfo.necessary_win)
 			{
 				isEndPromo = true;
@@ -295,7 +295,7 @@ public class RankMatchResultAnimationAgent : ResultAnimationAgent
 		
 		if(!battleResultControl.isPromoPrev && !battleResultControl.isPromoNow)
 		{
-			if(Wizard.PlayerStaticData.UserRank > (int)battleResultControl.RankLvPrev)
+			if(Wizard.PlayerStaticData.UserRank > battleResultControl.RankLvPrev)
 			{
 				StartCoroutine(battleResultControl.RunRankUp());
 				battleResultControl.isRunUIStop = true;
@@ -305,7 +305,7 @@ public class RankMatchResultAnimationAgent : ResultAnimationAgent
 				}
 				yield return new WaitForSeconds(0.5f);
 			}	
-			else if(Wizard.PlayerStaticData.UserRank < (int)battleResultControl.RankLvPrev)
+			else if(Wizard.PlayerStaticData.UserRank < battleResultControl.RankLvPrev)
 			{
 				StartCoroutine(battleResultControl.RunRankDown());
 				battleResultControl.isRunUIStop = true;

@@ -186,9 +186,9 @@ public class RankMatchUI : UIBase
 
 			Texture2D charaBase = res.LoadObject(res.GetAssetTypePath(skinId.ToString("00"), Cute.ResourcesManager.AssetLoadPathType.ClassCharaBase, true), true) as Texture2D;
 			Texture2D charaShadow = res.LoadObject(res.GetAssetTypePath(skinId.ToString("00"), Cute.ResourcesManager.AssetLoadPathType.ClassCharaShadowResult, true), true) as Texture2D;
-			CharacterTex.mainTexture = charaBase as Texture;
+			CharacterTex.mainTexture = charaBase;
 			CharacterTex.material = null;
-			CharacterShadowTex.material.SetTexture("_MainTex", charaShadow as Texture);
+			CharacterShadowTex.material.SetTexture("_MainTex", charaShadow);
 			CharacterNameTex.mainTexture = res.LoadObject(res.GetAssetTypePath(DataMgr.GetNameTextureName(skinId), Cute.ResourcesManager.AssetLoadPathType.ClassCharaName, true), true) as Texture2D;
 			RankIconTex.mainTexture = res.LoadObject(res.GetAssetTypePath(skinId.ToString("00"), Cute.ResourcesManager.AssetLoadPathType.ClassCharaIconLevel, true), true) as Texture2D;
 

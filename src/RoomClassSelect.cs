@@ -43,7 +43,7 @@ public class RoomClassSelect : TwoPickClassSelectBase
     {
         if (Wizard.RoomMatch.RoomUI.Room != null)
         {
-            var player = Wizard.RoomMatch.RoomUI.Room.OwnCtrl as Wizard.RoomMatch.PlayerControllerForOwn;
+            var player = Wizard.RoomMatch.RoomUI.Room.OwnCtrl;
             player.SetSelectClass(classId, () =>
             {
                 sendObj.SendMessage(msg);

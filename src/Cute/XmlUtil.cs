@@ -37,7 +37,7 @@ namespace Cute
 				settings.XmlResolver = null;
 				using (XmlReader reader = XmlReader.Create(filestream, settings))
 				{
-					data = (T)((object)s.Deserialize(reader));
+					data = (T)s.Deserialize(reader);
 				}
 			}
 			return data;

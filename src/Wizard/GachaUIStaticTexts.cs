@@ -44,7 +44,7 @@ namespace Wizard
             m_LabelAutoBtn.text = text.Get( "Shop_0024" ); //オート
             m_LabelOkBtn.text = text.Get( "Common_0004" ); //OKボタン
             m_LabelSkipBtn.text = text.Get( "Scenario_0003" ); //スキップ
-            string buy = ( string )text.Get( "Shop_0095" ); // 1回x○○で
+            string buy = text.Get( "Shop_0095" ); // 1回x○○で
             m_LabelTicketBuy.text = buy;
             m_LabelRupyBuy.text = buy;
             m_LabelCrystalBuy.text = buy;

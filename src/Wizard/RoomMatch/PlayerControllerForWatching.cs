@@ -227,7 +227,7 @@ namespace Wizard.RoomMatch
                 callback.Call();
             };
             task.SkipAllCuteResultCodeCheckErrorPopup();
-            BattleCoroutine.GetInstance().StartCoroutine(Cute.Toolbox.NetworkManager.Connect((NetworkTask)task, ConnectCallback, null, ServerError, true));
+            BattleCoroutine.GetInstance().StartCoroutine(Cute.Toolbox.NetworkManager.Connect(task, ConnectCallback, null, ServerError, true));
         }
 
         // エラーコード100のエラーダイアログを出し
@@ -574,7 +574,7 @@ namespace Wizard.RoomMatch
             BattleMgrBase.GetIns().OnStartOpening += (flag) =>
             {
                 _networkBattleMgr = BattleMgrBase.GetIns() as NetworkWatchBattleMgr;
-                _watchDataHandler = new WatchDataHandler(_networkBattleMgr, (RoomConnectController)m_room, this._constWaitTime);
+                _watchDataHandler = new WatchDataHandler(_networkBattleMgr, m_room, this._constWaitTime);
                 m_room.NetworkAgent.OnReceivedEvent += this._watchDataHandler.OnBattleReceived;
             };
         }

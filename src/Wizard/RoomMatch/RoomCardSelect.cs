@@ -53,7 +53,7 @@ namespace Wizard.RoomMatch
                 RoomTwoPickUIClass.EmitDeckCreateNumber(Data.RoomTwoPickInfo.deckData.cardIds.Length + ADD_CARD_NUM);
 
                 // サーバーへカードを送信
-                var player = RoomUI.Room.OwnCtrl as PlayerControllerForOwn;
+                var player = RoomUI.Room.OwnCtrl;
                 player.SetSelectCard(selectedCardId, () =>
                 {
                     // sendMessage("returnPost")でGameObjectは自動処理されるので自動削除はせず、今まで通りの処理

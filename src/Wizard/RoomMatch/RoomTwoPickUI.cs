@@ -107,7 +107,7 @@ namespace Wizard.RoomMatch
             bool taskSuccesFlag = false;
             // RoomUI.Room.OwnCtrl must be a PlayerControllerForOwn here, because the result of the
             // cast is used directly.
-            var PlayerOwn = RoomUI.Room.OwnCtrl as PlayerControllerForOwn;
+            var PlayerOwn = RoomUI.Room.OwnCtrl;
 
             // 両者DECKREQを送るまで終了しない
             PlayerOwn.DeckReset(() =>
