@@ -188,7 +188,7 @@ namespace GameServer
 			return J.O("matching_state", 0);
 		}
 
-		static bool IsWin(int resultType) => resultType == 0 || resultType == 2 || resultType == 4 || resultType == 6;
+		static bool IsWin(int resultType) => resultType == (int)TaskManager.BattleFinishStatus.Life_Win || resultType == (int)TaskManager.BattleFinishStatus.ShortageDeck_Win || resultType == (int)TaskManager.BattleFinishStatus.Retire_Win || resultType == (int)TaskManager.BattleFinishStatus.Disconnecte_Win;
 
 		/// <summary>Class experience for one battle; returns the gained amount.</summary>
 		public static int GiveExp(Ctx c, int classId, int gain)
