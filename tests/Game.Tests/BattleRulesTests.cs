@@ -63,7 +63,7 @@ namespace Game.Tests
 		}
 
 		/// <summary>Puts a new card of the given id in the player's hand and plays it.</summary>
-		static BattleCardBase Play(BattleMgrBase mgr, int id)
+		internal static BattleCardBase Play(BattleMgrBase mgr, int id)
 		{
 			var card = mgr.BattlePlayer.CreateNextIndexCard(id);
 			mgr.VfxMgr.RegisterSequentialVfx(mgr.BattlePlayer.ReturnCardToHand(card));

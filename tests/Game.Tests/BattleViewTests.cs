@@ -100,17 +100,6 @@ namespace Game.Tests
 			Assert.Empty(Home.Exceptions);
 		}
 
-		/// <summary>A card of the given id put into the player's hand and played from there (for the test); the card.</summary>
-		static BattleCardBase Play(BattleMgrBase mgr, int id)
-		{
-			var me = mgr.BattlePlayer;
-			var card = me.CreateNextIndexCard(id);
-			mgr.VfxMgr.RegisterSequentialVfx(me.ReturnCardToHand(card));
-			mgr.VfxMgr.RegisterSequentialVfx(mgr.OperateMgr.SetCard(card, true));
-			Assert.True(Runtime.RunUntil(() => mgr.VfxMgr.IsEnd, 20f));
-			return card;
-		}
-
 		/// <summary>Followers played (a fanfare's target given by touch) until the side may evolve one; that follower.</summary>
 		static BattleCardBase Evolvable(BattleMgrBase mgr)
 		{
@@ -146,7 +135,7 @@ namespace Game.Tests
 			// Three followers played on the third turn: copies of a 1-cost one that may attack at once (put into the hand, for the test).
 			WaitForPlayerTurn(mgr);
 			while (me.PpTotal < 3) BattleTests.EndTurn(mgr);
-			for (int i = 0; i < 3; i++) Play(mgr, 100611050);
+			for (int i = 0; i < 3; i++) BattleRulesTests.Play(mgr, 100611050);
 			var followers = me.ClassAndInPlayCardList.Where(c => !c.IsClass).ToList();
 			Assert.Equal(3, followers.Count);
 			// With the first one's panel up, a tap on the one in the middle slot shows its panel, and its drag onto the enemy
@@ -200,8 +189,8 @@ namespace Game.Tests
 			// a tap at its place shows its detail.
 			WaitForPlayerTurn(mgr);
 			BattleTests.EndTurn(mgr);
-			var played = Play(mgr, 100011020).BattleCardView.Transform;
-			Play(mgr, 100314030);
+			var played = BattleRulesTests.Play(mgr, 100011020).BattleCardView.Transform;
+			BattleRulesTests.Play(mgr, 100314030);
 			var token = me.ClassAndInPlayCardList.Single(c => c.CardId == 900311020);
 			Assert.Same(played.parent, token.BattleCardView.Transform.parent);
 			Assert.Equal(played.localScale, token.BattleCardView.Transform.localScale);
