@@ -86,8 +86,8 @@ namespace Wizard.Battle.Touch {
 				);
 				_lastFocusedCard = focused;
 			} else if (currentFocusedObject == null) {
-				_lastFocusedCard = null;
 				result = OnUnfocusTarget.GetAllFuncVfxResults(_lastFocusedCard);
+				_lastFocusedCard = null;
 			}
 
 			_lastFocusedObject = currentFocusedObject;
