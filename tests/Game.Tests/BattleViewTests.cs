@@ -2,10 +2,11 @@
 // for the play points is refused with the alert banner; a tap on a follower
 // on the field shows its detail panel (while one is up, the middle follower's too, and its drag attacks), and its evolve button evolves it into its field layout with its numbers in the field icons;
 // the evolution points' panel dragged onto a follower evolves it too; a token put from the hand onto the field stands at a
-// played follower's scale and a tap on it shows its detail.
+// played follower's scale and a tap on it shows its detail; a loading vfx put in a loading sequence loads once, then plays its main vfx.
 using System.Linq;
 using UnityEngine;
 using UnityEngine.StandIn;
+using Wizard.Battle.View.Vfx;
 using Xunit;
 
 namespace Game.Tests
@@ -205,6 +206,19 @@ namespace Game.Tests
 			Assert.True(Runtime.RunUntil(() => follower.IsEvolution && mgr.VfxMgr.IsEnd, 20f), "the panel's drag did not evolve the follower");
 			Assert.NotNull(Player.Game.Find(ObjectPath(follower) + "/CardObj/EvolField"));
 			Assert.Empty(Home.Exceptions);
+		}
+
+		[Fact]
+		public void LoadingVfxRegisteredInASequenceLoadsOnceThenPlaysItsMainVfx()
+		{
+			int loads = 0, mains = 0;
+			var sequence = VfxWithLoadingSequential.Create();
+			sequence.RegisterVfxWithLoading(VfxWithLoading.Create(InstantVfx.Create(() => loads++), () => InstantVfx.Create(() => mains++)));
+			sequence.Play();
+			for (int i = 0; i < 10 && !sequence.IsEnd; i++) sequence.Update(0.1f, new System.Collections.Generic.List<IEffectVfx>());
+			Assert.True(sequence.IsEnd);
+			Assert.Equal(1, loads);
+			Assert.Equal(1, mains);
 		}
 	}
 }

@@ -36,8 +36,9 @@ namespace Wizard.Battle.View.Vfx
         
         public void RegisterVfxWithLoading(VfxWithLoading vfxWithLoadingToRegister)
         {
-            _sequentialLoadingVfx.Register(vfxWithLoadingToRegister.LoadingVfx);
-            _sequentialMainVfx   .Register(vfxWithLoadingToRegister.MainVfx   );
+            // One that makes its main vfx only once its loading has ended goes whole into the main part.
+            _sequentialLoadingVfx.Register(vfxWithLoadingToRegister.MainVfx != null ? vfxWithLoadingToRegister.LoadingVfx : NullVfx.GetInstance());
+            _sequentialMainVfx   .Register(vfxWithLoadingToRegister.MainVfx ?? vfxWithLoadingToRegister);
         }
 
         public static VfxWithLoadingSequential Create(params VfxBase[] mainVfxCollection)
