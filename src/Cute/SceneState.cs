@@ -4,8 +4,8 @@
  * and schedules StateChange. On the next Update, StateChange calls Exit on the old component and
  * disables it, then enables the new one and calls Enter. From then on StateUpdate calls Exec on it
  * every frame. Only one step runs per frame, and nothing runs until Toolbox.BootSystem or
- * Toolbox.BootNetwork exists. ChangeScene and FinishState end the active state at once without
- * changing the scheduled step.
+ * Toolbox.BootNetwork exists. ChangeScene ends the active state at once without changing the
+ * scheduled step; FinishState ends it and clears the step, so no Exec follows until a ChangeState.
  */
 using UnityEngine;
 
@@ -177,8 +177,8 @@ namespace Cute
 		/// ステートを終了させる
 		/// </summary>
 		public void FinishState() {
-			// This ends the active state with an empty next name, but the scheduled step stays
-			// StateUpdate.
+			// This ends the active state with an empty next name and clears the scheduled step, so
+			// the exited state gets no more Exec.
 			int len = this.arrayStateBase.Length;
 			
 			// 現在の状態の終了処理
@@ -188,6 +188,7 @@ namespace Cute
 					this.arrayStateBase[i].enabled = false;
 				}
 			}
+			this.currentState = null;
 		}
 	}
 }
