@@ -1111,7 +1111,7 @@ public class UIBase_CardManager : MonoBehaviour
             
             StartCoroutine(Toolbox.ResourcesManager.LoadAssetGroupAsync(Toolbox.ResourcesManager.SleeveListAssetPathList, () =>
             {
-                StartCoroutine(CreateDeckData(0, is2D, own));
+                StartCoroutine(CreateDeckData(0, is2D, false, CardBasePrm.ClanType.MAX, 0, own));
                 sleeveNum = num;
                 UIManager.GetInstance().closeInSceneCenterLoading(true);
             }, true));
