@@ -1113,6 +1113,7 @@ public class UIBase_CardManager : MonoBehaviour
             {
                 StartCoroutine(CreateDeckData(0, is2D, false, CardBasePrm.ClanType.MAX, 0, own));
                 sleeveNum = num;
+                isAssetAllReady = true;
                 UIManager.GetInstance().closeInSceneCenterLoading(true);
             }, true));
         }
