@@ -833,7 +833,7 @@ public class UIBase_CardManager : MonoBehaviour
             loadKind = load;
             CardNumPerPage = cond.MaxCards;
             SelectedCardIDList = SelectAllCardIDInConditionMask(cost, clantype, withFoil, unit, spell, setting, bronze, silver, gold, legend, own, cond);
-            AddCardAssetPath(SelectedCardIDList.ToList(), 1, cond.MaxCards);
+            AddCardAssetPath(SelectedCardIDList.ToList(), page, cond.MaxCards);
 
             StartCoroutine(Cute.Toolbox.ResourcesManager.LoadAssetGroupAsync(Toolbox.ResourcesManager.CardListAssetPathList, () => 
             { 
