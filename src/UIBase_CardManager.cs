@@ -660,7 +660,7 @@ public class UIBase_CardManager : MonoBehaviour
 
             DeckData deckData = GameMgr.GetIns().GetDataMgrIns().GetCustomDeck_UsingDeckId(m_DeckID);
 
-            if (!deckData.IsNoCard())
+            if (deckData != null && !deckData.IsNoCard())
             {
                 GameMgr.GetIns().GetDataMgrIns().SetCurrentDeckData(deckData.GetCardIdList());
                 List<string> assetPathList;
