@@ -158,7 +158,7 @@ namespace Wizard
 
 			if (cardData != null)
 			{
-				if (isNecro)
+				if (!isNecro)
 				{
 					cost += (int)GetTagBonus(card, handPtn, new List<AIPlayTagType> { AIPlayTagType.SpaceRequired, AIPlayTagType.EvoSpaceRequired }, cardData);
 				}

@@ -151,6 +151,27 @@ namespace Game.Tests
 			Assert.Empty(Home.Exceptions);
 		}
 
+		/// <summary>The battle's AI with its own query over the given AI card rows (card_id, card_name, card_num, bonuses, three tags, note).</summary>
+		static Wizard.AIParamQuery AIQuery(BattleMgrBase mgr, params string[] rows)
+		{
+			var deck = new Wizard.AIDeckData();
+			foreach (var row in rows) deck.RegisterCardData(new Wizard.AICardDataAsset(row.Split(',')));
+			var query = new Wizard.AIParamQuery((Wizard.EnemyAI)mgr.m_EnemyAI);
+			query.SetDeck(2, Wizard.AI_LOGIC_LV.WEAK, deck, new Wizard.AIDeckData());
+			return query;
+		}
+
+		[Fact]
+		public void AIFollowerNeedsItsNecromancySpaceOnlyWhenPlayedWithNecromancy()
+		{
+			var mgr = StartPractice();
+			var query = AIQuery(mgr, "900000170,CN_100011010,3,0,0,0,necroSpaceR,1,,,,,,,,");
+			var follower = mgr.BattleEnemy.CreateNextIndexCard(900000170);
+			Assert.Equal(1, query.GetPlaySpaceNeeds(follower, new List<int>(), false));
+			Assert.Equal(2, query.GetPlaySpaceNeeds(follower, new List<int>(), true));
+			Assert.Empty(Home.Exceptions);
+		}
+
 		[Fact]
 		public void GuardIsAttackedFirstAndTheHandHoldsNine()
 		{
