@@ -305,7 +305,7 @@ namespace Wizard
 				if (selectableCards.Count() <= 0) { return 0.0f; }
 
 				float sumAdvantage = float.MinValue;
-				if (damageSkill.ApplySelectFilter is SkillSelectAllFilter)
+				if (!(damageSkill.ApplySelectFilter is SkillUserSelectFilter))
 				{
 					sumAdvantage = 0.0f;
 				}

@@ -173,6 +173,17 @@ namespace Game.Tests
 		}
 
 		[Fact]
+		public void AIRemovalOfARandomTargetIsNotWorthTheLeastNumber()
+		{
+			var mgr = StartPractice();
+			Play(mgr, 900000170);
+			// The enemy's spell destroys one of the player's followers at random.
+			var spell = mgr.BattleEnemy.CreateNextIndexCard(900000230);
+			Assert.Equal(0f, AIQuery(mgr).EvalBanishCard(spell, false, false, new List<int>()));
+			Assert.Empty(Home.Exceptions);
+		}
+
+		[Fact]
 		public void GuardIsAttackedFirstAndTheHandHoldsNine()
 		{
 			var mgr = StartPractice();
