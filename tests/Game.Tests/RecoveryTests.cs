@@ -157,6 +157,10 @@ namespace Game.Tests
 			var mgr = BattleMgrBase.GetIns();
 			var me = mgr.BattlePlayer;
 			Assert.Equal(was, (seen(me), seen(mgr.BattleEnemy)));
+			// the replayed effects end at once, but a card the last play drew (a token shown mid-board, over the followers) still flies
+			// into the hand: as the user does, the taps wait for every hand card to lie in its place
+			Assert.True(Runtime.RunUntil(() => me.HandCardList.All(c => c.BattleCardView.Transform.parent.name == "Grid"
+				&& Enumerable.Range(0, me.HandCardList.Count).Any(i => (c.BattleCardView.Transform.localPosition - me.HandControl.GetHandCardPos(i)).magnitude < 0.01f)), 10f));
 			// a tap on each follower played before the quit shows its detail panel (no replayed play leaves it shrunk away or at the hand's
 			// scale and fan)
 			var panel = mgr.m_DetailMgr.m_DetailPanelControl;
