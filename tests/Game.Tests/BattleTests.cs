@@ -35,16 +35,17 @@ namespace Game.Tests
 			Assert.True(Runtime.RunUntil(() => mgr.IsBattleEnd || mgr.BattlePlayer.IsSelfTurn && mgr.VfxMgr.IsEnd, 60f));
 		}
 
-		/// <summary>The hand's followers that the play points afford, after as many of the player's turns as it takes (the dealt hand is random).</summary>
-		internal static System.Collections.Generic.List<BattleCardBase> Affordable(BattleMgrBase mgr)
+		/// <summary>The hand's followers (those wanted, if given) that the play points afford, after as many of the player's turns as it takes (the dealt hand is random).</summary>
+		internal static System.Collections.Generic.List<BattleCardBase> Affordable(BattleMgrBase mgr, Func<BattleCardBase, bool> wanted = null)
 		{
 			var me = mgr.BattlePlayer;
-			for (int i = 0; i < 6 && !me.HandCardList.Any(c => c.IsUnit && c.Cost <= me.Pp); i++) {
+			Func<BattleCardBase, bool> fits = c => c.IsUnit && c.Cost <= me.Pp && (wanted == null || wanted(c));
+			for (int i = 0; i < 6 && !me.HandCardList.Any(fits); i++) {
 				mgr.OperateMgr.PlayerTurnEnd(false);
 				Runtime.Run(1f);
 				WaitForPlayerTurn(mgr);
 			}
-			return me.HandCardList.Where(c => c.IsUnit && c.Cost <= me.Pp).ToList();
+			return me.HandCardList.Where(fits).ToList();
 		}
 
 		[Fact]

@@ -143,7 +143,7 @@ namespace Game.Tests
 			int turn = left.BattlePlayer.Turn;
 			left.OperateMgr.PlayerTurnEnd(false);
 			Assert.True(Runtime.RunUntil(() => left.BattlePlayer.Turn == turn + 1 && left.VfxMgr.IsEnd, 60f));
-			var second = BattleTests.Affordable(left).First(c => !c.Skills.HasWhenPlaySelectTargetSkill);
+			var second = BattleTests.Affordable(left, c => !c.Skills.HasWhenPlaySelectTargetSkill).First();
 			left.VfxMgr.RegisterSequentialVfx(left.OperateMgr.SetCard(second, true));
 			Assert.True(Runtime.RunUntil(() => left.VfxMgr.IsEnd && left.BattlePlayer.InPlayCards.Contains(second), 20f));
 			turn = left.BattlePlayer.Turn;
