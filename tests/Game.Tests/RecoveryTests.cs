@@ -34,6 +34,13 @@ namespace Game.Tests
 			Assert.True(Runtime.RunUntil(() => Player.Game.Find(Home.Dialog + "/button1_Label") != null && Home.Text(Home.Dialog + "/button1_Label") == button, 30f));
 		}
 
+		/// <summary>Every hand card lies in its place in the hand (B/HandDeck/Grid), to be pressed.</summary>
+		static bool HandInPlace(BattlePlayerBase me)
+		{
+			return me.HandCardList.All(c => c.BattleCardView.Transform.parent.name == "Grid"
+				&& Enumerable.Range(0, me.HandCardList.Count).Any(i => (c.BattleCardView.Transform.localPosition - me.HandControl.GetHandCardPos(i)).magnitude < 0.01f));
+		}
+
 		[Fact]
 		public void ResumedBattleRejoinsTheRelay()
 		{
@@ -125,8 +132,7 @@ namespace Game.Tests
 			Assert.True(Runtime.RunUntil(() => me.IsSelfTurn && BattleMgrBase.GetIns().VfxMgr.IsEnd, 30f), string.Join("\n", Home.Exceptions));
 			Assert.Equal(before, (me.Turn, me.PpTotal, me.HandCardList.Count, enemy.Turn, enemy.PpTotal, enemy.HandCardList.Count));
 			// every hand card, a replayed draw's too, is in its place in the hand (B/HandDeck/Grid), to be pressed
-			Assert.True(Runtime.RunUntil(() => me.HandCardList.All(c => c.BattleCardView.Transform.parent.name == "Grid"
-				&& Enumerable.Range(0, me.HandCardList.Count).Any(i => (c.BattleCardView.Transform.localPosition - me.HandControl.GetHandCardPos(i)).magnitude < 0.01f)), 10f));
+			Assert.True(Runtime.RunUntil(() => HandInPlace(me), 10f));
 			b.Close();
 			Assert.Empty(Home.Exceptions);
 		}
@@ -159,8 +165,7 @@ namespace Game.Tests
 			Assert.Equal(was, (seen(me), seen(mgr.BattleEnemy)));
 			// the replayed effects end at once, but a card the last play drew (a token shown mid-board, over the followers) still flies
 			// into the hand: as the user does, the taps wait for every hand card to lie in its place
-			Assert.True(Runtime.RunUntil(() => me.HandCardList.All(c => c.BattleCardView.Transform.parent.name == "Grid"
-				&& Enumerable.Range(0, me.HandCardList.Count).Any(i => (c.BattleCardView.Transform.localPosition - me.HandControl.GetHandCardPos(i)).magnitude < 0.01f)), 10f));
+			Assert.True(Runtime.RunUntil(() => HandInPlace(me), 10f));
 			// a tap on each follower played before the quit shows its detail panel (no replayed play leaves it shrunk away or at the hand's
 			// scale and fan)
 			var panel = mgr.m_DetailMgr.m_DetailPanelControl;
